@@ -1,0 +1,55 @@
+using System.ComponentModel;
+
+namespace PeldeRel.Enums
+{
+    /// <summary>
+    /// 購買伝票Enum
+    /// </summary>
+    public static class PurchaseSlipEnum
+    {
+        /// <summary>
+        /// 見積区分
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum ItemCategory
+        {
+            /// <summary>
+            /// These values match those in ProjectSlipEnum.ItemCategory (0, 3, 5, 6), so they cast
+            /// to each other only for these four.
+            /// </summary>
+            [EnumDisplayName("明細")]
+            Detail = 0,
+
+            [EnumDisplayName("値引")]
+            Discount = 3,
+
+            [EnumDisplayName("注釈")]
+            Annotation = 5,
+
+            [EnumDisplayName("改ページ")]
+            PageBreak = 6,
+        }
+
+        /// <summary>
+        /// 状態
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum Status
+        {
+            /// <summary>
+            /// Order (1) and Ordered (2) are separate stored states.
+            /// </summary>
+            [EnumDisplayName("発注")]
+            Order = 1,
+
+            [EnumDisplayName("発注済")]
+            Ordered = 2,
+
+            [EnumDisplayName("発注破棄")]
+            Discard = 3,
+
+            [EnumDisplayName("仕入")]
+            Purchasing = 4,
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Infragistics.Windows.DataPresenter;
+using System;
+using System.Globalization;
+using PeldeRel.Models;
+
+namespace PeldeRel.ViewModels
+{
+    /// <summary>
+    /// B-3合計集計計算
+    /// 　WPFフレームワーク側でパーセンテージが表示されないため、クラスを実装。
+    /// </summary>
+    public class B3GrossProfitCalculator : SummaryCalculator
+    {
+        long order = 0;
+        long cost = 0;
+
+        public override string Description
+        {
+            get { return "B3GrossProfitCalculator"; }
+        }
+
+        public override string Name
+        {
+            get { return "B3GrossProfitCalculator"; }
+        }
+
+        /// <summary>
+        /// The dataValue argument is not used. Totals come from the whole ProjectB3 record, and
+        /// other item types add 0.
+        /// </summary>
+        public override void Aggregate(object dataValue, SummaryResult summaryResult, Record record)
+        {
+            var data = (record as DataRecord).DataItem as ProjectB3;
+            order += data?.OrderTotalAmount ?? 0;
+            cost += data?.CostTotalAmount ?? 0;
+        }
+
+        public override void BeginCalculation(SummaryResult summaryResult)
+        {
+            order = 0;
+            cost = 0;
+        }
+
+        public override bool CanProcessDataType(Type dataType)
+        {
+            return Infragistics.Windows.Utilities.IsNumericType(dataType);
+        }
+
+        public override object EndCalculation(SummaryResult summaryResult)
+        {
+            // An order total of zero gives 0 instead of a division error.
+            if (order == 0)
+            {
+                return 0;
+            }
+            // (order - cost) / order, rounded to 4 places, e.g. (1000-750)/1000 = 0.25, shown as
+            // 25.00%. It is negative when cost exceeds order.
+            return (double)Math.Round((decimal)(order - cost) / order, 4, MidpointRounding.AwayFromZero);
+        }
+
+        public override string ApplyDefaultFormat(object summaryResultValue, SummaryResult context)
+        {
+            return string.Format(CultureInfo.CurrentCulture, "{0:P2}", summaryResultValue);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using PeldeRel.Infrastructures;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PeldeRel.Views
+{
+    /// <summary>
+    /// Y_2_2_2Window.xaml の相互作用ロジック
+    /// </summary>
+    public partial class Y_2_2_2Window : UserControl
+    {
+        private PeldeRelWindow ks;
+
+        public Y_2_2_2Window()
+        {
+            InitializeComponent();
+            NameScope.SetNameScope(ExportMenu, NameScope.GetNameScope(this));
+        }
+
+        /// <summary>
+        /// This overload skips the export menu name-scope setup, so named bindings inside that menu
+        /// may not resolve.
+        /// </summary>
+        public Y_2_2_2Window(PeldeRelWindow bw)
+        {
+            InitializeComponent();
+            ks = bw;
+        }
+    }
+}

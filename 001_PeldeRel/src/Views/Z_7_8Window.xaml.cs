@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace PeldeRel.Views {
+	/// <summary>
+	/// Z_7_8Window.xaml の相互作用ロジック
+	/// </summary>
+	public partial class Z_7_8Window : Window {
+		/// <summary>
+		/// Builds the window's controls from XAML; nothing else runs here.
+		/// </summary>
+		public Z_7_8Window() {
+			this.InitializeComponent();
+		}
+	}
+}
