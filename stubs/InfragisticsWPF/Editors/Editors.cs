@@ -1,0 +1,136 @@
+// Stand-in for Infragistics WPF (Editors): not the product. Value editors keep their Value and Text
+// in dependency properties that bind; the combo editor keeps its items and selection. They draw
+// nothing.
+using System;
+using System.Collections;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Infragistics.Windows.Editors
+{
+    /// <summary>The base of the editors: a value and its text.</summary>
+    public class ValueEditor : Control
+    {
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
+            nameof(Value), typeof(object), typeof(ValueEditor),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((ValueEditor)d).OnValueChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+            nameof(Text), typeof(string), typeof(ValueEditor),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+
+        /// <summary>Keeps Text the value's text.</summary>
+        protected virtual void OnValueChanged(object previousValue, object currentValue)
+        {
+            SetCurrentValue(TextProperty, Convert.ToString(currentValue) ?? string.Empty);
+        }
+    }
+
+    /// <summary>An editor with a text selection.</summary>
+    public class TextEditorBase : ValueEditor
+    {
+        public int SelectionStart { get; set; }
+        public int SelectionLength { get; set; }
+    }
+
+    public class XamTextEditor : TextEditorBase
+    {
+    }
+
+    /// <summary>An editor whose input follows a mask (e.g. "-nnn.nn").</summary>
+    public class XamMaskedEditor : TextEditorBase
+    {
+        public static readonly DependencyProperty MaskProperty = DependencyProperty.Register(
+            nameof(Mask), typeof(string), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(string.Empty));
+
+        public string Mask
+        {
+            get { return (string)GetValue(MaskProperty); }
+            set { SetValue(MaskProperty, value); }
+        }
+    }
+
+    public class XamNumericEditor : XamMaskedEditor
+    {
+    }
+
+    public class XamDateTimeEditor : XamMaskedEditor
+    {
+    }
+
+    /// <summary>A drop-down editor: its items, the selected item and the drop-down state.</summary>
+    public class XamComboEditor : TextEditorBase
+    {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(IEnumerable), typeof(XamComboEditor), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
+            nameof(SelectedItem), typeof(object), typeof(XamComboEditor),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((XamComboEditor)d).OnSelectedItemChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register(
+            nameof(IsDropDownOpen), typeof(bool), typeof(XamComboEditor),
+            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) =>
+                {
+                    var editor = (XamComboEditor)d;
+                    if ((bool)e.NewValue)
+                    {
+                        editor.OnDropDownOpened(new RoutedEventArgs());
+                    }
+                    else
+                    {
+                        editor.OnDropDownClosed(new RoutedEventArgs());
+                    }
+                }));
+
+        public IEnumerable ItemsSource
+        {
+            get { return (IEnumerable)GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+            set { SetValue(SelectedItemProperty, value); }
+        }
+
+        public bool IsDropDownOpen
+        {
+            get { return (bool)GetValue(IsDropDownOpenProperty); }
+            set { SetValue(IsDropDownOpenProperty, value); }
+        }
+
+        public string DisplayMemberPath { get; set; }
+
+        public event RoutedEventHandler DropDownOpened;
+        public event RoutedEventHandler DropDownClosed;
+        public event EventHandler SelectedItemChanged;
+
+        protected virtual void OnDropDownOpened(RoutedEventArgs args) => DropDownOpened?.Invoke(this, args);
+
+        protected virtual void OnDropDownClosed(RoutedEventArgs args) => DropDownClosed?.Invoke(this, args);
+
+        /// <summary>Makes the selection the editor's value and raises SelectedItemChanged.</summary>
+        protected virtual void OnSelectedItemChanged(object previousValue, object currentValue)
+        {
+            SetCurrentValue(ValueProperty, currentValue);
+            SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
