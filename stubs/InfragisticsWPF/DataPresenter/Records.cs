@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Data;
 using System.Linq;
 using Infragistics.Windows.Controls;
 
@@ -92,11 +93,15 @@ namespace Infragistics.Windows.DataPresenter
                 return;
             }
             var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-            if (value != null && value != DBNull.Value && !type.IsInstanceOfType(value))
+            if (value == null || value == DBNull.Value)
+            {
+                value = target is DataRowView ? DBNull.Value : null;
+            }
+            else if (!type.IsInstanceOfType(value))
             {
                 value = Convert.ChangeType(value, type);
             }
-            property.SetValue(target, value ?? (type == property.PropertyType && type.IsValueType ? Activator.CreateInstance(type) : null));
+            property.SetValue(target, value);
         }
     }
 

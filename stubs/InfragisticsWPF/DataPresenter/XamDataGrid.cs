@@ -157,8 +157,6 @@ namespace Infragistics.Windows.DataPresenter
             RebuildRecords();
         }
 
-        internal void RaiseCellUpdated(Cell cell) => CellUpdated?.Invoke(this, new CellUpdatedEventArgs(cell));
-
         /// <summary>The layout for a data item: the first one, generated from the item's properties if there is none.</summary>
         internal FieldLayout LayoutFor(object item)
         {

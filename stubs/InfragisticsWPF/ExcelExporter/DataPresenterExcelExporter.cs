@@ -86,10 +86,6 @@ namespace Infragistics.Windows.DataPresenter.ExcelExporter
             ExportEnded?.Invoke(this, new ExportEndedEventArgs(this, worksheet, row, 0, ending.Cancel));
             return workbook;
         }
-
-        internal void RaiseSummaryCellExporting(SummaryCellExportingEventArgs e) => SummaryCellExporting?.Invoke(this, e);
-
-        internal void RaiseSummaryCellExported(SummaryCellExportedEventArgs e) => SummaryCellExported?.Invoke(this, e);
     }
 
     /// <summary>Format of an exported cell; only what is set is applied.</summary>
