@@ -40,6 +40,7 @@ namespace System.Windows.Interactivity
 
         public void Detach()
         {
+            if (AssociatedObject == null) return;
             foreach (T item in this) item.Detach();
             AssociatedObject = null;
         }

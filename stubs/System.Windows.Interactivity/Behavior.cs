@@ -31,6 +31,7 @@ namespace System.Windows.Interactivity
 
         public void Detach()
         {
+            if (AssociatedObject == null) return;
             OnDetaching();
             AssociatedObject = null;
         }

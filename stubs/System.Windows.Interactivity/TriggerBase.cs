@@ -42,6 +42,7 @@ namespace System.Windows.Interactivity
 
         public void Detach()
         {
+            if (AssociatedObject == null) return;
             OnDetaching();
             AssociatedObject = null;
             Actions.Detach();
