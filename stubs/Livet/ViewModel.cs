@@ -9,16 +9,10 @@ namespace Livet
     /// </summary>
     public class ViewModel : NotificationObject, IDisposable
     {
-        private InteractionMessenger _messenger;
-
         /// <summary>
         /// The messenger whose messages the view's InteractionMessageTriggers receive.
         /// </summary>
-        public InteractionMessenger Messenger
-        {
-            get { return _messenger ?? (_messenger = new InteractionMessenger()); }
-            set { _messenger = value; }
-        }
+        public InteractionMessenger Messenger { get; } = new InteractionMessenger();
 
         public void Dispose()
         {
