@@ -30,14 +30,6 @@ namespace Infragistics.Controls.Schedules
 
     public class CurrentViewModeChangingEventArgs : EventArgs
     {
-        public CurrentViewModeChangingEventArgs(OutlookCalendarViewMode currentMode, OutlookCalendarViewMode newMode)
-        {
-            CurrentMode = currentMode;
-            NewMode = newMode;
-        }
-
-        public OutlookCalendarViewMode CurrentMode { get; }
-        public OutlookCalendarViewMode NewMode { get; }
         public bool Cancel { get; set; }
     }
 }

@@ -69,7 +69,7 @@ namespace Infragistics.Windows.Controls
         }
 
         /// <summary>Raises Closing; returns false when a handler cancelled it.</summary>
-        public bool Close()
+        internal bool Close()
         {
             var args = new TabClosingEventArgs(ClosingEvent, this);
             RaiseEvent(args);
@@ -150,11 +150,5 @@ namespace Infragistics.Windows.Controls.Events
 
     public class ExecutedCommandEventArgs : RoutedEventArgs
     {
-        public ExecutedCommandEventArgs(ICommand command)
-        {
-            Command = command;
-        }
-
-        public ICommand Command { get; }
     }
 }

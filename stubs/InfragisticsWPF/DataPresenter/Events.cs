@@ -99,7 +99,6 @@ namespace Infragistics.Windows.DataPresenter.Events
         }
 
         public bool Cancel { get; set; }
-        public int FieldCount => _fields.Count;
         public Field GetSourceField(int index) => _fields[index];
         public LabelValueHolder GetLabelValueHolder(int index) => _labels[index];
     }
@@ -111,12 +110,6 @@ namespace Infragistics.Windows.DataPresenter.Events
 
     public class ClipboardOperationErrorEventArgs : EventArgs
     {
-        public ClipboardOperationErrorEventArgs(string message)
-        {
-            Message = message;
-        }
-
-        public string Message { get; }
         public bool DisplayErrorMessage { get; set; } = true;
     }
 }

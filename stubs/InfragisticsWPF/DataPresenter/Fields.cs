@@ -24,7 +24,7 @@ namespace Infragistics.Windows.DataPresenter
 
         public FieldLength Width { get; set; } = FieldLength.Auto;
         public int Column { get; set; }
-        public int Row { get; set; }
+        internal int Row { get; set; }
         public bool? AllowEdit { get; set; }
         public bool? AllowSorting { get; set; }
         public HorizontalAlignment HorizontalContentAlignment { get; set; } = HorizontalAlignment.Left;
@@ -35,7 +35,7 @@ namespace Infragistics.Windows.DataPresenter
         public FieldSettings Settings => _settings ?? (_settings = new FieldSettings());
 
         /// <summary>The layout this field belongs to (set when it is added to one).</summary>
-        public FieldLayout Owner { get; internal set; }
+        internal FieldLayout Owner { get; set; }
 
         /// <summary>Position of the field in its layout's Fields.</summary>
         public int Index => Owner == null ? -1 : Owner.Fields.IndexOf(this);
@@ -65,7 +65,6 @@ namespace Infragistics.Windows.DataPresenter
     public class FieldSettings
     {
         public Style EditorStyle { get; set; }
-        public bool? AllowEdit { get; set; }
     }
 
     public enum FixedFieldLocation
@@ -192,7 +191,6 @@ namespace Infragistics.Windows.DataPresenter
 
     public class FieldLayoutCollection : ObservableCollection<FieldLayout>
     {
-        public FieldLayout this[string key] => this.FirstOrDefault(l => Equals(l.Key, key));
     }
 
     public enum CustomizationType

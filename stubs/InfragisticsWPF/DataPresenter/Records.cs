@@ -15,7 +15,6 @@ namespace Infragistics.Windows.DataPresenter
     {
         public bool IsExpanded { get; set; }
         public FieldLayout FieldLayout { get; internal set; }
-        public int Index { get; internal set; }
     }
 
     /// <summary>A record that stands for one data item.</summary>
@@ -37,7 +36,7 @@ namespace Infragistics.Windows.DataPresenter
         public CellCollection Cells => _cells ?? (_cells = new CellCollection(this));
 
         /// <summary>Whether a record filter of the layout rejects this record.</summary>
-        public bool IsFilteredOut => FieldLayout != null && FieldLayout.RecordFilters.Any(filter =>
+        internal bool IsFilteredOut => FieldLayout != null && FieldLayout.RecordFilters.Any(filter =>
         {
             var filterField = filter.Field ?? FieldLayout.Fields[filter.FieldName];
             return filterField != null && filter.Conditions.Count > 0 && !filter.Conditions.IsMatch(GetCellValue(filterField));
@@ -117,7 +116,6 @@ namespace Infragistics.Windows.DataPresenter
         public DataRecord Record { get; }
         public Field Field { get; }
         public bool IsEnabled { get; set; } = true;
-        public bool IsActive => Record.Owner?.ActiveCell == this;
 
         public object Value
         {
@@ -128,7 +126,7 @@ namespace Infragistics.Windows.DataPresenter
         public object ConvertedValue => Value;
     }
 
-    public class CellCollection : IEnumerable<Cell>
+    public class CellCollection
     {
         private readonly DataRecord _record;
         private readonly Dictionary<Field, Cell> _cells = new Dictionary<Field, Cell>();
@@ -138,7 +136,7 @@ namespace Infragistics.Windows.DataPresenter
             _record = record;
         }
 
-        public Cell this[Field field]
+        internal Cell this[Field field]
         {
             get
             {
@@ -167,15 +165,6 @@ namespace Infragistics.Windows.DataPresenter
                 return this[field];
             }
         }
-
-        public Cell this[int index] => this[_record.FieldLayout.Fields[index]];
-
-        public int Count => _record.FieldLayout?.Fields.Count ?? 0;
-
-        public IEnumerator<Cell> GetEnumerator()
-            => (_record.FieldLayout?.Fields ?? Enumerable.Empty<Field>()).Select(f => this[f]).GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class RecordCollection : ReadOnlyCollection<Record>

@@ -30,7 +30,5 @@ namespace Infragistics.Windows.DataPresenter
 
         public Field SourceField { get; }
         public IList<SummaryResult> ParentCollection { get; }
-        public object Value { get; set; }
-        public string DisplayText { get; set; }
     }
 }

@@ -29,11 +29,10 @@ namespace Infragistics.Windows.DataPresenter
 
         public static readonly DependencyProperty ActiveDataItemProperty = DependencyProperty.Register(
             nameof(ActiveDataItem), typeof(object), typeof(DataPresenterBase),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataPresenterBase)d).OnActiveDataItemChanged(e.NewValue)));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         private RecordCollection _records = new RecordCollection(new List<Record>());
         private Cell _activeCell;
-        private Record _activeRecord;
         private GridScrollInfo _scrollInfo;
 
         public DataPresenterBase()
@@ -71,16 +70,6 @@ namespace Infragistics.Windows.DataPresenter
             set { SetValue(ActiveDataItemProperty, value); }
         }
 
-        public Record ActiveRecord
-        {
-            get { return _activeRecord; }
-            set
-            {
-                _activeRecord = value;
-                SetCurrentValue(ActiveDataItemProperty, (value as DataRecord)?.DataItem);
-            }
-        }
-
         /// <summary>The active cell; setting it raises CellDeactivating and CellActivated.</summary>
         public Cell ActiveCell
         {
@@ -103,7 +92,7 @@ namespace Infragistics.Windows.DataPresenter
                 _activeCell = value;
                 if (value != null)
                 {
-                    ActiveRecord = value.Record;
+                    SetCurrentValue(ActiveDataItemProperty, value.Record.DataItem);
                     CellActivated?.Invoke(this, new CellActivatedEventArgs(value));
                 }
             }
@@ -114,7 +103,11 @@ namespace Infragistics.Windows.DataPresenter
 
         public bool BringRecordIntoView(Record record) => record != null && _records.Contains(record);
 
-        /// <summary>Applies a saved layout (xamDataPresenter XML: fieldLayouts/fieldLayout/fields/field).</summary>
+        /// <summary>
+        /// Applies a saved layout (xamDataPresenter XML: fieldLayouts/fieldLayout/fields/field): each
+        /// named field takes the saved width, position and visibility. The layout is the only
+        /// customization such a file holds, so both customization types apply the same.
+        /// </summary>
         public void LoadCustomizations(Stream stream) => LoadCustomizations(stream, CustomizationType.All);
 
         public void LoadCustomizations(Stream stream, CustomizationType customizationType)
@@ -147,8 +140,7 @@ namespace Infragistics.Windows.DataPresenter
                         int.TryParse((string)element.Attribute("rowSpan"), out var rowSpan);
                         field.ActualPosition = new FieldPosition(column, row, Math.Max(columnSpan, 1), Math.Max(rowSpan, 1));
                     }
-                    if (customizationType == CustomizationType.All
-                        && Enum.TryParse((string)element.Attribute("Visibility"), out Visibility visibility))
+                    if (Enum.TryParse((string)element.Attribute("Visibility"), out Visibility visibility))
                     {
                         field.Visibility = visibility;
                     }
@@ -210,7 +202,7 @@ namespace Infragistics.Windows.DataPresenter
                     int index = 0;
                     foreach (var item in source)
                     {
-                        var record = new DataRecord(this, item, index, LayoutFor(item)) { Index = index };
+                        var record = new DataRecord(this, item, index, LayoutFor(item));
                         records.Add(record);
                         index++;
                         InitializeRecord?.Invoke(this, new InitializeRecordEventArgs(record));
@@ -218,18 +210,12 @@ namespace Infragistics.Windows.DataPresenter
                 }
                 _records = new RecordCollection(records);
                 _activeCell = null;
-                _activeRecord = null;
             }
             finally
             {
                 _rebuilding = false;
             }
             RecordsInViewChanged?.Invoke(this, new RecordsInViewChangedEventArgs());
-        }
-
-        private void OnActiveDataItemChanged(object item)
-        {
-            _activeRecord = _records.OfType<DataRecord>().FirstOrDefault(r => Equals(r.DataItem, item));
         }
 
         /// <summary>Scroll figures for a grid that is not drawn: extent and viewport are its size.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Infragistics WPF (Controls.Editors color picker): not the product. Holds its
-// palettes and the selected colour; draws nothing.
+// palettes; draws nothing.
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,16 +16,6 @@ namespace Infragistics.Controls.Editors
     /// <summary>A colour picker: starts with one (empty) palette, which callers replace or add to.</summary>
     public class XamColorPicker : Control
     {
-        public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register(
-            nameof(SelectedColor), typeof(Color?), typeof(XamColorPicker),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-
         public ObservableCollection<ColorPalette> ColorPalettes { get; } = new ObservableCollection<ColorPalette> { new ColorPalette() };
-
-        public Color? SelectedColor
-        {
-            get { return (Color?)GetValue(SelectedColorProperty); }
-            set { SetValue(SelectedColorProperty, value); }
-        }
     }
 }

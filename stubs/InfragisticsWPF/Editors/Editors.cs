@@ -46,10 +46,6 @@ namespace Infragistics.Windows.Editors
         public int SelectionLength { get; set; }
     }
 
-    public class XamTextEditor : TextEditorBase
-    {
-    }
-
     /// <summary>An editor whose input follows a mask (e.g. "-nnn.nn").</summary>
     public class XamMaskedEditor : TextEditorBase
     {
@@ -118,19 +114,18 @@ namespace Infragistics.Windows.Editors
 
         public string DisplayMemberPath { get; set; }
 
-        public event RoutedEventHandler DropDownOpened;
-        public event RoutedEventHandler DropDownClosed;
-        public event EventHandler SelectedItemChanged;
+        protected virtual void OnDropDownOpened(RoutedEventArgs args)
+        {
+        }
 
-        protected virtual void OnDropDownOpened(RoutedEventArgs args) => DropDownOpened?.Invoke(this, args);
+        protected virtual void OnDropDownClosed(RoutedEventArgs args)
+        {
+        }
 
-        protected virtual void OnDropDownClosed(RoutedEventArgs args) => DropDownClosed?.Invoke(this, args);
-
-        /// <summary>Makes the selection the editor's value and raises SelectedItemChanged.</summary>
+        /// <summary>Makes the selection the editor's value.</summary>
         protected virtual void OnSelectedItemChanged(object previousValue, object currentValue)
         {
             SetCurrentValue(ValueProperty, currentValue);
-            SelectedItemChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -68,9 +68,7 @@ namespace Infragistics.Documents.Excel
     {
         string FormatString { get; set; }
         HorizontalCellAlignment Alignment { get; set; }
-        VerticalCellAlignment VerticalAlignment { get; set; }
         ExcelDefaultableBoolean ShrinkToFit { get; set; }
-        ExcelDefaultableBoolean WrapText { get; set; }
         CellBorderLineStyle LeftBorderStyle { get; set; }
         CellBorderLineStyle TopBorderStyle { get; set; }
         CellBorderLineStyle RightBorderStyle { get; set; }
@@ -105,38 +103,10 @@ namespace Infragistics.Documents.Excel
             set { Style.Alignment.Horizontal = ToXL(value); }
         }
 
-        public VerticalCellAlignment VerticalAlignment
-        {
-            get
-            {
-                switch (Style.Alignment.Vertical)
-                {
-                    case XLAlignmentVerticalValues.Top: return VerticalCellAlignment.Top;
-                    case XLAlignmentVerticalValues.Center: return VerticalCellAlignment.Center;
-                    default: return VerticalCellAlignment.Bottom;
-                }
-            }
-            set
-            {
-                switch (value)
-                {
-                    case VerticalCellAlignment.Top: Style.Alignment.Vertical = XLAlignmentVerticalValues.Top; break;
-                    case VerticalCellAlignment.Center: Style.Alignment.Vertical = XLAlignmentVerticalValues.Center; break;
-                    default: Style.Alignment.Vertical = XLAlignmentVerticalValues.Bottom; break;
-                }
-            }
-        }
-
         public ExcelDefaultableBoolean ShrinkToFit
         {
             get { return Style.Alignment.ShrinkToFit ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False; }
             set { Style.Alignment.ShrinkToFit = value == ExcelDefaultableBoolean.True; }
-        }
-
-        public ExcelDefaultableBoolean WrapText
-        {
-            get { return Style.Alignment.WrapText ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False; }
-            set { Style.Alignment.WrapText = value == ExcelDefaultableBoolean.True; }
         }
 
         public CellBorderLineStyle LeftBorderStyle

@@ -111,11 +111,7 @@ namespace Infragistics.Documents.Excel
             _workbook = workbook;
         }
 
-        public int Count => _workbook.Book.Worksheets.Count;
-
         public Worksheet this[int index] => Wrap(_workbook.Book.Worksheets.ElementAt(index));
-
-        public Worksheet this[string name] => Wrap(_workbook.Book.Worksheet(name));
 
         public Worksheet Add(string name) => Wrap(_workbook.Book.Worksheets.Add(name));
 
@@ -143,8 +139,6 @@ namespace Infragistics.Documents.Excel
             _workbook = workbook;
         }
 
-        public int Count => _workbook.Worksheets.Count;
-
         public Sheet this[int index] => _workbook.Worksheets[index];
 
         public IEnumerator<Sheet> GetEnumerator() => _workbook.Worksheets.Cast<Sheet>().GetEnumerator();
@@ -161,8 +155,8 @@ namespace Infragistics.Documents.Excel
             Cells = new WorksheetCellCollection(this);
         }
 
-        public Worksheet Worksheet { get; }
-        public int Index { get; }
+        internal Worksheet Worksheet { get; }
+        internal int Index { get; }
         public WorksheetCellCollection Cells { get; }
 
         internal IXLRow XL => Worksheet.XL.Row(Index + 1);
@@ -215,8 +209,6 @@ namespace Infragistics.Documents.Excel
             CellFormat = new WorksheetCellFormat(() => _cell.Style);
         }
 
-        public int RowIndex => _cell.Address.RowNumber - 1;
-        public int ColumnIndex => _cell.Address.ColumnNumber - 1;
         public IWorksheetCellFormat CellFormat { get; }
 
         /// <summary>The value; numbers, dates, booleans and text keep their kind, anything else is written as text.</summary>
@@ -298,7 +290,6 @@ namespace Infragistics.Documents.Excel
             CellFormat = new WorksheetCellFormat(() => _column.Style);
         }
 
-        public int Index => _column.ColumnNumber() - 1;
         public IWorksheetCellFormat CellFormat { get; }
 
         public void SetWidth(double value, WorksheetColumnWidthUnit units) => _column.Width = value;

@@ -45,8 +45,6 @@ namespace Infragistics.Themes
         /// <summary>The theme of the whole application (null: none).</summary>
         public static ThemeBase ApplicationTheme { get; set; }
 
-        public static ThemeBase GetTheme(DependencyObject element) => (ThemeBase)element.GetValue(ThemeProperty);
-
         public static void SetTheme(DependencyObject element, ThemeBase theme) => element.SetValue(ThemeProperty, theme);
     }
 }
