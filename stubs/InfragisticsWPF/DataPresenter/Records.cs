@@ -22,15 +22,13 @@ namespace Infragistics.Windows.DataPresenter
     {
         private CellCollection _cells;
 
-        internal DataRecord(DataPresenterBase owner, object dataItem, int dataItemIndex, FieldLayout layout)
+        internal DataRecord(object dataItem, int dataItemIndex, FieldLayout layout)
         {
-            Owner = owner;
             DataItem = dataItem;
             DataItemIndex = dataItemIndex;
             FieldLayout = layout;
         }
 
-        internal DataPresenterBase Owner { get; }
         public object DataItem { get; }
         public int DataItemIndex { get; }
         public CellCollection Cells => _cells ?? (_cells = new CellCollection(this));
@@ -38,7 +36,7 @@ namespace Infragistics.Windows.DataPresenter
         /// <summary>Whether a record filter of the layout rejects this record.</summary>
         internal bool IsFilteredOut => FieldLayout != null && FieldLayout.RecordFilters.Any(filter =>
         {
-            var filterField = filter.Field ?? FieldLayout.Fields[filter.FieldName];
+            var filterField = FieldLayout.Fields[filter.FieldName];
             return filterField != null && filter.Conditions.Count > 0 && !filter.Conditions.IsMatch(GetCellValue(filterField));
         });
 
@@ -178,7 +176,6 @@ namespace Infragistics.Windows.DataPresenter
     public class RecordFilter
     {
         public string FieldName { get; set; }
-        public Field Field { get; set; }
         public ConditionGroup Conditions { get; } = new ConditionGroup();
     }
 

@@ -202,7 +202,7 @@ namespace Infragistics.Windows.DataPresenter
                     int index = 0;
                     foreach (var item in source)
                     {
-                        var record = new DataRecord(this, item, index, LayoutFor(item));
+                        var record = new DataRecord(item, index, LayoutFor(item));
                         records.Add(record);
                         index++;
                         InitializeRecord?.Invoke(this, new InitializeRecordEventArgs(record));
