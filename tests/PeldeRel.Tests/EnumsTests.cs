@@ -1,0 +1,38 @@
+using System;
+using PeldeRel.Enums;
+using Xunit;
+
+namespace PeldeRel.Tests
+{
+    /// <summary>
+    /// Enumの表示名（EnumDisplayName属性）の変換
+    /// </summary>
+    public class EnumsTests
+    {
+        [Fact]
+        public void DisplayText_FromValueAndBack()
+        {
+            var converter = new EnumDisplayNameConverter(typeof(ScheduleEnum.BackGround));
+
+            Assert.Equal("#FF33B679", converter.ConvertToString(ScheduleEnum.BackGround.sage));
+            Assert.Equal(ScheduleEnum.BackGround.sage, converter.ConvertFrom("#FF33B679"));
+            // 基になる整数値からも表示名になる（タブ見出しは画面番号の数値から作られる）
+            Assert.Equal("#FF7986CB", converter.ConvertToString((short)1));
+        }
+
+        [Fact]
+        public void GetName_ReadsTheAttribute_InBothForms()
+        {
+            Assert.Equal("eq:", ConditionTypes.Equal.GetName());
+            Assert.Equal("eq:", EnumDisplayName.GetName<ConditionTypes>(ConditionTypes.Equal));
+        }
+
+        [Fact]
+        public void UnknownDisplayText_IsRefused()
+        {
+            var converter = new EnumDisplayNameConverter(typeof(ScheduleEnum.BackGround));
+
+            Assert.ThrowsAny<Exception>(() => converter.ConvertFrom("#00000000"));
+        }
+    }
+}
