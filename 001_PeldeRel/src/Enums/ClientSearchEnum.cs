@@ -416,6 +416,228 @@ namespace PeldeRel.Enums
             /// <summary>[売上伝票明細]備考</summary>
             [EnumDisplayName("[売上伝票明細]備考")]
             SdRemarks = 413,
+
+            // 顧客条件画面（V_2_2）の比較項目
+
+            /// <summary>[取引先]取引先区分</summary>
+            [EnumDisplayName("[取引先]取引先区分")]
+            SupplierType = 1001,
+
+            /// <summary>[取引先]取引先</summary>
+            [EnumDisplayName("[取引先]取引先")]
+            SupplierName = 1002,
+
+            /// <summary>[取引先]取引先担当者</summary>
+            [EnumDisplayName("[取引先]取引先担当者")]
+            SupplierStaffName = 1003,
+
+            /// <summary>[取引先]取引先郵便番号</summary>
+            [EnumDisplayName("[取引先]取引先郵便番号")]
+            SupplierPostalCode = 1004,
+
+            /// <summary>[取引先]課税単位</summary>
+            [EnumDisplayName("[取引先]課税単位")]
+            SupplierTaxationUnit = 1005,
+
+            /// <summary>[顧客]会社名区分</summary>
+            [EnumDisplayName("[顧客]会社名区分")]
+            CompanyName = 1006,
+
+            /// <summary>[顧客]会社名カナ区分</summary>
+            [EnumDisplayName("[顧客]会社名カナ区分")]
+            CompanyKana = 1007,
+
+            /// <summary>[顧客]会社名カナ区分1</summary>
+            [EnumDisplayName("[顧客]会社名カナ区分1")]
+            CompanyNameKanaNo1 = 1008,
+
+            /// <summary>[顧客]会社名カナ区分2</summary>
+            [EnumDisplayName("[顧客]会社名カナ区分2")]
+            CompanyNameKanaNo2 = 1009,
+
+            /// <summary>[顧客]顧客区分1</summary>
+            [EnumDisplayName("[顧客]顧客区分1")]
+            ClientNo1 = 1010,
+
+            /// <summary>[顧客]顧客区分2</summary>
+            [EnumDisplayName("[顧客]顧客区分2")]
+            ClientNo2 = 1011,
+
+            /// <summary>[顧客]顧客区分3</summary>
+            [EnumDisplayName("[顧客]顧客区分3")]
+            ClientNo3 = 1012,
+
+            /// <summary>[顧客]自社担当者1</summary>
+            [EnumDisplayName("[顧客]自社担当者1")]
+            StaffNo1 = 1013,
+
+            /// <summary>[顧客]自社担当者2</summary>
+            [EnumDisplayName("[顧客]自社担当者2")]
+            StaffNo2 = 1014,
+
+            /// <summary>[顧客]システム区分1</summary>
+            [EnumDisplayName("[顧客]システム区分1")]
+            SystemNo1 = 1015,
+
+            /// <summary>[顧客]業種中分類</summary>
+            [EnumDisplayName("[顧客]業種中分類")]
+            IndustryMiddleDategory = 1016,
+
+            /// <summary>[顧客]個人区分</summary>
+            [EnumDisplayName("[顧客]個人区分")]
+            PersonalClassification = 1017,
+
+            /// <summary>[顧客]旧分類</summary>
+            [EnumDisplayName("[顧客]旧分類")]
+            OldCategoryNo = 1018,
+
+            /// <summary>[顧客]分類</summary>
+            [EnumDisplayName("[顧客]分類")]
+            CategoryNo = 1019,
+
+            /// <summary>[顧客]変更前分類1</summary>
+            [EnumDisplayName("[顧客]変更前分類1")]
+            BeforeCategorys1 = 1020,
+
+            /// <summary>[顧客]変更前分類2</summary>
+            [EnumDisplayName("[顧客]変更前分類2")]
+            BeforeCategorys2 = 1021,
+
+            /// <summary>[顧客]変更前分類3</summary>
+            [EnumDisplayName("[顧客]変更前分類3")]
+            BeforeCategorys3 = 1022,
+
+            /// <summary>[顧客]単価決定区分</summary>
+            [EnumDisplayName("[顧客]単価決定区分")]
+            UnitPriceDecisionKbn = 1023,
+
+            /// <summary>[顧客]締日</summary>
+            [EnumDisplayName("[顧客]締日")]
+            ClosingDate = 1024,
+
+            /// <summary>[顧客]入金月</summary>
+            [EnumDisplayName("[顧客]入金月")]
+            PaymentMonth = 1025,
+
+            /// <summary>[顧客]入金日</summary>
+            [EnumDisplayName("[顧客]入金日")]
+            PaymentDate = 1026,
+
+            /// <summary>[顧客]入金区分</summary>
+            [EnumDisplayName("[顧客]入金区分")]
+            PaymentKbn = 1027,
+
+            /// <summary>[顧客]税区分</summary>
+            [EnumDisplayName("[顧客]税区分")]
+            TaxKbn = 1028,
+
+            /// <summary>[顧客]課税単位</summary>
+            [EnumDisplayName("[顧客]課税単位")]
+            TaxationUnit = 1029,
+
+            /// <summary>[顧客]税端数処理</summary>
+            [EnumDisplayName("[顧客]税端数処理")]
+            TaxRounding = 1030,
+
+            /// <summary>[顧客]金額端数丸め</summary>
+            [EnumDisplayName("[顧客]金額端数丸め")]
+            AmountRoundDigits = 1031,
+
+            /// <summary>[顧客]金額端数処理</summary>
+            [EnumDisplayName("[顧客]金額端数処理")]
+            AmountRounding = 1032,
+
+            /// <summary>[顧客]ステータス</summary>
+            [EnumDisplayName("[顧客]ステータス")]
+            Status = 1033,
+
+            /// <summary>[顧客]手数料計算日</summary>
+            [EnumDisplayName("[顧客]手数料計算日")]
+            CommissionFeeCalculationDate = 1034,
+
+            /// <summary>[顧客]受付発生日</summary>
+            [EnumDisplayName("[顧客]受付発生日")]
+            AcceptanceAppearanceDate = 1035,
+
+            /// <summary>[顧客]受付更新日時</summary>
+            [EnumDisplayName("[顧客]受付更新日時")]
+            AcceptanceUpdateTime = 1036,
+
+            /// <summary>[商品]商品分類</summary>
+            [EnumDisplayName("[商品]商品分類")]
+            ProductClassification = 1037,
+
+            /// <summary>[見積構成]品種</summary>
+            [EnumDisplayName("[見積構成]品種")]
+            EstimationCompositionVarietie = 1038,
+
+            /// <summary>[見積構成]商品分類</summary>
+            [EnumDisplayName("[見積構成]商品分類")]
+            EstimationCompositionProductClassification = 1039,
+
+            /// <summary>[案件伝票]単価決定区分</summary>
+            [EnumDisplayName("[案件伝票]単価決定区分")]
+            ProjectSlipUnitPriceDecisionKbn = 1040,
+
+            /// <summary>[案件伝票]締日</summary>
+            [EnumDisplayName("[案件伝票]締日")]
+            ProjectSlipClosingDate = 1041,
+
+            /// <summary>[案件伝票]入金月</summary>
+            [EnumDisplayName("[案件伝票]入金月")]
+            ProjectSlipPaymentMonth = 1042,
+
+            /// <summary>[案件伝票]入金日</summary>
+            [EnumDisplayName("[案件伝票]入金日")]
+            ProjectSlipPaymentDate = 1043,
+
+            /// <summary>[案件伝票]税区分</summary>
+            [EnumDisplayName("[案件伝票]税区分")]
+            ProjectSlipTaxKbn = 1044,
+
+            /// <summary>[案件伝票]課税単位</summary>
+            [EnumDisplayName("[案件伝票]課税単位")]
+            ProjectSlipTaxationUnit = 1045,
+
+            /// <summary>[案件伝票]税端数処理</summary>
+            [EnumDisplayName("[案件伝票]税端数処理")]
+            ProjectSlipTaxRounding = 1046,
+
+            /// <summary>[案件伝票]金額端数丸め</summary>
+            [EnumDisplayName("[案件伝票]金額端数丸め")]
+            ProjectSlipAmountRoundDigits = 1047,
+
+            /// <summary>[案件伝票]金額端数処理</summary>
+            [EnumDisplayName("[案件伝票]金額端数処理")]
+            ProjectSlipAmountRounding = 1048,
+
+            /// <summary>[案件伝票]管理担当者</summary>
+            [EnumDisplayName("[案件伝票]管理担当者")]
+            ProjectSlipManagementPersonStaffNo = 1049,
+
+            /// <summary>[案件伝票]分類</summary>
+            [EnumDisplayName("[案件伝票]分類")]
+            ProjectSlipCategoryNo = 1050,
+
+            /// <summary>[案件伝票]変更前分類1</summary>
+            [EnumDisplayName("[案件伝票]変更前分類1")]
+            ProjectSlipBeforeCategorys1 = 1051,
+
+            /// <summary>[案件伝票]変更前分類2</summary>
+            [EnumDisplayName("[案件伝票]変更前分類2")]
+            ProjectSlipBeforeCategorys2 = 1052,
+
+            /// <summary>[案件伝票]部門</summary>
+            [EnumDisplayName("[案件伝票]部門")]
+            ProjectSlipDepartmentNo = 1053,
+
+            /// <summary>[案件伝票]受付発生日</summary>
+            [EnumDisplayName("[案件伝票]受付発生日")]
+            ProjectSlipAcceptanceAppearanceDate = 1054,
+
+            /// <summary>[案件伝票]更新日時</summary>
+            [EnumDisplayName("[案件伝票]更新日時")]
+            ProjectSlipUpdateTime = 1055,
         }
 
         /// <summary>
@@ -874,6 +1096,25 @@ namespace PeldeRel.Enums
             /// <summary>範囲指定検索</summary>
             [EnumDisplayName("範囲指定検索")]
             RangeSpecifiedSearch = 11,
+        }
+
+        /// <summary>
+        /// 比較方法（比較値3）。TaxationUnitの比較方法と同じ値です。
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum CMP3
+        {
+            /// <summary>一致検索</summary>
+            [EnumDisplayName("一致検索")]
+            Is = 1,
+
+            /// <summary>不一致検索</summary>
+            [EnumDisplayName("不一致検索")]
+            IsNot = 2,
+
+            /// <summary>範囲指定検索</summary>
+            [EnumDisplayName("範囲指定検索")]
+            Between = 11,
         }
 
 

@@ -168,5 +168,44 @@ namespace PeldeRel.Enums
             LastDay = 30,
         }
 
+        /// <summary>
+        /// 締め区分（closing_kubun）。一括・個別はTypeと同じ値です。
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum ClosingType
+        {
+            /// <summary>一括</summary>
+            [EnumDisplayName("一括")]
+            Bulk = 1,
+            /// <summary>個別</summary>
+            [EnumDisplayName("個別")]
+            Individual = 2,
+            /// <summary>総合計</summary>
+            [EnumDisplayName("総合計")]
+            TotalAll = 3,
+        }
+
+        /// <summary>
+        /// 締め処理の状態
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum Status
+        {
+            /// <summary>締め待ち</summary>
+            [EnumDisplayName("締め待ち")]
+            Waiting = 1,
+        }
+
+        /// <summary>
+        /// 自社締日区分（closing_date_kubun）。日付の数値で、末締めはClosingDate.LastDayと同じ値です。
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum ModifyClosingDate
+        {
+            /// <summary>末締め</summary>
+            [EnumDisplayName("末締め")]
+            EndOfMonth = 30,
+        }
+
     }
 }
