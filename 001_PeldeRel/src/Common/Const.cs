@@ -499,5 +499,16 @@ namespace PeldeRel.Common
     /// Name of the local token JSON path used for Google API sign-in.
     /// </summary>
     public const string GoogleApiTokenJsonPath = "gatj";
+
+    /// <summary>
+    /// WebAPIの接続先
+    /// </summary>
+    public static class KsUrl
+    {
+      /// <summary>
+      /// WebAPIのベースアドレス（末尾は /api）
+      /// </summary>
+      public static string BaseKsApiURL => PeldeRel.Service.ApiSetting.BaseAddress;
+    }
   }
 }

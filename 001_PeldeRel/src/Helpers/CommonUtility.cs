@@ -92,7 +92,7 @@ namespace PeldeRel.Helpers
             {
                 // The numbering type is sent as its integer enum value in the path, so renumbering
                 // the enum changes which counter is drawn.
-                var url = $"https://manage.example/api/api/v1/m_numbering_settings/numbering/{(int)type}";
+                var url = ApiSetting.BaseAddress + $"/api/v1/m_numbering_settings/numbering/{(int)type}";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 // The POST carries one placeholder field with an empty value. The request form is
                 // built from this dictionary, so it has at least one entry.
@@ -143,7 +143,7 @@ namespace PeldeRel.Helpers
 
             try
             {
-                var url = $"https://manage.example/api/api/v1/m_login_users/{id}";
+                var url = ApiSetting.BaseAddress + $"/api/v1/m_login_users/{id}";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 var res = await excute.GetDataListAsync(url, dic, null);
                 return await Task.FromResult(res);
@@ -1289,7 +1289,7 @@ namespace PeldeRel.Helpers
 
             try
             {
-                var url = "https://manage.example/api/api/v1/m_bank_accounts";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_bank_accounts";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 // The 999999999 argument is the same value that GetSearchCountLimit uses as its
                 // ceiling.
@@ -1423,7 +1423,7 @@ namespace PeldeRel.Helpers
             ExcuteHttpClient excute = new ExcuteHttpClient();
             try
             {
-                var url = "https://manage.example/api/api/v1/etc/action_log";
+                var url = ApiSetting.BaseAddress + "/api/v1/etc/action_log";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 // All three fields are always sent. A null property value is added to the form as
                 // null.

@@ -37,7 +37,7 @@ namespace PeldeRel.Helpers
         /// <param name="parameters">検索条件</param>
         /// <param name="limit">取得件数</param>
         /// <returns></returns>
-        public async Task<ApiResultModel> GetDataListAsync(string endpoint, Dictionary<string, string> parameters, int? limit = null, string sort="")
+        public async Task<ApiResultModel> GetDataListAsync(string endpoint, Dictionary<string, string> parameters = null, int? limit = null, string sort="")
         {
             Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
 
@@ -132,7 +132,7 @@ namespace PeldeRel.Helpers
                         Logger.Debug(MethodBase.GetCurrentMethod().DeclaringType.FullName + "：認証トークンが無効です。トークン再設定");
                         // If the token call or its result is null, Token becomes null and the next
                         // attempt goes out with an empty bearer value.
-                        WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                        WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);
                     }
 
@@ -207,7 +207,7 @@ namespace PeldeRel.Helpers
                 // A token is fetched up front only when none is held yet.
                 if (string.IsNullOrEmpty(WebApi.Token))
                 {
-                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                 }
 
                 int retryCount = 0;
@@ -238,7 +238,7 @@ namespace PeldeRel.Helpers
                     }
 
                     Logger.Debug(MethodBase.GetCurrentMethod().DeclaringType.FullName + "：認証トークンが無効です。トークン再設定");
-                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                 };
 
                 var ret = await Task.FromResult(await StoreApiResult(response));
@@ -289,7 +289,7 @@ namespace PeldeRel.Helpers
 
                 if (string.IsNullOrEmpty(WebApi.Token))
                 {
-                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                 }
 
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);
@@ -301,7 +301,7 @@ namespace PeldeRel.Helpers
                 if (response != null && response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     Logger.Debug(MethodBase.GetCurrentMethod().DeclaringType.FullName + "：認証トークンが無効です。トークン再設定");
-                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);
 
                     response = await client.PostAsync(endpoint, parameters);
@@ -360,7 +360,7 @@ namespace PeldeRel.Helpers
 
                 if (string.IsNullOrEmpty(WebApi.Token))
                 {
-                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://service.example/api", false)?.Result?.access_token;
+                    WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                 }
 
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);

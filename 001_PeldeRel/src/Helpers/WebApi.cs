@@ -14,7 +14,7 @@ namespace PeldeRel.Helpers
     /// </summary>
     public class WebApi : Livet.NotificationObject
     {
-        public const string server = "https://manage.example/api";
+        public static string server => PeldeRel.Service.ApiSetting.BaseAddress;
         public static HttpClient client = CreateHttpClient();
         private static HttpClient CreateHttpClient()
         {

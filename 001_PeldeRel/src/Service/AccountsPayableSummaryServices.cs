@@ -34,7 +34,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/first";
                 
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // An id of 0 means no supplier filter. The indexer is used, so each key is set at
@@ -83,7 +83,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/first";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // A null supplier id sends no supplier filter. Otherwise the value is the display
                 // name of ConditionTypes.Equal followed directly by the id, with no separator
@@ -121,7 +121,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/first";
 
                 List<Dictionary<string, object>> insertData = new List<Dictionary<string, object>>();
                 foreach (t_accounts_payable_summaries item in param)
@@ -185,7 +185,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/first";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
 
                 // Each id becomes an object, so ids 3 and 7 are sent as [{"id":3},{"id":7}]. An
@@ -215,7 +215,7 @@ namespace PeldeRel.Service
             {
                 // The string is passed unchanged as the current_closing_date query value, so its
                 // date format is up to the caller.
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/can_cancel_closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/can_cancel_closing";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 sendParam.Add("current_closing_date", param);
                 return await Task.FromResult(await c.GetDataListAsync(url, sendParam, null, ""));
@@ -241,7 +241,7 @@ namespace PeldeRel.Service
             {
                 // This GET and the POST in PostClosingCancel share the URL and differ only by HTTP
                 // method.
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/closing_cancel";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // The whole date is sent in the current culture's short date pattern, so the text
                 // depends on the machine's regional settings.
@@ -266,7 +266,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/closing_cancel";
 
                 // The body is a single object {"current_closing_date": param}; a null param is
                 // written as JSON null.
@@ -297,7 +297,7 @@ namespace PeldeRel.Service
             {
                 // This GET and the POST in PostClosing share the URL and differ only by HTTP
                 // method.
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/closing";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // The whole date is sent in the current culture's short date pattern, so the text
                 // depends on regional settings.
@@ -322,7 +322,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_payable_summaries/closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_payable_summaries/closing";
 
                 // The body has the same shape as in PostClosingCancel: one object holding
                 // current_closing_date, or JSON null for a null param.

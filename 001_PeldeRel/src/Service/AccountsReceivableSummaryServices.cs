@@ -35,7 +35,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/first";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // An id of 0 means no filter. The filter key is still m_supplier_id, the same as
                 // in the payable service.
@@ -81,7 +81,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/first";
 
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // A null id sends no filter. Otherwise the value is the display name of
@@ -120,7 +120,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/first";
                 List<Dictionary<string, object>> insertData = new List<Dictionary<string, object>>();
                 foreach (t_accounts_receivable_summaries item in param)
                 {
@@ -180,7 +180,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/first";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/first";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
 
                 // Ids 3 and 7 become [{"id":3},{"id":7}]; an empty list sends [].
@@ -207,7 +207,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/can_cancel_closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/can_cancel_closing";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // The date string goes through unchanged as the current_closing_date query value,
                 // so the caller decides its format.
@@ -235,7 +235,7 @@ namespace PeldeRel.Service
             {
                 // This GET and the POST in PostClosing share the URL and differ only by HTTP
                 // method.
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/closing";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // The whole date is sent using the current culture's short date pattern, so the
                 // text depends on regional settings.
@@ -260,7 +260,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/closing_cancel";
 
                 // The body is one object holding current_closing_date; a null param becomes JSON
                 // null.
@@ -291,7 +291,7 @@ namespace PeldeRel.Service
             {
                 // This GET and the POST in PostClosingCancel share the URL and differ only by HTTP
                 // method.
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/closing_cancel";
                 Dictionary<string, string> sendParam = new Dictionary<string, string>();
                 // The date text follows the current culture's short date pattern, not a fixed
                 // format.
@@ -316,7 +316,7 @@ namespace PeldeRel.Service
             var c = new ExcuteHttpClient();
             try
             {
-                string url = @"https://cloud-api.example/api/api/v1/t_accounts_receivable_summaries/closing";
+                string url = ApiSetting.BaseAddress + @"/api/v1/t_accounts_receivable_summaries/closing";
 
                 // The body has the same shape as in PostClosingCancel; only the endpoint differs.
                 var param2 = JsonConvert.SerializeObject(new Dictionary<string, string>()

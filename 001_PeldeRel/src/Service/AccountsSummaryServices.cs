@@ -41,7 +41,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_accounts_summaries/check_last_closing_date";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_accounts_summaries/check_last_closing_date";
                 var parameters = new Dictionary<string, string>();
                 // Needs "LoginInfo" in PeldeRelWindow.CurrentProperties to hold an m_login_users;
                 // if the key is absent the lookup throws, and if the value is another type the
@@ -80,7 +80,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_accounts_summaries/confirmed_closing";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_accounts_summaries/confirmed_closing";
                 var parameters = new Dictionary<string, string>();
                 // Same login lookup as the check call; a confirm without a logged-in company fails
                 // before any request is sent.
@@ -116,7 +116,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_accounts_summaries/confirmed_closing_cancel";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_accounts_summaries/confirmed_closing_cancel";
                 var parameters = new Dictionary<string, string>();
                 // Cancel depends on the same login data and month format as confirm, so the two
                 // calls pair up on the server.

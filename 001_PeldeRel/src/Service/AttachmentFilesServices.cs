@@ -18,7 +18,7 @@ namespace PeldeRel.Service
         /// Shared endpoint for listing, registering and deleting attachment rows; only the HTTP
         /// verb used by each method differs.
         /// </summary>
-        const string URL = API_DOMAIN + @"/api/v1/t_attachment_files";
+        static string URL => API_DOMAIN + @"/api/v1/t_attachment_files";
         /// <summary>
         /// Builds filter conditions from the non-empty fields of param and fetches the list; limit
         /// is passed through to the HTTP helper unchanged, with null left to that helper.

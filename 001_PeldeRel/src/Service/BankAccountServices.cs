@@ -14,7 +14,7 @@ namespace PeldeRel.Service
         /// <summary>
         /// URL
         /// </summary>
-        private const string URL = "https://cloud.example/api/api/v1/m_bank_accounts";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_bank_accounts";
 
         /// <summary>
         /// 銀行口座を取得する
@@ -31,7 +31,7 @@ namespace PeldeRel.Service
             {
                 // The "?" at the end of this URL differs from the URL constant above; the query
                 // string is added by ExcuteHttpClient.
-                var api = "https://cloud.example/api/api/v1/m_bank_accounts?";
+                var api = ApiSetting.BaseAddress + "/api/v1/m_bank_accounts?";
                 // The result is always sorted by bank_cd and then branch_cd; parameters may be
                 // null, which asks for every account up to the limit.
                 result = await excuteClient.GetDataListAsync(api, parameters, limit, "bank_cd,branch_cd");

@@ -21,7 +21,7 @@ namespace PeldeRel.Service
         /// All bank requests go to this one resource path. A record id is appended for fetch and
         /// update, and delete sends its ids in the body.
         /// </summary>
-        private const string URL = BaseUrl + "m_banks";
+        private static string URL => BaseUrl + "m_banks";
 
         /// <summary>
         /// Lists banks ordered by bank code, then branch code. The limit is passed through

@@ -22,7 +22,20 @@ namespace PeldeRel.Service
     /// </summary>
     public class BaseService : NotificationObject
     {
+        /// <summary>
+        /// WebAPIのドメイン（末尾は /api）
+        /// </summary>
+        public static string API_DOMAIN => ApiSetting.BaseAddress;
 
+        /// <summary>
+        /// WebAPIのURL接頭辞（末尾は /api/v1/）
+        /// </summary>
+        public static string URL_PREFIX => API_DOMAIN + "/api/v1/";
+
+        /// <summary>
+        /// WebAPIのベースURL（末尾は /api/v1/）
+        /// </summary>
+        public static string BaseUrl => URL_PREFIX;
 
         /// <summary>
         /// ログ情報
@@ -169,7 +182,7 @@ namespace PeldeRel.Service
             try
             {
                 // url is added to the host and must start with "/", e.g. "/api/v1/x".
-                var api = "https://cloud.example/api" + url;
+                var api = ApiSetting.BaseAddress + url;
                 var response = await excuteClient.GetDataListAsync(api, condition.ToDictionary(), condition.Limit, condition.SortOrder());
 
                 // A null or empty body gives null Results, not an empty list.

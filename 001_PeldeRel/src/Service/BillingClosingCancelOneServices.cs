@@ -39,7 +39,7 @@ namespace PeldeRel.Service
             try
             {
                 //URL "api/v1/m_suppliers/billing_closing_cancel_one"
-                var api = "https://cloud.example/api/api/v1/m_suppliers/billing_closing_cancel_one";
+                var api = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_closing_cancel_one";
 
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 var displayName = new EnumDisplayNameConverter(typeof(ConditionTypes));
@@ -133,7 +133,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/closing_cancel_one";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/closing_cancel_one";
     
                 // 2021/10/12 t_project_base_id対策ソース追加
                 string data = "{\"t_project_base_id\":[";

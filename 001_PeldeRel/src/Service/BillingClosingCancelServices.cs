@@ -40,7 +40,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/billing_closing_cancel";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_closing_cancel";
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // Rows are ordered by supplier_cd ascending.
@@ -99,7 +99,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/t_billing_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/closing_cancel";
                 // With ids 3 and 7 the loop gives ",3,7", and Substring(1) trims it to the array
                 // [3,7].
                 var json = "{\"m_supplier_id\":[";

@@ -40,7 +40,7 @@ namespace PeldeRel.Service
             {
 
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/billing_closing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_closing_one";
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // The leading minus sorts by project_code descending.
@@ -117,7 +117,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/t_billing_summaries/closing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/closing_one";
                 // Both arrays are always present, and an empty list becomes []. With projects [4]
                 // and payments [8,9] it reads {"t_project_base_id":[4], "payment_id":[8,9], ...}.
                 var json = "{\"t_project_base_id\":[";

@@ -34,7 +34,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                var url = "https://manage.example/api/api/v1/m_suppliers/billing_closing";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_closing";
                 var queryStrings = new Dictionary<string, string>();
                 var dicConditionTypes = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 queryStrings.Add("sort", "supplier_cd");
@@ -102,7 +102,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                var url = "https://manage.example/api/api/v1/t_billing_summaries/billing_closing";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/billing_closing";
                 /*****<param>作成*****/
                 JArray jarray = new JArray();
                 // The body is built by hand as a JSON object with an ID array. For example, IDs 3,

@@ -38,7 +38,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/billing_issuing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_issuing_one";
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // The leading minus sorts by project_code descending.

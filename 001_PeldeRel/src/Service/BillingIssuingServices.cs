@@ -35,7 +35,7 @@ namespace PeldeRel.Service
             try
             {
                 //締日API
-                var url = "https://manage.example/api/api/v1/m_suppliers/billing_issuing";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_issuing";
                 var queryStrings = new Dictionary<string, string>();
                 var dicConditionTypes = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 //検索条件に追加
@@ -85,7 +85,7 @@ namespace PeldeRel.Service
             var httpClient = new ExcuteHttpClient();
             try
             {
-                var url = "https://manage.example/api/api/v1/t_billing_summaries/billing_issue_flag";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/billing_issue_flag";
                 // The whole list is serialized as one JSON array and posted in a single request.
                 // The list is not checked for null or empty before sending.
                 var jsonData = JsonConvert.SerializeObject(billingSummaries);

@@ -37,7 +37,7 @@ namespace PeldeRel.Service
             try
             {
                 //URL "api/v1/t_billing_summaries"
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries";
 
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 var displayName = new EnumDisplayNameConverter(typeof(ConditionTypes));
@@ -151,7 +151,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/first";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/first";
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
 
                 if (param.m_supplier_id != null)
@@ -192,7 +192,7 @@ namespace PeldeRel.Service
             var excuteClient = new ExcuteHttpClient();
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/first";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/first";
                 List<Dictionary<string, object>> parameterList = new List<Dictionary<string, object>>();
 
                 foreach (t_billing_summaries p in param)
@@ -249,7 +249,7 @@ namespace PeldeRel.Service
             var excuteClient = new ExcuteHttpClient();
             try
             {
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/first";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/first";
 
                 // Sends [{"id":n},...]; an empty list sends "[]".
                 var idList = JsonConvert.SerializeObject(param.Select(x => new { id = x }));
@@ -282,7 +282,7 @@ namespace PeldeRel.Service
             try
             {
                 //URL "api/v1/t_billing_summaries"
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/" + id;
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/" + id;
 
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
 
@@ -315,7 +315,7 @@ namespace PeldeRel.Service
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
 
                 //URL "api/v1/t_billing_summaries"
-                var api = "https://cloud.example/api/api/v1/t_billing_summaries/detail_display_check?";
+                var api = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/detail_display_check?";
 
                 //サマリーId
                 parameters.Add("id", string.Format("in:{0}", string.Join(",", idList)));

@@ -17,7 +17,7 @@ namespace PeldeRel.Service
     public class CategoryNamesServices : BaseService
     {
         // urlの定義
-        private const string URL = "https://manage.cloudsales.example/api/api/v1/m_category_names";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_category_names";
 
         /// <summary>
         /// A name_type of 0 means all types. The results are always sorted by the order field.
@@ -34,7 +34,7 @@ namespace PeldeRel.Service
             {
                 // The trailing "?" is part of the base URL passed to the client, and the
                 // parameters from snd are added after it.
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_category_names?";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_category_names?";
 
                 var snd = new Dictionary<string, string>();
                 var converter = new Enums.EnumDisplayNameConverter(typeof(ConditionTypes));

@@ -16,7 +16,7 @@ namespace PeldeRel.Service
     public class ClientNamesServices : BaseService
     {
         // apiURLの定義
-        private const string URL = "https://manage.cloudsales.example/api/api/v1/m_client_names";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_client_names";
 
         #region GetClientNamesAllAsync(name_type = 0,limit = default(int?))：顧客関連名称マスタ情報取得(非同期実行)                
         /// <summary>
@@ -32,7 +32,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_client_names?";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_client_names?";
 
                 var snd = new Dictionary<string, string>();
                 var converter = new Enums.EnumDisplayNameConverter(typeof(ConditionTypes));

@@ -57,7 +57,7 @@ namespace PeldeRel.Service
             try
             {
                 // URLを作成する。
-                string url = "https://manage.example/api" + urldeposits;
+                string url = ApiSetting.BaseAddress + urldeposits;
 
                 // パラメータを作成する。
                 var property = new Dictionary<string, string>() { { "confirmation_processes_type", "eq:" + ((int)param).ToString() } };

@@ -13,10 +13,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class CustomSheetServices : BaseService
     {
-        /// <summary>
-        /// Built at compile time, so URL_PREFIX must itself be a constant.
-        /// </summary>
-        private const string URL = URL_PREFIX + "t_custom_sheets";
+        private static string URL => URL_PREFIX + "t_custom_sheets";
 
         /// <summary>
         /// カスタムシートデータをダウンロード日付に基づいて取得

@@ -47,7 +47,7 @@ namespace PeldeRel.Service
             {
 
                 // URLを作成する。
-                string url = $"https://manage.example/api/api/v1/m_suppliers/customer_condition/{id}";
+                string url = ApiSetting.BaseAddress + $"/api/v1/m_suppliers/customer_condition/{id}";
 
                 // パラメータを作成する。
                 var property = new Dictionary<string, string>() { { "sort", "supplier_cd" } };
@@ -82,7 +82,7 @@ namespace PeldeRel.Service
             try
             {
                 // URLを作成する。
-                string url = $"https://manage.example/api/api/v1/t_customer_condition_bases";
+                string url = ApiSetting.BaseAddress + $"/api/v1/t_customer_condition_bases";
 
                 // パラメータを作成する。
                 var property = new Dictionary<string, string>() { { "sort", "search_name" } };
@@ -144,7 +144,7 @@ namespace PeldeRel.Service
             try
             {
                 // URLを作成する。
-                string url = $"https://manage.example/api/api/v1/t_customer_condition_bases/{id}";
+                string url = ApiSetting.BaseAddress + $"/api/v1/t_customer_condition_bases/{id}";
 
                 // パラメータを作成する。
                 var property = new Dictionary<string, string>() { { "sort", "condition_number" } };
@@ -173,7 +173,7 @@ namespace PeldeRel.Service
             Logger.Info(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.FullName + " start ");
             try
             {
-                var url = "https://manage.example/api/api/v1/t_customer_condition_bases";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_customer_condition_bases";
                 var property = new Dictionary<string,string>();
                 var clienthelper = new ExcuteHttpClient();
 
@@ -228,7 +228,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var url = "https://manage.example/api/api/v1/t_customer_condition_bases?";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_customer_condition_bases?";
 
                 var list = new List<Dictionary<string, string>>();
 

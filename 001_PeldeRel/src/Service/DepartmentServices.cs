@@ -18,7 +18,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class DepartmentServices : BaseService
     {
-        private const string URL= "https://manage.cloudapi.example/api/api/v1/m_departments";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_departments";
 
         /// <summary>
         /// API: 部門マスタ取得 api/api/v1/m_departments
@@ -37,7 +37,7 @@ namespace PeldeRel.Service
                 #region Keyクエリパラメータ
                 // The trailing "?" is part of the base string passed to GetDataListAsync along
                 // with the parameter dictionary.
-                string str_url = "https://manage.cloudapi.example/api/api/v1/m_departments?";
+                string str_url = ApiSetting.BaseAddress + "/api/v1/m_departments?";
                 var dicParam = new Dictionary<string, string>();
 
                 //並べ替え:
@@ -95,7 +95,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                string str_url = "https://manage.cloudapi.example/api/api/v1/m_departments?";
+                string str_url = ApiSetting.BaseAddress + "/api/v1/m_departments?";
                 var dicParam = new Dictionary<string, string>();
 
                 // An empty code sends no filter, so the request returns the unfiltered list rather
@@ -134,7 +134,7 @@ namespace PeldeRel.Service
             {
                 // The id goes into the path. Nothing here checks it, so 0 or a negative id is sent
                 // as it stands.
-                string str_url = "https://manage.cloudapi.example/api/api/v1/m_departments/"+ id.ToString();
+                string str_url = ApiSetting.BaseAddress + "/api/v1/m_departments/"+ id.ToString();
                 result = await Task.FromResult(await helper.GetDataListAsync(str_url, null));
             }
             catch (Exception ex)

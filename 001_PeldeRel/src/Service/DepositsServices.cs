@@ -23,7 +23,7 @@ namespace PeldeRel.Service
         /// The root already ends in "/api" and every path below starts with "/api/v1", so the final
         /// URLs contain "/api/api/v1/...". Changing either side alone breaks every call.
         /// </summary>
-        private const string _urlRoot = "https://manage.cloudapp.example/api";
+        private static string _urlRoot => ApiSetting.BaseAddress;
         private const string _urlDepositProjects = "/api/v1/t_deposits/projects";
         private const string _urlDepositSuppliers = "/api/v1/t_deposits/suppliers";
         private const string _urlDeposits = "/api/v1/t_deposits";

@@ -24,7 +24,7 @@ namespace PeldeRel.Service
 
             var connection = new ExcuteHttpClient();
 
-            string uri = "https://manage.docportal.example/api/api/v1/t_electric_storages/entry";
+            string uri = ApiSetting.BaseAddress + "/api/v1/t_electric_storages/entry";
 
             return await Task.FromResult<ApiResultModel>(await connection.PostDataListAsync(uri, parameters));
         }
@@ -47,7 +47,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string uri = "https://manage.docportal.example/api/api/v1/t_electric_storages/entry";
+                string uri = ApiSetting.BaseAddress + "/api/v1/t_electric_storages/entry";
 
                 Dictionary<string, string> strHash = new Dictionary<string, string>();
 
@@ -392,7 +392,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string uri = "https://manage.docportal.example/api/api/v1/t_electric_storages/entry";
+                string uri = ApiSetting.BaseAddress + "/api/v1/t_electric_storages/entry";
 
                 Dictionary<string, string> strHash = new Dictionary<string, string>();
 
@@ -445,7 +445,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string uri = "https://manage.docportal.example/api/api/v1/t_electric_storages/list";
+                string uri = ApiSetting.BaseAddress + "/api/v1/t_electric_storages/list";
 
                 Dictionary<string, string> strHash = new Dictionary<string, string>();
 
@@ -597,7 +597,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string uri = "https://manage.docportal.example/api/api/v1/t_electric_storages/pdf";
+                string uri = ApiSetting.BaseAddress + "/api/v1/t_electric_storages/pdf";
 
                 Dictionary<string, string> strHash = new Dictionary<string, string>();
                 strHash.Add("id", id.ToString());
@@ -636,7 +636,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string uri = "https://manage.docportal.example/api/api/v1/t_mail_histories/entry";
+                string uri = ApiSetting.BaseAddress + "/api/v1/t_mail_histories/entry";
 
                 Dictionary<string, string> strHash = new Dictionary<string, string>();
 

@@ -30,7 +30,7 @@ namespace PeldeRel.Service
             Logger.Info($"{(MethodBase.GetCurrentMethod()).Name} start ");
             try
             {
-                string url = "https://manage.cloudservice.example/api/api/v1/t_events/google";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_events/google";
                 ExcuteHttpClient client = new ExcuteHttpClient();
                 Dictionary<string, string> queryParam = new Dictionary<string, string>
                 {
@@ -57,7 +57,7 @@ namespace PeldeRel.Service
             Logger.Info($"{(MethodBase.GetCurrentMethod()).Name} start ");
             try
             {
-                string url = "https://manage.cloudservice.example/api/api/v1/t_events";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_events";
                 ExcuteHttpClient client = new ExcuteHttpClient();
                 var converter = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // Each value is the display string of the comparison condition followed by the
@@ -92,7 +92,7 @@ namespace PeldeRel.Service
                 String workUrl;
 
                 // データセット
-                String url = "https://manage.cloudservice.example/api/api/v1/t_events";
+                String url = ApiSetting.BaseAddress + "/api/v1/t_events";
                 t_events t_Events = SchedulesToEvents(eventsSchedules);
                 // Colours are converted to the stored format before serializing. Moving this after
                 // the SerializeObject call would send the unconverted colour.
@@ -151,7 +151,7 @@ namespace PeldeRel.Service
             {
 
                 // データセット
-                String baseUrl = "https://manage.cloudservice.example/api/api/v1/t_events";
+                String baseUrl = ApiSetting.BaseAddress + "/api/v1/t_events";
                 List<Dictionary<string, string>> array = new List<Dictionary<string, string>>();
                 foreach (int id in ids)
                 {
@@ -190,7 +190,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient client = new ExcuteHttpClient();
             try
             {
-                string workUrl = "https://manage.cloudservice.example/api/api/v1/t_events/google";
+                string workUrl = ApiSetting.BaseAddress + "/api/v1/t_events/google";
                 if (param.id > 0)
                 {
                     //update

@@ -35,7 +35,7 @@ namespace PeldeRel.Service
             try
             {
                 //見出名称取得
-                string url = "https://api.backend.example/api/api/v1/m_headline_names";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_headline_names";
 
                 // ※ 呼び出すAPIにより、パラメータが異なるので注意すること
                 Dictionary<string, string> condition = new Dictionary<string, string>();
@@ -94,7 +94,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = "https://api.backend.example/api/api/v1/m_headline_names";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_headline_names";
 
                 //送信データ
                 JArray jarray = new JArray();
@@ -212,7 +212,7 @@ namespace PeldeRel.Service
             {
                 // Deletes go to the same URL as loads and saves. The HTTP method and the body
                 // select the operation.
-                string url = "https://api.backend.example/api/api/v1/m_headline_names";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_headline_names";
 
                 //IDリストに変換
                 string jsonData = JsonConvert.SerializeObject(idList.Select(x => 

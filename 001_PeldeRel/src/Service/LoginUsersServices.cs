@@ -18,7 +18,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class LoginUsersServices 　: NotificationObject
     {
-        private const string URLRoot = "https://manage.cloudapp.example/api";
+        private static string URLRoot => ApiSetting.BaseAddress;
 
         //アプリケーションログの出力
         private static Logger Logger = LogManager.GetCurrentClassLogger();

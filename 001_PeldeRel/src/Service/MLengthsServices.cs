@@ -14,7 +14,7 @@ namespace PeldeRel.Service
     public class MLengthsServices : BaseService
     {
         #region URL定数
-        private const string URL = @"https://manage.cloudapp.example/api/api/v1/m_lengths";
+        private static string URL => ApiSetting.BaseAddress + @"/api/v1/m_lengths";
         #endregion
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace PeldeRel.Service
             {
                 // This URL duplicates the URL constant with a trailing "?". Changing one of them
                 // does not change the other.
-                var urlGet = @"https://manage.cloudapp.example/api/api/v1/m_lengths?";
+                var urlGet = ApiSetting.BaseAddress + @"/api/v1/m_lengths?";
                 var requestModel = new Dictionary<string, string>();
 
                 return await Task.FromResult(await xecuteHttpClient.GetDataListAsync(urlGet, requestModel, limit));

@@ -13,7 +13,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class MLoginUsersServices
     {
-        private const string URLRoot = "https://manage.cloudapp.example/api";
+        private static string URLRoot => ApiSetting.BaseAddress;
 
         /// <summary>
         /// ログインユーザー 取得

@@ -27,7 +27,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_numbering_settings";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_numbering_settings";
                 var snd = new Dictionary<string, string>();
                 // A limit of 0 is passed explicitly rather than null. How 0 is read, for example
                 // as "no limit", is up to ExcuteHttpClient.
@@ -55,7 +55,7 @@ namespace PeldeRel.Service
             var httpClient = new ExcuteHttpClient();
             try
             {
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_numbering_settings";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_numbering_settings";
                 var snd = new Dictionary<string, string>();
                 // The list is serialized as it is, with no filtering, so an empty list posts "[]".
                 var response = JsonConvert.SerializeObject(m_Numbering_Settings);

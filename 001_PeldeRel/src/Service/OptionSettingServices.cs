@@ -15,7 +15,7 @@ namespace PeldeRel.Service
     {
         #region 定数
 
-        private const string URL = @"https://manage.example/api/api/v1/m_option_settings";
+        private static string URL => ApiSetting.BaseAddress + @"/api/v1/m_option_settings";
 
         #endregion
 

@@ -37,7 +37,7 @@ namespace PeldeRel.Service
             try
             {
                 //自社情報取得
-                var url = "https://api.backend.example/api/api/v1/m_own_companies";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
 
                 // ※ 呼び出すAPIにより、パラメータが異なるので注意すること
                 return await Task.FromResult(await httpClient.GetDataListAsync(url));
@@ -75,7 +75,7 @@ namespace PeldeRel.Service
             try
             {
                 // URL先頭部分は固定
-                string url = "https://api.backend.example/api/api/v1/m_own_companies";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
 
                 //マスタキーが存在する場合はURL後ろにキーを付与する
                 if (param.id > 0)
@@ -281,7 +281,7 @@ namespace PeldeRel.Service
             try
             {
                 // URL先頭部分は固定
-                string url = "https://api.backend.example/api/api/v1/m_own_companies/google";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_own_companies/google";
 
                 //マスタキーが存在する場合はURL後ろにキーを付与する
                 if (param.id > 0)

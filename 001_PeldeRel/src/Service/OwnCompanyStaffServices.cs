@@ -20,7 +20,7 @@ namespace PeldeRel.Service
         /// <summary>
         /// 自社担当者情報マスタのURL
         /// </summary>
-        private const string URL = "https://api.backend.example/api/api/v1/m_own_company_staffs";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_own_company_staffs";
 
         /// <summary>
         /// 自社担当者情報マスタの取得処理
@@ -39,7 +39,7 @@ namespace PeldeRel.Service
             try
             {
                 // URL先頭部分は固定
-                string url = "https://api.backend.example/api/api/v1/m_own_company_staffs?";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_own_company_staffs?";
 
                 // The dictionary always holds a sort key. It defaults to staff_cd and is replaced
                 // when condition.sort is non-empty.
@@ -112,7 +112,7 @@ namespace PeldeRel.Service
             try
             {
                 // URL先頭部分は固定
-                string url = "https://api.backend.example/api/api/v1/m_own_company_staffs?";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_own_company_staffs?";
 
                 Dictionary<string, string> condition = new Dictionary<string, string>();
 

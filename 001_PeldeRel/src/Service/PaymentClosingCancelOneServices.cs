@@ -37,7 +37,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/m_suppliers/payment_closing_cancel_one";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/payment_closing_cancel_one";
                 var param = new Dictionary<string, string>();
                 var enumCon = new EnumDisplayNameConverter(typeof(ConditionTypes));
 
@@ -128,7 +128,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/t_payment_summaries/closing_cancel_one";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/closing_cancel_one";
 
                 // The JSON body is built by hand, so every key and bracket below must stay
                 // balanced. Each list becomes a JSON array of ints, and an empty list gives [].

@@ -41,7 +41,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/payment_closing_cancel";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/payment_closing_cancel";
 
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
@@ -102,7 +102,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/t_payment_summaries/closing_cancel";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/closing_cancel";
                 // The body is built by hand. With ids 3 and 7 the loop gives ",3,7", Substring(1)
                 // drops the leading comma, and the array becomes [3,7].
                 var json = "{\"m_supplier_id\":[";

@@ -40,7 +40,7 @@ namespace PeldeRel.Service
             {
 
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/payment_closing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/payment_closing_one";
 
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
@@ -120,7 +120,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/t_payment_summaries/closing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/closing_one";
                 // The body always has both arrays, and an empty list is sent as []. With purchases
                 // [1,2] and payments [] it reads {"t_purchase_base_id":[1,2], "payment_id":[],
                 // ...}.
@@ -181,7 +181,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/t_payment_summaries/closing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/closing_one";
                 var json = "{\"t_purchase_base_id\":[";
                 var idStr = "";
                 foreach (var id in idList)

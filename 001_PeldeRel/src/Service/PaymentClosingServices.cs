@@ -34,7 +34,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/m_suppliers/payment_closing";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/payment_closing";
                 var param = new Dictionary<string, string>();
                 var enumCon = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // Results are sorted by supplier_cd in ascending order.
@@ -95,7 +95,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var url = "https://manage.example/api/api/v1/t_payment_summaries/payment_closing";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/payment_closing";
 
                 Newtonsoft.Json.Linq.JArray ja = new Newtonsoft.Json.Linq.JArray();
 

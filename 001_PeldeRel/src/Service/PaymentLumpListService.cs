@@ -1,3 +1,4 @@
+using PeldeRel.Common;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;

@@ -27,7 +27,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient client = new ExcuteHttpClient();
             try
             {
-                string url = "https://manage.cloudservice.example/api/api/v1/m_prefectures";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_prefectures";
                 Dictionary<string, string> queryParam = new Dictionary<string, string>
                 {
                 };

@@ -16,7 +16,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class ProductsServices : BaseService
     {
-        private const string URL = "https://manage.api-host.example/api/api/v1/m_products";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_products";
 
         #region Public Methods
 

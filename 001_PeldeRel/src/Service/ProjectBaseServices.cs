@@ -27,7 +27,7 @@ namespace PeldeRel.Service
         /// Base query endpoint. It ends with "?", so methods that pass key/value pairs get a query
         /// string appended directly after it.
         /// </summary>
-        const string URL = "https://manage.cloudapp.example/api/api/v1/t_project_bases?";
+        static string URL => ApiSetting.BaseAddress + "/api/v1/t_project_bases?";
 
         /// <summary>
         /// 案件マスタ情報を取得
@@ -314,7 +314,7 @@ namespace PeldeRel.Service
             {
                 // Detail lookups use a path segment rather than the query endpoint, so no filters
                 // are sent.
-                var url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/detail/" + id;
+                var url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/detail/" + id;
 
                 return await Task.FromResult(await client.GetDataListAsync(url, null, 0, ""));
             }
@@ -377,7 +377,7 @@ namespace PeldeRel.Service
                 // Body is {"id":[1,2,...]} with numeric ids.
                 p.Add("id", ids);
 
-                var result = await Client.PostDataListAsync("https://manage.cloudapp.example/api/api/v1/t_project_bases/confirm_delete", JsonConvert.SerializeObject(p));
+                var result = await Client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_project_bases/confirm_delete", JsonConvert.SerializeObject(p));
                 if (result.StatusCode == 200)
                 {
                     return true;
@@ -459,7 +459,7 @@ namespace PeldeRel.Service
             {
                 // A null id leaves the URL ending in "/", because concatenating a null int? adds
                 // nothing.
-                var url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/" + id;
+                var url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/" + id;
                 //カテゴリを指定
                 var keyValues = new Dictionary<string, string>();
 
@@ -487,7 +487,7 @@ namespace PeldeRel.Service
             ApiResultModel response = new ApiResultModel();
             try
             {
-                var url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/" + id;
+                var url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/" + id;
                 //カテゴリを指定
                 var keyValues = new Dictionary<string, string>();
 
@@ -511,7 +511,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient client = new ExcuteHttpClient();
             try
             {
-                string url = "https://manage.cloudapp.example/api/api/v1/t_project_bases";//受注postAPI
+                string url = ApiSetting.BaseAddress + "/api/v1/t_project_bases";//受注postAPI
 
                 // An id above 0 posts to ".../t_project_bases/{id}" for an existing project; 0 or
                 // less posts to the collection URL as a new project.
@@ -555,11 +555,11 @@ namespace PeldeRel.Service
                 // same for both.
                 if (branch_number_copy_Flag)
                 {
-                    url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/same_project_branch_number_copy";
+                    url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/same_project_branch_number_copy";
                 }
                 else 
                 {
-                    url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/copy";
+                    url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/copy";
                 }
                 var keyValues = new Dictionary<string, int>();
                 keyValues.Add("id", id);
@@ -585,7 +585,7 @@ namespace PeldeRel.Service
             {
                 // All six values are posted as ints in one JSON object, so flag-like parameters
                 // such as isCostDeleteProcess travel as numbers, not booleans.
-                string url = "https://manage.cloudapp.example/api/api/v1/t_project_bases/internal_copy";
+                string url = ApiSetting.BaseAddress + "/api/v1/t_project_bases/internal_copy";
                 var keyValues = new Dictionary<string, int>();
                 keyValues.Add("id", id); //案件ID
                 keyValues.Add("isCostDeleteProcess", isCostDeleteProcess); //原価明細削除処理
@@ -625,7 +625,7 @@ namespace PeldeRel.Service
                 // A null amount or id becomes an empty string in the query, because ToString on an
                 // empty nullable returns "".
                 param.Add("amount", amount.ToString());
-                var url = "https://manage.cloudapp.example/api";
+                var url = ApiSetting.BaseAddress;
                 if (isProject)
                 {
                     url += "/api/v1/credit_limit_check";

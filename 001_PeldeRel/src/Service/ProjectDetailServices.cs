@@ -101,7 +101,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient apiClient = new ExcuteHttpClient();
             try
             {
-                var url = @"https://manage.salesapp.example/api/api/v1/project_slip_denpyo";
+                var url = ApiSetting.BaseAddress + @"/api/v1/project_slip_denpyo";
 
                 // A positive base_id addresses an existing slip (".../project_slip_denpyo/{id}").
                 // Zero or a negative value posts to the collection URL.
@@ -216,7 +216,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient apiClient = new ExcuteHttpClient();
             try
             {
-                var url = @"https://manage.salesapp.example/api/api/v1/t_project_slip_letters";
+                var url = ApiSetting.BaseAddress + @"/api/v1/t_project_slip_letters";
 
                 // A positive id addresses an existing letter. Otherwise the request posts to the
                 // collection URL.
@@ -263,7 +263,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient apiClient = new ExcuteHttpClient();
             try
             {
-                var url = @"https://manage.salesapp.example/api/api/v1/t_project_slip_cost_details/update_handover";
+                var url = ApiSetting.BaseAddress + @"/api/v1/t_project_slip_cost_details/update_handover";
 
                 var dList = new List<Dictionary<string, string>>();
 
@@ -319,7 +319,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient apiClient = new ExcuteHttpClient();
             try
             {
-                var url = @"https://manage.salesapp.example/api/api/v1/t_project_slip_order_history";
+                var url = ApiSetting.BaseAddress + @"/api/v1/t_project_slip_order_history";
 
                 // A positive id addresses an existing history row. Otherwise the request posts to
                 // the collection URL.
@@ -371,7 +371,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = @"https://manage.salesapp.example/api/api/v1/t_project_slip_order_history";
+                var url = ApiSetting.BaseAddress + @"/api/v1/t_project_slip_order_history";
 
                 var dicCondition = new Dictionary<string, string>();
                 // A condition value is the Equal operator's display name followed by the value.
@@ -407,7 +407,7 @@ namespace PeldeRel.Service
             var detail = new Dictionary<string, string>();
             try
             {
-                var url = @"https://manage.salesapp.example/api/api/v1/m_products/price";
+                var url = ApiSetting.BaseAddress + @"/api/v1/m_products/price";
 
                 var dicCondition = new Dictionary<string, string>();
 
@@ -509,7 +509,7 @@ namespace PeldeRel.Service
             {
                 // base_id is always in the path here, so this call always targets an existing
                 // record.
-                var url = @"https://manage.salesapp.example/api/api/v1/project_slip_denpyo/cost/" + base_id.ToString();
+                var url = ApiSetting.BaseAddress + @"/api/v1/project_slip_denpyo/cost/" + base_id.ToString();
                   
                 string uid = JsonConvert.SerializeObject(new Dictionary<string, string>() {
                     { "base_id",  base_id.ToString() },

@@ -35,7 +35,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/t_project_slip_cost_details";
+                var url = ApiSetting.BaseAddress + "/api/v1/t_project_slip_cost_details";
                 var param = new Dictionary<string, string>();
 
                 // 案件ID

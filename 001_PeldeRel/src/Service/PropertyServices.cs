@@ -22,7 +22,7 @@ namespace PeldeRel.Service
         /// Base address for list, create and batch delete. Single-record calls append "/{id}" to
         /// this path.
         /// </summary>
-        private const string URL = "https://manage.cloudapi.example/api/api/v1/m_properties";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_properties";
 
         /// <summary>
         /// API: 物件マスタ取得 m_propertiesApi/api/api/v1/m_properties
@@ -124,7 +124,7 @@ namespace PeldeRel.Service
 
                 // With an empty code no filter is added, and the call becomes a request for the
                 // whole list.
-                string str_url = "https://manage.cloudapi.example/api/api/v1/m_properties?";
+                string str_url = ApiSetting.BaseAddress + "/api/v1/m_properties?";
                 var dicParam = new Dictionary<string, string>();
 
                 if (!string.IsNullOrEmpty(property_code))
@@ -162,7 +162,7 @@ namespace PeldeRel.Service
             try
             {
                 // A path lookup with no query parameters, so null is passed for the dictionary.
-                string str_url = "https://manage.cloudapi.example/api/api/v1/m_properties/" + id.ToString();
+                string str_url = ApiSetting.BaseAddress + "/api/v1/m_properties/" + id.ToString();
                 result = await Task.FromResult(await helper.GetDataListAsync(str_url, null));
             }
             catch (Exception ex)

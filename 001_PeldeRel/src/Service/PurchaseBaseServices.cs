@@ -17,7 +17,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class PurchaseBaseServices : BaseService
     {
-        private const string URL = BaseUrl + "t_purchase_bases";
+        private static string URL => BaseUrl + "t_purchase_bases";
 
         /// <summary>
         /// 発注取得

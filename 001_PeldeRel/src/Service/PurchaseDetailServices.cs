@@ -110,7 +110,7 @@ namespace PeldeRel.Service
             try
             {
                 //==========postデータ作成=============
-                var postUrl = "https://manage.purchase-cloud.example/api/api/v1/purchase_slip_denpyo";
+                var postUrl = ApiSetting.BaseAddress + "/api/v1/purchase_slip_denpyo";
                 // A positive base_id makes the URL target the existing record, e.g.
                 // ".../purchase_slip_denpyo/15"; zero or less posts to the collection URL.
                 if (model.base_id > 0)
@@ -205,7 +205,7 @@ namespace PeldeRel.Service
             try
             {
                 //==========postデータ作成=============
-                var postUrl = "https://manage.purchase-cloud.example/api/api/v1/t_purchase_slip_letters";
+                var postUrl = ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_letters";
                 // A positive id makes the URL target the existing letter; otherwise a new one is
                 // posted.
                 if (model.id > 0)
@@ -258,7 +258,7 @@ namespace PeldeRel.Service
             {
                 //==========url問い合わせパラメータ作成=============
                 //urlは実際に表示している画面と適合させる必要あり、要注意。
-                var param = "https://manage.purchase-cloud.example/api/api/v1/m_products/price";
+                var param = ApiSetting.BaseAddress + "/api/v1/m_products/price";
                 Dictionary<string, string> dict = new Dictionary<string, string>();
                 // Each filter value is prefixed with the Equal condition marker, which is how the
                 // API reads query conditions.
@@ -346,7 +346,7 @@ namespace PeldeRel.Service
             {
                 //==========url問い合わせパラメータ作成=============
                 //urlは実際に表示している画面と適合させる必要あり、要注意。
-                var param = "https://manage.purchase-cloud.example/api/api/v1/t_purchase_slip_order_details/over_order_check";
+                var param = ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_order_details/over_order_check";
                 Dictionary<string, string> dict = new Dictionary<string, string>();
                 dict.Add("t_purchase_base_id", purchaseDetail.id.ToString());
                 JavaScriptSerializer js = new JavaScriptSerializer();

@@ -33,7 +33,7 @@ namespace PeldeRel.Service
             try
             {
                 //==========url問い合わせパラメータ作成=============
-                var getListUrl = "https://manage.purchase-cloud.example/api" + _URL;
+                var getListUrl = ApiSetting.BaseAddress + _URL;
                 Dictionary<string, string> dict = new Dictionary<string, string>();
                 if (param.target_ym_from != null)
                 {

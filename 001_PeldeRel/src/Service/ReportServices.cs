@@ -16,7 +16,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class ReportServices : BaseService
     {
-        private const string REQUEST_URL = "https://app.example/api";
+        private static string REQUEST_URL => ApiSetting.BaseAddress;
 
         /// <summary>
         /// Marks the given slip headers as issued. Only estimate (A1) and purchase order (I1)

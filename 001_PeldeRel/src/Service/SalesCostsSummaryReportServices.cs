@@ -14,7 +14,7 @@ namespace PeldeRel.Service
     public class SalesCostsSummaryReportServices
     {
         private static Logger _logger = LogManager.GetCurrentClassLogger();
-        const string REQUEST_URL = "https://app.example/api";
+        static string REQUEST_URL => ApiSetting.BaseAddress;
         const string _URL = "/api/v1/reports/R2";
 
 

@@ -16,7 +16,7 @@ namespace PeldeRel.Service
     public class SalesMonthlyReportServices
     {
         private static Logger _logger = LogManager.GetCurrentClassLogger();
-        const string REQUEST_URL = "https://app.example/api";
+        static string REQUEST_URL => ApiSetting.BaseAddress;
         const string _URL = "/api/v1/reports/U3";
 
 

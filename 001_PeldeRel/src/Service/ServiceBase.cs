@@ -24,7 +24,7 @@ namespace PeldeRel.Service
     public class ServiceBase
     {
         protected static Logger _logger = LogManager.GetCurrentClassLogger();
-        private const string REQUEST_URL = "https://app.example/api";
+        private static string REQUEST_URL => ApiSetting.BaseAddress;
 
         #region 汎用
         /// <summary>

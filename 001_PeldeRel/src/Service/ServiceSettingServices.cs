@@ -19,7 +19,7 @@ namespace PeldeRel.Service
         /// Single endpoint for the service settings list; the request carries no filter, sort or
         /// limit.
         /// </summary>
-        private const string URL = "https://manage.portal.example/api/api/v1/m_service_settings";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_service_settings";
 
         /// <summary>
         /// サービス利用設定一覧　GetAPI

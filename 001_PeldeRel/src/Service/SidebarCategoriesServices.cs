@@ -31,7 +31,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = @"https://manage.salesapp.example/api/api/v1/m_sidebar_categories";
+                var url = ApiSetting.BaseAddress + @"/api/v1/m_sidebar_categories";
 
 
                 // No conditions are passed, so the whole sidebar category master is requested.

@@ -16,8 +16,8 @@ namespace PeldeRel.Service
     public class SlipTemplateServices : BaseService
     {
         #region URL定義
-        private const string URL1 = "https://manage.salesapp.example/api/api/v1/t_project_slip_template";
-        private const string URL2 = "https://manage.salesapp.example/api/api/v1/t_purchase_slip_template";
+        private static string URL1 => ApiSetting.BaseAddress + "/api/v1/t_project_slip_template";
+        private static string URL2 => ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_template";
         #endregion
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace PeldeRel.Service
             var list = new ApiResultModel();
             try
             {
-                var url = "https://manage.example/api/api/v1/summaries/first";
+                var url = ApiSetting.BaseAddress + "/api/v1/summaries/first";
 
                 var param4get = new Dictionary<string, string>();
 

@@ -35,7 +35,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/m_supplier_product_price_rates";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_supplier_product_price_rates";
                 var param4get = new Dictionary<string, string>();
 
                 // type_id is always sent as a filter, even when it is 0.
@@ -129,7 +129,7 @@ namespace PeldeRel.Service
             try
             {
 
-                var url = "https://manage.example/api/api/v1/m_supplier_product_price_rates";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_supplier_product_price_rates";
                 var param4get = new List<Dictionary<string, object>>();
                 string json = "[";
 

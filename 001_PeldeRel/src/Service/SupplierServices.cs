@@ -35,7 +35,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers?";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers?";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 // Flag 2 selects records with the supplier flag set; every other value, including
                 // the default 1, selects customers.
@@ -79,7 +79,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers/" + id;
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers/" + id;
                 
                 // 指定したIDのデータを返す
                 return await Task.FromResult<ApiResultModel>(await client.GetDataListAsync(URI, null));
@@ -111,7 +111,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers?";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers?";
 
                 Dictionary<string, string> dic = new Dictionary<string, string>(); ;
 
@@ -231,7 +231,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers?";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers?";
 
                 Dictionary<string, string> dic = new Dictionary<string, string>(); ;
 
@@ -381,7 +381,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Delete + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers?";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers?";
 
                 //変換用リスト
                 List<Dictionary<string, string>> tmpList = new List<Dictionary<string, string>>();
@@ -438,7 +438,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Post + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers";
 
                 //更新時
                 if (model.id > 0)
@@ -509,13 +509,13 @@ namespace PeldeRel.Service
             {
                 // All four usage tables are queried in turn with the same supplier id filter; the
                 // record counts as in use if any of them returns rows.
-                URI = "https://service.example/api/api/v1/t_project_bases";
+                URI = ApiSetting.BaseAddress + "/api/v1/t_project_bases";
                 ApiResultModel resultProj = await client.GetDataListAsync(URI, dic);
-                URI = "https://service.example/api/api/v1/t_purchase_bases";
+                URI = ApiSetting.BaseAddress + "/api/v1/t_purchase_bases";
                 ApiResultModel resultPurc = await client.GetDataListAsync(URI, dic);
-                URI = "https://service.example/api/api/v1/t_deposits";
+                URI = ApiSetting.BaseAddress + "/api/v1/t_deposits";
                 ApiResultModel resultDep = await client.GetDataListAsync(URI, dic);
-                URI = "https://service.example/api/api/v1/t_payment_lumps";
+                URI = ApiSetting.BaseAddress + "/api/v1/t_payment_lumps";
                 ApiResultModel resultLump = await client.GetDataListAsync(URI, dic);
 
                 // Only a successful status with a non-empty array counts as a hit. An error status
@@ -566,7 +566,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers/code/" + supplier_cd;
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers/code/" + supplier_cd;
                 Dictionary<string, string> dic = new Dictionary<string, string>();
 
                 // 指定したコードのデータを返す
@@ -630,7 +630,7 @@ namespace PeldeRel.Service
             try
             {
                 //Httpメソッド:Get + APIのURI
-                string URI = "https://service.example/api/api/v1/m_suppliers/get_closing_dates";
+                string URI = ApiSetting.BaseAddress + "/api/v1/m_suppliers/get_closing_dates";
                 Dictionary<string, string> dic = new Dictionary<string, string>();
 
                 PeldeRel.Helpers.ExcuteHttpClient client = new PeldeRel.Helpers.ExcuteHttpClient();

@@ -15,7 +15,7 @@ namespace PeldeRel.Service
     /// </summary>
     public class SupplierStaffsServices:BaseService
     {
-        private const string URL = ApiUri.BaseUri + "m_supplier_staffs";
+        private static string URL => ApiUri.BaseUri + "m_supplier_staffs";
 
         /// <summary>
         /// 仕入先担当者一覧情報取得

@@ -38,7 +38,7 @@ namespace PeldeRel.Service
                 // Every filter below goes into a dictionary of query parameters, and each value is
                 // prefixed with the display name of a ConditionTypes member, so the operator
                 // travels inside the value itself.
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_supplier_variety_rates";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_supplier_variety_rates";
 
                 var snd = new Dictionary<string, string>();
                 // type_id is always sent, even when it is zero, so every request is narrowed to
@@ -133,7 +133,7 @@ namespace PeldeRel.Service
             var httpClient = new ExcuteHttpClient();
             try
             {
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_supplier_variety_rates";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_supplier_variety_rates";
 
                 // The JSON array is built by hand. Rows with m_supplier_id or m_variety_id of 0
                 // are skipped, so an input with no complete rows posts "[]".

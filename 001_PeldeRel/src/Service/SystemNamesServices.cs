@@ -20,7 +20,7 @@ namespace PeldeRel.Service
     public class SystemNamesServices : BaseService
     {
         /// <summary>API URL</summary>
-        private const string URL = "https://manage.cloudservice.example/api/api/v1/m_system_names";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_system_names";
 
         #region <<GET>>
 

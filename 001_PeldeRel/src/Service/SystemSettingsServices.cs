@@ -28,7 +28,7 @@ namespace PeldeRel.Service
             var result = new ApiResultModel();
             try
             {
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_system_settings";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_system_settings";
                 var snd = new Dictionary<string, string>();
                 // An empty parameter dictionary fetches every system setting row, with no filter
                 // and the client's default limit.
@@ -55,7 +55,7 @@ namespace PeldeRel.Service
             Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
             try
             {
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_system_settings";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_system_settings";
                 var snd = new Dictionary<string, string>();
                 var httpClient = new ExcuteHttpClient();
                 // By default the whole settings object is serialized and posted.
@@ -141,7 +141,7 @@ namespace PeldeRel.Service
             {
                 // The department flag has its own update endpoint, and the whole settings object
                 // is posted to it.
-                var apiurl = $"https://manage.cloudsales.example/api/api/v1/m_system_settings/update_department_flag";
+                var apiurl = ApiSetting.BaseAddress + $"/api/v1/m_system_settings/update_department_flag";
                 // snd is not used by this call.
                 var snd = new Dictionary<string, string>();
                 var json = JsonConvert.SerializeObject(m_System_settings);

@@ -47,7 +47,7 @@ namespace PeldeRel.Service
             {
                 // The local url shadows the class constant, so the constant has to be named
                 // through the type.
-                string url = "https://manage.cloudservice.example/api" + TaxServices.url;
+                string url = ApiSetting.BaseAddress + TaxServices.url;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
 
                 // The parameter dictionary stays empty, so only limit and sort shape this query.
@@ -81,7 +81,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = "https://manage.cloudservice.example/api" + TaxServices.url;
+                string url = ApiSetting.BaseAddress + TaxServices.url;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
 
                 // Each date filter is added only when it is given and uses the Equal condition
@@ -150,7 +150,7 @@ namespace PeldeRel.Service
 
             try
             {
-                string url = "https://manage.cloudservice.example/api" + TaxServices.url;
+                string url = ApiSetting.BaseAddress + TaxServices.url;
                 var models = from x in param select new { id = x };
                 string body = JsonConvert.SerializeObject(models);
 
@@ -194,7 +194,7 @@ namespace PeldeRel.Service
             try
             {
                 // The path is written out in full here rather than taken from the url constant.
-                var url = "https://manage.cloudservice.example/api" + string.Format("/api/v1/m_taxs/{0}", id);
+                var url = ApiSetting.BaseAddress + string.Format("/api/v1/m_taxs/{0}", id);
 
                 return await Task.FromResult(await excuteHttpClient.GetDataListAsync(url));
 
@@ -233,7 +233,7 @@ namespace PeldeRel.Service
 
             try
             {
-                var url = "https://manage.cloudservice.example/api" + "/api/v1/m_taxs";
+                var url = ApiSetting.BaseAddress + "/api/v1/m_taxs";
 
                 // With an id above zero the id is added to the path, for example ".../m_taxs/4";
                 // otherwise the post goes to the collection.

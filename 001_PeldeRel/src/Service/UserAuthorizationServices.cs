@@ -47,7 +47,7 @@ namespace PeldeRel.Service
                 if (IsLogin)
                 {
                     //トークン取得
-                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://manage.cloudservice.example/api", outputLoginLog);
+                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, ApiSetting.BaseAddress, outputLoginLog);
 
                     if (result.Result == null)
                     {
@@ -167,7 +167,7 @@ namespace PeldeRel.Service
                 if (IsLogin)
                 {
                     //トークン取得
-                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://manage.cloudservice.example/api", outputLoginLog);
+                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, ApiSetting.BaseAddress, outputLoginLog);
 
                     if (result.Result == null)
                     {

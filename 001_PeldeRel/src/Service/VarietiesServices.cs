@@ -18,7 +18,7 @@ namespace PeldeRel.Service
     public class VarietiesServices : BaseService
     {
         /// <summary>API URL</summary>
-        private const string URL = "https://manage.cloudservice.example/api/api/v1/m_varieties";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_varieties";
 
         #region <<GET>>
 

@@ -16,10 +16,10 @@ namespace PeldeRel.Service
         {
             try
             {
-                var LogInToken = await WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://manage.cloudservice.example/api", false);
+                var LogInToken = await WebApi.GetToken(WebApi.UserId, WebApi.PassWord, ApiSetting.BaseAddress, false);
                 Task.WaitAll();
 
-                var client = new RestClient("https://manage.cloudservice.example/api/api/v1/m_versions" + "/" + id);
+                var client = new RestClient(ApiSetting.BaseAddress + "/api/v1/m_versions" + "/" + id);
                 var request = new RestRequest(Method.GET);
                 request.AddHeader("authorization", "Bearer " + LogInToken.access_token);
                 request.AddHeader("cache-control", "no-cache");

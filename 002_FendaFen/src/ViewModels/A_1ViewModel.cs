@@ -360,7 +360,7 @@ namespace FendaFen.ViewModels
                         File.Move(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s1), Path.Combine(s3, s1));
                     }
                     System.Net.WebClient wc = new System.Net.WebClient();
-                    wc.DownloadFile("https://manage.example/api/System.IO.Compression.dll", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s1));
+                    wc.DownloadFile(ApiSetting.BaseAddress + "/System.IO.Compression.dll", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s1));
                 }
                 if (!File.Exists(Path.Combine(s3, s2)))
                 {
@@ -369,7 +369,7 @@ namespace FendaFen.ViewModels
                         File.Move(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s2), Path.Combine(s3, s2));
                     }
                     System.Net.WebClient wc = new System.Net.WebClient();
-                    wc.DownloadFile("https://manage.example/api/Spire.Pdf.dll", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s2));
+                    wc.DownloadFile(ApiSetting.BaseAddress + "/Spire.Pdf.dll", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s2));
                 }
                 return;
             }));
