@@ -195,4 +195,25 @@ namespace PeldeRel.Models
         [JsonIgnore]
         public DateTime? RecentAccountPayableDate = null;
     }
+
+    /// <summary>
+    /// 支払締消し対象（取引先単位）
+    /// </summary>
+    public class PaymentClosingCancel : PaymentClosing
+    {
+        private int? _m_supplier_id;
+        /// <summary>
+        /// 仕入先ID
+        /// </summary>
+        public int? m_supplier_id
+        {
+            get { return _m_supplier_id; }
+            set
+            {
+                if (_m_supplier_id == value) return;
+                _m_supplier_id = value;
+                RaisePropertyChanged();
+            }
+        }
+    }
 }

@@ -1,0 +1,973 @@
+using System;
+using System.Collections.Generic;
+using Livet;
+using PeldeRel.Models;
+
+namespace PeldeRel.Models.Conditions
+{
+    /// <summary>
+    /// 商品価格表の入力条件
+    /// </summary>
+    public class m_product_price_matrixesCondition : m_product_price_matrixes
+    {
+        private string _col_item_name1;
+        public string col_item_name1
+        {
+            get { return _col_item_name1; }
+            set
+            {
+                if (_col_item_name1 == value) return;
+                _col_item_name1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name2;
+        public string col_item_name2
+        {
+            get { return _col_item_name2; }
+            set
+            {
+                if (_col_item_name2 == value) return;
+                _col_item_name2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name3;
+        public string col_item_name3
+        {
+            get { return _col_item_name3; }
+            set
+            {
+                if (_col_item_name3 == value) return;
+                _col_item_name3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name4;
+        public string col_item_name4
+        {
+            get { return _col_item_name4; }
+            set
+            {
+                if (_col_item_name4 == value) return;
+                _col_item_name4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name5;
+        public string col_item_name5
+        {
+            get { return _col_item_name5; }
+            set
+            {
+                if (_col_item_name5 == value) return;
+                _col_item_name5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name6;
+        public string col_item_name6
+        {
+            get { return _col_item_name6; }
+            set
+            {
+                if (_col_item_name6 == value) return;
+                _col_item_name6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name7;
+        public string col_item_name7
+        {
+            get { return _col_item_name7; }
+            set
+            {
+                if (_col_item_name7 == value) return;
+                _col_item_name7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _col_item_name8;
+        public string col_item_name8
+        {
+            get { return _col_item_name8; }
+            set
+            {
+                if (_col_item_name8 == value) return;
+                _col_item_name8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row1_1;
+        public string row1_1
+        {
+            get { return _row1_1; }
+            set
+            {
+                if (_row1_1 == value) return;
+                _row1_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_2;
+        public decimal? row1_2
+        {
+            get { return _row1_2; }
+            set
+            {
+                if (_row1_2 == value) return;
+                _row1_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_3;
+        public decimal? row1_3
+        {
+            get { return _row1_3; }
+            set
+            {
+                if (_row1_3 == value) return;
+                _row1_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_4;
+        public decimal? row1_4
+        {
+            get { return _row1_4; }
+            set
+            {
+                if (_row1_4 == value) return;
+                _row1_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_5;
+        public decimal? row1_5
+        {
+            get { return _row1_5; }
+            set
+            {
+                if (_row1_5 == value) return;
+                _row1_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_6;
+        public decimal? row1_6
+        {
+            get { return _row1_6; }
+            set
+            {
+                if (_row1_6 == value) return;
+                _row1_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_7;
+        public decimal? row1_7
+        {
+            get { return _row1_7; }
+            set
+            {
+                if (_row1_7 == value) return;
+                _row1_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_8;
+        public decimal? row1_8
+        {
+            get { return _row1_8; }
+            set
+            {
+                if (_row1_8 == value) return;
+                _row1_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row2_1;
+        public string row2_1
+        {
+            get { return _row2_1; }
+            set
+            {
+                if (_row2_1 == value) return;
+                _row2_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_2;
+        public decimal? row2_2
+        {
+            get { return _row2_2; }
+            set
+            {
+                if (_row2_2 == value) return;
+                _row2_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_3;
+        public decimal? row2_3
+        {
+            get { return _row2_3; }
+            set
+            {
+                if (_row2_3 == value) return;
+                _row2_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_4;
+        public decimal? row2_4
+        {
+            get { return _row2_4; }
+            set
+            {
+                if (_row2_4 == value) return;
+                _row2_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_5;
+        public decimal? row2_5
+        {
+            get { return _row2_5; }
+            set
+            {
+                if (_row2_5 == value) return;
+                _row2_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_6;
+        public decimal? row2_6
+        {
+            get { return _row2_6; }
+            set
+            {
+                if (_row2_6 == value) return;
+                _row2_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_7;
+        public decimal? row2_7
+        {
+            get { return _row2_7; }
+            set
+            {
+                if (_row2_7 == value) return;
+                _row2_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_8;
+        public decimal? row2_8
+        {
+            get { return _row2_8; }
+            set
+            {
+                if (_row2_8 == value) return;
+                _row2_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row3_1;
+        public string row3_1
+        {
+            get { return _row3_1; }
+            set
+            {
+                if (_row3_1 == value) return;
+                _row3_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_2;
+        public decimal? row3_2
+        {
+            get { return _row3_2; }
+            set
+            {
+                if (_row3_2 == value) return;
+                _row3_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_3;
+        public decimal? row3_3
+        {
+            get { return _row3_3; }
+            set
+            {
+                if (_row3_3 == value) return;
+                _row3_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_4;
+        public decimal? row3_4
+        {
+            get { return _row3_4; }
+            set
+            {
+                if (_row3_4 == value) return;
+                _row3_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_5;
+        public decimal? row3_5
+        {
+            get { return _row3_5; }
+            set
+            {
+                if (_row3_5 == value) return;
+                _row3_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_6;
+        public decimal? row3_6
+        {
+            get { return _row3_6; }
+            set
+            {
+                if (_row3_6 == value) return;
+                _row3_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_7;
+        public decimal? row3_7
+        {
+            get { return _row3_7; }
+            set
+            {
+                if (_row3_7 == value) return;
+                _row3_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_8;
+        public decimal? row3_8
+        {
+            get { return _row3_8; }
+            set
+            {
+                if (_row3_8 == value) return;
+                _row3_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row4_1;
+        public string row4_1
+        {
+            get { return _row4_1; }
+            set
+            {
+                if (_row4_1 == value) return;
+                _row4_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_2;
+        public decimal? row4_2
+        {
+            get { return _row4_2; }
+            set
+            {
+                if (_row4_2 == value) return;
+                _row4_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_3;
+        public decimal? row4_3
+        {
+            get { return _row4_3; }
+            set
+            {
+                if (_row4_3 == value) return;
+                _row4_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_4;
+        public decimal? row4_4
+        {
+            get { return _row4_4; }
+            set
+            {
+                if (_row4_4 == value) return;
+                _row4_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_5;
+        public decimal? row4_5
+        {
+            get { return _row4_5; }
+            set
+            {
+                if (_row4_5 == value) return;
+                _row4_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_6;
+        public decimal? row4_6
+        {
+            get { return _row4_6; }
+            set
+            {
+                if (_row4_6 == value) return;
+                _row4_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_7;
+        public decimal? row4_7
+        {
+            get { return _row4_7; }
+            set
+            {
+                if (_row4_7 == value) return;
+                _row4_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_8;
+        public decimal? row4_8
+        {
+            get { return _row4_8; }
+            set
+            {
+                if (_row4_8 == value) return;
+                _row4_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row5_1;
+        public string row5_1
+        {
+            get { return _row5_1; }
+            set
+            {
+                if (_row5_1 == value) return;
+                _row5_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_2;
+        public decimal? row5_2
+        {
+            get { return _row5_2; }
+            set
+            {
+                if (_row5_2 == value) return;
+                _row5_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_3;
+        public decimal? row5_3
+        {
+            get { return _row5_3; }
+            set
+            {
+                if (_row5_3 == value) return;
+                _row5_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_4;
+        public decimal? row5_4
+        {
+            get { return _row5_4; }
+            set
+            {
+                if (_row5_4 == value) return;
+                _row5_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_5;
+        public decimal? row5_5
+        {
+            get { return _row5_5; }
+            set
+            {
+                if (_row5_5 == value) return;
+                _row5_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_6;
+        public decimal? row5_6
+        {
+            get { return _row5_6; }
+            set
+            {
+                if (_row5_6 == value) return;
+                _row5_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_7;
+        public decimal? row5_7
+        {
+            get { return _row5_7; }
+            set
+            {
+                if (_row5_7 == value) return;
+                _row5_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_8;
+        public decimal? row5_8
+        {
+            get { return _row5_8; }
+            set
+            {
+                if (_row5_8 == value) return;
+                _row5_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row6_1;
+        public string row6_1
+        {
+            get { return _row6_1; }
+            set
+            {
+                if (_row6_1 == value) return;
+                _row6_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_2;
+        public decimal? row6_2
+        {
+            get { return _row6_2; }
+            set
+            {
+                if (_row6_2 == value) return;
+                _row6_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_3;
+        public decimal? row6_3
+        {
+            get { return _row6_3; }
+            set
+            {
+                if (_row6_3 == value) return;
+                _row6_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_4;
+        public decimal? row6_4
+        {
+            get { return _row6_4; }
+            set
+            {
+                if (_row6_4 == value) return;
+                _row6_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_5;
+        public decimal? row6_5
+        {
+            get { return _row6_5; }
+            set
+            {
+                if (_row6_5 == value) return;
+                _row6_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_6;
+        public decimal? row6_6
+        {
+            get { return _row6_6; }
+            set
+            {
+                if (_row6_6 == value) return;
+                _row6_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_7;
+        public decimal? row6_7
+        {
+            get { return _row6_7; }
+            set
+            {
+                if (_row6_7 == value) return;
+                _row6_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_8;
+        public decimal? row6_8
+        {
+            get { return _row6_8; }
+            set
+            {
+                if (_row6_8 == value) return;
+                _row6_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row7_1;
+        public string row7_1
+        {
+            get { return _row7_1; }
+            set
+            {
+                if (_row7_1 == value) return;
+                _row7_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_2;
+        public decimal? row7_2
+        {
+            get { return _row7_2; }
+            set
+            {
+                if (_row7_2 == value) return;
+                _row7_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_3;
+        public decimal? row7_3
+        {
+            get { return _row7_3; }
+            set
+            {
+                if (_row7_3 == value) return;
+                _row7_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_4;
+        public decimal? row7_4
+        {
+            get { return _row7_4; }
+            set
+            {
+                if (_row7_4 == value) return;
+                _row7_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_5;
+        public decimal? row7_5
+        {
+            get { return _row7_5; }
+            set
+            {
+                if (_row7_5 == value) return;
+                _row7_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_6;
+        public decimal? row7_6
+        {
+            get { return _row7_6; }
+            set
+            {
+                if (_row7_6 == value) return;
+                _row7_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_7;
+        public decimal? row7_7
+        {
+            get { return _row7_7; }
+            set
+            {
+                if (_row7_7 == value) return;
+                _row7_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_8;
+        public decimal? row7_8
+        {
+            get { return _row7_8; }
+            set
+            {
+                if (_row7_8 == value) return;
+                _row7_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row8_1;
+        public string row8_1
+        {
+            get { return _row8_1; }
+            set
+            {
+                if (_row8_1 == value) return;
+                _row8_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_2;
+        public decimal? row8_2
+        {
+            get { return _row8_2; }
+            set
+            {
+                if (_row8_2 == value) return;
+                _row8_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_3;
+        public decimal? row8_3
+        {
+            get { return _row8_3; }
+            set
+            {
+                if (_row8_3 == value) return;
+                _row8_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_4;
+        public decimal? row8_4
+        {
+            get { return _row8_4; }
+            set
+            {
+                if (_row8_4 == value) return;
+                _row8_4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_5;
+        public decimal? row8_5
+        {
+            get { return _row8_5; }
+            set
+            {
+                if (_row8_5 == value) return;
+                _row8_5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_6;
+        public decimal? row8_6
+        {
+            get { return _row8_6; }
+            set
+            {
+                if (_row8_6 == value) return;
+                _row8_6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_7;
+        public decimal? row8_7
+        {
+            get { return _row8_7; }
+            set
+            {
+                if (_row8_7 == value) return;
+                _row8_7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_8;
+        public decimal? row8_8
+        {
+            get { return _row8_8; }
+            set
+            {
+                if (_row8_8 == value) return;
+                _row8_8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name1;
+        public string row_item_name1
+        {
+            get { return _row_item_name1; }
+            set
+            {
+                if (_row_item_name1 == value) return;
+                _row_item_name1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name2;
+        public string row_item_name2
+        {
+            get { return _row_item_name2; }
+            set
+            {
+                if (_row_item_name2 == value) return;
+                _row_item_name2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name3;
+        public string row_item_name3
+        {
+            get { return _row_item_name3; }
+            set
+            {
+                if (_row_item_name3 == value) return;
+                _row_item_name3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name4;
+        public string row_item_name4
+        {
+            get { return _row_item_name4; }
+            set
+            {
+                if (_row_item_name4 == value) return;
+                _row_item_name4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name5;
+        public string row_item_name5
+        {
+            get { return _row_item_name5; }
+            set
+            {
+                if (_row_item_name5 == value) return;
+                _row_item_name5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name6;
+        public string row_item_name6
+        {
+            get { return _row_item_name6; }
+            set
+            {
+                if (_row_item_name6 == value) return;
+                _row_item_name6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name7;
+        public string row_item_name7
+        {
+            get { return _row_item_name7; }
+            set
+            {
+                if (_row_item_name7 == value) return;
+                _row_item_name7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _row_item_name8;
+        public string row_item_name8
+        {
+            get { return _row_item_name8; }
+            set
+            {
+                if (_row_item_name8 == value) return;
+                _row_item_name8 = value;
+                RaisePropertyChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,1051 @@
+using System;
+using System.Collections.Generic;
+using Livet;
+using PeldeRel.Models;
+
+namespace PeldeRel.Models.Conditions
+{
+    /// <summary>
+    /// 商品マスタの検索・入力条件
+    /// </summary>
+    public class m_productsCondition : NotificationObject
+    {
+        private decimal? _average_productivity_rate;
+        /// <summary>
+        /// 平均生産性
+        /// </summary>
+        public decimal? average_productivity_rate
+        {
+            get { return _average_productivity_rate; }
+            set
+            {
+                if (_average_productivity_rate == value) return;
+                _average_productivity_rate = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _bb_case_quantity;
+        /// <summary>
+        /// 巾木-ケ-ス入り数（枚/ケース）
+        /// </summary>
+        public decimal? bb_case_quantity
+        {
+            get { return _bb_case_quantity; }
+            set
+            {
+                if (_bb_case_quantity == value) return;
+                _bb_case_quantity = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _bb_cutting_allowance;
+        /// <summary>
+        /// 巾木-切り代
+        /// </summary>
+        public decimal? bb_cutting_allowance
+        {
+            get { return _bb_cutting_allowance; }
+            set
+            {
+                if (_bb_cutting_allowance == value) return;
+                _bb_cutting_allowance = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _bb_effective_width;
+        /// <summary>
+        /// 巾木-有効巾
+        /// </summary>
+        public decimal? bb_effective_width
+        {
+            get { return _bb_effective_width; }
+            set
+            {
+                if (_bb_effective_width == value) return;
+                _bb_effective_width = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cost_unit_price_material;
+        /// <summary>
+        /// 原価単価_材料費
+        /// </summary>
+        public decimal? cost_unit_price_material
+        {
+            get { return _cost_unit_price_material; }
+            set
+            {
+                if (_cost_unit_price_material == value) return;
+                _cost_unit_price_material = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cost_unit_price_other;
+        /// <summary>
+        /// 原価単価_その他
+        /// </summary>
+        public decimal? cost_unit_price_other
+        {
+            get { return _cost_unit_price_other; }
+            set
+            {
+                if (_cost_unit_price_other == value) return;
+                _cost_unit_price_other = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cost_unit_price_work;
+        /// <summary>
+        /// 原価単価_労務費
+        /// </summary>
+        public decimal? cost_unit_price_work
+        {
+            get { return _cost_unit_price_work; }
+            set
+            {
+                if (_cost_unit_price_work == value) return;
+                _cost_unit_price_work = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cr_buy_unit;
+        /// <summary>
+        /// クロス-購入単位
+        /// </summary>
+        public decimal? cr_buy_unit
+        {
+            get { return _cr_buy_unit; }
+            set
+            {
+                if (_cr_buy_unit == value) return;
+                _cr_buy_unit = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cr_cutting_allowance;
+        /// <summary>
+        /// クロス-切り代
+        /// </summary>
+        public decimal? cr_cutting_allowance
+        {
+            get { return _cr_cutting_allowance; }
+            set
+            {
+                if (_cr_cutting_allowance == value) return;
+                _cr_cutting_allowance = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cr_effective_width;
+        /// <summary>
+        /// クロス-有効巾
+        /// </summary>
+        public decimal? cr_effective_width
+        {
+            get { return _cr_effective_width; }
+            set
+            {
+                if (_cr_effective_width == value) return;
+                _cr_effective_width = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _cr_repeat;
+        /// <summary>
+        /// クロス-リピート
+        /// </summary>
+        public decimal? cr_repeat
+        {
+            get { return _cr_repeat; }
+            set
+            {
+                if (_cr_repeat == value) return;
+                _cr_repeat = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _created_at;
+        /// <summary>
+        /// 登録ï
+        /// </summary>
+        public DateTime? created_at
+        {
+            get { return _created_at; }
+            set
+            {
+                if (_created_at == value) return;
+                _created_at = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _discontinued_flag;
+        public byte? discontinued_flag
+        {
+            get { return _discontinued_flag; }
+            set
+            {
+                if (_discontinued_flag == value) return;
+                _discontinued_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _discontinued_flagChecked;
+        public bool discontinued_flagChecked
+        {
+            get { return _discontinued_flagChecked; }
+            set
+            {
+                if (_discontinued_flagChecked == value) return;
+                _discontinued_flagChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _IsChanged;
+        public bool IsChanged
+        {
+            get { return _IsChanged; }
+            set
+            {
+                if (_IsChanged == value) return;
+                _IsChanged = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _jan_code;
+        public string jan_code
+        {
+            get { return _jan_code; }
+            set
+            {
+                if (_jan_code == value) return;
+                _jan_code = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private Conditions.m_product_price_matrixesCondition _m_product_price_matrix;
+        public Conditions.m_product_price_matrixesCondition m_product_price_matrix
+        {
+            get { return _m_product_price_matrix; }
+            set
+            {
+                if (_m_product_price_matrix == value) return;
+                _m_product_price_matrix = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_variety_id;
+        /// <summary>
+        /// 品種ID
+        /// </summary>
+        public int? m_variety_id
+        {
+            get { return _m_variety_id; }
+            set
+            {
+                if (_m_variety_id == value) return;
+                _m_variety_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _main_registrationChecked;
+        public bool main_registrationChecked
+        {
+            get { return _main_registrationChecked; }
+            set
+            {
+                if (_main_registrationChecked == value) return;
+                _main_registrationChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _maker_cd;
+        /// <summary>
+        /// メーカーコード
+        /// </summary>
+        public string maker_cd
+        {
+            get { return _maker_cd; }
+            set
+            {
+                if (_maker_cd == value) return;
+                _maker_cd = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _maker_id;
+        public string maker_id
+        {
+            get { return _maker_id; }
+            set
+            {
+                if (_maker_id == value) return;
+                _maker_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _maker_name;
+        /// <summary>
+        /// メーカー名称
+        /// </summary>
+        public string maker_name
+        {
+            get { return _maker_name; }
+            set
+            {
+                if (_maker_name == value) return;
+                _maker_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _minimum_order_quantity;
+        public decimal? minimum_order_quantity
+        {
+            get { return _minimum_order_quantity; }
+            set
+            {
+                if (_minimum_order_quantity == value) return;
+                _minimum_order_quantity = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _order_data_flag;
+        /// <summary>
+        /// 発注書保存フラグ
+        /// </summary>
+        public byte? order_data_flag
+        {
+            get { return _order_data_flag; }
+            set
+            {
+                if (_order_data_flag == value) return;
+                _order_data_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _order_data_flagChecked;
+        public bool order_data_flagChecked
+        {
+            get { return _order_data_flagChecked; }
+            set
+            {
+                if (_order_data_flagChecked == value) return;
+                _order_data_flagChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private Int16? _over_order_alert_flag;
+        /// <summary>
+        /// 発注超過警告フラグ
+        /// </summary>
+        public Int16? over_order_alert_flag
+        {
+            get { return _over_order_alert_flag; }
+            set
+            {
+                if (_over_order_alert_flag == value) return;
+                _over_order_alert_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _over_order_alert_flagChecked;
+        public bool over_order_alert_flagChecked
+        {
+            get { return _over_order_alert_flagChecked; }
+            set
+            {
+                if (_over_order_alert_flagChecked == value) return;
+                _over_order_alert_flagChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _product_abbreviation;
+        public string product_abbreviation
+        {
+            get { return _product_abbreviation; }
+            set
+            {
+                if (_product_abbreviation == value) return;
+                _product_abbreviation = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _product_cd;
+        /// <summary>
+        /// 商品コード
+        /// </summary>
+        public string product_cd
+        {
+            get { return _product_cd; }
+            set
+            {
+                if (_product_cd == value) return;
+                _product_cd = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _product_kana;
+        public string product_kana
+        {
+            get { return _product_kana; }
+            set
+            {
+                if (_product_kana == value) return;
+                _product_kana = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _product_name;
+        /// <summary>
+        /// 商品名
+        /// </summary>
+        public string product_name
+        {
+            get { return _product_name; }
+            set
+            {
+                if (_product_name == value) return;
+                _product_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _products_aggregation_category1;
+        public string products_aggregation_category1
+        {
+            get { return _products_aggregation_category1; }
+            set
+            {
+                if (_products_aggregation_category1 == value) return;
+                _products_aggregation_category1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _products_aggregation_category1_name;
+        public string products_aggregation_category1_name
+        {
+            get { return _products_aggregation_category1_name; }
+            set
+            {
+                if (_products_aggregation_category1_name == value) return;
+                _products_aggregation_category1_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _products_aggregation_category2;
+        public string products_aggregation_category2
+        {
+            get { return _products_aggregation_category2; }
+            set
+            {
+                if (_products_aggregation_category2 == value) return;
+                _products_aggregation_category2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _products_aggregation_category2_name;
+        public string products_aggregation_category2_name
+        {
+            get { return _products_aggregation_category2_name; }
+            set
+            {
+                if (_products_aggregation_category2_name == value) return;
+                _products_aggregation_category2_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _pt_case_quantity;
+        /// <summary>
+        /// Pタイル-ケース入り数
+        /// </summary>
+        public decimal? pt_case_quantity
+        {
+            get { return _pt_case_quantity; }
+            set
+            {
+                if (_pt_case_quantity == value) return;
+                _pt_case_quantity = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _pt_deemed_quantity;
+        /// <summary>
+        /// Pタイル-みなし枚数/㎡
+        /// </summary>
+        public decimal? pt_deemed_quantity
+        {
+            get { return _pt_deemed_quantity; }
+            set
+            {
+                if (_pt_deemed_quantity == value) return;
+                _pt_deemed_quantity = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _pt_length;
+        /// <summary>
+        /// Pタイル-長さ
+        /// </summary>
+        public int? pt_length
+        {
+            get { return _pt_length; }
+            set
+            {
+                if (_pt_length == value) return;
+                _pt_length = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _pt_min_cut_width;
+        /// <summary>
+        /// Pタイル-最小カット巾
+        /// </summary>
+        public int? pt_min_cut_width
+        {
+            get { return _pt_min_cut_width; }
+            set
+            {
+                if (_pt_min_cut_width == value) return;
+                _pt_min_cut_width = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _pt_width;
+        /// <summary>
+        /// Pタイル-巾
+        /// </summary>
+        public int? pt_width
+        {
+            get { return _pt_width; }
+            set
+            {
+                if (_pt_width == value) return;
+                _pt_width = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private Int16? _purchase_flag;
+        /// <summary>
+        /// 仕入商品フラグ
+        /// </summary>
+        public Int16? purchase_flag
+        {
+            get { return _purchase_flag; }
+            set
+            {
+                if (_purchase_flag == value) return;
+                _purchase_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _purchase_flagChecked;
+        public bool purchase_flagChecked
+        {
+            get { return _purchase_flagChecked; }
+            set
+            {
+                if (_purchase_flagChecked == value) return;
+                _purchase_flagChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _purchase_price_p_unit_price_tax_excluded;
+        public decimal? purchase_price_p_unit_price_tax_excluded
+        {
+            get { return _purchase_price_p_unit_price_tax_excluded; }
+            set
+            {
+                if (_purchase_price_p_unit_price_tax_excluded == value) return;
+                _purchase_price_p_unit_price_tax_excluded = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _purchase_price_p_unit_price_tax_included;
+        public decimal? purchase_price_p_unit_price_tax_included
+        {
+            get { return _purchase_price_p_unit_price_tax_included; }
+            set
+            {
+                if (_purchase_price_p_unit_price_tax_included == value) return;
+                _purchase_price_p_unit_price_tax_included = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _purchase_price_unit_price_tax_excluded;
+        public decimal? purchase_price_unit_price_tax_excluded
+        {
+            get { return _purchase_price_unit_price_tax_excluded; }
+            set
+            {
+                if (_purchase_price_unit_price_tax_excluded == value) return;
+                _purchase_price_unit_price_tax_excluded = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _purchase_price_unit_price_tax_included;
+        public decimal? purchase_price_unit_price_tax_included
+        {
+            get { return _purchase_price_unit_price_tax_included; }
+            set
+            {
+                if (_purchase_price_unit_price_tax_included == value) return;
+                _purchase_price_unit_price_tax_included = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _purchase_tax_rate_kubun;
+        public int? purchase_tax_rate_kubun
+        {
+            get { return _purchase_tax_rate_kubun; }
+            set
+            {
+                if (_purchase_tax_rate_kubun == value) return;
+                _purchase_tax_rate_kubun = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _purchase_unit;
+        /// <summary>
+        /// 仕入数量単位
+        /// </summary>
+        public string purchase_unit
+        {
+            get { return _purchase_unit; }
+            set
+            {
+                if (_purchase_unit == value) return;
+                _purchase_unit = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _purchase_unit_name;
+        public string purchase_unit_name
+        {
+            get { return _purchase_unit_name; }
+            set
+            {
+                if (_purchase_unit_name == value) return;
+                _purchase_unit_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _quantity;
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal? quantity
+        {
+            get { return _quantity; }
+            set
+            {
+                if (_quantity == value) return;
+                _quantity = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _reference_unit_price;
+        public decimal? reference_unit_price
+        {
+            get { return _reference_unit_price; }
+            set
+            {
+                if (_reference_unit_price == value) return;
+                _reference_unit_price = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _required_factor_cost_1;
+        /// <summary>
+        /// 必要原価単価1
+        /// </summary>
+        public decimal? required_factor_cost_1
+        {
+            get { return _required_factor_cost_1; }
+            set
+            {
+                if (_required_factor_cost_1 == value) return;
+                _required_factor_cost_1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _required_factor_cost_2;
+        /// <summary>
+        /// 必要原価単価2
+        /// </summary>
+        public decimal? required_factor_cost_2
+        {
+            get { return _required_factor_cost_2; }
+            set
+            {
+                if (_required_factor_cost_2 == value) return;
+                _required_factor_cost_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _required_factor_cost_3;
+        /// <summary>
+        /// 必要原価単価3
+        /// </summary>
+        public decimal? required_factor_cost_3
+        {
+            get { return _required_factor_cost_3; }
+            set
+            {
+                if (_required_factor_cost_3 == value) return;
+                _required_factor_cost_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _retail_price_unit_price_tax_excluded;
+        public decimal? retail_price_unit_price_tax_excluded
+        {
+            get { return _retail_price_unit_price_tax_excluded; }
+            set
+            {
+                if (_retail_price_unit_price_tax_excluded == value) return;
+                _retail_price_unit_price_tax_excluded = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _retail_price_unit_price_tax_included;
+        public decimal? retail_price_unit_price_tax_included
+        {
+            get { return _retail_price_unit_price_tax_included; }
+            set
+            {
+                if (_retail_price_unit_price_tax_included == value) return;
+                _retail_price_unit_price_tax_included = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private Int16? _sale_flag;
+        /// <summary>
+        /// 販売商品フラグ
+        /// </summary>
+        public Int16? sale_flag
+        {
+            get { return _sale_flag; }
+            set
+            {
+                if (_sale_flag == value) return;
+                _sale_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _sale_flagChecked;
+        public bool sale_flagChecked
+        {
+            get { return _sale_flagChecked; }
+            set
+            {
+                if (_sale_flagChecked == value) return;
+                _sale_flagChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _sale_price_tax_excluded;
+        public decimal? sale_price_tax_excluded
+        {
+            get { return _sale_price_tax_excluded; }
+            set
+            {
+                if (_sale_price_tax_excluded == value) return;
+                _sale_price_tax_excluded = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _sale_price_tax_included;
+        public decimal? sale_price_tax_included
+        {
+            get { return _sale_price_tax_included; }
+            set
+            {
+                if (_sale_price_tax_included == value) return;
+                _sale_price_tax_included = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _sales_tax_rate_kubun;
+        public int? sales_tax_rate_kubun
+        {
+            get { return _sales_tax_rate_kubun; }
+            set
+            {
+                if (_sales_tax_rate_kubun == value) return;
+                _sales_tax_rate_kubun = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _SlipRowNo;
+        public int? SlipRowNo
+        {
+            get { return _SlipRowNo; }
+            set
+            {
+                if (_SlipRowNo == value) return;
+                _SlipRowNo = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _sort;
+        public string sort
+        {
+            get { return _sort; }
+            set
+            {
+                if (_sort == value) return;
+                _sort = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _standard;
+        /// <summary>
+        /// 規格
+        /// </summary>
+        public string standard
+        {
+            get { return _standard; }
+            set
+            {
+                if (_standard == value) return;
+                _standard = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _standard_supplier_code;
+        public string standard_supplier_code
+        {
+            get { return _standard_supplier_code; }
+            set
+            {
+                if (_standard_supplier_code == value) return;
+                _standard_supplier_code = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _standard_supplier_id;
+        public string standard_supplier_id
+        {
+            get { return _standard_supplier_id; }
+            set
+            {
+                if (_standard_supplier_id == value) return;
+                _standard_supplier_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _standard_supplier_name;
+        public string standard_supplier_name
+        {
+            get { return _standard_supplier_name; }
+            set
+            {
+                if (_standard_supplier_name == value) return;
+                _standard_supplier_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _status;
+        public byte? status
+        {
+            get { return _status; }
+            set
+            {
+                if (_status == value) return;
+                _status = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _temporary_registrationChecked;
+        public bool temporary_registrationChecked
+        {
+            get { return _temporary_registrationChecked; }
+            set
+            {
+                if (_temporary_registrationChecked == value) return;
+                _temporary_registrationChecked = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _unit;
+        public string unit
+        {
+            get { return _unit; }
+            set
+            {
+                if (_unit == value) return;
+                _unit = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _unit_name;
+        /// <summary>
+        /// 単位
+        /// </summary>
+        public string unit_name
+        {
+            get { return _unit_name; }
+            set
+            {
+                if (_unit_name == value) return;
+                _unit_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _updated_at;
+        /// <summary>
+        /// 更新日時
+        /// </summary>
+        public DateTime? updated_at
+        {
+            get { return _updated_at; }
+            set
+            {
+                if (_updated_at == value) return;
+                _updated_at = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _updated_user;
+        /// <summary>
+        /// 更新者ID
+        /// </summary>
+        public int? updated_user
+        {
+            get { return _updated_user; }
+            set
+            {
+                if (_updated_user == value) return;
+                _updated_user = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _variety_code;
+        /// <summary>
+        /// 品種コード
+        /// </summary>
+        public string variety_code
+        {
+            get { return _variety_code; }
+            set
+            {
+                if (_variety_code == value) return;
+                _variety_code = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _variety_name;
+        /// <summary>
+        /// 品種名
+        /// </summary>
+        public string variety_name
+        {
+            get { return _variety_name; }
+            set
+            {
+                if (_variety_name == value) return;
+                _variety_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _variety_type;
+        /// <summary>
+        /// 品種区分
+        /// </summary>
+        public int variety_type
+        {
+            get { return _variety_type; }
+            set
+            {
+                if (_variety_type == value) return;
+                _variety_type = value;
+                RaisePropertyChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,349 @@
+using System;
+using System.Collections.Generic;
+using Livet;
+using PeldeRel.Models;
+
+namespace PeldeRel.Models.Conditions
+{
+    /// <summary>
+    /// 取引先の検索条件
+    /// </summary>
+    public class m_suppliersCondition : NotificationObject
+    {
+        private string _address;
+        /// <summary>
+        /// 住所
+        /// </summary>
+        public string address
+        {
+            get { return _address; }
+            set
+            {
+                if (_address == value) return;
+                _address = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _c_closing_date;
+        public int c_closing_date
+        {
+            get { return _c_closing_date; }
+            set
+            {
+                if (_c_closing_date == value) return;
+                _c_closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _c_closing_type;
+        public int c_closing_type
+        {
+            get { return _c_closing_type; }
+            set
+            {
+                if (_c_closing_type == value) return;
+                _c_closing_type = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _c_unit_price_determination;
+        public byte? c_unit_price_determination
+        {
+            get { return _c_unit_price_determination; }
+            set
+            {
+                if (_c_unit_price_determination == value) return;
+                _c_unit_price_determination = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime _closing_date;
+        public DateTime closing_date
+        {
+            get { return _closing_date; }
+            set
+            {
+                if (_closing_date == value) return;
+                _closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _customer_check;
+        public bool customer_check
+        {
+            get { return _customer_check; }
+            set
+            {
+                if (_customer_check == value) return;
+                _customer_check = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte _customer_flag;
+        /// <summary>
+        /// 得意先フラグ
+        /// </summary>
+        public byte customer_flag
+        {
+            get { return _customer_flag; }
+            set
+            {
+                if (_customer_flag == value) return;
+                _customer_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _IsSupplierTypeContinuation;
+        public bool IsSupplierTypeContinuation
+        {
+            get { return _IsSupplierTypeContinuation; }
+            set
+            {
+                if (_IsSupplierTypeContinuation == value) return;
+                _IsSupplierTypeContinuation = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _IsSupplierTypeGlimpse;
+        public bool IsSupplierTypeGlimpse
+        {
+            get { return _IsSupplierTypeGlimpse; }
+            set
+            {
+                if (_IsSupplierTypeGlimpse == value) return;
+                _IsSupplierTypeGlimpse = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _m_client_name_lank;
+        /// <summary>
+        /// お客様名項目　評価
+        /// </summary>
+        public string m_client_name_lank
+        {
+            get { return _m_client_name_lank; }
+            set
+            {
+                if (_m_client_name_lank == value) return;
+                _m_client_name_lank = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_prefecture_id;
+        public int? m_prefecture_id
+        {
+            get { return _m_prefecture_id; }
+            set
+            {
+                if (_m_prefecture_id == value) return;
+                _m_prefecture_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _s_closing_date;
+        /// <summary>
+        /// 仕入：締日
+        /// </summary>
+        public byte? s_closing_date
+        {
+            get { return _s_closing_date; }
+            set
+            {
+                if (_s_closing_date == value) return;
+                _s_closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _s_closing_type;
+        public int s_closing_type
+        {
+            get { return _s_closing_type; }
+            set
+            {
+                if (_s_closing_type == value) return;
+                _s_closing_type = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _s_unit_price_determination;
+        /// <summary>
+        /// 単価決定区分
+        /// </summary>
+        public byte? s_unit_price_determination
+        {
+            get { return _s_unit_price_determination; }
+            set
+            {
+                if (_s_unit_price_determination == value) return;
+                _s_unit_price_determination = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _sort;
+        public string sort
+        {
+            get { return _sort; }
+            set
+            {
+                if (_sort == value) return;
+                _sort = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte _stop_flag;
+        /// <summary>
+        /// 取引停止フラグ
+        /// </summary>
+        public byte stop_flag
+        {
+            get { return _stop_flag; }
+            set
+            {
+                if (_stop_flag == value) return;
+                _stop_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _supplier_cd;
+        /// <summary>
+        /// 仕入先CD
+        /// </summary>
+        public string supplier_cd
+        {
+            get { return _supplier_cd; }
+            set
+            {
+                if (_supplier_cd == value) return;
+                _supplier_cd = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _supplier_check;
+        public bool supplier_check
+        {
+            get { return _supplier_check; }
+            set
+            {
+                if (_supplier_check == value) return;
+                _supplier_check = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte _supplier_flag;
+        /// <summary>
+        /// 仕入先フラグ
+        /// </summary>
+        public byte supplier_flag
+        {
+            get { return _supplier_flag; }
+            set
+            {
+                if (_supplier_flag == value) return;
+                _supplier_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _supplier_kana;
+        /// <summary>
+        /// 名称（カナ）
+        /// </summary>
+        public string supplier_kana
+        {
+            get { return _supplier_kana; }
+            set
+            {
+                if (_supplier_kana == value) return;
+                _supplier_kana = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _supplier_name;
+        /// <summary>
+        /// 仕入先名
+        /// </summary>
+        public string supplier_name
+        {
+            get { return _supplier_name; }
+            set
+            {
+                if (_supplier_name == value) return;
+                _supplier_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _supplier_type;
+        /// <summary>
+        /// 取引先種別
+        /// </summary>
+        public int? supplier_type
+        {
+            get { return _supplier_type; }
+            set
+            {
+                if (_supplier_type == value) return;
+                _supplier_type = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _tell_number;
+        /// <summary>
+        /// 電話番号
+        /// </summary>
+        public string tell_number
+        {
+            get { return _tell_number; }
+            set
+            {
+                if (_tell_number == value) return;
+                _tell_number = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int _unit_price_determination;
+        public int unit_price_determination
+        {
+            get { return _unit_price_determination; }
+            set
+            {
+                if (_unit_price_determination == value) return;
+                _unit_price_determination = value;
+                RaisePropertyChanged();
+            }
+        }
+    }
+}
