@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
-using PeldeRel.Logger;
 
 namespace PeldeRel.Models
 {

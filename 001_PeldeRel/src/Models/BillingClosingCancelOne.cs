@@ -210,6 +210,18 @@ namespace PeldeRel.Models
             }
         }
 
+        private int _t_billing_summaries_id;
+        public int t_billing_summaries_id
+        {
+            get { return _t_billing_summaries_id; }
+            set
+            {
+                if (_t_billing_summaries_id == value) return;
+                _t_billing_summaries_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private int? _t_project_base_id;
         /// <summary>
         /// 工事ID

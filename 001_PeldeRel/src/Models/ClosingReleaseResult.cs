@@ -12,7 +12,7 @@ namespace PeldeRel.Models
 
         public List<string> error_message { get; set; }
 
-        public int? id { get; set; }
+        public List<int> id { get; set; }
 
         public int success_count { get; set; }
     }

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
     /// <summary>
     /// 支払明細書発行の検索条件
     /// </summary>
-    public class PaymentIssuingCondition : NotificationObject
+    public class PaymentIssuingCondition : NotificationObject, System.ComponentModel.IDataErrorInfo
     {
         private int? _m_supplier_id;
         /// <summary>
@@ -50,5 +52,66 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// 入力エラーメッセージを取得します。
+        /// </summary>
+        public string Error { get { return string.Empty; } }
+
+        /// <summary>
+        /// RaisePropertyChangedを発行したプロパティ名を引数にする(エラーメッセージ生成用)
+        /// </summary>
+        public string this[string columnName]
+        {
+            get
+            {
+                string errmsg = null;
+                switch (columnName)
+                {
+                    case nameof(this.payment_closing_date):
+                        errmsg = this.PaymentClosingDateValidation();
+                        break;
+                    default:
+                        break;
+                }
+                return errmsg;
+            }
+        }
+
+        /// <summary>
+        /// バリデーション（支払締日：必須入力チェック）
+        /// </summary>
+        private string PaymentClosingDateValidation()
+        {
+            if (this.payment_closing_date == null)
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "支払締日");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                PaymentClosingDateValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

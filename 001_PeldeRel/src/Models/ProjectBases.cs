@@ -6,7 +6,6 @@ using Livet.EventListeners;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
 using Newtonsoft.Json;
-using PeldeRel.Models.Print;
 
 namespace PeldeRel.Models
 {

@@ -4,7 +4,6 @@ using Livet.EventListeners;
 using NLog;
 using Prism.Commands;
 using Prism.Events;
-using UiGlobalSettings = PeldeRel.Resources.Properties.Settings;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
 

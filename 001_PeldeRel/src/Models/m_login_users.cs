@@ -11,6 +11,19 @@ namespace PeldeRel.Models
 {
     public class m_login_users : BindableBase, System.ComponentModel.IDataErrorInfo
     {
+        /// <summary>
+        /// 権限（1:読み書き、2:読み取りのみ）
+        /// </summary>
+        public enum Permission
+        {
+            /// <summary>権限なし</summary>
+            None = 0,
+            /// <summary>読み書き</summary>
+            ReadWrite = 1,
+            /// <summary>読み取りのみ</summary>
+            Read = 2,
+        }
+
         private int _id;
 
         private int _m_contract_id;

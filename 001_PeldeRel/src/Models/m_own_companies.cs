@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -276,8 +278,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _deposit_type1;
-        public int deposit_type1
+        private int? _deposit_type1;
+        public int? deposit_type1
         {
             get { return _deposit_type1; }
             set
@@ -288,8 +290,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _deposit_type2;
-        public int deposit_type2
+        private int? _deposit_type2;
+        public int? deposit_type2
         {
             get { return _deposit_type2; }
             set
@@ -300,8 +302,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _deposit_type3;
-        public int deposit_type3
+        private int? _deposit_type3;
+        public int? deposit_type3
         {
             get { return _deposit_type3; }
             set
@@ -693,8 +695,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private byte _payment_day;
-        public byte payment_day
+        private byte? _payment_day;
+        public byte? payment_day
         {
             get { return _payment_day; }
             set
@@ -705,8 +707,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private byte _payment_month;
-        public byte payment_month
+        private byte? _payment_month;
+        public byte? payment_month
         {
             get { return _payment_month; }
             set
@@ -747,8 +749,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_address1_flag;
-        public int print_address1_flag
+        private byte _print_address1_flag;
+        public byte print_address1_flag
         {
             get { return _print_address1_flag; }
             set
@@ -759,8 +761,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_address2_flag;
-        public int print_address2_flag
+        private byte _print_address2_flag;
+        public byte print_address2_flag
         {
             get { return _print_address2_flag; }
             set
@@ -771,8 +773,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_invoice_number_flag;
-        public int print_invoice_number_flag
+        private byte _print_invoice_number_flag;
+        public byte print_invoice_number_flag
         {
             get { return _print_invoice_number_flag; }
             set
@@ -783,8 +785,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info1_flag;
-        public int print_own_companies_info1_flag
+        private byte _print_own_companies_info1_flag;
+        public byte print_own_companies_info1_flag
         {
             get { return _print_own_companies_info1_flag; }
             set
@@ -795,8 +797,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info2_flag;
-        public int print_own_companies_info2_flag
+        private byte _print_own_companies_info2_flag;
+        public byte print_own_companies_info2_flag
         {
             get { return _print_own_companies_info2_flag; }
             set
@@ -807,8 +809,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info3_flag;
-        public int print_own_companies_info3_flag
+        private byte _print_own_companies_info3_flag;
+        public byte print_own_companies_info3_flag
         {
             get { return _print_own_companies_info3_flag; }
             set
@@ -819,8 +821,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info4_flag;
-        public int print_own_companies_info4_flag
+        private byte _print_own_companies_info4_flag;
+        public byte print_own_companies_info4_flag
         {
             get { return _print_own_companies_info4_flag; }
             set
@@ -831,8 +833,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info5_flag;
-        public int print_own_companies_info5_flag
+        private byte _print_own_companies_info5_flag;
+        public byte print_own_companies_info5_flag
         {
             get { return _print_own_companies_info5_flag; }
             set
@@ -843,8 +845,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_own_companies_info6_flag;
-        public int print_own_companies_info6_flag
+        private byte _print_own_companies_info6_flag;
+        public byte print_own_companies_info6_flag
         {
             get { return _print_own_companies_info6_flag; }
             set
@@ -855,8 +857,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_postal_code_flag;
-        public int print_postal_code_flag
+        private byte _print_postal_code_flag;
+        public byte print_postal_code_flag
         {
             get { return _print_postal_code_flag; }
             set
@@ -867,8 +869,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_representative_name_flag;
-        public int print_representative_name_flag
+        private byte _print_representative_name_flag;
+        public byte print_representative_name_flag
         {
             get { return _print_representative_name_flag; }
             set
@@ -879,8 +881,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _print_tel_fax_flag;
-        public int print_tel_fax_flag
+        private byte _print_tel_fax_flag;
+        public byte print_tel_fax_flag
         {
             get { return _print_tel_fax_flag; }
             set
@@ -891,8 +893,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _receivable_cclosing_month;
-        public int receivable_cclosing_month
+        private byte? _receivable_cclosing_month;
+        public byte? receivable_cclosing_month
         {
             get { return _receivable_cclosing_month; }
             set
@@ -1061,5 +1063,41 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（会社名：必須入力チェック）
+        /// </summary>
+        private string CompanyName1Validation()
+        {
+            if (string.IsNullOrWhiteSpace(this.company_name_1))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "会社名");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                CompanyName1Validation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -98,5 +100,41 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（名称：必須入力チェック）
+        /// </summary>
+        private string NameValueValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.name_value))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "名称");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                NameValueValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

@@ -8,6 +8,6 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_payable_latest
     {
-        public DateTime? confirmed_date { get; set; }
+        public string confirmed_date { get; set; }
     }
 }

@@ -9,6 +9,21 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_products : NotificationObject
     {
+        private decimal? _average_productivity_rate;
+        /// <summary>
+        /// 平均生産性
+        /// </summary>
+        public decimal? average_productivity_rate
+        {
+            get { return _average_productivity_rate; }
+            set
+            {
+                if (_average_productivity_rate == value) return;
+                _average_productivity_rate = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private decimal? _bb_case_quantity;
         /// <summary>
         /// 巾木-ケ-ス入り数（枚/ケース）
@@ -336,6 +351,21 @@ namespace PeldeRel.Models
             }
         }
 
+        private int? _purchase_tax_rate_kubun;
+        /// <summary>
+        /// 仕入税率区分
+        /// </summary>
+        public int? purchase_tax_rate_kubun
+        {
+            get { return _purchase_tax_rate_kubun; }
+            set
+            {
+                if (_purchase_tax_rate_kubun == value) return;
+                _purchase_tax_rate_kubun = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _purchase_unit_name;
         public string purchase_unit_name
         {
@@ -363,6 +393,36 @@ namespace PeldeRel.Models
             }
         }
 
+        private decimal? _required_factor_cost_2;
+        /// <summary>
+        /// 必要原価単価2
+        /// </summary>
+        public decimal? required_factor_cost_2
+        {
+            get { return _required_factor_cost_2; }
+            set
+            {
+                if (_required_factor_cost_2 == value) return;
+                _required_factor_cost_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _required_factor_cost_3;
+        /// <summary>
+        /// 必要原価単価3
+        /// </summary>
+        public decimal? required_factor_cost_3
+        {
+            get { return _required_factor_cost_3; }
+            set
+            {
+                if (_required_factor_cost_3 == value) return;
+                _required_factor_cost_3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private Int16? _sale_flag;
         /// <summary>
         /// 販売商品フラグ
@@ -374,6 +434,21 @@ namespace PeldeRel.Models
             {
                 if (_sale_flag == value) return;
                 _sale_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _sales_tax_rate_kubun;
+        /// <summary>
+        /// 販売税率区分
+        /// </summary>
+        public int? sales_tax_rate_kubun
+        {
+            get { return _sales_tax_rate_kubun; }
+            set
+            {
+                if (_sales_tax_rate_kubun == value) return;
+                _sales_tax_rate_kubun = value;
                 RaisePropertyChanged();
             }
         }
@@ -417,8 +492,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _standard_supplier_id;
-        public string standard_supplier_id
+        private int? _standard_supplier_id;
+        public int? standard_supplier_id
         {
             get { return _standard_supplier_id; }
             set
@@ -464,6 +539,21 @@ namespace PeldeRel.Models
             {
                 if (_unit_name == value) return;
                 _unit_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _variety_name;
+        /// <summary>
+        /// 品種名
+        /// </summary>
+        public string variety_name
+        {
+            get { return _variety_name; }
+            set
+            {
+                if (_variety_name == value) return;
+                _variety_name = value;
                 RaisePropertyChanged();
             }
         }

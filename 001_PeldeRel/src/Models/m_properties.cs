@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -54,8 +56,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set
@@ -251,5 +253,54 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（物件コード：必須入力チェック）
+        /// </summary>
+        private string PropertyCodeValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.property_code))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "物件コード");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// バリデーション（物件名：必須入力チェック）
+        /// </summary>
+        private string PropertyNameValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.property_name))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "物件名");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                PropertyCodeValidation(),
+                PropertyNameValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

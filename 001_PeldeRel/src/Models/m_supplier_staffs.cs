@@ -15,6 +15,17 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_supplier_staffs : BindableBase, IDataErrorInfo
     {
+        /// <summary>
+        /// 無効フラグ
+        /// </summary>
+        public enum InvalidFlag
+        {
+            /// <summary>有効</summary>
+            Valid = 0,
+            /// <summary>無効</summary>
+            Invalid = 1,
+        }
+
         #region エラーチェック
         /// <summary>
         /// Object-level error text is always empty. Only per-column errors are shown. JsonIgnore

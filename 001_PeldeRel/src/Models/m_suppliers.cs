@@ -39,11 +39,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private int? _c_closing_date1;
+        private byte? _c_closing_date1;
         /// <summary>
         /// 請求：第1締日
         /// </summary>
-        public int? c_closing_date1
+        public byte? c_closing_date1
         {
             get { return _c_closing_date1; }
             set
@@ -54,11 +54,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private int? _c_closing_date2;
+        private byte? _c_closing_date2;
         /// <summary>
         /// 請求：第2締日
         /// </summary>
-        public int? c_closing_date2
+        public byte? c_closing_date2
         {
             get { return _c_closing_date2; }
             set
@@ -69,11 +69,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private int? _c_closing_date3;
+        private byte? _c_closing_date3;
         /// <summary>
         /// 請求：第3締日
         /// </summary>
-        public int? c_closing_date3
+        public byte? c_closing_date3
         {
             get { return _c_closing_date3; }
             set
@@ -126,11 +126,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _c_m_category_name_id1;
+        private int? _c_m_category_name_id1;
         /// <summary>
         /// 請求：商品分類1
         /// </summary>
-        public string c_m_category_name_id1
+        public int? c_m_category_name_id1
         {
             get { return _c_m_category_name_id1; }
             set
@@ -141,11 +141,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _c_m_category_name_id2;
+        private int? _c_m_category_name_id2;
         /// <summary>
         /// 請求：商品分類2
         /// </summary>
-        public string c_m_category_name_id2
+        public int? c_m_category_name_id2
         {
             get { return _c_m_category_name_id2; }
             set
@@ -156,11 +156,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _c_m_category_name_id3;
+        private int? _c_m_category_name_id3;
         /// <summary>
         /// 請求：商品分類3
         /// </summary>
-        public string c_m_category_name_id3
+        public int? c_m_category_name_id3
         {
             get { return _c_m_category_name_id3; }
             set
@@ -171,11 +171,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _c_m_category_name_id4;
+        private int? _c_m_category_name_id4;
         /// <summary>
         /// 請求：商品分類4
         /// </summary>
-        public string c_m_category_name_id4
+        public int? c_m_category_name_id4
         {
             get { return _c_m_category_name_id4; }
             set
@@ -426,8 +426,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set
@@ -497,6 +497,36 @@ namespace PeldeRel.Models
             {
                 if (_IsRequiredSupplierStandardPurchaseRate == value) return;
                 _IsRequiredSupplierStandardPurchaseRate = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _last_billing_closing_date;
+        /// <summary>
+        /// 最終請求締日
+        /// </summary>
+        public DateTime? last_billing_closing_date
+        {
+            get { return _last_billing_closing_date; }
+            set
+            {
+                if (_last_billing_closing_date == value) return;
+                _last_billing_closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _last_payment_closing_date;
+        /// <summary>
+        /// 最終支払締日
+        /// </summary>
+        public DateTime? last_payment_closing_date
+        {
+            get { return _last_payment_closing_date; }
+            set
+            {
+                if (_last_payment_closing_date == value) return;
+                _last_payment_closing_date = value;
                 RaisePropertyChanged();
             }
         }
@@ -633,11 +663,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _s_m_own_company_staff_id;
+        private int? _s_m_own_company_staff_id;
         /// <summary>
         /// 仕入：担当者
         /// </summary>
-        public string s_m_own_company_staff_id
+        public int? s_m_own_company_staff_id
         {
             get { return _s_m_own_company_staff_id; }
             set

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -21,8 +23,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set
@@ -128,5 +130,41 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（検索条件名：必須入力チェック）
+        /// </summary>
+        private string SearchNameValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.search_name))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "検索条件名");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                SearchNameValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -21,6 +23,18 @@ namespace PeldeRel.Models
             }
         }
 
+        private KeyValuePair<string, string> _after_parenthesis_source;
+        public KeyValuePair<string, string> after_parenthesis_source
+        {
+            get { return _after_parenthesis_source; }
+            set
+            {
+                if (_after_parenthesis_source.Equals(value)) return;
+                _after_parenthesis_source = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _comparing_value_1;
         public string comparing_value_1
         {
@@ -33,6 +47,42 @@ namespace PeldeRel.Models
             }
         }
 
+        private DateTime? _comparing_value_1_datetime;
+        public DateTime? comparing_value_1_datetime
+        {
+            get { return _comparing_value_1_datetime; }
+            set
+            {
+                if (_comparing_value_1_datetime == value) return;
+                _comparing_value_1_datetime = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _comparing_value_1_flag;
+        public bool comparing_value_1_flag
+        {
+            get { return _comparing_value_1_flag; }
+            set
+            {
+                if (_comparing_value_1_flag == value) return;
+                _comparing_value_1_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _comparing_value_1_name;
+        public string comparing_value_1_name
+        {
+            get { return _comparing_value_1_name; }
+            set
+            {
+                if (_comparing_value_1_name == value) return;
+                _comparing_value_1_name = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _comparing_value_2;
         public string comparing_value_2
         {
@@ -41,6 +91,18 @@ namespace PeldeRel.Models
             {
                 if (_comparing_value_2 == value) return;
                 _comparing_value_2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _comparing_value_2_datetime;
+        public DateTime? comparing_value_2_datetime
+        {
+            get { return _comparing_value_2_datetime; }
+            set
+            {
+                if (_comparing_value_2_datetime == value) return;
+                _comparing_value_2_datetime = value;
                 RaisePropertyChanged();
             }
         }
@@ -65,6 +127,54 @@ namespace PeldeRel.Models
             {
                 if (_conjunction == value) return;
                 _conjunction = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private KeyValuePair<string, string> _conjunction_source;
+        public KeyValuePair<string, string> conjunction_source
+        {
+            get { return _conjunction_source; }
+            set
+            {
+                if (_conjunction_source.Equals(value)) return;
+                _conjunction_source = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private KeyValuePair<string, string> _DispComparingValue3;
+        public KeyValuePair<string, string> DispComparingValue3
+        {
+            get { return _DispComparingValue3; }
+            set
+            {
+                if (_DispComparingValue3.Equals(value)) return;
+                _DispComparingValue3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private KeyValuePair<string, string> _Dispitem;
+        public KeyValuePair<string, string> Dispitem
+        {
+            get { return _Dispitem; }
+            set
+            {
+                if (_Dispitem.Equals(value)) return;
+                _Dispitem = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _IsChanged;
+        public bool IsChanged
+        {
+            get { return _IsChanged; }
+            set
+            {
+                if (_IsChanged == value) return;
+                _IsChanged = value;
                 RaisePropertyChanged();
             }
         }
@@ -101,6 +211,18 @@ namespace PeldeRel.Models
             {
                 if (_previous_parenthesis == value) return;
                 _previous_parenthesis = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private KeyValuePair<string, string> _previous_parenthesis_source;
+        public KeyValuePair<string, string> previous_parenthesis_source
+        {
+            get { return _previous_parenthesis_source; }
+            set
+            {
+                if (_previous_parenthesis_source.Equals(value)) return;
+                _previous_parenthesis_source = value;
                 RaisePropertyChanged();
             }
         }
@@ -237,11 +359,11 @@ namespace PeldeRel.Models
             }
         }
 
-        private object _SelectedPrefectures;
+        private m_prefectures _SelectedPrefectures;
         /// <summary>
         /// 都道府県マスタ
         /// </summary>
-        public object SelectedPrefectures
+        public m_prefectures SelectedPrefectures
         {
             get { return _SelectedPrefectures; }
             set
@@ -252,8 +374,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private object _SelectedPrefectures2;
-        public object SelectedPrefectures2
+        private m_prefectures _SelectedPrefectures2;
+        public m_prefectures SelectedPrefectures2
         {
             get { return _SelectedPrefectures2; }
             set
@@ -406,6 +528,64 @@ namespace PeldeRel.Models
                 _SelectedUnitPriceDecisionKbn2 = value;
                 RaisePropertyChanged();
             }
+        }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（項目：必須入力チェック）
+        /// </summary>
+        private string ItemValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.item))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "項目");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                ItemValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
+
+        /// <summary>
+        /// 空行かどうか（項目・比較値・括弧・接続詞がすべて未入力）
+        /// </summary>
+        public bool IsBlankLine()
+        {
+            return string.IsNullOrEmpty(item)
+                && string.IsNullOrEmpty(comparing_value_1)
+                && string.IsNullOrEmpty(comparing_value_2)
+                && string.IsNullOrEmpty(comparing_value_3)
+                && string.IsNullOrEmpty(conjunction)
+                && string.IsNullOrEmpty(previous_parenthesis)
+                && string.IsNullOrEmpty(after_parenthesis);
+        }
+
+        /// <summary>
+        /// 複製を返します
+        /// </summary>
+        public t_customer_condition_details Clone()
+        {
+            return (t_customer_condition_details)MemberwiseClone();
         }
     }
 }

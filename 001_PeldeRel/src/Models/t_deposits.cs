@@ -33,8 +33,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set

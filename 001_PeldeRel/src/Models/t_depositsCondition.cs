@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -45,8 +47,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private decimal? _allocation_remains;
-        public decimal? allocation_remains
+        private bool _allocation_remains;
+        public bool allocation_remains
         {
             get { return _allocation_remains; }
             set
@@ -659,5 +661,54 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（入金日：必須入力チェック）
+        /// </summary>
+        private string DepositDateValidation()
+        {
+            if (this.deposit_date == null)
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "入金日");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// バリデーション（取引先：必須入力チェック）
+        /// </summary>
+        private string SupplierValidation()
+        {
+            if (this.m_supplier_id == null)
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "取引先");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                DepositDateValidation(),
+                SupplierValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

@@ -96,8 +96,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _event_time_end;
-        public int event_time_end
+        private int? _event_time_end;
+        public int? event_time_end
         {
             get { return _event_time_end; }
             set
@@ -108,8 +108,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _event_time_start;
-        public int event_time_start
+        private int? _event_time_start;
+        public int? event_time_start
         {
             get { return _event_time_start; }
             set
@@ -132,8 +132,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private PeldeRel.Enums.ScheduleEnum.EventType _event_type;
-        public PeldeRel.Enums.ScheduleEnum.EventType event_type
+        private byte _event_type;
+        public byte event_type
         {
             get { return _event_type; }
             set

@@ -96,8 +96,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private DateTime _withdrawal_date_from;
-        public DateTime withdrawal_date_from
+        private DateTime? _withdrawal_date_from;
+        public DateTime? withdrawal_date_from
         {
             get { return _withdrawal_date_from; }
             set
@@ -108,8 +108,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private DateTime _withdrawal_date_to;
-        public DateTime withdrawal_date_to
+        private DateTime? _withdrawal_date_to;
+        public DateTime? withdrawal_date_to
         {
             get { return _withdrawal_date_to; }
             set

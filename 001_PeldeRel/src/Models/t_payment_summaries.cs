@@ -9,8 +9,8 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_payment_summaries : NotificationObject
     {
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set

@@ -84,8 +84,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private DateTime _payment_closing_date2;
-        public DateTime payment_closing_date2
+        private DateTime? _payment_closing_date2;
+        public DateTime? payment_closing_date2
         {
             get { return _payment_closing_date2; }
             set
@@ -96,8 +96,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private DateTime _payment_closing_date_from;
-        public DateTime payment_closing_date_from
+        private DateTime? _payment_closing_date_from;
+        public DateTime? payment_closing_date_from
         {
             get { return _payment_closing_date_from; }
             set
@@ -108,8 +108,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private DateTime _payment_closing_date_to;
-        public DateTime payment_closing_date_to
+        private DateTime? _payment_closing_date_to;
+        public DateTime? payment_closing_date_to
         {
             get { return _payment_closing_date_to; }
             set

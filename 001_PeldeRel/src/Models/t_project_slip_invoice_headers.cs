@@ -150,8 +150,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _t_deposit_id;
-        public string t_deposit_id
+        private int? _t_deposit_id;
+        public int? t_deposit_id
         {
             get { return _t_deposit_id; }
             set

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
 using PeldeRel.Helpers;
-using PeldeRel.View.Supplier;
 using System.Windows;
 using Livet;
 

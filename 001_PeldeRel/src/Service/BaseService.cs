@@ -6,7 +6,6 @@ using System.Reflection;
 using PeldeRel.Helpers;
 using System.Threading.Tasks;
 using Livet;
-using PeldeRel.View.Supplier;
 using NLog;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;

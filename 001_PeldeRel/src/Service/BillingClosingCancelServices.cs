@@ -1,4 +1,3 @@
-using PeldeRel.Const;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
-using PeldeRel.Const;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;

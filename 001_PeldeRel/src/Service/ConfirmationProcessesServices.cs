@@ -18,6 +18,22 @@ namespace PeldeRel.Service
     /// </summary>
     public class ConfirmationProcessesServices : NotificationObject
     {
+        /// <summary>
+        /// API定義
+        /// </summary>
+        private static class ApiDefinition
+        {
+            /// <summary>
+            /// HTTPステータス
+            /// </summary>
+            public enum StatusCode
+            {
+                OK = 200,
+                BadRequest = 400,
+                InternalServerError = 500,
+            }
+        }
+
         #region プロパティ
 
         /// <summary>

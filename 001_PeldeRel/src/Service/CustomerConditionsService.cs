@@ -7,7 +7,6 @@ using PeldeRel.Enums;
 using PeldeRel.Models;
 using PeldeRel.Helpers;
 using NLog;
-using PeldeRel.Extensions;
 using Livet;
 using Newtonsoft.Json.Linq;
 

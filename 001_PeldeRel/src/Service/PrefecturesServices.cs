@@ -16,6 +16,15 @@ namespace PeldeRel.Service
     /// </summary>
     public class PrefecturesServices
     {
+        /// <summary>
+        /// 削除フラグ
+        /// </summary>
+        private enum DeleteFlgKind
+        {
+            OFF = 0,
+            ON = 1,
+        }
+
         private static Logger Logger = LogManager.GetCurrentClassLogger();
         /// <summary>
         /// 都道府県マスタを検索します

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using Newtonsoft.Json;
 using System.Reflection;
 using Newtonsoft.Json.Converters;
-using PeldeRel.Models.Base;
 
 namespace PeldeRel.Service
 {

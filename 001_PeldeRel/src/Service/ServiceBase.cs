@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using PeldeRel.Helpers;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Masters;
 using Livet;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
 using Newtonsoft.Json;
 using NLog;
-using static PeldeRel.Models.Common.Constants;
 
 namespace PeldeRel.Service
 {

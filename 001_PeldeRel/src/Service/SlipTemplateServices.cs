@@ -1,6 +1,7 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using Newtonsoft.Json;
 using NLog;
 using System;
@@ -19,6 +20,72 @@ namespace PeldeRel.Service
         private static string URL1 => ApiSetting.BaseAddress + "/api/v1/t_project_slip_template";
         private static string URL2 => ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_template";
         #endregion
+
+        /// <summary>
+        /// 雛形検索（区分と雛形名が一致するもの）
+        /// </summary>
+        /// <param name="condition">雛形条件</param>
+        /// <returns></returns>
+        public async Task<ApiResultModel> GetTemplateAsync(SlipDetailForCondition condition)
+        {
+            Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
+            ExcuteHttpClient apiClient = new ExcuteHttpClient();
+            try
+            {
+                var url = (int)condition.SlipType > 12 ? URL2 : URL1;
+
+                var dicCondition = new Dictionary<string, string>();
+                dicCondition.Add("slip_type", EnumDisplayName.GetName(ConditionTypes.Equal) + (int)condition.SlipType);
+                dicCondition.Add("template_name", EnumDisplayName.GetName(ConditionTypes.Equal) + condition.TemplateName);
+
+                return await apiClient.GetDataListAsync(url, dicCondition, 0);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
+            }
+        }
+
+        /// <summary>
+        /// 雛形登録（雛形IDがあれば更新）
+        /// </summary>
+        /// <param name="model">雛形条件と伝票</param>
+        /// <returns></returns>
+        public async Task<ApiResultModel> PostTemplateAsync(SlipDetailForCondition model)
+        {
+            Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
+            ExcuteHttpClient apiClient = new ExcuteHttpClient();
+            try
+            {
+                var isPurchase = (int)model.SlipType > 12;
+                var url = isPurchase ? URL2 : URL1;
+                if (model.TemplateId > 0)
+                {
+                    url += "/" + model.TemplateId;
+                }
+
+                var body = new Dictionary<string, object>();
+                body.Add("slip_type", (int)model.SlipType);
+                body.Add("template_name", model.TemplateName);
+                body.Add(isPurchase ? "t_purchase_slip_template_details" : "t_project_slip_template_details", model.SlipDetailModelList);
+
+                return await apiClient.PostDataListAsync(url, JsonConvert.SerializeObject(body));
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
+            }
+        }
 
         /// <summary>
         /// 雛形リスト取得
@@ -150,5 +217,12 @@ namespace PeldeRel.Service
             }
         }
 
+    }
+
+    /// <summary>
+    /// 伝票雛形の登録・検索（SlipTemplateServices と同じサービス）
+    /// </summary>
+    public class SlipTemplateService : SlipTemplateServices
+    {
     }
 }

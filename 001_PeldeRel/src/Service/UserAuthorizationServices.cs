@@ -1,5 +1,4 @@
 using PeldeRel.Enums;
-using PeldeRel.Form;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using Livet;

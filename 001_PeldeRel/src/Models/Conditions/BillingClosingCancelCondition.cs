@@ -2,7 +2,7 @@ using PeldeRel.Helpers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static PeldeRel.Enums;
+using PeldeRel.Enums;
 
 namespace PeldeRel.Models.Conditions
 {

@@ -3,7 +3,7 @@ using Livet;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static PeldeRel.Enums;
+using PeldeRel.Enums;
 
 namespace PeldeRel.Models.Conditions
 {

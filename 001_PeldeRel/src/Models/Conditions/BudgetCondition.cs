@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using PeldeRel.Helpers;
 using Livet;
-using static PeldeRel.Enums;
+using PeldeRel.Enums;
 
 namespace PeldeRel.Models.Conditions
 {

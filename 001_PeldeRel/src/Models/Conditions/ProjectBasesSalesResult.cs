@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using static PeldeRel.Enums.ModelEnum;
 using static PeldeRel.ViewModels.J_1_5ViewModel;
 
 namespace PeldeRel.Models.Conditions

@@ -106,8 +106,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row1_1;
-        public string row1_1
+        private string _row1;
+        /// <summary>
+        /// 価格表行1（カンマ区切り）
+        /// </summary>
+        public string row1
+        {
+            get { return _row1; }
+            set
+            {
+                if (_row1 == value) return;
+                _row1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row1_1;
+        public decimal? row1_1
         {
             get { return _row1_1; }
             set
@@ -202,8 +217,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row2_1;
-        public string row2_1
+        private string _row2;
+        /// <summary>
+        /// 価格表行2（カンマ区切り）
+        /// </summary>
+        public string row2
+        {
+            get { return _row2; }
+            set
+            {
+                if (_row2 == value) return;
+                _row2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row2_1;
+        public decimal? row2_1
         {
             get { return _row2_1; }
             set
@@ -298,8 +328,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row3_1;
-        public string row3_1
+        private string _row3;
+        /// <summary>
+        /// 価格表行3（カンマ区切り）
+        /// </summary>
+        public string row3
+        {
+            get { return _row3; }
+            set
+            {
+                if (_row3 == value) return;
+                _row3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row3_1;
+        public decimal? row3_1
         {
             get { return _row3_1; }
             set
@@ -394,8 +439,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row4_1;
-        public string row4_1
+        private string _row4;
+        /// <summary>
+        /// 価格表行4（カンマ区切り）
+        /// </summary>
+        public string row4
+        {
+            get { return _row4; }
+            set
+            {
+                if (_row4 == value) return;
+                _row4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row4_1;
+        public decimal? row4_1
         {
             get { return _row4_1; }
             set
@@ -490,8 +550,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row5_1;
-        public string row5_1
+        private string _row5;
+        /// <summary>
+        /// 価格表行5（カンマ区切り）
+        /// </summary>
+        public string row5
+        {
+            get { return _row5; }
+            set
+            {
+                if (_row5 == value) return;
+                _row5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row5_1;
+        public decimal? row5_1
         {
             get { return _row5_1; }
             set
@@ -586,8 +661,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row6_1;
-        public string row6_1
+        private string _row6;
+        /// <summary>
+        /// 価格表行6（カンマ区切り）
+        /// </summary>
+        public string row6
+        {
+            get { return _row6; }
+            set
+            {
+                if (_row6 == value) return;
+                _row6 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row6_1;
+        public decimal? row6_1
         {
             get { return _row6_1; }
             set
@@ -682,8 +772,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row7_1;
-        public string row7_1
+        private string _row7;
+        /// <summary>
+        /// 価格表行7（カンマ区切り）
+        /// </summary>
+        public string row7
+        {
+            get { return _row7; }
+            set
+            {
+                if (_row7 == value) return;
+                _row7 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row7_1;
+        public decimal? row7_1
         {
             get { return _row7_1; }
             set
@@ -778,8 +883,23 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _row8_1;
-        public string row8_1
+        private string _row8;
+        /// <summary>
+        /// 価格表行8（カンマ区切り）
+        /// </summary>
+        public string row8
+        {
+            get { return _row8; }
+            set
+            {
+                if (_row8 == value) return;
+                _row8 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private decimal? _row8_1;
+        public decimal? row8_1
         {
             get { return _row8_1; }
             set
@@ -968,6 +1088,58 @@ namespace PeldeRel.Models.Conditions
                 _row_item_name8 = value;
                 RaisePropertyChanged();
             }
+        }
+
+        /// <summary>
+        /// 価格表行を各セルに分割します（行N はカンマ区切りの8列）
+        /// </summary>
+        public void SplitPriceMatrxies()
+        {
+            for (int row = 1; row <= 8; row++)
+            {
+                var rowValue = GetType().GetProperty("row" + row).GetValue(this) as string;
+                if (rowValue == null)
+                {
+                    continue;
+                }
+                var values = rowValue.Split(',');
+                for (int col = 1; col <= 8; col++)
+                {
+                    decimal cell;
+                    GetType().GetProperty($"row{row}_{col}").SetValue(this, col <= values.Length && decimal.TryParse(values[col - 1], out cell) ? (decimal?)cell : null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 価格表に値が1つもないかどうか
+        /// </summary>
+        public bool IsEmpty()
+        {
+            for (int row = 1; row <= 8; row++)
+            {
+                var rowValue = GetType().GetProperty("row" + row).GetValue(this) as string;
+                if (!string.IsNullOrWhiteSpace(rowValue?.Replace(",", "")))
+                {
+                    return false;
+                }
+                for (int col = 1; col <= 8; col++)
+                {
+                    if (GetType().GetProperty($"row{row}_{col}").GetValue(this) != null)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 複製を返します
+        /// </summary>
+        public m_product_price_matrixesCondition DeepCopy()
+        {
+            return (m_product_price_matrixesCondition)MemberwiseClone();
         }
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using Livet;
 using PeldeRel.Models;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
+using Newtonsoft.Json;
 
 namespace PeldeRel.Models.Conditions
 {
@@ -214,8 +217,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set
@@ -304,8 +307,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _maker_id;
-        public string maker_id
+        private int? _maker_id;
+        public int? maker_id
         {
             get { return _maker_id; }
             set
@@ -451,8 +454,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _products_aggregation_category1;
-        public string products_aggregation_category1
+        private int? _products_aggregation_category1;
+        public int? products_aggregation_category1
         {
             get { return _products_aggregation_category1; }
             set
@@ -475,8 +478,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _products_aggregation_category2;
-        public string products_aggregation_category2
+        private int? _products_aggregation_category2;
+        public int? products_aggregation_category2
         {
             get { return _products_aggregation_category2; }
             set
@@ -661,11 +664,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _purchase_unit;
+        private int? _purchase_unit;
         /// <summary>
         /// 仕入数量単位
         /// </summary>
-        public string purchase_unit
+        public int? purchase_unit
         {
             get { return _purchase_unit; }
             set
@@ -898,8 +901,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _standard_supplier_id;
-        public string standard_supplier_id
+        private int? _standard_supplier_id;
+        public int? standard_supplier_id
         {
             get { return _standard_supplier_id; }
             set
@@ -946,8 +949,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _unit;
-        public string unit
+        private int? _unit;
+        public int? unit
         {
             get { return _unit; }
             set
@@ -1033,11 +1036,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _variety_type;
+        private int? _variety_type;
         /// <summary>
         /// 品種区分
         /// </summary>
-        public int variety_type
+        public int? variety_type
         {
             get { return _variety_type; }
             set
@@ -1046,6 +1049,63 @@ namespace PeldeRel.Models.Conditions
                 _variety_type = value;
                 RaisePropertyChanged();
             }
+        }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（商品コード：必須入力チェック）
+        /// </summary>
+        private string ProductCdValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.product_cd))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "商品コード");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// バリデーション（商品名：必須入力チェック）
+        /// </summary>
+        private string ProductNameValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.product_name))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "商品名");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                ProductCdValidation(),
+                ProductNameValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
+
+        /// <summary>
+        /// 複製を返します（JSONを介した深いコピー）
+        /// </summary>
+        public m_productsCondition DeepCopy()
+        {
+            return JsonConvert.DeserializeObject<m_productsCondition>(JsonConvert.SerializeObject(this));
         }
     }
 }

@@ -25,8 +25,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _c_closing_date;
-        public int c_closing_date
+        private int? _c_closing_date;
+        public int? c_closing_date
         {
             get { return _c_closing_date; }
             set
@@ -37,8 +37,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _c_closing_type;
-        public int c_closing_type
+        private int? _c_closing_type;
+        public int? c_closing_type
         {
             get { return _c_closing_type; }
             set
@@ -49,8 +49,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private byte? _c_unit_price_determination;
-        public byte? c_unit_price_determination
+        private int? _c_unit_price_determination;
+        public int? c_unit_price_determination
         {
             get { return _c_unit_price_determination; }
             set
@@ -61,8 +61,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private DateTime _closing_date;
-        public DateTime closing_date
+        private int? _closing_date;
+        public int? closing_date
         {
             get { return _closing_date; }
             set
@@ -136,11 +136,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _m_client_name_lank;
+        private int? _m_client_name_lank;
         /// <summary>
         /// お客様名項目　評価
         /// </summary>
-        public string m_client_name_lank
+        public int? m_client_name_lank
         {
             get { return _m_client_name_lank; }
             set
@@ -163,11 +163,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private byte? _s_closing_date;
+        private int? _s_closing_date;
         /// <summary>
         /// 仕入：締日
         /// </summary>
-        public byte? s_closing_date
+        public int? s_closing_date
         {
             get { return _s_closing_date; }
             set
@@ -178,8 +178,8 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _s_closing_type;
-        public int s_closing_type
+        private int? _s_closing_type;
+        public int? s_closing_type
         {
             get { return _s_closing_type; }
             set
@@ -217,11 +217,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private byte _stop_flag;
+        private bool _stop_flag;
         /// <summary>
         /// 取引停止フラグ
         /// </summary>
-        public byte stop_flag
+        public bool stop_flag
         {
             get { return _stop_flag; }
             set

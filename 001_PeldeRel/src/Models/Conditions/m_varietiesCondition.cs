@@ -64,11 +64,11 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int _variety_type;
+        private int? _variety_type;
         /// <summary>
         /// 品種区分
         /// </summary>
-        public int variety_type
+        public int? variety_type
         {
             get { return _variety_type; }
             set
