@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
-using PeldeRel.Const;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
@@ -38,7 +37,7 @@ namespace PeldeRel.Service
             try
             {
                 //url
-                string url = "https://manage.portal.example/api/api/v1/m_suppliers/billing_issuing_one";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/billing_issuing_one";
                 Dictionary<string, string> conditions = new Dictionary<string, string>();
                 EnumDisplayNameConverter enumDisplayNameConverter = new EnumDisplayNameConverter(typeof(ConditionTypes));
                 // The leading minus sorts by project_code descending.

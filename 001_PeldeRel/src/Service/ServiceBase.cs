@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using PeldeRel.Helpers;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Masters;
 using Livet;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
 using Newtonsoft.Json;
 using NLog;
-using static PeldeRel.Models.Common.Constants;
 
 namespace PeldeRel.Service
 {
@@ -24,7 +22,7 @@ namespace PeldeRel.Service
     public class ServiceBase
     {
         protected static Logger _logger = LogManager.GetCurrentClassLogger();
-        private const string REQUEST_URL = "https://app.example/api";
+        private static string REQUEST_URL => ApiSetting.BaseAddress;
 
         #region 汎用
         /// <summary>

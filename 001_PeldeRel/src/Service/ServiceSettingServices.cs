@@ -1,4 +1,3 @@
-using PeldeRel.Const;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
@@ -19,7 +18,7 @@ namespace PeldeRel.Service
         /// Single endpoint for the service settings list; the request carries no filter, sort or
         /// limit.
         /// </summary>
-        private const string URL = "https://manage.portal.example/api/api/v1/m_service_settings";
+        private static string URL => ApiSetting.BaseAddress + "/api/v1/m_service_settings";
 
         /// <summary>
         /// サービス利用設定一覧　GetAPI

@@ -1,5 +1,4 @@
 using PeldeRel.Enums;
-using PeldeRel.Form;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using Livet;
@@ -47,7 +46,7 @@ namespace PeldeRel.Service
                 if (IsLogin)
                 {
                     //トークン取得
-                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://manage.cloudservice.example/api", outputLoginLog);
+                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, ApiSetting.BaseAddress, outputLoginLog);
 
                     if (result.Result == null)
                     {
@@ -167,7 +166,7 @@ namespace PeldeRel.Service
                 if (IsLogin)
                 {
                     //トークン取得
-                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, "https://manage.cloudservice.example/api", outputLoginLog);
+                    var result = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, ApiSetting.BaseAddress, outputLoginLog);
 
                     if (result.Result == null)
                     {
