@@ -26,7 +26,6 @@ namespace PeldeRel.ViewModels {
 
         #region LoadedCommand
 
-        Livet.Commands.ViewModelCommand _LoadedCommand;
         public Livet.Commands.ViewModelCommand LoadedCommand {
             get {
                 return _LoadedCommand ?? (
@@ -75,7 +74,6 @@ namespace PeldeRel.ViewModels {
         }
         #endregion
         #region ReloadCommand
-        Livet.Commands.ViewModelCommand _ReloadCommand;
         public Livet.Commands.ViewModelCommand ReloadCommand {
             get {
                 return _ReloadCommand ?? (
@@ -158,7 +156,6 @@ namespace PeldeRel.ViewModels {
 
         #region ProjectPriceSwitchTaxCommand
 
-        Livet.Commands.ViewModelCommand _ProjectPriceSwitchTaxCommand;
 
         /// <summary>
         /// ProjectPriceSwitchTaxCommand
@@ -183,7 +180,6 @@ namespace PeldeRel.ViewModels {
 
         #region OrderPriceSwitchTaxCommand
 
-        Livet.Commands.ViewModelCommand _OrderPriceSwitchTaxCommand;
 
         /// <summary>
         /// OrderPriceSwitchTaxCommand
@@ -206,7 +202,6 @@ namespace PeldeRel.ViewModels {
 
         #region SearchCommand
 
-        Livet.Commands.ViewModelCommand _SearchCommand;
         public Livet.Commands.ViewModelCommand SearchCommand {
             get {
                 return _SearchCommand ?? (
@@ -227,7 +222,6 @@ namespace PeldeRel.ViewModels {
 
         #region ProjectListStatusCommand
 
-        private Livet.Commands.ViewModelCommand _projectListStatusCommand;
 
         /// <summary>
         /// 案件状況一覧コマンド
@@ -256,7 +250,6 @@ namespace PeldeRel.ViewModels {
 
         #region BillingListNotBillingCommand
 
-        private Livet.Commands.ViewModelCommand _billingListNotBillingCommand;
 
         /// <summary>
         /// 未請求請求状況一覧コマンド
@@ -281,7 +274,6 @@ namespace PeldeRel.ViewModels {
 
         #region PurchaseListStatusCommand
 
-        private Livet.Commands.ViewModelCommand _purchaseListStatusCommand;
 
         /// <summary>
         /// 請求書一覧状況一覧コマンド
@@ -308,7 +300,6 @@ namespace PeldeRel.ViewModels {
         #endregion
 
         #region Open_R_4_Command
-        Livet.Commands.ViewModelCommand _Open_R_4_Command;
         public Livet.Commands.ViewModelCommand Open_R_4_Command {
             get {
                 return _Open_R_4_Command ?? (
@@ -327,7 +318,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsVisibilityNews
 
-        private Boolean _IsVisibilityNews;
         public bool IsVisibilityNews {
             get { return _IsVisibilityNews; }
             set {
@@ -345,7 +335,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsVisibilityNavigater
 
-        private Boolean _IsVisibilityNavigater;
         public bool IsVisibilityNavigater {
             get { return _IsVisibilityNavigater; }
             set {
@@ -360,7 +349,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsVisibilityTarget
 
-        private Boolean _IsVisibilityTarget;
         public bool IsVisibilityTarget {
             get { return _IsVisibilityTarget; }
             set {
@@ -375,7 +363,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsVisibilityTargetBudget
 
-        private Boolean _IsVisibilityTargetBudget;
         public bool IsVisibilityTargetBudget {
             get { return _IsVisibilityTargetBudget; }
             set {
@@ -390,7 +377,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsVisibilitySalesTotal
 
-        private Boolean _IsVisibilitySalesTotal;
         public bool IsVisibilitySalesTotal {
             get { return _IsVisibilitySalesTotal; }
             set {
@@ -415,7 +401,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityProjectEstimate
 
-        private Boolean _IsExistsAuthorityProjectEstimate;
         public Boolean IsExistsAuthorityProjectEstimate {
             get { return _IsExistsAuthorityProjectEstimate; }
             set {
@@ -427,7 +412,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityProjectInvoice
 
-        private Boolean _IsExistsAuthorityProjectInvoice;
         public Boolean IsExistsAuthorityProjectInvoice {
             get { return _IsExistsAuthorityProjectInvoice; }
             set {
@@ -439,7 +423,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityOrder
 
-        private Boolean _IsExistsAuthorityOrder;
         public Boolean IsExistsAuthorityOrder {
             get { return _IsExistsAuthorityOrder; }
             set {
@@ -451,7 +434,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityOrderIssue
 
-        private Boolean _IsExistsAuthorityOrderIssue;
         public Boolean IsExistsAuthorityOrderIssue {
             get { return _IsExistsAuthorityOrderIssue; }
             set {
@@ -463,7 +445,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySalesGoal
 
-        private Boolean _IsExistsAuthoritySalesGoal;
         public Boolean IsExistsAuthoritySalesGoal {
             get { return _IsExistsAuthoritySalesGoal; }
             set {
@@ -475,7 +456,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySales
 
-        private Boolean _IsExistsAuthoritySales;
         public Boolean IsExistsAuthoritySales {
             get { return _IsExistsAuthoritySales; }
             set {
@@ -487,7 +467,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySalesProfitCase1
 
-        private Boolean _IsExistsAuthoritySalesProfitCase1;
         public Boolean IsExistsAuthoritySalesProfitCase1 {
             get { return _IsExistsAuthoritySalesProfitCase1; }
             set {
@@ -499,7 +478,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySalesProfitCase2
 
-        private Boolean _IsExistsAuthoritySalesProfitCase2;
         public Boolean IsExistsAuthoritySalesProfitCase2 {
             get { return _IsExistsAuthoritySalesProfitCase2; }
             set {
@@ -511,7 +489,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySalesProfitCase3
 
-        private Boolean _IsExistsAuthoritySalesProfitCase3;
         /// <summary>
         /// 売上の権限を持っているかついずれかの売上合計の権限がある場合
         /// </summary>
@@ -526,7 +503,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityCredit
 
-        private Boolean _IsExistsAuthorityCredit;
         public Boolean IsExistsAuthorityCredit {
             get { return _IsExistsAuthorityCredit; }
             set {
@@ -538,7 +514,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityCreditReceive
 
-        private Boolean _IsExistsAuthorityCreditReceive;
         public Boolean IsExistsAuthorityCreditReceive {
             get { return _IsExistsAuthorityCreditReceive; }
             set {
@@ -550,7 +525,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityCostOrder
 
-        private Boolean _IsExistsAuthorityCostOrder;
         public Boolean IsExistsAuthorityCostOrder {
             get { return _IsExistsAuthorityCostOrder; }
             set {
@@ -562,7 +536,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityCostPurchasing
 
-        private Boolean _IsExistsAuthorityCostPurchasing;
         public Boolean IsExistsAuthorityCostPurchasing {
             get { return _IsExistsAuthorityCostPurchasing; }
             set {
@@ -574,7 +547,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityCost
 
-        private Boolean _IsExistsAuthorityCost;
         public Boolean IsExistsAuthorityCost {
             get { return _IsExistsAuthorityCost; }
             set {
@@ -586,7 +558,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthorityBudgetChart
 
-        private Boolean _IsExistsAuthorityBudgetChart;
         public Boolean IsExistsAuthorityBudgetChart {
             get { return _IsExistsAuthorityBudgetChart; }
             set {
@@ -598,7 +569,6 @@ namespace PeldeRel.ViewModels {
 
         #region IsExistsAuthoritySalesChart
 
-        private Boolean _IsExistsAuthoritySalesChart;
         public Boolean IsExistsAuthoritySalesChart {
             get { return _IsExistsAuthoritySalesChart; }
             set {

@@ -277,7 +277,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 案件一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _projectListCommand;
 
         public ViewModelCommand ProjectListCommand
         {
@@ -371,7 +370,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 行数・条件指定用ダイアログ起動
-        private ViewModelCommand _openManagementDialogCommand;
 
         public ViewModelCommand OpenManagementDialogCommand
         {
@@ -396,7 +394,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 印刷設定用ダイアログ起動
-        private ViewModelCommand _openPrintDialogCommand;
 
         public ViewModelCommand OpenPrintDialogCommand
         {
@@ -419,7 +416,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 請求一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _billingListCommand;
 
         public ViewModelCommand BillingListCommand
         {
@@ -529,7 +525,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 入金条件指定用ダイアログ起動
-        private ViewModelCommand _openPaymentManagementDialogCommand;
 
         public ViewModelCommand OpenPaymentManagementDialogCommand
         {
@@ -553,7 +548,6 @@ namespace PeldeRel.ViewModels
 
         #region 戻りパラメータ付き別タブ画面遷移(チェック無し)
 
-        private ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> _OpenTabWinthFParamNoCheckCommand;
         public ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> OpenTabWinthFParamNoCheckCommand
         {
             get
@@ -606,7 +600,6 @@ namespace PeldeRel.ViewModels
 
         #region 発注一覧画面を新規で開く戻りパラメータ付き
 
-        private ViewModelCommand _purchaseListCommand;
 
         public ViewModelCommand PurchaseListCommand
         {
@@ -701,7 +694,6 @@ namespace PeldeRel.ViewModels
 
         #region 支払条件指定用ダイアログ起動
 
-        private ViewModelCommand _openPayOffManagementDialogCommand;
 
         public ViewModelCommand OpenPayOffManagementDialogCommand
         {
@@ -725,7 +717,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払通知印刷設定用ダイアログ起動
-        private ViewModelCommand _openPrintPayOffDialogCommand;
         public ViewModelCommand OpenPayOffPrintDialogCommand
         {
             get
@@ -749,7 +740,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _paymentListCommand;
 
         public ViewModelCommand PaymentListCommand
         {
@@ -802,7 +792,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region ToDo「支払未処理取引一覧」を新規で開く戻りパラメータ付き
-        private ViewModelCommand _paymentListSearchNotPaymentCommand;
 
         /// <summary>
         /// ToDo「支払未処理取引一覧」新規ボタン＝有効化（支払条件指定取消「新規」権限）
@@ -872,7 +861,6 @@ namespace PeldeRel.ViewModels
 
         #region 戻りパラメータ付き別タブ画面遷移(チェック無し)
 
-        private ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> _OpenTabWinthPMParamNoCheckCommand;
         public ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> OpenTabWinthPMParamNoCheckCommand
         {
             get
@@ -918,7 +906,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 新規タブで開く
-        private ListenerCommand<string> _openNewTabCommand;
 
         /// <summary>
         /// 新規タブで開く
@@ -945,7 +932,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 自社情報設定を新規で開く
-        private ViewModelCommand _openTabOwnCommand;
 
         public ViewModelCommand OpenTabOwnCommand
         {
@@ -960,7 +946,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 協力会社情報設定画面を新規で開く
-        private ViewModelCommand _openTabSupCommand;
 
         public ViewModelCommand OpenTabSupCommand
         {
@@ -973,7 +958,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 商品等マスタ設定画面を新規で開く
-        private ViewModelCommand _openTabProCommand;
 
         public ViewModelCommand OpenTabProCommand
         {
@@ -986,7 +970,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 商品マスタ設定画面を新規で開く
-        private ViewModelCommand _openTabProdCommand;
 
         public ViewModelCommand OpenTabProdCommand
         {
@@ -999,7 +982,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 得意先マスター設定画面を新規で開く
-        private ViewModelCommand _openTabNameCommand;
 
         public ViewModelCommand OpenTabNameCommand
         {
@@ -1012,7 +994,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 案件管理を新規で開く
-        private ViewModelCommand _openTabCCommand;
 
         public ViewModelCommand OpenTabCCommand
         {
@@ -1034,7 +1015,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 請求管理を新規で開く
-        private ViewModelCommand _openTabDCommand;
 
         public ViewModelCommand OpenTabDCommand
         {
@@ -1053,7 +1033,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 入金管理を新規で開く
-        private ViewModelCommand _openTabECommand;
 
         public ViewModelCommand OpenTabECommand
         {
@@ -1072,7 +1051,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 発注管理を新規で開く
-        private ViewModelCommand _openTabFCommand;
 
         public ViewModelCommand OpenTabFCommand
         {
@@ -1091,7 +1069,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払管理を新規で開く
-        private ViewModelCommand _openTabGCommand;
 
         public ViewModelCommand OpenTabGCommand
         {
@@ -1110,7 +1087,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 出金管理を新規で開く
-        private ViewModelCommand _openTabHCommand;
 
         public ViewModelCommand OpenTabHCommand
         {
@@ -1129,7 +1105,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 締め処理を新規で開く
-        private ViewModelCommand _openTabUCommand;
 
         public ViewModelCommand OpenTabUCommand
         {
@@ -1148,7 +1123,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 予実管理を開く
-        private ViewModelCommand _openTabICommand;
 
         public ViewModelCommand OpenTabICommand
         {
@@ -1169,7 +1143,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 実績管理を新規で開く
-        private ViewModelCommand _openTabJCommand;
 
         public ViewModelCommand OpenTabJCommand
         {

@@ -571,11 +571,6 @@ namespace PeldeRel.ViewModels
 
         #region プロパティ定義
         //売上
-        bool _isProjectManagement = false;              //売上ボタン　1．売上管理
-        /// <summary>
-        /// Every flag starts false, so each dashboard button stays hidden or disabled until
-        /// something sets its flag.
-        /// </summary>
         public bool IsProjectManagement
         {
             get { return _isProjectManagement; }
@@ -589,7 +584,6 @@ namespace PeldeRel.ViewModels
                 this.RaisePropertyChanged("IsProjectManagement");
             }
         }
-        bool _isBillingManagement = false;              //売上ボタン 2．請求
         public bool IsBillingManagement
         {
             get { return _isBillingManagement; }
@@ -600,7 +594,6 @@ namespace PeldeRel.ViewModels
                 this.RaisePropertyChanged("IsBillingManagement");
             }
         }
-        bool _isDepositManagement = false;              //売上ボタン 3．入金
         public bool IsDepositManagement
         {
             get { return _isDepositManagement; }
@@ -612,7 +605,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //発注
-        bool _isValidityControlF = false;               //発注ボタン　1．発注
         public bool IsValidityControlF
         {
             get { return _isValidityControlF; }
@@ -623,7 +615,6 @@ namespace PeldeRel.ViewModels
                 this.RaisePropertyChanged("IsValidityControlF");
             }
         }
-        bool _isValidityControlG = false;               //発注ボタン 2．支払
         public bool IsValidityControlG
         {
             get { return _isValidityControlG; }
@@ -636,7 +627,6 @@ namespace PeldeRel.ViewModels
         }
 
         //給与　;売上ボタン 3．給与確定
-        bool _isValidityControlH = false;
         public bool IsValidityControlH
         {
             get { return _isValidityControlH; }
@@ -652,7 +642,6 @@ namespace PeldeRel.ViewModels
         /// This flag and IsVisible_U are separate. One controls whether the U button works, the
         /// other whether it is shown.
         /// </summary>
-        bool _isValidityControlU = false;               //ダッシュボードボタン   
         public bool IsValidityControlU
         {
             get { return _isValidityControlU; }
@@ -666,7 +655,6 @@ namespace PeldeRel.ViewModels
 
         #region ダッシュボード 表示制御
         //請求, 入金,発注
-        bool _isVisible_CDE = false;
         /// <summary>
         /// This single flag covers the billing, deposit and order buttons as a group. The per-item
         /// flags below control individual entries.
@@ -683,7 +671,6 @@ namespace PeldeRel.ViewModels
         }
 
         //支払,宛名
-        bool _isVisible_FGH = false;
         /// <summary>
         /// This is a group flag for the payment and addressee buttons, kept separate from the
         /// per-item visibility flags.
@@ -700,7 +687,6 @@ namespace PeldeRel.ViewModels
         }
 
         //認証API
-        bool _isVisible_U = false;
         public bool IsVisible_U
         {
             get { return _isVisible_U; }
@@ -713,7 +699,6 @@ namespace PeldeRel.ViewModels
         }
 
         //新規売上プロジェクト作成
-        bool _isVisible_C_1 = false;
         /// <summary>
         /// The visible and enabled flags for C_1 are independent. A button can be shown but
         /// disabled when only IsVisible_C_1 is true.
@@ -728,7 +713,6 @@ namespace PeldeRel.ViewModels
                 this.RaisePropertyChanged("IsVisible_C_1");
             }
         }
-        bool _isEnabled_C_1 = false;
         public bool IsEnabled_C_1
         {
             get { return _isEnabled_C_1; }
@@ -741,7 +725,6 @@ namespace PeldeRel.ViewModels
         }
 
         //現場進行管理
-        bool _isVisible_C_3 = false;
         public bool IsVisible_C_3
         {
             get { return _isVisible_C_3; }
@@ -754,7 +737,6 @@ namespace PeldeRel.ViewModels
         }
 
         //請求書発行
-        bool _isVisible_D_1 = false;
         public bool IsVisible_D_1
         {
             get { return _isVisible_D_1; }
@@ -766,7 +748,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //請求一覧表
-        bool _isVisible_D_3 = false;
         public bool IsVisible_D_3
         {
             get { return _isVisible_D_3; }
@@ -778,7 +759,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //売掛金照会
-        bool _isVisible_D_6_1 = false;
         public bool IsVisible_D_6_1
         {
             get { return _isVisible_D_6_1; }
@@ -791,7 +771,6 @@ namespace PeldeRel.ViewModels
         }
 
         //入金消込
-        bool _isVisible_E_2 = false;
         public bool IsVisible_E_2
         {
             get { return _isVisible_E_2; }
@@ -806,7 +785,6 @@ namespace PeldeRel.ViewModels
         /// E_2 has both a visible flag and an enabled flag, so deposit matching can appear greyed
         /// out.
         /// </summary>
-        bool _isEnabled_E_2 = false;
         public bool IsEnabled_E_2
         {
             get { return _isEnabled_E_2; }
@@ -818,7 +796,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //入金照会
-        bool _isVisible_E_5_1 = false;
         public bool IsVisible_E_5_1
         {
             get { return _isVisible_E_5_1; }
@@ -831,7 +808,6 @@ namespace PeldeRel.ViewModels
         }
 
         //発注書作成
-        bool _isVisible_F_1 = false;
         public bool IsVisible_F_1
         {
             get { return _isVisible_F_1; }
@@ -845,7 +821,6 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// F_1 can be shown while disabled, because visibility and availability are set separately.
         /// </summary>
-        bool _isEnabled_F_1 = false;
         public bool IsEnabled_F_1
         {
             get { return _isEnabled_F_1; }
@@ -861,7 +836,6 @@ namespace PeldeRel.ViewModels
         bool _isVisible_F_1_1 = false;
 
         //未納発注一覧表
-        bool _isVisible_F_3 = false;
         public bool IsVisible_F_3
         {
             get { return _isVisible_F_3; }
@@ -875,7 +849,6 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// F_3 keeps its own enabled flag apart from its visibility.
         /// </summary>
-        bool _isEnabled_F_3 = false;
         public bool IsEnabled_F_3
         {
             get { return _isEnabled_F_3; }
@@ -888,7 +861,6 @@ namespace PeldeRel.ViewModels
         }
 
         //支払管理
-        bool _isVisible_G_1 = false;
         public bool IsVisible_G_1
         {
             get { return _isVisible_G_1; }
@@ -902,7 +874,6 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// G_1 can be shown but not clickable, because its enabled flag is separate.
         /// </summary>
-        bool _isEnabled_G_1 = false;
         public bool IsEnabled_G_1
         {
             get { return _isEnabled_G_1; }
@@ -914,7 +885,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //支払一覧表
-        bool _isVisible_G_4 = false;
         public bool IsVisible_G_4
         {
             get { return _isVisible_G_4; }
@@ -926,7 +896,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //買掛金照会
-        bool _isVisible_G_6_1 = false;
         public bool IsVisible_G_6_1
         {
             get { return _isVisible_G_6_1; }
@@ -939,7 +908,6 @@ namespace PeldeRel.ViewModels
         }
 
         //日報登録
-        bool _isVisible_H_2 = false;
         public bool IsVisible_H_2
         {
             get { return _isVisible_H_2; }
@@ -953,7 +921,6 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// The enabled flag for H_2 is independent of IsVisible_H_2.
         /// </summary>
-        bool _isEnabled_H_2 = false;
         public bool IsEnabled_H_2
         {
             get { return _isEnabled_H_2; }
@@ -965,7 +932,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //日報照会
-        bool _isVisible_H_3_1 = false;
         public bool IsVisible_H_3_1
         {
             get { return _isVisible_H_3_1; }
@@ -978,7 +944,6 @@ namespace PeldeRel.ViewModels
         }
 
         //決算依頼
-        bool _isVisible_U_1 = false;
         public bool IsVisible_U_1
         {
             get { return _isVisible_U_1; }
@@ -990,7 +955,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //受信一覧
-        bool _isVisible_U_2 = false;
         public bool IsVisible_U_2
         {
             get { return _isVisible_U_2; }
@@ -1002,7 +966,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //履歴一覧
-        bool _isVisible_U_3 = false;
         public bool IsVisible_U_3
         {
             get { return _isVisible_U_3; }
@@ -1019,7 +982,6 @@ namespace PeldeRel.ViewModels
 
         //マスター
         //得意先マスター
-        bool _isVisible_Y_1 = false;
         public bool IsVisible_Y_1
         {
             get { return _isVisible_Y_1; }
@@ -1031,7 +993,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //仕入先マスター
-        bool _isVisible_Y_2 = false;
         public bool IsVisible_Y_2
         {
             get { return _isVisible_Y_2; }
@@ -1043,7 +1004,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //商品名マスター
-        bool _isVisible_Y_3 = false;
         public bool IsVisible_Y_3
         {
             get { return _isVisible_Y_3; }
@@ -1055,7 +1015,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //商品マスター
-        bool _isVisible_Y_4 = false;
         public bool IsVisible_Y_4
         {
             get { return _isVisible_Y_4; }
@@ -1067,7 +1026,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //宛名マスター
-        bool _isVisible_Y_5 = false;
         public bool IsVisible_Y_5
         {
             get { return _isVisible_Y_5; }
@@ -1079,7 +1037,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //集計Ⅰ
-        bool _isVisible_I = false;
         public bool IsVisible_I
         {
             get { return _isVisible_I; }
@@ -1091,7 +1048,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //集計Ⅱ
-        bool _isVisible_J = false;
         public bool IsVisible_J
         {
             get { return _isVisible_J; }
@@ -1103,7 +1059,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //台帳管理
-        bool _isVisible_K = false;
         public bool IsVisible_K
         {
             get { return _isVisible_K; }
@@ -1116,7 +1071,6 @@ namespace PeldeRel.ViewModels
         }
 
         //顧客管理
-        bool _isVisible_V = false;
         public bool IsVisible_V
         {
             get { return _isVisible_V; }
@@ -1128,7 +1082,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //変更・削除画面(Popup)
-        bool _isVisible_X_1 = false;
         public bool IsVisible_X_1
         {
             get { return _isVisible_X_1; }
@@ -1140,7 +1093,6 @@ namespace PeldeRel.ViewModels
             }
         }
         //システム設定
-        bool _isVisible_Z_1 = false;
         public bool IsVisible_Z_1
         {
             get { return _isVisible_Z_1; }

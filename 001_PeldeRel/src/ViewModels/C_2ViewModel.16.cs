@@ -14,74 +14,12 @@ namespace PeldeRel.ViewModels
     /// <summary>
     /// 伝票ビューモデル。
     /// </summary>
-    public class C_2ViewModel : ViewModelDetail
+    public partial class C_2ViewModel : ViewModelDetail
     {
-        /// <summary>
-        /// ログイン情報
-        /// </summary>
-        private static m_login_users _loginInfo;
-
-        /// <summary>
-        /// 明細列インデックス
-        /// </summary>
-        private Dictionary<string, int> _columnPosition;
-
-        /// <summary>
-        /// 明細
-        /// </summary>
-        private static List<t_project_slip_details> _details;
-
-        /// <summary>
-        /// 案件情報
-        /// </summary>
-        public ProjectDetails ProjectDetail { get; set; }
-
-        /// <summary>
-        /// GcSpreadGrid
-        /// </summary>
-        public GcSpreadGrid CenterSlipGrid { get; set; }
-
-        /// <summary>
-        /// 選択しているタブのenum値
-        /// </summary>
-        public SlipEnum.Type SelectedTabEnum { get; set; }
-
-        /// <summary>
-        /// 伝票出力高さ
-        /// </summary>
-        public int SlipHeight { get; set; }
-
-        /// <summary>
-        /// 原価入力かどうか
-        /// </summary>
-        protected virtual bool IsCostInput { get; }
-
-        /// <summary>
-        /// ヘッダ情報を取得または設定する
-        /// </summary>
-        /// <returns>ヘッダ情報</returns>
-        protected virtual t_project_slip_headers Header { get; set; }
-
-        /// <summary>
-        /// 明細情報取得または設定する
-        /// </summary>
-        /// <returns>明細情報</returns>
-        protected virtual List<t_project_slip_details> Details { get; set; }
-
-        /// <summary>
-        /// 列名処理
-        /// </summary>
-        public Dictionary<string, int> ColumnPosition { get; set; }
-
         /// <summary>
         /// 粗利計算区分
         /// </summary>
         public SlipEnum.Type GrossProfitCalcKubun { get; set; }
-
-        /// <summary>
-        /// IsLowMemory
-        /// </summary>
-        public bool IsLowMemory { get; set; }
 
         /// <summary>
         /// グリッド行挿入

@@ -12,18 +12,8 @@ using System.Windows.Forms;
 
 namespace PeldeRel.ViewModels
 {
-    public class C_2ViewModel : ViewModelDetail
+    public partial class C_2ViewModel : ViewModelDetail
     {
-        private Dictionary<string, int> _columnPosition;
-
-        public ProjectDetails ProjectDetail { get; set; }
-
-        public GcSpreadGrid CenterSlipGrid { get; set; }
-        protected virtual bool IsCostInput { get; }
-        protected virtual t_project_slip_headers Header { get; set; }
-        protected virtual List<t_project_slip_details> Details { get; set; }
-
-        public SlipEnum.Type GrossProfitCalcKubun { get; set; }
 
         #region 貼り付け
 

@@ -13,16 +13,7 @@ using System.Windows;
 using System.Windows.Input;
 
 namespace PeldeRel.ViewModels {
-    public class C_2_7_4ViewModel : C_2ViewModel {
-
-        ICommand _gridMoveRowCommand;
-        ViewModelCommand _gridInsertRowCommand;
-        ViewModelCommand _gridAddRowCommand;
-        ViewModelCommand _gridDeleteRowCommand;
-
-        ICommand _copyRowCommand;
-
-        protected override bool IsCostInput { get { return true; } }
+    public partial class C_2_7_4ViewModel : C_2ViewModel {
 
         public t_project_slip_details parent_t_project_slip_detail { get; set; }
 

@@ -12,7 +12,6 @@ namespace PeldeRel.ViewModels
 
     public partial class Z_6_1ViewModel : DialogViewModelBase
     {
-        public FixedReportViewModel Model { get; set; }
 
         /// <summary>
         /// 入金明細

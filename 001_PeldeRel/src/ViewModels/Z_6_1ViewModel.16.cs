@@ -20,12 +20,6 @@ namespace PeldeRel.ViewModels
 {
     public partial class Z_6_1ViewModel : DialogViewModelBase
     {
-        public class ParamBase
-        {
-            public ParamBase()
-            {
-            }
-        }
 
         private static string Static_MailTempFilePath = string.Empty;
 
@@ -449,7 +443,5 @@ namespace PeldeRel.ViewModels
 
         private delegate Dictionary<string, string> CreateApiParameterHandler();
         private delegate List<DataTable> CreateReportDataHandler(DataTable dt);
-
-        private delegate string GetMainReportNameHandler();
     }
 }

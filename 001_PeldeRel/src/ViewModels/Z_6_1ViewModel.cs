@@ -41,8 +41,6 @@ namespace PeldeRel.ViewModels
         }
 
         // クラスの初期化で使うデリゲート
-        private delegate IKaipokeApiParameter CreateApiParameterHandler(KaipokeAPIParameters APIParameters);
-        private delegate object CreateReportDataHandler(object data, bool IsPrint, bool IsForPrintPreview);
         private delegate string GetMainReportNameHandler();
 
         private CreateApiParameterHandler CreateApiParam;

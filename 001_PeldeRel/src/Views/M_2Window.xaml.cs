@@ -8,12 +8,5 @@ namespace PeldeRel.Views
 	/// </summary>
 	public partial class M_2Window : Window
 	{
-		/// <summary>
-		/// InitializeComponent loads the XAML markup; named elements are null before it runs.
-		/// </summary>
-		public M_2Window()
-		{
-			InitializeComponent();
-		}
 	}
 }
