@@ -13,11 +13,8 @@ using Livet.Messaging.Windows;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using System.Threading.Tasks;
-using PeldeRel.CommonClasses;
 using PeldeRel.Helpers;
-using SharpCodes.Common;
 using Newtonsoft.Json;
-using SharpCodes.TorvetroHttp;
 
 namespace PeldeRel.ViewModels {
     public partial class BViewModel : Infrastructures.ViewModelBase {

@@ -9,7 +9,6 @@ using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
 using PeldeRel.Helpers;
 using System.Windows.Forms;
-using PeldeRel.Setting;
 using PeldeRel.Service;
 using PeldeRel.Models;
 using Newtonsoft.Json;

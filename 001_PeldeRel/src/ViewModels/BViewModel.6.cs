@@ -7,7 +7,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Services;
 using PeldeRel.Views;
 using Livet;
 using Livet.Commands;

@@ -7,17 +7,9 @@ using Livet.Messaging;
 using Livet.Messaging.Windows;
 using PeldeRel.ViewModels;
 using PeldeRel.Views;
-using PeldeRel.DataModels;
-using PeldeRel.DataModels.Result;
 using PeldeRel.Helpers;
-using PeldeRel.DataModels.File;
-using PeldeRel.DataModels.DataInput;
-using PeldeRel.Proxy;
 using Livet;
-using PeldeRel.Resources;
 using PeldeRel.Enums;
-using PeldeRel.CreateReport;
-using PeldeRel.DataModels.PdfAnnotation;
 
 namespace PeldeRel.ViewModels
 {

@@ -2,7 +2,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Models.Logic;
 using Livet.Commands;
 using NLog;
 using System;

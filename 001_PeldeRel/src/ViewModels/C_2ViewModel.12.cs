@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 using PeldeRel.Common;
 using PeldeRel.Enums;
-using PeldeRel.Enums.ProjectSlipEnum;
+using static PeldeRel.Enums.ProjectSlipEnum;
 using PeldeRel.Models;
 using PeldeRel.Tools;
 

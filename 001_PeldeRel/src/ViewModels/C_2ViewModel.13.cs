@@ -5,7 +5,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Tools;
-using PeldeRel.ViewModels.GoogleDrive;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +15,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Livet.Messaging;
 using Prism.Commands;
-using PeldeRel.ViewModels.GoogleCalendar;
 
 namespace PeldeRel.ViewModels
 {

@@ -11,7 +11,6 @@ using GrapeCity.Windows.SpreadGrid;
 using GrapeCity.Windows.SpreadGrid.Editors;
 using PeldeRel.Common;
 using PeldeRel.Enums;
-using PeldeRel.Extensions;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;

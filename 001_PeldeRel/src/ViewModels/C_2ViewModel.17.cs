@@ -12,8 +12,6 @@ using PeldeRel.Helpers;
 using Infragistics.Documents.Excel;
 using Infragistics.Windows.DataPresenter;
 using GrapeCity.ActiveReports;
-using PeldeRel.Classes;
-using PeldeRel.Classes.Enums;
 using Google.Apis.Calendar.v3.Data;
 using PeldeRel.Enums;
 using GrapeCity.Windows.SpreadEditors.Editors;

@@ -4,7 +4,6 @@ using GrapeCity.Windows.SpreadGrid.Models;
 using Infragistics.Windows.Editors;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
-using PeldeRel.Helpers.CssModel.EstimatePdf;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;

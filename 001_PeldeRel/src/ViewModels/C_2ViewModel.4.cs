@@ -4,7 +4,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Repositories;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 using Livet.Commands;

@@ -5,7 +5,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Infragistics;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 using PeldeRel.Views;

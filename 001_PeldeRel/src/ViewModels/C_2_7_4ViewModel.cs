@@ -5,7 +5,6 @@ using Livet.Commands;
 using Livet.Messaging;
 using PeldeRel.Models;
 using PeldeRel.Infrastructures;
-using PeldeRel.ViewModels.Search;
 using PeldeRel.Views;
 using System.Threading.Tasks;
 using Newtonsoft.Json;

@@ -3,9 +3,7 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Utils;
 using PeldeRel.Views;
-using PeldeRel.Windows;
 using Livet.Messaging;
 using Newtonsoft.Json;
 using System;
@@ -16,18 +14,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interactivity;
 using Enums = PeldeRel.Enums;
-using WindowIcon = PeldeRel.Helpers.Clipboard.WindowIcon;
 using GrapeCity.Windows.SpreadGrid;
 using System.Reflection;
 using NLog;
 using System.Windows.Forms;
-using PeldeRel.Windows.Printing;
-using PeldeRel.Bundle;
 using GrapeCity.ActiveReports.Viewer.Win.Xaml;
 using GrapeCity.ActiveReports.Viewer.Win;
 using MessageBox = System.Windows.MessageBox;
 using Clipboard = System.Windows.Forms.Clipboard;
-using DataPresenter = PeldeRel.Utils.DataPresenter;
 
 namespace PeldeRel.ViewModels
 {

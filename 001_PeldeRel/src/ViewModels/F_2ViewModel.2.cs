@@ -21,12 +21,11 @@ using System.Threading.Tasks;
 using PeldeRel.Service;
 using System.Web;
 using Newtonsoft.Json;
-using PeldeRel.Services;
 using GrapeCity.ActiveReports;
 using GrapeCity.ActiveReports.Export.Pdf.Section;
 using System.Net.NetworkInformation;
 using Microsoft.WindowsAPICodePack.Shell;
-using PeldeRel.Enums.PurchaseSlipEnum;
+using static PeldeRel.Enums.PurchaseSlipEnum;
 using System.Dynamic;
 using System.Reflection;
 

@@ -22,8 +22,6 @@ using PeldeRel.Infrastructures;
 using Livet;
 using Newtonsoft.Json.Linq;
 using System.Windows;
-using PeldeRel.Reports;
-using PeldeRel.ViewModels.ControlViewModels;
 
 namespace PeldeRel.ViewModels
 {

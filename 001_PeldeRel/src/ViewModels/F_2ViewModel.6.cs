@@ -6,7 +6,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Models.Common;
-using PeldeRel.Models.Others;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 using PeldeRel.Views;

@@ -6,9 +6,7 @@ using GrapeCity.Windows.SpreadGrid.Editors;
 using GrapeCity.Windows.SpreadGrid.LayoutArea;
 using GrapeCity.Windows.SpreadGrid.RibbonPanel;
 using PeldeRel.Models;
-using PeldeRel.ViewModels.Tools;
 using PeldeRel.Views;
-using PeldeRel.Views.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,25 +15,18 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using CenterSpaceControl.Mvvm;
 using System.Windows.Controls.Primitives;
 using GrapeCity.Windows.SpreadGrid.Primitives;
 using PeldeRel.Common;
-using PeldeRel.Common.DB;
 using PeldeRel.Enums;
 using PeldeRel.Properties;
-using PeldeRel.Ryoudo;
 using Livet;
 using CSharpControls;
 using PeldeRel.Tools;
 using Livet.Commands;
-using CenterSpaceControl.Layouts;
 using GrapeCity.Windows.SpreadGrid.Designer.ColumnDropDown;
 using GrapeCity.Windows.SpreadGrid.Designer.HeaderOrganizer;
 using System.Windows;
-using PeldeRel.Common.Api;
-using PeldeRel.Common.Rules;
-using PeldeRel.Common.Sqls;
 
 namespace PeldeRel.ViewModels
 {

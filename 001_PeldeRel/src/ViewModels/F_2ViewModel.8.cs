@@ -2,7 +2,6 @@ using Google.Apis.Drive.v3.Data;
 using GrapeCity.Windows.SpreadGrid;
 using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
-using PeldeRel.Information;
 using PeldeRel.Models;
 using PeldeRel.Tools;
 using Microsoft.Win32;

@@ -14,7 +14,7 @@ using GrapeCity.Windows.SpreadGrid.Editors;
 using PeldeRel.Common;
 using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
-using PeldeRel.Infrastructures.SettingConfig;
+using static PeldeRel.Infrastructures.SettingConfig;
 using PeldeRel.Models;
 using PeldeRel.Tools;
 using Newtonsoft.Json;

@@ -12,8 +12,6 @@ using System.Windows.Threading;
 using GrapeCity.Data.GcCells;
 using GrapeCity.Windows.SpreadGrid;
 using Livet.Commands;
-using PeldeRel.Exceptions;
-using PeldeRel.Extensions;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

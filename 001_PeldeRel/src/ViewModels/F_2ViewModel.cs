@@ -9,7 +9,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using PeldeRel.Tools;
-using PeldeRel.Views.Shared;
 using NLog;
 using static PeldeRel.Enums.SlipEnum;
 

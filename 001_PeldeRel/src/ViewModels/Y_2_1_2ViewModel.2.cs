@@ -1,13 +1,6 @@
 using Infragistics.Windows.DataPresenter;
-using PeldeRel.Apis;
-using PeldeRel.Constants;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Popups;
-using PeldeRel.Reports;
-using PeldeRel.Reports.Y_2_1_2;
-using PeldeRel.Requests;
-using PeldeRel.Responses;
 using Livet.Messaging;
 using NLog;
 using System.ComponentModel;

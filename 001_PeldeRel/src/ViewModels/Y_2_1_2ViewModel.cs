@@ -1,10 +1,8 @@
 using System;
 using PeldeRel.Models;
-using PeldeRel.Services;
 using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
 using Livet.Commands;
-using PeldeRel.Views.Dialog;
 
 namespace PeldeRel.ViewModels
 {

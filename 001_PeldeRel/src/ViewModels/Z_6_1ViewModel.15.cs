@@ -9,25 +9,11 @@ using Livet.EventListeners;
 using Livet.Messaging.Information;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
-using PeldeRel.Contracts.Services;
-using PeldeRel.Domain.Util;
-using PeldeRel.Models.Json;
-using PeldeRel.Models.Server;
-using PeldeRel.Models.Server.Services.Rest;
-using PeldeRel.Models.Server.Services.Rest.Response;
 using PeldeRel.Models;
-using PeldeRel.Presentation.Views;
 using PeldeRel.Properties;
-using PeldeRel.Domain.Util;
-using jp.co.privivo.Reporting;
-using PeldeRel.Models.Server.Services.Rest.Request;
 using GrapeCity.ActiveReports;
-using PeldeRel.Models.Standard;
 using NLog;
 using PeldeRel.Infrastructures;
-using PeldeRel.Models.Entities;
-using PeldeRel.Models.Util;
-using Domain;
 
 
 namespace PeldeRel.ViewModels

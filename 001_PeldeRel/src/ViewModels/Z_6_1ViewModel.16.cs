@@ -10,7 +10,6 @@ using Infragistics.Windows.Controls;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.Util;
 using PeldeRel.Views;
 using PeldeRel.Enums;
 using PeldeRel.Common;

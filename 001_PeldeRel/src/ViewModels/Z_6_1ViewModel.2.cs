@@ -4,7 +4,6 @@ using Livet.Messaging;
 using PeldeRel.Enums;
 using PeldeRel.Models;
 using PeldeRel.Helpers;
-using PeldeRel.Commands;
 using AdvanceSoftware.VBReport;
 using PeldeRel.Infrastructures;
 using AdvanceSoftware.VBReport.Wpf;

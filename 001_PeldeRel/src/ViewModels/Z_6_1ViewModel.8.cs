@@ -1,6 +1,5 @@
 using AdvanceSoftware.VBReport;
 using GrapeCity.ActiveReports;
-using PeldeRel.Differentiates.BillingRelated.PrintItems;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;

@@ -1,4 +1,3 @@
-using PeldeRel.Callback;
 using PeldeRel.Enums;
 using Livet.Commands;
 using Livet.Messaging;
@@ -15,12 +14,9 @@ using System.Data;
 using PeldeRel.Models;
 using PeldeRel.Helpers;
 using GrapeCity.ActiveReports.Document;
-using InheritanceReports;
-using PeldeRel.Views.ReportDialog;
 using System.Linq;
 using MailKit.Net.Smtp;
-using PeldeRel.Views.DialogWindow;
-using PeldeRel.Enums.SystemSettingEnum;
+using static PeldeRel.Enums.SystemSettingEnum;
 using NLog;
 using System.Security.RightsManagement;
 

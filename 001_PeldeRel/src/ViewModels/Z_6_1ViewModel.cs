@@ -16,9 +16,6 @@ using Livet.Messaging.Windows;
 using VBReport.CellReport.UI;
 using VBReport.CellReport.Rendering;
 using PeldeRel.Infrastructures;
-using PeldeRel.RestfulClient;
-using PeldeRel.RestfulClient.Kaipoke.Models;
-using PeldeRel.ViewModels.Kaipoke.APIResult;
 using NLog;
 
 
