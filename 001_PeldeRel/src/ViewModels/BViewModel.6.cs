@@ -235,7 +235,7 @@ namespace PeldeRel.ViewModels
             // gets no feedback beyond the log.
             try
             {
-                openParam.windowName = this.nextWindowName;
+                openParam.windowName = nextWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -295,7 +295,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowName;
+                openParam.windowName = listWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -336,7 +336,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowName;
+                openParam.windowName = listWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -434,7 +434,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowNameD;
+                openParam.windowName = listWindowNameD;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -478,7 +478,7 @@ namespace PeldeRel.ViewModels
                 // Now is read once, so the start and end of the range are both based on the same
                 // month even at a month boundary.
                 DateTime dtNow = System.DateTime.Now;
-                openParam.windowName = this.listWindowNameD;
+                openParam.windowName = listWindowNameD;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -564,7 +564,7 @@ namespace PeldeRel.ViewModels
         {
             try
             {
-                openParam.windowName = this.nextWindowNameF;
+                openParam.windowName = nextWindowNameF;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -758,7 +758,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowNameG;
+                openParam.windowName = listWindowNameG;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -802,7 +802,7 @@ namespace PeldeRel.ViewModels
                 if (_paymentListSearchNotPaymentCommand == null)
                     _paymentListSearchNotPaymentCommand = new ViewModelCommand(
                         PaymentListSearchNotPayment,
-                        () => IsExistsAuthorityOrder && PeldeRel.Helpers.ControlAuthority.IsValidityControl(this.listWindowNameG)
+                        () => IsExistsAuthorityOrder && PeldeRel.Helpers.ControlAuthority.IsValidityControl(listWindowNameG)
                     );
                 return _paymentListSearchNotPaymentCommand;
             }
@@ -817,7 +817,7 @@ namespace PeldeRel.ViewModels
             {
 
                 DateTime dtNow = System.DateTime.Now;
-                openParam.windowName = this.listWindowNameG;
+                openParam.windowName = listWindowNameG;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -879,7 +879,7 @@ namespace PeldeRel.ViewModels
             {
                 // Unlike the other openers, this path has no empty-name check. An unset
                 // nextWindowNamePM fails in GetType or CreateInstance and is only logged.
-                openParam.windowName = this.nextWindowNamePM;
+                openParam.windowName = nextWindowNamePM;
 
                 var vmType = Type.GetType("PeldeRel.ViewModels." + openParam.windowName + "ViewModel");
                 var viewType = Type.GetType("PeldeRel.Views." + openParam.windowName + "Window");

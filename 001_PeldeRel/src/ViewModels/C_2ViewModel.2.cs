@@ -97,8 +97,8 @@ namespace PeldeRel.ViewModels
 
             // 帳票ヘッダに表示している項目の属性値・幅を設定。
             this.SlipItemPatterns = result.m_slip_item_pattern;
-            this._startColName = string.Empty;
-            this._endColName = string.Empty;
+            _startColName = string.Empty;
+            _endColName = string.Empty;
             // Scans columns 1 to 11 in order. The first set column name becomes the start column
             // and the last one becomes the end column. Columns that are not set are skipped, so
             // gaps are allowed.
@@ -106,11 +106,11 @@ namespace PeldeRel.ViewModels
             {
                 if (this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns) != null)
                 {
-                    if (string.IsNullOrEmpty(this._startColName))
+                    if (string.IsNullOrEmpty(_startColName))
                     {
-                        this._startColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
+                        _startColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
                     }
-                    this._endColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
+                    _endColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
                 }
             }
 

@@ -121,7 +121,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         /// <param name="obj"></param>
         /// <returns></returns>
-        public bool IsCanExecuteValidation(object obj)
+        public bool IsCanExecuteValidation(object obj = null)
         {
             // Permission and existence checks come before the date and lock checks, so a user
             // without rights is never shown the validation logs.

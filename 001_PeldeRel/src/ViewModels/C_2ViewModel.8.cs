@@ -837,7 +837,7 @@ namespace PeldeRel.ViewModels
                     bool _tmp_bool = IsCostFunctionFlag;
                     // The cost function flag is always passed as off on the order tab, whatever
                     // its stored value.
-                    if(IsCostFunctionFlag == true && SlipEnum.Type.order == this._selectedTabEnum)
+                    if(IsCostFunctionFlag == true && SlipEnum.Type.order == _selectedTabEnum)
                     {
                         _tmp_bool = false;
                     }

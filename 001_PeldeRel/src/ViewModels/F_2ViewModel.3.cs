@@ -306,7 +306,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         /// <param name="obj"></param>
         /// <returns></returns>
-        private bool IsCanExecuteValidation(object obj)
+        private bool IsCanExecuteValidation(object obj = null)
         {
             // 抜け漏れチェック
             if (!IsCanControlExecuteCheck())

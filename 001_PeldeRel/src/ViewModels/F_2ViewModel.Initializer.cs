@@ -213,7 +213,7 @@ namespace PeldeRel.ViewModels
             this.ProcessingFlag = paramProcessingFlag;
             // The base id doubles as the reload id, so a later reload fetches the same slip; a
             // missing id becomes 0 but initialization is skipped below.
-            this.ProjectBaseId = this.ReloadId = paramId ?? 0;
+            ProjectBaseId = this.ReloadId = paramId ?? 0;
             this.parentWindowName = paramParentName;
 
             if (paramId == null)
@@ -238,7 +238,7 @@ namespace PeldeRel.ViewModels
             // A reload id of 0 marks this instance as opened with copied product-name details, so
             // the screen does not reload from the slip id afterwards.
             this.ReloadId = 0;//複製品名読込の場合、再読込なし
-            this.ProjectBaseId = paramId ?? 0;
+            ProjectBaseId = paramId ?? 0;
             this.parentWindowName = paramParentName;
             this.purchase_slip_order_details = t_purchase_slip_order_details;
 
@@ -264,7 +264,7 @@ namespace PeldeRel.ViewModels
         public override void Initialize()
         {
             try {
-                this.OnLoad = true;
+                OnLoad = true;
 
                 // Must run first: the option check below reads the static login info that this
                 // call fills in.
