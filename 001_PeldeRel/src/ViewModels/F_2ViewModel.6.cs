@@ -451,7 +451,7 @@ namespace PeldeRel.ViewModels
             dynamic Y_4_1_2ViewModel = Activator.CreateInstance(t, BindingFlags.CreateInstance, null, param, null);
             Y_4_1_2Window.DataContext = Y_4_1_2ViewModel;
 
-            OpenTabWithParam(WindowName.Y_4_1_2, Y_4_1_2Window);
+            OpenTabWithParam("Y_4_1_2", Y_4_1_2Window);
         }
 
         // メーカー・単位選択

@@ -57,7 +57,7 @@ namespace PeldeRel.ViewModels
             }
 
             //操作ログの保存
-            AddOperationLog(nameof(Z_6_1), "Mail", FormTitle + "Mail " + "M_3Open");
+            AddOperationLog(nameof(ScreenTypes.Z_6_1), "Mail", FormTitle + "Mail " + "M_3Open");
 
             // 今の検索条件をファイルに保存
             SavePageSetting();
@@ -207,7 +207,7 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
 
             //操作ログの保存
-            AddOperationLog(nameof(Z_6_1), "Print", FormTitle + "PDF直接印刷");
+            AddOperationLog(nameof(ScreenTypes.Z_6_1), "Print", FormTitle + "PDF直接印刷");
 
             // 今の検索条件をファイルに保存
             SavePageSetting();
