@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using GrapeCity.Windows.SpreadGrid;
 using PeldeRel.Enums;
+using DialogResult = PeldeRel.Enums.SlipEnum.DialogResult;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
