@@ -1,4 +1,3 @@
-using PeldeRel.Callback;
 using PeldeRel.Enums;
 using Livet.Commands;
 using Livet.Messaging;
@@ -15,12 +14,9 @@ using System.Data;
 using PeldeRel.Models;
 using PeldeRel.Helpers;
 using GrapeCity.ActiveReports.Document;
-using InheritanceReports;
-using PeldeRel.Views.ReportDialog;
 using System.Linq;
 using MailKit.Net.Smtp;
-using PeldeRel.Views.DialogWindow;
-using PeldeRel.Enums.SystemSettingEnum;
+using static PeldeRel.Enums.SystemSettingEnum;
 using NLog;
 using System.Security.RightsManagement;
 
@@ -61,7 +57,7 @@ namespace PeldeRel.ViewModels
             }
 
             //操作ログの保存
-            AddOperationLog(nameof(Z_6_1), "Mail", FormTitle + "Mail " + "M_3Open");
+            AddOperationLog(nameof(ScreenTypes.Z_6_1), "Mail", FormTitle + "Mail " + "M_3Open");
 
             // 今の検索条件をファイルに保存
             SavePageSetting();
@@ -211,7 +207,7 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
 
             //操作ログの保存
-            AddOperationLog(nameof(Z_6_1), "Print", FormTitle + "PDF直接印刷");
+            AddOperationLog(nameof(ScreenTypes.Z_6_1), "Print", FormTitle + "PDF直接印刷");
 
             // 今の検索条件をファイルに保存
             SavePageSetting();
