@@ -823,22 +823,22 @@ namespace PeldeRel.ViewModels
 
                         switch (logoutReturnType)
                         {
-                            case LogoutReturnType.EditTab:
+                            case LogoutReturnType.Exit:
                                 this.allTabClose();
                                 // Logout proceeds only if every closable tab was actually closed,
                                 // leaving only the dashboard. Otherwise the user stays in the app.
                                 if (Tabs.Count == 1)
                                 {
-                                    // EditTab ends the process directly without going through
+                                    // Exit ends the process directly without going through
                                     // Logout, so the login flag is not cleared on this path.
                                     System.Environment.Exit(0);
                                 }
                                 break;
-                            case LogoutReturnType.ConfirmTab:
+                            case LogoutReturnType.Logout:
                                 this.allTabClose();
                                 if (Tabs.Count == 1)
                                 {
-                                    // ConfirmTab goes through Logout, which relaunches the login
+                                    // Logout goes through Logout(), which relaunches the login
                                     // program.
                                     this.Logout();
                                 }
