@@ -152,6 +152,8 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public Brush Background { get; set; }
 
+        public Brush Foreground { get; set; }
+
         public FontFamily FontFamily { get; set; }
 
         public BorderLine BorderTop { get; set; }

@@ -102,6 +102,8 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public bool AutoSelect { get; set; } = true;
 
+        public bool AllowDropDownOpen { get; set; } = true;
+
         public int MaxDropDownItems { get; set; }
 
         public CellButtonVisibility DropDownButtonVisibility { get; set; } = CellButtonVisibility.Focused;

@@ -143,6 +143,22 @@ namespace GrapeCity.Windows.SpreadGrid
         }
 
         /// <summary>
+        /// index から count 行を削除します。バインド時は ItemsSource のその項目も削除します。
+        /// </summary>
+        public void Remove(int index, int count)
+        {
+            List<Row> removed = _rows.GetRange(index, count);
+            _rows.RemoveRange(index, count);
+            if (_grid.ItemsSource is IList list && !list.IsFixedSize && !list.IsReadOnly)
+            {
+                foreach (Row row in removed)
+                {
+                    list.Remove(row.DataItem);
+                }
+            }
+        }
+
+        /// <summary>
         /// from から count 行を取り出し、残りの行の to の位置に入れます。グリッドの並びだけを変え、ItemsSource は変えません。
         /// </summary>
         public void Move(int from, int to, int count)
