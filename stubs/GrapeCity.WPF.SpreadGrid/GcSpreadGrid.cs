@@ -133,8 +133,6 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public Cell this[int row, int column] => Rows[row].GetCell(column);
 
-        public Cell this[int row, string columnName] => Rows[row].GetCell(ColumnIndexOf(columnName));
-
         public Cell this[CellPosition position] => Rows[position.Row].GetCell(ColumnIndexOf(position));
 
         #endregion
@@ -456,21 +454,31 @@ namespace GrapeCity.Windows.SpreadGrid
                 return;
             }
 
-            if (ActiveCell != null)
-            {
-                CellLeave?.Invoke(this, new SpreadCellLeaveEventArgs(ActiveRowIndex, ActiveColumnIndex));
-            }
-
-            _activeRowIndex = row;
-            _activeColumnIndex = column;
-            CellEnter?.Invoke(this, new SpreadCellEnterEventArgs());
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            RaiseCellLeave();
+            EnterCell(row, column);
         }
 
         /// <summary>
         /// アクティブセルを右の入力できるセル（表示されていてフォーカスを受ける列）へ移します。行末では次の行の先頭へ移ります。
+        /// 移動先は CellLeave の後のアクティブセルから求めます（CellLeave でアクティブセルを移した場合はその右へ移ります）。
+        /// 右にも下にもセルがなければアクティブセルはそのままです。
         /// </summary>
         internal void MoveActiveCellRight()
+        {
+            if (ActiveCell == null)
+            {
+                return;
+            }
+
+            RaiseCellLeave();
+            int[] next = FindCellRight();
+            if (next != null)
+            {
+                EnterCell(next[0], next[1]);
+            }
+        }
+
+        private int[] FindCellRight()
         {
             int row = ActiveRowIndex;
             int column = ActiveColumnIndex;
@@ -486,10 +494,27 @@ namespace GrapeCity.Windows.SpreadGrid
 
                 if (Columns[column].IsVisible && Columns[column].Focusable != false)
                 {
-                    MoveActiveCell(row, column);
-                    return;
+                    return new[] { row, column };
                 }
             }
+
+            return null;
+        }
+
+        private void RaiseCellLeave()
+        {
+            if (ActiveCell != null)
+            {
+                CellLeave?.Invoke(this, new SpreadCellLeaveEventArgs(ActiveRowIndex, ActiveColumnIndex));
+            }
+        }
+
+        private void EnterCell(int row, int column)
+        {
+            _activeRowIndex = row;
+            _activeColumnIndex = column;
+            CellEnter?.Invoke(this, new SpreadCellEnterEventArgs());
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public Cell this[int row, int column] => _grid[row, column];
 
-        public Cell this[int row, string columnName] => _grid[row, columnName];
+        public Cell this[int row, string columnName] => _grid[row, _grid.ColumnIndexOf(columnName)];
     }
 
     /// <summary>
