@@ -501,6 +501,20 @@ namespace GrapeCity.Windows.SpreadGrid
             return null;
         }
 
+        /// <summary>
+        /// 行の追加・移動でアクティブ行を移します。SelectionChanged だけが発生します。
+        /// </summary>
+        internal void ShiftActiveRow(int row)
+        {
+            if (row == ActiveRowIndex)
+            {
+                return;
+            }
+
+            _activeRowIndex = row;
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
         private void RaiseCellLeave()
         {
             if (ActiveCell != null)

@@ -1,6 +1,5 @@
 // Stand-in for GrapeCity SpreadGrid for WPF (GrapeCity.WPF.SpreadGrid): rows, the row collection and the
 // cell collections. A row of a bound grid holds its item.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -106,7 +105,7 @@ namespace GrapeCity.Windows.SpreadGrid
         public int Count => _rows.Count;
 
         /// <summary>
-        /// 新しい行を末尾に追加し、アクティブにします。バインド時は ItemsSource に新しい項目を追加します。
+        /// 新しい行を末尾に追加し、アクティブ行にします（SelectionChanged が発生します）。バインド時は ItemsSource に新しい項目を追加します。
         /// </summary>
         public void AddNew()
         {
@@ -119,7 +118,7 @@ namespace GrapeCity.Windows.SpreadGrid
                 _grid.AddNewItem();
             }
 
-            _grid.MoveActiveCell(_rows.Count - 1, Math.Max(0, _grid.ActiveColumnIndex));
+            _grid.ShiftActiveRow(_rows.Count - 1);
         }
 
         /// <summary>
@@ -160,12 +159,18 @@ namespace GrapeCity.Windows.SpreadGrid
 
         /// <summary>
         /// from から count 行を取り出し、残りの行の to の位置に入れます。グリッドの並びだけを変え、ItemsSource は変えません。
+        /// アクティブ行は同じ行に付いて移ります（SelectionChanged が発生します）。
         /// </summary>
         public void Move(int from, int to, int count)
         {
+            Row active = _grid.ActiveRow;
             List<Row> moved = _rows.GetRange(from, count);
             _rows.RemoveRange(from, count);
             _rows.InsertRange(to, moved);
+            if (active != null)
+            {
+                _grid.ShiftActiveRow(_rows.IndexOf(active));
+            }
         }
 
         internal int IndexOf(Row row)
