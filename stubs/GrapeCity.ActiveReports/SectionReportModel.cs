@@ -75,7 +75,13 @@ namespace GrapeCity.ActiveReports.SectionReportModel
         public WrapMode WrapMode { get; set; }
         public bool CanGrow { get; set; } = true;
         public SummaryType SummaryType { get; set; }
-        public Font Font { get; set; } = new Font("ＭＳ 明朝", 9f);
+        private Font _font;
+
+        public Font Font
+        {
+            get { return _font ?? (_font = new Font("ＭＳ 明朝", 9f)); }
+            set { _font = value; }
+        }
         internal override string PrintedText => Text;
     }
 

@@ -145,7 +145,11 @@ namespace AdvanceSoftware.VBReport
         {
             if (_template == null || _output == null)
             {
-                Fail(2, "テンプレートファイルが開かれていません。");
+                // An error from opening the template is kept as the one to report.
+                if (ErrorNo == 0)
+                {
+                    Fail(2, "テンプレートファイルが開かれていません。");
+                }
                 return;
             }
             if (!_template.TryGetWorksheet(sheetName, out var source))
@@ -153,6 +157,7 @@ namespace AdvanceSoftware.VBReport
                 Fail(3, "シートが見つかりません: " + sheetName);
                 return;
             }
+            _sheet = null;
             _sheet = source.CopyTo(_output, UniqueSheetName(sheetName));
             _sheetName = sheetName;
             _keywords = new Dictionary<string, IXLCell>();
