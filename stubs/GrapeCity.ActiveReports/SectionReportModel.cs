@@ -45,10 +45,7 @@ namespace GrapeCity.ActiveReports.SectionReportModel
     /// <summary>How a text box summarizes its field.</summary>
     public enum SummaryType
     {
-        None,
-        GrandTotal,
-        PageTotal,
-        SubTotal
+        None
     }
 
     /// <summary>A text box; <see cref="DataField"/> binds it to a column of the data source.</summary>

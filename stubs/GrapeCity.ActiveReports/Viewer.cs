@@ -11,7 +11,7 @@ namespace GrapeCity.ActiveReports.Viewer.Wpf
     public class Viewer : Control, IDisposable
     {
         /// <summary>The document shown.</summary>
-        public SectionDocument Document { get; private set; }
+        internal SectionDocument Document { get; private set; }
 
         /// <summary>Shows a run document.</summary>
         public void LoadDocument(SectionDocument document)

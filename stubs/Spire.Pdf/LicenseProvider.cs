@@ -6,7 +6,7 @@ namespace Spire.License
     public static class LicenseProvider
     {
         /// <summary>The key last set.</summary>
-        public static string LicenseKey { get; private set; }
+        internal static string LicenseKey { get; private set; }
 
         public static void SetLicenseKey(string key)
         {
