@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
-using PeldeRel.Services;
 using System.Windows.Controls;
 using PeldeRel.Models;
-using PeldeRel.Views.Print;
 
 namespace PeldeRel.Infrastructures
 {

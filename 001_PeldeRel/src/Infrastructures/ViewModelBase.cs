@@ -2,7 +2,6 @@ using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using PeldeRel.Controls;
 using PeldeRel.Enums;
-using PeldeRel.Enums.Common;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
@@ -45,7 +44,7 @@ namespace PeldeRel.Infrastructures
         /// キック元に返す値
         /// </summary>
 
-        protected CommonPageDataCollection ReturnModel;
+        public CommonPageDataCollection ReturnModel { get; set; }
         /// <summary>
         /// 集計フラグを保持
         /// </summary>

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using PeldeRel.Enums;
 using static PeldeRel.Enums.SlipEnum;
 using static PeldeRel.Enums.CommonEnum;
-using static PeldeRel.Enums.SystemConstsEnum;
 using static PeldeRel.Enums.TaxRelatedEnum;
 
 namespace PeldeRel.Tools
