@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using PeldeRel.Helpers;
 using PeldeRel.Enums;
 using Xunit;
 
@@ -25,6 +28,16 @@ namespace PeldeRel.Tests
         {
             Assert.Equal("eq:", ConditionTypes.Equal.GetName());
             Assert.Equal("eq:", EnumDisplayName.GetName<ConditionTypes>(ConditionTypes.Equal));
+        }
+
+        [Fact]
+        public void ToCollection_DisplayNamesWithValues_ExcludesAndBlankFirst()
+        {
+            var list = ((List<KeyValuePair<string, int?>>)EnumHelper.ToCollection(typeof(SystemSettingEnum.ExportTypes), new[] { 2 }, true)).ToList();
+
+            // 空行（値null）が先頭、除外した値は入らない
+            Assert.Equal(new[] { "", "Excel" }, list.Select(x => x.Key).ToArray());
+            Assert.Equal(new int?[] { null, 1 }, list.Select(x => x.Value).ToArray());
         }
 
         [Fact]

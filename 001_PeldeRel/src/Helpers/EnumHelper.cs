@@ -73,16 +73,16 @@ namespace PeldeRel.Helpers
         /// Enumクラスから値（Object）と表示の紐付けを行います。
         /// </summary>
         /// <typeparam name="T">該当Enumクラス</typeparam>
-        /// <param name="isBlankFirst">先頭から空行を挿入するかどうか</param>
+        /// <param name="append_empty">先頭から空行を挿入するかどうか</param>
         /// <returns>Enum値の列挙（戻り値はDictionaryです。）</returns>
         /// <exception cref="Exception">TypeはEnumクラス限定です。</exception>
-        public static object ToCollection<T>(bool isBlankFirst = false)
+        public static object ToCollection<T>(bool append_empty = false)
         {
             try
             {
                 var res = new Dictionary<string, string>();
                 var con = new EnumDisplayNameConverter(typeof(T));
-                if (isBlankFirst)
+                if (append_empty)
                 {
                     // The blank entry's key is "", which cannot clash with the numeric keys added
                     // below.
@@ -109,16 +109,16 @@ namespace PeldeRel.Helpers
         /// Enumクラスから値（Object）と表示の紐付けを行います。
         /// </summary>
         /// <typeparam name="T">該当Enumクラス</typeparam>
-        /// <param name="isBlankFirst">先頭から空行を挿入するかどうか</param>
+        /// <param name="append_empty">先頭から空行を挿入するかどうか</param>
         /// <returns>Enum値の列挙（戻り値はDictionaryです。）</returns>
         /// <exception cref="Exception">TypeはEnumクラス限定です。</exception>
-        public static object ToCollection<T>(List<T> sortedList, bool isBlankFirst = false)
+        public static object ToCollection<T>(List<T> sortedList, bool append_empty = false)
         {
             try
             {
                 var res = new Dictionary<string, string>();
                 var con = new EnumDisplayNameConverter(typeof(T));
-                if (isBlankFirst)
+                if (append_empty)
                 {
                     res.Add("", "");
                 }
