@@ -1,6 +1,6 @@
 using GrapeCity.ActiveReports.SectionReportModel;
 using PeldeRel.Enums;
-using PeldeRel.Enums.ClosingEnum;
+using static PeldeRel.Enums.ClosingEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;

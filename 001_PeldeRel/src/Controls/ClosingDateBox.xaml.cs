@@ -1,6 +1,5 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
-using PeldeRel.Methods;
 using PeldeRel.Views;
 using Microsoft.VisualBasic;
 using System;

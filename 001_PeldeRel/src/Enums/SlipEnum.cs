@@ -65,5 +65,15 @@ namespace PeldeRel.Enums
             [EnumDisplayName("購買：送付状")]
             BuySubmitLatter = 15,
         }
+
+        // 名称検索ダイアログの戻り値（SystemSettingEnum.ReturnTypeと同じ数値）
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum DialogResult
+        {
+            [EnumDisplayName("OK")]
+            OK = 0,
+            [EnumDisplayName("キャンセル")]
+            Cancel = 9,
+        }
     }
 }

@@ -1,7 +1,5 @@
 using PeldeRel.Enums;
-using PeldeRel.Models.Entity;
 using PeldeRel.ViewModels;
-using PeldeRel.ViewModels.Common;
 using Livet;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,23 +1,16 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Messaging;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Models.Http.Common;
-using PeldeRel.Models.Setting;
 using Livet.Behaviors.Messaging;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
 using System.Windows.Forms;
-using static PeldeRel.Enums.OperateFileEnum;
 using static PeldeRel.Enums.SystemSettingEnum;
 using static PeldeRel.Enums.CommonEnum;
-using static PeldeRel.Models.CommonDef;
-using static PeldeRel.Program;
 using NLog;
-using static PeldeRel.Models.CommonFunc;
 using System.Windows;
 using static PeldeRel.Helpers.ShowMessage;
 using Newtonsoft.Json;
@@ -26,15 +19,11 @@ using System.Windows.Controls;
 using GrapeCity.ActiveReports.Import.Html.Nodes;
 using System.Web.UI;
 using GrapeCity.ActiveReports.Document.Drawing;
-using PeldeRel.Models.Reserve.Receivable;
 using Livet.Messaging.IO;
 using System.Net.Http;
-using static PeldeRel.Views.MainMenu;
 using System.Windows.Documents.DocumentStructures;
-using PeldeRel.Models.Const;
 using GrapeCity.Win.Input.Internal;
 using CSharpControls;
-using PrismSample.Controls;
 
 namespace PeldeRel.ViewModels
 {

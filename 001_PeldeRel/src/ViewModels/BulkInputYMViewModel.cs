@@ -1,8 +1,6 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
-using PeldeRel.Http;
 using PeldeRel.Infrastructures;
-using PeldeRel.Messaging;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using Livet.Behaviors.Messaging;
@@ -11,25 +9,13 @@ using Livet.Messaging;
 using Livet.Messaging.Windows;
 using System;
 using System.Windows.Forms;
-using static PeldeRel.Enums.OperateFileEnum;
 using static PeldeRel.Enums.SystemSettingEnum;
 using static PeldeRel.Enums.CommonEnum;
-using static PeldeRel.Models.CommonDef;
-using static PeldeRel.Program;
 using NLog;
-using static PeldeRel.Models.CommonFunc;
 using System.Windows;
 using Newtonsoft.Json;
-using PeldeRel.Models.Http.Common;
-using PeldeRel.Models.Const;
-using PeldeRel.Models.Allocation.MoveList;
-using PeldeRel.Models.Setting;
 using Infragistics.Windows.DataPresenter;
-using PeldeRel.Models.Common.VariousData;
-using PeldeRel.Models.FinalManagernet.Mikoss.Common;
-using PeldeRel.Models.FinalManagernet.Mikoss.InventryCheck;
 using CSharpControls;
-using static PeldeRel.Models.DataModelClass;
 using static System.Collections.Specialized.BitVector32;
 
 namespace PeldeRel.ViewModels

@@ -19,7 +19,7 @@ using GrapeCity.Windows.SpreadGrid;
 using System.ComponentModel.DataAnnotations;
 using GrapeCity.Windows.SpreadGrid.Data;
 using Prism.Common;
-using static PeldeRel.Models.Common;
+using PeldeRel.Models.Common;
 
 namespace PeldeRel.ViewModels
 {

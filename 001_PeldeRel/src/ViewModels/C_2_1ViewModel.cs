@@ -1,15 +1,10 @@
 using System.Windows.Controls.Primitives;
-using PeldeRel.Commands;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.ViewModels.C_3;
-using PeldeRel.ViewModels.C_3.Master;
 using PeldeRel.Views;
-using PeldeRel.Views.C_2;
 using Livet.Commands;
-using NamerWin;
 using NLog;
 using Spire.Pdf;
 using System;
@@ -31,12 +26,6 @@ using Keys = System.Windows.Forms.Keys;
 using PeldeRel.Properties;
 using Slip = PeldeRel.Models.t_project_slip_details;
 using SlipHeader = PeldeRel.Models.t_project_slip_headers;
-using BudgetDetail = PeldeRel.Models.t_project_budget_details;
-using ConstructionScheduleDetail = PeldeRel.Models.t_project_construction_schedule_details;
-using ConstructionSchedule = PeldeRel.Models.t_project_construction_schedules;
-using SafetydHealthItemDetail = PeldeRel.Models.t_project_safety_and_health_item_details;
-using SafetydHealthItem = PeldeRel.Models.t_project_safety_and_health_items;
-using WorkingDayWeather = PeldeRel.Models.t_project_working_day_weathers;
 using System.Windows.Forms;
 using PeldeRel.Controls;
 

@@ -1,6 +1,5 @@
 using GrapeCity.Windows.SpreadGrid;
 using Infragistics.Windows.Editors;
-using PeldeRel.Commons;
 using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

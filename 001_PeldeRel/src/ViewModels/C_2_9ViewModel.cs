@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using System.Runtime.CompilerServices;
 using Livet.Commands;
 using Infragistics.Windows.DataPresenter.Events;
-using PeldeRel.Infrastructures.StringX;
 using NLog;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;

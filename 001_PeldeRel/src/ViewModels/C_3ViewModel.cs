@@ -6,7 +6,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Resources;
 using PeldeRel.Service;
 using PeldeRel.Views;
 using Livet.Commands;

@@ -1,6 +1,5 @@
-using PeldeRel.Data;
 using PeldeRel.Enums;
-using PeldeRel.Enums.ClosingEnum;
+using static PeldeRel.Enums.ClosingEnum;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

@@ -9,8 +9,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Service;
-using PeldeRel.Styles;
-using PeldeRel.Validations;
 using Livet;
 using Livet.Commands;
 using Livet.EventListeners;

@@ -2,7 +2,6 @@ using GrapeCity.ActiveReports;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Infrastructures.Controls;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Service;
@@ -20,8 +19,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using static PeldeRel.Enums.DepositAndWithdrawalEnum;
-using static PeldeRel.Enums.SystemEnum;
-using static PeldeRel.Models.ApiPath;
 
 namespace PeldeRel.ViewModels
 {

@@ -4,7 +4,6 @@ using Livet.Commands;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Services;
 using PeldeRel.Models.Common;
 using PeldeRel.Enums;
 using System;

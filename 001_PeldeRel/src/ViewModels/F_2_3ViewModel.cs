@@ -1,12 +1,8 @@
 using PeldeRel.Enums;
-using PeldeRel.Enums.Developer;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Logics;
-using PeldeRel.Models.ResponseModel;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.UIParts.O_18;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Views.Commons;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

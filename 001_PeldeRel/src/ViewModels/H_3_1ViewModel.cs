@@ -1,5 +1,4 @@
 using Infragistics.Windows.DataPresenter.Events;
-using PeldeRel.CommonDialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,8 +25,6 @@ using static PeldeRel.Enums.MessageError;
 using static System.Globalization.CultureInfo;
 using System.Windows.Interop;
 using System.Data;
-using PeldeRel.Models.Queries;
-using PeldeRel.Service.Grpc;
 using NLog;
 using Livet.EventListeners;
 using Livet.Messaging;
@@ -37,7 +34,6 @@ using System.Windows.Forms;
 using GrapeCity.ActiveReports;
 using GrapeCity.ActiveReports.SectionReportModel;
 using System.Numerics;
-using static PeldeRel.Enums.EntryMasters;
 
 namespace PeldeRel.ViewModels
 {

@@ -17,7 +17,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Managers;
 using PeldeRel.Service;
 using Infragistics.Documents.Excel;
 using Infragistics.Windows.DataPresenter.ExcelExporter;

@@ -4,8 +4,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.Resources.Messages;
-using PeldeRel.Resources.Strings;
 using Livet;
 using Livet.Commands;
 using Livet.EventListeners;
@@ -23,7 +21,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using PeldeRel.UserControls;
 using Infragistics.Windows.DataPresenter;
 using static PeldeRel.Enums.SystemSettingEnum;
 

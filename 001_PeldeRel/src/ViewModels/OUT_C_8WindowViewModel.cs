@@ -8,7 +8,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Service;
-using PeldeRel.Utilities;
 using Livet.Commands;
 using System;
 using System.Collections.Generic;

@@ -26,8 +26,6 @@ using Infragistics.Windows.DataPresenter.ExcelExporter;
 using System.Windows.Forms;
 using System.Web;
 using PeldeRel.Models.Common;
-using PeldeRel.Helpers.DTO;
-using PeldeRel.Utility;
 
 
 namespace PeldeRel.ViewModels

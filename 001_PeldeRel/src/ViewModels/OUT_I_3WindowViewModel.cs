@@ -1,6 +1,6 @@
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
-using PeldeRel.Enums.I3SearchTypes;
+using static PeldeRel.Enums.I3SearchTypes;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

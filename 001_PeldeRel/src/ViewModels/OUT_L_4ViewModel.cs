@@ -16,7 +16,6 @@ using PeldeRel.Enums;
 using System.Windows.Forms;
 using Infragistics.Documents.Excel.Serialization.OpenXml;
 using System.Threading.Tasks;
-using PeldeRel.Helpers.ExcelUtil;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models.Conditions;
 using System.Text;

@@ -16,7 +16,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.Views.Messages;
 using Livet.Commands;
 using Livet.EventListeners;
 using Newtonsoft.Json;

@@ -10,16 +10,12 @@ using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using PeldeRel.Enums;
-using PeldeRel.Extentions;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Models.Api;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
-using PeldeRel.Views.Windows.Ks;
 using Livet.Commands;
-using ExportWorkFlowType = PeldeRel.Enums.ExportWorkFlowType;
 
 namespace PeldeRel.ViewModels
 {

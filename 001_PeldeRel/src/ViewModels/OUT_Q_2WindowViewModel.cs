@@ -5,7 +5,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Models.Common;
-using PeldeRel.Resources;
 using PeldeRel.Service;
 using System;
 using System.Collections.Generic;

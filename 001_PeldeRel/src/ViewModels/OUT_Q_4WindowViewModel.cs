@@ -9,15 +9,11 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Reports;
 using PeldeRel.Service;
-using PeldeRel.WindowService;
 using Livet.Commands;
-using Category;
 using PeldeRel.Infrastructures;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using Infragistics.Windows.DataPresenter;
-using PeldeRel.Infrastructures.Common;
 
 namespace PeldeRel.ViewModels
 {

@@ -12,7 +12,6 @@ using PeldeRel.Service;
 using PeldeRel.Helpers;
 using PeldeRel.Enums;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Codes;
 using PeldeRel.Infrastructures;
 
 using CSharpControls.Wpf.TreeViewEx;

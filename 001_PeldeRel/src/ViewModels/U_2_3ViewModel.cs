@@ -1,9 +1,7 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Messengers;
 using PeldeRel.Models;
-using PeldeRel.Models.ReturnModel;
 using PeldeRel.Views;
 using Livet.Commands;
 using Livet.EventListeners;

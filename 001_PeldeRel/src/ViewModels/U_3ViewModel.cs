@@ -5,7 +5,6 @@ using Livet.Messaging.Windows;
 using System.Windows;
 using System.Windows.Threading;
 using PeldeRel.Helpers;
-using PeldeRel.Views.Contents;
 using static System.Windows.Media.Imaging.WriteableBitmap;
 
 namespace PeldeRel.ViewModels

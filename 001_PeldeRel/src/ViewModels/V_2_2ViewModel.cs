@@ -14,7 +14,6 @@ using System.Drawing.Imaging;
 using NLog;
 using Livet.EventListeners;
 using System.Windows.Threading;
-using PeldeRel.Models.Attribute;
 using Infragistics.Windows.DataPresenter;
 
 namespace PeldeRel.ViewModels

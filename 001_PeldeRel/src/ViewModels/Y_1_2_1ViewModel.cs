@@ -18,7 +18,6 @@ using Livet.EventListeners;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using PeldeRel.Helpers;
-using PeldeRel.Models.Admins;
 using PeldeRel.Properties;
 using System.Reflection;
 using PeldeRel.Models.Common;

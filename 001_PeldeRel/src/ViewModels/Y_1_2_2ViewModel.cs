@@ -19,7 +19,6 @@ using static PeldeRel.Enums.MessageError;
 using static PeldeRel.Enums.EnumTabName;
 using static PeldeRel.Enums.MessageQuestion;
 using static PeldeRel.Enums.CodeNameBoxEnum;
-using PeldeRel.UserControl;
 using PeldeRel.Models.Common;
 using PeldeRel.Enums;
 using System.Dynamic;

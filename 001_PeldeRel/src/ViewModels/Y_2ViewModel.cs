@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System.Windows.Threading;
 using PeldeRel.Infrastructures;
 using PeldeRel.Helpers;
-using PeldeRel.Views.Common;
 using Infragistics.Documents.Excel;
 using PeldeRel.Enums;
 using Infragistics.Windows.DataPresenter;

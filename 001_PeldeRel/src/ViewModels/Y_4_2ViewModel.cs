@@ -1,19 +1,12 @@
-using CloudUtils.Auth;
-using CloudUtils;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.ModelViews;
 using PeldeRel.Properties;
 using PeldeRel.Views;
 using Livet.Commands;
 using System;
 using System.Windows;
-using CloudUtils.DataBase;
-using PeldeRel.Utils;
 using System.Windows.Threading;
-using static PeldeRel.Models.TableModel;
 using NLog;
-using CloudUtils.Encryption;
 
 namespace PeldeRel.ViewModels
 {

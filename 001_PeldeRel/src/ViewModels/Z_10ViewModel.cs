@@ -7,7 +7,6 @@ using PeldeRel.Views;
 using PeldeRel.Infrastructures;
 using System.Windows;
 using System.Diagnostics;
-using PeldeRel.Input;
 
 namespace PeldeRel.ViewModels
 {

@@ -1,11 +1,9 @@
 using Infragistics.Windows.Ribbon;
 using PeldeRel.Enums;
-using PeldeRel.Extentions;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Types.Common;
 using Livet.Commands;
 using Prism.Commands;
 using System;

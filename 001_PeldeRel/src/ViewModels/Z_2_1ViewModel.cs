@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Threading;
 using Newtonsoft.Json;
 using PeldeRel.Enums;
-using PeldeRel.Enums.SystemSettingEnum;
+using static PeldeRel.Enums.SystemSettingEnum;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

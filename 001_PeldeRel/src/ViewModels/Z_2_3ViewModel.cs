@@ -17,8 +17,6 @@ using System.Windows.Threading;
 using static PeldeRel.Enums.SystemSettingEnum;
 using Application = System.Windows.Forms.Application;
 using DialogResult = System.Windows.Forms.DialogResult;
-using KeyEventUtil = PeldeRel.Helpers.KeyEventUtil;
-using KeyEventArgsExt = PeldeRel.Helpers.KeyEventArgsExt;
 using Keys = System.Windows.Forms.Keys;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;

@@ -22,7 +22,6 @@ using System.Windows.Threading;
 using ToggleSwitch;
 using GrapeCity.ActiveReports;
 using Livet;
-using FileHelper = PeldeRel.Helpers.FileHelper;
 using Newtonsoft.Json.Serialization;
 
 namespace PeldeRel.ViewModels

@@ -9,7 +9,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Models.Show;
 using PeldeRel.Service;
 using PeldeRel.Infrastructures;
 using PeldeRel.Views;

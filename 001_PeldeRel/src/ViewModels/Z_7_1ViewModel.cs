@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PeldeRel.Enums;
-using PeldeRel.Enums.Dlengths;
+using static PeldeRel.Enums.Dlengths;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;

@@ -7,7 +7,6 @@ using Livet.Messaging;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
 
-using PeldeRel.Datas;
 using PeldeRel.Models;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models.Conditions;

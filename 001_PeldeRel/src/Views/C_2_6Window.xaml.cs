@@ -10,7 +10,6 @@ using Livet.Messaging;
 using PeldeRel.Tools;
 using PeldeRel.Infrastructures;
 using GrapeCity.Windows.SpreadGrid;
-using PeldeRel.Views.Messaging;
 using GrapeCity.Windows.SpreadGrid.Editors;
 using PeldeRel.Common;
 using PeldeRel.Models;

@@ -13,7 +13,6 @@ using GrapeCity.Windows.SpreadGrid;
 using GrapeCity.Windows.SpreadGrid.Editors;
 using PeldeRel.Common;
 using PeldeRel.Infrastructures;
-using PeldeRel.Interfaces;
 using PeldeRel.Models;
 using PeldeRel.Tools;
 using PeldeRel.ViewModels;

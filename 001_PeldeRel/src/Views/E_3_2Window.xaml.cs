@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using PeldeRel.UtilModules;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using System.ComponentModel;
 using Infragistics.Windows.DataPresenter.Events;
-using PeldeRel.Messages;
 
 namespace PeldeRel.Views
 {

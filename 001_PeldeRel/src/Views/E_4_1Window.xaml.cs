@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using PeldeRel.UtilModules;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using Infragistics.Windows.DataPresenter.Events;
-using PeldeRel.Messages;
 
 namespace PeldeRel.Views
 {

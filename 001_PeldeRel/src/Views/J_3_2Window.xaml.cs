@@ -1,5 +1,4 @@
 using PeldeRel.Models;
-using PeldeRel.Views.Parts;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,3 @@
-using PeldeRel.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -10,12 +10,11 @@ using PeldeRel.Controls;
 using Infragistics.Windows.Editors;
 using PeldeRel.ViewModels;
 
-using PeldeRel.Commons;
 using System.Windows.Input;
 using PeldeRel.Enums;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Enums.ScheduleEnum;
+using static PeldeRel.Enums.ScheduleEnum;
 using PeldeRel.Helpers;
 
 namespace PeldeRel.Views

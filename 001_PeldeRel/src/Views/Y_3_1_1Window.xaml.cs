@@ -8,10 +8,8 @@ namespace PeldeRel.Views
     using System.Windows.Input;
     using Infragistics.Controls.Grids;
     using Infragistics.Windows.Editors;
-    using PeldeRel.Commons;
     using PeldeRel.Controls;
     using PeldeRel.Enums;
-    using PeldeRel.Popup;
     using Microsoft.Win32;
     using NLog;
 

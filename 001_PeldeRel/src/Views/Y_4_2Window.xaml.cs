@@ -1,9 +1,6 @@
-using PeldeRel.Managers;
-using PeldeRel.Utilities;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
-using static PeldeRel.CotonaviConst;
 
 namespace PeldeRel.Views
 {

@@ -1,8 +1,6 @@
 using Infragistics.Windows.Helpers;
 using PeldeRel.Controls;
 using PeldeRel.Infrastructures;
-using PeldeRel.Interfaces;
-using PeldeRel.Transfer;
 using PeldeRel.ViewModels;
 using Livet.Messaging;
 using Microsoft.Win32;

@@ -1,13 +1,9 @@
-using PeldeRel.Managers;
-using PeldeRel.Models.Entities;
-using PeldeRel.Utilities;
 using PeldeRel.ViewModels;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static PeldeRel.CotonaviConst;
 
 namespace PeldeRel.Views
 {
