@@ -3,7 +3,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,5 +1,4 @@
 using CSharpControls.Wpf;
-using GrapeCity.ActiveReports.Extensibility;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using Newtonsoft.Json;

@@ -23,16 +23,13 @@ using static PeldeRel.Helpers.ShowMessage;
 using Newtonsoft.Json;
 using System.Windows.Resources;
 using System.Windows.Controls;
-using GrapeCity.ActiveReports.Import.Html.Nodes;
 using System.Web.UI;
-using GrapeCity.ActiveReports.Document.Drawing;
 using PeldeRel.Models.Reserve.Receivable;
 using Livet.Messaging.IO;
 using System.Net.Http;
 using static PeldeRel.Views.MainMenu;
 using System.Windows.Documents.DocumentStructures;
 using PeldeRel.Models.Const;
-using GrapeCity.Win.Input.Internal;
 using CSharpControls;
 using PrismSample.Controls;
 

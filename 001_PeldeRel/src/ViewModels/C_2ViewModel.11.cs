@@ -13,7 +13,6 @@ using PeldeRel.Service;
 using PeldeRel.Tools;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 
 

@@ -1,4 +1,3 @@
-using CSharpControls.Logging;
 using GrapeCity.ActiveReports;
 using PeldeRel.Enums;
 using static PeldeRel.Enums.TaxRelatedEnum;

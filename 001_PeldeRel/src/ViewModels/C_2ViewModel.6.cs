@@ -4,7 +4,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using PeldeRel.Tools;
-using CSharpControls.Wpf.Controls;
 using Livet.Commands;
 using Livet.Messaging;
 using Newtonsoft.Json;

@@ -21,7 +21,6 @@ using Livet.Messaging.Windows;
 using PeldeRel.Views.CommonView;
 using System.Reflection;
 using Infragistics.Windows.Themes;
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace PeldeRel.ViewModels
 {

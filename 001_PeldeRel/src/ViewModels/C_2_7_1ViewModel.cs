@@ -17,7 +17,6 @@ using PeldeRel.Views.CommonView;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows;
 
 namespace PeldeRel.ViewModels

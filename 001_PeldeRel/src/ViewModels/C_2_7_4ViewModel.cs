@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PeldeRel.Helpers;
 using PeldeRel.Enums;
-using ToggleSwitch;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 

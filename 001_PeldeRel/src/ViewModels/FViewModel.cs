@@ -27,8 +27,6 @@ using PeldeRel.Helpers.FileWriters;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using Spire.Pdf;
-using Spire.Pdf.Graphics;
-using Spire.Pdf.HtmlConverter;
 using PeldeRel.Helpers.Cache;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Infragistics.Windows.Editors;

@@ -18,8 +18,6 @@ using GrapeCity.Windows.SpreadGrid;
 using System.Reflection;
 using NLog;
 using System.Windows.Forms;
-using GrapeCity.ActiveReports.Viewer.Win.Xaml;
-using GrapeCity.ActiveReports.Viewer.Win;
 using MessageBox = System.Windows.MessageBox;
 using Clipboard = System.Windows.Forms.Clipboard;
 

@@ -24,7 +24,6 @@ using Newtonsoft.Json;
 using GrapeCity.ActiveReports;
 using GrapeCity.ActiveReports.Export.Pdf.Section;
 using System.Net.NetworkInformation;
-using Microsoft.WindowsAPICodePack.Shell;
 using static PeldeRel.Enums.PurchaseSlipEnum;
 using System.Dynamic;
 using System.Reflection;

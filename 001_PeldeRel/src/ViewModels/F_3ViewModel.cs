@@ -14,7 +14,6 @@ using Livet.Messaging;
 using Livet.Messaging.Windows;
 using MimeKit;
 using Newtonsoft.Json;
-using Spire.Pdf.Bookmarks;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,4 +1,3 @@
-using GrapeCity.Viewer.Common.Model;
 using Livet.Messaging;
 using Newtonsoft.Json;
 using PeldeRel.Enums;

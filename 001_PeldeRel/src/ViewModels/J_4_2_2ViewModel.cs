@@ -26,7 +26,6 @@ using Livet.EventListeners;
 using Livet.Messaging;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 
 

@@ -22,7 +22,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using PeldeRel.UserControls;
 using Infragistics.Windows.DataPresenter;
 using static PeldeRel.Enums.SystemSettingEnum;

@@ -1,6 +1,3 @@
-using GrapeCity.ActiveReports.Core.Rendering;
-using GrapeCity.ActiveReports.Core.Rendering.SinglePage;
-using GrapeCity.ActiveReports.Core.Rendering.SinglePage.Targets;
 using Infragistics.Documents.Excel;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using PeldeRel.Enums;

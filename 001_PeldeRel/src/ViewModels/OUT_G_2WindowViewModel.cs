@@ -17,7 +17,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Enums;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Infrastructures;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Reflection;
 using Infragistics.Documents.Excel;
 using System.Windows.Media;

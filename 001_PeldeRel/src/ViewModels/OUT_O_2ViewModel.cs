@@ -17,7 +17,6 @@ using PeldeRel.Views.Property;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.IO;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

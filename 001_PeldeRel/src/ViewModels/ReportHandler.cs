@@ -1,6 +1,5 @@
 using System;
 using GrapeCity.ActiveReports;
-using VBReport.CellReport;
 
 namespace PeldeRel.ViewModels
 {

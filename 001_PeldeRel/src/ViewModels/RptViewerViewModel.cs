@@ -15,7 +15,6 @@ using PeldeRel.Models.Conditions;
 using PeldeRel.Models.Codes;
 using PeldeRel.Infrastructures;
 
-using CSharpControls.Wpf.TreeViewEx;
 
 namespace PeldeRel.ViewModels
 {

@@ -13,7 +13,6 @@ using PeldeRel.Models.Common;
 using PeldeRel.Service;
 using PeldeRel.ViewModels;
 using Livet.EventListeners;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 using MessageBox = System.Windows.Forms.MessageBox;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;

@@ -8,9 +8,7 @@ using System.Windows.Forms;
 
 using Newtonsoft.Json.Linq;
 using System.Data.SqlClient;
-using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.VisualBasic.FileIO;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 
 namespace PeldeRel.ViewModels

@@ -1,5 +1,4 @@
 using GrapeCity.ActiveReports.Document.Section;
-using GrapeCity.ActiveReports.Export.Pdf.Page;
 using Google.Apis.Calendar.v3.Data;
 using GrapeCity.Windows.SpreadGrid;
 using GrapeCity.Windows.SpreadGrid.Editors;

@@ -19,7 +19,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
-using ToggleSwitch;
 using GrapeCity.ActiveReports;
 using Livet;
 using FileHelper = PeldeRel.Helpers.FileHelper;

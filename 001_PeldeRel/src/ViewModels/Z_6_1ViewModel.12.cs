@@ -9,8 +9,6 @@ using Livet.Messaging;
 using Newtonsoft.Json;
 using RestSharp;
 using Spire.Pdf;
-using Spire.Pdf.Fields;
-using Spire.Pdf.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Windows;

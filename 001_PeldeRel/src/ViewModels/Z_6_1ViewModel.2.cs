@@ -8,7 +8,6 @@ using AdvanceSoftware.VBReport;
 using PeldeRel.Infrastructures;
 using AdvanceSoftware.VBReport.Wpf;
 using DataTable = System.Data.DataTable;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows.Forms;
 using System.Web;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;

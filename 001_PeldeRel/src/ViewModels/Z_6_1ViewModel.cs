@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using Infragistics.Windows.Controls;
 using PeldeRel.Views;
 using PeldeRel.Enums;
-using VBReport.Core.Rendering;
 using PeldeRel.Models;
-using Microsoft.WindowsAPICodePack.Shell;
-using YomiganaWPF.Util.Extentions;
 using PeldeRel.Common;
 using Livet.Commands;
-using VBReport.Core.Config;
 using Livet.Messaging;
-using VBReport.CellReport.Document;
 using Livet.Messaging.Windows;
-using VBReport.CellReport.UI;
-using VBReport.CellReport.Rendering;
 using PeldeRel.Infrastructures;
 using NLog;
 

@@ -1,4 +1,3 @@
-using CSharpControls.Wpf.DragDrop;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Primitives;
 using Infragistics.Windows;

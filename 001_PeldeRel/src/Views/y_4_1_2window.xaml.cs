@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using PeldeRel.BrowserModels;
 using Infragistics.Windows.DataPresenter;
 using PeldeRel.ViewModels;
-using GrapeCity.ActiveReports.Toc;
 using Infragistics.Windows.Editors;
 using PeldeRel.Models.Logics;
 using System.Windows;
