@@ -16,13 +16,10 @@ using static PeldeRel.Helpers.ShowMessage;
 using Newtonsoft.Json;
 using System.Windows.Resources;
 using System.Windows.Controls;
-using GrapeCity.ActiveReports.Import.Html.Nodes;
 using System.Web.UI;
-using GrapeCity.ActiveReports.Document.Drawing;
 using Livet.Messaging.IO;
 using System.Net.Http;
 using System.Windows.Documents.DocumentStructures;
-using GrapeCity.Win.Input.Internal;
 using CSharpControls;
 
 namespace PeldeRel.ViewModels

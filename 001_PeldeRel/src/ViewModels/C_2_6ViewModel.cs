@@ -18,7 +18,6 @@ using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
 using System.Reflection;
 using Infragistics.Windows.Themes;
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace PeldeRel.ViewModels
 {

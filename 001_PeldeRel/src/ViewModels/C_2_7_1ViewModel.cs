@@ -14,7 +14,6 @@ using PeldeRel.Views;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows;
 
 namespace PeldeRel.ViewModels

@@ -21,8 +21,6 @@ using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using Spire.Pdf;
-using Spire.Pdf.Graphics;
-using Spire.Pdf.HtmlConverter;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Infragistics.Windows.Editors;
 using System.Diagnostics.Eventing.Reader;

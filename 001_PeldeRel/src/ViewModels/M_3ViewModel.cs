@@ -20,7 +20,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Infragistics.Windows.DataPresenter;
 using static PeldeRel.Enums.SystemSettingEnum;
 

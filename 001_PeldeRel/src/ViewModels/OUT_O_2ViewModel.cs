@@ -13,7 +13,6 @@ using PeldeRel.Service;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.IO;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

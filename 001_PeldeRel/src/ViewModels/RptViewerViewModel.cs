@@ -14,7 +14,6 @@ using PeldeRel.Enums;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Infrastructures;
 
-using CSharpControls.Wpf.TreeViewEx;
 
 namespace PeldeRel.ViewModels
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using Infragistics.Windows.DataPresenter;
 using PeldeRel.ViewModels;
-using GrapeCity.ActiveReports.Toc;
 using Infragistics.Windows.Editors;
 using System.Windows;
 using PeldeRel.Models;
