@@ -130,6 +130,76 @@ namespace PeldeRel.Helpers
             return ShowMessages(lst, MessageBoxButtons.OK, MessageBoxIcon.Warning, defaultButton);
         }
         /// <summary>
+        /// 埋め込み値1つでメッセージを表示します。（値はnullを配列版に渡せるようobjectで受けます）
+        /// </summary>
+        public static DialogResult ShowErrorMessages(MessageError message, object value, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        {
+            return ShowErrorMessages(message, new string[] { value?.ToString() }, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値なしでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowErrorMessages(MessageError message, MessageBoxDefaultButton defaultButton)
+        {
+            return ShowErrorMessages(message, (string[])null, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値1つでメッセージを表示します。（値はnullを配列版に渡せるようobjectで受けます）
+        /// </summary>
+        public static DialogResult ShowInfoMessages(MessageInformation message, object value, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        {
+            return ShowInfoMessages(message, new string[] { value?.ToString() }, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値なしでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowInfoMessages(MessageInformation message, MessageBoxDefaultButton defaultButton)
+        {
+            return ShowInfoMessages(message, (string[])null, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値1つでメッセージを表示します。（値はnullを配列版に渡せるようobjectで受けます）
+        /// </summary>
+        public static DialogResult ShowQuestionMessages(MessageQuestion message, object value, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        {
+            return ShowQuestionMessages(message, new string[] { value?.ToString() }, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値なしでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowQuestionMessages(MessageQuestion message, MessageBoxDefaultButton defaultButton)
+        {
+            return ShowQuestionMessages(message, (string[])null, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値1つでメッセージを表示します。（値はnullを配列版に渡せるようobjectで受けます）
+        /// </summary>
+        public static DialogResult ShowWarnMessages(MessageError message, object value, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        {
+            return ShowWarnMessages(message, new string[] { value?.ToString() }, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値なしでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowWarnMessages(MessageError message, MessageBoxDefaultButton defaultButton)
+        {
+            return ShowWarnMessages(message, (string[])null, defaultButton);
+        }
+        /// <summary>
+        /// 埋め込み値2つでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowErrorMessages(MessageError message, string value1, string value2)
+        {
+            return ShowErrorMessages(message, new string[] { value1, value2 });
+        }
+        /// <summary>
+        /// 埋め込み値2つでメッセージを表示します。
+        /// </summary>
+        public static DialogResult ShowQuestionMessages(MessageQuestion message, string value1, string value2)
+        {
+            return ShowQuestionMessages(message, new string[] { value1, value2 });
+        }
+        /// <summary>
         /// エラーメッセージを表示します。
         /// </summary>
         /// <param name="message">エラーメッセージ</param>
