@@ -538,7 +538,7 @@ namespace PeldeRel.ViewModels {
                         //印刷ボタンをタップした場合
                         if (previewReport.ReturnModel.ReturnCode == SystemSettingEnum.ReturnType.Print) {
                             var printView = new Z_6_2Window { DataContext = new Z_6_2ViewModel(previewReport) };
-                            this.OpenTabWithParam(windowName: "Z_6_2", screen: printView, isCloseCurrentTab: false, paramId: null);
+                            this.OpenTabWithParam(windowName: "Z_6_2", newTab: printView, isReOpen: false, id: null);
                         }
                     }
                 }

@@ -112,9 +112,9 @@ namespace PeldeRel.ViewModels
                     {
                         //操作ログ        
                         base.AddOperationLog(
-                                configID: "J_3_3",
-                                operate: "Search",
-                                remarks: FormTitle + "検索");
+                                windowName: "J_3_3",
+                                manipulationType: "Search",
+                                manipulationDetail: FormTitle + "検索");
 
                         // The operation log is written before the busy check, so a click ignored
                         // during a running search is still logged.
@@ -1147,9 +1147,9 @@ namespace PeldeRel.ViewModels
         {
             //操作ログ        
             base.AddOperationLog(
-                    configID: "J_3_3",
-                    operate: "Export",
-                    remarks: "仕入ステータス別集計レポートExcel出力");
+                    windowName: "J_3_3",
+                    manipulationType: "Export",
+                    manipulationDetail: "仕入ステータス別集計レポートExcel出力");
 
             Infragistics.Windows.DataPresenter.XamDataGrid xgrid = param as Infragistics.Windows.DataPresenter.XamDataGrid;
             // Export needs displayed rows. The grid passed in gets its data source from DspList
