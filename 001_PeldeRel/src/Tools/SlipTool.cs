@@ -39,7 +39,7 @@ namespace PeldeRel.Tools
         /// logged and the value computed so far is returned, so a failure can look like a real tax
         /// of 0.
         /// </summary>
-        static public decimal RoundTheTaxAmount(decimal? amount, decimal? tax, byte? taxClassification, byte? fractionalProcessing)
+        static public decimal RoundTheTaxAmount(decimal? amount, decimal? tax, byte? taxClassification, byte? fractionalProcessing = null)
         {
             _logger.Info(MethodInfo.GetCurrentMethod().Name + " start ");
             decimal result = 0M;
@@ -723,7 +723,7 @@ namespace PeldeRel.Tools
         /// <param name="slipDate">伝票日付</param>
         /// <param name="deliveryDate">納品日付</param>
         /// <param name="IsProject">案件伝票か</param>
-        static public async Task<List<m_taxs>> MakeDetailTaxList(DateTime? slipDate, DateTime? deliveryDate, bool IsProject)
+        static public async Task<List<m_taxs>> MakeDetailTaxList(DateTime? slipDate = null, DateTime? deliveryDate = null, bool IsProject = false)
         {
             _logger.Info(MethodInfo.GetCurrentMethod().Name + " start ");
             CommonUtility commonUtility = new CommonUtility();
@@ -792,12 +792,12 @@ namespace PeldeRel.Tools
         /// <summary>
         /// Spread： コンボボックスセル定義情報
         /// </summary>
-        /// <param name="contentPath">コンボボックスの表示するプロパティ名</param>
-        /// <param name="valuePath">コンボボックスの選択値</param>
-        /// <param name="list">コンボボックスリスト</param>
+        /// <param name="DisplayMemberPathColumn">コンボボックスの表示するプロパティ名</param>
+        /// <param name="ValueMemberPathColumn">コンボボックスの選択値</param>
+        /// <param name="dataList">コンボボックスリスト</param>
         /// <param name="isReadOnly">ReadOnly:True</param>
         static public GrapeCity.Windows.SpreadGrid.ComboBoxCellType GetComboBoxCellType<T>(
-            string contentPath, string valuePath, List<T> list, bool isReadOnly = false)
+            string DisplayMemberPathColumn, string ValueMemberPathColumn, List<T> dataList, bool isReadOnly = false)
         {
             ComboBoxCellType comboBoxCellType = new ComboBoxCellType()
             {
@@ -810,11 +810,11 @@ namespace PeldeRel.Tools
                 // DropDownButtonVisibility:コンボボタンの表示するかどうか
                 DropDownButtonVisibility = CellButtonVisibility.Focused,
                 // ContentPath:コンボボックスの表示するプロパティ名
-                ContentPath = contentPath,
+                ContentPath = DisplayMemberPathColumn,
                 // ItemsSource:コンボボックスリスト
-                ItemsSource = list,
+                ItemsSource = dataList,
                 // SelectedValuePath:コンボボックスの選択値
-                SelectedValuePath = valuePath,
+                SelectedValuePath = ValueMemberPathColumn,
             };
 
             // PropertyChanged pushes the chosen item to the source as soon as it is picked, not
@@ -832,7 +832,7 @@ namespace PeldeRel.Tools
         /// <param name="fieldSet">数値セルの「小数点以下桁数指定」「上下ボタン表示方法指定」</param>
         /// <param name="isReadOnly">ReadOnly:True</param>
         static public NumberCellType GetNumberCellType(decimal? max, decimal? min,
-        NumberFieldSet fieldSet, bool isReadOnly = false)
+        NumberFieldSet fieldSet = null, bool isReadOnly = false)
         {
             NumberCellType numberCellType = new NumberCellType
             {
@@ -881,7 +881,8 @@ namespace PeldeRel.Tools
         /// Spread： 数値セル定義情報
         /// </summary>
         /// <param name="isReadOnly">ReadOnly:True</param>
-        static public NumberCellType GetNumberCellTypeForRate(bool isReadOnly = false)
+        /// <param name="allow_minus_value">マイナスの率を入力できるか</param>
+        static public NumberCellType GetNumberCellTypeForRate(bool isReadOnly = false, bool allow_minus_value = false)
         {
             // 桁指定
             NumberFieldSet fieldSet = new NumberFieldSet()
@@ -913,7 +914,7 @@ namespace PeldeRel.Tools
                 // DropDownButtonVisibility:計算ボタン(Default：Focused)
                 DropDownButtonVisibility = CellButtonVisibility.FocusedOrActivated,
                 MaxValue = 100,
-                MinValue = 0
+                MinValue = allow_minus_value ? -100 : 0
             };
 
             return numberCellType;

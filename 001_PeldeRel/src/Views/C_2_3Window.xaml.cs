@@ -185,7 +185,7 @@ namespace PeldeRel.Views
             // can be read by column position.
             CenterSlipGrid.Columns[col].Width = 0;
             CenterSlipGrid.Columns[col].Name = "m_product_id";
-            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0,isEdittable: true);
+            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isReadOnly: false);
             CenterSlipGrid.Columns[col].TabIndex = -1;
             CenterSlipGrid.Columns[col].Focusable = false;
             _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
@@ -421,7 +421,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[col].Name = "m_variety_id";
             CenterSlipGrid.Columns[col].TabIndex = -1;
             CenterSlipGrid.Columns[col].Focusable = false;
-            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isEdittable: true);
+            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isReadOnly: false);
             _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
 
             // 小売単価単価
@@ -481,7 +481,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[col].Name = "m_variety_name";
             CenterSlipGrid.Columns[col].TabIndex = col;
             CenterSlipGrid.Columns[col].IsVisible = dataContex.IsSlipItemVarietyFlag;
-            txtCell = SlipTool.GetTextCellType(Const.ProjectSlipItemLengh["m_variety_name"].Item1,isEdittable:true);
+            txtCell = SlipTool.GetTextCellType(Const.ProjectSlipItemLengh["m_variety_name"].Item1, isReadOnly: false);
             CenterSlipGrid.Columns[col].CellType = txtCell;
             CenterSlipGrid.Columns[col].CanUserResize = true;
             _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
@@ -519,7 +519,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[col].TabIndex = -1;
             CenterSlipGrid.Columns[col].Focusable = false;
             CenterSlipGrid.Columns[col].IsVisible = false;
-            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isEdittable: true);
+            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isReadOnly: false);
             _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
 
             // 計算設定
@@ -531,7 +531,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[col].TabIndex = -1;
             CenterSlipGrid.Columns[col].Focusable = false;
             CenterSlipGrid.Columns[col].IsVisible = false;
-            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isEdittable: true);
+            CenterSlipGrid.Columns[col].CellType = SlipTool.GetTextCellType(0, isReadOnly: false);
             _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
             // ColumnCount is trimmed to the columns actually configured, which drops the unused
             // ones left over from the XAML ColumnCount.

@@ -288,7 +288,7 @@ namespace PeldeRel.Views
             // taking any screen space.
             CenterSlipGrid.Columns[columnTemp].Width = 0;
             CenterSlipGrid.Columns[columnTemp].Name = "m_product_id";
-            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(readOnly: true);
+            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(0, isReadOnly: true);
             CenterSlipGrid.Columns[columnTemp].TabIndex = -1;
             CenterSlipGrid.Columns[columnTemp].Focusable = false;
             CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
@@ -590,7 +590,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[columnTemp].Name = "m_variety_id";
             CenterSlipGrid.Columns[columnTemp].TabIndex = -1;
             CenterSlipGrid.Columns[columnTemp].Focusable = false;
-            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(readOnly: true);
+            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(0, isReadOnly: true);
             CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
             CenterSlipGrid.Columns[columnTemp].IsVisible = false;
             _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
@@ -639,7 +639,7 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[columnTemp].Name = "purchase_supplier_id";
             CenterSlipGrid.Columns[columnTemp].TabIndex = -1;
             CenterSlipGrid.Columns[columnTemp].Focusable = false;
-            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(readOnly: true);
+            CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetTextCellType(0, isReadOnly: true);
             CenterSlipGrid.Columns[columnTemp].IsVisible = false;
             CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
             _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
