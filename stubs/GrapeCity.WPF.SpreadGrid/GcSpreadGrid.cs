@@ -33,7 +33,7 @@ namespace GrapeCity.Windows.SpreadGrid
             Cells = new CellCollection(this);
             ColumnHeader = new ColumnHeader(this);
             RowHeader = new RowHeader();
-            NavigationCommands = new NavigationCommands(this);
+            NavigationCommands = new GridNavigationCommands(this);
             AlternatingRows = new ObservableCollection<AlternatingRow>();
         }
 
@@ -74,7 +74,7 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public RowHeader RowHeader { get; }
 
-        public NavigationCommands NavigationCommands { get; }
+        public GridNavigationCommands NavigationCommands { get; }
 
         public ObservableCollection<AlternatingRow> AlternatingRows { get; }
 

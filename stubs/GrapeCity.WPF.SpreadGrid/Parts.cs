@@ -167,9 +167,9 @@ namespace GrapeCity.Windows.SpreadGrid
     /// <summary>
     /// グリッドの移動コマンド
     /// </summary>
-    public class NavigationCommands
+    public class GridNavigationCommands
     {
-        internal NavigationCommands(GcSpreadGrid grid)
+        internal GridNavigationCommands(GcSpreadGrid grid)
         {
             MoveRight = new MoveRightCommand(grid);
         }
