@@ -73,6 +73,11 @@ public partial class Api
                 {
                     (status, answer) = (e.Status, Error(e.Code, e.Message));
                 }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine(e);
+                    (status, answer) = (500, Error("E0070", e.Message));
+                }
             }
         }
         if (answer is JsonObject o && o.TryGetPropertyValue("__total", out var total))

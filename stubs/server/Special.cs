@@ -1,21 +1,280 @@
 // Stand-in for the product's web API server: the operations that are not plain record access
-// (numbering, closing and cancel, copies, dashboard figures, report rows, storage entries, ...),
-// each in its plainest form, computed from the stored records the request names.
+// (numbering, slips, copies, credit check, closing and cancel, confirmations, dashboard figures,
+// report rows, storage entries, import), each in its plainest form, computed from the stored
+// records the request names.
+using System.Globalization;
 using System.Text.Json.Nodes;
 
 namespace PeldeRel.Server;
 
 public partial class Api
 {
+    #region helpers
+
+    /// <summary>A query value without its operator (eq:5 → 5).</summary>
+    static string Q(Call call, string key) => call.Query.TryGetValue(key, out var v) ? Store.SplitOp(v).value : null;
+
+    /// <summary>A body value as text.</summary>
+    static string B(Call call, string key) => call.Body is JsonObject o ? Store.Text(o[key]) : null;
+
+    static List<string> BList(Call call, string key) => call.Body is JsonObject o && o[key] is JsonNode n
+        ? (n is JsonArray a ? a.Select(Store.Text).Where(x => x != null).ToList() : new List<string> { Store.Text(n) })
+        : new List<string>();
+
+    JsonObject Find(Call call, string table, string id) =>
+        id == null ? null : Scoped(call, table).FirstOrDefault(r => Store.Text(r["id"]) == id);
+
+    static bool Same(JsonNode a, string b) => b != null && Store.Text(a) == b;
+
+    static string Day(DateTime d) => d.ToString("yyyy-MM-dd");
+
+    static DateTime? DateOf(JsonNode n) => Store.Date(Store.Text(n));
+
+    static JsonArray Array(IEnumerable<JsonObject> rows) => new(rows.Select(r => (JsonNode)Store.Clone(r)).ToArray());
+
+    static (int, JsonNode) Ok(JsonNode n) => (200, n);
+
+    static (int, JsonNode) NotFound() => (404, Error("E0008", "対象データが存在しません。"));
+
+    /// <summary>
+    /// The closing date on or after a date for a closing day (1–29, 30 = month end, 0 = any time:
+    /// the date itself).
+    /// </summary>
+    public static DateTime ClosingDateFor(DateTime date, int closingDay)
+    {
+        date = date.Date;
+        if (closingDay <= 0) return date;
+        DateTime InMonth(DateTime m) => closingDay >= 30 || closingDay > DateTime.DaysInMonth(m.Year, m.Month)
+            ? new DateTime(m.Year, m.Month, DateTime.DaysInMonth(m.Year, m.Month))
+            : new DateTime(m.Year, m.Month, closingDay);
+        var d = InMonth(date);
+        return d >= date ? d : InMonth(new DateTime(date.Year, date.Month, 1).AddMonths(1));
+    }
+
+    #endregion
+
     /// <summary>The answer of a special operation, or null when the path is a plain resource.</summary>
     (int, JsonNode)? Special(Call call)
     {
         var s = call.Seg;
         var path = string.Join("/", s);
         var m = call.Method;
+        string Last() => s[^1];
 
-        if (path == "auth/me" && m == "GET") return (200, Me(call));
-        if (path == "auth/refresh" && m == "POST") return (200, Refresh(call));
+        switch (m, path)
+        {
+            case ("GET", "auth/me"): return Ok(Me(call));
+            case ("POST", "auth/refresh"): return Ok(Refresh(call));
+            case ("POST", "etc/action_log"): return Ok(Save(call, "t_action_logs", call.Body as JsonObject ?? new JsonObject(), null));
+            case ("POST", "m_option_settings"): return OptionSettings(call);
+
+            case ("GET", "m_suppliers/get_closing_dates"): return ClosingDates(call);
+            case ("GET", "t_deposits/get_closing_date"): return DepositClosingDate(call);
+            case ("GET", "m_products/price"): return ProductPrice(call);
+            case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
+            case ("POST", "m_products/catalog"): return Catalog(call);
+            case ("GET", "credit_limit_check"): return CreditLimit(call, true);
+            case ("GET", "credit_limit_check_accounts_payable"): return CreditLimit(call, false);
+
+            case ("POST", "t_project_bases/copy"): return Ok(CopyBase(call, Project, B(call, "id"), false));
+            case ("POST", "t_project_bases/same_project_branch_number_copy"): return Ok(CopyBase(call, Project, B(call, "id"), true));
+            case ("POST", "t_purchase_bases/copy"): return Ok(CopyBase(call, Purchase, B(call, "id"), false));
+            case ("POST", "t_project_bases/internal_copy"): return InternalCopy(call, Project);
+            case ("POST", "t_purchase_bases/internal_copy"): return InternalCopy(call, Purchase);
+            case ("POST", "t_project_bases/confirm_delete"): return ConfirmDelete(call);
+            case ("DELETE", "t_project_bases"): return DeleteBases(call, Project);
+            case ("DELETE", "t_purchase_bases"): return DeleteBases(call, Purchase);
+            case ("POST", "t_project_slip_cost_details/update_handover"): return UpdateHandover(call);
+            case ("GET", "t_project_slip_cost_details"): return CostDetails(call);
+            case ("GET", "t_purchase_slip_order_details/over_order_check"): return OverOrder(call);
+            case ("GET", "t_deposits/projects"): return DepositProjects(call);
+            case ("GET", "t_deposit_allocations/suppliers"): return DepositProjects(call);
+            case ("GET", "t_deposit_allocations/advance_received"): return DepositProjects(call);
+            case ("POST", "t_deposit_allocations/suppliers"): return Ok(Allocate(call, call.Body));
+
+            case ("GET", "m_suppliers/billing_closing"): return ClosingList(call, Billing, false);
+            case ("GET", "m_suppliers/billing_closing_cancel"): return ClosingList(call, Billing, true);
+            case ("GET", "m_suppliers/payment_closing"): return ClosingList(call, Payment, false);
+            case ("GET", "m_suppliers/payment_closing_cancel"): return ClosingList(call, Payment, true);
+            case ("GET", "m_suppliers/billing_closing_one"): return ClosingOneList(call, Billing, false);
+            case ("GET", "m_suppliers/billing_closing_cancel_one"): return ClosingOneList(call, Billing, true);
+            case ("GET", "m_suppliers/payment_closing_one"): return ClosingOneList(call, Payment, false);
+            case ("GET", "m_suppliers/payment_closing_cancel_one"): return ClosingOneList(call, Payment, true);
+            case ("GET", "m_suppliers/billing_issuing"): return ClosingList(call, Billing, true);
+            case ("GET", "m_suppliers/billing_issuing_one"): return Ok(ListAnswer(Scoped(call, Billing.Summaries), call.Query));
+            case ("GET", "m_suppliers/payment_issuing"): return ClosingList(call, Payment, true);
+            case ("GET", "m_suppliers/payment_issuing_one"): return Ok(ListAnswer(Scoped(call, Payment.Summaries), call.Query));
+            case ("POST", "t_billing_summaries/billing_closing"): return Ok(Close(call, Billing, BList(call, "m_supplier_id"), B(call, "billing_closing_date"), null));
+            case ("POST", "t_payment_summaries/payment_closing"): return Ok(Close(call, Payment, BList(call, "m_supplier_id"), B(call, "payment_closing_date"), null));
+            case ("POST", "t_billing_summaries/closing_one"): return Ok(CloseOne(call, Billing));
+            case ("POST", "t_payment_summaries/closing_one"): return Ok(CloseOne(call, Payment));
+            case ("POST", "t_billing_summaries/closing_cancel"): return Ok(Cancel(call, Billing, BList(call, "m_supplier_id"), B(call, "billing_closing_date")));
+            case ("POST", "t_payment_summaries/closing_cancel"): return Ok(Cancel(call, Payment, BList(call, "m_supplier_id"), B(call, "payment_closing_date")));
+            case ("POST", "t_billing_summaries/closing_cancel_one"): return Ok(CancelOne(call, Billing));
+            case ("POST", "t_payment_summaries/closing_cancel_one"): return Ok(CancelOne(call, Payment));
+            case ("POST", "t_billing_summaries/billing_issue_flag"): return IssueFlag(call, Billing);
+            case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
+            case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
+            case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);
+
+            case ("GET", "t_accounts_receivable_summaries/closing"): return MonthlyCheck(call, Receivable, false);
+            case ("GET", "t_accounts_receivable_summaries/closing_cancel"): return MonthlyCheck(call, Receivable, true);
+            case ("GET", "t_accounts_payable_summaries/closing"): return MonthlyCheck(call, Payable, false);
+            case ("GET", "t_accounts_payable_summaries/closing_cancel"): return MonthlyCheck(call, Payable, true);
+            case ("GET", "t_accounts_receivable_summaries/can_cancel_closing"): return CanCancelMonthly(call, Receivable);
+            case ("GET", "t_accounts_payable_summaries/can_cancel_closing"): return CanCancelMonthly(call, Payable);
+            case ("POST", "t_accounts_receivable_summaries/closing"): return Ok(MonthlyClose(call, Receivable));
+            case ("POST", "t_accounts_payable_summaries/closing"): return Ok(MonthlyClose(call, Payable));
+            case ("POST", "t_accounts_receivable_summaries/closing_cancel"): return Ok(MonthlyCancel(call, Receivable));
+            case ("POST", "t_accounts_payable_summaries/closing_cancel"): return Ok(MonthlyCancel(call, Payable));
+            case ("GET", "t_accounts_summaries/check_last_closing_date"): return CheckLastClosingDate(call);
+            case ("POST", "t_accounts_summaries/confirmed_closing"): return Ok(Confirm(call, false));
+            case ("POST", "t_accounts_summaries/confirmed_closing_cancel"): return Ok(Confirm(call, true));
+
+            case ("POST", "t_electric_storages/entry"): return StorageEntry(call);
+            case ("GET", "t_electric_storages/list"): return StorageList(call);
+            case ("GET", "t_electric_storages/pdf"): return StoragePdf(call);
+            case ("POST", "t_mail_histories/entry"): return Ok(Save(call, "t_mail_histories", call.Body as JsonObject ?? new JsonObject(), null));
+            case ("GET", "t_custom_sheets/document_type"): return Ok(ListAnswer(Scoped(call, "t_custom_sheets"), call.Query));
+        }
+
+        if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
+        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
+            return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
+        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET")
+            return Ok(Array(Scoped(call, "t_customer_condition_bases").Where(r => Same(r["m_supplier_id"], s[2]))));
+        if (s.Length == 3 && s[1] == "detail" && m == "GET" && (s[0] == "t_project_bases" || s[0] == "t_purchase_bases"))
+            return Detail(call, s[0] == "t_project_bases" ? Project : Purchase, s[2]);
+        if ((s[0] == "project_slip_denpyo" || s[0] == "purchase_slip_denpyo") && m == "POST")
+        {
+            var kind = s[0] == "project_slip_denpyo" ? Project : Purchase;
+            if (s.Length == 3 && s[1] == "cost") return SaveSlip(call, kind, s[2], "10");
+            return SaveSlip(call, kind, s.Length > 1 ? s[1] : null, null);
+        }
+        if ((s[0] == "t_project_slip_letters" || s[0] == "t_purchase_slip_letters") && m == "POST" && call.Body is JsonObject letter)
+            return Ok(Save(call, s[0], letter, s.Length > 1 ? s[1] : null)["id"]!.DeepClone());
+        if ((s[0] == "t_deposits") && s.Length >= 2 && (s[1] == "projects" || s[1] == "suppliers") && m == "POST")
+            return SaveDeposit(call, s.Length > 2 ? s[2] : null);
+        if (s[0] == "dashboard" && m == "GET") return Dashboard(call, string.Join("/", s.Skip(1)));
+        if (s[0] == "reports" && s.Length == 2) return m == "GET" ? Report(call, s[1]) : ReportFlag(call, s[1]);
+        if (s[0] == "imports" && s.Length == 2 && m == "POST") return Import(call, s[1]);
         return null;
     }
+
+    #region settings, numbering, lookups
+
+    /// <summary>m_option_settings: the user's display flags saved; answers who saved them and when.</summary>
+    (int, JsonNode) OptionSettings(Call call)
+    {
+        var body = call.Body as JsonObject ?? new JsonObject();
+        var mine = Scoped(call, "m_option_settings").FirstOrDefault(r => Store.Num(r["m_login_users_staff_id"]) == call.UserId);
+        var rec = Store.Clone(body);
+        rec["m_login_users_staff_id"] = call.UserId;
+        var saved = Save(call, "m_option_settings", rec, Store.Text(mine?["id"]));
+        return Ok(new JsonObject { ["updated_user"] = saved["updated_user"]?.DeepClone(), ["updated_at"] = saved["updated_at"]?.DeepClone() });
+    }
+
+    /// <summary>
+    /// numbering/{type}: the next number of the contract's numbering setting (final_number + 1,
+    /// number_of_digits wide, after YY or YYMM by numbering_rule, with the identifier before or after
+    /// by prefix_suffix); "[]" when the type has no setting.
+    /// </summary>
+    (int, JsonNode) Numbering(Call call, string type)
+    {
+        var setting = Scoped(call, "m_numbering_settings").FirstOrDefault(r => Same(r["numbering_type"], type));
+        if (setting == null) return Ok(new JsonArray());
+        var next = (long)Store.Dec(setting["final_number"]) + 1;
+        setting["final_number"] = next;
+        setting["updated_at"] = Store.Now();
+        var digits = (int)Store.Dec(setting["number_of_digits"]);
+        var core = next.ToString(CultureInfo.InvariantCulture).PadLeft(digits, '0');
+        var now = DateTime.Now;
+        core = (int)Store.Dec(setting["numbering_rule"]) switch
+        {
+            2 => now.ToString("yy") + core,
+            3 => now.ToString("yyMM") + core,
+            _ => core,
+        };
+        var id = Store.Text(setting["identifier"]) ?? "";
+        var number = (int)Store.Dec(setting["prefix_suffix"]) switch { 1 => id + core, 2 => core + id, _ => core };
+        return Ok(new JsonObject { ["number"] = number });
+    }
+
+    /// <summary>get_closing_dates: the closing days in use by customers and by suppliers.</summary>
+    (int, JsonNode) ClosingDates(Call call)
+    {
+        var sups = Scoped(call, "m_suppliers").ToList();
+        JsonArray Days(Func<JsonObject, bool> who, params string[] keys) => new(sups.Where(who)
+            .SelectMany(r => keys.Select(k => Store.Num(r[k]))).Where(d => d.HasValue).Select(d => (int)d.Value)
+            .Distinct().OrderBy(d => d).Select(d => (JsonNode)d).ToArray());
+        return Ok(new JsonObject
+        {
+            ["customers"] = Days(r => Store.Text(r["customer_flag"]) == "1", "c_closing_date1", "c_closing_date2", "c_closing_date3"),
+            ["suppliers"] = Days(r => Store.Text(r["supplier_flag"]) == "1", "s_closing_date"),
+        });
+    }
+
+    /// <summary>t_deposits/get_closing_date: the supplier's closing date on or after the date.</summary>
+    (int, JsonNode) DepositClosingDate(Call call)
+    {
+        var sup = Find(call, "m_suppliers", Q(call, "supplier_id"));
+        var date = Store.Date(Q(call, "date"));
+        if (sup == null || date == null) return NotFound();
+        var isSupplier = string.Equals(Q(call, "is_supplier"), "true", StringComparison.OrdinalIgnoreCase);
+        var day = (int)Store.Dec(sup[isSupplier ? "s_closing_date" : "c_closing_date1"]);
+        return Ok(new JsonObject { ["date"] = Day(ClosingDateFor(date.Value, day)) });
+    }
+
+    /// <summary>
+    /// m_products/price: the product's unit price for the supplier: the product's selling or purchase
+    /// price, times the supplier's rate for the product (or its variety) where one is stored.
+    /// </summary>
+    (int, JsonNode) ProductPrice(Call call)
+    {
+        var product = Find(call, "m_products", Q(call, "m_product_id"));
+        if (product == null) return Ok(new JsonObject());
+        var sale = Q(call, "sale_purchase_flag") != "2";
+        var supplierId = Q(call, "m_supplier_id");
+        var varietyId = Q(call, "m_variety_id") ?? Store.Text(product["m_variety_id"]);
+        var rateRow = Scoped(call, "m_supplier_product_price_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_product_id"], Store.Text(product["id"])))
+            ?? Scoped(call, "m_supplier_variety_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_variety_id"], varietyId));
+        var rate = Store.Num(rateRow?["rate"]) ?? 100m;
+        var retail = Store.Dec(product["retail_price"]);
+        var basePrice = Store.Dec(product[sale ? "selling_price" : "purchase_price"]);
+        var price = rateRow != null ? Math.Round(retail * rate / 100m, 0) : basePrice;
+        string T(decimal d) => d.ToString(CultureInfo.InvariantCulture);
+        return Ok(new JsonObject
+        {
+            ["rate"] = T(rate),
+            ["unit_price"] = T(price),
+            ["unit_price_tax"] = T(retail),
+            ["maker_name"] = Store.Text(product["maker_name"]) ?? "",
+            ["unit_name"] = Store.Text(product["unit"]) ?? "",
+            ["purchase_unit"] = Store.Text(product["purchase_unit"]) ?? Store.Text(product["unit"]) ?? "",
+        });
+    }
+
+    /// <summary>verify_unused_product_cd: the given product codes that are already in use.</summary>
+    (int, JsonNode) VerifyUnusedProductCd(Call call)
+    {
+        var codes = (Q(call, "product_cd") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        var used = Scoped(call, "m_products").Select(r => Store.Text(r["product_cd"])).ToHashSet();
+        return Ok(new JsonArray(codes.Where(used.Contains).Select(c => (JsonNode)c).ToArray()));
+    }
+
+    /// <summary>m_products/catalog: catalog items made products (by product_cd, updated when it exists).</summary>
+    (int, JsonNode) Catalog(Call call)
+    {
+        var saved = new JsonArray();
+        foreach (var item in (call.Body as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            var existing = Scoped(call, "m_products").FirstOrDefault(r => Same(r["product_cd"], Store.Text(item["product_cd"])));
+            var rec = Store.Clone(item);
+            rec.Remove("id");
+            saved.Add(Save(call, "m_products", rec, Store.Text(existing?["id"])));
+        }
+        return Ok(saved);
+    }
+
+    #endregion
 }

@@ -1,0 +1,417 @@
+// Stand-in for the product's web API server: dashboard figures, report rows, electronic storage
+// entries and data import, computed from the stored records.
+using System.Globalization;
+using System.Text.Json.Nodes;
+
+namespace PeldeRel.Server;
+
+public partial class Api
+{
+    #region dashboard
+
+    static DateTime MonthStart(DateTime d) => new(d.Year, d.Month, 1);
+
+    /// <summary>Rows whose date falls in [from, to).</summary>
+    static IEnumerable<JsonObject> In(IEnumerable<JsonObject> rows, string dateKey, DateTime from, DateTime to) =>
+        rows.Where(r => DateOf(r[dateKey]) is DateTime d && d >= from && d < to);
+
+    static decimal Sum(IEnumerable<JsonObject> rows, string key) => rows.Sum(r => Store.Dec(r[key]));
+
+    static float Rate(decimal result, decimal budget) => budget == 0 ? 0f : (float)Math.Round(result / budget * 100m, 1);
+
+    IEnumerable<JsonObject> SlipHeaders(Call call, SlipKind k, int type) => Scoped(call, k.Headers).Where(h => Store.Num(h["slip_type"]) == type);
+
+    int FiscalStartMonth(Call call)
+    {
+        var m = (int)Store.Dec(Scoped(call, "m_own_companies").FirstOrDefault()?["fiscal_year_start_month"]);
+        return m is >= 1 and <= 12 ? m : 4;
+    }
+
+    DateTime TermStart(Call call, DateTime day)
+    {
+        var start = FiscalStartMonth(call);
+        var y = day.Month >= start ? day.Year : day.Year - 1;
+        return new DateTime(y, start, 1);
+    }
+
+    /// <summary>The own company's budget (and gross profit budget) of a calendar month.</summary>
+    (decimal sales, decimal gross) Budget(Call call, DateTime month)
+    {
+        decimal sales = 0, gross = 0;
+        var year = TermStart(call, month).Year;
+        foreach (var r in Scoped(call, "m_budget_own_companies").Where(r => Store.Num(r["target_year"]) == year))
+            for (int i = 1; i <= 12; i++)
+                if (Store.Num(r[$"buget_month_{i}"]) == month.Month)
+                {
+                    sales += Store.Dec(r[$"buget_amount_{i}"]);
+                    gross += Store.Dec(r[$"gross_profit_amount_{i}"]);
+                }
+        return (sales, gross);
+    }
+
+    decimal Sales(Call call, DateTime from, DateTime to) => Sum(In(SlipHeaders(call, Project, 5), "slip_date", from, to), "total_amount");
+
+    decimal Costs(Call call, DateTime from, DateTime to) =>
+        Project.CostSlips.Sum(t => Sum(In(SlipHeaders(call, Project, t), "slip_date", from, to), "total_amount"))
+        + Sum(In(SlipHeaders(call, Purchase, 14), "slip_date", from, to), "total_amount");
+
+    /// <summary>dashboard/…: the figures of the home screen, each from the slips, closings and budgets stored.</summary>
+    (int, JsonNode) Dashboard(Call call, string what)
+    {
+        var today = DateTime.Today;
+        var thisMonth = MonthStart(today);
+        var nextMonth = thisMonth.AddMonths(1);
+        var lastMonth = thisMonth.AddMonths(-1);
+        var afterNext = thisMonth.AddMonths(2);
+        var term = TermStart(call, today);
+        var estimates = SlipHeaders(call, Project, 1).ToList();
+        var orders = SlipHeaders(call, Purchase, 13).ToList();
+        var purchases = SlipHeaders(call, Purchase, 14).ToList();
+        var billing = Scoped(call, Billing.Summaries).ToList();
+        var payments = Scoped(call, Payment.Summaries).ToList();
+
+        switch (what)
+        {
+            case "basis":
+                {
+                    var budgetType = Store.Text(call.User["budget_type"]);
+                    return Ok(new JsonObject
+                    {
+                        ["budget_type"] = budgetType,
+                        ["budget_id"] = call.User["budget_id"]?.DeepClone(),
+                        ["budget_name"] = Store.Text(Scoped(call, "m_own_companies").FirstOrDefault()?["own_company_name"]),
+                        ["budget_disp"] = budgetType == null ? "自社" : budgetType,
+                        ["m_login_users"] = Me(call),
+                        ["s_loging_users2"] = Array(Scoped(call, "s_loging_users").Where(r => Store.Num(r["m_login_user_id"]) == call.UserId).TakeLast(2)),
+                        ["m_licenses"] = Scoped(call, "m_licenses").FirstOrDefault() is JsonObject l ? Store.Clone(l) : null,
+                        ["m_contract"] = ContractOf(call.ContractId) is JsonObject c ? Store.Clone(c) : null,
+                    });
+                }
+            case "project/estimate":
+                {
+                    var open = estimates.Where(h => Find(call, Project.Bases, Store.Text(h[Project.BaseKey])) is JsonObject b && Store.Num(b["status"]) is null or 1m).ToList();
+                    var expired = open.Where(h => Find(call, Project.Bases, Store.Text(h[Project.BaseKey])) is JsonObject b && DateOf(b["expiration_date"]) is DateTime e && e < today).ToList();
+                    return Ok(new JsonObject
+                    {
+                        ["total_amount_tax_sum"] = Sum(open, "total_amount"),
+                        ["total_amount_tax_included_sum"] = Sum(open, "total_amount_tax_included"),
+                        ["t_project_slip_estimate_headers_count"] = open.Count,
+                        ["expired_total_amount_tax_sum"] = Sum(expired, "total_amount"),
+                        ["expired_total_amount_tax_included_sum"] = Sum(expired, "total_amount_tax_included"),
+                        ["expired_t_project_slip_estimate_headers_count"] = expired.Count,
+                    });
+                }
+            case "project/invoice":
+                {
+                    var last = In(billing, Billing.DateKey, lastMonth, thisMonth).ToList();
+                    var now = In(billing, Billing.DateKey, thisMonth, nextMonth).ToList();
+                    return Ok(new JsonObject
+                    {
+                        ["last_total_amount_tax_sum"] = Sum(last, "slip_amount"),
+                        ["last_total_amount_tax_included_sum"] = Sum(last, "slip_amount") + Sum(last, "tax_amount"),
+                        ["last_t_billing_summaries_count"] = last.Count,
+                        ["this_total_amount_tax_sum"] = Sum(now, "slip_amount"),
+                        ["this_total_amount_tax_included_sum"] = Sum(now, "slip_amount") + Sum(now, "tax_amount"),
+                        ["this_t_billing_summaries_count"] = now.Count,
+                        ["last_total_current_billing_amount_sum"] = Sum(last, "current_amount"),
+                        ["last_unissued_billing_count"] = last.Count(r => Store.Text(r["issue_flag"]) != "1"),
+                    });
+                }
+            case "order/payment":
+                {
+                    var last = In(purchases, "slip_date", lastMonth, thisMonth).ToList();
+                    var now = In(purchases, "slip_date", thisMonth, nextMonth).ToList();
+                    var lastPay = In(payments, Payment.DateKey, lastMonth, thisMonth).ToList();
+                    return Ok(new JsonObject
+                    {
+                        ["last_month_total_amount_tax_sum"] = Sum(last, "total_amount"),
+                        ["last_total_amount_tax_included_sum"] = Sum(last, "total_amount_tax_included"),
+                        ["last_t_purchase_slip_purchase_headers_count"] = last.Count,
+                        ["this_month_total_amount_tax_sum"] = Sum(now, "total_amount"),
+                        ["this_total_amount_tax_included_sum"] = Sum(now, "total_amount_tax_included"),
+                        ["this_t_purchase_slip_purchase_headers_count"] = now.Count,
+                        ["last_total_current_payment_amount_sum"] = Sum(lastPay, "current_amount"),
+                        ["last_unissued_payment_count"] = lastPay.Count(r => Store.Text(r["issue_flag"]) != "1"),
+                    });
+                }
+            case "order/order":
+                {
+                    var now = In(orders, "slip_date", thisMonth, nextMonth).ToList();
+                    return Ok(new JsonObject
+                    {
+                        ["month_total_amount_tax_sum"] = Sum(now, "total_amount"),
+                        ["total_amount_tax_included_sum"] = Sum(now, "total_amount_tax_included"),
+                        ["t_purchase_slip_purchase_headers_count"] = now.Count,
+                    });
+                }
+            case "sales/sales_cost":
+                {
+                    var o = new JsonObject();
+                    foreach (var (name, from) in new[] { ("this_month", thisMonth), ("next_month", nextMonth), ("last_month", lastMonth) })
+                    {
+                        var to = from.AddMonths(1);
+                        var sales = Sales(call, from, to);
+                        var gross = sales - Costs(call, from, to);
+                        var (budget, grossBudget) = Budget(call, from);
+                        o[name + "_sales_cost"] = sales;
+                        o[name + "_sales_budget"] = budget;
+                        o[name + "_achievement_rate"] = Rate(sales, budget);
+                        if (name != "last_month")
+                        {
+                            o[name + "_gross_profit"] = gross;
+                            o[name + "_gross_profit_budget"] = grossBudget;
+                            o[name + "_gross_profit_achievement_rate"] = Rate(gross, grossBudget);
+                        }
+                    }
+                    return Ok(o);
+                }
+            case "sales/sales_total":
+                {
+                    var sales = Sales(call, term, today.AddDays(1));
+                    var tax = Sum(In(SlipHeaders(call, Project, 5), "slip_date", term, today.AddDays(1)), "total_tax_amount");
+                    var budget = Enumerable.Range(0, 12).Sum(i => Budget(call, term.AddMonths(i)).sales);
+                    return Ok(new JsonObject { ["this_term_total_amount_sum"] = sales, ["this_term_total_amount_tax_sum"] = tax, ["this_term_achievement_rate"] = Rate(sales, budget) });
+                }
+            case "credit/accounts_receivable":
+            case "credit/accounts_payable":
+                {
+                    var k = what.EndsWith("receivable") ? Receivable : Payable;
+                    var side = what.EndsWith("receivable") ? "receivable" : "payable";
+                    var closed = LastConfirmed(call, k.ConfirmationType);
+                    var rows = Scoped(call, k.Monthly).Where(r => closed.HasValue && DateOf(r["closing_date"])?.Date == closed.Value.Date);
+                    return Ok(new JsonObject
+                    {
+                        [$"current_accounts_{side}_amount_sum"] = Sum(rows, "current_balance"),
+                        [$"current_accounts_{side}_closing_date"] = closed.HasValue ? Day(closed.Value) : null,
+                    });
+                }
+            case "cost/order":
+                {
+                    var o = new JsonObject();
+                    foreach (var (name, from) in new[] { ("this_month", thisMonth), ("next_month", nextMonth), ("last_month", lastMonth) })
+                    {
+                        o[name + "_order_amount"] = Sum(In(orders, "slip_date", from, from.AddMonths(1)), "total_amount");
+                        o[name + "_purchase_amount"] = Sum(In(purchases, "slip_date", from, from.AddMonths(1)), "total_amount");
+                    }
+                    return Ok(o);
+                }
+            case "cost/purchasing":
+                {
+                    var o = new JsonObject();
+                    foreach (var (name, from) in new[] { ("this_month", thisMonth), ("next_month", nextMonth) })
+                    {
+                        var to = from.AddMonths(1);
+                        o[name + "_order_cost"] = Sum(In(orders, "slip_date", from, to), "total_amount");
+                        o[name + "_sales_cost"] = Project.CostSlips.Sum(t => Sum(In(SlipHeaders(call, Project, t), "slip_date", from, to), "total_amount"));
+                        o[name + "_purchasing_cost"] = Sum(In(purchases, "slip_date", from, to), "total_amount");
+                    }
+                    return Ok(o);
+                }
+            case "cost/cost":
+                {
+                    var to = today.AddDays(1);
+                    var cost = Costs(call, term, to);
+                    var gross = Sales(call, term, to) - cost;
+                    var grossBudget = Enumerable.Range(0, 12).Sum(i => Budget(call, term.AddMonths(i)).gross);
+                    return Ok(new JsonObject { ["this_term_total_cost_sum"] = cost, ["this_term_gross_profit_achievement_rate"] = Rate(gross, grossBudget) });
+                }
+            case "budget/monthly":
+                {
+                    var months = new JsonArray(); var budgets = new JsonArray(); var results = new JsonArray();
+                    for (int i = 0; i < 12; i++)
+                    {
+                        var m = term.AddMonths(i);
+                        months.Add(m.ToString("yyyy/MM"));
+                        budgets.Add(Budget(call, m).sales);
+                        results.Add(Sales(call, m, m.AddMonths(1)));
+                    }
+                    return Ok(new JsonObject { ["months"] = months, ["budgets"] = budgets, ["results"] = results });
+                }
+            case "budget/yearly":
+                {
+                    var years = new JsonArray(); var budgets = new JsonArray(); var results = new JsonArray();
+                    for (int i = -2; i <= 0; i++)
+                    {
+                        var start = term.AddYears(i);
+                        years.Add(start.Year.ToString());
+                        budgets.Add(Enumerable.Range(0, 12).Sum(j => Budget(call, start.AddMonths(j)).sales));
+                        results.Add(Sales(call, start, start.AddYears(1)));
+                    }
+                    return Ok(new JsonObject { ["years"] = years, ["budgets"] = budgets, ["results"] = results });
+                }
+            case "sales_total":
+                {
+                    int.TryParse(Q(call, "start_year"), out var startYear);
+                    int.TryParse(Q(call, "end_year"), out var endYear);
+                    var from = startYear > 0 ? new DateTime(startYear, FiscalStartMonth(call), 1) : term;
+                    var until = endYear > 0 ? new DateTime(endYear, FiscalStartMonth(call), 1).AddYears(1) : term.AddYears(1);
+                    var months = new JsonArray(); var results = new JsonArray();
+                    for (var m = from; m < until; m = m.AddMonths(1))
+                    {
+                        months.Add(m.ToString("yyyy/MM"));
+                        results.Add(Sales(call, m, m.AddMonths(1)));
+                    }
+                    return Ok(new JsonObject { ["months"] = months, ["results"] = results });
+                }
+        }
+        return NotFound();
+    }
+
+    #endregion
+
+    #region reports
+
+    /// <summary>Which stored rows a report lists (by its code's letter and number).</summary>
+    IEnumerable<JsonObject> ReportRows(Call call, string code)
+    {
+        IEnumerable<JsonObject> Headers(SlipKind k, int type) => SlipHeaders(call, k, type).Select(h =>
+        {
+            var row = Store.Clone(h);
+            if (Find(call, k.Bases, Store.Text(h[k.BaseKey])) is JsonObject b)
+                foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            return row;
+        });
+        var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
+        return c switch
+        {
+            "A1" or "A4" or "A5" => Headers(Project, 1),
+            "C1" or "C2" => Headers(Project, 2),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => Headers(Project, 5),
+            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => Scoped(call, Billing.Summaries),
+            "E1" or "G2" or "G3" or "G4" => Scoped(call, "t_deposits"),
+            "F1" or "F2" => Headers(Purchase, 13),
+            "S2" or "U22" or "U32" or "T4" => Headers(Purchase, 14),
+            "T2" or "T3" or "T5" or "T6" => Scoped(call, Purchase.Bases),
+            "H1" or "H2" or "L1" or "L2" => Scoped(call, Payment.Summaries),
+            "M2" or "M3" => Scoped(call, "t_payment_lumps"),
+            "W1" => Scoped(call, "t_attachment_files"),
+            _ => Scoped(call, Project.Bases),
+        };
+    }
+
+    /// <summary>reports/{code}: the report's rows with their customer or supplier names, filtered and sorted as asked.</summary>
+    (int, JsonNode) Report(Call call, string code)
+    {
+        var rows = ReportRows(call, code).Select(r =>
+        {
+            var row = Store.Clone(r);
+            if (Find(call, "m_suppliers", Store.Text(r["m_supplier_id"])) is JsonObject sup)
+            {
+                row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
+                row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+            }
+            return row;
+        });
+        var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
+        if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
+            query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
+        return Ok(ListAnswer(rows, query));
+    }
+
+    /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
+    (int, JsonNode) ReportFlag(Call call, string code)
+    {
+        var raw = B(call, "headerIds") ?? "[]";
+        var ids = IdsOf(raw.TrimStart().StartsWith("[") ? JsonNode.Parse(raw) : JsonValue.Create(raw));
+        var done = new JsonArray();
+        foreach (var k in new[] { Project, Purchase })
+            foreach (var h in Scoped(call, k.Headers).Where(h => ids.Contains(Store.Text(h["id"]))))
+            {
+                if (code.EndsWith("Print")) h["print_time"] = Store.Now(); else h["issue_flag"] = 1;
+                done.Add(Store.Clone(h));
+            }
+        return Ok(done);
+    }
+
+    #endregion
+
+    #region electronic storage, import
+
+    /// <summary>
+    /// t_electric_storages/entry: a document stored (s3_path holds the PDF as base64), or, with an id,
+    /// its mail, status and summary fields updated.
+    /// </summary>
+    (int, JsonNode) StorageEntry(Call call)
+    {
+        if (call.Body is not JsonObject body) return (400, Error("E0007", "登録対象データがありません。"));
+        var id = Store.Text(body["id"]);
+        if (!string.IsNullOrEmpty(id) && Find(call, "t_electric_storages", id) == null) return NotFound();
+        var rec = Store.Clone(body);
+        if (string.IsNullOrEmpty(id))
+        {
+            var contract = ContractOf(call.ContractId);
+            var capacity = ((int)Store.Dec(contract?["max_capacity"]) + (int)Store.Dec(contract?["additional_capacity"])) * 1024L * 1024L;
+            var used = Scoped(call, "t_electric_storages").Sum(d => (long)Base64Size(Store.Text(d["s3_path"])));
+            if (capacity > 0 && used + Base64Size(Store.Text(rec["s3_path"])) > capacity)
+                return (422, Error("E0110", "保存容量の上限を超えています。"));
+            rec["file_size"] = Base64Size(Store.Text(rec["s3_path"]));
+        }
+        var saved = Save(call, "t_electric_storages", rec, id);
+        saved.Remove("s3_path");
+        return Ok(saved);
+    }
+
+    /// <summary>t_electric_storages/list: the stored documents (without their files) filtered as asked.</summary>
+    (int, JsonNode) StorageList(Call call)
+    {
+        var rows = Scoped(call, "t_electric_storages").Select(r => { var c = Store.Clone(r); c.Remove("s3_path"); return c; });
+        return Ok(ListAnswer(rows, call.Query));
+    }
+
+    /// <summary>t_electric_storages/pdf: one document with its file as s3_path_base64.</summary>
+    (int, JsonNode) StoragePdf(Call call)
+    {
+        var doc = Find(call, "t_electric_storages", Q(call, "id"));
+        if (doc == null) return NotFound();
+        var r = Store.Clone(doc);
+        r["s3_path_base64"] = r["s3_path"]?.DeepClone();
+        r.Remove("s3_path");
+        if (Q(call, "is_NotDownLoad") != "1")
+        {
+            var contract = ContractOf(call.ContractId);
+            if (contract != null) contract["used_download"] = (int)Store.Dec(contract["used_download"]) + 1;
+        }
+        return Ok(r);
+    }
+
+    /// <summary>
+    /// imports/{target}: rows saved into the target's table (updated where the key code exists);
+    /// rows that are not objects or lack the key are counted as errors with their row number.
+    /// </summary>
+    (int, JsonNode) Import(Call call, string target)
+    {
+        var table = System.Text.RegularExpressions.Regex.Replace(target, @"\d+$", "");
+        var key = table switch
+        {
+            "m_suppliers" => "supplier_cd",
+            "m_supplier_staffs" => "staff_cd",
+            "m_products" => "product_cd",
+            "m_varieties" => "variety_code",
+            "m_properties" => "property_code",
+            _ => null,
+        };
+        var rows = call.Body as JsonArray ?? (call.Body is JsonObject o && o["data"] is JsonArray a ? a : new JsonArray());
+        int count = 0, rowNo = 0;
+        var errRows = new JsonArray(); var keys = new JsonArray(); var details = new JsonArray(); var oya = new JsonArray();
+        foreach (var item in rows)
+        {
+            rowNo++;
+            if (item is not JsonObject rec || (key != null && string.IsNullOrEmpty(Store.Text(rec[key]))))
+            {
+                errRows.Add(rowNo);
+                keys.Add(item is JsonObject r ? Store.Text(r[key ?? "id"]) : null);
+                details.Add(new JsonArray(key == null ? "行の形式が正しくありません。" : $"{key}が指定されていません。"));
+                oya.Add(0);
+                continue;
+            }
+            var existing = key == null ? null : Scoped(call, table).FirstOrDefault(r => Same(r[key], Store.Text(rec[key])));
+            var copy = Store.Clone(rec);
+            copy.Remove("id");
+            Save(call, table, copy, Store.Text(existing?["id"]));
+            count++;
+        }
+        return Ok(new JsonObject { ["count"] = count, ["error_count"] = errRows.Count, ["row_no"] = errRows, ["key_value"] = keys, ["error_detail"] = details, ["oya_flag"] = oya });
+    }
+
+    #endregion
+}

@@ -1,0 +1,373 @@
+// Stand-in for the product's web API server: projects and purchases with their slips (headers and
+// detail rows per slip type), copies, status copies, deletes, credit check and deposits.
+using System.Text.Json.Nodes;
+
+namespace PeldeRel.Server;
+
+public partial class Api
+{
+    /// <summary>Where a project or a purchase and its slips are kept.</summary>
+    public class SlipKind
+    {
+        public string Bases, Headers, Details, Prefix, BaseKey, CodeKey;
+        public int NumberingType;
+        /// <summary>slip_type → the name in the detail answer (t_project_slip_{name}_header/_details).</summary>
+        public Dictionary<int, string> Slips;
+        /// <summary>base status → the slip type its rows belong to (for status copies).</summary>
+        public Dictionary<int, int> StatusSlip;
+        /// <summary>The slip types whose rows are costs.</summary>
+        public int[] CostSlips;
+    }
+
+    static readonly SlipKind Project = new()
+    {
+        Bases = "t_project_bases", Headers = "t_project_slip_headers", Details = "t_project_slip_details",
+        Prefix = "t_project_slip_", BaseKey = "t_project_base_id", CodeKey = "project_code", NumberingType = 1,
+        Slips = new() { [1] = "estimate", [2] = "sale", [3] = "advance", [4] = "temporary", [5] = "invoice", [6] = "order", [7] = "cost1", [8] = "cost2", [9] = "cost3", [10] = "cost" },
+        StatusSlip = new() { [1] = 1, [3] = 2, [4] = 2, [5] = 5 },
+        CostSlips = new[] { 7, 8, 9, 10 },
+    };
+
+    static readonly SlipKind Purchase = new()
+    {
+        Bases = "t_purchase_bases", Headers = "t_purchase_slip_headers", Details = "t_purchase_slip_details",
+        Prefix = "t_purchase_slip_", BaseKey = "t_purchase_base_id", CodeKey = "purchase_code", NumberingType = 2,
+        Slips = new() { [13] = "order", [14] = "purchase" },
+        StatusSlip = new() { [1] = 13, [2] = 13, [4] = 14 },
+        CostSlips = System.Array.Empty<int>(),
+    };
+
+    IEnumerable<JsonObject> HeadersOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Headers).Where(h => Same(h[k.BaseKey], baseId));
+    IEnumerable<JsonObject> DetailsOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Details).Where(d => Same(d[k.BaseKey], baseId));
+
+    /// <summary>detail/{id}: the base with its customer's terms and every slip's header and rows.</summary>
+    (int, JsonNode) Detail(Call call, SlipKind k, string id)
+    {
+        var b = Find(call, k.Bases, id);
+        if (b == null) return NotFound();
+        var d = Store.Clone(b);
+        var sup = Find(call, "m_suppliers", Store.Text(b["m_supplier_id"]));
+        if (sup != null)
+            foreach (var (key, v) in sup)
+                if (key.StartsWith("c_") || key.StartsWith("s_") || key.StartsWith("supplier_") || key == "unit_price_determination")
+                    if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
+        foreach (var (type, name) in k.Slips)
+        {
+            var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
+            d[k.Prefix + name + "_header"] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
+            d[k.Prefix + name + "_details"] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type));
+        }
+        d[k.Prefix + "letter"] = Scoped(call, k.Prefix + "letters").LastOrDefault(r => Same(r[k.BaseKey], id)) is JsonObject letter ? Store.Clone(letter) : null;
+        if (k == Project) d["t_project_slip_order_histories"] = Array(Scoped(call, "t_project_slip_order_history").Where(r => Same(r[k.BaseKey], id)));
+        return Ok(d);
+    }
+
+    /// <summary>
+    /// project_slip_denpyo[/{base_id}] (and purchase_slip_denpyo): the slip header of the body's
+    /// slip_type replaces the stored one and its "data" rows replace the stored rows; the base keeps the
+    /// slip's totals as {slip}_total_amount.
+    /// </summary>
+    (int, JsonNode) SaveSlip(Call call, SlipKind k, string baseId, string forcedType)
+    {
+        if (call.Body is not JsonObject body) return (400, Error("E0007", "登録対象データがありません。"));
+        baseId = baseId ?? B(call, "base_id");
+        var b = Find(call, k.Bases, baseId);
+        if (b == null) return NotFound();
+        var typeText = forcedType ?? B(call, "slip_type");
+        if (!int.TryParse(typeText, out var type) || !k.Slips.TryGetValue(type, out var name)) return (422, Error("E0007", "伝票種別が正しくありません。"));
+        var baseIdText = Store.Text(b["id"]);
+
+        var header = HeadersOf(call, k, baseIdText).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
+        var fields = Store.Clone(body);
+        fields.Remove("data");
+        fields.Remove("base_id");
+        fields.Remove("id");
+        fields[k.BaseKey] = b["id"]!.DeepClone();
+        fields["slip_type"] = type;
+        fields["m_supplier_id"] = b["m_supplier_id"]?.DeepClone();
+        if (k == Project && type == 5)
+        {
+            var slipDate = DateOf(fields["slip_date"]);
+            var sup = Find(call, "m_suppliers", Store.Text(b["m_supplier_id"]));
+            if (slipDate.HasValue)
+                fields["billing_closing_target_date"] = Day(ClosingDateFor(slipDate.Value, (int)Store.Dec(sup?["c_closing_date1"])));
+        }
+        header = Save(call, k.Headers, fields, Store.Text(header?["id"]));
+
+        var details = store.Table(k.Details);
+        details.RemoveAll(r => Same(r[k.BaseKey], baseIdText) && Store.Num(r["slip_type"]) == type && Scoped(call, k.Details).Contains(r));
+        int row = 0;
+        if (body["data"] is JsonArray rows)
+            foreach (var item in rows.OfType<JsonObject>())
+            {
+                var rec = Store.Clone(item);
+                rec.Remove("id");
+                rec[k.BaseKey] = b["id"]!.DeepClone();
+                rec[k.Prefix + "headers_id"] = header["id"]!.DeepClone();
+                rec["slip_type"] = type;
+                rec["row_no"] = ++row;
+                Save(call, k.Details, rec, null);
+            }
+
+        b[name + "_total_amount"] = header["total_amount"]?.DeepClone();
+        b[name + "_total_amount_tax_included"] = header["total_amount_tax_included"]?.DeepClone();
+        b["updated_user"] = call.UserId;
+        b["updated_at"] = Store.Now();
+        return Detail(call, k, baseIdText);
+    }
+
+    /// <summary>
+    /// copy: a new base with the same contents and a new code from the numbering setting;
+    /// same_project_branch_number_copy keeps the code and takes the next branch number.
+    /// </summary>
+    JsonNode CopyBase(Call call, SlipKind k, string id, bool sameCodeNextBranch)
+    {
+        var src = Find(call, k.Bases, id) ?? throw new ApiError(404, "E0008", "対象データが存在しません。");
+        var copy = Store.Clone(src);
+        copy.Remove("id");
+        if (sameCodeNextBranch)
+        {
+            var code = Store.Text(src[k.CodeKey]);
+            copy["branch_number"] = Scoped(call, k.Bases).Where(r => Same(r[k.CodeKey], code)).Max(r => Store.Dec(r["branch_number"])) + 1;
+        }
+        else
+        {
+            var (_, number) = Numbering(call, k.NumberingType.ToString());
+            copy[k.CodeKey] = number is JsonObject o ? o["number"]!.DeepClone() : Store.Text(src[k.CodeKey]) + "-" + store.NextId(k.Bases);
+            copy["branch_number"] = 0;
+        }
+        var saved = Save(call, k.Bases, copy, null);
+        var newId = Store.Text(saved["id"]);
+        var headerIds = new Dictionary<string, JsonNode>();
+        foreach (var h in HeadersOf(call, k, id).ToList())
+        {
+            var nh = Store.Clone(h);
+            nh.Remove("id");
+            nh[k.BaseKey] = saved["id"]!.DeepClone();
+            nh.Remove("t_billing_summary_id");
+            nh.Remove("t_payment_summary_id");
+            nh.Remove("lock_flag");
+            headerIds[Store.Text(h["id"])] = Save(call, k.Headers, nh, null)["id"];
+        }
+        foreach (var d in DetailsOf(call, k, id).ToList())
+        {
+            var nd = Store.Clone(d);
+            nd.Remove("id");
+            nd[k.BaseKey] = saved["id"]!.DeepClone();
+            if (headerIds.TryGetValue(Store.Text(d[k.Prefix + "headers_id"]) ?? "", out var hid)) nd[k.Prefix + "headers_id"] = hid?.DeepClone();
+            Save(call, k.Details, nd, null);
+        }
+        return Find(call, k.Bases, newId) is JsonObject r ? Store.Clone(r) : saved;
+    }
+
+    /// <summary>
+    /// internal_copy: the base moves from beforeStatus to afterStatus; with isDetailsAddProcess the
+    /// rows of the old status's slip are copied into the new status's slip, with isCostDeleteProcess
+    /// the cost rows are dropped.
+    /// </summary>
+    (int, JsonNode) InternalCopy(Call call, SlipKind k)
+    {
+        var id = B(call, "id");
+        var b = Find(call, k.Bases, id);
+        if (b == null) return NotFound();
+        int.TryParse(B(call, "beforeStatus"), out var before);
+        int.TryParse(B(call, "afterStatus"), out var after);
+        if (Store.Num(b["status"]) is decimal current && current != before)
+            return (409, Error("E0133", "ステータスが変更されているため、処理を取り消します。"));
+        if (B(call, "isCostDeleteProcess") == "1")
+            store.Table(k.Details).RemoveAll(r => Same(r[k.BaseKey], id) && k.CostSlips.Contains((int)Store.Dec(r["slip_type"])));
+        if (B(call, "isDetailsAddProcess") == "1" && k.StatusSlip.TryGetValue(before, out var from) && k.StatusSlip.TryGetValue(after, out var to) && from != to)
+        {
+            var source = DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == from).ToList();
+            if (source.Count > 0)
+            {
+                var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == to)
+                    ?? Save(call, k.Headers, new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = to, ["m_supplier_id"] = b["m_supplier_id"]?.DeepClone() }, null);
+                int row = DetailsOf(call, k, id).Count(r => Store.Num(r["slip_type"]) == to);
+                foreach (var d in source)
+                {
+                    var nd = Store.Clone(d);
+                    nd.Remove("id");
+                    nd["slip_type"] = to;
+                    nd[k.Prefix + "headers_id"] = header["id"]!.DeepClone();
+                    nd["row_no"] = ++row;
+                    Save(call, k.Details, nd, null);
+                }
+            }
+        }
+        b["status"] = after;
+        b["status_date"] = Day(DateTime.Today);
+        b["updated_user"] = call.UserId;
+        b["updated_at"] = Store.Now();
+        return Ok(Store.Clone(b));
+    }
+
+    /// <summary>A base whose slips are in a billing or payment closing may not be deleted.</summary>
+    string Locked(Call call, SlipKind k, IEnumerable<string> ids)
+    {
+        foreach (var id in ids)
+            if (HeadersOf(call, k, id).Any(h => h["t_billing_summary_id"] != null || h["t_payment_summary_id"] != null))
+                return id;
+        return null;
+    }
+
+    /// <summary>confirm_delete: 200 when none of the projects has a closed slip.</summary>
+    (int, JsonNode) ConfirmDelete(Call call)
+    {
+        var ids = IdsOf(call.Body);
+        return Locked(call, Project, ids) == null ? Ok(new JsonArray(ids.Select(i => (JsonNode)i).ToArray()))
+            : (409, Error("E0016", "請求サマリが存在しているため、削除処理を取り消します。"));
+    }
+
+    /// <summary>DELETE t_project_bases / t_purchase_bases: the bases with their slips, unless closed.</summary>
+    (int, JsonNode) DeleteBases(Call call, SlipKind k)
+    {
+        var ids = IdsOf(call.Body);
+        if (Locked(call, k, ids) != null)
+            return (409, k == Project ? Error("E0016", "請求サマリが存在しているため、削除処理を取り消します。") : Error("E0017", "支払サマリが存在しているため、削除処理を取り消します。"));
+        var mine = Scoped(call, k.Bases).Where(r => ids.Contains(Store.Text(r["id"]))).ToList();
+        foreach (var b in mine)
+        {
+            var id = Store.Text(b["id"]);
+            store.Table(k.Bases).Remove(b);
+            store.Table(k.Headers).RemoveAll(r => Same(r[k.BaseKey], id));
+            store.Table(k.Details).RemoveAll(r => Same(r[k.BaseKey], id));
+        }
+        return Ok(new JsonArray(mine.Select(b => (JsonNode)Store.Text(b["id"])).ToArray()));
+    }
+
+    /// <summary>update_handover: cost rows handed over to a purchase supplier.</summary>
+    (int, JsonNode) UpdateHandover(Call call)
+    {
+        var done = new JsonArray();
+        foreach (var item in (call.Body as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            var row = Find(call, Project.Details, Store.Text(item["id"]));
+            if (row == null) continue;
+            row["m_supplier_id"] = item["supplier_id"]?.DeepClone();
+            row["supplier_cd"] = item["supplier_cd"]?.DeepClone();
+            row["supplier_name"] = item["supplier_name"]?.DeepClone();
+            row["handover_flag"] = 1;
+            row["updated_at"] = Store.Now();
+            done.Add(Store.Clone(row));
+        }
+        return Ok(done);
+    }
+
+    /// <summary>t_project_slip_cost_details: the cost rows of a project (t_project_id).</summary>
+    (int, JsonNode) CostDetails(Call call)
+    {
+        var id = Q(call, "t_project_id") ?? Q(call, "t_project_base_id");
+        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Same(r[Project.BaseKey], id)));
+        var query = call.Query.Where(q => q.Key != "t_project_id").ToDictionary(q => q.Key, q => q.Value);
+        return Ok(ListAnswer(rows, query));
+    }
+
+    /// <summary>
+    /// over_order_check: rows of other purchase orders for the same project and product made within
+    /// over_order_alert_days.
+    /// </summary>
+    (int, JsonNode) OverOrder(Call call)
+    {
+        var project = Q(call, "t_project_base_id");
+        var product = Q(call, "m_product_id");
+        var self = Q(call, "t_purchase_base_id");
+        int.TryParse(Q(call, "over_order_alert_days"), out var days);
+        var since = DateTime.Now.AddDays(-(days <= 0 ? 30 : days));
+        var ordersOfProject = Scoped(call, Purchase.Bases).Where(b => Same(b["t_project_base_id"], project) && !Same(b["id"], self)).Select(b => Store.Text(b["id"])).ToHashSet();
+        var rows = Scoped(call, Purchase.Details).Where(r => Store.Num(r["slip_type"]) == 13 && ordersOfProject.Contains(Store.Text(r[Purchase.BaseKey]))
+            && (product == null || product.Split(',').Contains(Store.Text(r["m_product_id"])))
+            && (DateOf(r["created_at"]) ?? DateTime.MinValue) >= since);
+        return Ok(Array(rows));
+    }
+
+    /// <summary>
+    /// credit_limit_check: whether the customer's (or supplier's) open balance plus the amount stays
+    /// within its credit limit; result "false" when it does not.
+    /// </summary>
+    (int, JsonNode) CreditLimit(Call call, bool receivable)
+    {
+        var sup = Find(call, "m_suppliers", Q(call, "m_suppliers_id"));
+        if (sup == null) return Ok(new JsonObject());
+        var limit = Store.Dec(sup["credit_limit_amount"]);
+        var amount = Store.Num(Q(call, "amount")) ?? 0m;
+        var k = receivable ? Billing : Payment;
+        var self = Q(call, receivable ? "t_project_base_id" : "t_purchase_base_id");
+        var balance = Balance(call, k, Store.Text(sup["id"]), DateTime.MaxValue, self);
+        var ok = limit <= 0 || balance + amount <= limit;
+        return Ok(new JsonObject
+        {
+            ["result"] = ok ? "true" : "false",
+            ["credit_limit_amount"] = limit.ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["balance"] = balance.ToString(System.Globalization.CultureInfo.InvariantCulture),
+        });
+    }
+
+    #region deposits
+
+    /// <summary>t_deposits/projects: a customer's invoice slips with what is left to allocate.</summary>
+    (int, JsonNode) DepositProjects(Call call)
+    {
+        var rows = new List<JsonObject>();
+        foreach (var h in Scoped(call, Project.Headers).Where(h => Store.Num(h["slip_type"]) == 5 || Store.Num(h["slip_type"]) == 3))
+        {
+            var b = Find(call, Project.Bases, Store.Text(h[Project.BaseKey]));
+            var r = Store.Clone(h);
+            r["t_project_base_project_code"] = b?["project_code"]?.DeepClone();
+            r["project_code"] = b?["project_code"]?.DeepClone();
+            r["project_name"] = b?["project_name"]?.DeepClone();
+            r["sales_date"] ??= h["slip_date"]?.DeepClone();
+            var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(a => Store.Dec(a["allocation_amount"]));
+            r["allocated_amount"] = allocated;
+            r["allocation_remains"] = Store.Dec(h["total_amount_tax_included"]) - allocated;
+            r["t_project_slip_invoice_header_id"] = h["id"]!.DeepClone();
+            rows.Add(r);
+        }
+        return Ok(ListAnswer(rows, call.Query));
+    }
+
+    /// <summary>t_deposits/projects|suppliers[/{id}]: a deposit with its allocations to invoice slips.</summary>
+    (int, JsonNode) SaveDeposit(Call call, string id)
+    {
+        if (call.Body is not JsonObject body) return (400, Error("E0007", "登録対象データがありません。"));
+        var rec = Store.Clone(body);
+        var allocations = rec["allocations"] ?? rec["t_deposit_allocations"];
+        rec.Remove("allocations");
+        rec.Remove("t_deposit_allocations");
+        if (string.IsNullOrEmpty(id) && string.IsNullOrEmpty(Store.Text(rec["deposit_code"])))
+            rec["deposit_code"] = Numbering(call, "3").Item2 is JsonObject n ? n["number"]!.DeepClone() : null;
+        if (rec["total_amount"] == null)
+            rec["total_amount"] = Enumerable.Range(1, 3).Sum(i => Store.Dec(rec["amount_" + i]) + Store.Dec(rec["classification_amount_" + i]));
+        var saved = Save(call, "t_deposits", rec, id);
+        var depositId = Store.Text(saved["id"]);
+        if (allocations != null)
+        {
+            store.Table("t_deposit_allocations").RemoveAll(a => Same(a["t_deposit_id"], depositId));
+            foreach (var a in Objects(allocations))
+            {
+                var ar = Store.Clone(a);
+                ar.Remove("id");
+                ar["t_deposit_id"] = saved["id"]!.DeepClone();
+                Save(call, "t_deposit_allocations", ar, null);
+            }
+        }
+        return Ok(saved);
+    }
+
+    static IEnumerable<JsonObject> Objects(JsonNode n) => n switch
+    {
+        JsonArray a => a.OfType<JsonObject>(),
+        JsonObject o => new[] { o },
+        _ => System.Array.Empty<JsonObject>(),
+    };
+
+    /// <summary>t_deposit_allocations/suppliers (POST): allocation rows saved (upsert by id).</summary>
+    JsonNode Allocate(Call call, JsonNode body)
+    {
+        var saved = new JsonArray();
+        foreach (var a in Objects(body)) saved.Add(Save(call, "t_deposit_allocations", a, null));
+        return saved;
+    }
+
+    #endregion
+}
