@@ -18,6 +18,22 @@ namespace PeldeRel.Service
     /// </summary>
     public class ConfirmationProcessesServices : NotificationObject
     {
+        /// <summary>
+        /// API定義
+        /// </summary>
+        private static class ApiDefinition
+        {
+            /// <summary>
+            /// HTTPステータス
+            /// </summary>
+            public enum StatusCode
+            {
+                OK = 200,
+                BadRequest = 400,
+                InternalServerError = 500,
+            }
+        }
+
         #region プロパティ
 
         /// <summary>
@@ -57,7 +73,7 @@ namespace PeldeRel.Service
             try
             {
                 // URLを作成する。
-                string url = "https://manage.example/api" + urldeposits;
+                string url = ApiSetting.BaseAddress + urldeposits;
 
                 // パラメータを作成する。
                 var property = new Dictionary<string, string>() { { "confirmation_processes_type", "eq:" + ((int)param).ToString() } };

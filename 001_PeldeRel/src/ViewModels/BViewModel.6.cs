@@ -7,7 +7,6 @@ using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Services;
 using PeldeRel.Views;
 using Livet;
 using Livet.Commands;
@@ -236,7 +235,7 @@ namespace PeldeRel.ViewModels
             // gets no feedback beyond the log.
             try
             {
-                openParam.windowName = this.nextWindowName;
+                openParam.windowName = nextWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -277,7 +276,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 案件一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _projectListCommand;
 
         public ViewModelCommand ProjectListCommand
         {
@@ -297,7 +295,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowName;
+                openParam.windowName = listWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -338,7 +336,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowName;
+                openParam.windowName = listWindowName;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -371,7 +369,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 行数・条件指定用ダイアログ起動
-        private ViewModelCommand _openManagementDialogCommand;
 
         public ViewModelCommand OpenManagementDialogCommand
         {
@@ -396,7 +393,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 印刷設定用ダイアログ起動
-        private ViewModelCommand _openPrintDialogCommand;
 
         public ViewModelCommand OpenPrintDialogCommand
         {
@@ -419,7 +415,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 請求一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _billingListCommand;
 
         public ViewModelCommand BillingListCommand
         {
@@ -439,7 +434,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowNameD;
+                openParam.windowName = listWindowNameD;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -483,7 +478,7 @@ namespace PeldeRel.ViewModels
                 // Now is read once, so the start and end of the range are both based on the same
                 // month even at a month boundary.
                 DateTime dtNow = System.DateTime.Now;
-                openParam.windowName = this.listWindowNameD;
+                openParam.windowName = listWindowNameD;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -529,7 +524,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 入金条件指定用ダイアログ起動
-        private ViewModelCommand _openPaymentManagementDialogCommand;
 
         public ViewModelCommand OpenPaymentManagementDialogCommand
         {
@@ -553,7 +547,6 @@ namespace PeldeRel.ViewModels
 
         #region 戻りパラメータ付き別タブ画面遷移(チェック無し)
 
-        private ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> _OpenTabWinthFParamNoCheckCommand;
         public ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> OpenTabWinthFParamNoCheckCommand
         {
             get
@@ -571,7 +564,7 @@ namespace PeldeRel.ViewModels
         {
             try
             {
-                openParam.windowName = this.nextWindowNameF;
+                openParam.windowName = nextWindowNameF;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -606,7 +599,6 @@ namespace PeldeRel.ViewModels
 
         #region 発注一覧画面を新規で開く戻りパラメータ付き
 
-        private ViewModelCommand _purchaseListCommand;
 
         public ViewModelCommand PurchaseListCommand
         {
@@ -701,7 +693,6 @@ namespace PeldeRel.ViewModels
 
         #region 支払条件指定用ダイアログ起動
 
-        private ViewModelCommand _openPayOffManagementDialogCommand;
 
         public ViewModelCommand OpenPayOffManagementDialogCommand
         {
@@ -725,7 +716,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払通知印刷設定用ダイアログ起動
-        private ViewModelCommand _openPrintPayOffDialogCommand;
         public ViewModelCommand OpenPayOffPrintDialogCommand
         {
             get
@@ -749,7 +739,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払一覧画面を新規で開く戻りパラメータ付き
-        private ViewModelCommand _paymentListCommand;
 
         public ViewModelCommand PaymentListCommand
         {
@@ -769,7 +758,7 @@ namespace PeldeRel.ViewModels
             try
             {
 
-                openParam.windowName = this.listWindowNameG;
+                openParam.windowName = listWindowNameG;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -802,7 +791,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region ToDo「支払未処理取引一覧」を新規で開く戻りパラメータ付き
-        private ViewModelCommand _paymentListSearchNotPaymentCommand;
 
         /// <summary>
         /// ToDo「支払未処理取引一覧」新規ボタン＝有効化（支払条件指定取消「新規」権限）
@@ -814,7 +802,7 @@ namespace PeldeRel.ViewModels
                 if (_paymentListSearchNotPaymentCommand == null)
                     _paymentListSearchNotPaymentCommand = new ViewModelCommand(
                         PaymentListSearchNotPayment,
-                        () => IsExistsAuthorityOrder && PeldeRel.Helpers.ControlAuthority.IsValidityControl(this.listWindowNameG)
+                        () => IsExistsAuthorityOrder && PeldeRel.Helpers.ControlAuthority.IsValidityControl(listWindowNameG)
                     );
                 return _paymentListSearchNotPaymentCommand;
             }
@@ -829,7 +817,7 @@ namespace PeldeRel.ViewModels
             {
 
                 DateTime dtNow = System.DateTime.Now;
-                openParam.windowName = this.listWindowNameG;
+                openParam.windowName = listWindowNameG;
 
                 if (string.IsNullOrEmpty(openParam.windowName))
                 {
@@ -872,7 +860,6 @@ namespace PeldeRel.ViewModels
 
         #region 戻りパラメータ付き別タブ画面遷移(チェック無し)
 
-        private ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> _OpenTabWinthPMParamNoCheckCommand;
         public ListenerCommand<PeldeRel.Enums.SystemSettingEnum.ReturnType> OpenTabWinthPMParamNoCheckCommand
         {
             get
@@ -892,7 +879,7 @@ namespace PeldeRel.ViewModels
             {
                 // Unlike the other openers, this path has no empty-name check. An unset
                 // nextWindowNamePM fails in GetType or CreateInstance and is only logged.
-                openParam.windowName = this.nextWindowNamePM;
+                openParam.windowName = nextWindowNamePM;
 
                 var vmType = Type.GetType("PeldeRel.ViewModels." + openParam.windowName + "ViewModel");
                 var viewType = Type.GetType("PeldeRel.Views." + openParam.windowName + "Window");
@@ -918,7 +905,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 新規タブで開く
-        private ListenerCommand<string> _openNewTabCommand;
 
         /// <summary>
         /// 新規タブで開く
@@ -945,7 +931,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 自社情報設定を新規で開く
-        private ViewModelCommand _openTabOwnCommand;
 
         public ViewModelCommand OpenTabOwnCommand
         {
@@ -960,7 +945,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 協力会社情報設定画面を新規で開く
-        private ViewModelCommand _openTabSupCommand;
 
         public ViewModelCommand OpenTabSupCommand
         {
@@ -973,7 +957,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 商品等マスタ設定画面を新規で開く
-        private ViewModelCommand _openTabProCommand;
 
         public ViewModelCommand OpenTabProCommand
         {
@@ -986,7 +969,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 商品マスタ設定画面を新規で開く
-        private ViewModelCommand _openTabProdCommand;
 
         public ViewModelCommand OpenTabProdCommand
         {
@@ -999,7 +981,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 得意先マスター設定画面を新規で開く
-        private ViewModelCommand _openTabNameCommand;
 
         public ViewModelCommand OpenTabNameCommand
         {
@@ -1012,7 +993,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 案件管理を新規で開く
-        private ViewModelCommand _openTabCCommand;
 
         public ViewModelCommand OpenTabCCommand
         {
@@ -1034,7 +1014,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 請求管理を新規で開く
-        private ViewModelCommand _openTabDCommand;
 
         public ViewModelCommand OpenTabDCommand
         {
@@ -1053,7 +1032,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 入金管理を新規で開く
-        private ViewModelCommand _openTabECommand;
 
         public ViewModelCommand OpenTabECommand
         {
@@ -1072,7 +1050,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 発注管理を新規で開く
-        private ViewModelCommand _openTabFCommand;
 
         public ViewModelCommand OpenTabFCommand
         {
@@ -1091,7 +1068,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 支払管理を新規で開く
-        private ViewModelCommand _openTabGCommand;
 
         public ViewModelCommand OpenTabGCommand
         {
@@ -1110,7 +1086,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 出金管理を新規で開く
-        private ViewModelCommand _openTabHCommand;
 
         public ViewModelCommand OpenTabHCommand
         {
@@ -1129,7 +1104,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 締め処理を新規で開く
-        private ViewModelCommand _openTabUCommand;
 
         public ViewModelCommand OpenTabUCommand
         {
@@ -1148,7 +1122,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 予実管理を開く
-        private ViewModelCommand _openTabICommand;
 
         public ViewModelCommand OpenTabICommand
         {
@@ -1169,7 +1142,6 @@ namespace PeldeRel.ViewModels
         #endregion
 
         #region 実績管理を新規で開く
-        private ViewModelCommand _openTabJCommand;
 
         public ViewModelCommand OpenTabJCommand
         {

@@ -6,7 +6,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Models.Common;
-using PeldeRel.Models.Others;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 using PeldeRel.Views;
@@ -452,7 +451,7 @@ namespace PeldeRel.ViewModels
             dynamic Y_4_1_2ViewModel = Activator.CreateInstance(t, BindingFlags.CreateInstance, null, param, null);
             Y_4_1_2Window.DataContext = Y_4_1_2ViewModel;
 
-            OpenTabWithParam(WindowName.Y_4_1_2, Y_4_1_2Window);
+            OpenTabWithParam("Y_4_1_2", Y_4_1_2Window);
         }
 
         // メーカー・単位選択

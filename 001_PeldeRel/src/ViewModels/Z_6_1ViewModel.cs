@@ -16,9 +16,6 @@ using Livet.Messaging.Windows;
 using VBReport.CellReport.UI;
 using VBReport.CellReport.Rendering;
 using PeldeRel.Infrastructures;
-using PeldeRel.RestfulClient;
-using PeldeRel.RestfulClient.Kaipoke.Models;
-using PeldeRel.ViewModels.Kaipoke.APIResult;
 using NLog;
 
 
@@ -41,8 +38,6 @@ namespace PeldeRel.ViewModels
         }
 
         // クラスの初期化で使うデリゲート
-        private delegate IKaipokeApiParameter CreateApiParameterHandler(KaipokeAPIParameters APIParameters);
-        private delegate object CreateReportDataHandler(object data, bool IsPrint, bool IsForPrintPreview);
         private delegate string GetMainReportNameHandler();
 
         private CreateApiParameterHandler CreateApiParam;
