@@ -138,7 +138,8 @@ public partial class Api
         var header = call.Http.Request.Headers.Authorization.ToString();
         if (!header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)) return false;
         var token = header[7..].Trim();
-        if (!store.Sessions.TryGetValue(token, out var userId)) return false;
+        if (!store.Sessions.TryGetValue(token, out var session) || session.expires < DateTime.Now) return false;
+        var userId = session.userId;
         call.User = FindUser(userId);
         if (call.User == null) return false;
         call.UserId = userId;
@@ -199,7 +200,7 @@ public partial class Api
 
         var userId = (int)Store.Dec(user["id"]);
         var token = NewToken();
-        store.Sessions[token] = userId;
+        store.Sessions[token] = (userId, DateTime.Now + Store.TokenLife);
         if (Store.Text(form["log_flag"]) == "1")
         {
             user["lasted_login_time"] = Store.Now();
@@ -215,7 +216,7 @@ public partial class Api
         {
             ["access_token"] = token,
             ["token_type"] = "bearer",
-            ["expires_in"] = 3600,
+            ["expires_in"] = (int)Store.TokenLife.TotalSeconds,
             ["is_work_login"] = workLogin,
         });
     }
@@ -280,7 +281,7 @@ public partial class Api
         var old = call.Http.Request.Headers.Authorization.ToString()[7..].Trim();
         store.Sessions.Remove(old);
         var token = NewToken();
-        store.Sessions[token] = call.UserId;
+        store.Sessions[token] = (call.UserId, DateTime.Now + Store.TokenLife);
         return new JsonObject { ["token"] = token };
     }
 

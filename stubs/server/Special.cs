@@ -138,6 +138,7 @@ public partial class Api
             case ("GET", "t_custom_sheets/document_type"): return Ok(ListAnswer(Scoped(call, "t_custom_sheets"), call.Query));
         }
 
+        if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
@@ -162,6 +163,44 @@ public partial class Api
     }
 
     #region settings, numbering, lookups
+
+    /// <summary>
+    /// m_login_users: read without the stored passwords; saved with a password change checked (the
+    /// old password must match, the new one its confirmation), refused with 422 otherwise.
+    /// </summary>
+    (int, JsonNode)? LoginUsers(Call call)
+    {
+        static JsonObject Public(JsonObject u) { var c = Store.Clone(u); c.Remove("password"); c.Remove("wrk_password"); return c; }
+        var id = call.Seg.Length == 2 ? call.Seg[1] : null;
+        if (call.Method == "GET")
+        {
+            if (id != null) return Find(call, "m_login_users", id) is JsonObject u ? Ok(Public(u)) : NotFound();
+            var answer = ListAnswer(Scoped(call, "m_login_users"), call.Query);
+            answer["rows"] = new JsonArray(((JsonArray)answer["rows"]!).OfType<JsonObject>().Select(u => (JsonNode)Public(u)).ToArray());
+            return Ok(answer);
+        }
+        if (call.Method != "POST" || call.Body is not JsonObject body) return null;
+        id ??= Store.Text(body["id"]);
+        var stored = Find(call, "m_login_users", id);
+        var rec = new JsonObject();
+        foreach (var (k, v) in body)
+            if (v is not JsonObject && v is not JsonArray && k != "password_old" && k != "password_check" && !k.StartsWith("Has") && k != "Error")
+                rec[k] = v?.DeepClone();
+        var password = B(call, "password");
+        if (!string.IsNullOrEmpty(password))
+        {
+            var old = B(call, "password_old");
+            if (stored != null && old != null && old != Store.Text(stored["password"]) && old != Store.Text(stored["wrk_password"]))
+                return (422, Error("E0110", "現在のパスワードが違います。"));
+            var check = B(call, "password_check");
+            if (check != null && check != password)
+                return (422, Error("E0110", "パスワードと確認用パスワードが一致しません。"));
+        }
+        var login = Store.Text(rec["login_id"]);
+        if (login != null && store.Table("m_login_users").Any(u => Same(u["login_id"], login) && !Same(u["id"], id)))
+            return (422, Error("E0015", "入力されたコードは既に存在しています。"));
+        return Ok(Public(Save(call, "m_login_users", rec, stored == null ? null : id)));
+    }
 
     /// <summary>m_option_settings: the user's display flags saved; answers who saved them and when.</summary>
     (int, JsonNode) OptionSettings(Call call)

@@ -13,8 +13,11 @@ public class Store
     public readonly Dictionary<string, List<JsonObject>> Tables = new();
     public readonly object Gate = new();
 
-    /// <summary>Bearer token → m_login_users id.</summary>
-    public readonly Dictionary<string, int> Sessions = new();
+    /// <summary>Bearer token → m_login_users id and when the token stops working.</summary>
+    public readonly Dictionary<string, (int userId, DateTime expires)> Sessions = new();
+
+    /// <summary>How long a token works (the expires_in of auth/login).</summary>
+    public static readonly TimeSpan TokenLife = TimeSpan.FromHours(1);
 
     public Store(string seedPath)
     {
@@ -199,8 +202,18 @@ public class Store
         foreach (var (key, raw) in query)
         {
             if (Reserved.Contains(key) || string.IsNullOrEmpty(raw)) continue;
-            if (!list.Any(r => Resolve(r, key).Count > 0)) continue;
-            list = list.Where(r => Matches(r, key, raw)).ToList();
+            var column = key;
+            var cond = raw;
+            if (!list.Any(r => Resolve(r, key).Count > 0))
+            {
+                // x_from / x_to on a column x: the lower / upper bound of a range.
+                var bound = key.EndsWith("_from") ? "gte" : key.EndsWith("_to") ? "lte" : null;
+                column = bound == null ? null : key[..key.LastIndexOf('_')];
+                if (column == null || !list.Any(r => Resolve(r, column).Count > 0)) continue;
+                var (op, value) = SplitOp(raw);
+                if (op == "eq") cond = bound + ":" + value;
+            }
+            list = list.Where(r => Matches(r, column, cond)).ToList();
         }
         return list;
     }
