@@ -37,7 +37,10 @@ public partial class Api
     static decimal Amount(JsonObject money) => Store.Num(money["total_amount"]) ?? Store.Num(money["amount"])
         ?? Enumerable.Range(1, 3).Sum(i => Store.Dec(money["amount_" + i]));
 
-    static decimal SlipTotal(JsonObject h) => Store.Num(h["total_amount_tax_included"]) ?? Store.Dec(h["total_amount"]) + Store.Dec(h["total_tax_amount"]);
+    /// <summary>A slip's tax (posted as total_tax_amount, kept by the client's header as tax_amount).</summary>
+    static decimal Tax(JsonObject h) => Store.Num(h["total_tax_amount"]) ?? Store.Dec(h["tax_amount"]);
+
+    static decimal SlipTotal(JsonObject h) => Store.Num(h["total_amount_tax_included"]) ?? Store.Dec(h["total_amount"]) + Tax(h);
 
     static DateTime? ParseDate(string s) => Store.Date(s) ?? (DateTime.TryParse(s, new CultureInfo("ja-JP"), DateTimeStyles.None, out var d) ? d : null);
 
@@ -91,7 +94,7 @@ public partial class Api
             var previous = Store.Dec(last?["current_amount"]);
             var money = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], supplierId) && DateOf(d[k.MoneyDateKey]) is DateTime dd && dd.Date > since.Date && dd.Date <= date.Date).Sum(Amount);
             var amount = slips.Sum(h => Store.Dec(h["total_amount"]));
-            var tax = slips.Sum(h => Store.Dec(h["total_tax_amount"]));
+            var tax = slips.Sum(Tax);
             var (_, number) = Numbering(call, k.NumberingType.ToString());
             var summary = Save(call, k.Summaries, new JsonObject
             {

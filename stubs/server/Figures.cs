@@ -168,7 +168,7 @@ public partial class Api
             case "sales/sales_total":
                 {
                     var sales = Sales(call, term, today.AddDays(1));
-                    var tax = Sum(In(SlipHeaders(call, Project, 5), "slip_date", term, today.AddDays(1)), "total_tax_amount");
+                    var tax = In(SlipHeaders(call, Project, 5), "slip_date", term, today.AddDays(1)).Sum(Tax);
                     var budget = Enumerable.Range(0, 12).Sum(i => Budget(call, term.AddMonths(i)).sales);
                     return Ok(new JsonObject { ["this_term_total_amount_sum"] = sales, ["this_term_total_amount_tax_sum"] = tax, ["this_term_achievement_rate"] = Rate(sales, budget) });
                 }

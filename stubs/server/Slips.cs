@@ -289,7 +289,7 @@ public partial class Api
     {
         var sup = Find(call, "m_suppliers", Q(call, "m_suppliers_id"));
         if (sup == null) return Ok(new JsonObject());
-        var limit = Store.Dec(sup["credit_limit_amount"]);
+        var limit = Store.Dec(sup[receivable ? "c_credit_limit" : "s_credit_limit"]);
         var amount = Store.Num(Q(call, "amount")) ?? 0m;
         var k = receivable ? Billing : Payment;
         var self = Q(call, receivable ? "t_project_base_id" : "t_purchase_base_id");

@@ -68,6 +68,8 @@ public partial class Api
             case ("POST", "etc/action_log"): return Ok(Save(call, "t_action_logs", call.Body as JsonObject ?? new JsonObject(), null));
             case ("POST", "m_option_settings"): return OptionSettings(call);
 
+            case ("GET", "m_own_companies"):
+                return Scoped(call, "m_own_companies").FirstOrDefault() is JsonObject own ? Ok(Store.Clone(own)) : Ok(new JsonArray());
             case ("GET", "m_suppliers/get_closing_dates"): return ClosingDates(call);
             case ("GET", "t_deposits/get_closing_date"): return DepositClosingDate(call);
             case ("GET", "m_products/price"): return ProductPrice(call);
@@ -278,8 +280,8 @@ public partial class Api
         var rateRow = Scoped(call, "m_supplier_product_price_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_product_id"], Store.Text(product["id"])))
             ?? Scoped(call, "m_supplier_variety_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_variety_id"], varietyId));
         var rate = Store.Num(rateRow?["rate"]) ?? 100m;
-        var retail = Store.Dec(product["retail_price"]);
-        var basePrice = Store.Dec(product[sale ? "selling_price" : "purchase_price"]);
+        var retail = Store.Dec(product["retail_price_unit_price_tax_excluded"]);
+        var basePrice = Store.Dec(product[sale ? "sale_price_tax_excluded" : "purchase_price_unit_price_tax_excluded"]);
         var price = rateRow != null ? Math.Round(retail * rate / 100m, 0) : basePrice;
         string T(decimal d) => d.ToString(CultureInfo.InvariantCulture);
         return Ok(new JsonObject
@@ -288,8 +290,8 @@ public partial class Api
             ["unit_price"] = T(price),
             ["unit_price_tax"] = T(retail),
             ["maker_name"] = Store.Text(product["maker_name"]) ?? "",
-            ["unit_name"] = Store.Text(product["unit"]) ?? "",
-            ["purchase_unit"] = Store.Text(product["purchase_unit"]) ?? Store.Text(product["unit"]) ?? "",
+            ["unit_name"] = Store.Text(product["unit_name"]) ?? "",
+            ["purchase_unit"] = Store.Text(product["purchase_unit_name"]) ?? Store.Text(product["unit_name"]) ?? "",
         });
     }
 
