@@ -46,6 +46,23 @@ public partial class Api
             return;
         }
 
+        // Files the launcher downloads without signing in (<base>/System.IO.Compression.dll, …) are
+        // served from the files folder beside the program when they are there.
+        if (call.Method == "GET" && call.Seg.Length == 1 && Path.HasExtension(call.Seg[0]))
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "files", Path.GetFileName(call.Seg[0]));
+            if (File.Exists(file))
+            {
+                http.Response.ContentType = "application/octet-stream";
+                await http.Response.SendFileAsync(file);
+            }
+            else
+            {
+                await Reply(http, 404, Error("E0008", "対象データが存在しません。"));
+            }
+            return;
+        }
+
         JsonNode answer;
         int status = 200;
         lock (store.Gate)

@@ -34,8 +34,9 @@ public partial class Api
     static readonly ClosingKind Receivable = Billing;
     static readonly ClosingKind Payable = Payment;
 
+    /// <summary>The money of a deposit or payment: its total, or the sum of its amount columns 1–3.</summary>
     static decimal Amount(JsonObject money) => Store.Num(money["total_amount"]) ?? Store.Num(money["amount"])
-        ?? Enumerable.Range(1, 3).Sum(i => Store.Dec(money["amount_" + i]));
+        ?? Enumerable.Range(1, 3).Sum(i => Store.Dec(money["deposit_amount_" + i]) + Store.Dec(money["payment_amount_" + i]) + Store.Dec(money["amount_" + i]));
 
     /// <summary>A slip's tax (posted as total_tax_amount, kept by the client's header as tax_amount).</summary>
     static decimal Tax(JsonObject h) => Store.Num(h["total_tax_amount"]) ?? Store.Dec(h["tax_amount"]);
@@ -232,6 +233,44 @@ public partial class Api
         }
         return Ok(ListAnswer(rows, call.Query));
     }
+
+    /// <summary>
+    /// t_billing_summaries/{id} (and payment): the summary with its slips, their bases and the money
+    /// of its period.
+    /// </summary>
+    (int, JsonNode) SummaryDetail(Call call, ClosingKind k, string id)
+    {
+        var summary = Find(call, k.Summaries, id);
+        if (summary == null) return NotFound();
+        var d = Store.Clone(summary);
+        var slips = Scoped(call, k.Slips.Headers).Where(h => Same(h[k.LinkKey], id)).ToList();
+        var supplierId = Store.Text(summary["m_supplier_id"]);
+        var date = DateOf(summary[k.DateKey]) ?? DateTime.MaxValue;
+        var since = SummariesOf(call, k, supplierId).Select(r => DateOf(r[k.DateKey])).Where(x => x < date).Max() ?? DateTime.MinValue;
+        var money = Scoped(call, k.Money).Where(m => Same(m["m_supplier_id"], supplierId) && DateOf(m[k.MoneyDateKey]) is DateTime md && md.Date > since.Date && md.Date <= date.Date);
+        var bases = Scoped(call, k.Slips.Bases).Where(b => slips.Any(h => Same(h[k.Slips.BaseKey], Store.Text(b["id"])))).ToList();
+        var sup = Find(call, "m_suppliers", supplierId);
+        if (k == Billing)
+        {
+            d["t_project_slip_invoice_headers"] = Array(slips);
+            d["t_deposits"] = Array(money);
+            d["t_project_bases"] = Array(bases);
+            d["m_supplier_code"] = sup?["supplier_cd"]?.DeepClone();
+            d["m_supplier_name"] = sup?["supplier_name"]?.DeepClone();
+        }
+        else
+        {
+            d["t_purchase_slip_purchase_headers"] = Array(slips);
+            d["t_payment_lumps"] = Array(money);
+            d["purchase_code"] = bases.FirstOrDefault()?["purchase_code"]?.DeepClone();
+            d["purchase_name"] = bases.FirstOrDefault()?["purchase_name"]?.DeepClone();
+        }
+        return Ok(d);
+    }
+
+    /// <summary>v_receivable_latest / v_payable_latest: each party's latest monthly closing row.</summary>
+    (int, JsonNode) Latest(Call call, ClosingKind k) => Ok(ListAnswer(Scoped(call, k.Monthly)
+        .GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => g.OrderBy(r => DateOf(r["closing_date"])).Last()), call.Query));
 
     /// <summary>billing_issue_flag: the given summaries are marked issued.</summary>
     (int, JsonNode) IssueFlag(Call call, ClosingKind k)

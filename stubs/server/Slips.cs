@@ -337,7 +337,19 @@ public partial class Api
         if (string.IsNullOrEmpty(id) && string.IsNullOrEmpty(Store.Text(rec["deposit_code"])))
             rec["deposit_code"] = Numbering(call, "3").Item2 is JsonObject n ? n["number"]!.DeepClone() : null;
         if (rec["total_amount"] == null)
-            rec["total_amount"] = Enumerable.Range(1, 3).Sum(i => Store.Dec(rec["amount_" + i]) + Store.Dec(rec["classification_amount_" + i]));
+            rec["total_amount"] = Enumerable.Range(1, 3).Sum(i => Store.Num(rec["total_payment_" + i]) ?? Store.Dec(rec["deposit_amount_" + i]));
+        // A deposit on one invoice slip (t_deposits/projects) carries its allocation flat.
+        var invoiceId = Store.Text(rec["t_project_slip_invoice_header_id"]);
+        if (allocations == null && !string.IsNullOrEmpty(invoiceId) && invoiceId != "0")
+        {
+            allocations = new JsonObject
+            {
+                ["t_project_slip_invoice_header_id"] = invoiceId,
+                ["t_project_base_id"] = rec["t_project_base_id"]?.DeepClone(),
+                ["allocation_amount"] = rec["allocations_amount"]?.DeepClone(),
+            };
+            if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = rec["payment_complete_flag"]?.DeepClone();
+        }
         var saved = Save(call, "t_deposits", rec, id);
         var depositId = Store.Text(saved["id"]);
         if (allocations != null)

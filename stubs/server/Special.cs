@@ -141,6 +141,9 @@ public partial class Api
         }
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
+        if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
+            return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
+        if (m == "GET" && (path == "v_receivable_latest" || path == "v_payable_latest")) return Latest(call, path == "v_receivable_latest" ? Receivable : Payable);
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
