@@ -290,7 +290,7 @@ public partial class Api
         };
     }
 
-    static int Base64Size(string b64) => string.IsNullOrEmpty(b64) ? 0 : b64.Length / 4 * 3;
+    static int Base64Size(string b64) => string.IsNullOrEmpty(b64) ? 0 : b64.Length / 4 * 3 - (b64.EndsWith("==") ? 2 : b64.EndsWith('=') ? 1 : 0);
 
     /// <summary>auth/refresh: a new token for the same user; the old one stops working.</summary>
     JsonNode Refresh(Call call)
