@@ -366,11 +366,34 @@ public partial class Api
                     if (id != null) ids.Add(id);
                     var rows = store.Table(table);
                     var gone = rows.Where(r => ids.Contains(Store.Text(r["id"])) && Scoped(call, table).Contains(r)).ToList();
+                    if (ReferencedBy(call, table, gone) is string other)
+                        return (404, Error("E0018", $"該当データが参照設定されているため、削除処理を取り消します。（{other}）"));
                     foreach (var r in gone) rows.Remove(r);
                     return (200, new JsonArray(gone.Select(r => (JsonNode)Store.Text(r["id"])).ToArray()));
                 }
         }
         return (405, Error("E0007", "このメソッドは使えません。"));
+    }
+
+    /// <summary>
+    /// A master (m_xxxs) row that another table's row names by m_xxx_id (or m_xxx_id1, m_xxx_id_2, …)
+    /// may not be deleted: the name of the first such table, or null.
+    /// </summary>
+    string ReferencedBy(Call call, string table, List<JsonObject> rows)
+    {
+        if (!table.StartsWith("m_") || table.Contains('/') || rows.Count == 0) return null;
+        var fk = table.EndsWith("ies") ? table[..^3] + "y_id" : table.EndsWith("s") ? table[..^1] + "_id" : table + "_id";
+        var ids = rows.Select(r => Store.Text(r["id"])).ToHashSet();
+        foreach (var (name, others) in store.Tables)
+        {
+            if (name == table) continue;
+            foreach (var r in others)
+                foreach (var (key, v) in r)
+                    if (key.StartsWith(fk) && (key.Length == fk.Length || char.IsDigit(key[^1])) && ids.Contains(Store.Text(v) ?? "")
+                        && (!r.ContainsKey("m_contract_id") || Store.Num(r["m_contract_id"]) == call.ContractId))
+                        return name;
+        }
+        return null;
     }
 
     /// <summary>The ids of a delete body: [{"id":"3"},…], {"id":["1","2"]}, {"id":"3"} or [3,…].</summary>
