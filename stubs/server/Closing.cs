@@ -215,7 +215,7 @@ public partial class Api
     /// </summary>
     (int, JsonNode) ClosingOneList(Call call, ClosingKind k, bool closed)
     {
-        if (closed) return Ok(ListAnswer(Scoped(call, k.Summaries).Where(r => Store.Num(r["closing_kubun"]) == 2), call.Query));
+        if (closed) return Ok(ListAnswer(ClosedSlipRows(call, k, true), call.Query));
         var rows = new List<JsonObject>();
         foreach (var h in Scoped(call, k.Slips.Headers).Where(h => Store.Num(h["slip_type"]) == k.SlipType && h[k.LinkKey] == null))
         {
@@ -271,6 +271,34 @@ public partial class Api
     /// <summary>v_receivable_latest / v_payable_latest: each party's latest monthly closing row.</summary>
     (int, JsonNode) Latest(Call call, ClosingKind k) => Ok(ListAnswer(Scoped(call, k.Monthly)
         .GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => g.OrderBy(r => DateOf(r["closing_date"])).Last()), call.Query));
+
+    /// <summary>
+    /// The closed slips with their base, party and summary (t_billing_summaries_id, the closing date,
+    /// the slip's amount); only those of one-off closings when asked.
+    /// </summary>
+    List<JsonObject> ClosedSlipRows(Call call, ClosingKind k, bool oneOffOnly)
+    {
+        var side = k == Billing ? "billing" : "payment";
+        var rows = new List<JsonObject>();
+        foreach (var h in Scoped(call, k.Slips.Headers).Where(h => Store.Num(h["slip_type"]) == k.SlipType && h[k.LinkKey] != null))
+        {
+            var summary = Find(call, k.Summaries, Store.Text(h[k.LinkKey]));
+            if (summary == null || (oneOffOnly && Store.Num(summary["closing_kubun"]) != 2)) continue;
+            var row = Store.Clone(h);
+            if (Find(call, k.Slips.Bases, Store.Text(h[k.Slips.BaseKey])) is JsonObject b)
+                foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            row["id"] = h["id"]!.DeepClone();
+            row[k.Summaries + "_id"] = summary["id"]!.DeepClone();
+            row[k.DateKey] = summary[k.DateKey]?.DeepClone();
+            row["supplier_cd"] = summary["supplier_cd"]?.DeepClone();
+            row["supplier_name"] = summary["supplier_name"]?.DeepClone();
+            row[side + "_amount"] = SlipTotal(h);
+            row[k == Billing ? "sales_date" : "purchase_date"] = h["slip_date"]?.DeepClone();
+            row["existence_flag"] = 1;
+            rows.Add(row);
+        }
+        return rows;
+    }
 
     /// <summary>billing_issue_flag: the given summaries are marked issued.</summary>
     (int, JsonNode) IssueFlag(Call call, ClosingKind k)

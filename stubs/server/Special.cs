@@ -103,9 +103,9 @@ public partial class Api
             case ("GET", "m_suppliers/payment_closing_one"): return ClosingOneList(call, Payment, false);
             case ("GET", "m_suppliers/payment_closing_cancel_one"): return ClosingOneList(call, Payment, true);
             case ("GET", "m_suppliers/billing_issuing"): return ClosingList(call, Billing, true);
-            case ("GET", "m_suppliers/billing_issuing_one"): return Ok(ListAnswer(Scoped(call, Billing.Summaries), call.Query));
+            case ("GET", "m_suppliers/billing_issuing_one"): return Ok(ListAnswer(ClosedSlipRows(call, Billing, false), call.Query));
             case ("GET", "m_suppliers/payment_issuing"): return ClosingList(call, Payment, true);
-            case ("GET", "m_suppliers/payment_issuing_one"): return Ok(ListAnswer(Scoped(call, Payment.Summaries), call.Query));
+            case ("GET", "m_suppliers/payment_issuing_one"): return Ok(ListAnswer(ClosedSlipRows(call, Payment, false), call.Query));
             case ("POST", "t_billing_summaries/billing_closing"): return Ok(Close(call, Billing, BList(call, "m_supplier_id"), B(call, "billing_closing_date"), null));
             case ("POST", "t_payment_summaries/payment_closing"): return Ok(Close(call, Payment, BList(call, "m_supplier_id"), B(call, "payment_closing_date"), null));
             case ("POST", "t_billing_summaries/closing_one"): return Ok(CloseOne(call, Billing));
