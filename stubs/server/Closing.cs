@@ -169,10 +169,10 @@ public partial class Api
         return RunResult(ok, errors, ids);
     }
 
-    /// <summary>closing_cancel_one: the named summaries cancelled (project_summary_id[] / payment_summary_id[]).</summary>
+    /// <summary>closing_cancel_one: the named summaries cancelled (project_summary_id[] / purchase_summary_id[]).</summary>
     JsonNode CancelOne(Call call, ClosingKind k)
     {
-        var ids = BList(call, k == Billing ? "project_summary_id" : "payment_summary_id")
+        var ids = BList(call, k == Billing ? "project_summary_id" : "purchase_summary_id").Concat(BList(call, "payment_summary_id"))
             .Concat(BList(call, "t_billing_summary_id")).Concat(BList(call, "t_payment_summary_id")).Concat(BList(call, "id")).ToHashSet();
         return CancelSummaries(call, k, Scoped(call, k.Summaries).Where(r => ids.Contains(Store.Text(r["id"]))).ToList());
     }
