@@ -84,8 +84,11 @@ public class Store
     {
         if (stored == null) return query == null ? 0 : -1;
         if (query == null) return 1;
+        // Codes with leading zeros ("0001") are text, not numbers.
+        static bool Code(string s) => s.Length > 1 && s[0] == '0' && s[1] != '.';
         if (decimal.TryParse(stored, NumberStyles.Number, CultureInfo.InvariantCulture, out var a)
-            && decimal.TryParse(query, NumberStyles.Number, CultureInfo.InvariantCulture, out var b))
+            && decimal.TryParse(query, NumberStyles.Number, CultureInfo.InvariantCulture, out var b)
+            && !Code(stored) && !Code(query))
             return a.CompareTo(b);
         var da = Date(stored);
         var db = Date(query);
