@@ -21,7 +21,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GrapeCity.ActiveReports;
 using Livet;
-using FileHelper = PeldeRel.Helpers.FileHelper;
 using Newtonsoft.Json.Serialization;
 
 namespace PeldeRel.ViewModels
