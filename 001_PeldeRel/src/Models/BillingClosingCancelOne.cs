@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class BillingClosingCancelOne : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private DateTime? _billing_closing_date;
         /// <summary>
         /// 締め日
@@ -47,18 +59,6 @@ namespace PeldeRel.Models
             {
                 if (_existence_flag == value) return;
                 _existence_flag = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

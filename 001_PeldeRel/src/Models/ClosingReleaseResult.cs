@@ -8,11 +8,11 @@ namespace PeldeRel.Models
     /// </summary>
     public class ClosingReleaseResult
     {
+        public List<int> id { get; set; }
+
         public int error_count { get; set; }
 
         public List<string> error_message { get; set; }
-
-        public List<int> id { get; set; }
 
         public int success_count { get; set; }
     }

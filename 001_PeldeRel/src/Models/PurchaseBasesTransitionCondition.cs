@@ -1,12 +1,8 @@
 using PeldeRel.Enums;
-using PeldeRel.Models.Entity;
 using PeldeRel.ViewModels;
-using PeldeRel.ViewModels.Common;
 using Livet;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static PeldeRel.Helpers.CommonHelper;
-using static PeldeRel.Helpers.PropertyUtilities;
 using static PeldeRel.Helpers.ShowMessage;
 using static PeldeRel.ViewModels.J_3_2ViewModel;
 

@@ -1,13 +1,9 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
-using PeldeRel.Models.Entity;
 using PeldeRel.ViewModels;
-using PeldeRel.ViewModels.Common;
 using Livet;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static PeldeRel.ViewModels.J_3_8ViewModel;
-using static PeldeRel.Helpers.CommonHelper;
 using static PeldeRel.Helpers.ShowMessage;
 
 namespace PeldeRel.Models

@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_departments : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _address_1;
         /// <summary>
         /// 住所1
@@ -299,18 +311,6 @@ namespace PeldeRel.Models
             {
                 if (_fax_number == value) return;
                 _fax_number = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -11,6 +11,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_own_company_file_management : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _file_name;
         /// <summary>
         /// ﾌｧｲﾙ名(変換)
@@ -46,18 +58,6 @@ namespace PeldeRel.Models
             {
                 if (_file_path == value) return;
                 _file_path = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -8,6 +8,8 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_plans
     {
+        public int? id { get; set; }
+
         public int? accounts_receivable_billing_closing { get; set; }
 
         public int? budget_control_feature { get; set; }
@@ -15,8 +17,6 @@ namespace PeldeRel.Models
         public int? cost_management { get; set; }
 
         public int? customer_management { get; set; }
-
-        public int? id { get; set; }
 
         public int? legal_welfare_expenses_feature { get; set; }
 

@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_postal_codes : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _address;
         /// <summary>
         /// 住所
@@ -20,18 +32,6 @@ namespace PeldeRel.Models
             {
                 if (_address == value) return;
                 _address = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_products : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private decimal? _average_productivity_rate;
         /// <summary>
         /// 平均生産性
@@ -170,18 +182,6 @@ namespace PeldeRel.Models
             {
                 if (_cr_repeat == value) return;
                 _cr_repeat = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

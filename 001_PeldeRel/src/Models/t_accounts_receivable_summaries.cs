@@ -8,14 +8,14 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_accounts_receivable_summaries
     {
+        public int id { get; set; }
+
         public decimal? current_accounts_receivable_amount { get; set; }
 
         /// <summary>
         /// 前回買掛日
         /// </summary>
         public DateTime? current_closing_date { get; set; }
-
-        public int id { get; set; }
 
         /// <summary>
         /// 仕入先ID

@@ -8,8 +8,8 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_confirmation_processes
     {
-        public DateTime closing_date { get; set; }
-
         public int id { get; set; }
+
+        public DateTime closing_date { get; set; }
     }
 }

@@ -11,18 +11,6 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_customer_condition_bases : NotificationObject
     {
-        private string _description;
-        public string description
-        {
-            get { return _description; }
-            set
-            {
-                if (_description == value) return;
-                _description = value;
-                RaisePropertyChanged();
-            }
-        }
-
         private int? _id;
         public int? id
         {
@@ -31,6 +19,18 @@ namespace PeldeRel.Models
             {
                 if (_id == value) return;
                 _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private string _description;
+        public string description
+        {
+            get { return _description; }
+            set
+            {
+                if (_description == value) return;
+                _description = value;
                 RaisePropertyChanged();
             }
         }

@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_deposits : NotificationObject
     {
+        private int? _id;
+        public int? id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _deposit_code;
         public string deposit_code
         {
@@ -29,18 +41,6 @@ namespace PeldeRel.Models
             {
                 if (_deposit_method == value) return;
                 _deposit_method = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int? _id;
-        public int? id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -9,6 +9,18 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_events : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private int _delete_flg;
         public int delete_flg
         {
@@ -152,18 +164,6 @@ namespace PeldeRel.Models
             {
                 if (_google_id == value) return;
                 _google_id = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -13,6 +13,18 @@ namespace PeldeRel.Models.Conditions
     /// </summary>
     public class m_productsCondition : NotificationObject
     {
+        private int? _id;
+        public int? id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private decimal? _average_productivity_rate;
         /// <summary>
         /// 平均生産性
@@ -213,18 +225,6 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_discontinued_flagChecked == value) return;
                 _discontinued_flagChecked = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int? _id;
-        public int? id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }

@@ -10,6 +10,18 @@ namespace PeldeRel.Models.Conditions
     /// </summary>
     public class m_suppliersCondition : NotificationObject
     {
+        private int _id;
+        public int id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id == value) return;
+                _id = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private string _address;
         /// <summary>
         /// 住所
@@ -96,18 +108,6 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_customer_flag == value) return;
                 _customer_flag = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int _id;
-        public int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
                 RaisePropertyChanged();
             }
         }
