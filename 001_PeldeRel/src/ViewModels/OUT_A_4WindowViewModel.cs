@@ -158,7 +158,7 @@ namespace PeldeRel.ViewModels
 
                 // A non-success status shows only the generic E0033 message and keeps the previous
                 // results.
-                if (result.Status != StatusType.Success)
+                if (result.Status != SearchApiResponse<QuoteList>.ResponseStatus.Ok)
                 {
                     var errors = new List<string>();
                     errors.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

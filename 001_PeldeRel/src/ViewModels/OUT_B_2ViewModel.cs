@@ -364,7 +364,7 @@ namespace PeldeRel.ViewModels
                 SearchApiResponse<Project> res = await Service.SearchProjectAsync(this.Condition);
                 // A failed status shows a generic search error and keeps the old Items; finally
                 // still resets IsBusy.
-                if(res.Status != ResponseStatus.Success)
+                if(res.Status != SearchApiResponse<Project>.ResponseStatus.Ok)
                 {
                     var messageError = new List<string>();
                     messageError.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

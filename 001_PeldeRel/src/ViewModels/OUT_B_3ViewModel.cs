@@ -171,7 +171,7 @@ namespace PeldeRel.ViewModels
 
                 // When the status is not normal, Items is left untouched and the old results stay
                 // on screen; the finally block still clears IsBusy.
-                if (apiResponse.Status != ResponseStatus.ResponseNormal)
+                if (apiResponse.Status != SearchApiResponse<ProjectB3>.ResponseStatus.Ok)
                 {
                     var messageList = new List<string>();
                     messageList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -543,7 +543,7 @@ namespace PeldeRel.ViewModels
                 //APIリクエスト
                 var response = await Service.SearchAsync(Condition);
                 //APIレスポンス処理
-                if (response.Status != ApiStatus.OK)
+                if (response.Status != SearchApiResponse<C9>.ResponseStatus.Ok)
                 {
                     ShowMessage.ShowMessages(
                         new List<string>() { ShowMessage.GetErrorMessage(MessageError.E0033, "検索") });

@@ -613,7 +613,7 @@ namespace PeldeRel.ViewModels
             {
                 var result = await Service.SearchBillingListAsync(Condition);
 
-                if (result.Status != SearchApiResponse<BillingList>.ApiResult.Ok)
+                if (result.Status != SearchApiResponse<BillingList>.ResponseStatus.Ok)
                 {
                     // エラーメッセージ
                     // 明細一覧の検索に失敗しました。

@@ -380,7 +380,7 @@ namespace PeldeRel.ViewModels
 
                 result = await Service.SearchDepositsAsync(Condition);
  
-                if (result.Status != Results.Ok)
+                if (result.Status != SearchApiResponse<Deposit>.ResponseStatus.Ok)
                 {
                     List<string> errors = new List<string>();
                     // 通信失敗

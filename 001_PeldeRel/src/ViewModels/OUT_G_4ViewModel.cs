@@ -291,7 +291,7 @@ namespace PeldeRel.ViewModels
                 try
                 {
                     response = await this.Service.SearchDepositsG4Async(this.Condition);
-                    if (response.Status != Success)
+                    if (response.Status != SearchApiResponse<DepositG4>.ResponseStatus.Ok)
                     {
                         messages2 = new List<string>();
                         messages2.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[1]

@@ -240,7 +240,7 @@ namespace PeldeRel.ViewModels
                 var response = await Service.SearchAsync(Condition);
 
                 // API結果
-                if (response.Status != Enums.SearchApiResponse.Normal)
+                if (response.Status != SearchApiResponse<I3>.ResponseStatus.Ok)
                 {
                     List<string> e = new List<string>();
                     e.Add(ShowMessage.GetErrorMessage(Enums.MessageError.E0033, new string[] { "検索" }));

@@ -195,7 +195,7 @@ namespace PeldeRel.ViewModels
                 var data = await Service.SearchAsync(Condition);
                 // A non-OK status aborts before results are touched, so the previous list stays on
                 // screen.
-                if (data.Status != SearchApiResponse<I4>.resStatus.OK)
+                if (data.Status != SearchApiResponse<I4>.ResponseStatus.Ok)
                 {
                     var ms = new List<string>();
                     ms.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

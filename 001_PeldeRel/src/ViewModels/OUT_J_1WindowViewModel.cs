@@ -243,7 +243,7 @@ namespace PeldeRel.ViewModels
                 SearchApiResponse<J1> result = await this.Service.SearchAsync(Condition);
 
                 // ステータスがエラーの場合
-                if (result.Status != SearchApiResponseStatus.Ok)
+                if (result.Status != SearchApiResponse<J1>.ResponseStatus.Ok)
                 {
                     List<string> errorMessages = new List<string>();
                     errorMessages.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -168,7 +168,7 @@ namespace PeldeRel.ViewModels
                 SearchApiResponse<PaymentL3> resultApi = await Service.SearchPaymentL3Async(Condition);
 
                 // On a transport failure, the previous Items are kept and Total is left unchanged.
-                if (resultApi.Status != Net.SendStatus.Success)
+                if (resultApi.Status != SearchApiResponse<PaymentL3>.ResponseStatus.Ok)
                 {
                     List<string> listMsg = new List<string>();
                     listMsg.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -143,7 +143,7 @@ namespace PeldeRel.ViewModels
             try
             {
                 SearchApiResponse<PaymentL4> apiResponse = await this.Service.SearchPaymentL4Async(Condition);
-                if (apiResponse.Status != ApiStatus.OK)
+                if (apiResponse.Status != SearchApiResponse<PaymentL4>.ResponseStatus.Ok)
                 {
                     List<string> errorMsg = new List<string>();
                     errorMsg.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "検索" }));

@@ -130,7 +130,7 @@ namespace PeldeRel.ViewModels
                 var searchResult = await Service.SearchPlanResultProjectAsync(Condition, "Q1");
                 // A status other than Success is reported as a search failure without reading
                 // ErrorCode or Results; the list keeps the rows from the previous search.
-                if (searchResult.Status != ApiResultStatus.Success)
+                if (searchResult.Status != Models.Common.SearchApiResponse<PlanResultProjectList>.ResponseStatus.Ok)
                 {
                     // タイムアウトエラー時
                     var errorMessages = new List<string> { ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "検索" }) };

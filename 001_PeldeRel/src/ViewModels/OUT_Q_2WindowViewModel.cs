@@ -263,7 +263,7 @@ namespace PeldeRel.ViewModels
                 var result = await this.Service.SearchPlanResultManageNoAsync(this.Condition, "Q2");
                 // A non-OK status shows a generic search error and keeps the previous results in
                 // the grid.
-                if (result.Status != EnumStatus.OK)
+                if (result.Status != SearchApiResponse<PlanResultManageNoList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

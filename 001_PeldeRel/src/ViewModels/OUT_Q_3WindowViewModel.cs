@@ -267,7 +267,7 @@ namespace PeldeRel.ViewModels
                 var result = await this.Service.SearchPlanResultPropertyAsync(this.Condition, "Q3");
                 // A non-OK status shows a generic search error and keeps the previous results in
                 // the grid.
-                if (result.Status != EnumStatus.OK)
+                if (result.Status != SearchApiResponse<PlanResultPropertyList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -151,7 +151,7 @@ namespace PeldeRel.ViewModels
             {
                 var response = await Service.SearchPlanResultProjectAsync(Condition, "Q4");
 
-                if (response.Status != Status.Success)
+                if (response.Status != SearchApiResponse<PlanResultProjectList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

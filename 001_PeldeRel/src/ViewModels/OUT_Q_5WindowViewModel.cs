@@ -171,7 +171,7 @@ namespace PeldeRel.ViewModels
 
                 // When the status is not Success, a generic search error is shown and the method
                 // returns before the grid is touched. The previous results stay visible.
-                if (response.Status != Status.Success)
+                if (response.Status != SearchApiResponse<PlanResultManageNoList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));
