@@ -10,7 +10,6 @@ using Infragistics.Windows.Controls;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.Util;
 using PeldeRel.Views;
 using PeldeRel.Enums;
 using PeldeRel.Common;
@@ -20,12 +19,6 @@ namespace PeldeRel.ViewModels
 {
     public partial class Z_6_1ViewModel : DialogViewModelBase
     {
-        public class ParamBase
-        {
-            public ParamBase()
-            {
-            }
-        }
 
         private static string Static_MailTempFilePath = string.Empty;
 
@@ -449,7 +442,5 @@ namespace PeldeRel.ViewModels
 
         private delegate Dictionary<string, string> CreateApiParameterHandler();
         private delegate List<DataTable> CreateReportDataHandler(DataTable dt);
-
-        private delegate string GetMainReportNameHandler();
     }
 }
