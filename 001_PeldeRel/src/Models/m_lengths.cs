@@ -1,5 +1,5 @@
 using PeldeRel.Enums;
-using PeldeRel.Enums.Dlengths;
+using static PeldeRel.Enums.Dlengths;
 using PeldeRel.Helpers;
 using System;
 using System.Collections.Generic;

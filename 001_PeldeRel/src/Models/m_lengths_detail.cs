@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using PeldeRel.Models;
 using PeldeRel.Enums;
-using PeldeRel.Enums.Dlengths;
+using static PeldeRel.Enums.Dlengths;
 
 namespace PeldeRel.Models
 {
