@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
 
 namespace PeldeRel.Models
 {
@@ -9,6 +10,21 @@ namespace PeldeRel.Models
     /// </summary>
     public class ProjectDetails : t_project_bases
     {
+        private byte? _c_fractional_processing;
+        /// <summary>
+        /// 請求：数量端数処理方法
+        /// </summary>
+        public byte? c_fractional_processing
+        {
+            get { return _c_fractional_processing; }
+            set
+            {
+                if (_c_fractional_processing == value) return;
+                _c_fractional_processing = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private int? _c_m_system_name_id;
         /// <summary>
         /// 請求：社内区分1
@@ -20,6 +36,21 @@ namespace PeldeRel.Models
             {
                 if (_c_m_system_name_id == value) return;
                 _c_m_system_name_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _c_rounding_fractional;
+        /// <summary>
+        /// 請求：金額端数処理方法
+        /// </summary>
+        public byte? c_rounding_fractional
+        {
+            get { return _c_rounding_fractional; }
+            set
+            {
+                if (_c_rounding_fractional == value) return;
+                _c_rounding_fractional = value;
                 RaisePropertyChanged();
             }
         }
@@ -39,6 +70,36 @@ namespace PeldeRel.Models
             }
         }
 
+        private byte? _c_taxable_unit;
+        /// <summary>
+        /// 請求：消費税対象単位
+        /// </summary>
+        public byte? c_taxable_unit
+        {
+            get { return _c_taxable_unit; }
+            set
+            {
+                if (_c_taxable_unit == value) return;
+                _c_taxable_unit = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private byte? _c_unit_price_determination;
+        /// <summary>
+        /// 請求：単価決定区分
+        /// </summary>
+        public byte? c_unit_price_determination
+        {
+            get { return _c_unit_price_determination; }
+            set
+            {
+                if (_c_unit_price_determination == value) return;
+                _c_unit_price_determination = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private bool _IsError;
         /// <summary>
         /// エラーを表しているか
@@ -50,6 +111,21 @@ namespace PeldeRel.Models
             {
                 if (_IsError == value) return;
                 _IsError = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _last_billing_closing_date;
+        /// <summary>
+        /// 最終請求締日
+        /// </summary>
+        public DateTime? last_billing_closing_date
+        {
+            get { return _last_billing_closing_date; }
+            set
+            {
+                if (_last_billing_closing_date == value) return;
+                _last_billing_closing_date = value;
                 RaisePropertyChanged();
             }
         }
@@ -84,7 +160,22 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_advance_details;
+        private string _supplier_cd;
+        /// <summary>
+        /// 取引先コード
+        /// </summary>
+        public string supplier_cd
+        {
+            get { return _supplier_cd; }
+            set
+            {
+                if (_supplier_cd == value) return;
+                _supplier_cd = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private List<t_project_slip_details> _t_project_slip_advance_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_advance_details
         {
             get { return _t_project_slip_advance_details; }
@@ -96,7 +187,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_advance_header;
+        private t_project_slip_headers _t_project_slip_advance_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_advance_header
         {
             get { return _t_project_slip_advance_header; }
@@ -108,7 +199,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost1_details;
+        private List<t_project_slip_details> _t_project_slip_cost1_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost1_details
         {
             get { return _t_project_slip_cost1_details; }
@@ -120,7 +211,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost1_details1;
+        private List<t_project_slip_details> _t_project_slip_cost1_details1 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost1_details1
         {
             get { return _t_project_slip_cost1_details1; }
@@ -132,7 +223,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost1_details2;
+        private List<t_project_slip_details> _t_project_slip_cost1_details2 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost1_details2
         {
             get { return _t_project_slip_cost1_details2; }
@@ -144,7 +235,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost1_details5;
+        private List<t_project_slip_details> _t_project_slip_cost1_details5 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost1_details5
         {
             get { return _t_project_slip_cost1_details5; }
@@ -156,7 +247,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost1_header;
+        private t_project_slip_headers _t_project_slip_cost1_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost1_header
         {
             get { return _t_project_slip_cost1_header; }
@@ -168,7 +259,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost1_header1;
+        private t_project_slip_headers _t_project_slip_cost1_header1 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost1_header1
         {
             get { return _t_project_slip_cost1_header1; }
@@ -180,7 +271,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost1_header2;
+        private t_project_slip_headers _t_project_slip_cost1_header2 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost1_header2
         {
             get { return _t_project_slip_cost1_header2; }
@@ -192,7 +283,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost1_header5;
+        private t_project_slip_headers _t_project_slip_cost1_header5 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost1_header5
         {
             get { return _t_project_slip_cost1_header5; }
@@ -204,7 +295,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost2_details;
+        private List<t_project_slip_details> _t_project_slip_cost2_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost2_details
         {
             get { return _t_project_slip_cost2_details; }
@@ -216,7 +307,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost2_details1;
+        private List<t_project_slip_details> _t_project_slip_cost2_details1 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost2_details1
         {
             get { return _t_project_slip_cost2_details1; }
@@ -228,7 +319,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost2_details2;
+        private List<t_project_slip_details> _t_project_slip_cost2_details2 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost2_details2
         {
             get { return _t_project_slip_cost2_details2; }
@@ -240,7 +331,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost2_details5;
+        private List<t_project_slip_details> _t_project_slip_cost2_details5 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost2_details5
         {
             get { return _t_project_slip_cost2_details5; }
@@ -252,7 +343,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost2_header;
+        private t_project_slip_headers _t_project_slip_cost2_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost2_header
         {
             get { return _t_project_slip_cost2_header; }
@@ -264,7 +355,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost2_header1;
+        private t_project_slip_headers _t_project_slip_cost2_header1 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost2_header1
         {
             get { return _t_project_slip_cost2_header1; }
@@ -276,7 +367,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost2_header2;
+        private t_project_slip_headers _t_project_slip_cost2_header2 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost2_header2
         {
             get { return _t_project_slip_cost2_header2; }
@@ -288,7 +379,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost2_header5;
+        private t_project_slip_headers _t_project_slip_cost2_header5 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost2_header5
         {
             get { return _t_project_slip_cost2_header5; }
@@ -300,7 +391,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost3_details;
+        private List<t_project_slip_details> _t_project_slip_cost3_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost3_details
         {
             get { return _t_project_slip_cost3_details; }
@@ -312,7 +403,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost3_details1;
+        private List<t_project_slip_details> _t_project_slip_cost3_details1 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost3_details1
         {
             get { return _t_project_slip_cost3_details1; }
@@ -324,7 +415,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost3_details2;
+        private List<t_project_slip_details> _t_project_slip_cost3_details2 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost3_details2
         {
             get { return _t_project_slip_cost3_details2; }
@@ -336,7 +427,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost3_details5;
+        private List<t_project_slip_details> _t_project_slip_cost3_details5 = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost3_details5
         {
             get { return _t_project_slip_cost3_details5; }
@@ -348,7 +439,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost3_header;
+        private t_project_slip_headers _t_project_slip_cost3_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost3_header
         {
             get { return _t_project_slip_cost3_header; }
@@ -360,7 +451,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost3_header1;
+        private t_project_slip_headers _t_project_slip_cost3_header1 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost3_header1
         {
             get { return _t_project_slip_cost3_header1; }
@@ -372,7 +463,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost3_header2;
+        private t_project_slip_headers _t_project_slip_cost3_header2 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost3_header2
         {
             get { return _t_project_slip_cost3_header2; }
@@ -384,7 +475,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_cost3_header5;
+        private t_project_slip_headers _t_project_slip_cost3_header5 = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_cost3_header5
         {
             get { return _t_project_slip_cost3_header5; }
@@ -396,7 +487,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_cost_details;
+        private List<t_project_slip_details> _t_project_slip_cost_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_cost_details
         {
             get { return _t_project_slip_cost_details; }
@@ -408,7 +499,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_estimate_details;
+        private List<t_project_slip_details> _t_project_slip_estimate_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_estimate_details
         {
             get { return _t_project_slip_estimate_details; }
@@ -420,7 +511,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_estimate_header;
+        private t_project_slip_headers _t_project_slip_estimate_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_estimate_header
         {
             get { return _t_project_slip_estimate_header; }
@@ -432,7 +523,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_invoice_details;
+        private List<t_project_slip_details> _t_project_slip_invoice_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_invoice_details
         {
             get { return _t_project_slip_invoice_details; }
@@ -444,7 +535,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_invoice_header;
+        private t_project_slip_headers _t_project_slip_invoice_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_invoice_header
         {
             get { return _t_project_slip_invoice_header; }
@@ -456,7 +547,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_letters _t_project_slip_letter;
+        private t_project_slip_letters _t_project_slip_letter = new t_project_slip_letters();
         public t_project_slip_letters t_project_slip_letter
         {
             get { return _t_project_slip_letter; }
@@ -480,7 +571,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_order_details;
+        private List<t_project_slip_details> _t_project_slip_order_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_order_details
         {
             get { return _t_project_slip_order_details; }
@@ -492,7 +583,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_order_header;
+        private t_project_slip_headers _t_project_slip_order_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_order_header
         {
             get { return _t_project_slip_order_header; }
@@ -504,7 +595,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_sale_details;
+        private List<t_project_slip_details> _t_project_slip_sale_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_sale_details
         {
             get { return _t_project_slip_sale_details; }
@@ -516,7 +607,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_sale_header;
+        private t_project_slip_headers _t_project_slip_sale_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_sale_header
         {
             get { return _t_project_slip_sale_header; }
@@ -528,7 +619,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private List<t_project_slip_details> _t_project_slip_temporary_details;
+        private List<t_project_slip_details> _t_project_slip_temporary_details = new List<t_project_slip_details>();
         public List<t_project_slip_details> t_project_slip_temporary_details
         {
             get { return _t_project_slip_temporary_details; }
@@ -540,7 +631,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private t_project_slip_headers _t_project_slip_temporary_header;
+        private t_project_slip_headers _t_project_slip_temporary_header = new t_project_slip_headers();
         public t_project_slip_headers t_project_slip_temporary_header
         {
             get { return _t_project_slip_temporary_header; }
@@ -550,6 +641,86 @@ namespace PeldeRel.Models
                 _t_project_slip_temporary_header = value;
                 RaisePropertyChanged();
             }
+        }
+
+        /// <summary>
+        /// 工事Modelのクローン作成
+        /// </summary>
+        public ProjectDetails Clone()
+        {
+            return (ProjectDetails)this.MemberwiseClone();
+        }
+
+        /// <summary>
+        /// 工事Modelのディープコピーを返します（伝票ヘッダ・明細と送付状）
+        /// </summary>
+        /// <returns>コピーされたProjectDetails</returns>
+        public object DeepCopy()
+        {
+            var resultModel = new ProjectDetails();
+            var baseModel = Clone();
+
+            foreach (var slipType in new[] { SlipEnum.Type.estimate, SlipEnum.Type.sale, SlipEnum.Type.advance, SlipEnum.Type.temporary, SlipEnum.Type.invoice, SlipEnum.Type.order })
+            {
+                SetCopy(slipType, baseModel, resultModel, -1);
+            }
+            foreach (var costType in new[] { SlipEnum.Type.cost1, SlipEnum.Type.cost2, SlipEnum.Type.cost3 })
+            {
+                SetCopy(costType, baseModel, resultModel, -1);
+                SetCopy(costType, baseModel, resultModel, (int)SlipEnum.Type.estimate);
+                SetCopy(costType, baseModel, resultModel, (int)SlipEnum.Type.sale);
+                SetCopy(costType, baseModel, resultModel, (int)SlipEnum.Type.invoice);
+            }
+
+            //文書情報
+            resultModel.t_project_slip_letter = baseModel.t_project_slip_letter?.Clone();
+
+            return resultModel;
+        }
+
+        /// <summary>
+        /// 値の複製してセットします
+        /// </summary>
+        /// <param name="setEnum">伝票区分</param>
+        /// <param name="projectDetails">コピー元のProjectDetails</param>
+        /// <param name="projectDetail">コピー先のProjectDetails</param>
+        /// <param name="costKind">原価伝票の対象伝票区分（見積・受注・請求）、-1 のときは原価伝票そのもの</param>
+        public void SetCopy(SlipEnum.Type setEnum, ProjectDetails projectDetails, ProjectDetails projectDetail, int costKind)
+        {
+            string str;
+            switch (setEnum)
+            {
+                case SlipEnum.Type.estimate:
+                case SlipEnum.Type.sale:
+                case SlipEnum.Type.advance:
+                case SlipEnum.Type.temporary:
+                case SlipEnum.Type.invoice:
+                case SlipEnum.Type.order:
+                case SlipEnum.Type.cost1:
+                case SlipEnum.Type.cost2:
+                case SlipEnum.Type.cost3:
+                    str = setEnum.ToString();
+                    break;
+                default:
+                    return;
+            }
+            var suffix = costKind < 0 ? string.Empty : costKind.ToString();
+
+            var det = (List<t_project_slip_details>)typeof(ProjectDetails).GetProperty("t_project_slip_" + str + "_details" + suffix)?.GetValue(projectDetails);
+            var hea = (t_project_slip_headers)typeof(ProjectDetails).GetProperty("t_project_slip_" + str + "_header" + suffix)?.GetValue(projectDetails);
+            if (det == null || hea == null)
+            {
+                return;
+            }
+
+            var codeDetails = new List<t_project_slip_details>();
+            foreach (var detail in det)
+            {
+                codeDetails.Add(detail.Clone());
+            }
+
+            typeof(ProjectDetails).GetProperty("t_project_slip_" + str + "_details" + suffix).SetValue(projectDetail, codeDetails);
+            typeof(ProjectDetails).GetProperty("t_project_slip_" + str + "_header" + suffix).SetValue(projectDetail, hea.Clone());
         }
     }
 }

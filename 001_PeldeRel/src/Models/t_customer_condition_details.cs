@@ -107,8 +107,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _comparing_value_3;
-        public string comparing_value_3
+        private int? _comparing_value_3;
+        public int? comparing_value_3
         {
             get { return _comparing_value_3; }
             set
@@ -574,7 +574,7 @@ namespace PeldeRel.Models
             return string.IsNullOrEmpty(item)
                 && string.IsNullOrEmpty(comparing_value_1)
                 && string.IsNullOrEmpty(comparing_value_2)
-                && string.IsNullOrEmpty(comparing_value_3)
+                && comparing_value_3 == null
                 && string.IsNullOrEmpty(conjunction)
                 && string.IsNullOrEmpty(previous_parenthesis)
                 && string.IsNullOrEmpty(after_parenthesis);
