@@ -3,8 +3,6 @@ using PeldeRel.ViewModels;
 using Livet;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static PeldeRel.Helpers.CommonHelper;
-using static PeldeRel.Helpers.PropertyUtilities;
 using static PeldeRel.Helpers.ShowMessage;
 using static PeldeRel.ViewModels.J_3_2ViewModel;
 
