@@ -16,6 +16,15 @@ namespace PeldeRel.Service
     /// </summary>
     public class PrefecturesServices
     {
+        /// <summary>
+        /// 削除フラグ
+        /// </summary>
+        private enum DeleteFlgKind
+        {
+            OFF = 0,
+            ON = 1,
+        }
+
         private static Logger Logger = LogManager.GetCurrentClassLogger();
         /// <summary>
         /// 都道府県マスタを検索します
@@ -27,7 +36,7 @@ namespace PeldeRel.Service
             ExcuteHttpClient client = new ExcuteHttpClient();
             try
             {
-                string url = "https://manage.cloudservice.example/api/api/v1/m_prefectures";
+                string url = ApiSetting.BaseAddress + "/api/v1/m_prefectures";
                 Dictionary<string, string> queryParam = new Dictionary<string, string>
                 {
                 };

@@ -1,22 +1,10 @@
-using CSharpControls.Logging;
 using GrapeCity.ActiveReports;
-using PeldeRel.Base;
-using PeldeRel.Dao;
 using PeldeRel.Enums;
-using PeldeRel.Enums.EnumObject;
-using PeldeRel.Enums.TaxRelatedEnum;
-using PeldeRel.Extensions;
-using PeldeRel.GridViewColumnStyles;
+using static PeldeRel.Enums.TaxRelatedEnum;
 using PeldeRel.Helpers;
-using PeldeRel.Interface;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using PeldeRel.Tools;
-using PeldeRel.Tools.WebApi;
-using PeldeRel.ViewModels.P102020;
-using PeldeRel.Views.P004010;
-using PeldeRel.Views.P004010.Details;
-using PeldeRel.Views.Shared.PlusPopup;
 using Livet;
 using NLog.Fluent;
 using System;
@@ -108,8 +96,8 @@ namespace PeldeRel.ViewModels
 
             // 帳票ヘッダに表示している項目の属性値・幅を設定。
             this.SlipItemPatterns = result.m_slip_item_pattern;
-            this._startColName = string.Empty;
-            this._endColName = string.Empty;
+            _startColName = string.Empty;
+            _endColName = string.Empty;
             // Scans columns 1 to 11 in order. The first set column name becomes the start column
             // and the last one becomes the end column. Columns that are not set are skipped, so
             // gaps are allowed.
@@ -117,11 +105,11 @@ namespace PeldeRel.ViewModels
             {
                 if (this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns) != null)
                 {
-                    if (string.IsNullOrEmpty(this._startColName))
+                    if (string.IsNullOrEmpty(_startColName))
                     {
-                        this._startColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
+                        _startColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
                     }
-                    this._endColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
+                    _endColName = this.SlipItemPatterns.GetType().GetProperty("column_name_" + i.ToString()).GetValue(this.SlipItemPatterns).ToString();
                 }
             }
 

@@ -5,7 +5,6 @@ using Livet.Commands;
 using Livet.Messaging;
 using PeldeRel.Models;
 using PeldeRel.Infrastructures;
-using PeldeRel.ViewModels.Search;
 using PeldeRel.Views;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -15,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PeldeRel.Helpers;
 using PeldeRel.Enums;
-using ToggleSwitch;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 

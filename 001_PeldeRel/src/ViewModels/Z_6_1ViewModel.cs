@@ -3,22 +3,12 @@ using System.Collections.Generic;
 using Infragistics.Windows.Controls;
 using PeldeRel.Views;
 using PeldeRel.Enums;
-using VBReport.Core.Rendering;
 using PeldeRel.Models;
-using Microsoft.WindowsAPICodePack.Shell;
-using YomiganaWPF.Util.Extentions;
 using PeldeRel.Common;
 using Livet.Commands;
-using VBReport.Core.Config;
 using Livet.Messaging;
-using VBReport.CellReport.Document;
 using Livet.Messaging.Windows;
-using VBReport.CellReport.UI;
-using VBReport.CellReport.Rendering;
 using PeldeRel.Infrastructures;
-using PeldeRel.RestfulClient;
-using PeldeRel.RestfulClient.Kaipoke.Models;
-using PeldeRel.ViewModels.Kaipoke.APIResult;
 using NLog;
 
 
@@ -41,8 +31,6 @@ namespace PeldeRel.ViewModels
         }
 
         // クラスの初期化で使うデリゲート
-        private delegate IKaipokeApiParameter CreateApiParameterHandler(KaipokeAPIParameters APIParameters);
-        private delegate object CreateReportDataHandler(object data, bool IsPrint, bool IsForPrintPreview);
         private delegate string GetMainReportNameHandler();
 
         private CreateApiParameterHandler CreateApiParam;
