@@ -507,13 +507,13 @@ namespace FendaFen.ViewModels
                     {
                         /// ログイン遷移
                         Process _torvetroCloudBrowser = new Process();
-                        if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TorvetroBrowser.exe")))
+                        if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CotonaviBrowser.exe")))
                         {
-                            _torvetroCloudBrowser.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TorvetroBrowser.exe");
+                            _torvetroCloudBrowser.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CotonaviBrowser.exe");
                         }
-                        else if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IxravoBrowser.exe")))
+                        else if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GoolipBrowser.exe")))
                         {
-                            _torvetroCloudBrowser.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IxravoBrowser.exe");
+                            _torvetroCloudBrowser.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GoolipBrowser.exe");
                         }
                         _torvetroCloudBrowser.StartInfo.UseShellExecute = true;
                         _torvetroCloudBrowser.StartInfo.Arguments = WebApi.UserId + "," + WebApi.PassWord; ;
