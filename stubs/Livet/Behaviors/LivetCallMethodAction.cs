@@ -8,8 +8,8 @@ using System.Windows.Interactivity;
 namespace Livet.Behaviors
 {
     /// <summary>
-    /// Calls the public parameterless method MethodName of MethodTarget (e.g. {Binding}, the view model),
-    /// typically from an EventTrigger on Loaded.
+    /// Calls the public method MethodName of MethodTarget (e.g. {Binding}, the view model), typically
+    /// from an EventTrigger on Loaded; with MethodParameter set, the one-argument overload that takes it.
     /// </summary>
     public class LivetCallMethodAction : TriggerAction<DependencyObject>
     {
@@ -18,6 +18,15 @@ namespace Livet.Behaviors
 
         public static readonly DependencyProperty MethodNameProperty =
             DependencyProperty.Register("MethodName", typeof(string), typeof(LivetCallMethodAction));
+
+        public static readonly DependencyProperty MethodParameterProperty =
+            DependencyProperty.Register("MethodParameter", typeof(object), typeof(LivetCallMethodAction));
+
+        public object MethodParameter
+        {
+            get { return GetValue(MethodParameterProperty); }
+            set { SetValue(MethodParameterProperty, value); }
+        }
 
         public object MethodTarget
         {
@@ -35,12 +44,14 @@ namespace Livet.Behaviors
         {
             var target = MethodTarget;
             if (target == null || string.IsNullOrEmpty(MethodName)) return;
-            var method = target.GetType().GetMethod(MethodName, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            var argument = MethodParameter;
+            var argumentTypes = argument == null ? Type.EmptyTypes : new[] { argument.GetType() };
+            var method = target.GetType().GetMethod(MethodName, BindingFlags.Public | BindingFlags.Instance, null, argumentTypes, null);
             if (method == null)
-                throw new ArgumentException($"{target.GetType().Name} has no public method {MethodName}().");
+                throw new ArgumentException($"{target.GetType().Name} has no public method {MethodName}({(argument == null ? "" : argument.GetType().Name)}).");
             try
             {
-                method.Invoke(target, null);
+                method.Invoke(target, argument == null ? null : new[] { argument });
             }
             catch (TargetInvocationException e) when (e.InnerException != null)
             {
