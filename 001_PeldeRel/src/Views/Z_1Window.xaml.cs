@@ -1,5 +1,7 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using PeldeRel.ViewModels;
 
 namespace PeldeRel.Views
 {
@@ -14,6 +16,15 @@ namespace PeldeRel.Views
         public Z_1Window()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 選んだ画面（ラジオボタンの Tag の列挙名）を ViewModel に渡す
+        /// </summary>
+        private void RadioButton_Checked(object sender, RoutedEventArgs e)
+        {
+            var viewModel = ((Z_1ViewModel)DataContext);
+            viewModel.RadioButtonSelectedType = (Z_1ViewModel.BudgetControl)Enum.Parse(typeof(Z_1ViewModel.BudgetControl), (string)((RadioButton)sender).Tag);
         }
     }
 }
