@@ -1498,7 +1498,7 @@ namespace PeldeRel.Helpers
         {
             // LoginInfo is read from the shared window properties. Before login it is null, and
             // the limit is 0.
-            var loginInfo = PeldeRelWindow.CurrentProperties[nameof(PeldeRelWindow.LoginInfo)];
+            var loginInfo = PeldeRelWindow.CurrentProperties["LoginInfo"];
             if (loginInfo == null)
                 return 0;
 

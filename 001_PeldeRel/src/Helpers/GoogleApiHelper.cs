@@ -404,8 +404,8 @@ namespace PeldeRel.Helpers
 
             switch ((ScheduleEnum.EventType)tEventsGoogle.event_type)
             {
-                case ScheduleEnum.EventType.construction_estimate:
-                case ScheduleEnum.EventType.construction_history:
+                case ScheduleEnum.EventType.project_event:
+                case ScheduleEnum.EventType.process_event:
                     if (!String.IsNullOrEmpty(tEventsGoogle.project_code))
                     {
                         strBuilder.Append("案件番号：").Append(tEventsGoogle.project_code).Append("\n");
