@@ -10,10 +10,21 @@ namespace PeldeRel.Models
     public class EventDeliveryModel
     {
         /// <summary>
+        /// ダイアログの戻り値（DialogClose に渡した SystemSettingEnum.ReturnType の値）
+        /// </summary>
+        public enum ReturnCodeKind
+        {
+            /// <summary>OK</summary>
+            OK = (int)Enums.SystemSettingEnum.ReturnType.OK,
+            /// <summary>帳票を表示できる（プレビュー）</summary>
+            ReportCanLoad = (int)Enums.SystemSettingEnum.ReturnType.Preview,
+        }
+
+        /// <summary>
         /// コンストラクタ（パラメータ付）
         /// </summary>
         /// <param name="sMsg">メッセージ</param>
-        public EventDeliveryModel(string[] sMsg)
+        public EventDeliveryModel(params string[] sMsg)
         {
             this.Messages = sMsg;
         }

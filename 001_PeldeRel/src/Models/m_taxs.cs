@@ -12,6 +12,17 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_taxs : NotificationObject, System.ComponentModel.IDataErrorInfo
     {
+        /// <summary>
+        /// 消費税区分（TaxRelatedEnum.TaxKbn の値）
+        /// </summary>
+        public enum TaxCatEnum
+        {
+            /// <summary>内税</summary>
+            Included = (int)Enums.TaxRelatedEnum.TaxKbn.Included,
+            /// <summary>非課税</summary>
+            Exempt = (int)Enums.TaxRelatedEnum.TaxKbn.NonTaxable,
+        }
+
         #region フィールド
         /// <summary>
         /// ID
