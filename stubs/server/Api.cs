@@ -46,6 +46,23 @@ public partial class Api
             return;
         }
 
+        // Files the launcher downloads without signing in (<base>/System.IO.Compression.dll, …) are
+        // served from the files folder beside the program when they are there.
+        if (call.Method == "GET" && call.Seg.Length == 1 && Path.HasExtension(call.Seg[0]))
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "files", Path.GetFileName(call.Seg[0]));
+            if (File.Exists(file))
+            {
+                http.Response.ContentType = "application/octet-stream";
+                await http.Response.SendFileAsync(file);
+            }
+            else
+            {
+                await Reply(http, 404, Error("E0008", "対象データが存在しません。"));
+            }
+            return;
+        }
+
         JsonNode answer;
         int status = 200;
         lock (store.Gate)
@@ -72,6 +89,11 @@ public partial class Api
                 catch (ApiError e)
                 {
                     (status, answer) = (e.Status, Error(e.Code, e.Message));
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine(e);
+                    (status, answer) = (500, Error("E0070", e.Message));
                 }
             }
         }
@@ -133,7 +155,8 @@ public partial class Api
         var header = call.Http.Request.Headers.Authorization.ToString();
         if (!header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)) return false;
         var token = header[7..].Trim();
-        if (!store.Sessions.TryGetValue(token, out var userId)) return false;
+        if (!store.Sessions.TryGetValue(token, out var session) || session.expires < DateTime.Now) return false;
+        var userId = session.userId;
         call.User = FindUser(userId);
         if (call.User == null) return false;
         call.UserId = userId;
@@ -194,7 +217,7 @@ public partial class Api
 
         var userId = (int)Store.Dec(user["id"]);
         var token = NewToken();
-        store.Sessions[token] = userId;
+        store.Sessions[token] = (userId, DateTime.Now + Store.TokenLife);
         if (Store.Text(form["log_flag"]) == "1")
         {
             user["lasted_login_time"] = Store.Now();
@@ -210,7 +233,7 @@ public partial class Api
         {
             ["access_token"] = token,
             ["token_type"] = "bearer",
-            ["expires_in"] = 3600,
+            ["expires_in"] = (int)Store.TokenLife.TotalSeconds,
             ["is_work_login"] = workLogin,
         });
     }
@@ -267,7 +290,7 @@ public partial class Api
         };
     }
 
-    static int Base64Size(string b64) => string.IsNullOrEmpty(b64) ? 0 : b64.Length / 4 * 3;
+    static int Base64Size(string b64) => string.IsNullOrEmpty(b64) ? 0 : b64.Length / 4 * 3 - (b64.EndsWith("==") ? 2 : b64.EndsWith('=') ? 1 : 0);
 
     /// <summary>auth/refresh: a new token for the same user; the old one stops working.</summary>
     JsonNode Refresh(Call call)
@@ -275,7 +298,7 @@ public partial class Api
         var old = call.Http.Request.Headers.Authorization.ToString()[7..].Trim();
         store.Sessions.Remove(old);
         var token = NewToken();
-        store.Sessions[token] = call.UserId;
+        store.Sessions[token] = (call.UserId, DateTime.Now + Store.TokenLife);
         return new JsonObject { ["token"] = token };
     }
 
@@ -343,11 +366,34 @@ public partial class Api
                     if (id != null) ids.Add(id);
                     var rows = store.Table(table);
                     var gone = rows.Where(r => ids.Contains(Store.Text(r["id"])) && Scoped(call, table).Contains(r)).ToList();
+                    if (ReferencedBy(call, table, gone) is string other)
+                        return (404, Error("E0018", $"該当データが参照設定されているため、削除処理を取り消します。（{other}）"));
                     foreach (var r in gone) rows.Remove(r);
                     return (200, new JsonArray(gone.Select(r => (JsonNode)Store.Text(r["id"])).ToArray()));
                 }
         }
         return (405, Error("E0007", "このメソッドは使えません。"));
+    }
+
+    /// <summary>
+    /// A master (m_xxxs) row that another table's row names by m_xxx_id (or m_xxx_id1, m_xxx_id_2, …)
+    /// may not be deleted: the name of the first such table, or null.
+    /// </summary>
+    string ReferencedBy(Call call, string table, List<JsonObject> rows)
+    {
+        if (!table.StartsWith("m_") || table.Contains('/') || rows.Count == 0) return null;
+        var fk = table.EndsWith("ies") ? table[..^3] + "y_id" : table.EndsWith("s") ? table[..^1] + "_id" : table + "_id";
+        var ids = rows.Select(r => Store.Text(r["id"])).ToHashSet();
+        foreach (var (name, others) in store.Tables)
+        {
+            if (name == table) continue;
+            foreach (var r in others)
+                foreach (var (key, v) in r)
+                    if (key.StartsWith(fk) && (key.Length == fk.Length || char.IsDigit(key[^1])) && ids.Contains(Store.Text(v) ?? "")
+                        && (!r.ContainsKey("m_contract_id") || Store.Num(r["m_contract_id"]) == call.ContractId))
+                        return name;
+        }
+        return null;
     }
 
     /// <summary>The ids of a delete body: [{"id":"3"},…], {"id":["1","2"]}, {"id":"3"} or [3,…].</summary>

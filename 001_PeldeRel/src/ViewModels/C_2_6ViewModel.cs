@@ -11,14 +11,11 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Resources;
-using PeldeRel.SpreadGridExExtensions;
 using PeldeRel.Views;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
-using PeldeRel.Views.CommonView;
 using System.Reflection;
 using Infragistics.Windows.Themes;
 
