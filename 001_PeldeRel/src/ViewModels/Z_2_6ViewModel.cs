@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -181,7 +182,7 @@ namespace PeldeRel.ViewModels
                         Logger.Error($@"{MethodBase.GetCurrentMethod().Name} 自社担当者マスタ検索処理失敗");
                     }
                     //응답이 500인 경우
-                    else if (result.StatusCode >= (int)HttpStatusCodeGroup.InternalServerError)
+                    else if (result.StatusCode >= (int)HttpStatusCode.InternalServerError)
                     {
                         List<string> errMsgList = new List<string>();
                         errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new[] { "検索" }));
@@ -193,7 +194,7 @@ namespace PeldeRel.ViewModels
                         }));
                     }
                     //응답이 400인 경우
-                    else if (result.StatusCode >= (int)HttpStatusCodeGroup.BadRequest)
+                    else if (result.StatusCode >= (int)HttpStatusCode.BadRequest)
                     {
                         List<string> errMsgList = new List<string>();
                         errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new[] { "検索" }));
@@ -244,7 +245,7 @@ namespace PeldeRel.ViewModels
                                                 ShowMessage.ShowErrorMessages(MessageError.E0070, null, MessageBoxDefaultButton.Button1);
                                             }));
                                         }
-                                        else if (resultRetry.StatusCode >= (int)HttpStatusCodeGroup.BadRequest)
+                                        else if (resultRetry.StatusCode >= (int)HttpStatusCode.BadRequest)
                                         {
                                             CurrentDispatcher.Invoke(new Action(() =>
                                             {

@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
@@ -319,8 +320,8 @@ namespace PeldeRel.ViewModels
             // when a choice is confirmed.
             _returnModel = new CommonPageDataCollection()
             {
-                ReturnCode = (int)StatusCodes.OK
-                ,ProcessingFlag = (int)PeldeRel.Enums.Processing.Search
+                ReturnCode = (int)SystemSettingEnum.ReturnType.OK
+                ,ProcessingFlag = (int)CommonEnums.ProcessingFlags.Normal
             };
 
             // Busy画面を非表示
@@ -635,7 +636,7 @@ namespace PeldeRel.ViewModels
                         //ログ登録
                         Logger.Error(MethodBase.GetCurrentMethod().Name + "案件情報基本検索処理失敗");
                     }
-                    else if (result.StatusCode >= (int)StatusCode.InternalServerError)
+                    else if (result.StatusCode >= (int)HttpStatusCode.InternalServerError)
                     {
                         Logger.Error(MethodBase.GetCurrentMethod().Name + " StatusCode:" + result.StatusCode);
                         List<string> errMsgList = new List<string>();
@@ -647,7 +648,7 @@ namespace PeldeRel.ViewModels
                             ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                         });
                     }
-                    else if (result.StatusCode >= (int)StatusCode.BadRequest)
+                    else if (result.StatusCode >= (int)HttpStatusCode.BadRequest)
                     {
                         Logger.Error(MethodBase.GetCurrentMethod().Name + " StatusCode:" + result.StatusCode);
                         List<string> errMsgList = new List<string>();
@@ -710,7 +711,7 @@ namespace PeldeRel.ViewModels
                                                 ShowMessage.ShowErrorMessages(MessageError.E0070, null, MessageBoxDefaultButton.Button1);
                                             });
                                         }
-                                        else if (resultRetry.StatusCode >= (int)StatusCode.BadRequest)
+                                        else if (resultRetry.StatusCode >= (int)HttpStatusCode.BadRequest)
                                         {
                                             Logger.Error(MethodBase.GetCurrentMethod().Name + " StatusCode:" + resultRetry.StatusCode);
                                             // エラー情報表示
@@ -1261,5 +1262,48 @@ namespace PeldeRel.ViewModels
             }
         }
         #endregion ラジオボタンタイプ
+
+        #region 画面制御用の定数
+        /// <summary>
+        /// 画面制御用の定数
+        /// </summary>
+        private static class ControlEnum
+        {
+            /// <summary>
+            /// 選択形式（0：チェックボックスで複数選択、1：ラジオボタンで単一選択）
+            /// </summary>
+            public enum SelectionFormat
+            {
+                CheckBoxType = 0,
+                RadioButtonType = 1,
+            }
+
+            /// <summary>
+            /// システム設定のフラグ区分
+            /// </summary>
+            public enum FlagKbn
+            {
+                Invalid = 0,
+                Valid = 1,
+            }
+
+            /// <summary>
+            /// 伝票集計区分の番号（1～4）
+            /// </summary>
+            public enum ControlNumber
+            {
+                snum1 = 1,
+                snum4 = 4,
+            }
+
+            /// <summary>
+            /// 集計区分を取り消したときの値
+            /// </summary>
+            public enum EraseAggregateNameCount
+            {
+                aggregate = 0,
+            }
+        }
+        #endregion 画面制御用の定数
     }
 }

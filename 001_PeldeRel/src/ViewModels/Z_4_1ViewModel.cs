@@ -101,8 +101,8 @@ namespace PeldeRel.ViewModels
             // The default result is Cancel, so closing without OK returns no selection.
             _returnModel = new CommonPageDataCollection()
             {
-                ReturnCode = (int)ReturnCode.Cancel
-                , ProcessingFlag = (int)DialogMode.VIEW
+                ReturnCode = (int)ReturnType.Cancel
+                , ProcessingFlag = (int)ProcessingFlag.Reference
             };
 
             // Subscribed on the instance held at construction. The kana toggle handler depends on

@@ -538,5 +538,15 @@ namespace PeldeRel.ViewModels
             // therefore always closes after one Open.
             Messenger.Raise(new WindowActionMessage(WindowAction.Close, "Close"));
         }
+
+        /// <summary>
+        /// 選択ダイアログの戻り値
+        /// </summary>
+        private enum ResultCode
+        {
+            OK = (int)Enums.SystemSettingEnum.ReturnType.OK,
+            Exception = (int)Enums.SystemSettingEnum.ReturnType.ErrorExit,
+            Cancel = (int)Enums.SystemSettingEnum.ReturnType.Cancel,
+        }
     }
 }
