@@ -1,37 +1,26 @@
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Messaging;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
-using PeldeRel.Models.Http.Common;
-using PeldeRel.Models.Setting;
 using Livet.Behaviors.Messaging;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
 using System.Windows.Forms;
-using static PeldeRel.Enums.OperateFileEnum;
 using static PeldeRel.Enums.SystemSettingEnum;
 using static PeldeRel.Enums.CommonEnum;
-using static PeldeRel.Models.CommonDef;
-using static PeldeRel.Program;
 using NLog;
-using static PeldeRel.Models.CommonFunc;
 using System.Windows;
 using static PeldeRel.Helpers.ShowMessage;
 using Newtonsoft.Json;
 using System.Windows.Resources;
 using System.Windows.Controls;
 using System.Web.UI;
-using PeldeRel.Models.Reserve.Receivable;
 using Livet.Messaging.IO;
 using System.Net.Http;
-using static PeldeRel.Views.MainMenu;
 using System.Windows.Documents.DocumentStructures;
-using PeldeRel.Models.Const;
 using CSharpControls;
-using PrismSample.Controls;
 
 namespace PeldeRel.ViewModels
 {

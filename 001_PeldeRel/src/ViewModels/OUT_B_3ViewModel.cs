@@ -6,10 +6,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.Excel.A1;
-using PeldeRel.Reports;
-using PeldeRel.Reports.Report_XLS;
-using PeldeRel.Reports.Report_XLSX;
 using PeldeRel.Service;
 using PeldeRel.Views;
 using Livet;
@@ -168,7 +164,7 @@ namespace PeldeRel.ViewModels
 
                 // When the status is not normal, Items is left untouched and the old results stay
                 // on screen; the finally block still clears IsBusy.
-                if (apiResponse.Status != ResponseStatus.ResponseNormal)
+                if (apiResponse.Status != SearchApiResponse<ProjectB3>.ResponseStatus.Ok)
                 {
                     var messageList = new List<string>();
                     messageList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -14,12 +14,9 @@ using Infragistics.Windows.DataPresenter.ExcelExporter;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
-using PeldeRel.Infrastructures.Attributes;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Models.CsvOutputItems;
-using PeldeRel.Modules.CSharp.Log.ObjectEvent;
 using PeldeRel.Properties;
 using PeldeRel.Service;
 using Livet.Commands;
@@ -543,7 +540,7 @@ namespace PeldeRel.ViewModels
                 //APIリクエスト
                 var response = await Service.SearchAsync(Condition);
                 //APIレスポンス処理
-                if (response.Status != ApiStatus.OK)
+                if (response.Status != SearchApiResponse<C9>.ResponseStatus.Ok)
                 {
                     ShowMessage.ShowMessages(
                         new List<string>() { ShowMessage.GetErrorMessage(MessageError.E0033, "検索") });

@@ -25,8 +25,6 @@ using Infragistics.Windows.DataPresenter.ExcelExporter;
 using System.Windows.Forms;
 using System.Web;
 using PeldeRel.Models.Common;
-using PeldeRel.Helpers.DTO;
-using PeldeRel.Utility;
 
 
 namespace PeldeRel.ViewModels
@@ -379,7 +377,7 @@ namespace PeldeRel.ViewModels
 
                 result = await Service.SearchDepositsAsync(Condition);
  
-                if (result.Status != Results.Ok)
+                if (result.Status != SearchApiResponse<Deposit>.ResponseStatus.Ok)
                 {
                     List<string> errors = new List<string>();
                     // 通信失敗

@@ -1,6 +1,6 @@
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
-using PeldeRel.Enums.I3SearchTypes;
+using static PeldeRel.Enums.I3SearchTypes;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
@@ -240,7 +240,7 @@ namespace PeldeRel.ViewModels
                 var response = await Service.SearchAsync(Condition);
 
                 // API結果
-                if (response.Status != Enums.SearchApiResponse.Normal)
+                if (response.Status != SearchApiResponse<I3>.ResponseStatus.Ok)
                 {
                     List<string> e = new List<string>();
                     e.Add(ShowMessage.GetErrorMessage(Enums.MessageError.E0033, new string[] { "検索" }));

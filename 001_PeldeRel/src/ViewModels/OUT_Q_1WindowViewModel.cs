@@ -10,16 +10,12 @@ using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using PeldeRel.Enums;
-using PeldeRel.Extentions;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
-using PeldeRel.Models.Api;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
-using PeldeRel.Views.Windows.Ks;
 using Livet.Commands;
-using ExportWorkFlowType = PeldeRel.Enums.ExportWorkFlowType;
 
 namespace PeldeRel.ViewModels
 {
@@ -130,7 +126,7 @@ namespace PeldeRel.ViewModels
                 var searchResult = await Service.SearchPlanResultProjectAsync(Condition, "Q1");
                 // A status other than Success is reported as a search failure without reading
                 // ErrorCode or Results; the list keeps the rows from the previous search.
-                if (searchResult.Status != ApiResultStatus.Success)
+                if (searchResult.Status != Models.Common.SearchApiResponse<PlanResultProjectList>.ResponseStatus.Ok)
                 {
                     // タイムアウトエラー時
                     var errorMessages = new List<string> { ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "検索" }) };

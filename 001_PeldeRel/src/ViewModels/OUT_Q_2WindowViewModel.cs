@@ -5,7 +5,6 @@ using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Models.Common;
-using PeldeRel.Resources;
 using PeldeRel.Service;
 using System;
 using System.Collections.Generic;
@@ -263,7 +262,7 @@ namespace PeldeRel.ViewModels
                 var result = await this.Service.SearchPlanResultManageNoAsync(this.Condition, "Q2");
                 // A non-OK status shows a generic search error and keeps the previous results in
                 // the grid.
-                if (result.Status != EnumStatus.OK)
+                if (result.Status != SearchApiResponse<PlanResultManageNoList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -9,15 +9,11 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Reports;
 using PeldeRel.Service;
-using PeldeRel.WindowService;
 using Livet.Commands;
-using Category;
 using PeldeRel.Infrastructures;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using Infragistics.Windows.DataPresenter;
-using PeldeRel.Infrastructures.Common;
 
 namespace PeldeRel.ViewModels
 {
@@ -151,7 +147,7 @@ namespace PeldeRel.ViewModels
             {
                 var response = await Service.SearchPlanResultProjectAsync(Condition, "Q4");
 
-                if (response.Status != Status.Success)
+                if (response.Status != SearchApiResponse<PlanResultProjectList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));

@@ -9,11 +9,8 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
-using PeldeRel.Reports;
 using PeldeRel.Service;
-using PeldeRel.WindowService;
 using Livet.Commands;
-using Category;
 using PeldeRel.Infrastructures;
 using Infragistics.Windows.DataPresenter.ExcelExporter;
 using Infragistics.Windows.DataPresenter;
@@ -171,7 +168,7 @@ namespace PeldeRel.ViewModels
 
                 // When the status is not Success, a generic search error is shown and the method
                 // returns before the grid is touched. The previous results stay visible.
-                if (response.Status != Status.Success)
+                if (response.Status != SearchApiResponse<PlanResultManageNoList>.ResponseStatus.Ok)
                 {
                     var message = new List<string>();
                     message.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));
