@@ -2657,5 +2657,30 @@ namespace PeldeRel.ViewModels
         }
 
         #endregion
+
+        #region 定数
+        /// <summary>
+        /// 取込処理で使う定数
+        /// </summary>
+        private enum CommonRegend
+        {
+            /// <summary>戻り値の初期値（閉じる）</summary>
+            ReturnCodeFailed = 9,
+            /// <summary>処理フラグの初期値</summary>
+            ProcessingFlagInit = 2,
+            /// <summary>取込モード（エラーログを出力しない）</summary>
+            Mode = 0,
+            /// <summary>取込モード（エラーログを出力する）</summary>
+            ModeError = 1,
+            /// <summary>得意先・仕入先フラグの「対象」</summary>
+            Caption = 1,
+            /// <summary>クライアントエラーの下限</summary>
+            HttpStatusClientError = 400,
+            /// <summary>対象なし</summary>
+            HttpStatus404 = 404,
+            /// <summary>サーバーエラーの下限</summary>
+            HttpStatusServerError = 500,
+        }
+        #endregion
     }
 }

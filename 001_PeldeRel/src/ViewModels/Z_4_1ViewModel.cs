@@ -102,7 +102,7 @@ namespace PeldeRel.ViewModels
             _returnModel = new CommonPageDataCollection()
             {
                 ReturnCode = (int)ReturnType.Cancel
-                , ProcessingFlag = (int)ProcessingFlag.Reference
+                , ProcessingFlag = (int)SystemSettingEnum.ProcessingFlag.Reference
             };
 
             // Subscribed on the instance held at construction. The kana toggle handler depends on

@@ -1,5 +1,6 @@
 // Stand-in for Livet; not the real library.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
@@ -9,9 +10,10 @@ namespace Livet.EventListeners
     /// <summary>
     /// Listens to a source's PropertyChanged and calls the handlers registered for the changed property.
     /// The source holds this listener (a strong subscription), so it lives as long as the source
-    /// even when the caller keeps it only in a local.
+    /// even when the caller keeps it only in a local. Handlers may also be given in a collection
+    /// initializer: new PropertyChangedEventListener(source) { { () => source.Prop, handler } }.
     /// </summary>
-    public sealed class PropertyChangedEventListener
+    public sealed class PropertyChangedEventListener : IEnumerable
     {
         private readonly Dictionary<string, List<PropertyChangedEventHandler>> _handlers =
             new Dictionary<string, List<PropertyChangedEventHandler>>();
@@ -34,6 +36,19 @@ namespace Livet.EventListeners
                 _handlers[name] = list = new List<PropertyChangedEventHandler>();
             }
             list.Add(handler);
+        }
+
+        /// <summary>
+        /// The collection-initializer form of RegisterHandler.
+        /// </summary>
+        public void Add<T>(Expression<Func<T>> propertyExpression, PropertyChangedEventHandler handler)
+        {
+            RegisterHandler(propertyExpression, handler);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return _handlers.GetEnumerator();
         }
 
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
