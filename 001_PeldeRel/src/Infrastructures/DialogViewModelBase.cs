@@ -37,7 +37,16 @@ namespace PeldeRel.Infrastructures
         /// <param name="model">イベント情報</param>
         protected virtual void ClearClick(EventDeliveryModel model)
         {
-            ClearClickAsync(model);
+            base.ClearClickAsync(model);
+        }
+
+        /// <summary>
+        /// クリアボタン（ClearCommand）から画面ごとのClearClickを呼びます。
+        /// </summary>
+        /// <param name="model">イベント情報</param>
+        protected override void ClearClickAsync(EventDeliveryModel model)
+        {
+            ClearClick(model);
         }
 
         /// <summary>
