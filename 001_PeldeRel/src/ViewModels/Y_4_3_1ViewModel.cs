@@ -71,6 +71,17 @@ namespace PeldeRel.ViewModels
             }
         }
 
+        /// <summary>
+        /// コンストラクタ（商品新規登録から開く場合）
+        /// </summary>
+        /// <param name="paramProcessingFlag">処理区分</param>
+        /// <param name="paramId">ID</param>
+        /// <param name="paramParentName">呼び出し元の画面名</param>
+        public Y_4_3_1ViewModel(int? paramProcessingFlag, int? paramId, string paramParentName) : this()
+        {
+            ProcessingFlag = paramProcessingFlag;
+        }
+
         #region LoadedCommand
         private ViewModelCommand _loadedCommand;
         /// <summary>
