@@ -87,6 +87,12 @@ namespace PeldeRel.Enums
             [EnumDisplayName("ロス")]
             Loss = 2,
 
+            [EnumDisplayName("総幅")]
+            TotalWidth = 3,
+
+            [EnumDisplayName("幅数")]
+            NumberWidth = 4,
+
             [EnumDisplayName("積算")]
             Integration = 5,
 

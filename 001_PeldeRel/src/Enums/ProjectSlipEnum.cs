@@ -208,5 +208,17 @@ namespace PeldeRel.Enums
             [EnumDisplayName("送付状")]
             SubmissionLetter = 10,
         }
+
+        /// <summary>
+        /// ロックフラグ（lock_flag）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum LockFlag
+        {
+            [EnumDisplayName("なし")]
+            No = 0,
+            [EnumDisplayName("ロック")]
+            Yes = 1,
+        }
     }
 }

@@ -19,7 +19,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows;
 using System.Windows.Threading;
-using static PeldeRel.Enums.NumberingEnum;
 using static PeldeRel.Enums.SettingValues;
 using static PeldeRel.Enums.PurchaseSlipEnum;
 

@@ -9,6 +9,7 @@ using Livet.Commands;
 using System.Windows;
 using System.Windows.Forms;
 using PeldeRel.Helpers;
+using PeldeRel.Infrastructures;
 using PeldeRel.Enums;
 using PeldeRel.Models;
 using System.Collections.ObjectModel;

@@ -1,5 +1,6 @@
 using PeldeRel.Converters;
 using PeldeRel.Helpers;
+using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using Livet.Commands;

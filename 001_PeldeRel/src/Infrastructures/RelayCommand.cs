@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 
-namespace PeldeRel.ViewModels
+namespace PeldeRel.Infrastructures
 {
     /// <summary>
     /// 処理を委譲するコマンド（引数なし）
