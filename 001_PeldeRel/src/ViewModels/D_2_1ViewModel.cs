@@ -29,7 +29,7 @@ using static PeldeRel.Enums.ClosingEnum;
 using static PeldeRel.Service.SupplierServices;
 using ComboBox = System.Windows.Controls.ComboBox;
 using TextBox = System.Windows.Controls.TextBox;
-using static PeldeRel.ViewModels.D_4_1ViewModel;
+using static PeldeRel.ViewModels.D_5_1ViewModel;
 
 namespace PeldeRel.ViewModels
 {

@@ -17,7 +17,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Media;
-using static PeldeRel.Models.Conditions.ConditionEvaluation;
 
 namespace PeldeRel.ViewModels
 {

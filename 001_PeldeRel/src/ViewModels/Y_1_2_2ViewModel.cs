@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using static PeldeRel.Enums.MessageError;
-using static PeldeRel.Enums.EnumTabName;
 using static PeldeRel.Enums.MessageQuestion;
 using static PeldeRel.Enums.CodeNameBoxEnum;
 using PeldeRel.Models.Common;

@@ -15,7 +15,6 @@ using PeldeRel.Enums;
 using PeldeRel.Models;
 using PeldeRel.Infrastructures;
 using PeldeRel.Views;
-using static PeldeRel.Views.MetroWindowUseWebBrowserTemp;
 using Livet.Messaging.Windows;
 using System.Runtime.ConstrainedExecution;
 using Infragistics.Controls.Charts;
