@@ -39,4 +39,25 @@ namespace PeldeRel.Enums
         ClientError = 400,
         ServerError = 500,
     }
+
+    /// <summary>
+    /// WebAPIの応答ステータスの区分（この値以上がその区分）
+    /// </summary>
+    public enum ApiStatusCodeEnum
+    {
+        BadRequest = 400,
+        InternalServerError = 500,
+    }
+
+    /// <summary>
+    /// ログ出力で使う値
+    /// </summary>
+    public static class LogEnum
+    {
+        /// <summary>HTTPステータス</summary>
+        public enum StatusCode
+        {
+            S200_OK = 200,
+        }
+    }
 }
