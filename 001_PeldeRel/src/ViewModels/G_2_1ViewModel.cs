@@ -494,7 +494,7 @@ namespace PeldeRel.ViewModels {
             if (ret == SystemSettingEnum.ReturnType.Print) {
                 using (Z_9_2ViewModel printDialog = new Z_9_2ViewModel()
                 {
-                    FormTabList = EnumHelper.ToCollection<PrintForm>(ignoreBundledInvoice: false),
+                    FormTabList = EnumHelper.ToCollection<PrintForm>(append_empty: false),
                     SelectedForm = new KeyValuePair<string, string>("1", EnumDisplayName.GetName(PrintForm.TotalPaymentStandard))
                 }) {
                     Messenger.Raise(new TransitionMessage(printDialog, "PrintCommand"));
