@@ -216,7 +216,7 @@ namespace PeldeRel.Helpers
         /// サーバーから返却されるエラー情報をもとにメッセージを表示します。
         /// </summary>
         /// <param name="message">エラーメッセージ</param>
-        public static void ShowErrorMessage(ApiResultModel result, string Process, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1, bool hasErrorHeader = true)
+        public static void ShowErrorMessage(ApiResultModel result, string Process = "", MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1, bool hasErrorHeader = true)
         {
             //そもそも通常の動作をしていない場合
             if (result.StatusCode >= 500)
@@ -280,7 +280,7 @@ namespace PeldeRel.Helpers
         /// <param name="icon">MessageBoxIcon</param>
         /// <param name="defaultButton">MessageBoxDefaultButton</param>
         /// <returns>戻り値用のDialogResult</returns>
-        public static DialogResult ShowMessages(List<string> sMsgs, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
+        public static DialogResult ShowMessages(List<string> sMsgs, MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.Error, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
         {
             // Only a null list is rejected; an empty list shows an empty box.
             if (sMsgs == null)
