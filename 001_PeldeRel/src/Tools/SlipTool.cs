@@ -940,6 +940,15 @@ namespace PeldeRel.Tools
         }
 
         /// <summary>
+        /// 項目長の組（Const.ProjectSlipItemLengh）を値タプルにします。
+        /// </summary>
+        /// <param name="value">項目長の組</param>
+        static public (T1, T2) ToValueTuple<T1, T2>(Tuple<T1, T2> value)
+        {
+            return (value.Item1, value.Item2);
+        }
+
+        /// <summary>
         /// Spread： テキストセル定義情報
         /// </summary>
         /// <param name="maxLength">maxLength</param>
