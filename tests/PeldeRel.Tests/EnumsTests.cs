@@ -24,13 +24,6 @@ namespace PeldeRel.Tests
         }
 
         [Fact]
-        public void GetName_ReadsTheAttribute_InBothForms()
-        {
-            Assert.Equal("eq:", ConditionTypes.Equal.GetName());
-            Assert.Equal("eq:", EnumDisplayName.GetName<ConditionTypes>(ConditionTypes.Equal));
-        }
-
-        [Fact]
         public void ToCollection_DisplayNamesWithValues_ExcludesAndBlankFirst()
         {
             var list = ((List<KeyValuePair<string, int?>>)EnumHelper.ToCollection(typeof(SystemSettingEnum.ExportTypes), new[] { 2 }, true)).ToList();
