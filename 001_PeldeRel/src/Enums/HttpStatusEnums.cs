@@ -11,15 +11,6 @@ namespace PeldeRel.Enums
     }
 
     /// <summary>
-    /// HTTPステータスの区分（この値以上がその区分）
-    /// </summary>
-    public enum HttpStatusCodeGroup
-    {
-        BadRequest = 400,
-        InternalServerError = 500,
-    }
-
-    /// <summary>
     /// HTTPステータス
     /// </summary>
     public enum HTTP_STATUS_CODE
