@@ -1202,7 +1202,7 @@ namespace PeldeRel.Models
                 string statusStr = converter.ConvertToString(this.status);
 
                 //案件のロックフラグがオンかつ案件ステータスが売上なら
-                if (this.lock_flag == 1 && this.status == (int)ProjectSlipEnum.Status.Sales)
+                if (this.lock_flag == 1 && this.status == (int)ProjectSlipEnum.Status.Ceeds)
                 {
                     return "請求済";
                 }

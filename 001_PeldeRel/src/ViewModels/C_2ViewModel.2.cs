@@ -464,7 +464,7 @@ namespace PeldeRel.ViewModels
                                         // This running total is used as the deduction when the
                                         // slip is not a tax-total slip.
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             // The absolute value is taken only for header rows.
                                             // Detail prices may be negative in construction
@@ -481,7 +481,7 @@ namespace PeldeRel.ViewModels
                                     // under the estimate execution-budget grouping.
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -556,7 +556,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             // In a tax-total slip the sale uses amounts without
                                             // tax: expenses without tax minus header deductions
@@ -636,7 +636,7 @@ namespace PeldeRel.ViewModels
                                 {
                                     case (int)TaxRelatedEnum.NameType.Header:
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
                                             taxAmount = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -645,7 +645,7 @@ namespace PeldeRel.ViewModels
                                         continue;
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -701,7 +701,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             amount = sumArariRateM - sumArariRateF;
                                         }
@@ -762,7 +762,7 @@ namespace PeldeRel.ViewModels
                                 {
                                     case (int)TaxRelatedEnum.NameType.Header:
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
                                             taxAmount = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -771,7 +771,7 @@ namespace PeldeRel.ViewModels
                                         continue;
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -826,7 +826,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             amount = sumArariRateM - sumArariRateF;
                                         }

@@ -131,12 +131,12 @@ namespace PeldeRel.ViewModels
             //タブ
             tabList = ToCollectionByKeyPair<CostTab>(true);
             //show お客様提出用 from system setting
-            tabList[1] = new KeyValuePair<int, string>((int)CostTab.FirstTab, SystemSetting.cost_tab_name1.Length <= 3 ? SystemSetting.cost_tab_name1 : SystemSetting.cost_tab_name1.Substring(0, 3));
+            tabList[1] = new KeyValuePair<int, string>((int)CostTab.Tab1, SystemSetting.cost_tab_name1.Length <= 3 ? SystemSetting.cost_tab_name1 : SystemSetting.cost_tab_name1.Substring(0, 3));
             // Tab names from the system setting are cut to at most 3 characters; for example,
             // "ABCDE" is shown as "ABC". Indexes 1 to 3 are overwritten, so the CostTab list must
             // have at least 4 entries.
-            tabList[2] = new KeyValuePair<int, string>((int)CostTab.SecondTab, SystemSetting.cost_tab_name2.Length <= 3 ? SystemSetting.cost_tab_name2 : SystemSetting.cost_tab_name2.Substring(0, 3));
-            tabList[3] = new KeyValuePair<int, string>((int)CostTab.ThirdTab, SystemSetting.cost_tab_name3.Length <= 3 ? SystemSetting.cost_tab_name3 : SystemSetting.cost_tab_name3.Substring(0, 3));
+            tabList[2] = new KeyValuePair<int, string>((int)CostTab.Tab2, SystemSetting.cost_tab_name2.Length <= 3 ? SystemSetting.cost_tab_name2 : SystemSetting.cost_tab_name2.Substring(0, 3));
+            tabList[3] = new KeyValuePair<int, string>((int)CostTab.Tab3, SystemSetting.cost_tab_name3.Length <= 3 ? SystemSetting.cost_tab_name3 : SystemSetting.cost_tab_name3.Substring(0, 3));
 
             // The bank account and prefecture lists are loaded only when no tab name has been
             // saved.

@@ -580,7 +580,7 @@ namespace PeldeRel.ViewModels {
                     // A NotAssigned closing day is treated as the 1st. Any other enum value is
                     // cast straight to its day number, so each enum value except LastDay is
                     // expected to equal a day of the month.
-                    var settingDay = (int)(day == Enums.ClosingEnum.ClosingDate.NotAssigned ? Enums.ClosingEnum.ClosingDate.OneDay : day);
+                    var settingDay = (int)(day == Enums.ClosingEnum.ClosingDate.Anytime ? Enums.ClosingEnum.ClosingDate.OneDay : day);
                     if (day == ClosingEnum.ClosingDate.LastDay)
                     {
                         // Last-day closing is computed as the first of the chosen month plus one
@@ -828,7 +828,7 @@ namespace PeldeRel.ViewModels {
                     // NotAssigned falls back to the 1st. Throws if ClosingDateGroup has not loaded
                     // yet.
                     var settingDay = _selectedClosingDay ?? ClosingDateGroup.Customers.FirstOrDefault();
-                    settingDay = settingDay == ClosingEnum.ClosingDate.NotAssigned ? Enums.ClosingEnum.ClosingDate.OneDay : settingDay;
+                    settingDay = settingDay == ClosingEnum.ClosingDate.Anytime ? Enums.ClosingEnum.ClosingDate.OneDay : settingDay;
                     Condition.payment_closing_date = settingDay.ToDatetimeFromYM((int)value.Value.Year, (int)value.Value.Month);
                     _selectedClosingDay = settingDay;
                 }

@@ -303,7 +303,7 @@ namespace PeldeRel.ViewModels
                     // NotSet falls back to OneDay. The month and the day together form
                     // payment_closing_date2.
                     var closingDay = _selectedClosingDay ?? ClosingDateGroup.Customers.FirstOrDefault();
-                    closingDay = closingDay == ClosingEnum.ClosingDate.NotSet ? ClosingEnum.ClosingDate.OneDay : closingDay;
+                    closingDay = closingDay == ClosingEnum.ClosingDate.Anytime ? ClosingEnum.ClosingDate.OneDay : closingDay;
                     Condition.payment_closing_date2 = closingDay.ToDatetimeFromYM(value.Value.Year, value.Value.Month);
                     _selectedClosingDay = closingDay;
                 }

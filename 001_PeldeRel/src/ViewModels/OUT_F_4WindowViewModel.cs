@@ -449,7 +449,7 @@ namespace PeldeRel.ViewModels
                     // are set, the result is null and no type filter is sent.
                     if (supplier_continuation_flag != supplier_glimpse_flag)
                     {
-                        return supplier_continuation_flag ? ((int) Enums.SupplierRelatedEnum.Type.Customer).ToString() : ((int) Enums.SupplierRelatedEnum.Type.Supplier).ToString();
+                        return supplier_continuation_flag ? ((int) Enums.SupplierRelatedEnum.Type.Continuation).ToString() : ((int) Enums.SupplierRelatedEnum.Type.Glimpse).ToString();
                     }
                     else
                     {

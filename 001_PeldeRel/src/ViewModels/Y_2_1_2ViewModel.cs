@@ -422,7 +422,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (this.Suppliers.c_closing_date1 != (int)ClosingEnum.ClosingDate.LastDay)
                     {
-                        if (this.Suppliers.c_closing_date1 != (int)ClosingEnum.ClosingDate.AnyTime)
+                        if (this.Suppliers.c_closing_date1 != (int)ClosingEnum.ClosingDate.Anytime)
                         {
                             return EnumDisplayName.GetName((ClosingEnum.ClosingDate)this.CustomerClosingDate1);
                         }
@@ -462,12 +462,12 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public bool IsCheckedCustomerClosingDate1AnyTime
         {
-            get { return this.CustomerClosingDate1 == (int)ClosingEnum.ClosingDate.AnyTime; }
+            get { return this.CustomerClosingDate1 == (int)ClosingEnum.ClosingDate.Anytime; }
             set
             {
                 if (value)
                 {
-                    this.CustomerClosingDate1 = (byte)ClosingEnum.ClosingDate.AnyTime;
+                    this.CustomerClosingDate1 = (byte)ClosingEnum.ClosingDate.Anytime;
                 }
             }
         }
@@ -543,7 +543,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (this.Suppliers.c_closing_date2 != (int)ClosingEnum.ClosingDate.LastDay)
                     {
-                        if (this.Suppliers.c_closing_date2 != (int)ClosingEnum.ClosingDate.AnyTime)
+                        if (this.Suppliers.c_closing_date2 != (int)ClosingEnum.ClosingDate.Anytime)
                         {
                             return EnumDisplayName.GetName((ClosingEnum.ClosingDate)this.CustomerClosingDate2);
                         }
@@ -629,7 +629,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (this.Suppliers.c_closing_date3 != (int)ClosingEnum.ClosingDate.LastDay)
                     {
-                        if (this.Suppliers.c_closing_date3 != (int)ClosingEnum.ClosingDate.AnyTime)
+                        if (this.Suppliers.c_closing_date3 != (int)ClosingEnum.ClosingDate.Anytime)
                         {
                             return EnumDisplayName.GetName((ClosingEnum.ClosingDate)this.CustomerClosingDate3);
                         }
@@ -725,7 +725,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (this.Suppliers.s_closing_date != (int)ClosingEnum.ClosingDate.LastDay)
                     {
-                        if (this.Suppliers.s_closing_date != (int)ClosingEnum.ClosingDate.AnyTime)
+                        if (this.Suppliers.s_closing_date != (int)ClosingEnum.ClosingDate.Anytime)
                         {
                             return EnumDisplayName.GetName((ClosingEnum.ClosingDate)this.SupplierClosingDate);
                         }
@@ -759,12 +759,12 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public bool IsCheckedSupplierClosingDateAnyTime
         {
-            get { return this.SupplierClosingDate == (int)ClosingEnum.ClosingDate.AnyTime; }
+            get { return this.SupplierClosingDate == (int)ClosingEnum.ClosingDate.Anytime; }
             set
             {
                 if (value)
                 {
-                    this.SupplierClosingDate = (byte)ClosingEnum.ClosingDate.AnyTime;
+                    this.SupplierClosingDate = (byte)ClosingEnum.ClosingDate.Anytime;
                 }
             }
         }

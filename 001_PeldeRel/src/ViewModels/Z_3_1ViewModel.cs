@@ -404,7 +404,7 @@ namespace PeldeRel.ViewModels
         {
             #region 受注 ルールで有効期限の表示制御実装
             // 受注 ルールで有効期限の表示制御実装
-            IsExpirationDateVisible = Condition.status == (int)ProjectSlipEnum.Status.Order ? true : false;
+            IsExpirationDateVisible = Condition.status == (int)ProjectSlipEnum.Status.OrdersReceived ? true : false;
             // The expiration date is shown only while the chosen status is Order. This reads
             // Condition.status, which the SelectedStatus setter has already updated.
             RaisePropertyChanged("IsExpirationDateVisible");

@@ -810,7 +810,7 @@ namespace PeldeRel.ViewModels
                                 depositClassificationName += newRow[string.Format("bank_name_{0}", i)];
                             }
                             DateTime dateWork;
-                            if (int.Parse(newRow[string.Format("deposit_classification_{0}", i)].ToString()) == (int)DepositAndWithdrawalEnum.DepositType.BillReceivable &&
+                            if (int.Parse(newRow[string.Format("deposit_classification_{0}", i)].ToString()) == (int)DepositAndWithdrawalEnum.DepositType.Bill &&
                                 row.Table.Columns.Contains(string.Format("bill_deadline_{0}", i)) && newRow[string.Format("bill_deadline_{0}", i)] != DBNull.Value &&
                                 DateTime.TryParse(newRow[string.Format("bill_deadline_{0}", i)].ToString(), out dateWork))
                             {

@@ -95,7 +95,7 @@ namespace PeldeRel.ViewModels
                     Logger.Error(err.StackTrace + ":" + err.Message);
                 }
             }
-            if (ReportType == Enums.ReportTypes.A_1EstimateReport)
+            if (ReportType == Enums.ReportTypes.A_1ProjectSlipEstimateReport)
             {
                 // ソート項目
                 var eItems = new Dictionary<string, string>
