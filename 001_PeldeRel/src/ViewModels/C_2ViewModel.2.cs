@@ -499,7 +499,7 @@ namespace PeldeRel.ViewModels
                                         {
                                             continue;
                                         }
-                                        int? grossProfitCalcKubun = (int)(TaxRelatedEnum.CostGrossProfitKbn.EstimateDocumentExecutionBudget);
+                                        int? grossProfitCalcKubun = (int)(GrossProfitCalcKubun.Estimate);
                                         this.setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         // Matches on both the grouping value (1, 2 or 5, set while
                                         // gathering the cost rows) and the key, so a cost row is
@@ -510,7 +510,7 @@ namespace PeldeRel.ViewModels
                                             // Each group is the same single key pair, so
                                             // FirstOrDefault gives the one total per cost kind, or
                                             // null when that kind has no rows.
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -522,7 +522,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)(TaxRelatedEnum.CostKbn.LabourCost))
+                                            var workData = query.Where(o => o.tab_id == (int)(ProjectSlipEnum.CostTab.Tab2))
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -530,7 +530,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)(TaxRelatedEnum.CostKbn.ExpenseCost))
+                                            var otherData = query.Where(o => o.tab_id == (int)(ProjectSlipEnum.CostTab.Tab3))
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
@@ -660,12 +660,12 @@ namespace PeldeRel.ViewModels
                                         // The sale slip uses its own grouping value, so it never
                                         // picks up cost rows from the estimate or invoice
                                         // groupings.
-                                        var grossProfitCalcKubun = (int)TaxRelatedEnum.CostGrossProfitKbn.EstimateDocumentCost;
+                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Sale;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)
                                         {
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -673,7 +673,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.LabourCost)
+                                            var workData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab2)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -681,7 +681,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.ExpenseCost)
+                                            var otherData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab3)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
@@ -785,12 +785,12 @@ namespace PeldeRel.ViewModels
                                         }
                                         // Invoice expense lines only match cost rows tagged with
                                         // the invoice grouping.
-                                        var grossProfitCalcKubun = (int)TaxRelatedEnum.CostGrossProfitKbn.InvoiceSlip;
+                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Invoice;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)
                                         {
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -798,7 +798,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.LabourCost)
+                                            var workData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab2)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -806,7 +806,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.ExpenseCost)
+                                            var otherData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab3)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
