@@ -464,7 +464,7 @@ namespace PeldeRel.ViewModels
                                         // This running total is used as the deduction when the
                                         // slip is not a tax-total slip.
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             // The absolute value is taken only for header rows.
                                             // Detail prices may be negative in construction
@@ -481,7 +481,7 @@ namespace PeldeRel.ViewModels
                                     // under the estimate execution-budget grouping.
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -499,7 +499,7 @@ namespace PeldeRel.ViewModels
                                         {
                                             continue;
                                         }
-                                        int? grossProfitCalcKubun = (int)(TaxRelatedEnum.CostGrossProfitKbn.EstimateDocumentExecutionBudget);
+                                        int? grossProfitCalcKubun = (int)(GrossProfitCalcKubun.Estimate);
                                         this.setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         // Matches on both the grouping value (1, 2 or 5, set while
                                         // gathering the cost rows) and the key, so a cost row is
@@ -510,7 +510,7 @@ namespace PeldeRel.ViewModels
                                             // Each group is the same single key pair, so
                                             // FirstOrDefault gives the one total per cost kind, or
                                             // null when that kind has no rows.
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -522,7 +522,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)(TaxRelatedEnum.CostKbn.LabourCost))
+                                            var workData = query.Where(o => o.tab_id == (int)(ProjectSlipEnum.CostTab.Tab2))
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -530,7 +530,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)(TaxRelatedEnum.CostKbn.ExpenseCost))
+                                            var otherData = query.Where(o => o.tab_id == (int)(ProjectSlipEnum.CostTab.Tab3))
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
@@ -556,7 +556,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             // In a tax-total slip the sale uses amounts without
                                             // tax: expenses without tax minus header deductions
@@ -636,7 +636,7 @@ namespace PeldeRel.ViewModels
                                 {
                                     case (int)TaxRelatedEnum.NameType.Header:
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
                                             taxAmount = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -645,7 +645,7 @@ namespace PeldeRel.ViewModels
                                         continue;
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -660,12 +660,12 @@ namespace PeldeRel.ViewModels
                                         // The sale slip uses its own grouping value, so it never
                                         // picks up cost rows from the estimate or invoice
                                         // groupings.
-                                        var grossProfitCalcKubun = (int)TaxRelatedEnum.CostGrossProfitKbn.EstimateDocumentCost;
+                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Sale;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)
                                         {
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -673,7 +673,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.LabourCost)
+                                            var workData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab2)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -681,7 +681,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.ExpenseCost)
+                                            var otherData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab3)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
@@ -701,7 +701,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             amount = sumArariRateM - sumArariRateF;
                                         }
@@ -762,7 +762,7 @@ namespace PeldeRel.ViewModels
                                 {
                                     case (int)TaxRelatedEnum.NameType.Header:
                                         sumArariF = sumArariF + Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = Math.Abs(detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
                                             taxAmount = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -771,7 +771,7 @@ namespace PeldeRel.ViewModels
                                         continue;
                                     case (int)TaxRelatedEnum.NameType.EXPENSES:
                                         sumArariRateA = sumArariRateA + (detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO);
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             temptAxExcluded = detail.amount.HasValue ? detail.amount.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO;
                                             tempTax = Tools.SlipTool.RoundTheTaxAmount(temptAxExcluded, detail.tax_rate.HasValue ? detail.tax_rate.GetValueOrDefault(ConstClass.DECIMAL_ZERO) : ConstClass.DECIMAL_ZERO, result.c_tax_classification, result.tax_fraction_processing);
@@ -785,12 +785,12 @@ namespace PeldeRel.ViewModels
                                         }
                                         // Invoice expense lines only match cost rows tagged with
                                         // the invoice grouping.
-                                        var grossProfitCalcKubun = (int)TaxRelatedEnum.CostGrossProfitKbn.InvoiceSlip;
+                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Invoice;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)
                                         {
-                                            var materialData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.CostManagement)
+                                            var materialData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab1)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (materialData?.count > ConstClass.ZERO)
@@ -798,7 +798,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanM = sumSekisanM + materialData.amount;
                                                 detail.cost_total_material = materialData.amount;
                                             }
-                                            var workData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.LabourCost)
+                                            var workData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab2)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (workData?.count > ConstClass.ZERO)
@@ -806,7 +806,7 @@ namespace PeldeRel.ViewModels
                                                 sumSekisanA = sumSekisanA + workData.amount;
                                                 detail.cost_total_work = workData.amount;
                                             }
-                                            var otherData = query.Where(o => o.tab_id == (int)TaxRelatedEnum.CostKbn.ExpenseCost)
+                                            var otherData = query.Where(o => o.tab_id == (int)ProjectSlipEnum.CostTab.Tab3)
                                                 .GroupBy(k => new { k.gross_profit_calc_kubun, k.cost_input_key })
                                                 .Select(k => new { k.Key, count = k.Count(), amount = k.Sum(y => y.amount) }).FirstOrDefault();
                                             if (otherData?.count > ConstClass.ZERO)
@@ -826,7 +826,7 @@ namespace PeldeRel.ViewModels
                                         detail.cost_total_work = sumSekisanA;
                                         detail.cost_total_other = sumSekisanF;
                                         decimal? amount = detail.amount;
-                                        if ((int)TaxRelatedEnum.TaxKbn.Total == result.c_tax_classification)
+                                        if ((int)TaxRelatedEnum.TaxKbn.Included == result.c_tax_classification)
                                         {
                                             amount = sumArariRateM - sumArariRateF;
                                         }

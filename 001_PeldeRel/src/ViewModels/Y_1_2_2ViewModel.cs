@@ -1,5 +1,6 @@
 using PeldeRel.Converters;
 using PeldeRel.Helpers;
+using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using Livet.Commands;
@@ -16,7 +17,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using static PeldeRel.Enums.MessageError;
-using static PeldeRel.Enums.EnumTabName;
 using static PeldeRel.Enums.MessageQuestion;
 using static PeldeRel.Enums.CodeNameBoxEnum;
 using PeldeRel.Models.Common;
