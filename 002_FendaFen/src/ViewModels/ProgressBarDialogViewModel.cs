@@ -384,8 +384,8 @@ namespace FendaFen.ViewModels
         {
             var userInfo = SettingManager.Config.UserInfo;
 
-            // 配信中のバージョンが無いか、使用中のバージョンが最新
-            if (_versionInfo == null || _versionInfo.id == userInfo.version_id)
+            // 配信中のバージョンが無いか、使用中のバージョン（設定のバージョン系統）が最新
+            if (_versionInfo == null || _versionInfo.version_lineage <= userInfo.version_lineage)
             {
                 Close(DialogRet.Positive);
                 return;
