@@ -15,6 +15,11 @@ namespace Infragistics.Documents.Excel
         Excel2007MacroEnabled,
     }
 
+    /// <summary>Options for reading a workbook (the project passes none).</summary>
+    public class WorkbookLoadOptions
+    {
+    }
+
     /// <summary>A workbook: its worksheets, saved to and loaded from .xlsx files.</summary>
     public class Workbook
     {
@@ -46,6 +51,9 @@ namespace Infragistics.Documents.Excel
         }
 
         public static Workbook Load(Stream stream) => new Workbook(new XLWorkbook(stream));
+
+        /// <summary>Reads an .xlsx file; the project passes no load options.</summary>
+        public static Workbook Load(string fileName, WorkbookLoadOptions loadOptions) => Load(fileName);
 
         public void Save(string fileName)
         {
