@@ -66,7 +66,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 画面名
         /// </summary>
-        private const string myWindowName = nameof(WindowName.Y_4_2_4);
+        private const string myWindowName = "Y_4_2_4";
         /// <summary>
         /// グリッドセルの幅の初期値
         /// </summary>
