@@ -40,6 +40,46 @@ public partial class Api
     IEnumerable<JsonObject> HeadersOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Headers).Where(h => Same(h[k.BaseKey], baseId));
     IEnumerable<JsonObject> DetailsOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Details).Where(d => Same(d[k.BaseKey], baseId));
 
+    /// <summary>The list screen's status check boxes (sent as name=eq:0 when ticked) → the base status each stands for.</summary>
+    static readonly Dictionary<string, int> ProjectStatusBoxes = new()
+    {
+        ["estimating_status"] = 1, ["discard_status"] = 2, ["ordersReceived_status"] = 3, ["stOrder_status"] = 4, ["ceeds_status"] = 5,
+    };
+
+    static readonly Dictionary<string, int> PurchaseStatusBoxes = new()
+    {
+        ["order_status"] = 1, ["ordersCompleted_status"] = 2, ["orderDiscard_status"] = 3, ["purchase_status"] = 4,
+    };
+
+    bool Closed(Call call, SlipKind k, string baseId) =>
+        HeadersOf(call, k, baseId).Any(h => h["t_billing_summary_id"] != null || h["t_payment_summary_id"] != null);
+
+    /// <summary>
+    /// t_project_bases / t_purchase_bases (GET list): the ticked status boxes keep the bases in any of
+    /// those statuses (billingClosed_status / paymentClosed_status: the closed ones), project_status one
+    /// status, s_lock_flag the locked ones; the other conditions as for any resource.
+    /// </summary>
+    (int, JsonNode) BaseSearch(Call call, SlipKind k)
+    {
+        var boxes = k == Project ? ProjectStatusBoxes : PurchaseStatusBoxes;
+        var closedBox = k == Project ? "billingClosed_status" : "paymentClosed_status";
+        var query = new Dictionary<string, string>(call.Query);
+        var statuses = boxes.Where(b => query.Remove(b.Key)).Select(b => (decimal)b.Value).ToHashSet();
+        var closed = query.Remove(closedBox);
+        var one = query.Remove("project_status", out var projectStatus) ? Store.Num(Store.SplitOp(projectStatus).value) : null;
+        var locked = query.Remove("s_lock_flag");
+        var rows = Scoped(call, k.Bases).Where(b =>
+        {
+            var status = Store.Num(b["status"]);
+            var id = Store.Text(b["id"]);
+            if ((statuses.Count > 0 || closed) && !((status.HasValue && statuses.Contains(status.Value)) || (closed && Closed(call, k, id)))) return false;
+            if (one.HasValue && status != one) return false;
+            if (locked && Store.Text(b["lock_flag"]) != "1" && !Closed(call, k, id)) return false;
+            return true;
+        });
+        return Ok(ListAnswer(rows, query));
+    }
+
     /// <summary>detail/{id}: the base with its customer's terms and every slip's header and rows.</summary>
     (int, JsonNode) Detail(Call call, SlipKind k, string id)
     {

@@ -84,6 +84,8 @@ public partial class Api
             case ("POST", "t_project_bases/internal_copy"): return InternalCopy(call, Project);
             case ("POST", "t_purchase_bases/internal_copy"): return InternalCopy(call, Purchase);
             case ("POST", "t_project_bases/confirm_delete"): return ConfirmDelete(call);
+            case ("GET", "t_project_bases"): return BaseSearch(call, Project);
+            case ("GET", "t_purchase_bases"): return BaseSearch(call, Purchase);
             case ("DELETE", "t_project_bases"): return DeleteBases(call, Project);
             case ("DELETE", "t_purchase_bases"): return DeleteBases(call, Purchase);
             case ("POST", "t_project_slip_cost_details/update_handover"): return UpdateHandover(call);
