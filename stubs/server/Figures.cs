@@ -262,7 +262,7 @@ public partial class Api
     #region reports
 
     /// <summary>Which stored rows a report lists (by its code's letter and number).</summary>
-    IEnumerable<JsonObject> ReportRows(Call call, string code)
+    (IEnumerable<JsonObject> rows, string dateKey) ReportRows(Call call, string code)
     {
         IEnumerable<JsonObject> Headers(SlipKind k, int type) => SlipHeaders(call, k, type).Select(h =>
         {
@@ -274,25 +274,29 @@ public partial class Api
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
-            "A1" or "A4" or "A5" => Headers(Project, 1),
-            "C1" or "C2" => Headers(Project, 2),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => Headers(Project, 5),
-            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => Scoped(call, Billing.Summaries),
-            "E1" or "G2" or "G3" or "G4" => Scoped(call, "t_deposits"),
-            "F1" or "F2" => Headers(Purchase, 13),
-            "S2" or "U22" or "U32" or "T4" => Headers(Purchase, 14),
-            "T2" or "T3" or "T5" or "T6" => Scoped(call, Purchase.Bases),
-            "H1" or "H2" or "L1" or "L2" => Scoped(call, Payment.Summaries),
-            "M2" or "M3" => Scoped(call, "t_payment_lumps"),
-            "W1" => Scoped(call, "t_attachment_files"),
-            _ => Scoped(call, Project.Bases),
+            "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
+            "C1" or "C2" => (Headers(Project, 2), "slip_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
+            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
+            "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
+            "S2" or "U22" or "U32" or "T4" => (Headers(Purchase, 14), "slip_date"),
+            "T2" or "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
+            "H1" or "H2" or "L1" or "L2" => (Scoped(call, Payment.Summaries), Payment.DateKey),
+            "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
+            "W1" => (Scoped(call, "t_attachment_files"), "created_at"),
+            _ => (Scoped(call, Project.Bases), "status_date"),
         };
     }
 
-    /// <summary>reports/{code}: the report's rows with their customer or supplier names, filtered and sorted as asked.</summary>
+    /// <summary>
+    /// reports/{code}: the report's rows with their customer or supplier names, within the report's
+    /// period, filtered and sorted as asked.
+    /// </summary>
     (int, JsonNode) Report(Call call, string code)
     {
-        var rows = ReportRows(call, code).Select(r =>
+        var (source, dateKey) = ReportRows(call, code);
+        var rows = source.Select(r =>
         {
             var row = Store.Clone(r);
             if (Find(call, "m_suppliers", Store.Text(r["m_supplier_id"])) is JsonObject sup)
@@ -303,6 +307,10 @@ public partial class Api
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
+        // The report's period (target_ym_from/to, target_ymd_from/to) bounds the rows' own date.
+        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte") })
+            if (query.Remove(key, out var v) && !string.IsNullOrEmpty(Store.SplitOp(v).value))
+                query[dateKey + (bound == "gte" ? "_from" : "_to")] = bound + ":" + Store.SplitOp(v).value;
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
         return Ok(ListAnswer(rows, query));

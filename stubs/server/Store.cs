@@ -92,7 +92,7 @@ public class Store
             return a.CompareTo(b);
         var da = Date(stored);
         var db = Date(query);
-        if (da.HasValue && db.HasValue && !decimal.TryParse(query, out _))
+        if (da.HasValue && db.HasValue && (!decimal.TryParse(query, out _) || MonthOnly.IsMatch(query.Trim())))
         {
             if (MonthOnly.IsMatch(query.Trim())) return new DateTime(da.Value.Year, da.Value.Month, 1).CompareTo(db.Value);
             if (query.Trim().Length <= 10) return da.Value.Date.CompareTo(db.Value);
