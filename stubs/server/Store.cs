@@ -202,9 +202,17 @@ public class Store
     public static List<JsonObject> Filter(IEnumerable<JsonObject> rows, IDictionary<string, string> query)
     {
         var list = rows.ToList();
+        // x_or=eq:D on columns x_start / x_end: D lies in the period; several of them: in any one.
+        var periods = query.Where(q => q.Key.EndsWith("_or") && !string.IsNullOrEmpty(q.Value))
+            .Select(q => (start: q.Key[..^3] + "_start", end: q.Key[..^3] + "_end", day: SplitOp(q.Value).value))
+            .Where(p => list.Any(r => r.ContainsKey(p.start))).ToList();
+        if (periods.Count > 0)
+            list = list.Where(r => periods.Any(p => Text(r[p.start]) is string s && Compare(s, p.day) <= 0
+                && (Text(r[p.end]) is not string e || Compare(e, p.day) >= 0))).ToList();
         foreach (var (key, raw) in query)
         {
             if (Reserved.Contains(key) || string.IsNullOrEmpty(raw)) continue;
+            if (key.EndsWith("_or") && periods.Any(p => p.start == key[..^3] + "_start")) continue;
             var column = key;
             var cond = raw;
             if (!list.Any(r => Resolve(r, key).Count > 0))
