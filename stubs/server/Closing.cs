@@ -119,6 +119,7 @@ public partial class Api
                 h[k.LinkKey] = summary["id"]!.DeepClone();
                 h["lock_flag"] = 1;
             }
+            sup["last_" + k.DateKey] = Day(date);
             ok++;
             ids.Add((int)Store.Dec(summary["id"]));
         }
@@ -163,6 +164,8 @@ public partial class Api
                 h["lock_flag"] = 0;
             }
             store.Table(k.Summaries).Remove(summary);
+            if (Find(call, "m_suppliers", supplierId) is JsonObject sup)
+                sup["last_" + k.DateKey] = SummariesOf(call, k, supplierId).Select(r => Store.Text(r[k.DateKey])).Max();
             ok++;
             ids.Add((int)Store.Dec(summary["id"]));
         }

@@ -93,11 +93,23 @@ public partial class Api
                     if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
         foreach (var (type, name) in k.Slips)
         {
-            var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
-            d[k.Prefix + name + "_header"] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
-            d[k.Prefix + name + "_details"] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type));
+            // Cost slips are kept per gross profit calculation (gross_profit_calc_kubun 1, 2, 5) as
+            // {name}_header1 … besides the slip itself.
+            var kubuns = k.CostSlips.Contains(type) && type != 10 ? new string[] { null, "1", "2", "5" } : new string[] { null };
+            foreach (var kubun in kubuns)
+            {
+                var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type && (kubun == null || Same(h["gross_profit_calc_kubun"], kubun)));
+                d[k.Prefix + name + "_header" + kubun] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
+                d[k.Prefix + name + "_details" + kubun] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type
+                    && (kubun == null ? header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
+            }
         }
-        d[k.Prefix + "letter"] = Scoped(call, k.Prefix + "letters").LastOrDefault(r => Same(r[k.BaseKey], id)) is JsonObject letter ? Store.Clone(letter) : null;
+        var letters = Scoped(call, k.Prefix + "letters").Where(r => Same(r[k.BaseKey], id)).ToList();
+        d[k.Prefix + "letter"] = letters.LastOrDefault() is JsonObject letter ? Store.Clone(letter) : null;
+        d[k.Prefix + "letters"] = Array(letters);
+        d["m_slip_item_patterns"] = Array(store.Table("m_slip_item_patterns"));
+        d[k == Project ? "last_billing_closing_date" : "last_payment_closing_date"] =
+            SummariesOf(call, k == Project ? Billing : Payment, Store.Text(b["m_supplier_id"])).Select(r => Store.Text(r[(k == Project ? Billing : Payment).DateKey])).Max();
         if (k == Project) d["t_project_slip_order_histories"] = Array(Scoped(call, "t_project_slip_order_history").Where(r => Same(r[k.BaseKey], id)));
         return Ok(d);
     }
@@ -117,7 +129,9 @@ public partial class Api
         if (!int.TryParse(typeText, out var type) || !k.Slips.TryGetValue(type, out var name)) return (422, Error("E0007", "伝票種別が正しくありません。"));
         var baseIdText = Store.Text(b["id"]);
 
-        var header = HeadersOf(call, k, baseIdText).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
+        var kubun = k.CostSlips.Contains(type) ? B(call, "gross_profit_calc_kubun") : null;
+        bool OfSlip(JsonObject r) => Store.Num(r["slip_type"]) == type && (kubun == null || Same(r["gross_profit_calc_kubun"], kubun));
+        var header = HeadersOf(call, k, baseIdText).FirstOrDefault(OfSlip);
         var fields = Store.Clone(body);
         fields.Remove("data");
         fields.Remove("base_id");
@@ -135,7 +149,7 @@ public partial class Api
         header = Save(call, k.Headers, fields, Store.Text(header?["id"]));
 
         var details = store.Table(k.Details);
-        details.RemoveAll(r => Same(r[k.BaseKey], baseIdText) && Store.Num(r["slip_type"]) == type && Scoped(call, k.Details).Contains(r));
+        details.RemoveAll(r => Same(r[k.BaseKey], baseIdText) && OfSlip(r) && Scoped(call, k.Details).Contains(r));
         int row = 0;
         if (body["data"] is JsonArray rows)
             foreach (var item in rows.OfType<JsonObject>())
@@ -145,6 +159,7 @@ public partial class Api
                 rec[k.BaseKey] = b["id"]!.DeepClone();
                 rec[k.Prefix + "headers_id"] = header["id"]!.DeepClone();
                 rec["slip_type"] = type;
+                if (kubun != null) rec["gross_profit_calc_kubun"] = kubun;
                 rec["row_no"] = ++row;
                 Save(call, k.Details, rec, null);
             }
