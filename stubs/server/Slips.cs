@@ -88,9 +88,13 @@ public partial class Api
         var d = Store.Clone(b);
         var sup = Find(call, "m_suppliers", Store.Text(b["m_supplier_id"]));
         if (sup != null)
+        {
+            // The party's own fields (terms, address) where the base has none of that name.
             foreach (var (key, v) in sup)
-                if (key.StartsWith("c_") || key.StartsWith("s_") || key.StartsWith("supplier_") || key == "unit_price_determination")
-                    if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
+                if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
+            d["s_closing_date1"] ??= sup["s_closing_date"]?.DeepClone();
+            d["prefectures_name"] ??= store.Table("m_prefectures").FirstOrDefault(p => Same(p["id"], Store.Text(sup["m_prefecture_id"])))?["prefectures_name"]?.DeepClone();
+        }
         foreach (var (type, name) in k.Slips)
         {
             // Cost slips are kept per gross profit calculation (gross_profit_calc_kubun 1, 2, 5) as
