@@ -1,6 +1,7 @@
 using GrapeCity.ActiveReports.SectionReportModel;
 using PeldeRel.Enums;
 using static PeldeRel.Enums.ClosingEnum;
+using Type = System.Type;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -499,7 +499,7 @@ namespace PeldeRel.ViewModels
                                         {
                                             continue;
                                         }
-                                        int? grossProfitCalcKubun = (int)(GrossProfitCalcKubun.Estimate);
+                                        int? grossProfitCalcKubun = (int)(Enums.GrossProfitCalcKubun.Estimate);
                                         this.setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         // Matches on both the grouping value (1, 2 or 5, set while
                                         // gathering the cost rows) and the key, so a cost row is
@@ -660,7 +660,7 @@ namespace PeldeRel.ViewModels
                                         // The sale slip uses its own grouping value, so it never
                                         // picks up cost rows from the estimate or invoice
                                         // groupings.
-                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Sale;
+                                        var grossProfitCalcKubun = (int)Enums.GrossProfitCalcKubun.Sale;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)
@@ -785,7 +785,7 @@ namespace PeldeRel.ViewModels
                                         }
                                         // Invoice expense lines only match cost rows tagged with
                                         // the invoice grouping.
-                                        var grossProfitCalcKubun = (int)GrossProfitCalcKubun.Invoice;
+                                        var grossProfitCalcKubun = (int)Enums.GrossProfitCalcKubun.Invoice;
                                         setLineGrossProfit(result.t_project_slip_cost_details, grossProfitCalcKubun, detail, result.c_tax_classification, result.tax_fraction_processing);
                                         var query = result.t_project_slip_cost_details.Where(o => o.gross_profit_calc_kubun == grossProfitCalcKubun && o.cost_input_key == detail.cost_input_key);
                                         if (query.Count() > ConstClass.ZERO)

@@ -27,6 +27,7 @@ using static PeldeRel.Enums.EnumDisplayName;
 using static PeldeRel.Enums.MeetingRelatedEnum;
 using static PeldeRel.Enums.ProjectSlipEnum;
 using static PeldeRel.Enums.SlipEnum;
+using DialogResult = System.Windows.Forms.DialogResult;
 using static PeldeRel.Helpers.CommonUtility;
 using static PeldeRel.Helpers.EnumHelper;
 using static PeldeRel.Helpers.ShowMessage;
