@@ -37,7 +37,7 @@ namespace PeldeRel.ViewModels
         /// This field is assigned but never read here; the result goes through ReturnModel from the
         /// base class.
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         #endregion
 

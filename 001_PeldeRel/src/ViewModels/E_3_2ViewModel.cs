@@ -105,7 +105,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 戻り値
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
         #endregion フィールド
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace PeldeRel.ViewModels
    {  
         object _currentRow = null;
 
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 		private List<t_project_bases> _Project_Bases;
 
         public F_1_1ViewModel()

@@ -1485,7 +1485,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// ログインチェック結果
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         #endregion
 

@@ -29,7 +29,7 @@ namespace PeldeRel.ViewModels
     /// </summary>
     class U_2_1ViewModel : ViewModelBase,IDataErrorInfo
     {
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         private bool isContinuationProcessing;
 

@@ -30,7 +30,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private DateTime? _dispClosingDate;
 
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
         
         #region 締日
         /// <summary>

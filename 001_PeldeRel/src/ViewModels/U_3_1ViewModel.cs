@@ -22,7 +22,7 @@ namespace PeldeRel.ViewModels
 {
     public class U_3_1ViewModel : ViewModelBase, IDataErrorInfo
     {
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
         private DateTime? _dispClosingDate;
         private bool _isEnabledExecute = true;
         private t_confirmation_processes _confirmationProcesses;

@@ -96,7 +96,7 @@ namespace PeldeRel.ViewModels
         /// [経理関連改善(2020)] Phase1 - IISID対応
         /// 画面表示変数情報
         /// </summary>        
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         /// <summary>
         /// コンストラクタ

@@ -42,7 +42,7 @@ namespace PeldeRel.ViewModels
         private ICommand _openTabCommand5;
 
         // 画面で使用する共通のパラメタモデル
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         #region 表示/非表示コントロール
         // システム上表示可能か

@@ -34,7 +34,7 @@ namespace PeldeRel.ViewModels
         private List<m_own_company_staffs> _deptList;
         private m_own_company_staffs _selectedDepartments;
         public object _currentRow = null;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
         
         #endregion
 

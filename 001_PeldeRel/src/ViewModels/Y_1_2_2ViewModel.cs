@@ -49,7 +49,7 @@ namespace PeldeRel.ViewModels
         private string _parentWindowName = string.Empty;
 
         /// <summary>（Y_1_0_0〜Y_1_4_0）に返却するモデル</summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         /// <summary>（Y_1_0_0〜Y_1_4_0）に返却する処理区分</summary>
         private int _returnType = (int)PeldeRel.Enums.PageReturnCodeEnum.Type.NONE;

@@ -48,7 +48,7 @@ namespace PeldeRel.ViewModels
         /// reports it so unsaved changes can be detected.
         /// </summary>
         private bool _isChanged;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         /// <summary>
         /// 画面Nameの定義

@@ -40,7 +40,7 @@ namespace PeldeRel.ViewModels
 
         private IEnumerable<EnumHolder<DataImportEnum>> _captureItems;
         private EnumHolder<DataImportEnum> _selectedCaptureItem;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         bool _overWriteSave = true;
 

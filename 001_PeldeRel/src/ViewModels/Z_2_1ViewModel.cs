@@ -186,7 +186,7 @@ namespace PeldeRel.ViewModels
             }
         }
 
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         private m_suppliersCondition _condition = new m_suppliersCondition();
         /// <summary>

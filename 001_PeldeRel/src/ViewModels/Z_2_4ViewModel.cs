@@ -44,7 +44,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 戻り値
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         /// <summary>
         /// 物件情報

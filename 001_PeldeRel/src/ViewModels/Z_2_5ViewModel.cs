@@ -27,7 +27,7 @@ namespace PeldeRel.ViewModels
 		/// unless the category was fixed by the caller.
 		/// </summary>
 		private m_varietiesCondition _condition;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
         private object _varietyTypeList;
         private object _selected_variety_type;
 

@@ -32,7 +32,7 @@ namespace PeldeRel.ViewModels
 
         private ViewModelCommand _searchCommand;
         private ViewModelCommand _departmentsSearchCommand;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         private bool _isIncludeInvalid;
         private int _invalid_flag;

@@ -74,7 +74,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 戻り時に受け取る値
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         #region 集計名編集取消
         //集計名編集取消

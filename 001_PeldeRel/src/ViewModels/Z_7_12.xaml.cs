@@ -23,7 +23,7 @@ namespace PeldeRel.ViewModels
         private BitmapSource _questionImage;
         private BitmapSource _exclamationImage;
 
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
         private bool _isVisibilityCeeds;
         private bool _isProject = true;
         private string _beforeChange;

@@ -79,7 +79,7 @@ namespace PeldeRel.ViewModels
             }
         }
 
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         private List<SlipTemplateHeadersModel> _templateList = new List<SlipTemplateHeadersModel>();
         public List<SlipTemplateHeadersModel> TemplateList

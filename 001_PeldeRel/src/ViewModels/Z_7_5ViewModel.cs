@@ -38,7 +38,7 @@ namespace PeldeRel.ViewModels
 
         // 検索結果
         private SlipSelectResultModel _selected;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
 		/// <summary>
 		/// Every slip type starts enabled; the constructor turns off the current type and any

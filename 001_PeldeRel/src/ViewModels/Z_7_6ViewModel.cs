@@ -39,7 +39,7 @@ namespace PeldeRel.ViewModels
 
         // 検索結果
         private SlipSelectResultModel _selected;
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 		private object _selectedCostTab;
         private bool _required_factor_cost;
 		private object _costTabList = new object();

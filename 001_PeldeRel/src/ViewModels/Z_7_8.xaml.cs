@@ -29,7 +29,7 @@ namespace PeldeRel.ViewModels
         private ICommand _grdMatrix_MouseDoubleClick;
 
         // 戻り値モデル
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         // 検索条件モデル
         private m_productsCondition _m_productsCondition = new m_productsCondition();
