@@ -71,6 +71,13 @@ public partial class Api
             case ("GET", "m_own_companies"):
                 return Scoped(call, "m_own_companies").FirstOrDefault() is JsonObject own ? Ok(Store.Clone(own)) : Ok(new JsonArray());
             case ("GET", "m_suppliers/get_closing_dates"): return ClosingDates(call);
+            case ("GET", "m_product_price_matrixes"): return PriceMatrixes(call);
+            case ("DELETE", "t_deposits"):
+                {
+                    var (status, answer) = Generic(call);
+                    if (status == 200) foreach (var id in IdsOf(call.Body)) store.Table("t_deposit_allocations").RemoveAll(a => Same(a["t_deposit_id"], id));
+                    return (status, answer);
+                }
             case ("GET", "t_deposits/get_closing_date"): return DepositClosingDate(call);
             case ("GET", "m_products/price"): return ProductPrice(call);
             case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
@@ -298,6 +305,20 @@ public partial class Api
             ["unit_name"] = Store.Text(product["unit_name"]) ?? "",
             ["purchase_unit"] = Store.Text(product["purchase_unit_name"]) ?? Store.Text(product["unit_name"]) ?? "",
         });
+    }
+
+    /// <summary>m_product_price_matrixes: the price matrices saved with the products (m_product_price_matrix), by m_product_id.</summary>
+    (int, JsonNode) PriceMatrixes(Call call)
+    {
+        var rows = Scoped(call, "m_product_price_matrixes").ToList();
+        foreach (var p in Scoped(call, "m_products"))
+            if (p["m_product_price_matrix"] is JsonObject matrix)
+            {
+                var row = Store.Clone(matrix);
+                row["m_product_id"] = p["id"]!.DeepClone();
+                rows.Add(row);
+            }
+        return Ok(ListAnswer(rows, call.Query));
     }
 
     /// <summary>verify_unused_product_cd: the given product codes that are already in use.</summary>
