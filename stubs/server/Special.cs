@@ -150,6 +150,7 @@ public partial class Api
         }
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
+        if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
         if (m == "GET" && (path == "v_receivable_latest" || path == "v_payable_latest")) return Latest(call, path == "v_receivable_latest" ? Receivable : Payable);
@@ -305,6 +306,48 @@ public partial class Api
             ["unit_name"] = Store.Text(product["unit_name"]) ?? "",
             ["purchase_unit"] = Store.Text(product["purchase_unit_name"]) ?? Store.Text(product["unit_name"]) ?? "",
         });
+    }
+
+    JsonObject UserByLoginId(string loginId) => string.IsNullOrEmpty(loginId) ? null
+        : store.Table("m_login_users").FirstOrDefault(u => Same(u["login_id"], loginId) && u["deleted_at"] == null);
+
+    /// <summary>password_reminder (GET): the secret questions of a login id (any contract), without answers.</summary>
+    (int, JsonNode) ReminderQuestions(Call call)
+    {
+        var user = UserByLoginId(Q(call, "login_id"));
+        if (user == null) return (404, Error("E0010", "ログインＩＤが違います。"));
+        var o = new JsonObject { ["id"] = user["id"]!.DeepClone(), ["login_id"] = user["login_id"]!.DeepClone(), ["login_user_name"] = user["login_user_name"]?.DeepClone() };
+        for (int i = 1; i <= 3; i++) o["secret_question_" + i] = user["secret_question_" + i]?.DeepClone();
+        return Ok(o);
+    }
+
+    /// <summary>
+    /// password_reminder (POST): with the answers to the user's secret questions right, a temporary
+    /// password is issued (wrk_password, valid for the service setting's temporary_password_limit
+    /// hours) and its mail kept in t_password_reissue_mails; wrong answers are refused (E0012).
+    /// </summary>
+    (int, JsonNode) Reissue(Call call)
+    {
+        var user = UserByLoginId(B(call, "login_id"));
+        if (user == null) return (404, Error("E0010", "ログインＩＤが違います。"));
+        for (int i = 1; i <= 3; i++)
+            if (user["secret_question_" + i] != null && Store.Text(user["secret_answer_" + i]) != B(call, "secret_answer_" + i))
+                return (422, Error("E0012", "秘密の質問の答えが違います。"));
+        var hours = (int)(Store.Num(store.Table("m_service_settings").FirstOrDefault()?["temporary_password_limit"]) ?? 24);
+        var temporary = Guid.NewGuid().ToString("N")[..8];
+        var limit = DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss");
+        user["wrk_password"] = temporary;
+        user["wrk_password_limit"] = limit;
+        store.Table("t_password_reissue_mails").Add(new JsonObject
+        {
+            ["id"] = store.NextId("t_password_reissue_mails"),
+            ["m_contract_id"] = user["m_contract_id"]?.DeepClone(),
+            ["login_id"] = user["login_id"]!.DeepClone(),
+            ["wrk_password"] = temporary,
+            ["wrk_password_limit"] = limit,
+            ["created_at"] = Store.Now(),
+        });
+        return Ok(new JsonObject { ["login_id"] = user["login_id"]!.DeepClone(), ["wrk_password_limit"] = limit });
     }
 
     /// <summary>m_product_price_matrixes: the price matrices saved with the products (m_product_price_matrix), by m_product_id.</summary>
