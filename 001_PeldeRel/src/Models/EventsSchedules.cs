@@ -383,7 +383,7 @@ namespace PeldeRel.Models
         {
             get
             {
-                return EnumHelper.ToCollection<ScheduleEnum.EventType>(true).Where(x => x.Key == event_type.ToString()).FirstOrDefault().Value;
+                return ((Dictionary<string, string>)EnumHelper.ToCollection<ScheduleEnum.EventType>(true)).Where(x => x.Key == event_type.ToString()).FirstOrDefault().Value;
             }
         }
 
