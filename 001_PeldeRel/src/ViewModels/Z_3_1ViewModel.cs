@@ -319,7 +319,7 @@ namespace PeldeRel.ViewModels
             // when a choice is confirmed.
             _returnModel = new CommonPageDataCollection()
             {
-                ReturnCode = (int)SystemSettingEnum.ReturnType.OK
+                ReturnCode = (int)HttpStatusCode.OK
                 ,ProcessingFlag = (int)CommonEnums.ProcessingFlags.Normal
             };
 
