@@ -172,6 +172,20 @@ namespace PeldeRel.ViewModels
             }
         }
         
+        private bool _isEnabled_AddNew = true;
+        public bool IsEnabled_AddNew
+        {
+            get { return _isEnabled_AddNew; }
+            set
+            {
+                if (_isEnabled_AddNew == value)
+                    return;
+
+                _isEnabled_AddNew = value;
+                RaisePropertyChanged("IsEnabled_AddNew");
+            }
+        }
+
         #endregion
 
         #region constructor
@@ -474,7 +488,7 @@ namespace PeldeRel.ViewModels
 			foreach (var tbl in _headline_nameslist.Where(x => x.IsChanged))
 			{
 				//個別バリデーションチェック
-				if (!tbl.IsRegistValid(""))
+				if (!tbl.IsRegistValid())
 				{
 					return false;
 				}

@@ -176,7 +176,7 @@ namespace PeldeRel.ViewModels
                 return _button1Command;
             }
         }
-        
+
         private ViewModelCommand _button2Command;
         public ViewModelCommand Button2Command
         {
@@ -203,7 +203,7 @@ namespace PeldeRel.ViewModels
                 return _button2Command;
             }
         }
-        
+
         private ViewModelCommand _button3Command;
         public ViewModelCommand Button3Command
         {
@@ -230,7 +230,7 @@ namespace PeldeRel.ViewModels
                 return _button3Command;
             }
         }
-        
+
         private ViewModelCommand _button4Command;
         public ViewModelCommand Button4Command
         {
@@ -257,7 +257,7 @@ namespace PeldeRel.ViewModels
                 return _button4Command;
             }
         }
-        
+
         private ViewModelCommand _button5Command;
         public ViewModelCommand Button5Command
         {
@@ -284,7 +284,7 @@ namespace PeldeRel.ViewModels
                 return _button5Command;
             }
         }
-        
+
         private ViewModelCommand _button6Command;
         public ViewModelCommand Button6Command
         {
@@ -312,6 +312,20 @@ namespace PeldeRel.ViewModels
             }
         }
         
+        private bool _isEnabled_AddNew = true;
+        public bool IsEnabled_AddNew
+        {
+            get { return _isEnabled_AddNew; }
+            set
+            {
+                if (_isEnabled_AddNew == value)
+                    return;
+
+                _isEnabled_AddNew = value;
+                RaisePropertyChanged("IsEnabled_AddNew");
+            }
+        }
+
         #endregion
 
         #region constructor
@@ -624,7 +638,7 @@ namespace PeldeRel.ViewModels
 			foreach (var tbl in _category_nameslist.Where(x => x.IsChanged))
 			{
 				//個別バリデーションチェック
-				if (!tbl.IsRegistValid(""))
+				if (!tbl.IsRegistValid())
 				{
 					return false;
 				}
