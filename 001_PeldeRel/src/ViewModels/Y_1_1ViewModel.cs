@@ -2857,7 +2857,7 @@ namespace PeldeRel.ViewModels
         {
             /* 検索条件用のインスタンスを生成 */
             _mSystemNameCondition = new m_system_names();
-            _mSystemNameCondition.name_type = (byte)Enums.SystemNameConstant.TRADE_CONDITION;
+            _mSystemNameCondition.name_type = (byte)Enums.NameKbnEnum.SystemRelated.TradeCondition;
 
 
             // 画面の起動
