@@ -11,15 +11,6 @@ namespace PeldeRel.Enums
     }
 
     /// <summary>
-    /// HTTPステータスの区分（この値以上がその区分）
-    /// </summary>
-    public enum HttpStatusCodeGroup
-    {
-        BadRequest = 400,
-        InternalServerError = 500,
-    }
-
-    /// <summary>
     /// HTTPステータス
     /// </summary>
     public enum HTTP_STATUS_CODE
@@ -38,5 +29,26 @@ namespace PeldeRel.Enums
         success2 = 201,
         ClientError = 400,
         ServerError = 500,
+    }
+
+    /// <summary>
+    /// WebAPIの応答ステータスの区分（この値以上がその区分）
+    /// </summary>
+    public enum ApiStatusCodeEnum
+    {
+        BadRequest = 400,
+        InternalServerError = 500,
+    }
+
+    /// <summary>
+    /// ログ出力で使う値
+    /// </summary>
+    public static class LogEnum
+    {
+        /// <summary>HTTPステータス</summary>
+        public enum StatusCode
+        {
+            S200_OK = 200,
+        }
     }
 }

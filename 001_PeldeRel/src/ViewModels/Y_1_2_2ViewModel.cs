@@ -1,5 +1,6 @@
 using PeldeRel.Converters;
 using PeldeRel.Helpers;
+using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
 using Livet.Commands;
@@ -16,7 +17,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using static PeldeRel.Enums.MessageError;
-using static PeldeRel.Enums.EnumTabName;
 using static PeldeRel.Enums.MessageQuestion;
 using static PeldeRel.Enums.CodeNameBoxEnum;
 using PeldeRel.Models.Common;
@@ -49,7 +49,7 @@ namespace PeldeRel.ViewModels
         private string _parentWindowName = string.Empty;
 
         /// <summary>（Y_1_0_0〜Y_1_4_0）に返却するモデル</summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel ?? (ReturnModel = new CommonPageDataCollection()); set => ReturnModel = value; }
 
         /// <summary>（Y_1_0_0〜Y_1_4_0）に返却する処理区分</summary>
         private int _returnType = (int)PeldeRel.Enums.PageReturnCodeEnum.Type.NONE;

@@ -74,7 +74,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 戻り時に受け取る値
         /// </summary>
-        private CommonPageDataCollection _returnModel = new CommonPageDataCollection();
+        private CommonPageDataCollection _returnModel { get => ReturnModel; set => ReturnModel = value; }
 
         #region 集計名編集取消
         //集計名編集取消
@@ -404,7 +404,7 @@ namespace PeldeRel.ViewModels
         {
             #region 受注 ルールで有効期限の表示制御実装
             // 受注 ルールで有効期限の表示制御実装
-            IsExpirationDateVisible = Condition.status == (int)ProjectSlipEnum.Status.Order ? true : false;
+            IsExpirationDateVisible = Condition.status == (int)ProjectSlipEnum.Status.OrdersReceived ? true : false;
             // The expiration date is shown only while the chosen status is Order. This reads
             // Condition.status, which the SelectedStatus setter has already updated.
             RaisePropertyChanged("IsExpirationDateVisible");

@@ -15,7 +15,6 @@ using PeldeRel.Enums;
 using PeldeRel.Models;
 using PeldeRel.Infrastructures;
 using PeldeRel.Views;
-using static PeldeRel.Views.MetroWindowUseWebBrowserTemp;
 using Livet.Messaging.Windows;
 using System.Runtime.ConstrainedExecution;
 using Infragistics.Controls.Charts;
@@ -96,7 +95,7 @@ namespace PeldeRel.ViewModels
                     Logger.Error(err.StackTrace + ":" + err.Message);
                 }
             }
-            if (ReportType == Enums.ReportTypes.A_1EstimateReport)
+            if (ReportType == Enums.ReportTypes.A_1ProjectSlipEstimateReport)
             {
                 // ソート項目
                 var eItems = new Dictionary<string, string>
