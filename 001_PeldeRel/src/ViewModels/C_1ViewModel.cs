@@ -550,6 +550,25 @@ namespace PeldeRel.ViewModels
                 ViewModelBase.Tabs.Remove(getDeleteTabItemExList.First());
             }
         }
+
+        /// <summary>
+        /// 返却値を戻すメソッド
+        /// </summary>
+        /// <param name="returnCode"></param>
+        /// <param name="processFlag"></param>
+        void SetReturnProperty(int returnCode, int? processFlag, object model = null)
+        {
+            ReturnModel =
+                new Models.Common.CommonPageDataCollection
+                {
+                    ReturnCode = returnCode,
+                    ProcessingFlag = processFlag,
+                    DataClass = model,
+                };
+
+            // 呼び出し元向けに返却値を保持する。
+            PeldeRelWindow.CurrentProperties[parentWindowName + "|" + MyWindowName] = ReturnModel;
+        }
         #endregion
 
         #region プロパティ
