@@ -463,11 +463,11 @@ namespace PeldeRel.ViewModels
                 Messenger.Raise(new TransitionMessage(z_2_1ViewModel, "SuppliersSearchCommand"));
 
                 // The search window is shown through Messenger.Raise, and its return code is read
-                // only after that call. Only ACTION_END with a model copies fields, so any other
+                // only after that call. Only the commit code with a model copies fields, so any other
                 // result leaves the header unchanged.
                 switch (z_2_1ViewModel.ReturnModel.ReturnCode)
                 {
-                    case BaseEnum.ReturnCode.ACTION_END:
+                    case (int)SystemSettingEnum.ReturnType.Commit:
                         var model = (m_suppliers)z_2_1ViewModel.ReturnModel.DataClass;
                         if (model != null)
                         {

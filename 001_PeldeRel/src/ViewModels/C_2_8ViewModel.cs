@@ -11,7 +11,6 @@ using PeldeRel.Service;
 using Livet.Commands;
 using Livet.Messaging;
 using Livet.Messaging.Windows;
-using MimeKit;
 using Newtonsoft.Json;
 using static PeldeRel.Helpers.ShowMessage;
 

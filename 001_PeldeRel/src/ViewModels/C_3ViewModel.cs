@@ -2715,7 +2715,7 @@ namespace PeldeRel.ViewModels
 
             Task task = Task.Run(async () =>
             {
-                result = await services.PostProjectCopyAsync(id);
+                result = await services.PostProjectCopyAsync(id, false);
             });
             Task.WhenAll(task).ContinueWith((resultTask) =>
             {
