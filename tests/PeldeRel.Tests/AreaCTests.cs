@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
+using PeldeRel.Models;
+using PeldeRel.Service;
+using Xunit;
+
+namespace PeldeRel.Tests
+{
+    /// <summary>
+    /// 案件（C）：基本情報の登録・参照・削除（C_1）、案件一覧の検索（C_3）と、その登録可否・検索条件の規則
+    /// </summary>
+    [Collection(ServerCollection.Name)]
+    public class AreaCTests
+    {
+        public AreaCTests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        /// <summary>
+        /// C_1：案件基本情報を保存すると、ID で読み戻せ、削除すると読めなくなる
+        /// </summary>
+        [Fact]
+        public async Task ProjectHeader_Save_Read_Delete()
+        {
+            var services = new ProjectBaseServices();
+            var project = new ProjectBases { project_code = "C1-T01", project_name = "本社改修工事", status = 1 };
+
+            var saved = await services.PostProjectBaseAsync(project);
+            Assert.Equal(200, saved.StatusCode);
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
+            Assert.True(id > 0);
+
+            var read = await services.GetProjectBaseByIdAsync(id);
+            Assert.Equal("本社改修工事", JsonConvert.DeserializeObject<ProjectBases>(read.ResponseBody).project_name);
+
+            var deleted = await services.DeleteProjectBases(new List<int?> { id });
+            Assert.True(deleted.StatusCode < 300);
+            var gone = await services.GetProjectBaseByIdAsync(id);
+            Assert.True(gone.StatusCode >= 400);
+        }
+
+        /// <summary>
+        /// C_3：案件名のあいまい検索は名前の一部で当たり、当たらない案件は返さない
+        /// </summary>
+        [Fact]
+        public async Task ProjectList_SearchByNamePart()
+        {
+            var services = new ProjectBaseServices();
+            await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T01", project_name = "北棟外壁塗装", status = 1 });
+            await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T02", project_name = "南棟屋根防水", status = 1 });
+
+            var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "外壁" });
+            var names = JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).ToList();
+
+            Assert.Contains("北棟外壁塗装", names);
+            Assert.DoesNotContain("南棟屋根防水", names);
+        }
+
+        /// <summary>
+        /// 削除対象のない削除は送信前に拒む
+        /// </summary>
+        [Fact]
+        public async Task ProjectDelete_WithoutTargets_IsRefused()
+        {
+            await Assert.ThrowsAsync<ArgumentException>(() => new ProjectBaseServices().DeleteProjectBases(new List<int?>()));
+        }
+
+        /// <summary>
+        /// 基本情報の登録可否：案件名・ステータス・得意先は必須
+        /// </summary>
+        [Fact]
+        public void ProjectHeader_NameStatusAndCustomer_AreRequired()
+        {
+            var project = new ProjectBases { project_name = " ", status = 0 };
+
+            Assert.Equal(new[]
+            {
+                ShowMessage.GetErrorMessage(MessageError.E0001, "案件名"),
+                ShowMessage.GetErrorMessage(MessageError.E0003, "ステータス"),
+                ShowMessage.GetErrorMessage(MessageError.E0001, "得意先"),
+            }, project.RegistValid());
+        }
+
+        /// <summary>
+        /// 基本情報の登録可否：ステータスごとにその段階の日付が必須（受注は受注日、売上は請求予定日と売上日、失注は失注日）
+        /// </summary>
+        [Theory]
+        [InlineData(3, new[] { "受注日" })]
+        [InlineData(4, new[] { "失注日" })]
+        [InlineData(5, new[] { "請求予定日", "売上日" })]
+        public void ProjectHeader_StageDates_AreRequiredByStatus(byte status, string[] missing)
+        {
+            var project = new ProjectBases { project_name = "本社改修工事", status = status, supplier_cd = "S001" };
+
+            Assert.Equal(missing.Select(m => ShowMessage.GetErrorMessage(MessageError.E0001, m)), project.RegistValid());
+        }
+
+        /// <summary>
+        /// 基本情報の登録可否：管理番号はフォルダ名に使えない文字を含められない
+        /// </summary>
+        [Fact]
+        public void ProjectHeader_ManageCode_RejectsFolderPathChars()
+        {
+            var project = new ProjectBases { project_name = "本社改修工事", status = 1, supplier_cd = "S001", quote_date = new DateTime(2026, 4, 1), project_manage_code = "A/01" };
+
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0127, "管理番号", "\\/:*?\"<>|") }, project.RegistValid());
+            project.project_manage_code = "A-01";
+            Assert.True(project.IsRegistValid());
+        }
+
+        /// <summary>
+        /// 一覧の検索条件：帳票連携なしを選ぶと状態は「納品済」だけに絞られ、外すと状態は全て未選択になる
+        /// </summary>
+        [Fact]
+        public void ListCondition_NotInvoice_NarrowsStatusesToDelivered()
+        {
+            var condition = new t_project_basesCondition();
+            condition.SetAllProjectStatuses(true);
+
+            condition.not_invoice = true;
+            Assert.True(condition.ceeds_status);
+            Assert.False(condition.estimating_status || condition.discard_status || condition.ordersReceived_status
+                         || condition.stOrder_status || condition.billingClosed_status);
+
+            condition.not_invoice = false;
+            Assert.True(condition.ProjectAllStatusFalse());
+        }
+    }
+}
