@@ -10,7 +10,6 @@ using PeldeRel.Models;
 using PeldeRel.Tools;
 
 using GrapeCity.Windows.SpreadGrid;
-using GrapeCity.Windows.SpreadGrid.Data;
 
 namespace PeldeRel.ViewModels
 {

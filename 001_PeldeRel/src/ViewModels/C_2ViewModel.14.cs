@@ -18,7 +18,6 @@ using NLog;
 using PeldeRel.Tools;
 using System.IO.Compression;
 using GrapeCity.Windows.SpreadGrid;
-using GrapeCity.Windows.SpreadGrid.Data;
 using System.Data;
 using Convert = System.Convert;
 using System.Windows.Resources;

@@ -14,10 +14,8 @@ using Infragistics.Windows.DataPresenter;
 using GrapeCity.ActiveReports;
 using Google.Apis.Calendar.v3.Data;
 using PeldeRel.Enums;
-using GrapeCity.Windows.SpreadEditors.Editors;
 using GrapeCity.Windows.SpreadGrid;
 using System.ComponentModel.DataAnnotations;
-using GrapeCity.Windows.SpreadGrid.Data;
 using Prism.Common;
 using PeldeRel.Models.Common;
 

@@ -1,6 +1,4 @@
 using GrapeCity.Windows.SpreadGrid;
-using GrapeCity.Windows.SpreadGrid.Graphics.Drawing;
-using GrapeCity.Windows.SpreadGrid.Models;
 using Infragistics.Windows.Editors;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;

@@ -22,7 +22,6 @@ using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
 using Newtonsoft.Json;
 using NLog;
-using static PeldeRel.Views.C_2.Const.C_2_9_hWindow;
 
 namespace PeldeRel.ViewModels
 {

@@ -24,7 +24,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using static PeldeRel.Enums.BankAccountRelatedEnum;
 using static PeldeRel.Enums.EnumDisplayName;
-using static PeldeRel.Enums.MeetingRelatedEnum;
 using static PeldeRel.Enums.ProjectSlipEnum;
 using static PeldeRel.Enums.SlipEnum;
 using DialogResult = System.Windows.Forms.DialogResult;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using GrapeCity.Windows.SpreadGrid;
-using GrapeCity.Windows.SpreadGrid.Data.Foundation;
 using Infragistics.Controls.Editors;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;

@@ -13,7 +13,6 @@ using Livet.Commands;
 using Livet.Messaging;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using GrapeCity.Windows.SpreadGrid.Columns;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,10 +1,6 @@
 using CSharpControls.Wpf;
 using GrapeCity.Windows.SpreadGrid;
-using GrapeCity.Windows.SpreadGrid.Data;
-using GrapeCity.Windows.SpreadGrid.Designer.HighlightRuleEditors;
 using GrapeCity.Windows.SpreadGrid.Editors;
-using GrapeCity.Windows.SpreadGrid.LayoutArea;
-using GrapeCity.Windows.SpreadGrid.RibbonPanel;
 using PeldeRel.Models;
 using PeldeRel.Views;
 using System;
@@ -16,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using GrapeCity.Windows.SpreadGrid.Primitives;
 using PeldeRel.Common;
 using PeldeRel.Enums;
 using PeldeRel.Properties;
@@ -24,8 +19,6 @@ using Livet;
 using CSharpControls;
 using PeldeRel.Tools;
 using Livet.Commands;
-using GrapeCity.Windows.SpreadGrid.Designer.ColumnDropDown;
-using GrapeCity.Windows.SpreadGrid.Designer.HeaderOrganizer;
 using System.Windows;
 
 namespace PeldeRel.ViewModels

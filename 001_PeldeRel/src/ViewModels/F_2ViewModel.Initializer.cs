@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using GrapeCity.Data.GcCells;
 using GrapeCity.Windows.SpreadGrid;
 using Livet.Commands;
 using PeldeRel.Helpers;

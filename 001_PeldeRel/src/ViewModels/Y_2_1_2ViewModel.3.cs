@@ -20,7 +20,6 @@ using static Livet.Behaviors.Messaging.InteractionMessageAction;
 using System.ComponentModel;
 using Livet.Messaging;
 using Livet.Commands;
-using static PeldeRel.Enums.MasterMaintenanceEnum;
 using static PeldeRel.Enums.CodeNameBoxEnum;
 
 namespace PeldeRel.ViewModels

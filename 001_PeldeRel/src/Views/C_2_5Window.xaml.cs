@@ -23,7 +23,6 @@ using Infragistics;
 using System.Reflection;
 using GrapeCity.ActiveReports.Export.Pdf;
 using System.Threading;
-using GrapeCity.Windows.SpreadGrid.Data;
 using GrapeCity.Windows.SpreadGrid.Editors;
 using GrapeCity.Windows.SpreadGrid;
 
