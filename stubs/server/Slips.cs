@@ -40,6 +40,46 @@ public partial class Api
     IEnumerable<JsonObject> HeadersOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Headers).Where(h => Same(h[k.BaseKey], baseId));
     IEnumerable<JsonObject> DetailsOf(Call call, SlipKind k, string baseId) => Scoped(call, k.Details).Where(d => Same(d[k.BaseKey], baseId));
 
+    /// <summary>The list screen's status check boxes (sent as name=eq:0 when ticked) → the base status each stands for.</summary>
+    static readonly Dictionary<string, int> ProjectStatusBoxes = new()
+    {
+        ["estimating_status"] = 1, ["discard_status"] = 2, ["ordersReceived_status"] = 3, ["stOrder_status"] = 4, ["ceeds_status"] = 5,
+    };
+
+    static readonly Dictionary<string, int> PurchaseStatusBoxes = new()
+    {
+        ["order_status"] = 1, ["ordersCompleted_status"] = 2, ["orderDiscard_status"] = 3, ["purchase_status"] = 4,
+    };
+
+    bool Closed(Call call, SlipKind k, string baseId) =>
+        HeadersOf(call, k, baseId).Any(h => h["t_billing_summary_id"] != null || h["t_payment_summary_id"] != null);
+
+    /// <summary>
+    /// t_project_bases / t_purchase_bases (GET list): the ticked status boxes keep the bases in any of
+    /// those statuses (billingClosed_status / paymentClosed_status: the closed ones), project_status one
+    /// status, s_lock_flag the locked ones; the other conditions as for any resource.
+    /// </summary>
+    (int, JsonNode) BaseSearch(Call call, SlipKind k)
+    {
+        var boxes = k == Project ? ProjectStatusBoxes : PurchaseStatusBoxes;
+        var closedBox = k == Project ? "billingClosed_status" : "paymentClosed_status";
+        var query = new Dictionary<string, string>(call.Query);
+        var statuses = boxes.Where(b => query.Remove(b.Key)).Select(b => (decimal)b.Value).ToHashSet();
+        var closed = query.Remove(closedBox);
+        var one = query.Remove("project_status", out var projectStatus) ? Store.Num(Store.SplitOp(projectStatus).value) : null;
+        var locked = query.Remove("s_lock_flag");
+        var rows = Scoped(call, k.Bases).Where(b =>
+        {
+            var status = Store.Num(b["status"]);
+            var id = Store.Text(b["id"]);
+            if ((statuses.Count > 0 || closed) && !((status.HasValue && statuses.Contains(status.Value)) || (closed && Closed(call, k, id)))) return false;
+            if (one.HasValue && status != one) return false;
+            if (locked && Store.Text(b["lock_flag"]) != "1" && !Closed(call, k, id)) return false;
+            return true;
+        });
+        return Ok(ListAnswer(rows, query));
+    }
+
     /// <summary>detail/{id}: the base with its customer's terms and every slip's header and rows.</summary>
     (int, JsonNode) Detail(Call call, SlipKind k, string id)
     {
@@ -48,16 +88,32 @@ public partial class Api
         var d = Store.Clone(b);
         var sup = Find(call, "m_suppliers", Store.Text(b["m_supplier_id"]));
         if (sup != null)
+        {
+            // The party's own fields (terms, address) where the base has none of that name.
             foreach (var (key, v) in sup)
-                if (key.StartsWith("c_") || key.StartsWith("s_") || key.StartsWith("supplier_") || key == "unit_price_determination")
-                    if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
+                if (!d.ContainsKey(key)) d[key] = v?.DeepClone();
+            d["s_closing_date1"] ??= sup["s_closing_date"]?.DeepClone();
+            d["prefectures_name"] ??= store.Table("m_prefectures").FirstOrDefault(p => Same(p["id"], Store.Text(sup["m_prefecture_id"])))?["prefectures_name"]?.DeepClone();
+        }
         foreach (var (type, name) in k.Slips)
         {
-            var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
-            d[k.Prefix + name + "_header"] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
-            d[k.Prefix + name + "_details"] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type));
+            // Cost slips are kept per gross profit calculation (gross_profit_calc_kubun 1, 2, 5) as
+            // {name}_header1 … besides the slip itself.
+            var kubuns = k.CostSlips.Contains(type) && type != 10 ? new string[] { null, "1", "2", "5" } : new string[] { null };
+            foreach (var kubun in kubuns)
+            {
+                var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type && (kubun == null || Same(h["gross_profit_calc_kubun"], kubun)));
+                d[k.Prefix + name + "_header" + kubun] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
+                d[k.Prefix + name + "_details" + kubun] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type
+                    && (kubun == null ? header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
+            }
         }
-        d[k.Prefix + "letter"] = Scoped(call, k.Prefix + "letters").LastOrDefault(r => Same(r[k.BaseKey], id)) is JsonObject letter ? Store.Clone(letter) : null;
+        var letters = Scoped(call, k.Prefix + "letters").Where(r => Same(r[k.BaseKey], id)).ToList();
+        d[k.Prefix + "letter"] = letters.LastOrDefault() is JsonObject letter ? Store.Clone(letter) : null;
+        d[k.Prefix + "letters"] = Array(letters);
+        d["m_slip_item_patterns"] = Array(store.Table("m_slip_item_patterns"));
+        d[k == Project ? "last_billing_closing_date" : "last_payment_closing_date"] =
+            SummariesOf(call, k == Project ? Billing : Payment, Store.Text(b["m_supplier_id"])).Select(r => Store.Text(r[(k == Project ? Billing : Payment).DateKey])).Max();
         if (k == Project) d["t_project_slip_order_histories"] = Array(Scoped(call, "t_project_slip_order_history").Where(r => Same(r[k.BaseKey], id)));
         return Ok(d);
     }
@@ -77,7 +133,9 @@ public partial class Api
         if (!int.TryParse(typeText, out var type) || !k.Slips.TryGetValue(type, out var name)) return (422, Error("E0007", "伝票種別が正しくありません。"));
         var baseIdText = Store.Text(b["id"]);
 
-        var header = HeadersOf(call, k, baseIdText).FirstOrDefault(h => Store.Num(h["slip_type"]) == type);
+        var kubun = k.CostSlips.Contains(type) ? B(call, "gross_profit_calc_kubun") : null;
+        bool OfSlip(JsonObject r) => Store.Num(r["slip_type"]) == type && (kubun == null || Same(r["gross_profit_calc_kubun"], kubun));
+        var header = HeadersOf(call, k, baseIdText).FirstOrDefault(OfSlip);
         var fields = Store.Clone(body);
         fields.Remove("data");
         fields.Remove("base_id");
@@ -95,7 +153,7 @@ public partial class Api
         header = Save(call, k.Headers, fields, Store.Text(header?["id"]));
 
         var details = store.Table(k.Details);
-        details.RemoveAll(r => Same(r[k.BaseKey], baseIdText) && Store.Num(r["slip_type"]) == type && Scoped(call, k.Details).Contains(r));
+        details.RemoveAll(r => Same(r[k.BaseKey], baseIdText) && OfSlip(r) && Scoped(call, k.Details).Contains(r));
         int row = 0;
         if (body["data"] is JsonArray rows)
             foreach (var item in rows.OfType<JsonObject>())
@@ -105,6 +163,7 @@ public partial class Api
                 rec[k.BaseKey] = b["id"]!.DeepClone();
                 rec[k.Prefix + "headers_id"] = header["id"]!.DeepClone();
                 rec["slip_type"] = type;
+                if (kubun != null) rec["gross_profit_calc_kubun"] = kubun;
                 rec["row_no"] = ++row;
                 Save(call, k.Details, rec, null);
             }
