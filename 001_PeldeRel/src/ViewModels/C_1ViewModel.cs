@@ -582,6 +582,25 @@ namespace PeldeRel.ViewModels
             {
                 _projectBases = value;
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(SelectedStatus));
+            }
+        }
+
+        /// <summary>
+        /// ステータスの選択肢（表示名/値）
+        /// </summary>
+        public System.Collections.IEnumerable StatusDataSource { get; } = EnumHelper.ToCollection(typeof(ProjectSlipEnum.Status));
+
+        /// <summary>
+        /// 選択しているステータス
+        /// </summary>
+        public int? SelectedStatus
+        {
+            get { return _projectBases?.status; }
+            set
+            {
+                _projectBases.status = (byte?)value;
+                RaisePropertyChanged();
             }
         }
 
