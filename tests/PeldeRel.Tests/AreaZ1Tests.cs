@@ -10,7 +10,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_4_1）、システム設定（Z_1_2）、メール送信確認（Z_8）の
+    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_4_1）、システム設定（Z_1_2）、メール送信の確認（Z_8）の
     /// 各画面がViewModelから呼ぶサービスを、Web APIの代役に対して通す。
     /// 件数の上限は画面のログイン情報から読まれるため、テストでは上限0（上限なし）を渡す。
     /// </summary>
@@ -76,6 +76,26 @@ namespace PeldeRel.Tests
             Assert.Equal(200, result.StatusCode);
             var list = JsonConvert.DeserializeObject<List<m_postal_codes>>(result.ResponseBody);
             Assert.Equal(new[] { "5300001" }, list.Select(x => x.postal_code).ToArray());
+        }
+
+        /// <summary>
+        /// Z_8 メール送信の確認：送信すると、対象の電子保存情報に宛先・件名が入り送信済になる
+        /// </summary>
+        [Fact]
+        public void MailSend_MarksTheStoredDocumentSent()
+        {
+            var service = new ElectricStorageService();
+            var entry = service.PostElectricStorageAsync(new t_electric_storages { s3_path = "JVBERi0xLjQ=" }).Result;
+            Assert.Equal(200, entry.StatusCode);
+            var stored = JsonConvert.DeserializeObject<t_electric_storages>(entry.ResponseBody);
+
+            var sent = service.PostElectricStorageAsync(new t_electric_storages(stored) { to_mail_address = "sato@example.com", mail_title = "請求書", send_status = 2 }).Result;
+
+            Assert.Equal(200, sent.StatusCode);
+            var read = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_electric_storages/pdf", new Dictionary<string, string> { { "id", stored.id.ToString() } }, 0).Result;
+            var document = JsonConvert.DeserializeObject<t_electric_storages>(read.ResponseBody);
+            Assert.Equal(2, document.send_status);
+            Assert.Equal("sato@example.com", document.to_mail_address);
         }
 
         /// <summary>
