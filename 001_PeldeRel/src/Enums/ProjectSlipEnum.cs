@@ -126,6 +126,12 @@ namespace PeldeRel.Enums
             /// Status numbers are stored, so the order 1 to 5 does not have to be the order of the
             /// workflow.
             /// </summary>
+            /// <summary>
+            /// 待機中（ステータス未設定）
+            /// </summary>
+            [EnumDisplayName("")]
+            Waitting = 0,
+
             [EnumDisplayName("見積中")]
             Estimating = 1,
 

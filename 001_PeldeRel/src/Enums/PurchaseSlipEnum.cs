@@ -39,6 +39,12 @@ namespace PeldeRel.Enums
             /// <summary>
             /// Order (1) and Ordered (2) are separate stored states.
             /// </summary>
+            /// <summary>
+            /// ステータス未設定
+            /// </summary>
+            [EnumDisplayName("")]
+            None = 0,
+
             [EnumDisplayName("発注")]
             Order = 1,
 
