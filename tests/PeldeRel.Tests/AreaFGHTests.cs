@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using PeldeRel.Helpers;
+using PeldeRel.Models;
+using PeldeRel.Service;
+using Xunit;
+
+namespace PeldeRel.Tests
+{
+    /// <summary>
+    /// 発注・支払・出金（F、G、H）：支払締め（G_2_1）と支払解除（G_3_1）、出金伝票一覧（H_3_1）の各画面が
+    /// ViewModelから呼ぶサービスを、Web APIの代役に対して通す。支払解除の締日の規則も確かめる。
+    /// </summary>
+    [Collection(ServerCollection.Name)]
+    public class AreaFGHTests
+    {
+        public AreaFGHTests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        /// <summary>
+        /// G_2_1で締めた仕入先がG_3_1の解除一覧に出て、解除すると一覧から消える
+        /// </summary>
+        [Fact]
+        public async Task PaymentClosing_ThenBulkCancel()
+        {
+            var date = new DateTime(2026, 10, 20);
+            var closing = await new PaymentClosingServices().GetPaymentClosingListAsync(new PaymentClosingCondition { payment_closing_date = date }, 0);
+            Assert.Equal(200, closing.StatusCode);
+            var supplierId = JsonConvert.DeserializeObject<List<PaymentClosing>>(closing.ResponseBody).First().id;
+
+            Assert.Equal(200, (await new PaymentClosingServices().PostPaymentClosingAsync(new List<int?> { supplierId }, date.ToString("yyyy-MM-dd"))).StatusCode);
+
+            var cancelServices = new PaymentClosingCancelServices();
+            var closed = await cancelServices.GetPaymentClosingCancelListAsync(new PaymentClosingCancelCondition { payment_closing_date = date }, 0);
+            var closedIds = JsonConvert.DeserializeObject<List<PaymentClosingCancel>>(closed.ResponseBody).Select(x => x.m_supplier_id).ToList();
+            Assert.Contains(supplierId, closedIds);
+
+            Assert.Equal(200, (await cancelServices.PostPaymentClosingCancelAsync(new List<int> { supplierId.Value }, date)).StatusCode);
+            var after = await cancelServices.GetPaymentClosingCancelListAsync(new PaymentClosingCancelCondition { payment_closing_date = date }, 0);
+            Assert.DoesNotContain(supplierId, JsonConvert.DeserializeObject<List<PaymentClosingCancel>>(after.ResponseBody).Select(x => x.m_supplier_id));
+        }
+
+        /// <summary>
+        /// H_3_1：出金伝票一覧は仕入先で絞り込める
+        /// </summary>
+        [Fact]
+        public async Task OutgoingPaymentList_FiltersBySupplier()
+        {
+            var result = await new PaymentLumpsServices().GetPaymentLumpsAllAsync(new t_payment_lumpsCondition { m_supplier_id = 2 }, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.All(JsonConvert.DeserializeObject<List<t_payment_lumps>>(result.ResponseBody), x => Assert.Equal(2, x.m_supplier_id));
+        }
+
+        /// <summary>
+        /// G_3_1の締日：未入力、確定済の締日以前、買掛締め済の日以前は解除できない
+        /// </summary>
+        [Fact]
+        public void PaymentClosingCancelDate_Rules()
+        {
+            var condition = new PaymentClosingCancelCondition
+            {
+                LatestConfirmationProcessClosingDate = new DateTime(2026, 3, 31),
+                RecentAccountPayableDate = new DateTime(2026, 5, 31),
+            };
+            Assert.False(condition.IsRegistValid());
+
+            condition.payment_closing_date = new DateTime(2026, 3, 31);
+            Assert.False(condition.IsRegistValid());
+
+            condition.payment_closing_date = new DateTime(2026, 5, 31);
+            Assert.False(condition.IsRegistValid());
+
+            condition.payment_closing_date = new DateTime(2026, 6, 20);
+            Assert.True(condition.IsRegistValid());
+        }
+    }
+}
