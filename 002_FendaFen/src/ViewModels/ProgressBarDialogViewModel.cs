@@ -8,7 +8,6 @@ using Livet.Messaging.Windows;
 using NLog;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
