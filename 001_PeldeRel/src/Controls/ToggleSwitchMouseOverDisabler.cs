@@ -47,7 +47,7 @@ namespace PeldeRel.Controls
                     // control as it was.
                     if (VisualTreeHelper.GetChild(control, 0) is FrameworkElement frameworkRoot)
                     {
-                        VisualStateGroupCollection groups = VisualStateManager.GetVisualStateGroups(frameworkRoot);
+                        System.Collections.IList groups = VisualStateManager.GetVisualStateGroups(frameworkRoot);
                         foreach (VisualStateGroup stateGroup in groups)
                         {
                             if (stateGroup.Name == "CommonStates")

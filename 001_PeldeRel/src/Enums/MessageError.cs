@@ -475,6 +475,51 @@ namespace PeldeRel.Enums
         /// code.
         /// </summary>
         [EnumDisplayName("{0}")]
-        E9999 = 9999
+        E9999 = 9999,
+
+        /// <summary>
+        /// ログインランチャーの名前で呼ばれるメッセージ
+        /// </summary>
+        [EnumDisplayName("ログインＩＤまたはパスワードが違います。")]
+        E009 = 9009,
+
+        [EnumDisplayName("ご契約が終了しています。")]
+        E137 = 9137,
+
+        [EnumDisplayName("ライセンスの有効期限が切れています。")]
+        E011 = 9011,
+
+        [EnumDisplayName("ログインできませんでした。")]
+        E055 = 9055,
+
+        [EnumDisplayName("仮パスワードの有効期限が切れています。")]
+        E021 = 9021,
+
+        [EnumDisplayName("{0}できませんでした。")]
+        E033 = 9033,
+
+        [EnumDisplayName("{0}に失敗しました。")]
+        E070 = 9070,
+
+        [EnumDisplayName("データの処理中にエラーが発生しました。")]
+        DataExceptionError = 9100,
+
+        [EnumDisplayName("サーバーとの通信でエラーが発生しました。（{0}）")]
+        WebApiError = 9101,
+
+        [EnumDisplayName("{0}できませんでした。{1}")]
+        NetworkConnectionError = 9102,
+
+        [EnumDisplayName("該当するデータがありません。")]
+        NotApplicableData = 9103,
+
+        [EnumDisplayName("{0}できませんでした。{1}")]
+        ErrorBRW054 = 9104,
+
+        [EnumDisplayName("通信エラーが発生しました。")]
+        ErrorBRW069 = 9105,
+
+        [EnumDisplayName("{0}")]
+        WARN9999 = 9998
     }
 }

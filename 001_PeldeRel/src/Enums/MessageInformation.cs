@@ -87,6 +87,21 @@ namespace PeldeRel.Enums
         [EnumDisplayName("権限設定により、{0}のみ{1}可能です。")]
         I0023 = 23,
         [EnumDisplayName("{0}")]
-        I9999 = 9999
+        I9999 = 9999,
+
+        /// <summary>
+        /// ログインランチャーの名前で呼ばれるメッセージ
+        /// </summary>
+        [EnumDisplayName("{0}しました。")]
+        Info9999 = 9998,
+
+        [EnumDisplayName("パスワードを変更しました。")]
+        AChanged = 9001,
+
+        [EnumDisplayName("仮パスワードをメールで送信しました。")]
+        AAuthMmailSend = 9002,
+
+        [EnumDisplayName("仮パスワードを発行しました。")]
+        InfoBRM003 = 9003
     }
 }

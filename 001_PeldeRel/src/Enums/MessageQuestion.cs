@@ -129,5 +129,11 @@ namespace PeldeRel.Enums
         /// </summary>
         [EnumDisplayName("{0}")]
         Q9999 = 9999,
+
+        /// <summary>
+        /// 起動中のプログラムの確認（ログインランチャー）
+        /// </summary>
+        [EnumDisplayName("{0}")]
+        ConfirmPath = 9001,
     }
 }

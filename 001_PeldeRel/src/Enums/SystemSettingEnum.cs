@@ -67,7 +67,7 @@ namespace PeldeRel.Enums
             [EnumDisplayName("処理なしで終了")]
             EndWithNoProcess = 17,
             [EnumDisplayName("受注初期")]
-            OrderInicial = 18,
+            OrderInicial = 0,
             [EnumDisplayName("参照で開く")]
             OpenReadOnly = 19,
             [EnumDisplayName("更新日時の競合")]

@@ -581,7 +581,7 @@ namespace PeldeRel.ViewModels
                 Messenger.Raise(new TransitionMessage(vm, "UserCommand"));
                 // return_cd is read before disposal, because the vm is not usable after the using
                 // block.
-                cd = vm.return_cd;
+                cd = vm.return_cd.ToString();
             }
         }
 
