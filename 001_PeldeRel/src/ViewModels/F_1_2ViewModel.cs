@@ -28,9 +28,9 @@ namespace PeldeRel.ViewModels
         public enum ReturnCode
         {
             /// <summary>発注</summary>
-            OK = SystemSettingEnum.ReturnType.OK,
+            OK = (int)SystemSettingEnum.ReturnType.OK,
             /// <summary>選択なし</summary>
-            NoChoice = SystemSettingEnum.ReturnType.Close,
+            NoChoice = (int)SystemSettingEnum.ReturnType.Close,
         }
         #endregion
 
