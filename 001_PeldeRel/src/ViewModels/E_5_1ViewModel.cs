@@ -288,7 +288,7 @@ namespace PeldeRel.ViewModels
                 // which is 20 seconds. After a timeout the result keeps its default status and the
                 // code falls through to the success branch.
                 Task task = Task.Run(async () => { result = await services.GetOwnCompanyStaffsByIdAsync(_condition.m_own_company_staff_id ?? 0); });
-                Task.WaitAll(task
+                Task.WaitAll(new[] { task }
                     , System.TimeSpan.FromMilliseconds(20000));
 
                 if (result.StatusCode >= 500)

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using PeldeRel.Helpers;
+using PeldeRel.Models;
+using PeldeRel.Service;
+using Xunit;
+
+namespace PeldeRel.Tests
+{
+    /// <summary>
+    /// 請求（D）：請求締め（D_2_1）、請求一覧（D_6_1）と、入金（E）：一括入金伝票（E_3_1）
+    /// </summary>
+    [Collection(ServerCollection.Name)]
+    public class AreaDETests
+    {
+        public AreaDETests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        /// <summary>
+        /// D_2_1：得意先の請求締めは1件成功し、同じ締日で再び締めると締め済みとして断られる
+        /// </summary>
+        [Fact]
+        public async Task BillingClosing_ClosesOnce_SameDateRefused()
+        {
+            var services = new BillingClosingServices();
+            var date = new DateTime(2031, 1, 31);
+
+            var first = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingAsync(new List<int> { 1 }, date)).ResponseBody);
+            Assert.Equal(1, first.success_count);
+
+            var again = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingAsync(new List<int> { 1 }, date)).ResponseBody);
+            Assert.Equal(0, again.success_count);
+            Assert.Equal(1, again.error_count);
+        }
+
+        /// <summary>
+        /// D_6_1：締めた請求は得意先で絞った請求一覧に現れ、他の得意先の一覧には現れない
+        /// </summary>
+        [Fact]
+        public async Task BillingList_ShowsClosedSummaryOfItsSupplierOnly()
+        {
+            var date = new DateTime(2031, 2, 28);
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 2 }, date);
+
+            var services = new BillingSummaryServices();
+            var mine = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 2 })).ResponseBody);
+            Assert.Contains(mine, s => s.billing_closing_date?.Date == date);
+
+            var others = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 })).ResponseBody);
+            Assert.DoesNotContain(others, s => s.billing_closing_date?.Date == date);
+        }
+
+        /// <summary>
+        /// E_3_1：一括入金伝票を登録すると ID が振られ、読み戻すと入金額と得意先が残っている
+        /// </summary>
+        [Fact]
+        public async Task BulkDeposit_Save_ReadBack()
+        {
+            var services = new DepositsServices();
+            var deposit = new t_depositsCondition { deposit_date = new DateTime(2031, 3, 10), m_supplier_id = 3, deposit_classification_1 = 1, deposit_amount_1 = 12000m };
+
+            var saved = await services.PostDepositSuppliers(deposit);
+            Assert.True(saved.StatusCode < 300);
+            var id = JsonConvert.DeserializeObject<t_depositsCondition>(saved.ResponseBody).id;
+            Assert.True(id > 0);
+
+            var read = JsonConvert.DeserializeObject<t_depositsCondition>((await services.GetDepositDetailAsync(id.Value)).ResponseBody);
+            Assert.Equal(12000m, read.deposit_amount_1);
+            Assert.Equal(3, read.m_supplier_id);
+        }
+    }
+}
