@@ -543,7 +543,7 @@ namespace PeldeRel.ViewModels
         public override void DialogClose(SystemSettingEnum.ReturnType param)
         {
             //確定クリック
-            if (param == SystemSettingEnum.ReturnType.Close)
+            if (param == SystemSettingEnum.ReturnType.Commit)
             {
                 if (AttachmentFileList == null)
                 {
