@@ -228,7 +228,7 @@ namespace PeldeRel.ViewModels
                     if (data != null)
                     {
                         int? result = data.ReturnCode;
-                        string sigChar = data.ProcessingFlag;
+                        int? sigChar = data.ProcessingFlag;
 
                         //返却値設定--------------------
                         switch (result)
@@ -261,7 +261,7 @@ namespace PeldeRel.ViewModels
             if (newdata != null)
             {
                 int? result = newdata.ReturnCode;
-                string sigChar = newdata.ProcessingFlag;
+                int? sigChar = newdata.ProcessingFlag;
 
                 //返却値設定--------------------
                 switch (result)

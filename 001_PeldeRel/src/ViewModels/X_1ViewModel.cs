@@ -7,7 +7,6 @@ using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
 using PeldeRel.Service;
-using PeldeRel.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -502,7 +501,7 @@ namespace PeldeRel.ViewModels
                 PurchaseName = projectBase.project_name,
                 Property = projectBase.m_property_id,
             };
-            var windowView = new F_1Window();
+            var windowView = (System.Windows.Controls.UserControl)Activator.CreateInstance(Type.GetType("PeldeRel.Views." + purchaseWindowName + "Window"));
             windowView.DataContext = new F_1ViewModel(0, null, myWindowName, purchaseFormEvents);
             OpenTabWithParam(purchaseWindowName, windowView, false, null, "");
         }
