@@ -1,0 +1,51 @@
+using System;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
+using PeldeRel.Models;
+using Xunit;
+
+namespace PeldeRel.Tests
+{
+    /// <summary>
+    /// スケジュール登録（X_2）の登録可否を決める日時の規則
+    /// </summary>
+    public class AreaVWXTests
+    {
+        private static EventsSchedules NewEvent(DateTime start, int? timeStart, DateTime end, int? timeEnd, int daylong)
+        {
+            var tEvent = new EventsSchedules { event_title = "打合せ" };
+            tEvent.EventIsDaylong = daylong;
+            tEvent.EventDateStart = start;
+            tEvent.EventDateEnd = end;
+            tEvent.event_time_start = timeStart;
+            tEvent.event_time_end = timeEnd;
+            return tEvent;
+        }
+
+        /// <summary>
+        /// 時刻指定：開始と終了が同じならE0124、開始が後ならE0031、前なら登録できる
+        /// </summary>
+        [Fact]
+        public void TimedEvent_StartMustBeBeforeEnd()
+        {
+            var day = new DateTime(2026, 12, 14);
+
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0124) }, NewEvent(day, 20, day, 20, 0).RegistValid());
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0031) }, NewEvent(day, 21, day, 20, 0).RegistValid());
+            Assert.True(NewEvent(day, 20, day, 21, 0).IsRegistValid());
+        }
+
+        /// <summary>
+        /// 時刻指定：時刻0は未入力扱い。終日なら時刻は不要で、同じ日は通り、開始日が後ならE0031
+        /// </summary>
+        [Fact]
+        public void Times_RequiredOnlyForTimedEvents_AllDayChecksDateOrder()
+        {
+            var day = new DateTime(2026, 12, 14);
+
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0001, "開始時刻") }, NewEvent(day, 0, day, 20, 0).RegistValid());
+            Assert.True(NewEvent(day, null, day, null, 1).IsRegistValid());
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0031) }, NewEvent(day.AddDays(1), null, day, null, 1).RegistValid());
+        }
+    }
+}
