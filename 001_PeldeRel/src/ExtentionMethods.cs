@@ -4,6 +4,7 @@ using static PeldeRel.Enums.ClosingEnum;
 using Type = System.Type;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace PeldeRel
@@ -150,6 +151,19 @@ namespace PeldeRel
                 // Throws an ArgumentOutOfRangeException when the month is shorter than the closing
                 // day, for example day 31 in June.
                 return new DateTime(year,month, (int)value);
+            }
+        }
+
+        /// <summary>
+        /// コレクションに要素をまとめて追加
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="items"></param>
+        public static void AddRange<T>(this ObservableCollection<T> value, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                value.Add(item);
             }
         }
     }

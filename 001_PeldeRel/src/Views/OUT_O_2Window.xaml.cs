@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PeldeRel.Views
+{
+    /// <summary>
+    /// OUT_O_2Window.xaml の相互作用ロジック
+    /// </summary>
+    public partial class OUT_O_2Window: UserControl
+    {
+        /// <summary>
+        /// A UserControl; InitializeComponent builds its XAML content before it is hosted.
+        /// </summary>
+        public OUT_O_2Window()
+        {
+            InitializeComponent();
+        }
+    }
+}
