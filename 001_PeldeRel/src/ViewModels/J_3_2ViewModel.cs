@@ -10,7 +10,7 @@ namespace PeldeRel.ViewModels
     /// <summary>
     /// 仕入推移
     /// </summary>
-    public class J_3_2ViewModel
+    public partial class J_3_2ViewModel
     {
         /// <summary>
         /// 集計単位
