@@ -528,7 +528,7 @@ namespace PeldeRel.ViewModels
                         if (dataSet != null)
                         {
                             // On OK the result's DataClass is read as a product search condition.
-                            switch (dataSet.ReturnCode)
+                            switch ((ReturnCode?)dataSet.ReturnCode)
                             {
                                 case ReturnCode.OK:
                                     if (dataSet.DataClass != null)
