@@ -27,6 +27,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public void ResizeEnded(object sender, ResizeEventArgs e)
         {
+            // 案件伝票の項目幅は保存しない（SettingConfig の項目幅は仕入帳票以外未使用）
         }
 
         /// <summary>
@@ -401,11 +402,6 @@ namespace PeldeRel.ViewModels
         /// </summary>
         protected void CalcTotalAmount()
         {
-            if (Header == null || CenterSlipGrid?.ItemsSource == null)
-            {
-                return;
-            }
-
             // 負の割引額を正数に揃える
             int multiplicationResult = -1;
             var sum = 8; // 軽減税率
