@@ -461,7 +461,7 @@ namespace PeldeRel.ViewModels
             {
                 if (value)
                 {
-                    ClearCustomerCombobox();
+                    ClearCustomerInfo();
                 }
                 _customerFlag = value;
                 // The model stores the flag as a byte, 1 for on and 0 for off.
@@ -484,7 +484,7 @@ namespace PeldeRel.ViewModels
             {
                 if (value)
                 {
-                    ClearSupplierCombobox();
+                    ClearSupplierInfo();
                 }
                 _supplierFlag = value;
                 Suppliers.supplier_flag = value ? (byte)1 : (byte)0;

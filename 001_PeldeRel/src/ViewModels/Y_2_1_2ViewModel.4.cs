@@ -1,0 +1,432 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Livet.Commands;
+using Newtonsoft.Json;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
+using PeldeRel.Infrastructures;
+using PeldeRel.Models;
+using PeldeRel.Models.Common;
+using PeldeRel.Service;
+using static PeldeRel.Enums.CommonEnum;
+using static PeldeRel.Helpers.ShowMessage;
+
+namespace PeldeRel.ViewModels
+{
+    public partial class Y_2_1_2ViewModel : ViewModelBase, IDataErrorInfo
+    {
+        #region フィールド
+
+        /// <summary>取引先モデル</summary>
+        private m_suppliers_detail _suppliers = new m_suppliers_detail();
+        /// <summary>取引先担当者リスト</summary>
+        private List<m_supplier_staffs> _staffList = new List<m_supplier_staffs>();
+        /// <summary>都道府県リスト</summary>
+        private List<m_prefectures> _prefectureList = new List<m_prefectures>();
+        /// <summary>取引条件リスト</summary>
+        private List<m_system_names> _systemNames = new List<m_system_names>();
+        /// <summary>１つ前の遷移元名</summary>
+        private string _parentWindowName = string.Empty;
+
+        private object _priceDeterminationUnitList;
+        private object _paymentMonthList;
+        private object _taxRelaedList;
+        private object _taxUnitList;
+        private object _sTaxUnitList;
+        private object _taxRoundingList;
+        private object _amountRoundDigitsList;
+
+        private object _selectedCPriceDeterminationUnit;
+        private object _selectedSPriceDeterminationUnit;
+        private object _selectCPaymentMonth1;
+        private object _selectCPaymentMonth2;
+        private object _selectCPaymentMonth3;
+        private object _selectSPaymentMonth;
+        private object _selectedCTaxRelaed;
+        private object _selectedSTaxRelaed;
+        private object _selectedCTaxUnit;
+        private object _selectedSTaxUnit;
+        private object _selectedCTaxRounding;
+        private object _selectedSTaxRounding;
+        private object _selectedCAmountRoundDigits;
+        private object _selectedSAmountRoundDigits;
+        private object _selectedCAmountRounding;
+        private object _selectedSAmountRounding;
+        private m_system_names _selectedTradeCondition;
+        private m_prefectures _selectedPrefectures;
+
+        private bool _isCheckedCustomerClosingDate1Other;
+        private bool _isCheckedCustomerClosingDate2Other;
+        private bool _isCheckedCustomerClosingDate3Other;
+        private bool _isCheckedSupplierClosingDateOther;
+
+        private object _currentRow;
+        private int _currentIndex = -1;
+        private bool _isEnableDelete = false;
+        private bool _isCTaxableUnitEnable = true;
+        private bool _isSTaxableUnitEnable = true;
+        private bool _isEnableCustomerFlag = true;
+        private bool _isEnableSupplierFlag = true;
+        private bool _customerFlag;
+        private bool _supplierFlag;
+        private Enums.SupplierRelatedEnum.Type _supplierTypeEnum;
+        private Enums.SupplierRelatedEnum.PaymentKbn _paymentKbnEnum;
+        private bool _isDefContinuation;
+        private bool _isDefGlimpse;
+        private bool _isCGlimpseTypeLock;
+        private bool _isSGlimpseTypeLock;
+        private bool _isCSupplierTypeLock;
+        private bool _isSSupplierTypeLock;
+        private bool _isNotMinimumPlan;
+
+        private string _cCAttributeItemName1;
+        private string _cCAttributeItemName2;
+        private string _cCAttributeItemName3;
+        private string _cCAttributeItemName4;
+        private string _cCAttributeItemName5;
+        private string _cSlipAggregateKubunName1;
+        private string _cSlipAggregateKubunName2;
+        private string _cSlipAggregateKubunName3;
+        private string _cSlipAggregateKubunName4;
+
+        private ViewModelCommand _existsPostsCommand;
+        private ViewModelCommand _postalCodesSearchCommand;
+        private ViewModelCommand _saveCommand;
+        private ViewModelCommand _continueToSaveCommand;
+        private ViewModelCommand _saveAndCloseCommand;
+
+        #endregion
+
+        #region コンストラクタ
+
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="paramProcessingFlag">処理フラグ</param>
+        /// <param name="paramId">取引先ID</param>
+        /// <param name="paramParentName">遷移元名</param>
+        /// <param name="paramType">1:得意先 2:仕入先 null:両方</param>
+        public Y_2_1_2ViewModel(int? paramProcessingFlag, int? paramId, string paramParentName, int? paramType)
+        {
+            CurrentDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;   // 呼び元スレッドのディスパッチャを保持しておく
+            ProcessingFlag = paramProcessingFlag;
+            _suppliers.id = paramId;
+            _parentWindowName = paramParentName;
+            if (paramType == 1)
+            {
+                CustomerFlag = true;
+            }
+            else if (paramType == 2)
+            {
+                SupplierFlag = true;
+            }
+            Initialize();
+        }
+
+        #endregion
+
+        #region Initialize
+
+        /// <summary>
+        /// 初期化処理
+        /// </summary>
+        public override void Initialize()
+        {
+            if (ProcessingFlag == null)
+            {
+                return;
+            }
+            //読み取り専用制御
+            Task.Run(() =>
+            {
+                AfterOpenReadOnlyCheck("保存");
+            });
+            IsEnableDelete = !(_suppliers.id == null || _suppliers.id == 0);
+            SetListner();
+            IsCheck = true;
+            IsInitialize = true;
+        }
+
+        #endregion
+
+        #region プロパティ
+
+        /// <summary>
+        /// 取引先
+        /// </summary>
+        public m_suppliers_detail Suppliers
+        {
+            get { return _suppliers; }
+            set
+            {
+                if (_suppliers != value)
+                {
+                    _suppliers = value;
+                    RaisePropertyChanged(nameof(Suppliers));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 初期値を判別するフラグ（trueのとき入力チェックのメッセージを表示）
+        /// </summary>
+        public bool IsCheck { get; set; }
+
+        /// <summary>
+        /// 初期化が完了したかどうか
+        /// </summary>
+        public bool IsInitialize { get; private set; }
+
+        /// <summary>
+        /// 得意先支払日１
+        /// </summary>
+        public byte? CustomerPaymentDay1
+        {
+            get { return this.Suppliers.c_payment_day1; }
+            set
+            {
+                this.Suppliers.c_payment_day1 = value;
+                this.RaisePropertyChanged(nameof(CustomerPaymentDay1));
+            }
+        }
+
+        /// <summary>
+        /// 得意先支払日２
+        /// </summary>
+        public byte? CustomerPaymentDay2
+        {
+            get { return this.Suppliers.c_payment_day2; }
+            set
+            {
+                this.Suppliers.c_payment_day2 = value;
+                this.RaisePropertyChanged(nameof(CustomerPaymentDay2));
+            }
+        }
+
+        /// <summary>
+        /// 得意先支払日３
+        /// </summary>
+        public byte? CustomerPaymentDay3
+        {
+            get { return this.Suppliers.c_payment_day3; }
+            set
+            {
+                this.Suppliers.c_payment_day3 = value;
+                this.RaisePropertyChanged(nameof(CustomerPaymentDay3));
+            }
+        }
+
+        /// <summary>
+        /// 仕入先支払日
+        /// </summary>
+        public byte? SupplierPaymentDay
+        {
+            get { return this.Suppliers.s_payment_day; }
+            set
+            {
+                this.Suppliers.s_payment_day = value;
+                this.RaisePropertyChanged(nameof(SupplierPaymentDay));
+            }
+        }
+
+        /// <summary>
+        /// 取引条件の選択されている値
+        /// </summary>
+        public m_system_names SelectedTradeCondition
+        {
+            get { return _selectedTradeCondition; }
+            set
+            {
+                _selectedTradeCondition = value;
+                this.Suppliers.c_m_system_name_id = value?.id;
+                this.RaisePropertyChanged(nameof(SelectedTradeCondition));
+            }
+        }
+
+        /// <summary>
+        /// 金額端数処理(得意先)の選択されている値
+        /// </summary>
+        public object SelectedCAmountRounding
+        {
+            get { return this._selectedCAmountRounding; }
+            set
+            {
+                if (this._selectedCAmountRounding == value)
+                {
+                    return;
+                }
+                object hitValue;
+                this._selectedCAmountRounding = SetCombobox(this._taxRoundingList, value, out hitValue);
+                this._suppliers.c_fractional_processing = (byte?)hitValue;
+                this.RaisePropertyChanged(nameof(SelectedCAmountRounding));
+            }
+        }
+
+        /// <summary>
+        /// 金額端数処理(仕入先)の選択されている値
+        /// </summary>
+        public object SelectedSAmountRounding
+        {
+            get { return this._selectedSAmountRounding; }
+            set
+            {
+                if (this._selectedSAmountRounding == value)
+                {
+                    return;
+                }
+                object hitValue;
+                this._selectedSAmountRounding = SetCombobox(this._taxRoundingList, value, out hitValue);
+                this._suppliers.s_fractional_processing = (byte?)hitValue;
+                this.RaisePropertyChanged(nameof(SelectedSAmountRounding));
+            }
+        }
+
+        /// <summary>
+        /// 都道府県の選択されている値
+        /// </summary>
+        public m_prefectures SelectedPrefectures
+        {
+            get { return _selectedPrefectures; }
+            set
+            {
+                _selectedPrefectures = value;
+                this.Suppliers.m_prefecture_id = value?.id;
+                this.RaisePropertyChanged(nameof(SelectedPrefectures));
+            }
+        }
+
+        #endregion
+
+        #region 保存命令
+
+        /// <summary>
+        /// 保存ボタン
+        /// </summary>
+        public ViewModelCommand SaveCommand
+        {
+            get
+            {
+                if (this._saveCommand == null)
+                    this._saveCommand = new ViewModelCommand(
+                        () => Save(true),
+                        () => _suppliers.IsRegistValid() && IsCanControlCheck());
+                return _saveCommand;
+            }
+        }
+
+        /// <summary>
+        /// 保存して明細をクリアボタン
+        /// </summary>
+        public ViewModelCommand ContinueToSaveCommand
+        {
+            get
+            {
+                if (this._continueToSaveCommand == null)
+                    this._continueToSaveCommand = new ViewModelCommand(
+                        () =>
+                        {
+                            // 新規登録状態へ戻す
+                            Suppliers = new m_suppliers_detail();
+                            SupplierStaffsList = new List<m_supplier_staffs>();
+                            SetListner();
+                            IsEnableDelete = false;
+                            RaiseCanExecuteChanged();
+                        },
+                        () => !IsFromDialog && IsCanControlCheck());
+                return _continueToSaveCommand;
+            }
+        }
+
+        /// <summary>
+        /// 保存して閉じるボタン
+        /// </summary>
+        public ViewModelCommand SaveAndCloseCommand
+        {
+            get
+            {
+                if (this._saveAndCloseCommand == null)
+                    this._saveAndCloseCommand = new ViewModelCommand(
+                        () => Save(false),
+                        () => !IsFromDialog && _suppliers.IsRegistValid() && IsCanControlCheck());
+                return _saveAndCloseCommand;
+            }
+        }
+
+        /// <summary>
+        /// 取引先を保存する
+        /// </summary>
+        /// <param name="isStay">保存後も画面に留まるか</param>
+        private void Save(bool isStay)
+        {
+            if (IsBusy)
+            {
+                return;
+            }
+            IsBusy = true;
+            SupplierServices service = new SupplierServices();
+            ApiResultModel resultModel = null;
+            Task.Run(async () =>
+            {
+                resultModel = await service.PostSupplierAsync(_suppliers);
+            }).ContinueWith(resultTask =>
+            {
+                CurrentDispatcher.Invoke(() =>
+                {
+                    IsBusy = false;
+                    if (resultTask.IsFaulted || resultModel == null || resultModel.StatusCode >= 400)
+                    {
+                        List<string> msgList = new List<string>();
+                        msgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "保存"));
+                        if (!string.IsNullOrEmpty(resultModel?.ErrorMessage))
+                        {
+                            msgList.Add(resultModel.ErrorMessage);
+                        }
+                        ShowMessage.ShowMessages(msgList);
+                        return;
+                    }
+                    var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(resultModel.ResponseBody);
+                    ReturnModel = new CommonPageDataCollection()
+                    {
+                        ReturnCode = 1,
+                        ProcessingFlag = ProcessingFlag,
+                        DataClass = saved,
+                    };
+                    if (!isStay)
+                    {
+                        CloseClick();
+                    }
+                });
+            });
+        }
+
+        #endregion
+
+        #region メソッド
+
+        /// <summary>
+        /// コマンドのイベントを発生させる
+        /// </summary>
+        private void RaiseCanExecuteChanged()
+        {
+            SaveCommand.RaiseCanExecuteChanged();
+            ContinueToSaveCommand.RaiseCanExecuteChanged();
+            SaveAndCloseCommand.RaiseCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// 担当者リストの変更時のリスナーを設定する
+        /// </summary>
+        private void SetStaffListRegisterHandler()
+        {
+            foreach (var staff in _staffList)
+            {
+                staff.PropertyChanged += (s, e) => { RaiseCanExecuteChanged(); };
+            }
+        }
+
+        #endregion
+    }
+}
