@@ -145,9 +145,50 @@ namespace PeldeRel.ViewModels
                 AfterOpenReadOnlyCheck("保存");
             });
             IsEnableDelete = !(_suppliers.id == null || _suppliers.id == 0);
-            SetListner();
-            IsCheck = true;
+            if (IsEnableDelete)
+            {
+                SearchSuppliers((int)_suppliers.id);
+            }
+            else
+            {
+                SetListner();
+                IsCheck = true;
+            }
             IsInitialize = true;
+        }
+
+        /// <summary>
+        /// 取引先と担当者を取得して画面に設定する
+        /// </summary>
+        /// <param name="id">取引先ID</param>
+        private void SearchSuppliers(int id)
+        {
+            IsBusy = true;
+            ApiResultModel supplierResult = null;
+            ApiResultModel staffResult = null;
+            Task.Run(async () =>
+            {
+                supplierResult = await new SupplierServices().GetSuppliersByIdAsync(id);
+                staffResult = await new SupplierStaffsServices().GetSupplierStaffsListAsync(new Models.Conditions.m_supplier_staffsCondition() { m_supplier_id = id });
+            }).ContinueWith(resultTask =>
+            {
+                CurrentDispatcher.Invoke(() =>
+                {
+                    IsBusy = false;
+                    if (resultTask.IsFaulted || supplierResult == null || supplierResult.StatusCode >= 400)
+                    {
+                        ShowMessage.ShowErrorMessages(MessageError.E0070);
+                        return;
+                    }
+                    Suppliers = JsonConvert.DeserializeObject<m_suppliers_detail>(supplierResult.ResponseBody);
+                    if (staffResult != null && staffResult.StatusCode < 400 && !string.IsNullOrEmpty(staffResult.ResponseBody))
+                    {
+                        SupplierStaffsList = JsonConvert.DeserializeObject<List<m_supplier_staffs>>(staffResult.ResponseBody);
+                    }
+                    SetListner();
+                    IsCheck = true;
+                });
+            });
         }
 
         #endregion
