@@ -72,7 +72,12 @@ public class Store
     {
         if (string.IsNullOrWhiteSpace(s)) return null;
         var m = MonthOnly.Match(s);
-        if (m.Success) return new DateTime(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), 1);
+        if (m.Success)
+        {
+            int year = int.Parse(m.Groups[1].Value), month = int.Parse(m.Groups[2].Value);
+            // A zero-padded code such as "000003" is not a month.
+            return year >= 1 && month >= 1 && month <= 12 ? new DateTime(year, month, 1) : null;
+        }
         return DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
     }
 
