@@ -8,7 +8,7 @@ namespace PeldeRel.Models.Conditions
     /// <summary>
     /// 取引先の検索条件
     /// </summary>
-    public class m_suppliersCondition : NotificationObject
+    public class m_suppliersCondition : m_suppliers
     {
         private int _id;
         public int id
@@ -97,21 +97,6 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private byte _customer_flag;
-        /// <summary>
-        /// 得意先フラグ
-        /// </summary>
-        public byte customer_flag
-        {
-            get { return _customer_flag; }
-            set
-            {
-                if (_customer_flag == value) return;
-                _customer_flag = value;
-                RaisePropertyChanged();
-            }
-        }
-
         private bool _IsSupplierTypeContinuation;
         public bool IsSupplierTypeContinuation
         {
@@ -151,18 +136,6 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private int? _m_prefecture_id;
-        public int? m_prefecture_id
-        {
-            get { return _m_prefecture_id; }
-            set
-            {
-                if (_m_prefecture_id == value) return;
-                _m_prefecture_id = value;
-                RaisePropertyChanged();
-            }
-        }
-
         private int? _s_closing_date;
         /// <summary>
         /// 仕入：締日
@@ -186,21 +159,6 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_s_closing_type == value) return;
                 _s_closing_type = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private byte? _s_unit_price_determination;
-        /// <summary>
-        /// 単価決定区分
-        /// </summary>
-        public byte? s_unit_price_determination
-        {
-            get { return _s_unit_price_determination; }
-            set
-            {
-                if (_s_unit_price_determination == value) return;
-                _s_unit_price_determination = value;
                 RaisePropertyChanged();
             }
         }
@@ -232,21 +190,6 @@ namespace PeldeRel.Models.Conditions
             }
         }
 
-        private string _supplier_cd;
-        /// <summary>
-        /// 仕入先CD
-        /// </summary>
-        public string supplier_cd
-        {
-            get { return _supplier_cd; }
-            set
-            {
-                if (_supplier_cd == value) return;
-                _supplier_cd = value;
-                RaisePropertyChanged();
-            }
-        }
-
         private bool _supplier_check;
         public bool supplier_check
         {
@@ -255,81 +198,6 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_supplier_check == value) return;
                 _supplier_check = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private byte _supplier_flag;
-        /// <summary>
-        /// 仕入先フラグ
-        /// </summary>
-        public byte supplier_flag
-        {
-            get { return _supplier_flag; }
-            set
-            {
-                if (_supplier_flag == value) return;
-                _supplier_flag = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private string _supplier_kana;
-        /// <summary>
-        /// 名称（カナ）
-        /// </summary>
-        public string supplier_kana
-        {
-            get { return _supplier_kana; }
-            set
-            {
-                if (_supplier_kana == value) return;
-                _supplier_kana = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private string _supplier_name;
-        /// <summary>
-        /// 仕入先名
-        /// </summary>
-        public string supplier_name
-        {
-            get { return _supplier_name; }
-            set
-            {
-                if (_supplier_name == value) return;
-                _supplier_name = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private int? _supplier_type;
-        /// <summary>
-        /// 取引先種別
-        /// </summary>
-        public int? supplier_type
-        {
-            get { return _supplier_type; }
-            set
-            {
-                if (_supplier_type == value) return;
-                _supplier_type = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        private string _tell_number;
-        /// <summary>
-        /// 電話番号
-        /// </summary>
-        public string tell_number
-        {
-            get { return _tell_number; }
-            set
-            {
-                if (_tell_number == value) return;
-                _tell_number = value;
                 RaisePropertyChanged();
             }
         }
