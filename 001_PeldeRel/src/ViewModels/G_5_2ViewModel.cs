@@ -38,7 +38,7 @@ namespace PeldeRel.ViewModels
         public EventDeliveryModel ClearParam { get; } =
             new EventDeliveryModel("表示している検索条件と検索結果", "クリア");
 
-        private const string myWindowName = nameof(G_5_2);
+        private const string myWindowName = "G_5_2";
         private ViewModelCommand _loadedCommand;
         private ViewModelCommand _searchCommand;
         private ViewModelCommand _closeCommand;

@@ -112,6 +112,41 @@ namespace Infragistics.Windows.Editors
             set { SetValue(IsDropDownOpenProperty, value); }
         }
 
+        public static readonly RoutedEvent SelectedItemChangedEvent = EventManager.RegisterRoutedEvent(
+            nameof(SelectedItemChanged), RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(XamComboEditor));
+
+        /// <summary>Raised when the selection changes.</summary>
+        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged
+        {
+            add { AddHandler(SelectedItemChangedEvent, value); }
+            remove { RemoveHandler(SelectedItemChangedEvent, value); }
+        }
+
+        /// <summary>The selection's position in the items, -1 for none.</summary>
+        public int SelectedIndex
+        {
+            get
+            {
+                var index = 0;
+                foreach (var item in ItemsSource ?? new object[0])
+                {
+                    if (Equals(item, SelectedItem)) return index;
+                    index++;
+                }
+                return -1;
+            }
+            set
+            {
+                var index = 0;
+                object selected = null;
+                foreach (var item in ItemsSource ?? new object[0])
+                {
+                    if (index++ == value) selected = item;
+                }
+                SelectedItem = selected;
+            }
+        }
+
         public string DisplayMemberPath { get; set; }
 
         protected virtual void OnDropDownOpened(RoutedEventArgs args)
@@ -126,6 +161,7 @@ namespace Infragistics.Windows.Editors
         protected virtual void OnSelectedItemChanged(object previousValue, object currentValue)
         {
             SetCurrentValue(ValueProperty, currentValue);
+            RaiseEvent(new RoutedPropertyChangedEventArgs<object>(previousValue, currentValue, SelectedItemChangedEvent));
         }
     }
 }
