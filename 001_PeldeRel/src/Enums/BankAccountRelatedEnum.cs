@@ -20,5 +20,17 @@ namespace PeldeRel.Enums
             [EnumDisplayName("貯蓄")]
             Savings = 3,
         }
+
+        /// <summary>
+        /// 振込先口座の種別（伝票ヘッダのbilling_transfer_target_information）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum BankAccountType
+        {
+            [EnumDisplayName("自社")]
+            OwnCompany = 1,
+            [EnumDisplayName("部門")]
+            Department = 2,
+        }
     }
 }

@@ -10,8 +10,14 @@ namespace PeldeRel.Enums
         public enum Type
         {
             /// <summary>
-            /// Every value is set explicitly starting at 1, so reordering members keeps their
-            /// numbers. default(Type) is 0, which names no member.
+            /// 伝票明細からの品目登録（品目登録画面へ処理区分として渡す。0はSystemSettingEnum.ProcessingEnum.Insertと同じ）
+            /// </summary>
+            [EnumDisplayName("伝票")]
+            SLIP = 0,
+
+            /// <summary>
+            /// The slip kinds are set explicitly starting at 1, so reordering members keeps their
+            /// numbers. default(Type) is 0, which is SLIP, not a slip kind.
             /// </summary>
             [EnumDisplayName("案件：見積書")]
             estimate = 1,
@@ -64,6 +70,82 @@ namespace PeldeRel.Enums
 
             [EnumDisplayName("購買：送付状")]
             BuySubmitLatter = 15,
+        }
+
+        /// <summary>
+        /// 品名区分（明細のname_type）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum NameType
+        {
+            [EnumDisplayName("通常品目")]
+            通常品目 = (int)ProjectSlipEnum.ItemCategory.Detail,
+
+            /// <summary>
+            /// 名称区分3:NP。NP・NPNP・NPExpは購買伝票の値引・注釈・改ページ行（PurchaseSlipEnum.ItemCategoryと同じ値）
+            /// </summary>
+            [EnumDisplayName("NP")]
+            NP = (int)PurchaseSlipEnum.ItemCategory.Discount,
+
+            [EnumDisplayName("NPNP")]
+            NPNP = (int)PurchaseSlipEnum.ItemCategory.Annotation,
+
+            [EnumDisplayName("NPExp")]
+            NPExp = (int)PurchaseSlipEnum.ItemCategory.PageBreak,
+
+            /// <summary>
+            /// 見出行（7～11）
+            /// </summary>
+            [EnumDisplayName("手入力見出")]
+            手入力見出 = 7,
+
+            [EnumDisplayName("粗利対象外")]
+            粗利対象外 = 8,
+
+            [EnumDisplayName("原価対象外")]
+            原価対象外 = 9,
+
+            [EnumDisplayName("粗利対象見出")]
+            粗利対象見出 = 10,
+
+            [EnumDisplayName("原価対象見出")]
+            原価対象見出 = 11,
+
+            /// <summary>
+            /// 付随経費（交通費の行と同じ12）
+            /// </summary>
+            [EnumDisplayName("不随経費")]
+            不随経費 = 12,
+        }
+
+        /// <summary>
+        /// 表示フラグ（明細のdisplay_flag）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum DisplayFlag
+        {
+            [EnumDisplayName("有効")]
+            有効 = 1,
+        }
+
+        /// <summary>
+        /// 得意先フラグ（取引先のcustomer_flag）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum CustomerFlags
+        {
+            [EnumDisplayName("得意先以外")]
+            isNotCustomer = 0,
+        }
+
+        /// <summary>
+        /// 仕入先フラグ（取引先のsupplier_flag）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum SupplierFlags
+        {
+            [EnumDisplayName("仕入先")]
+            isSupplier = 1,
         }
 
         // 名称検索ダイアログの戻り値（SystemSettingEnum.ReturnTypeと同じ数値）

@@ -90,6 +90,29 @@ namespace PeldeRel.Enums
             BillingUnit
         }
 
+        /// <summary>
+        /// 明細の品名区分（name_type）のうち、消費税・粗利集計で区別する行（ProjectSlipEnum.ItemCategoryと同じ値）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum NameType
+        {
+            // 明細
+            [EnumDisplayName("明細")]
+            EXPENSES = (int)ProjectSlipEnum.ItemCategory.Detail,
+
+            // 見出小計
+            [EnumDisplayName("見出小計")]
+            DETAIL = (int)ProjectSlipEnum.ItemCategory.Subtotal,
+
+            // 値引（差し引く行）
+            [EnumDisplayName("値引")]
+            Header = (int)ProjectSlipEnum.ItemCategory.Discount,
+
+            // 値引後小計
+            [EnumDisplayName("値引後小計")]
+            ACCESSORY = (int)ProjectSlipEnum.ItemCategory.SubtotalAfterDiscount,
+        }
+
         // 仕入時消費税計算区分
         public enum sTaxationUnit
         {
