@@ -11,7 +11,10 @@ public partial class Api
 {
     readonly Store store;
 
-    public Api(Store store) { this.store = store; }
+    /// <summary>The folder whose files are downloaded by name (the launcher's libraries and update packages).</summary>
+    readonly string files;
+
+    public Api(Store store, string files) { this.store = store; this.files = Path.GetFullPath(files); }
 
     /// <summary>One request as the handlers see it.</summary>
     public class Call
@@ -46,12 +49,13 @@ public partial class Api
             return;
         }
 
-        // Files the launcher downloads without signing in (<base>/System.IO.Compression.dll, …) are
-        // served from the files folder beside the program when they are there.
-        if (call.Method == "GET" && call.Seg.Length == 1 && Path.HasExtension(call.Seg[0]))
+        // Files the launcher downloads without signing in (<base>/System.IO.Compression.dll,
+        // <base>/<application_path> of a version, …) are served as they are from the files folder;
+        // a path ending in a file name is a file, 404 when the folder does not hold it.
+        if (call.Method == "GET" && call.Seg.Length > 0 && Path.HasExtension(call.Seg[^1]))
         {
-            var file = Path.Combine(AppContext.BaseDirectory, "files", Path.GetFileName(call.Seg[0]));
-            if (File.Exists(file))
+            var file = Path.GetFullPath(Path.Combine(files, Path.Combine(call.Seg)));
+            if (file.StartsWith(files + Path.DirectorySeparatorChar) && File.Exists(file))
             {
                 http.Response.ContentType = "application/octet-stream";
                 await http.Response.SendFileAsync(file);

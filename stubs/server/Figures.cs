@@ -21,10 +21,11 @@ public partial class Api
 
     IEnumerable<JsonObject> SlipHeaders(Call call, SlipKind k, int type) => Scoped(call, k.Headers).Where(h => Store.Num(h["slip_type"]) == type);
 
+    /// <summary>The month after the own company's closing month (receivable_cclosing_month, 4 when unset), as the budget screen counts the year.</summary>
     int FiscalStartMonth(Call call)
     {
-        var m = (int)Store.Dec(Scoped(call, "m_own_companies").FirstOrDefault()?["fiscal_year_start_month"]);
-        return m is >= 1 and <= 12 ? m : 4;
+        var m = (int)Store.Dec(Scoped(call, "m_own_companies").FirstOrDefault()?["receivable_cclosing_month"]);
+        return (m is >= 1 and <= 12 ? m : 4) % 12 + 1;
     }
 
     DateTime TermStart(Call call, DateTime day)

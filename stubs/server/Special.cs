@@ -150,6 +150,7 @@ public partial class Api
         }
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
+        if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
@@ -322,17 +323,28 @@ public partial class Api
     }
 
     /// <summary>
-    /// password_reminder (POST): with the answers to the user's secret questions right, a temporary
-    /// password is issued (wrk_password, valid for the service setting's temporary_password_limit
-    /// hours) and its mail kept in t_password_reissue_mails; wrong answers are refused (E0012).
+    /// password_reminder (POST): with the answers sent right (the launcher asks two of the user's
+    /// secret questions and sends only the answers given; a user without questions sends none), a
+    /// temporary password is issued (wrk_password, valid for the service setting's
+    /// temporary_password_limit hours) and its mail kept in t_password_reissue_mails; a wrong answer,
+    /// or fewer answers than questions asked, is refused (E0012).
     /// </summary>
     (int, JsonNode) Reissue(Call call)
     {
         var user = UserByLoginId(B(call, "login_id"));
         if (user == null) return (404, Error("E0010", "ログインＩＤが違います。"));
+        var questions = Enumerable.Range(1, 3).Count(i => user["secret_question_" + i] != null);
+        var answered = 0;
         for (int i = 1; i <= 3; i++)
-            if (user["secret_question_" + i] != null && Store.Text(user["secret_answer_" + i]) != B(call, "secret_answer_" + i))
+        {
+            var answer = B(call, "secret_answer_" + i);
+            if (answer == null) continue;
+            if (user["secret_question_" + i] == null || Store.Text(user["secret_answer_" + i]) != answer)
                 return (422, Error("E0012", "秘密の質問の答えが違います。"));
+            answered++;
+        }
+        if (answered < Math.Min(questions, 2))
+            return (422, Error("E0012", "秘密の質問の答えが違います。"));
         var hours = (int)(Store.Num(store.Table("m_service_settings").FirstOrDefault()?["temporary_password_limit"]) ?? 24);
         var temporary = Guid.NewGuid().ToString("N")[..8];
         var limit = DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss");
@@ -348,6 +360,33 @@ public partial class Api
             ["created_at"] = Store.Now(),
         });
         return Ok(new JsonObject { ["login_id"] = user["login_id"]!.DeepClone(), ["wrk_password_limit"] = limit });
+    }
+
+    /// <summary>
+    /// m_own_company_file_management (POST, multipart): name_value and, when sent, the uploaded file
+    /// (upload_file, read as upload_base64 and upload_name) kept as file_name, file_name_base64 and
+    /// its place file_path; answers the record without the file's content.
+    /// </summary>
+    (int, JsonNode) OwnCompanyFile(Call call, string id)
+    {
+        const string table = "m_own_company_file_management";
+        var body = call.Body as JsonObject ?? new JsonObject();
+        if (id != null && Find(call, table, id) == null) return NotFound();
+        var rec = new JsonObject { ["name_value"] = body["name_value"]?.DeepClone() };
+        var saved = Save(call, table, rec, id);
+        if (body["upload_base64"] is JsonNode content)
+        {
+            var name = Store.Text(body["upload_name"]);
+            rec = new JsonObject
+            {
+                ["file_name"] = name,
+                ["file_name_base64"] = content.DeepClone(),
+                ["file_path"] = $"{table}/{Store.Text(saved["id"])}/{name}",
+            };
+            saved = Save(call, table, rec, Store.Text(saved["id"]));
+        }
+        saved.Remove("file_name_base64");
+        return Ok(saved);
     }
 
     /// <summary>m_product_price_matrixes: the price matrices saved with the products (m_product_price_matrix), by m_product_id.</summary>
