@@ -151,6 +151,7 @@ public partial class Api
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
         if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
@@ -387,6 +388,17 @@ public partial class Api
         }
         saved.Remove("file_name_base64");
         return Ok(saved);
+    }
+
+    /// <summary>m_own_company_staffs (list or one): each staff with its department (m_department_id) as department.</summary>
+    (int, JsonNode) StaffsWithDepartment(Call call)
+    {
+        var (status, answer) = Generic(call);
+        var rows = answer is JsonObject list && list["rows"] is JsonArray a ? a.OfType<JsonObject>()
+            : answer is JsonObject one && status == 200 ? new[] { one } : Enumerable.Empty<JsonObject>();
+        foreach (var staff in rows)
+            staff["department"] = Find(call, "m_departments", Store.Text(staff["m_department_id"])) is JsonObject d ? Store.Clone(d) : null;
+        return (status, answer);
     }
 
     /// <summary>m_product_price_matrixes: the price matrices saved with the products (m_product_price_matrix), by m_product_id.</summary>
