@@ -80,7 +80,7 @@ public partial class Api
                     {
                         ["budget_type"] = budgetType,
                         ["budget_id"] = call.User["budget_id"]?.DeepClone(),
-                        ["budget_name"] = Store.Text(Scoped(call, "m_own_companies").FirstOrDefault()?["own_company_name"]),
+                        ["budget_name"] = Store.Text(Scoped(call, "m_own_companies").FirstOrDefault()?["company_name_1"]),
                         ["budget_disp"] = budgetType == null ? "自社" : budgetType,
                         ["m_login_users"] = Me(call),
                         ["s_loging_users2"] = Array(Scoped(call, "s_loging_users").Where(r => Store.Num(r["m_login_user_id"]) == call.UserId).TakeLast(2)),

@@ -68,8 +68,8 @@ public partial class Api
             case ("POST", "etc/action_log"): return Ok(Save(call, "t_action_logs", call.Body as JsonObject ?? new JsonObject(), null));
             case ("POST", "m_option_settings"): return OptionSettings(call);
 
-            case ("GET", "m_own_companies"):
-                return Scoped(call, "m_own_companies").FirstOrDefault() is JsonObject own ? Ok(Store.Clone(own)) : Ok(new JsonArray());
+            case ("GET", "m_own_companies"): return OwnCompany(call);
+            case ("GET", "m_bank_accounts"): return Ok(ListAnswer(Scoped(call, "m_bank_accounts").Select(a => WithBank(call, a)), call.Query));
             case ("GET", "m_suppliers/get_closing_dates"): return ClosingDates(call);
             case ("GET", "m_product_price_matrixes"): return PriceMatrixes(call);
             case ("DELETE", "t_deposits"):
@@ -150,6 +150,8 @@ public partial class Api
         }
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
+        if (s[0] == "m_own_companies" && s.Length <= 2 && m == "POST" && call.Body is JsonObject company)
+            return SaveOwnCompany(call, company, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
@@ -387,6 +389,58 @@ public partial class Api
             saved = Save(call, table, rec, Store.Text(saved["id"]));
         }
         saved.Remove("file_name_base64");
+        return Ok(saved);
+    }
+
+    /// <summary>A bank account with its bank (m_bank_id) as m_bank.</summary>
+    JsonObject WithBank(Call call, JsonObject account)
+    {
+        var a = Store.Clone(account);
+        a["m_bank"] = Find(call, "m_banks", Store.Text(a["m_bank_id"])) is JsonObject bank ? Store.Clone(bank) : null;
+        return a;
+    }
+
+    /// <summary>
+    /// m_own_companies (GET): the contract's own company with its bank accounts (those of no
+    /// department) and its files (without their content); "[]" when there is none.
+    /// </summary>
+    (int, JsonNode) OwnCompany(Call call)
+    {
+        if (Scoped(call, "m_own_companies").FirstOrDefault() is not JsonObject stored) return Ok(new JsonArray());
+        var own = Store.Clone(stored);
+        own["m_bank_accounts"] = Array(Scoped(call, "m_bank_accounts").Where(a => a["m_department_id"] == null).Select(a => WithBank(call, a)));
+        var files = Array(Scoped(call, "m_own_company_file_management"));
+        foreach (var f in files.OfType<JsonObject>()) f.Remove("file_name_base64");
+        own["m_own_file_management"] = files;
+        return Ok(own);
+    }
+
+    /// <summary>
+    /// m_own_companies (POST, multipart): the own company saved, and its bank accounts 1–3 from the
+    /// fields bank_account_code{n}, bank_account_type{n}, m_bank_id{n}, deposit_type{n},
+    /// bank_account_name{n} and bank_account_number{n} (one account per code).
+    /// </summary>
+    (int, JsonNode) SaveOwnCompany(Call call, JsonObject body, string id)
+    {
+        if (id != null && Find(call, "m_own_companies", id) == null) return NotFound();
+        var saved = Save(call, "m_own_companies", body, id);
+        for (int n = 1; n <= 3; n++)
+        {
+            var code = B(call, "bank_account_code" + n);
+            if (string.IsNullOrEmpty(code)) continue;
+            var account = new JsonObject
+            {
+                ["bank_account_code"] = code,
+                ["bank_account_type"] = B(call, "bank_account_type" + n),
+                ["m_bank_id"] = B(call, "m_bank_id" + n) is string bank && bank != "" ? bank : null,
+                ["deposit_type"] = B(call, "deposit_type" + n) is string dep && dep != "" ? dep : null,
+                ["bank_account_name"] = B(call, "bank_account_name" + n),
+                ["bank_account_number"] = B(call, "bank_account_number" + n),
+                ["m_department_id"] = null,
+            };
+            var existing = Scoped(call, "m_bank_accounts").FirstOrDefault(a => a["m_department_id"] == null && Same(a["bank_account_code"], code));
+            Save(call, "m_bank_accounts", account, Store.Text(existing?["id"]));
+        }
         return Ok(saved);
     }
 
