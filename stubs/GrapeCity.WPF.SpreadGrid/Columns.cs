@@ -1,4 +1,4 @@
-// Stand-in for GrapeCity SpreadGrid for WPF (GrapeCity.WPF.SpreadGrid): columns, the column collection
+// Stand-in for GrapeCity SpreadGrid for WPF (GrapeCity.WPF.SpreadGrid): columns, the column collection, the grid area
 // and the column header.
 using System.Collections;
 using System.Collections.Generic;
@@ -129,9 +129,18 @@ namespace GrapeCity.Windows.SpreadGrid
     }
 
     /// <summary>
+    /// グリッドの領域（列ヘッダなど）
+    /// </summary>
+    public abstract class SpreadGridArea
+    {
+        /// <summary>領域の row 行目、column 列目のセル</summary>
+        public abstract Cell this[int row, int column] { get; }
+    }
+
+    /// <summary>
     /// 列ヘッダ
     /// </summary>
-    public class ColumnHeader
+    public class ColumnHeader : SpreadGridArea
     {
         private readonly GcSpreadGrid _grid;
         private readonly Dictionary<Column, Dictionary<int, Cell>> _cells = new Dictionary<Column, Dictionary<int, Cell>>();
@@ -144,7 +153,7 @@ namespace GrapeCity.Windows.SpreadGrid
         public bool IsVisible { get; set; } = true;
 
         /// <summary>列ヘッダの row 行目、column 列目のセル</summary>
-        public Cell this[int row, int column]
+        public override Cell this[int row, int column]
         {
             get
             {

@@ -133,6 +133,8 @@ namespace GrapeCity.Windows.SpreadGrid
 
         public Cell this[int row, int column] => Rows[row].GetCell(column);
 
+        public Cell this[int row, string columnName] => this[row, ColumnIndexOf(columnName)];
+
         public Cell this[CellPosition position] => Rows[position.Row].GetCell(ColumnIndexOf(position));
 
         #endregion

@@ -15,15 +15,23 @@ using System.Windows.Input;
 namespace PeldeRel.ViewModels {
     public partial class C_2_7_4ViewModel : C_2ViewModel {
 
-        public t_project_slip_details parent_t_project_slip_detail { get; set; }
+        public t_project_slip_details parent_t_project_slip_detail {
+            get { return _parent_t_project_slip_detail; }
+            set { _parent_t_project_slip_detail = value; RaisePropertyChanged("parent_t_project_slip_detail"); }
+        }
 
-        public List<t_project_slip_details> disp_project_slip_cost_input_details { get; set; }
+        public List<t_project_slip_details> disp_project_slip_cost_input_details {
+            get { return _disp_project_slip_cost_input_details; }
+            set { _disp_project_slip_cost_input_details = value; RaisePropertyChanged("disp_project_slip_cost_input_details"); }
+        }
 
         public bool Recalculation_IsChecked {
-            get; set;
+            get { return _recalculation_IsChecked; }
+            set { _recalculation_IsChecked = value; RaisePropertyChanged("Recalculation_IsChecked"); }
         }
         public bool RememberCostProfitSettings_IsChecked {
-            get; set;
+            get { return _rememberCostProfitSettings_IsChecked; }
+            set { _rememberCostProfitSettings_IsChecked = value; RaisePropertyChanged("RememberCostProfitSettings_IsChecked"); }
         }
 
         public override void setProducts(t_project_slip_details row, m_products model, bool isClear = false)
