@@ -1,3 +1,4 @@
+using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Infrastructures;
 using PeldeRel.Models;
