@@ -12,6 +12,10 @@ public partial class Api
     public class ClosingKind
     {
         public string Summaries, DateKey, ClosingDayKey, PartyFlag, LinkKey, NoKey, Money, MoneyDateKey, Monthly;
+        /// <summary>A summary's amounts as the client's models name them: the last closing's amount, the money since, the slips (without and with tax), the amount now, and its issue.</summary>
+        public string PreviousKey, MoneyKey, SlipKey, SlipTaxIncludedKey, CurrentKey, IssueFlagKey, IssueDateKey;
+        /// <summary>A monthly row's amounts as the client's models name them: the balance, the month's money, slips and tax.</summary>
+        public string MonthlyBalanceKey, MonthlyMoneyKey, MonthlySlipKey;
         /// <summary>The slips closed: project invoices (billing) or purchase slips (payment).</summary>
         public SlipKind Slips => SlipType == 5 ? Project : Purchase;
         public int SlipType, NumberingType, ConfirmationType;
@@ -22,6 +26,9 @@ public partial class Api
         Summaries = "t_billing_summaries", DateKey = "billing_closing_date", ClosingDayKey = "c_closing_date1", PartyFlag = "customer_flag",
         LinkKey = "t_billing_summary_id", NoKey = "billing_no", Money = "t_deposits", MoneyDateKey = "deposit_date",
         Monthly = "t_accounts_receivable_summaries", SlipType = 5, NumberingType = 7, ConfirmationType = 2,
+        PreviousKey = "last_billing_amount", MoneyKey = "payment_amount", SlipKey = "total_amount", SlipTaxIncludedKey = "total_amount_tax_included",
+        CurrentKey = "billing_amount", IssueFlagKey = "billing_issue_flag", IssueDateKey = "billing_issue_date",
+        MonthlyBalanceKey = "current_accounts_receivable_amount", MonthlyMoneyKey = "current_month_deposit_amount", MonthlySlipKey = "current_month_sales_amount",
     };
 
     static readonly ClosingKind Payment = new()
@@ -29,6 +36,9 @@ public partial class Api
         Summaries = "t_payment_summaries", DateKey = "payment_closing_date", ClosingDayKey = "s_closing_date", PartyFlag = "supplier_flag",
         LinkKey = "t_payment_summary_id", NoKey = "payment_no", Money = "t_payment_lumps", MoneyDateKey = "payment_date",
         Monthly = "t_accounts_payable_summaries", SlipType = 14, NumberingType = 8, ConfirmationType = 3,
+        PreviousKey = "last_payment_amount", MoneyKey = "current_withdrawal_amount", SlipKey = "current_stocking_amount", SlipTaxIncludedKey = "purchase_sum",
+        CurrentKey = "current_payment_amount", IssueFlagKey = "payment_issue_flag", IssueDateKey = "payment_form_issuing_date",
+        MonthlyBalanceKey = "current_accounts_payable_amount", MonthlyMoneyKey = "current_month_withdrawal_amount", MonthlySlipKey = "current_month_stocking_amount",
     };
 
     static readonly ClosingKind Receivable = Billing;
@@ -58,7 +68,7 @@ public partial class Api
         var since = DateOf(last?[k.DateKey]) ?? DateTime.MinValue;
         var money = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], supplierId) && DateOf(d[k.MoneyDateKey]) is DateTime dd && dd > since && dd <= upTo).Sum(Amount);
         var open = SlipsOf(call, k, supplierId).Where(h => h[k.LinkKey] == null && !Same(h[k.Slips.BaseKey], exceptBaseId)).Sum(SlipTotal);
-        return Store.Dec(last?["current_amount"]) - money + open;
+        return Store.Dec(last?[k.CurrentKey]) - money + open;
     }
 
     /// <summary>The answer of a closing or cancel run.</summary>
@@ -92,7 +102,7 @@ public partial class Api
                 && (onlyBases == null || onlyBases.Contains(Store.Text(h[k.Slips.BaseKey])))).ToList();
             var last = summaries.OrderBy(r => DateOf(r[k.DateKey])).LastOrDefault();
             var since = DateOf(last?[k.DateKey]) ?? DateTime.MinValue;
-            var previous = Store.Dec(last?["current_amount"]);
+            var previous = Store.Dec(last?[k.CurrentKey]);
             var money = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], supplierId) && DateOf(d[k.MoneyDateKey]) is DateTime dd && dd.Date > since.Date && dd.Date <= date.Date).Sum(Amount);
             var amount = slips.Sum(h => Store.Dec(h["total_amount"]));
             var tax = slips.Sum(Tax);
@@ -105,14 +115,15 @@ public partial class Api
                 [k.DateKey] = Day(date),
                 [k.NoKey] = number is JsonObject o ? o["number"]!.DeepClone() : null,
                 ["closing_kubun"] = onlyBases == null ? 1 : 2,
-                ["previous_amount"] = previous,
-                ["money_amount"] = money,
-                ["carried_forward_amount"] = previous - money,
-                ["slip_amount"] = amount,
+                [k.PreviousKey] = previous,
+                [k.MoneyKey] = money,
+                ["brought_forward_amount"] = previous - money,
+                [k.SlipKey] = amount,
                 ["tax_amount"] = tax,
-                ["current_amount"] = previous - money + amount + tax,
+                [k.SlipTaxIncludedKey] = amount + tax,
+                [k.CurrentKey] = previous - money + amount + tax,
                 ["slip_count"] = slips.Count,
-                ["issue_flag"] = 0,
+                [k.IssueFlagKey] = 0,
             }, null);
             foreach (var h in slips)
             {
@@ -197,6 +208,7 @@ public partial class Api
             if (closed && atDate == null) continue;
             if (!closed && date.HasValue && ClosingDateFor(date.Value, (int)Store.Dec(sup[k.ClosingDayKey])) != date.Value.Date) continue;
             var row = closed ? Store.Clone(atDate) : new JsonObject { ["id"] = sup["id"]!.DeepClone() };
+            if (closed) row[k.Summaries + "_id"] = atDate["id"]!.DeepClone();
             row["m_supplier_id"] = sup["id"]!.DeepClone();
             row["supplier_cd"] = sup["supplier_cd"]?.DeepClone();
             row["supplier_name"] = sup["supplier_name"]?.DeepClone();
@@ -271,9 +283,10 @@ public partial class Api
         return Ok(d);
     }
 
-    /// <summary>v_receivable_latest / v_payable_latest: each party's latest monthly closing row.</summary>
+    /// <summary>v_receivable_latest / v_payable_latest: each party's latest monthly closing row, its month as confirmed_date.</summary>
     (int, JsonNode) Latest(Call call, ClosingKind k) => Ok(ListAnswer(Scoped(call, k.Monthly)
-        .GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => g.OrderBy(r => DateOf(r["closing_date"])).Last()), call.Query));
+        .GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => g.OrderBy(r => DateOf(r["current_closing_date"])).Last())
+        .Select(r => { var o = Store.Clone(r); o["confirmed_date"] = r["current_closing_date"]?.DeepClone(); return o; }), call.Query));
 
     /// <summary>
     /// The closed slips with their base, party and summary (t_billing_summaries_id, the closing date,
@@ -281,7 +294,6 @@ public partial class Api
     /// </summary>
     List<JsonObject> ClosedSlipRows(Call call, ClosingKind k, bool oneOffOnly)
     {
-        var side = k == Billing ? "billing" : "payment";
         var rows = new List<JsonObject>();
         foreach (var h in Scoped(call, k.Slips.Headers).Where(h => Store.Num(h["slip_type"]) == k.SlipType && h[k.LinkKey] != null))
         {
@@ -295,7 +307,7 @@ public partial class Api
             row[k.DateKey] = summary[k.DateKey]?.DeepClone();
             row["supplier_cd"] = summary["supplier_cd"]?.DeepClone();
             row["supplier_name"] = summary["supplier_name"]?.DeepClone();
-            row[side + "_amount"] = SlipTotal(h);
+            row[k.CurrentKey] = SlipTotal(h);
             row[k == Billing ? "sales_date" : "purchase_date"] = h["slip_date"]?.DeepClone();
             row["existence_flag"] = 1;
             rows.Add(row);
@@ -310,8 +322,8 @@ public partial class Api
         var done = new JsonArray();
         foreach (var r in Scoped(call, k.Summaries).Where(r => ids.Contains(Store.Text(r["id"]))))
         {
-            r["issue_flag"] = 1;
-            r["issued_at"] = Store.Now();
+            r[k.IssueFlagKey] = 1;
+            r[k.IssueDateKey] = Store.Now();
             done.Add(Store.Clone(r));
         }
         return Ok(done);
@@ -398,9 +410,9 @@ public partial class Api
         {
             var id = Store.Text(sup["id"]);
             var ofMonth = SummariesOf(call, k, id).Where(r => DateOf(r[k.DateKey]) is DateTime d && d.Date >= from && d.Date <= month).ToList();
-            var previous = Scoped(call, k.Monthly).Where(r => Same(r["m_supplier_id"], id)).OrderBy(r => DateOf(r["closing_date"])).LastOrDefault();
-            var prevBalance = Store.Dec(previous?["current_balance"]);
-            var slips = ofMonth.Sum(r => Store.Dec(r["slip_amount"]));
+            var previous = Scoped(call, k.Monthly).Where(r => Same(r["m_supplier_id"], id)).OrderBy(r => DateOf(r["current_closing_date"])).LastOrDefault();
+            var prevBalance = Store.Dec(previous?[k.MonthlyBalanceKey]);
+            var slips = ofMonth.Sum(r => Store.Dec(r[k.SlipKey]));
             var tax = ofMonth.Sum(r => Store.Dec(r["tax_amount"]));
             var money = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], id) && DateOf(d[k.MoneyDateKey]) is DateTime dd && dd.Date >= from && dd.Date <= month).Sum(Amount);
             var row = Save(call, k.Monthly, new JsonObject
@@ -408,12 +420,12 @@ public partial class Api
                 ["m_supplier_id"] = sup["id"]!.DeepClone(),
                 ["supplier_cd"] = sup["supplier_cd"]?.DeepClone(),
                 ["supplier_name"] = sup["supplier_name"]?.DeepClone(),
-                ["closing_date"] = Day(month),
+                ["current_closing_date"] = Day(month),
                 ["previous_balance"] = prevBalance,
-                ["slip_amount"] = slips,
-                ["tax_amount"] = tax,
-                ["money_amount"] = money,
-                ["current_balance"] = prevBalance + slips + tax - money,
+                [k.MonthlySlipKey] = slips,
+                ["current_month_tax"] = tax,
+                [k.MonthlyMoneyKey] = money,
+                [k.MonthlyBalanceKey] = prevBalance + slips + tax - money,
             }, null);
             ids.Add((int)Store.Dec(row["id"]));
             ok++;
@@ -428,7 +440,7 @@ public partial class Api
         var month = MonthEnd(ParseDate(B(call, "current_closing_date") ?? "") ?? throw new ApiError(422, "E0022", "締年月の指定が不足しています。"));
         var (status, answer) = CanCancelMonthly(call, k, month);
         if (status != 200) return RunResult(0, new List<string> { Store.Text(answer["message"]) }, new List<int>());
-        var rows = Scoped(call, k.Monthly).Where(r => DateOf(r["closing_date"])?.Date == month).ToList();
+        var rows = Scoped(call, k.Monthly).Where(r => DateOf(r["current_closing_date"])?.Date == month).ToList();
         foreach (var r in rows) store.Table(k.Monthly).Remove(r);
         store.Table("t_confirmation_processes").RemoveAll(r => Store.Num(r["confirmation_processes_type"]) == k.ConfirmationType && DateOf(r["closing_date"])?.Date == month && Scoped(call, "t_confirmation_processes").Contains(r));
         return RunResult(rows.Count, new List<string>(), rows.Select(r => (int)Store.Dec(r["id"])).ToList());

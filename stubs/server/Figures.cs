@@ -108,14 +108,14 @@ public partial class Api
                     var now = In(billing, Billing.DateKey, thisMonth, nextMonth).ToList();
                     return Ok(new JsonObject
                     {
-                        ["last_total_amount_tax_sum"] = Sum(last, "slip_amount"),
-                        ["last_total_amount_tax_included_sum"] = Sum(last, "slip_amount") + Sum(last, "tax_amount"),
+                        ["last_total_amount_tax_sum"] = Sum(last, Billing.SlipKey),
+                        ["last_total_amount_tax_included_sum"] = Sum(last, Billing.SlipTaxIncludedKey),
                         ["last_t_billing_summaries_count"] = last.Count,
-                        ["this_total_amount_tax_sum"] = Sum(now, "slip_amount"),
-                        ["this_total_amount_tax_included_sum"] = Sum(now, "slip_amount") + Sum(now, "tax_amount"),
+                        ["this_total_amount_tax_sum"] = Sum(now, Billing.SlipKey),
+                        ["this_total_amount_tax_included_sum"] = Sum(now, Billing.SlipTaxIncludedKey),
                         ["this_t_billing_summaries_count"] = now.Count,
-                        ["last_total_current_billing_amount_sum"] = Sum(last, "current_amount"),
-                        ["last_unissued_billing_count"] = last.Count(r => Store.Text(r["issue_flag"]) != "1"),
+                        ["last_total_current_billing_amount_sum"] = Sum(last, Billing.CurrentKey),
+                        ["last_unissued_billing_count"] = last.Count(r => Store.Text(r[Billing.IssueFlagKey]) != "1"),
                     });
                 }
             case "order/payment":
@@ -131,8 +131,8 @@ public partial class Api
                         ["this_month_total_amount_tax_sum"] = Sum(now, "total_amount"),
                         ["this_total_amount_tax_included_sum"] = Sum(now, "total_amount_tax_included"),
                         ["this_t_purchase_slip_purchase_headers_count"] = now.Count,
-                        ["last_total_current_payment_amount_sum"] = Sum(lastPay, "current_amount"),
-                        ["last_unissued_payment_count"] = lastPay.Count(r => Store.Text(r["issue_flag"]) != "1"),
+                        ["last_total_current_payment_amount_sum"] = Sum(lastPay, Payment.CurrentKey),
+                        ["last_unissued_payment_count"] = lastPay.Count(r => Store.Text(r[Payment.IssueFlagKey]) != "1"),
                     });
                 }
             case "order/order":
@@ -179,10 +179,10 @@ public partial class Api
                     var k = what.EndsWith("receivable") ? Receivable : Payable;
                     var side = what.EndsWith("receivable") ? "receivable" : "payable";
                     var closed = LastConfirmed(call, k.ConfirmationType);
-                    var rows = Scoped(call, k.Monthly).Where(r => closed.HasValue && DateOf(r["closing_date"])?.Date == closed.Value.Date);
+                    var rows = Scoped(call, k.Monthly).Where(r => closed.HasValue && DateOf(r["current_closing_date"])?.Date == closed.Value.Date);
                     return Ok(new JsonObject
                     {
-                        [$"current_accounts_{side}_amount_sum"] = Sum(rows, "current_balance"),
+                        [$"current_accounts_{side}_amount_sum"] = Sum(rows, k.MonthlyBalanceKey),
                         [$"current_accounts_{side}_closing_date"] = closed.HasValue ? Day(closed.Value) : null,
                     });
                 }
@@ -416,6 +416,9 @@ public partial class Api
             var existing = key == null ? null : Scoped(call, table).FirstOrDefault(r => Same(r[key], Store.Text(rec[key])));
             var copy = Store.Clone(rec);
             copy.Remove("id");
+            // Balances and rates name their party by supplier_cd; the closings find it by m_supplier_id.
+            if (table != "m_suppliers" && copy["m_supplier_id"] == null && Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], Store.Text(copy["supplier_cd"]))) is JsonObject party)
+                copy["m_supplier_id"] = party["id"]!.DeepClone();
             Save(call, table, copy, Store.Text(existing?["id"]));
             count++;
         }
