@@ -414,7 +414,12 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private void SetCostInputHeader()
         {
-            var rows = disp_project_slip_cost_input_details ?? new List<t_project_slip_details>();
+            // 表示前（画面起動時）は原価明細一覧の同じ原価キーの明細から集計する
+            IEnumerable<t_project_slip_details> rows = disp_project_slip_cost_input_details;
+            if (disp_project_slip_cost_input_details.Count == 0)
+            {
+                rows = project_slip_cost_input_details.Where(w => w.cost_input_key == parent_t_project_slip_detail.cost_input_key);
+            }
             cost_detail_total1 = rows.Where(w => w.tab_id == 1).Sum(s => s.amount ?? 0);
             cost_detail_total2 = rows.Where(w => w.tab_id == 2).Sum(s => s.amount ?? 0);
             cost_detail_total3 = rows.Where(w => w.tab_id == 3).Sum(s => s.amount ?? 0);
