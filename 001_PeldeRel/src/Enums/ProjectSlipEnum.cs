@@ -146,6 +146,12 @@ namespace PeldeRel.Enums
 
             [EnumDisplayName("売上")]
             Ceeds = 5,
+
+            /// <summary>
+            /// 検索条件の全て（状態で絞らない。Waittingと同じ0）
+            /// </summary>
+            [EnumDisplayName("")]
+            All = Waitting,
         }
         
         /// <summary>

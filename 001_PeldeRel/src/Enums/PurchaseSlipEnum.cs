@@ -56,6 +56,31 @@ namespace PeldeRel.Enums
 
             [EnumDisplayName("仕入")]
             Purchasing = 4,
+
+            /// <summary>
+            /// 購買一覧の状態チェックボックス（発注済・発注完了・発注破棄・仕入完了）に対応する別名。
+            /// 表示名は元の値と同じ。
+            /// </summary>
+            [EnumDisplayName("発注")]
+            発注済 = Order,
+
+            [EnumDisplayName("発注済")]
+            発注完了 = Ordered,
+
+            [EnumDisplayName("発注破棄")]
+            発注破棄 = Discard,
+
+            [EnumDisplayName("仕入")]
+            仕入完了 = Purchasing,
+
+            /// <summary>
+            /// 設定されている状態の最小値・最大値（コピーできる伝票の状態）
+            /// </summary>
+            [EnumDisplayName("発注")]
+            MIN_STATUS = Order,
+
+            [EnumDisplayName("仕入")]
+            MAX_STATUS = Purchasing,
         }
     }
 }

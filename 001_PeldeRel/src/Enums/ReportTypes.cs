@@ -206,5 +206,10 @@ namespace PeldeRel.Enums
         /// </summary>
         [EnumDisplayNameAttribute("取引先一覧")]
         Y_2_1_1SupplierListReport,
+        /// <summary>
+        /// Appended at the end so the numbers of the members above do not move.
+        /// </summary>
+        [EnumDisplayNameAttribute("請求書送付状")]
+        E_2SubmissionBillReport,
     }
 }

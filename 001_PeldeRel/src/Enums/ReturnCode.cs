@@ -27,6 +27,10 @@ namespace PeldeRel.Enums
         /// </summary>
         None = -1,
         /// <summary>
+        /// 結果なし（Noneの別名）
+        /// </summary>
+        結果なし = None,
+        /// <summary>
         /// NG
         /// </summary>
         NG = -2,

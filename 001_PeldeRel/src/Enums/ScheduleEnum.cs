@@ -127,6 +127,18 @@ namespace PeldeRel.Enums
         }
 
         /// <summary>
+        /// 工程イベントの状態（Statusと同じ値。1:通常 9:終了）
+        /// </summary>
+        [System.ComponentModel.TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum EventStatus
+        {
+            [EnumDisplayNameAttribute("通常")]
+            ordinary = (int)Status.in_progress,
+            [EnumDisplayNameAttribute("終了")]
+            expired = (int)Status.completed
+        }
+
+        /// <summary>
         /// イベント区分
         /// </summary>
         [System.ComponentModel.TypeConverter(typeof(EnumDisplayNameConverter))]

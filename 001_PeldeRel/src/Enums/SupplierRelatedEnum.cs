@@ -209,6 +209,21 @@ namespace PeldeRel.Enums
             Glimpse
         }
 
+        /// <summary>
+        /// 取引先種別ごとの締・支払の扱い（supplier_type。Typeと同じ値）
+        /// </summary>
+        [TypeConverter(typeof(EnumDisplayNameConverter))]
+        public enum SupplierType
+        {
+            // 継続：締日・支払月・支払日あり
+            [EnumDisplayName("継続")]
+            InOutPay = (int)Type.Continuation,
+
+            // 一見：締なし
+            [EnumDisplayName("一見")]
+            NoPay = (int)Type.Glimpse,
+        }
+
         // 単価掛率
         [TypeConverter(typeof(EnumDisplayNameConverter))]
         public enum UnitPriceDecisionKbn
