@@ -68,8 +68,8 @@ public partial class Api
             case ("POST", "etc/action_log"): return Ok(Save(call, "t_action_logs", call.Body as JsonObject ?? new JsonObject(), null));
             case ("POST", "m_option_settings"): return OptionSettings(call);
 
-            case ("GET", "m_own_companies"):
-                return Scoped(call, "m_own_companies").FirstOrDefault() is JsonObject own ? Ok(Store.Clone(own)) : Ok(new JsonArray());
+            case ("GET", "m_own_companies"): return OwnCompany(call);
+            case ("GET", "m_bank_accounts"): return Ok(ListAnswer(Scoped(call, "m_bank_accounts").Select(a => WithBank(call, a)), call.Query));
             case ("GET", "m_suppliers/get_closing_dates"): return ClosingDates(call);
             case ("GET", "m_product_price_matrixes"): return PriceMatrixes(call);
             case ("DELETE", "t_deposits"):
@@ -150,6 +150,10 @@ public partial class Api
         }
 
         if (s[0] == "m_login_users" && s.Length <= 2) return LoginUsers(call);
+        if (s[0] == "m_own_companies" && s.Length <= 2 && m == "POST" && call.Body is JsonObject company)
+            return SaveOwnCompany(call, company, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
@@ -322,17 +326,28 @@ public partial class Api
     }
 
     /// <summary>
-    /// password_reminder (POST): with the answers to the user's secret questions right, a temporary
-    /// password is issued (wrk_password, valid for the service setting's temporary_password_limit
-    /// hours) and its mail kept in t_password_reissue_mails; wrong answers are refused (E0012).
+    /// password_reminder (POST): with the answers sent right (the launcher asks two of the user's
+    /// secret questions and sends only the answers given; a user without questions sends none), a
+    /// temporary password is issued (wrk_password, valid for the service setting's
+    /// temporary_password_limit hours) and its mail kept in t_password_reissue_mails; a wrong answer,
+    /// or fewer answers than questions asked, is refused (E0012).
     /// </summary>
     (int, JsonNode) Reissue(Call call)
     {
         var user = UserByLoginId(B(call, "login_id"));
         if (user == null) return (404, Error("E0010", "ログインＩＤが違います。"));
+        var questions = Enumerable.Range(1, 3).Count(i => user["secret_question_" + i] != null);
+        var answered = 0;
         for (int i = 1; i <= 3; i++)
-            if (user["secret_question_" + i] != null && Store.Text(user["secret_answer_" + i]) != B(call, "secret_answer_" + i))
+        {
+            var answer = B(call, "secret_answer_" + i);
+            if (answer == null) continue;
+            if (user["secret_question_" + i] == null || Store.Text(user["secret_answer_" + i]) != answer)
                 return (422, Error("E0012", "秘密の質問の答えが違います。"));
+            answered++;
+        }
+        if (answered < Math.Min(questions, 2))
+            return (422, Error("E0012", "秘密の質問の答えが違います。"));
         var hours = (int)(Store.Num(store.Table("m_service_settings").FirstOrDefault()?["temporary_password_limit"]) ?? 24);
         var temporary = Guid.NewGuid().ToString("N")[..8];
         var limit = DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss");
@@ -348,6 +363,96 @@ public partial class Api
             ["created_at"] = Store.Now(),
         });
         return Ok(new JsonObject { ["login_id"] = user["login_id"]!.DeepClone(), ["wrk_password_limit"] = limit });
+    }
+
+    /// <summary>
+    /// m_own_company_file_management (POST, multipart): name_value and, when sent, the uploaded file
+    /// (upload_file, read as upload_base64 and upload_name) kept as file_name, file_name_base64 and
+    /// its place file_path; answers the record without the file's content.
+    /// </summary>
+    (int, JsonNode) OwnCompanyFile(Call call, string id)
+    {
+        const string table = "m_own_company_file_management";
+        var body = call.Body as JsonObject ?? new JsonObject();
+        if (id != null && Find(call, table, id) == null) return NotFound();
+        var rec = new JsonObject { ["name_value"] = body["name_value"]?.DeepClone() };
+        var saved = Save(call, table, rec, id);
+        if (body["upload_base64"] is JsonNode content)
+        {
+            var name = Store.Text(body["upload_name"]);
+            rec = new JsonObject
+            {
+                ["file_name"] = name,
+                ["file_name_base64"] = content.DeepClone(),
+                ["file_path"] = $"{table}/{Store.Text(saved["id"])}/{name}",
+            };
+            saved = Save(call, table, rec, Store.Text(saved["id"]));
+        }
+        saved.Remove("file_name_base64");
+        return Ok(saved);
+    }
+
+    /// <summary>A bank account with its bank (m_bank_id) as m_bank.</summary>
+    JsonObject WithBank(Call call, JsonObject account)
+    {
+        var a = Store.Clone(account);
+        a["m_bank"] = Find(call, "m_banks", Store.Text(a["m_bank_id"])) is JsonObject bank ? Store.Clone(bank) : null;
+        return a;
+    }
+
+    /// <summary>
+    /// m_own_companies (GET): the contract's own company with its bank accounts (those of no
+    /// department) and its files (without their content); "[]" when there is none.
+    /// </summary>
+    (int, JsonNode) OwnCompany(Call call)
+    {
+        if (Scoped(call, "m_own_companies").FirstOrDefault() is not JsonObject stored) return Ok(new JsonArray());
+        var own = Store.Clone(stored);
+        own["m_bank_accounts"] = Array(Scoped(call, "m_bank_accounts").Where(a => a["m_department_id"] == null).Select(a => WithBank(call, a)));
+        var files = Array(Scoped(call, "m_own_company_file_management"));
+        foreach (var f in files.OfType<JsonObject>()) f.Remove("file_name_base64");
+        own["m_own_file_management"] = files;
+        return Ok(own);
+    }
+
+    /// <summary>
+    /// m_own_companies (POST, multipart): the own company saved, and its bank accounts 1–3 from the
+    /// fields bank_account_code{n}, bank_account_type{n}, m_bank_id{n}, deposit_type{n},
+    /// bank_account_name{n} and bank_account_number{n} (one account per code).
+    /// </summary>
+    (int, JsonNode) SaveOwnCompany(Call call, JsonObject body, string id)
+    {
+        if (id != null && Find(call, "m_own_companies", id) == null) return NotFound();
+        var saved = Save(call, "m_own_companies", body, id);
+        for (int n = 1; n <= 3; n++)
+        {
+            var code = B(call, "bank_account_code" + n);
+            if (string.IsNullOrEmpty(code)) continue;
+            var account = new JsonObject
+            {
+                ["bank_account_code"] = code,
+                ["bank_account_type"] = B(call, "bank_account_type" + n),
+                ["m_bank_id"] = B(call, "m_bank_id" + n) is string bank && bank != "" ? bank : null,
+                ["deposit_type"] = B(call, "deposit_type" + n) is string dep && dep != "" ? dep : null,
+                ["bank_account_name"] = B(call, "bank_account_name" + n),
+                ["bank_account_number"] = B(call, "bank_account_number" + n),
+                ["m_department_id"] = null,
+            };
+            var existing = Scoped(call, "m_bank_accounts").FirstOrDefault(a => a["m_department_id"] == null && Same(a["bank_account_code"], code));
+            Save(call, "m_bank_accounts", account, Store.Text(existing?["id"]));
+        }
+        return Ok(saved);
+    }
+
+    /// <summary>m_own_company_staffs (list or one): each staff with its department (m_department_id) as department.</summary>
+    (int, JsonNode) StaffsWithDepartment(Call call)
+    {
+        var (status, answer) = Generic(call);
+        var rows = answer is JsonObject list && list["rows"] is JsonArray a ? a.OfType<JsonObject>()
+            : answer is JsonObject one && status == 200 ? new[] { one } : Enumerable.Empty<JsonObject>();
+        foreach (var staff in rows)
+            staff["department"] = Find(call, "m_departments", Store.Text(staff["m_department_id"])) is JsonObject d ? Store.Clone(d) : null;
+        return (status, answer);
     }
 
     /// <summary>m_product_price_matrixes: the price matrices saved with the products (m_product_price_matrix), by m_product_id.</summary>
