@@ -488,7 +488,7 @@ namespace PeldeRel.ViewModels {
 
                 Messenger.Raise(new TransitionMessage(result, "ResultCommand"));
                 // A dialog that returns no code is treated as Close, so the print path is skipped.
-                ret = result.ReturnModel.ReturnCode ?? SystemSettingEnum.ReturnType.Close;
+                ret = (SystemSettingEnum.ReturnType)(result.ReturnModel.ReturnCode ?? (int)SystemSettingEnum.ReturnType.Close);
             }
 
             if (ret == SystemSettingEnum.ReturnType.Print) {
@@ -498,7 +498,7 @@ namespace PeldeRel.ViewModels {
                     SelectedForm = new KeyValuePair<string, string>("1", EnumDisplayName.GetName(PrintForm.TotalPaymentStandard))
                 }) {
                     Messenger.Raise(new TransitionMessage(printDialog, "PrintCommand"));
-                    ret = printDialog.ReturnModel.ReturnCode ?? SystemSettingEnum.ReturnType.Close;
+                    ret = (SystemSettingEnum.ReturnType)(printDialog.ReturnModel.ReturnCode ?? (int)SystemSettingEnum.ReturnType.Close);
 
                     if (ret == SystemSettingEnum.ReturnType.Execute) {
                         if (printDialog.SelectedForm == null) {
@@ -529,14 +529,14 @@ namespace PeldeRel.ViewModels {
                         }
 
                         Z_6_1ViewModel previewReport = new Z_6_1ViewModel(
-                           formType: viewType,
-                           singleKeyList: _closingResult.id,          //印刷するので一時コードを設定する
-                           myWindow: this,
-                           param: null);
+                           viewType,
+                           _closingResult.id,          //印刷するので一時コードを設定する
+                           this,
+                           null);
                         Messenger.Raise(new TransitionMessage(previewReport, "PreviewCommand"));
 
                         //印刷ボタンをタップした場合
-                        if (previewReport.ReturnModel.ReturnCode == SystemSettingEnum.ReturnType.Print) {
+                        if (previewReport.ReturnModel.ReturnCode == (int)SystemSettingEnum.ReturnType.Print) {
                             var printView = new Z_6_2Window { DataContext = new Z_6_2ViewModel(previewReport) };
                             this.OpenTabWithParam(windowName: "Z_6_2", newTab: printView, isReOpen: false, id: null);
                         }

@@ -244,7 +244,7 @@ namespace PeldeRel.ViewModels
                                 }
                                 // Only ticked rows are sent. Their ids are the account ids that
                                 // are later matched against server error messages.
-                                List<int> exeIdList = DspList.Where(x => x.IsChecked).Select(x => x.id).ToList();
+                                List<int> exeIdList = DspList.Where(x => x.IsChecked).Select(x => x.id.Value).ToList();
                                 if (exeIdList.Count == 0)
                                 {
                                     ShowMessage.ShowErrorMessages(MessageError.E0003, new string[] { "実行対象" });

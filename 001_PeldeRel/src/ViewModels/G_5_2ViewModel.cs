@@ -655,7 +655,7 @@ namespace PeldeRel.ViewModels
                         DataContext = new Z_6_2ViewModel(paramBaseModel)
                     };
 
-                    OpenTabWithParam(nameof(Z_6_2), viewNew);
+                    OpenTabWithParam("Z_6_2", viewNew);
                 }
             }
         }

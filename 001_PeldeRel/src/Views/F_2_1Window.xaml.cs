@@ -17,6 +17,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using static PeldeRel.Tools.SlipTool;
+using t_purchase_slip_order_details = PeldeRel.Models.t_project_slip_details;
+using t_sales_slip_order_details = PeldeRel.Models.t_project_slip_details;
 
 namespace PeldeRel.Views
 {
