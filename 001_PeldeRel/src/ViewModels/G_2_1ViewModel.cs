@@ -529,10 +529,10 @@ namespace PeldeRel.ViewModels {
                         }
 
                         Z_6_1ViewModel previewReport = new Z_6_1ViewModel(
-                           viewType,
-                           _closingResult.id,          //印刷するので一時コードを設定する
-                           this,
-                           null);
+                           formType: viewType,
+                           singleKeyList: _closingResult.id,          //印刷するので一時コードを設定する
+                           myWindow: this,
+                           param: null);
                         Messenger.Raise(new TransitionMessage(previewReport, "PreviewCommand"));
 
                         //印刷ボタンをタップした場合
