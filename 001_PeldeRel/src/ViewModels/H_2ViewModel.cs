@@ -194,7 +194,7 @@ namespace PeldeRel.ViewModels
         }
 
         /// <summary>
-        /// 入力チェック（出金日、支払先、出金額）
+        /// 入力チェック（出金日、支払先）
         /// </summary>
         private List<string> Validate()
         {
@@ -203,8 +203,6 @@ namespace PeldeRel.ViewModels
                 errors.Add(ShowMessage.GetErrorMessage(MessageError.E0001, "出金日"));
             if (PaymentLumps.m_supplier_id == null)
                 errors.Add(ShowMessage.GetErrorMessage(MessageError.E0001, "支払先"));
-            if ((PaymentLumps.withdrawal_total_amount ?? 0) == 0)
-                errors.Add(ShowMessage.GetErrorMessage(MessageError.E0001, "出金額"));
             return errors;
         }
 
