@@ -20,6 +20,11 @@ namespace Infragistics.Documents.Excel
     {
     }
 
+    /// <summary>Options for writing a workbook (the project passes none).</summary>
+    public class WorkbookSaveOptions
+    {
+    }
+
     /// <summary>A workbook: its worksheets, saved to and loaded from .xlsx files.</summary>
     public class Workbook
     {
@@ -60,6 +65,9 @@ namespace Infragistics.Documents.Excel
             EnsureSheet();
             Book.SaveAs(fileName);
         }
+
+        /// <summary>Writes an .xlsx file; the project passes no save options.</summary>
+        public void Save(string fileName, WorkbookSaveOptions saveOptions) => Save(fileName);
 
         public void Save(Stream stream)
         {
