@@ -1,9 +1,8 @@
 using PeldeRel.Enums;
-using PeldeRel.Infrastructures;
 
 namespace PeldeRel.ViewModels
 {
-    public partial class Z_6_1ViewModel : DialogViewModelBase
+    public partial class Z_6_1ViewModel
     {
         /// <summary>
         /// メール送信画面（M_3）の確定時の戻り値
