@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Livet;
+using PeldeRel.Enums;
+using PeldeRel.Helpers;
 
 namespace PeldeRel.Models
 {
@@ -32,6 +34,7 @@ namespace PeldeRel.Models
             {
                 if (_address_1 == value) return;
                 _address_1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -47,6 +50,7 @@ namespace PeldeRel.Models
             {
                 if (_address_2 == value) return;
                 _address_2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -59,6 +63,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_code1 == value) return;
                 _bank_account_code1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -71,6 +76,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_code2 == value) return;
                 _bank_account_code2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -83,6 +89,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_code3 == value) return;
                 _bank_account_code3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -95,6 +102,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_name1 == value) return;
                 _bank_account_name1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -107,6 +115,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_name2 == value) return;
                 _bank_account_name2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -119,6 +128,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_name3 == value) return;
                 _bank_account_name3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -131,6 +141,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_number1 == value) return;
                 _bank_account_number1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -143,6 +154,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_number2 == value) return;
                 _bank_account_number2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -155,6 +167,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_number3 == value) return;
                 _bank_account_number3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -167,6 +180,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_type1 == value) return;
                 _bank_account_type1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -179,6 +193,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_type2 == value) return;
                 _bank_account_type2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -191,6 +206,7 @@ namespace PeldeRel.Models
             {
                 if (_bank_account_type3 == value) return;
                 _bank_account_type3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -206,6 +222,7 @@ namespace PeldeRel.Models
             {
                 if (_department_cd == value) return;
                 _department_cd = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -218,6 +235,7 @@ namespace PeldeRel.Models
             {
                 if (_department_head_name == value) return;
                 _department_head_name = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -233,6 +251,7 @@ namespace PeldeRel.Models
             {
                 if (_department_name == value) return;
                 _department_name = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -245,6 +264,7 @@ namespace PeldeRel.Models
             {
                 if (_department_name_2 == value) return;
                 _department_name_2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -257,6 +277,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_type1 == value) return;
                 _deposit_type1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -269,6 +290,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_type2 == value) return;
                 _deposit_type2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -281,6 +303,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_type3 == value) return;
                 _deposit_type3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -296,6 +319,7 @@ namespace PeldeRel.Models
             {
                 if (_email == value) return;
                 _email = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -311,6 +335,7 @@ namespace PeldeRel.Models
             {
                 if (_fax_number == value) return;
                 _fax_number = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -323,6 +348,7 @@ namespace PeldeRel.Models
             {
                 if (_info_1 == value) return;
                 _info_1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -335,6 +361,7 @@ namespace PeldeRel.Models
             {
                 if (_info_2 == value) return;
                 _info_2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -347,6 +374,7 @@ namespace PeldeRel.Models
             {
                 if (_info_3 == value) return;
                 _info_3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -359,6 +387,7 @@ namespace PeldeRel.Models
             {
                 if (_info_4 == value) return;
                 _info_4 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -371,6 +400,7 @@ namespace PeldeRel.Models
             {
                 if (_info_5 == value) return;
                 _info_5 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -383,6 +413,7 @@ namespace PeldeRel.Models
             {
                 if (_info_6 == value) return;
                 _info_6 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -395,6 +426,19 @@ namespace PeldeRel.Models
             {
                 if (_invoice_number == value) return;
                 _invoice_number = value;
+                _IsChanged = true;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool _IsChanged;
+        public bool IsChanged
+        {
+            get { return _IsChanged; }
+            set
+            {
+                if (_IsChanged == value) return;
+                _IsChanged = value;
                 RaisePropertyChanged();
             }
         }
@@ -422,6 +466,7 @@ namespace PeldeRel.Models
             {
                 if (_m_bank_id1 == value) return;
                 _m_bank_id1 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -434,6 +479,7 @@ namespace PeldeRel.Models
             {
                 if (_m_bank_id2 == value) return;
                 _m_bank_id2 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -446,6 +492,7 @@ namespace PeldeRel.Models
             {
                 if (_m_bank_id3 == value) return;
                 _m_bank_id3 = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -458,6 +505,7 @@ namespace PeldeRel.Models
             {
                 if (_m_prefecture_id == value) return;
                 _m_prefecture_id = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -473,6 +521,7 @@ namespace PeldeRel.Models
             {
                 if (_postal_code == value) return;
                 _postal_code = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -485,6 +534,7 @@ namespace PeldeRel.Models
             {
                 if (_print_address1_flag == value) return;
                 _print_address1_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -497,6 +547,7 @@ namespace PeldeRel.Models
             {
                 if (_print_address2_flag == value) return;
                 _print_address2_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -509,6 +560,7 @@ namespace PeldeRel.Models
             {
                 if (_print_department_head_name_flag == value) return;
                 _print_department_head_name_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -521,6 +573,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info1_flag == value) return;
                 _print_info1_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -533,6 +586,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info2_flag == value) return;
                 _print_info2_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -545,6 +599,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info3_flag == value) return;
                 _print_info3_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -557,6 +612,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info4_flag == value) return;
                 _print_info4_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -569,6 +625,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info5_flag == value) return;
                 _print_info5_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -581,6 +638,7 @@ namespace PeldeRel.Models
             {
                 if (_print_info6_flag == value) return;
                 _print_info6_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -593,6 +651,7 @@ namespace PeldeRel.Models
             {
                 if (_print_invoice_number_flag == value) return;
                 _print_invoice_number_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -605,6 +664,7 @@ namespace PeldeRel.Models
             {
                 if (_print_postal_code_flag == value) return;
                 _print_postal_code_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -617,6 +677,7 @@ namespace PeldeRel.Models
             {
                 if (_print_tel_fax_flag == value) return;
                 _print_tel_fax_flag = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
@@ -632,8 +693,88 @@ namespace PeldeRel.Models
             {
                 if (_tell_number == value) return;
                 _tell_number = value;
+                _IsChanged = true;
                 RaisePropertyChanged();
             }
         }
+
+        private DateTime? _updated_at;
+        /// <summary>
+        /// 更新日時
+        /// </summary>
+        public DateTime? updated_at
+        {
+            get { return _updated_at; }
+            set
+            {
+                if (_updated_at == value) return;
+                _updated_at = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _updated_user;
+        /// <summary>
+        /// 更新者ID
+        /// </summary>
+        public int? updated_user
+        {
+            get { return _updated_user; }
+            set
+            {
+                if (_updated_user == value) return;
+                _updated_user = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        #region バリデーション
+        /// <summary>
+        /// バリデーション（部門コード：必須入力チェック）
+        /// </summary>
+        private string DepartmentCdValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.department_cd))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "部門コード");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// バリデーション（部門名：必須入力チェック）
+        /// </summary>
+        private string DepartmentNameValidation()
+        {
+            if (string.IsNullOrWhiteSpace(this.department_name))
+            {
+                return ShowMessage.GetErrorMessage(MessageError.E0001, "部門名");
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 登録バリデーションが成功かどうか
+        /// </summary>
+        public bool IsRegistValid()
+        {
+            return RegistValid().Count == 0;
+        }
+
+        /// <summary>
+        /// 登録バリデーションリストを返す
+        /// </summary>
+        public List<string> RegistValid()
+        {
+            var rowValidate = new List<string>()
+            {
+                DepartmentCdValidation(),
+                DepartmentNameValidation(),
+            };
+            // 文字列を含まないものを削除して返す
+            rowValidate.RemoveAll(s => s == string.Empty);
+            return rowValidate;
+        }
+        #endregion
     }
 }

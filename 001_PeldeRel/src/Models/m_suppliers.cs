@@ -96,6 +96,18 @@ namespace PeldeRel.Models
             }
         }
 
+        private int? _c_closing_date_flag;
+        public int? c_closing_date_flag
+        {
+            get { return _c_closing_date_flag; }
+            set
+            {
+                if (_c_closing_date_flag == value) return;
+                _c_closing_date_flag = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private int? _c_credit_limit;
         /// <summary>
         /// 請求：与信限度額
@@ -126,8 +138,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private int _c_Invoice_flag;
-        public int c_Invoice_flag
+        private int? _c_Invoice_flag;
+        public int? c_Invoice_flag
         {
             get { return _c_Invoice_flag; }
             set
@@ -194,6 +206,30 @@ namespace PeldeRel.Models
             {
                 if (_c_m_category_name_id4 == value) return;
                 _c_m_category_name_id4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _c_m_own_company_staff_id;
+        public int? c_m_own_company_staff_id
+        {
+            get { return _c_m_own_company_staff_id; }
+            set
+            {
+                if (_c_m_own_company_staff_id == value) return;
+                _c_m_own_company_staff_id = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _c_m_system_name_id;
+        public int? c_m_system_name_id
+        {
+            get { return _c_m_system_name_id; }
+            set
+            {
+                if (_c_m_system_name_id == value) return;
+                _c_m_system_name_id = value;
                 RaisePropertyChanged();
             }
         }
@@ -462,6 +498,18 @@ namespace PeldeRel.Models
             }
         }
 
+        private bool _is_untightened;
+        public bool is_untightened
+        {
+            get { return _is_untightened; }
+            set
+            {
+                if (_is_untightened == value) return;
+                _is_untightened = value;
+                RaisePropertyChanged();
+            }
+        }
+
         private bool _IsChecked;
         /// <summary>
         /// チェックされているかどうか
@@ -527,6 +575,102 @@ namespace PeldeRel.Models
             {
                 if (_last_payment_closing_date == value) return;
                 _last_payment_closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private DateTime? _last_project_slip_invoice_date;
+        public DateTime? last_project_slip_invoice_date
+        {
+            get { return _last_project_slip_invoice_date; }
+            set
+            {
+                if (_last_project_slip_invoice_date == value) return;
+                _last_project_slip_invoice_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_id1;
+        public int? m_client_name_id1
+        {
+            get { return _m_client_name_id1; }
+            set
+            {
+                if (_m_client_name_id1 == value) return;
+                _m_client_name_id1 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_id2;
+        public int? m_client_name_id2
+        {
+            get { return _m_client_name_id2; }
+            set
+            {
+                if (_m_client_name_id2 == value) return;
+                _m_client_name_id2 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_id3;
+        public int? m_client_name_id3
+        {
+            get { return _m_client_name_id3; }
+            set
+            {
+                if (_m_client_name_id3 == value) return;
+                _m_client_name_id3 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_id4;
+        public int? m_client_name_id4
+        {
+            get { return _m_client_name_id4; }
+            set
+            {
+                if (_m_client_name_id4 == value) return;
+                _m_client_name_id4 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_id5;
+        public int? m_client_name_id5
+        {
+            get { return _m_client_name_id5; }
+            set
+            {
+                if (_m_client_name_id5 == value) return;
+                _m_client_name_id5 = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_info;
+        public int? m_client_name_info
+        {
+            get { return _m_client_name_info; }
+            set
+            {
+                if (_m_client_name_info == value) return;
+                _m_client_name_info = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _m_client_name_lank;
+        public int? m_client_name_lank
+        {
+            get { return _m_client_name_lank; }
+            set
+            {
+                if (_m_client_name_lank == value) return;
+                _m_client_name_lank = value;
                 RaisePropertyChanged();
             }
         }
@@ -629,6 +773,18 @@ namespace PeldeRel.Models
             {
                 if (_s_closing_date == value) return;
                 _s_closing_date = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private int? _s_closing_date_flag;
+        public int? s_closing_date_flag
+        {
+            get { return _s_closing_date_flag; }
+            set
+            {
+                if (_s_closing_date_flag == value) return;
+                _s_closing_date_flag = value;
                 RaisePropertyChanged();
             }
         }

@@ -179,8 +179,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _item;
-        public string item
+        private int? _item;
+        public int? item
         {
             get { return _item; }
             set
@@ -536,7 +536,7 @@ namespace PeldeRel.Models
         /// </summary>
         private string ItemValidation()
         {
-            if (string.IsNullOrWhiteSpace(this.item))
+            if (this.item == null)
             {
                 return ShowMessage.GetErrorMessage(MessageError.E0001, "項目");
             }
@@ -571,7 +571,7 @@ namespace PeldeRel.Models
         /// </summary>
         public bool IsBlankLine()
         {
-            return string.IsNullOrEmpty(item)
+            return item == null
                 && string.IsNullOrEmpty(comparing_value_1)
                 && string.IsNullOrEmpty(comparing_value_2)
                 && comparing_value_3 == null

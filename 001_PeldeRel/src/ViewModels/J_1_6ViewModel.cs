@@ -907,5 +907,14 @@ namespace PeldeRel.ViewModels
 			[EnumDisplayName("粗利")]
 			GrossProfit = 2,
 		}
+
+		/// <summary>
+		/// 原価項目の権限（1：使用可、2：参照のみ）
+		/// </summary>
+		public enum enum_cost_item_permission
+		{
+			Use = 1,
+			ReferenceOnly = 2,
+		}
 	}
 }

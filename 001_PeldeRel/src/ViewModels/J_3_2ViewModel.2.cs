@@ -16,6 +16,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using static PeldeRel.Enums.SystemSettingEnum;
 using static PeldeRel.Helpers.ShowMessage;
 using Forms = System.Windows.Forms;
 

@@ -1306,6 +1306,15 @@ namespace PeldeRel.ViewModels
             [EnumDisplayName("自社担当者")]
             Staff
         }
+
+        /// <summary>
+        /// 行種別（0：見出し行、1：明細行）
+        /// </summary>
+        public enum enum_row_type
+        {
+            Header = 0,
+            Data = 1,
+        }
         #endregion
 
         #region 定数

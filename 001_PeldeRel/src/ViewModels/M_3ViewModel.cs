@@ -75,11 +75,11 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 電子保存一覧からのコンストラクタ
         /// </summary>
-        public M_3ViewModel(System.Collections.Generic.List<PeldeRel.Models.t_electric_storages> t_electric_storages_list, bool isVisibilityStandard = true) : base()
+        public M_3ViewModel(System.Collections.Generic.List<PeldeRel.Models.t_electric_storages> t_electric_storages_list, bool blnParam_pdf = true) : base()
         {
             _t_electric_storages_list = t_electric_storages_list;
 
-            if (isVisibilityStandard == false)
+            if (blnParam_pdf == false)
             {
                 // The resend mode changes the title and hides the standard controls.
                 // OpenElectronic re-registers the document only in this mode.

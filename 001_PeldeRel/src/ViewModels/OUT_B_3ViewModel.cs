@@ -264,9 +264,9 @@ namespace PeldeRel.ViewModels
                 // The condition text from ToString is handed over with the export so the sheet
                 // shows the filter that produced the rows.
                 ExportToExcel(parameter,
-                    fileName: title,
-                    condition: Condition.ToString(),
-                    cellExporting: e =>
+                    functionName: title,
+                    header: Condition.ToString(),
+                    OnCellExporting: e =>
                     {
                         var propertyName = e.Field.Name;
                         // Only these two field names get percent format, so 0.1234 is shown as
@@ -281,7 +281,7 @@ namespace PeldeRel.ViewModels
                             e.FormatSettings.FormatString = "#,##0";
                         }
                     },
-                    summaryCellExporting: e =>
+                    OnSummaryCellExporting: e =>
                     {
                         // This handler runs once per summary cell; matching only the first summary
                         // in the collection makes the border loop run once per summary row instead
@@ -317,7 +317,7 @@ namespace PeldeRel.ViewModels
                             }
                         }
                     },
-                    summaryCellExported: e =>
+                    OnSummaryCellExported: e =>
                     {
                         //右寄せ
                         e.CurrentWorksheet.Rows[e.CurrentRowIndex].Cells[e.CurrentColumnIndex].CellFormat.Alignment = HorizontalCellAlignment.Right ;

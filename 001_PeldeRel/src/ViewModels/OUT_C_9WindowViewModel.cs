@@ -639,9 +639,9 @@ namespace PeldeRel.ViewModels
                 parameter,
                 fileName,
                 this.Condition.ToString(),
-                onCellExporting: OnCellExporting,
-                onSummaryCellExporting: OnSummaryCellExporting,
-                onSummaryCellExported: OnSummaryCellExported
+                OnCellExporting: OnCellExporting,
+                OnSummaryCellExporting: OnSummaryCellExporting,
+                OnSummaryCellExported: OnSummaryCellExported
                 );
             }
             catch (Exception ex)

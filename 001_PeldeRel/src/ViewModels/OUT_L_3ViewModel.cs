@@ -318,10 +318,11 @@ namespace PeldeRel.ViewModels
                         = HorizontalCellAlignment.Right;
                 };
 
-                // The null file name and row handler leave those choices to ExportToExcel.
+                // The header-label and cell-exported handlers are left null, so ExportToExcel
+                // keeps its own handling for those.
                 ExportToExcel(parameter, sheetName,
-                    conditionDescriptions, defaultFileName,
-                    cellExported, RowExporting: null, summaryCellExporting, summaryResultCellExported, null);
+                    conditionDescriptions, null,
+                    cellExported, null, summaryCellExporting, summaryResultCellExported, null);
                 #endregion エクセル出力処理
             }
             catch (Exception ex)

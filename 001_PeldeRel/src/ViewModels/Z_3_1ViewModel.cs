@@ -31,6 +31,19 @@ namespace PeldeRel.ViewModels
     /// </summary>
     public class Z_3_1ViewModel : DialogViewModelBase
     {
+        #region 戻り値
+        /// <summary>
+        /// 戻り値
+        /// </summary>
+        public enum ReturnCode
+        {
+            /// <summary>決定</summary>
+            OK = (int)SystemSettingEnum.ReturnType.OK,
+            /// <summary>選択なし</summary>
+            NoChoice = (int)SystemSettingEnum.ReturnType.Close,
+        }
+        #endregion
+
         #region プロパティ
         #region クリアダイアログ設定
         // クリアダイアログ設定
@@ -1304,5 +1317,14 @@ namespace PeldeRel.ViewModels
             }
         }
         #endregion 画面制御用の定数
+    }
+
+    /// <summary>
+    /// 選択ウィンドウの開き方（Z_3_1ViewModel の選択形式）
+    /// </summary>
+    public enum Z_3_1WindowControl
+    {
+        /// <summary>ラジオボタンで単一選択</summary>
+        シングルオープン = 1,
     }
 }

@@ -22,6 +22,17 @@ namespace PeldeRel.ViewModels
     /// </summary>
     public class Z_4_1ViewModel : DialogViewModelBase
     {
+        #region 戻り値
+        /// <summary>
+        /// 戻り値
+        /// </summary>
+        public static class ReturnCd
+        {
+            /// <summary>決定</summary>
+            public const int OK = (int)SystemSettingEnum.ReturnType.OK;
+        }
+        #endregion
+
         #region メンバ変数
         /// <summary>
         /// 検索条件クラスです。
