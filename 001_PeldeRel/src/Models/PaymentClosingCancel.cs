@@ -201,21 +201,6 @@ namespace PeldeRel.Models
     /// </summary>
     public class PaymentClosingCancel : PaymentClosing
     {
-        private int _id;
-        /// <summary>
-        /// ID
-        /// </summary>
-        public new int id
-        {
-            get { return _id; }
-            set
-            {
-                if (_id == value) return;
-                _id = value;
-                RaisePropertyChanged();
-            }
-        }
-
         private int? _m_supplier_id;
         /// <summary>
         /// 仕入先ID
