@@ -21,6 +21,15 @@ namespace AdvanceSoftware.VBReport
         Speed
     }
 
+    /// <summary>Error numbers of a report; NoError when the last step succeeded.</summary>
+    public enum ErrorNo
+    {
+        NoError = 0,
+        TemplateOpenError = 1,
+        TemplateNotOpened = 2,
+        SheetNotFound = 3
+    }
+
     /// <summary>The output of a report, for the viewer.</summary>
     public class Document
     {
@@ -73,8 +82,8 @@ namespace AdvanceSoftware.VBReport
         public ReportObject Report { get; }
         public PageObject Page { get; }
 
-        /// <summary>0, or the number of the last error.</summary>
-        public int ErrorNo { get; private set; }
+        /// <summary>NoError, or the number of the last error.</summary>
+        public ErrorNo ErrorNo { get; private set; }
 
         /// <summary>Text of the last error.</summary>
         public string ErrorMessage { get; private set; } = string.Empty;
@@ -120,7 +129,7 @@ namespace AdvanceSoftware.VBReport
 
         internal void Start(ReportMode mode)
         {
-            ErrorNo = 0;
+            ErrorNo = ErrorNo.NoError;
             ErrorMessage = string.Empty;
             _template?.Dispose();
             _output?.Dispose();
@@ -137,7 +146,7 @@ namespace AdvanceSoftware.VBReport
             }
             catch (Exception ex)
             {
-                Fail(1, ex.Message);
+                Fail(ErrorNo.TemplateOpenError, ex.Message);
             }
         }
 
@@ -146,15 +155,15 @@ namespace AdvanceSoftware.VBReport
             if (_template == null || _output == null)
             {
                 // An error from opening the template is kept as the one to report.
-                if (ErrorNo == 0)
+                if (ErrorNo == ErrorNo.NoError)
                 {
-                    Fail(2, "テンプレートファイルが開かれていません。");
+                    Fail(ErrorNo.TemplateNotOpened, "テンプレートファイルが開かれていません。");
                 }
                 return;
             }
             if (!_template.TryGetWorksheet(sheetName, out var source))
             {
-                Fail(3, "シートが見つかりません: " + sheetName);
+                Fail(ErrorNo.SheetNotFound, "シートが見つかりません: " + sheetName);
                 return;
             }
             _sheet = null;
@@ -189,7 +198,7 @@ namespace AdvanceSoftware.VBReport
             _output.SaveAs(path);
         }
 
-        private void Fail(int number, string message)
+        private void Fail(ErrorNo number, string message)
         {
             ErrorNo = number;
             ErrorMessage = message;

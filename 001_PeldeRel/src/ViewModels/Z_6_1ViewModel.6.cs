@@ -223,30 +223,30 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// ViewModel Constructor.
         /// </summary>
-        public Z_6_1ViewModel(ReportTypes reportType, IList<int> targetId, ViewModelBase calledModel, ParamBase param = null)
+        public Z_6_1ViewModel(ReportTypes formType, IList<int> singleKeyList, ViewModelBase myWindow, ParamBase param = null)
         {
-            ReportType = reportType;
-            TargetId = targetId;
+            ReportType = formType;
+            TargetId = singleKeyList;
             //Parentシートレイアウト連動 By 2022/09/06 Start
-            CalledModel = calledModel;
+            CalledModel = myWindow;
             //Parentシートレイアウト連動 By 2022/09/06 End
             Param = param;
             Initialize();
             // Only C_2 and F_2 callers get a generated FileName; for other callers it is left as
             // it was. The prefix checks decide the cast below, so a WindowName starting with C_2
             // must belong to a C_2ViewModel and one starting with F_2 to an F_2ViewModel.
-            if (calledModel.WindowName.StartsWith("C_2") || calledModel.WindowName.StartsWith("F_2"))
+            if (myWindow.WindowName.StartsWith("C_2") || myWindow.WindowName.StartsWith("F_2"))
             {
                 string projectName = string.Empty;
                 // C_2 callers supply the project name and F_2 callers the purchase name; both go
                 // through the same cleaning and suffix rules.
-                if (calledModel.WindowName.StartsWith("C_2"))
+                if (myWindow.WindowName.StartsWith("C_2"))
                 {
-                    projectName = ((C_2ViewModel)calledModel).ProjectDetail.project_name;
+                    projectName = ((C_2ViewModel)myWindow).ProjectDetail.project_name;
                 }
                 else
                 {
-                    projectName = ((F_2ViewModel)calledModel).PurchaseDetail.purchase_name;
+                    projectName = ((F_2ViewModel)myWindow).PurchaseDetail.purchase_name;
                 }
                 //エラーハンドリングのパターン訂正（"/"を除外する）       By 2018/08/22
                 char[] s = System.IO.Path.GetInvalidFileNameChars();
