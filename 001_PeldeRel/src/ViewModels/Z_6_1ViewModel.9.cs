@@ -129,7 +129,7 @@ namespace PeldeRel.ViewModels
 
                     // IsBusy was cleared just above, so the mail form opens while this dialog is
                     // not busy.
-                    using (var vm = new M_3ViewModel(t_electric_storages_list, blnParam_pdf: true))
+                    using (var vm = new M_3ViewModel(t_electric_storages_list, true))
                     {
                         Messenger.Raise(new TransitionMessage(vm, "M_3OpenCommand"));  // 申込書類 
 
