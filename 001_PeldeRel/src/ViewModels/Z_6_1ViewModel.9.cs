@@ -306,6 +306,11 @@ namespace PeldeRel.ViewModels
             }
         }
 
+        /// <summary>
+        /// メール送信画面（M_3）の確定時の戻り値
+        /// </summary>
+        private const int ReturnTypeCommit = (int)SystemSettingEnum.ReturnType.Commit;
+
         #region API
 
         /// <summary>
