@@ -78,6 +78,51 @@ namespace PeldeRel.Service
         }
 
         /// <summary>
+        /// 1件取得
+        /// </summary>
+        public async Task<ApiResultModel> GetPaymentLumpsByIdAsync(int id)
+        {
+            Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
+            var httpClient = new ExcuteHttpClient();
+            try
+            {
+                return await httpClient.GetDataListAsync(URL + string.Format("/{0}", id), new Dictionary<string, string>());
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
+            }
+        }
+
+        /// <summary>
+        /// 登録（idなしは新規、ありは更新）
+        /// </summary>
+        public async Task<ApiResultModel> PostPaymentLumpsAsync(t_payment_lumps model)
+        {
+            Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
+            var httpClient = new ExcuteHttpClient();
+            try
+            {
+                var url = model.id == null ? URL : URL + string.Format("/{0}", model.id);
+                return await httpClient.PostDataListAsync(url, JsonConvert.SerializeObject(model));
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
+            }
+        }
+
+        /// <summary>
         /// 削除
         /// </summary>
         public async Task<ApiResultModel> DeletePaymentLumps(List<int> idList)
