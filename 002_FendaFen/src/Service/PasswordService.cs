@@ -38,7 +38,8 @@ namespace FendaFen.Service
                 var requestModel = new Dictionary<string, string>();
                 requestModel.Add("login_id", loginId);
 
-                return await xecuteHttpClient.GetDataListAsync(urlGet, requestModel);
+                // 1人分の取得のため件数の上限は付けない
+                return await xecuteHttpClient.GetDataListAsync(urlGet, requestModel, 0);
             }
             catch (Exception ex)
             {

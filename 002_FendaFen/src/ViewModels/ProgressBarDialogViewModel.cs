@@ -12,7 +12,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading.Tasks;
 
 namespace FendaFen.ViewModels
@@ -470,7 +469,7 @@ namespace FendaFen.ViewModels
 
         /// <summary>
         /// 更新プログラムをダウンロードして置き換える。
-        /// 起動中のログイン画面のexeは置き換えられないため展開先に残し、メインプログラムの起動時に置き換えさせる（zip_path、backup_path）。
+        /// ログイン画面のexeは起動中のため展開先に残し、メインプログラムの起動時に置き換えさせる（zip_path、backup_path）。
         /// </summary>
         private async Task DownloadVersionAsync()
         {
@@ -493,7 +492,8 @@ namespace FendaFen.ViewModels
             ZipFile.ExtractToDirectory(zipFile, stagingDir);
 
             // 使用中のファイルをバックアップし、新しいファイルに置き換える
-            string loginExe = Path.GetFileName(Assembly.GetEntryAssembly().Location);
+            // ログイン画面のexeはメインプログラムの起動時（App.copyFendaFen）に置き換えられる名前で残す
+            string loginExe = File.Exists(Path.Combine(baseDir, "CotonaviBrowser.exe")) ? "CotonaviLogin.exe" : "GoolipLogin.exe";
             bool hasLoginExe = false;
             foreach (string newFile in Directory.GetFiles(stagingDir, "*", SearchOption.AllDirectories))
             {
