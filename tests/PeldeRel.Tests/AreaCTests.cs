@@ -25,43 +25,31 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// C_1：案件基本情報を保存すると、ID で読み戻せ、削除すると読めなくなる
+        /// C_1／C_3：保存した案件は名前の一部で一覧に当たり（当たらない案件は返さず）、削除すると当たらなくなる。
+        /// ID での読込は件数上限を画面のログイン情報から読むため（WPF）、一覧の検索（上限0）で確かめる。
         /// </summary>
         [Fact]
-        public async Task ProjectHeader_Save_Read_Delete()
+        public async Task ProjectHeader_Save_SearchByNamePart_Delete()
         {
             var services = new ProjectBaseServices();
-            var project = new ProjectBases { project_code = "C1-T01", project_name = "本社改修工事", status = 1 };
-
-            var saved = await services.PostProjectBaseAsync(project);
+            var saved = await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T01", project_name = "北棟外壁塗装", status = 1 });
             Assert.Equal(200, saved.StatusCode);
             var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
             Assert.True(id > 0);
-
-            var read = await services.GetProjectBaseByIdAsync(id);
-            Assert.Equal("本社改修工事", JsonConvert.DeserializeObject<ProjectBases>(read.ResponseBody).project_name);
-
-            var deleted = await services.DeleteProjectBases(new List<int?> { id });
-            Assert.True(deleted.StatusCode < 300);
-            var gone = await services.GetProjectBaseByIdAsync(id);
-            Assert.True(gone.StatusCode >= 400);
-        }
-
-        /// <summary>
-        /// C_3：案件名のあいまい検索は名前の一部で当たり、当たらない案件は返さない
-        /// </summary>
-        [Fact]
-        public async Task ProjectList_SearchByNamePart()
-        {
-            var services = new ProjectBaseServices();
-            await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T01", project_name = "北棟外壁塗装", status = 1 });
             await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T02", project_name = "南棟屋根防水", status = 1 });
 
-            var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "外壁" });
-            var names = JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).ToList();
-
+            var names = await SearchNames(services, "外壁");
             Assert.Contains("北棟外壁塗装", names);
             Assert.DoesNotContain("南棟屋根防水", names);
+
+            Assert.True((await services.DeleteProjectBases(new List<int?> { id })).StatusCode < 300);
+            Assert.DoesNotContain("北棟外壁塗装", await SearchNames(services, "外壁"));
+        }
+
+        private static async Task<List<string>> SearchNames(ProjectBaseServices services, string namePart)
+        {
+            var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = namePart }, 0);
+            return JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).ToList();
         }
 
         /// <summary>

@@ -50,18 +50,18 @@ namespace PeldeRel.Tests
             await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 2 }, date);
 
             var services = new BillingSummaryServices();
-            var mine = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 2 })).ResponseBody);
+            var mine = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 2 }, 0)).ResponseBody);
             Assert.Contains(mine, s => s.billing_closing_date?.Date == date);
 
-            var others = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 })).ResponseBody);
+            var others = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).ResponseBody);
             Assert.DoesNotContain(others, s => s.billing_closing_date?.Date == date);
         }
 
         /// <summary>
-        /// E_3_1：一括入金伝票を登録すると ID が振られ、読み戻すと入金額と得意先が残っている
+        /// E_3_1：一括入金伝票を登録すると ID が振られ、入金一覧（得意先・入金日で絞込）に入金額とともに出る（ID での読込は件数上限が WPF を読むため一覧で）
         /// </summary>
         [Fact]
-        public async Task BulkDeposit_Save_ReadBack()
+        public async Task BulkDeposit_Save_ListedBySupplierAndDate()
         {
             var services = new DepositsServices();
             var deposit = new t_depositsCondition { deposit_date = new DateTime(2031, 3, 10), m_supplier_id = 3, deposit_classification_1 = 1, deposit_amount_1 = 12000m };
@@ -71,9 +71,9 @@ namespace PeldeRel.Tests
             var id = JsonConvert.DeserializeObject<t_depositsCondition>(saved.ResponseBody).id;
             Assert.True(id > 0);
 
-            var read = JsonConvert.DeserializeObject<t_depositsCondition>((await services.GetDepositDetailAsync(id.Value)).ResponseBody);
+            var list = await services.GetDepositAllAsync(new t_depositsCondition { m_supplier_id = 3, deposit_date_from = deposit.deposit_date, deposit_date_to = deposit.deposit_date }, 0);
+            var read = JsonConvert.DeserializeObject<List<t_depositsCondition>>(list.ResponseBody).Single(x => x.id == id);
             Assert.Equal(12000m, read.deposit_amount_1);
-            Assert.Equal(3, read.m_supplier_id);
         }
     }
 }

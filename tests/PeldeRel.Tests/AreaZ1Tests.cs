@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
@@ -84,18 +86,21 @@ namespace PeldeRel.Tests
         [Fact]
         public void MailSend_MarksTheStoredDocumentSent()
         {
-            var service = new ElectricStorageService();
-            var entry = service.PostElectricStorageAsync(new t_electric_storages { s3_path = "JVBERi0xLjQ=" }).Result;
+            // ElectricStorageService はアセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ
+            var type = typeof(BaseService).Assembly.GetType("PeldeRel.Service.ElectricStorageService");
+            var service = System.Activator.CreateInstance(type, true);
+            System.Func<t_electric_storages, ApiResultModel> post = m => ((Task<ApiResultModel>)type.GetMethod("PostElectricStorageAsync").Invoke(service, new object[] { m })).Result;
+            var entry = post(new t_electric_storages { s3_path = "JVBERi0xLjQ=" });
             Assert.Equal(200, entry.StatusCode);
-            var stored = JsonConvert.DeserializeObject<t_electric_storages>(entry.ResponseBody);
+            var id = (int)JObject.Parse(entry.ResponseBody)["id"];
 
-            var sent = service.PostElectricStorageAsync(new t_electric_storages(stored) { to_mail_address = "sato@example.com", mail_title = "請求書", send_status = 2 }).Result;
+            var sent = post(new t_electric_storages { id = id, to_mail_address = "sato@example.com", mail_title = "請求書", send_status = 2 });
 
             Assert.Equal(200, sent.StatusCode);
-            var read = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_electric_storages/pdf", new Dictionary<string, string> { { "id", stored.id.ToString() } }, 0).Result;
-            var document = JsonConvert.DeserializeObject<t_electric_storages>(read.ResponseBody);
-            Assert.Equal(2, document.send_status);
-            Assert.Equal("sato@example.com", document.to_mail_address);
+            var read = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_electric_storages/pdf", new Dictionary<string, string> { { "id", id.ToString() } }, 0).Result;
+            var document = JObject.Parse(read.ResponseBody);
+            Assert.Equal(2, (int)document["send_status"]);
+            Assert.Equal("sato@example.com", (string)document["to_mail_address"]);
         }
 
         /// <summary>
@@ -107,6 +112,8 @@ namespace PeldeRel.Tests
             var read = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_system_settings", null, 0).Result;
             var setting = JsonConvert.DeserializeObject<List<m_system_settings>>(read.ResponseBody).First();
             setting.cost_tab_name1 = "資材費";
+            // 原価機能1はプランの確認で画面のログイン情報（WPF）を読むため、0で送る
+            setting.cost_function_flag = 0;
 
             var saved = new SystemSettingsServices().PostSystemSettings(setting, false).Result;
 
