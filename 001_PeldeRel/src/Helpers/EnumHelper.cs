@@ -34,7 +34,7 @@ namespace PeldeRel.Helpers
             List<KeyValuePair<string, int?>> result = new List<KeyValuePair<string, int?>>();
             EnumDisplayNameConverter converter = new EnumDisplayNameConverter(t);
 
-            foreach (var item in Enum.GetValues(t))
+            foreach (var item in Enum.GetValues(t).Cast<object>().Distinct())
             {
                 // Each member is compared by its int value, so T must be an int-based enum or the
                 // unboxing cast throws.
@@ -62,7 +62,7 @@ namespace PeldeRel.Helpers
         public static IEnumerable<EnumHolder<T>> ToCollection<T>()
         {
             List<EnumHolder<T>> source = new List<EnumHolder<T>>();
-            foreach (var val in Enum.GetValues(typeof(T)))
+            foreach (var val in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
             {
                 source.Add(new EnumHolder<T>((T)val));
             }
@@ -88,10 +88,8 @@ namespace PeldeRel.Helpers
                     // below.
                     res.Add("", "");
                 }
-                foreach (var e in Enum.GetValues(typeof(T)))
+                foreach (var e in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
                 {
-                    // Dictionary.Add throws on a duplicate key, so an enum with two names for the
-                    // same number fails here.
                     res.Add(((int)e).ToString(), con.ConvertToString(e));
                 }
                 return res;
@@ -156,7 +154,7 @@ namespace PeldeRel.Helpers
                     // makes the Add below throw on the duplicate key.
                     res.Add("0", "");
                 }
-                foreach (var e in Enum.GetValues(typeof(T)))
+                foreach (var e in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
                 {
                     res.Add(((int)e).ToString(), con.ConvertToString(e));
                 }
@@ -184,7 +182,7 @@ namespace PeldeRel.Helpers
                     res.Add(new KeyValuePair<int, string>(-1, string.Empty));
                 }
 
-                foreach (var e in Enum.GetValues(typeof(T)))
+                foreach (var e in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
                 {
                     res.Add(new KeyValuePair<int, string>((int)e, con.ConvertToString(e)));
                 }
@@ -210,7 +208,7 @@ namespace PeldeRel.Helpers
                     res.Add(new KeyValuePair<string, string>("", string.Empty));
                 }
 
-                foreach (var e in Enum.GetValues(typeof(T)))
+                foreach (var e in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
                 {
                     res.Add(new KeyValuePair<string, string>(((int)e).ToString(), con.ConvertToString(e)));
                 }
@@ -241,7 +239,7 @@ namespace PeldeRel.Helpers
                 // The caller supplies the leading entry; null or empty key and value both become
                 // "".
                 res.Add(string.IsNullOrEmpty(key) ? "" : key, string.IsNullOrEmpty(value) ? "" : value);
-                foreach (var e in Enum.GetValues(typeof(T)))
+                foreach (var e in Enum.GetValues(typeof(T)).Cast<object>().Distinct())
                 {
                     res.Add(((int)e).ToString(), con.ConvertToString(e));
                 }
