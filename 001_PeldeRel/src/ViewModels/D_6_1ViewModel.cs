@@ -55,6 +55,14 @@ namespace PeldeRel.ViewModels
         {
             CurrentDispatcher = Dispatcher.CurrentDispatcher;
         }
+
+        /// <summary>
+        /// コンストラクタ（検索条件を受け取る：D メニュー、ダッシュボードから）
+        /// </summary>
+        public D_6_1ViewModel(t_billing_summaries condition) : this()
+        {
+            _condition = condition;
+        }
         #endregion
 
         #region プロパティ
