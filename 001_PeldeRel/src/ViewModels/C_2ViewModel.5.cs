@@ -67,7 +67,7 @@ namespace PeldeRel.ViewModels
                 // The view and view model types are found by name, so a window name without a
                 // matching Views and ViewModels class makes GetType return null and creation fails
                 // here.
-                var newView = (Window)Activator.CreateInstance(newWindow);
+                var newView = (FrameworkElement)Activator.CreateInstance(newWindow);
                 var viewmodel = Activator.CreateInstance(
                     newWindowViewmodel, System.Reflection.BindingFlags.CreateInstance,
                       null, param, null);
