@@ -489,7 +489,7 @@ namespace PeldeRel.Enums
         [EnumDisplayName("ライセンスの有効期限が切れています。")]
         E011 = 9011,
 
-        [EnumDisplayName("ログインできませんでした。")]
+        [EnumDisplayName("{0}できませんでした。{1}")]
         E055 = 9055,
 
         [EnumDisplayName("仮パスワードの有効期限が切れています。")]
@@ -498,7 +498,7 @@ namespace PeldeRel.Enums
         [EnumDisplayName("{0}できませんでした。")]
         E033 = 9033,
 
-        [EnumDisplayName("{0}に失敗しました。")]
+        [EnumDisplayName("サービス設定の取得に失敗しました。")]
         E070 = 9070,
 
         [EnumDisplayName("データの処理中にエラーが発生しました。")]
