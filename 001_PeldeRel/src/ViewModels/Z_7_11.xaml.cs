@@ -146,7 +146,7 @@ namespace PeldeRel.ViewModels
         public override void DialogClose(ReturnType param)
         {
             // OKボタン押下で一覧画面に行を挿入する
-            if (param == ReturnType.Close)
+            if (param == ReturnType.OK)
             {
                 // 行数のバリデーションチェック
                 if (IsVisibleNum)

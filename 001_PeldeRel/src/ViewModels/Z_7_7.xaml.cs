@@ -294,7 +294,7 @@ namespace PeldeRel.ViewModels
 
         public override void DialogClose(ReturnType param)
         {
-            if (param == ReturnType.Close)
+            if (param == ReturnType.OK)
             {
                 // Only one branch runs, in the order numeric, project, supplier. An unknown key
                 // closes with OK without setting any return value.
