@@ -476,12 +476,12 @@ namespace PeldeRel.ViewModels
                 Task.Run(async () =>
                 {
                     //自社月次締め処理API
-                    result = await services.GetConfirmationProcessesAsync(ClosingEnum.Process.AccountClosing, (int)ClosingEnum.Status.Waiting, false);
+                    result = await services.GetConfirmationProcessesAsync(ClosingEnum.Process.AccountClosing, 0, false);
                 }),
                 Task.Run(async () =>
                 {
                     //自社月次締め処理確認API
-                    result2 = await services.GetConfirmationProcessesAsync(ClosingEnum.Process.OwnCompanyClosing, (int)ClosingEnum.Status.Waiting, false);
+                    result2 = await services.GetConfirmationProcessesAsync(ClosingEnum.Process.OwnCompanyClosing, 0, false);
                 })
             ).ContinueWith((taskResult) =>
             {
