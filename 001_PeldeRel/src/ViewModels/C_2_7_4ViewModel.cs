@@ -393,6 +393,7 @@ namespace PeldeRel.ViewModels
             SettingManager.Load();
             DispSaveDialogFlag = SettingManager.Config.ProjectSlipSupport.DispSaveDialogFlag;
             IsLowMemory = SettingManager.Config.ProjectSlipSupport.IsLowMemory;
+            LoadContentAsync();
 
             // Handlers are removed before being added again, so loading the grid more than once
             // never attaches them twice.
