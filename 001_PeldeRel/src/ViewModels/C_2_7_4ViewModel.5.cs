@@ -431,7 +431,12 @@ namespace PeldeRel.ViewModels
             parent_t_project_slip_detail.line_cost_total_amount = cost_detail_total;
 
             // 粗利率 =（金額－原価）÷金額×100、小数点第3位で四捨五入（±9,999.99%で止める）
+            // 内税のときは金額から消費税分を差し引いた額を金額とする（伝票明細の粗利と同じ計算）
             decimal amount = parent_t_project_slip_detail.amount ?? 0;
+            if (ProjectDetail?.c_tax_classification == 1)
+            {
+                amount -= SlipTool.RoundTheTaxAmount(amount, parent_t_project_slip_detail.tax_rate ?? 0, ProjectDetail.c_tax_classification, ProjectDetail.tax_fraction_processing);
+            }
             if (amount != 0)
             {
                 decimal rate = Math.Round((amount - cost_detail_total.Value) / amount * 100, 2, MidpointRounding.AwayFromZero);
