@@ -40,5 +40,17 @@ namespace PeldeRel.Tests
 
             Assert.ThrowsAny<Exception>(() => converter.ConvertFrom("#00000000"));
         }
+
+        [Fact]
+        public void StatusList_EnumWithAliases_EachValueOnce()
+        {
+            // 案件の状態は全て（All）がWaittingと同じ0、購買の状態は発注済・MIN_STATUSなどが同じ値の別名
+            var project = (List<KeyValuePair<string, int?>>)EnumHelper.ToCollection(typeof(ProjectSlipEnum.Status));
+            var purchase = (List<KeyValuePair<string, int?>>)EnumHelper.ToCollection(typeof(PurchaseSlipEnum.Status), new int[] { }, true);
+
+            Assert.Equal(new int?[] { 0, 1, 2, 3, 4, 5 }, project.Select(x => x.Value).ToArray());
+            Assert.Equal(new int?[] { null, 0, 1, 2, 3, 4 }, purchase.Select(x => x.Value).ToArray());
+            Assert.Equal("発注済", purchase.Single(x => x.Value == 2).Key);
+        }
     }
 }

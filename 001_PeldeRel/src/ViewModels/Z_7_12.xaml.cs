@@ -417,7 +417,7 @@ namespace PeldeRel.ViewModels
         /// <param name="param"></param>
         public override void DialogClose(ReturnType param)
         {
-            if (param == ReturnType.Close)
+            if (param == ReturnType.OK)
             {
                 if (IsVisibilityCeeds)
                 {
