@@ -186,6 +186,8 @@ namespace PeldeRel.ViewModels
                         _depositsCondition.id = saved.id;
                         _depositsCondition.deposit_code = saved.deposit_code;
                         ProcessingFlag = 1;
+                        // 呼出元へ返す値（キー：呼出元|E_3_1、E_5_1 が再検索する）
+                        PeldeRelWindow.CurrentProperties[parentWindowName + "|" + myWindowName] = new Models.Common.CommonPageDataCollection() { ReturnCode = 1, ProcessingFlag = ProcessingFlag };
                         // 登録した入金を案件に割り振る
                         AllocationCommand.Execute();
                     });
