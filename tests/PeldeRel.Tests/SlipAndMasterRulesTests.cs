@@ -99,5 +99,25 @@ namespace PeldeRel.Tests
             Assert.DoesNotContain(flagMissing, supplier.RegistValid());
             Assert.DoesNotContain(typeWrong, supplier.RegistValid());
         }
+
+        /// <summary>
+        /// 取引先マスタ：郵便番号はハイフンなし7桁も可、電話番号はハイフン区切りか 0 始まり10～11桁。形式違いは保存できない
+        /// </summary>
+        [Fact]
+        public void SupplierMaster_PostalCodeAndPhoneFormats()
+        {
+            var postalWrong = ShowMessage.GetErrorMessage(MessageError.E0069, "郵便番号");
+            var telWrong = ShowMessage.GetErrorMessage(MessageError.E0069, "TEL");
+            var supplier = new m_suppliers_detail { postal_code = "1000001", tell_number = "0312345678" };
+
+            Assert.DoesNotContain(postalWrong, supplier.RegistValid());
+            Assert.DoesNotContain(telWrong, supplier.RegistValid());
+
+            supplier.postal_code = "10-00001";
+            supplier.tell_number = "3-1234-5678";
+
+            Assert.Contains(postalWrong, supplier.RegistValid());
+            Assert.Contains(telWrong, supplier.RegistValid());
+        }
     }
 }
