@@ -133,7 +133,8 @@ public partial class Api
         {
             var form = await req.ReadFormAsync();
             var o = new JsonObject();
-            foreach (var (k, v) in form) o[k] = v.ToString();
+            // Whole numbers as numbers (flags such as is_ScanSave "0"/"1" are read back as bool or int); "01" stays text.
+            foreach (var (k, v) in form) o[k] = long.TryParse(v.ToString(), out var n) && n.ToString() == v.ToString() ? JsonValue.Create(n) : v.ToString();
             foreach (var f in form.Files)
             {
                 using var ms = new MemoryStream();
