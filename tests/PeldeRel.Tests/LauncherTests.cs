@@ -104,5 +104,58 @@ namespace PeldeRel.Tests
             Assert.Equal(0, changed.is_work_login);
             Assert.Null(WebApi.GetToken("launcher_temp", "Temp1234", null).Result.access_token);
         }
+
+        /// <summary>
+        /// A_1ViewModel.Login：期限の切れた仮パスワードのログインはトークンが出ず、仮パスワード期限切れ（E021）の印だけが立つ
+        /// </summary>
+        [Fact]
+        public void ExpiredTemporaryPassword_Refused_WithItsFlag()
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = null;
+            Assert.Equal(200, new LoginUsersServices().PostLoginUsersAsync(new m_login_users
+            {
+                login_id = "launcher_expired",
+                login_user_name = "仮パスワード期限切れ",
+                password = "Before123",
+                wrk_password = "Temp1234",
+                wrk_password_limit = DateTime.Now.AddDays(-1),
+            }).Result.StatusCode);
+
+            var token = WebApi.GetToken("launcher_expired", "Temp1234", null).Result;
+
+            Assert.Null(token.access_token);
+            Assert.True(token.isWrkPasswordLimit);
+            Assert.False(token.isContractExpired || token.isLicenseExpired || token.isNetworkError);
+        }
+
+        /// <summary>
+        /// A_1ViewModel.CheckServiceSettings：サービス設定の先頭の is_maintenance が 1 のときログインを止める。
+        /// 普段は 0、メンテナンス中に切り替えると 1 と読める
+        /// </summary>
+        [Fact]
+        public void ServiceSettings_MaintenanceFlag()
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = null;
+            // ServiceSettingServices.GetServiceSettingAsync と同じ URL・条件（件数上限なし）
+            var url = ApiSetting.BaseAddress + "/api/v1/m_service_settings";
+            int maintenance() => JsonConvert.DeserializeObject<List<m_service_settings>>(
+                new ExcuteHttpClient().GetDataListAsync(url, new Dictionary<string, string>(), 0).Result.ResponseBody).FirstOrDefault().is_maintenance;
+
+            Assert.Equal(0, maintenance());
+            try
+            {
+                // 運用側のメンテナンス開始の代わり
+                Assert.Equal(200, new ExcuteHttpClient().PostDataListAsync(url + "/1", "{\"is_maintenance\":1}").Result.StatusCode);
+                Assert.Equal(1, maintenance());
+            }
+            finally
+            {
+                new ExcuteHttpClient().PostDataListAsync(url + "/1", "{\"is_maintenance\":0}").Wait();
+            }
+        }
     }
 }
