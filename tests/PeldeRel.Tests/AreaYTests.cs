@@ -1,16 +1,97 @@
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
+using PeldeRel.Service;
 using Xunit;
 
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// マスタ画面（Y）の登録可否を決める入力規則
+    /// マスタ画面（Y）：各画面がViewModelから呼ぶ保存・検索・削除のサービスをWeb APIの代役に対して通し、
+    /// 登録可否を決める入力規則を確かめる。他のテストが数える件数を変えないよう、追加したものは同じテストで削除する
     /// </summary>
+    [Collection(ServerCollection.Name)]
     public class AreaYTests
     {
+        public AreaYTests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        private static List<T> Read<T>(ApiResultModel result)
+        {
+            Assert.True(result.StatusCode < 400, result.ErrorMessage);
+            return JsonConvert.DeserializeObject<List<T>>(result.ResponseBody);
+        }
+
+        private static int NewId(ApiResultModel result)
+        {
+            Assert.True(result.StatusCode < 400, result.ErrorMessage);
+            return (int)JObject.Parse(result.ResponseBody)["id"];
+        }
+
+        /// <summary>
+        /// Y_1_1 自社情報：保存した社名が次の取得で返る
+        /// </summary>
+        [Fact]
+        public void OwnCompanySave_IsReadBack()
+        {
+            var service = new OwnCompanyServices();
+            // 取得は上限の引数がなく画面のログイン情報（WPF）を読むため、同じURLを上限0で読む
+            var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
+            var company = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            company.company_name_1 = "テスト工業株式会社";
+
+            Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
+
+            Assert.Equal("テスト工業株式会社", JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody).company_name_1);
+        }
+
+        /// <summary>
+        /// Y_1_2_2 自社担当者：登録した担当者が一覧の検索（Y_1_2_1）に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void StaffSave_ListedBySearch_DeleteRemovesIt()
+        {
+            var service = new OwnCompanyStaffServices();
+            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T901", staff_name = "試験 花子", m_department_id = 1 }).Result);
+            var condition = new m_own_company_staffsCondition { staff_cd = "T901" };
+
+            Assert.Equal(new int?[] { id }, Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result).Select(x => x.id).ToArray());
+
+            Assert.True(service.DeleteOwnCompanyStaffsAsync(id).Result.StatusCode < 400);
+            Assert.Empty(Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_1_3 部門：保存した名称が一覧の検索（Y_1_3_1）に出る
+        /// （新規の部門は id が 0 でも「/0」へ送られ、代役では登録できないため、既存の部門を保存する）
+        /// </summary>
+        [Fact]
+        public void DepartmentSave_ListedBySearch()
+        {
+            var service = new DepartmentServices();
+            var condition = new m_departmentsCondition { department_cd = "002" };
+            var department = Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Single();
+            department.department_name = "工事二部";
+            // 口座・印字の項目は文字列を ToString で送るため、未設定のものは空にしておく
+            foreach (var p in typeof(m_departments).GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(department) == null))
+            {
+                p.SetValue(department, "");
+            }
+
+            Assert.True(service.PostDepartmentsByOrKeyAsync(department).Result.StatusCode < 400);
+
+            Assert.Equal(new[] { "工事二部" }, Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Select(x => x.department_name).ToArray());
+        }
+
         /// <summary>
         /// 自社担当者（Y_1_2_2）：コードは必須・20文字以下・半角英数字、最初に外れた規則だけを返す
         /// </summary>
