@@ -31,6 +31,15 @@ namespace PeldeRel.Tests
             return JsonConvert.DeserializeObject<List<T>>(result.ResponseBody);
         }
 
+        /// <summary>口座・印字の項目は文字列を ToString で送るため、画面で入る値（空）を未設定のものに入れておく</summary>
+        private static void FillNullStrings(object model)
+        {
+            foreach (var p in model.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(model) == null))
+            {
+                p.SetValue(model, "");
+            }
+        }
+
         private static int NewId(ApiResultModel result)
         {
             Assert.True(result.StatusCode < 400, result.ErrorMessage);
@@ -48,6 +57,7 @@ namespace PeldeRel.Tests
             var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
             var company = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
             company.company_name_1 = "テスト工業株式会社";
+            FillNullStrings(company);
 
             Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
 
@@ -81,11 +91,7 @@ namespace PeldeRel.Tests
             var condition = new m_departmentsCondition { department_cd = "002" };
             var department = Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Single();
             department.department_name = "工事二部";
-            // 口座・印字の項目は文字列を ToString で送るため、未設定のものは空にしておく
-            foreach (var p in typeof(m_departments).GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(department) == null))
-            {
-                p.SetValue(department, "");
-            }
+            FillNullStrings(department);
 
             Assert.True(service.PostDepartmentsByOrKeyAsync(department).Result.StatusCode < 400);
 
