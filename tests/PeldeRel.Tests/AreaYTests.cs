@@ -99,6 +99,53 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_2_1_2 取引先：登録した仕入先が一覧の検索（Y_2_1_1）に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void PartnerSave_ListedBySearch_DeleteRemovesIt()
+        {
+            var service = new SupplierServices();
+            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900901", supplier_name = "試験資材株式会社", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = new List<m_supplier_staffs>() }).Result);
+            var condition = new m_suppliersCondition { supplier_cd = "900901" };
+
+            Assert.Equal(new int?[] { id }, Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result).Select(x => x.id).ToArray());
+
+            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+            Assert.Empty(Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_3_1_2 物件：登録した物件が一覧の検索（Y_3_1_1）に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void PropertySave_ListedBySearch_DeleteRemovesIt()
+        {
+            var service = new PropertyServices();
+            var id = NewId(service.PostProperties(new m_properties { property_code = "900901", property_name = "試験ビル" }).Result);
+            var condition = new m_propertiesCondition { property_code = "900901" };
+
+            Assert.Equal(new int?[] { id }, Read<m_properties>(service.GetPropertyAllAsync(condition, 0).Result).Select(x => x.id).ToArray());
+
+            Assert.True(service.DeletePropertiesAsync(id).Result.StatusCode < 400);
+            Assert.Empty(Read<m_properties>(service.GetPropertyAllAsync(condition, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_1_5_2 銀行：登録した銀行が一覧（Y_1_5_1）に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void BankSave_Listed_DeleteRemovesIt()
+        {
+            var service = new BankServices();
+            var id = NewId(service.PostBanksByOrKeyAsync(new m_banks { bank_cd = "9009", bank_name = "試験銀行", branch_cd = "001", branch_name = "本店" }).Result);
+
+            Assert.Contains(Read<m_banks>(service.GetBanksAsync(0).Result), x => x.id == id && x.bank_name == "試験銀行");
+
+            Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
+            Assert.DoesNotContain(Read<m_banks>(service.GetBanksAsync(0).Result), x => x.id == id);
+        }
+
+        /// <summary>
         /// 自社担当者（Y_1_2_2）：コードは必須・20文字以下・半角英数字、最初に外れた規則だけを返す
         /// </summary>
         [Theory]
