@@ -6,6 +6,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
+using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
 using Xunit;
 
@@ -42,6 +44,53 @@ namespace PeldeRel.Tests
             Assert.Equal(200, report.StatusCode);
             var row = JsonConvert.DeserializeObject<DataTable>(report.ResponseBody).AsEnumerable().Single(r => r["id"].ToString() == id.ToString());
             Assert.False(row.IsNull("print_time"));
+        }
+            /// <summary>
+        /// Z_7_3 雛形保存：保存した雛形は名前で見つかり、その1件目の先頭項目（ID）を付けて保存し直すと同じ雛形が上書きされる
+        /// </summary>
+        [Fact]
+        public async Task TemplateSave_FoundByName_ResaveWithItsIdOverwrites()
+        {
+            var services = new SlipTemplateService();
+            var condition = new SlipDetailForCondition
+            {
+                SlipType = SlipEnum.Type.estimate,
+                TemplateName = "Z7-3雛形",
+                SlipDetailModelList = new List<t_project_slip_details> { new t_project_slip_details { row_number = 1, name_type = 1, amount = 1000m } },
+            };
+            Assert.Equal(200, (await services.PostTemplateAsync(condition)).StatusCode);
+
+            var found = await services.GetTemplateAsync(condition);
+            Assert.Equal(1, found.TotalCount);
+            // Z_7_3 は検索結果の1件目の先頭項目をIDとして読む
+            condition.TemplateId = (int)((JObject)JArray.Parse(found.ResponseBody)[0]).Properties().First().Value;
+            condition.SlipDetailModelList[0].amount = 2000m;
+            Assert.Equal(200, (await services.PostTemplateAsync(condition)).StatusCode);
+
+            var saved = await services.GetTemplateAsync(condition);
+            Assert.Equal(1, saved.TotalCount);
+            Assert.Equal(2000m, (decimal)JArray.Parse(saved.ResponseBody)[0]["t_project_slip_template_details"][0]["amount"]);
+        }
+
+        /// <summary>
+        /// Z_7_4 雛形選択：案件の伝票区分の一覧に出て、削除すると一覧から消える。購買の雛形は案件の一覧に出ない
+        /// </summary>
+        [Fact]
+        public async Task TemplateSelect_ListsAndDeletes_PurchaseKeptApart()
+        {
+            var services = new SlipTemplateServices();
+            // 代役のサーバーは入れ子の明細行にIDや契約IDを振らないため、画面のモデルで読めるよう明細なしで保存する
+            await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.order, TemplateName = "Z7-4雛形", SlipDetailModelList = new List<t_project_slip_details>() });
+            await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.BuyPurchaseOrder, TemplateName = "Z7-4購買雛形", SlipDetailModelList = new List<t_project_slip_details>() });
+
+            var list = JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.order, 0)).ResponseBody);
+            var template = list.Single(x => x.template_name == "Z7-4雛形");
+            Assert.DoesNotContain(list, x => x.template_name == "Z7-4購買雛形");
+            var purchase = await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_template", null, 0);
+            Assert.Contains(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>(purchase.ResponseBody), x => x.template_name == "Z7-4購買雛形");
+
+            Assert.True((await services.DeleteTemplateAsync(SlipEnum.Type.order, template.id)).StatusCode < 400);
+            Assert.DoesNotContain(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.order, 0)).ResponseBody), x => x.id == template.id);
         }
     }
 }
