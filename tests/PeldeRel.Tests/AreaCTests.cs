@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Service;
+using PeldeRel.Tools;
 using Xunit;
 
 namespace PeldeRel.Tests
@@ -50,6 +52,31 @@ namespace PeldeRel.Tests
         {
             var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = namePart }, 0);
             return JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).ToList();
+        }
+
+        /// <summary>
+        /// C_2：見積書の見出しと明細を画面と同じく SlipTool で登録モデルに組んで保存すると、案件明細に戻る
+        /// </summary>
+        [Fact]
+        public async Task EstimateSlip_Save_ThenReadBack()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T01", project_name = "東棟内装工事", status = 1, m_supplier_id = 1 });
+            var detail = new ProjectDetails { id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id };
+            detail.t_project_slip_estimate_header = new t_project_slip_headers { slip_no = "E-001", total_amount = 50000 };
+            detail.t_project_slip_estimate_details = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { name_type = 0, product_name = "壁紙張替", quantity = 10, price = 5000, amount = 50000 },
+            };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, detail, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            Assert.Equal(200, result.StatusCode);
+
+            // 読込（GetProjectDetailsAsync）は明細の設定がWPFを読むため、登録が返す案件明細で確かめる
+            var read = JObject.Parse(result.ResponseBody);
+            Assert.Equal("E-001", (string)read["t_project_slip_estimate_header"]["slip_no"]);
+            Assert.Equal(new[] { "壁紙張替" }, read["t_project_slip_estimate_details"].Select(x => (string)x["product_name"]));
         }
 
         /// <summary>
