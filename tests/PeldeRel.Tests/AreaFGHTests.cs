@@ -60,6 +60,39 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// F_1／F_3：保存した購買は購買番号の前方一致で一覧に当たる
+        /// </summary>
+        [Fact]
+        public async Task PurchaseHeader_Save_SearchByCode()
+        {
+            var services = new PurchaseBaseServices();
+            var saved = await services.PostPurchaseBase(new PurchaseBases { purchase_code = "F1-T01", purchase_name = "外壁材発注", status = 1, m_supplier_id = 2 });
+            Assert.Equal(200, saved.StatusCode);
+
+            var result = await services.GetPurchaseBasesConditionAsync(new t_purchase_basesCondition { purchase_code = "F1-T" }, 0);
+            Assert.Equal(new[] { "外壁材発注" }, JsonConvert.DeserializeObject<List<t_purchase_bases>>(result.ResponseBody).Select(x => x.purchase_name));
+        }
+
+        /// <summary>
+        /// H_2／H_3_1：登録した出金伝票は出金番号で一覧に当たり、返った id で更新すると同じ伝票が書き換わる
+        /// </summary>
+        [Fact]
+        public async Task OutgoingPayment_Save_Update_List()
+        {
+            var services = new PaymentLumpsServices();
+            var saved = await services.PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "H2-T01", withdrawal_date = new DateTime(2026, 6, 10), m_supplier_id = 2, withdrawal_amount_1 = 30000 });
+            Assert.Equal(200, saved.StatusCode);
+            var lump = JsonConvert.DeserializeObject<t_payment_lumps>(saved.ResponseBody);
+            lump.withdrawal_amount_1 = 35000;
+            Assert.Equal(200, (await services.PostPaymentLumpsAsync(lump)).StatusCode);
+
+            var result = await services.GetPaymentLumpsAllAsync(new t_payment_lumpsCondition { withdrawal_no = "H2-T" }, 0);
+            var found = JsonConvert.DeserializeObject<List<t_payment_lumps>>(result.ResponseBody);
+            Assert.Equal(lump.id, Assert.Single(found).id);
+            Assert.Equal(35000m, found[0].withdrawal_amount_1);
+        }
+
+        /// <summary>
         /// G_3_1の締日：未入力、確定済の締日以前、買掛締め済の日以前は解除できない
         /// </summary>
         [Fact]
