@@ -80,6 +80,30 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_3：登録した検索パターンは案件一覧の種別（1）で読め、他の一覧の種別では読めず、削除すると消える
+        /// </summary>
+        [Fact]
+        public async Task SearchPattern_Save_ListByType_Delete()
+        {
+            var services = new SearchConditionsServices();
+            var saved = await services.PostSearchConditionsAsync(new t_search_conditions { search_type = 1, search_name = "外壁案件", value2 = "外壁" });
+            Assert.Equal(200, saved.StatusCode);
+            var id = JsonConvert.DeserializeObject<t_search_conditions>(saved.ResponseBody).id;
+
+            Assert.Contains("外壁案件", await PatternNames(services, 1));
+            Assert.DoesNotContain("外壁案件", await PatternNames(services, 2));
+
+            Assert.True((await services.DeleteSearchConditionsAsync(id)).StatusCode < 300);
+            Assert.DoesNotContain("外壁案件", await PatternNames(services, 1));
+        }
+
+        private static async Task<List<string>> PatternNames(SearchConditionsServices services, int searchType)
+        {
+            var result = await services.GetSearchConditionsAsync(searchType);
+            return JsonConvert.DeserializeObject<List<t_search_conditions>>(result.ResponseBody).Select(x => x.search_name).ToList();
+        }
+
+        /// <summary>
         /// 削除対象のない削除は送信前に拒む
         /// </summary>
         [Fact]
