@@ -11,7 +11,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 請求（D）：請求締め（D_2_1）、請求一覧（D_6_1）と、入金（E）：一括入金伝票（E_3_1）
+    /// 請求（D）：請求締め（D_2_1）と解除（D_2_3）、請求一覧（D_6_1）と、入金（E）：一括入金伝票（E_3_1）
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaDETests
@@ -37,6 +37,25 @@ namespace PeldeRel.Tests
 
             var again = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingAsync(new List<int> { 1 }, date)).ResponseBody);
             Assert.Equal(0, again.success_count);
+            Assert.Equal(1, again.error_count);
+        }
+
+        /// <summary>
+        /// D_2_3：締めた請求を解除すると請求一覧から消え、同じ締日の解除をもう一度すると締め済みなしとして断られる
+        /// </summary>
+        [Fact]
+        public async Task BillingClosingCancel_RemovesTheSummaryOnce()
+        {
+            var date = new DateTime(2033, 1, 31);
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 3 }, date);
+            var services = new BillingClosingCancelServices();
+
+            var cancel = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(new List<int> { 3 }, date)).ResponseBody);
+            Assert.Equal(1, cancel.success_count);
+            var list = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await new BillingSummaryServices().GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).ResponseBody);
+            Assert.DoesNotContain(list, s => s.billing_closing_date?.Date == date);
+
+            var again = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(new List<int> { 3 }, date)).ResponseBody);
             Assert.Equal(1, again.error_count);
         }
 
