@@ -1,17 +1,63 @@
 using System;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Service;
 using PeldeRel.ViewModels;
 using Xunit;
 
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 実績レポート（J）：仕入推移レポート（J_3_2）の検索条件の規則
+    /// 実績レポート（J）：仕入推移レポート（J_3_2）の検索条件の規則と、売掛締め（U_2_1）・解除（U_2_2）、買掛締め（U_3_1）・解除（U_3_2）
     /// </summary>
+    [Collection(ServerCollection.Name)]
     public class AreaIJKMUTests
     {
+        public AreaIJKMUTests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        /// <summary>締め・解除の結果（件数上限のない取得は WPF を読むため、実行結果の件数で確かめる）</summary>
+        private static ClosingReleaseResult Run(ApiResultModel result) => JsonConvert.DeserializeObject<ClosingReleaseResult>(result.ResponseBody);
+
+        /// <summary>
+        /// U_2_1 売掛締め：同じ月は二度締められず、U_2_2 で解除でき、解除は一度きり
+        /// </summary>
+        [Fact]
+        public async Task ReceivableClosing_ThenCancel()
+        {
+            var services = new AccountsReceivableSummaryServices();
+            var month = new DateTime(2035, 1, 31).ToShortDateString();
+
+            Assert.Equal(0, Run(await services.PostClosing(month)).error_count);
+            Assert.Equal(1, Run(await services.PostClosing(month)).error_count);
+
+            Assert.Equal(0, Run(await services.PostClosingCancel(month)).error_count);
+            Assert.Equal(1, Run(await services.PostClosingCancel(month)).error_count);
+        }
+
+        /// <summary>
+        /// U_3_1 買掛締め：同じ月は二度締められず、U_3_2 で解除でき、解除は一度きり
+        /// </summary>
+        [Fact]
+        public async Task PayableClosing_ThenCancel()
+        {
+            var services = new AccountsPayableSummaryServices();
+            var month = new DateTime(2035, 2, 28).ToShortDateString();
+
+            Assert.Equal(0, Run(await services.PostClosing(month)).error_count);
+            Assert.Equal(1, Run(await services.PostClosing(month)).error_count);
+
+            Assert.Equal(0, Run(await services.PostClosingCancel(month)).error_count);
+            Assert.Equal(1, Run(await services.PostClosingCancel(month)).error_count);
+        }
+
         /// <summary>
         /// 仕入推移：選んだ集計単位が送信する集計単位になり、その単位のコードが必須になる
         /// </summary>

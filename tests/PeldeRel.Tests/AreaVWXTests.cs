@@ -1,16 +1,29 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Service;
 using Xunit;
 
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// スケジュール登録（X_2）の登録可否を決める日時の規則
+    /// スケジュール登録（X_2）の登録と、登録可否を決める日時の規則
     /// </summary>
+    [Collection(ServerCollection.Name)]
     public class AreaVWXTests
     {
+        public AreaVWXTests(ServerFixture server)
+        {
+            WebApi.UserId = ServerFixture.UserId;
+            WebApi.PassWord = ServerFixture.Password;
+            WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
         private static EventsSchedules NewEvent(DateTime start, int? timeStart, DateTime end, int? timeEnd, int daylong)
         {
             var tEvent = new EventsSchedules { event_title = "打合せ" };
@@ -20,6 +33,25 @@ namespace PeldeRel.Tests
             tEvent.event_time_start = timeStart;
             tEvent.event_time_end = timeEnd;
             return tEvent;
+        }
+
+        /// <summary>
+        /// X_2：登録した予定は、予定一覧から時刻とともに読める
+        /// </summary>
+        [Fact]
+        public async Task EventSave_IsReadBackWithItsTimes()
+        {
+            var day = new DateTime(2036, 5, 12);
+            var tEvent = NewEvent(day, 10, day, 11, 0);
+            tEvent.event_title = "X_2登録確認";
+
+            Assert.Equal(200, (await EventServices.PostEvents(tEvent)).StatusCode);
+
+            // 画面の期間取得（GetEvents）は件数上限を WPF から読むため、同じ一覧を上限0で読む
+            var read = await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_events", new Dictionary<string, string> { { "event_title", "X_2登録確認" } }, 0);
+            var events = EventServices.EventsToSchedules(JsonConvert.DeserializeObject<List<t_events>>(read.ResponseBody));
+            var saved = Assert.Single(events, e => e.event_title == "X_2登録確認");
+            Assert.Equal(10, saved.event_time_start);
         }
 
         /// <summary>
