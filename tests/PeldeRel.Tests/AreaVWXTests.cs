@@ -12,7 +12,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// スケジュール登録（X_2）の登録と、登録可否を決める日時の規則
+    /// 顧客検索パターン（V_2_2）の保存と一覧（V_2_1）、スケジュール登録（X_2）の登録と、登録可否を決める日時の規則
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaVWXTests
@@ -33,6 +33,23 @@ namespace PeldeRel.Tests
             tEvent.event_time_start = timeStart;
             tEvent.event_time_end = timeEnd;
             return tEvent;
+        }
+
+        /// <summary>
+        /// V_2_2：画面が組むのと同じ形で保存したパターンが、V_2_1 の名称での絞り込みにそれだけが出る
+        /// </summary>
+        [Fact]
+        public async Task CustomerConditionSave_ListedByItsName()
+        {
+            var services = new CustomerConditionsService();
+            var param = "{\"search_name\":\"V_2_2確認\",\"description\":\"\",\"m_own_company_staff_id\":1,\"details\":[{\"condition_number\":1,\"conjunction\":\"\",\"previous_parenthesis\":\"\",\"item\":1,\"comparing_value_3\":\"1\",\"comparing_value_1\":\"東京\",\"comparing_value_2\":\"\",\"after_parenthesis\":\"\"}]}";
+
+            Assert.True((await services.PostCustomerCondition(param)).StatusCode < 300);
+            await services.PostCustomerCondition(param.Replace("V_2_2確認", "別パターン"));
+
+            var list = await services.GetCustomerConditionAllAsync(new t_customer_condition_basesCondition { search_name = "V_2_2確認" }, 0);
+            var saved = Assert.Single(JsonConvert.DeserializeObject<List<t_customer_condition_bases>>(list.ResponseBody));
+            Assert.Equal(1, saved.m_own_company_staff_id);
         }
 
         /// <summary>
