@@ -115,6 +115,23 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_4_1_2 商品（価格マトリックスなし）：登録した商品が一覧の検索（Y_4_1_1）に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void ProductSave_ListedBySearch_DeleteRemovesIt()
+        {
+            var service = new ProductsServices();
+            var product = new m_productsCondition { product_cd = "T90001", product_name = "試験合板", m_variety_id = 1, sale_flag = 1, purchase_flag = 1 };
+            var id = NewId(service.PostProducts(product, new m_product_price_matrixesCondition(), false).Result);
+            var condition = new m_productsCondition { product_cd = "T90001" };
+
+            Assert.Equal(new[] { "試験合板" }, Read<m_products>(service.GetProductsAsync(condition, 0).Result).Select(x => x.product_name).ToArray());
+
+            Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
+            Assert.Empty(Read<m_products>(service.GetProductsAsync(condition, 0).Result));
+        }
+
+        /// <summary>
         /// Y_3_1_2 物件：登録した物件が一覧の検索（Y_3_1_1）に出て、削除すると消える
         /// </summary>
         [Fact]
