@@ -50,5 +50,23 @@ namespace PeldeRel.Tests
             Assert.Equal("OUTC8-01", row.ProjectManageCode);
             Assert.Equal(month.AddDays(2), row.SalesDate);
         }
+
+        /// <summary>
+        /// OUT_A_4 案件見積一覧表：今月の見積日と管理番号の前方一致で、見積書の伝票が出る
+        /// </summary>
+        [Fact]
+        public async Task QuoteList_FiltersByQuoteDateAndManageCode()
+        {
+            var month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_manage_code", "OUTA4-01" } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "1" }, { "t_project_base_id", baseId.ToString() }, { "quote_date", month.AddDays(3).ToString("yyyy-MM-dd") } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "1" }, { "t_project_base_id", baseId.ToString() }, { "quote_date", month.AddMonths(-3).ToString("yyyy-MM-dd") } });
+            var condition = new OUT_A_4WindowViewModel.SearchCondition { quote_date_from = month, quote_date_to = month.AddMonths(1).AddDays(-1), project_manage_code = "OUTA4" };
+
+            var result = await new QuoteServices().SearchQuoteAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            Assert.Equal("OUTA4-01", Assert.Single(result.Results).project_manage_code);
+        }
     }
 }
