@@ -14,7 +14,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 案件（C）：基本情報の登録・参照・削除（C_1）、案件一覧の検索（C_3）と、その登録可否・検索条件の規則
+    /// 案件（C）：基本情報の登録・参照・削除（C_1）、見積書の登録（C_2）、案件一覧の検索と検索パターン（C_3）と、その登録可否・検索条件の規則
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaCTests

@@ -3,15 +3,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Service;
+using PeldeRel.Tools;
 using Xunit;
 
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 発注・支払・出金（F、G、H）：支払締め（G_2_1）と支払解除（G_3_1）、出金伝票一覧（H_3_1）の各画面が
+    /// 発注・支払・出金（F、G、H）：購買の基本情報と一覧（F_1、F_3）、仕入書（F_2_2）、支払締め（G_2_1）と支払解除（G_3_1）、出金伝票の入力と一覧（H_2、H_3_1）の各画面が
     /// ViewModelから呼ぶサービスを、Web APIの代役に対して通す。支払解除の締日の規則も確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
@@ -71,6 +74,31 @@ namespace PeldeRel.Tests
 
             var result = await services.GetPurchaseBasesConditionAsync(new t_purchase_basesCondition { purchase_code = "F1-T" }, 0);
             Assert.Equal(new[] { "外壁材発注" }, JsonConvert.DeserializeObject<List<t_purchase_bases>>(result.ResponseBody).Select(x => x.purchase_name));
+        }
+
+        /// <summary>
+        /// F_2_2：仕入書の見出しと明細を画面と同じく SlipTool で登録モデルに組んで保存すると、購買明細に戻る
+        /// </summary>
+        [Fact]
+        public async Task PurchaseSlip_Save_ThenReadBack()
+        {
+            var saved = await new PurchaseBaseServices().PostPurchaseBase(new PurchaseBases { purchase_code = "F2-T01", purchase_name = "床材仕入", status = 4, m_supplier_id = 2 });
+            var detail = new PurchaseDetails { id = JsonConvert.DeserializeObject<PurchaseBases>(saved.ResponseBody).id };
+            detail.t_purchase_slip_purchase_header = new t_project_slip_headers { slip_no = "P-001", total_amount = 12000 };
+            detail.t_purchase_slip_purchase_details = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { name_type = 0, product_name = "フローリング材", quantity = 4, price = 3000, amount = 12000 },
+            };
+            var model = new ProjectSlipRegistModel { purchase_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.BuyStockingDoc, null, detail, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.BuyStockingDoc;
+            var result = await new PurchaseDetailServices().PostSlipDetailsAsync(model);
+            Assert.Equal(200, result.StatusCode);
+
+            // 読込（GetPurchaseDetailsAsync）は明細の設定がWPFを読むため、登録が返す購買明細で確かめる
+            var read = JObject.Parse(result.ResponseBody);
+            Assert.Equal("P-001", (string)read["t_purchase_slip_purchase_header"]["slip_no"]);
+            Assert.Equal(new[] { "フローリング材" }, read["t_purchase_slip_purchase_details"].Select(x => (string)x["product_name"]));
         }
 
         /// <summary>
