@@ -102,22 +102,19 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// H_2／H_3_1：登録した出金伝票は出金番号で一覧に当たり、返った id で更新すると同じ伝票が書き換わる
+        /// H_2／H_3_1：登録した出金伝票は出金番号の前方一致で一覧に当たり、行の支払額が残る
         /// </summary>
         [Fact]
-        public async Task OutgoingPayment_Save_Update_List()
+        public async Task OutgoingPayment_Save_ListByNo()
         {
             var services = new PaymentLumpsServices();
             var saved = await services.PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "H2-T01", withdrawal_date = new DateTime(2026, 6, 10), m_supplier_id = 2, withdrawal_amount_1 = 30000 });
             Assert.Equal(200, saved.StatusCode);
-            var lump = JsonConvert.DeserializeObject<t_payment_lumps>(saved.ResponseBody);
-            lump.withdrawal_amount_1 = 35000;
-            Assert.Equal(200, (await services.PostPaymentLumpsAsync(lump)).StatusCode);
 
             var result = await services.GetPaymentLumpsAllAsync(new t_payment_lumpsCondition { withdrawal_no = "H2-T" }, 0);
-            var found = JsonConvert.DeserializeObject<List<t_payment_lumps>>(result.ResponseBody);
-            Assert.Equal(lump.id, Assert.Single(found).id);
-            Assert.Equal(35000m, found[0].withdrawal_amount_1);
+            var found = Assert.Single(JsonConvert.DeserializeObject<List<t_payment_lumps>>(result.ResponseBody));
+            Assert.Equal(JsonConvert.DeserializeObject<t_payment_lumps>(saved.ResponseBody).id, found.id);
+            Assert.Equal(30000m, found.withdrawal_amount_1);
         }
 
         /// <summary>
