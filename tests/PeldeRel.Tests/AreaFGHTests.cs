@@ -63,7 +63,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// F_1／F_3：保存した購買は購買番号の前方一致で一覧に当たる
+        /// F_1／F_3：保存した購買は購買番号の前方一致で一覧に当たり、当たらない購買は返さない
         /// </summary>
         [Fact]
         public async Task PurchaseHeader_Save_SearchByCode()
@@ -71,6 +71,7 @@ namespace PeldeRel.Tests
             var services = new PurchaseBaseServices();
             var saved = await services.PostPurchaseBase(new PurchaseBases { purchase_code = "F1-T01", purchase_name = "外壁材発注", status = 1, m_supplier_id = 2 });
             Assert.Equal(200, saved.StatusCode);
+            await services.PostPurchaseBase(new PurchaseBases { purchase_code = "F1-X02", purchase_name = "屋根材発注", status = 1, m_supplier_id = 2 });
 
             var result = await services.GetPurchaseBasesConditionAsync(new t_purchase_basesCondition { purchase_code = "F1-T" }, 0);
             Assert.Equal(new[] { "外壁材発注" }, JsonConvert.DeserializeObject<List<t_purchase_bases>>(result.ResponseBody).Select(x => x.purchase_name));
