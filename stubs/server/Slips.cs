@@ -376,7 +376,7 @@ public partial class Api
             r["project_code"] = b?["project_code"]?.DeepClone();
             r["project_name"] = b?["project_name"]?.DeepClone();
             r["sales_date"] ??= h["slip_date"]?.DeepClone();
-            var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(a => Store.Dec(a["allocation_amount"]));
+            var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(a => Store.Dec(a["allocations_amount"]));
             r["allocated_amount"] = allocated;
             r["allocation_remains"] = Store.Dec(h["total_amount_tax_included"]) - allocated;
             r["t_project_slip_invoice_header_id"] = h["id"]!.DeepClone();
@@ -405,7 +405,7 @@ public partial class Api
             {
                 ["t_project_slip_invoice_header_id"] = invoiceId,
                 ["t_project_base_id"] = rec["t_project_base_id"]?.DeepClone(),
-                ["allocation_amount"] = rec["allocations_amount"]?.DeepClone(),
+                ["allocations_amount"] = rec["allocations_amount"]?.DeepClone(),
             };
             if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = rec["payment_complete_flag"]?.DeepClone();
         }
@@ -432,11 +432,20 @@ public partial class Api
         _ => System.Array.Empty<JsonObject>(),
     };
 
-    /// <summary>t_deposit_allocations/suppliers (POST): allocation rows saved (upsert by id).</summary>
+    /// <summary>t_deposit_allocations/suppliers (POST): allocation rows saved (upsert by id); a body
+    /// {t_deposit_id, data: [rows]} as E_3_2 sends it gives one row per entry of data, with its deposit id.</summary>
     JsonNode Allocate(Call call, JsonNode body)
     {
         var saved = new JsonArray();
-        foreach (var a in Objects(body)) saved.Add(Save(call, "t_deposit_allocations", a, null));
+        foreach (var o in Objects(body))
+        {
+            var rows = o["data"] is JsonArray data ? data.OfType<JsonObject>().Select(Store.Clone).ToList() : new List<JsonObject> { o };
+            foreach (var a in rows)
+            {
+                if (o["data"] != null) a["t_deposit_id"] = o["t_deposit_id"]?.DeepClone();
+                saved.Add(Save(call, "t_deposit_allocations", a, null));
+            }
+        }
         return saved;
     }
 

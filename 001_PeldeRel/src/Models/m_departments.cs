@@ -11,8 +11,8 @@ namespace PeldeRel.Models
     /// </summary>
     public class m_departments : NotificationObject
     {
-        private int _id;
-        public int id
+        private int? _id;
+        public int? id
         {
             get { return _id; }
             set

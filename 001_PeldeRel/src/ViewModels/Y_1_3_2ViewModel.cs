@@ -98,7 +98,7 @@ namespace PeldeRel.ViewModels
             // 遷移元の処理フラグを保持
             this.ProcessingFlag = paramProcessingFlag;
             // 部門idを保持
-            Departments.id = paramId ?? 0;
+            Departments.id = paramId;
             // This is kept because the return-value key in SetReturnProperty is built from the
             // parent name.
             parentWindowName = paramParentName;
@@ -148,7 +148,7 @@ namespace PeldeRel.ViewModels
             }
 
             // 登録対象部門情報が存在するかのチェック
-            if (_m_departments.id == 0)
+            if (_m_departments.id == null)
             {
                 // 変更検知処理
                 SetListner();
@@ -486,7 +486,7 @@ namespace PeldeRel.ViewModels
         public void Search()
         {
             //部門Idが存在するか
-            if (_m_departments.id == 0)
+            if (_m_departments.id == null)
             {
                 return;
             }
@@ -495,7 +495,7 @@ namespace PeldeRel.ViewModels
             var result = new ApiResultModel();
             // The ID is passed as a non-null value; Search is only reached when the ID is neither
             // null nor 0, and the check above also guards direct calls where the ID is 0.
-            var task1 = Task.Run(async () => { result = await bs.GetDepartmentsByIdAsync(_m_departments.id); });
+            var task1 = Task.Run(async () => { result = await bs.GetDepartmentsByIdAsync(_m_departments.id.Value); });
             // The continuation runs on a thread-pool thread, so every message box is marshalled to
             // the UI dispatcher captured in the constructor.
             Task.WhenAll(task1)
@@ -773,7 +773,7 @@ namespace PeldeRel.ViewModels
         {
             // An entry with no ID has never been stored, so there is nothing to delete on the
             // server.
-            if (_m_departments.id == 0)
+            if (_m_departments.id == null)
             {
                 // データ未設定時は処理を抜ける
                 return;
@@ -792,7 +792,7 @@ namespace PeldeRel.ViewModels
             // Unlike Save, IsBusy is set before the task starts, so a repeated click is blocked
             // immediately.
             IsBusy = true;
-            var task1 = Task.Run(async () => { result = await services.DeleteDepartmentstAsync(_m_departments.id); });
+            var task1 = Task.Run(async () => { result = await services.DeleteDepartmentstAsync(_m_departments.id.Value); });
             Task.WhenAll(task1)
                   .ContinueWith((resultTask) =>
                   {
