@@ -285,7 +285,7 @@ public partial class Api
             "T2" or "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
             "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Scoped(call, Payment.Summaries), Payment.DateKey),
             "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
-            "W1" => (Scoped(call, "t_attachment_files"), "created_at"),
+            "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
         };
     }
