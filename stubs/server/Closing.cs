@@ -244,6 +244,7 @@ public partial class Api
             }
             row["sales_date"] ??= h["slip_date"]?.DeepClone();
             row["purchase_date"] ??= h["slip_date"]?.DeepClone();
+            PurchaseRow(k, row, h);
             rows.Add(row);
         }
         return Ok(ListAnswer(rows, call.Query));
@@ -310,9 +311,26 @@ public partial class Api
             row[k.CurrentKey] = SlipTotal(h);
             row[k == Billing ? "sales_date" : "purchase_date"] = h["slip_date"]?.DeepClone();
             row["existence_flag"] = 1;
+            PurchaseRow(k, row, h);
             rows.Add(row);
         }
         return rows;
+    }
+
+    /// <summary>A payment one-off row is a purchase (purchase_flag 1), keyed by its base as closing_one / closing_cancel_one take it (t_purchase_base_id).</summary>
+    static void PurchaseRow(ClosingKind k, JsonObject row, JsonObject h)
+    {
+        if (k != Payment) return;
+        row["id"] = h[k.Slips.BaseKey]?.DeepClone();
+        row["purchase_flag"] = 1;
+    }
+
+    /// <summary>t_payment_summaries (GET list): not_print=eq:0 keeps the summaries not issued yet.</summary>
+    (int, JsonNode) SummaryList(Call call, ClosingKind k)
+    {
+        var rows = Scoped(call, k.Summaries);
+        if (call.Query.ContainsKey("not_print")) rows = rows.Where(r => Store.Text(r[k.IssueFlagKey]) != "1");
+        return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "not_print").ToDictionary(q => q.Key, q => q.Value)));
     }
 
     /// <summary>billing_issue_flag: the given summaries are marked issued.</summary>

@@ -313,29 +313,33 @@ public partial class Api
         return Ok(done);
     }
 
-    /// <summary>t_project_slip_cost_details: the cost rows of a project (t_project_id).</summary>
+    /// <summary>t_project_slip_cost_details: the cost rows of the projects (t_project_id, one or an in: list).</summary>
     (int, JsonNode) CostDetails(Call call)
     {
-        var id = Q(call, "t_project_id") ?? Q(call, "t_project_base_id");
-        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Same(r[Project.BaseKey], id)));
+        var id = call.Query.GetValueOrDefault("t_project_id") ?? call.Query.GetValueOrDefault("t_project_base_id");
+        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Store.Matches(r, Project.BaseKey, id)));
         var query = call.Query.Where(q => q.Key != "t_project_id").ToDictionary(q => q.Key, q => q.Value);
-        return Ok(ListAnswer(rows, query));
+        var answer = ListAnswer(rows, query);
+        // F_1_1 hands a row on to update_handover by its cost_detail_id.
+        foreach (var r in ((JsonArray)answer["rows"]!).OfType<JsonObject>()) r["cost_detail_id"] = r["id"]?.DeepClone();
+        return Ok(answer);
     }
 
     /// <summary>
     /// over_order_check: rows of other purchase orders for the same project and product made within
-    /// over_order_alert_days.
+    /// over_order_alert_days; the pairs come as details=[{"t_project_base_id":…,"m_product_id":…}, …]
+    /// (a row's project is its own, else its purchase's).
     /// </summary>
     (int, JsonNode) OverOrder(Call call)
     {
-        var project = Q(call, "t_project_base_id");
-        var product = Q(call, "m_product_id");
+        var pairs = (JsonNode.Parse(call.Query.GetValueOrDefault("details") ?? "[]") as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+            .Select(p => (Store.Text(p["t_project_base_id"]), Store.Text(p["m_product_id"]))).ToHashSet();
         var self = Q(call, "t_purchase_base_id");
         int.TryParse(Q(call, "over_order_alert_days"), out var days);
         var since = DateTime.Now.AddDays(-(days <= 0 ? 30 : days));
-        var ordersOfProject = Scoped(call, Purchase.Bases).Where(b => Same(b["t_project_base_id"], project) && !Same(b["id"], self)).Select(b => Store.Text(b["id"])).ToHashSet();
-        var rows = Scoped(call, Purchase.Details).Where(r => Store.Num(r["slip_type"]) == 13 && ordersOfProject.Contains(Store.Text(r[Purchase.BaseKey]))
-            && (product == null || product.Split(',').Contains(Store.Text(r["m_product_id"])))
+        var others = Scoped(call, Purchase.Bases).Where(b => !Same(b["id"], self)).ToDictionary(b => Store.Text(b["id"]), b => Store.Text(b["t_project_base_id"]));
+        var rows = Scoped(call, Purchase.Details).Where(r => Store.Num(r["slip_type"]) == 13 && others.TryGetValue(Store.Text(r[Purchase.BaseKey]) ?? "", out var project)
+            && pairs.Contains((Store.Text(r["t_project_base_id"]) ?? project, Store.Text(r["m_product_id"])))
             && (DateOf(r["created_at"]) ?? DateTime.MinValue) >= since);
         return Ok(Array(rows));
     }

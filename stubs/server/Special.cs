@@ -127,6 +127,7 @@ public partial class Api
             case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
             case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
             case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);
+            case ("GET", "t_payment_summaries"): return SummaryList(call, Payment);
 
             case ("GET", "t_accounts_receivable_summaries/closing"): return MonthlyCheck(call, Receivable, false);
             case ("GET", "t_accounts_receivable_summaries/closing_cancel"): return MonthlyCheck(call, Receivable, true);

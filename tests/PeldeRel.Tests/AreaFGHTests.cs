@@ -140,5 +140,179 @@ namespace PeldeRel.Tests
             condition.payment_closing_date = new DateTime(2026, 6, 20);
             Assert.True(condition.IsRegistValid());
         }
+
+        /// <summary>
+        /// F_1_1／F_1_2：選んだ案件（複数）の原価明細（売上計上日ベース）は画面と同じ条件で原価発注の一覧に出て、
+        /// 選んだ行を F_1 と同じく cost_detail_id で引き継ぐと仕入先が付く
+        /// </summary>
+        [Fact]
+        public async Task CostOrder_ListsProjectCostRows_ThenHandover()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "F11-T01", project_name = "南棟改修工事", status = 3, m_supplier_id = 1 });
+            var project = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody);
+            var other = JsonConvert.DeserializeObject<ProjectBases>((await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "F11-T02", project_name = "北棟改修工事", status = 3, m_supplier_id = 1 })).ResponseBody);
+            var cost = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "石膏ボード", quantity = 4, price = 2000, amount = 8000 } };
+            // 原価明細は C_2_7_4 の行単位原価入力で登録する（原価タブの SlipTool は WPF を読むため）
+            Assert.Equal(200, (await new ProjectDetailServices().PostCostInputDetailsAsync(project.id.Value, cost, new List<t_project_slip_details>(), (int)GrossProfitCalcKubunEnum.Uriagekei)).StatusCode);
+
+            var condition = new ProjectSlipCostCondition
+            {
+                t_project_bases = new List<t_project_bases> { new t_project_bases { id = other.id }, new t_project_bases { id = project.id } },
+                gross_profit_calc_kubun = (byte)GrossProfitCalcKubunEnum.Uriagekei,
+                product_order_data_flag = (byte)OrderDataFlagCostItemTypeEnum.Like0,
+                product_purchase_flag = (byte)ProductPurchaseFlagEnum.Kakutei,
+            };
+            var result = await new ProjectSlipCostDetailsServices().GetDetailesAsync(condition, 0);
+            // 行のモデル（ProjectSlipCostDetailsOrderF11）は order_flag の設定で WPF を読むため、JSON のまま読む
+            var row = Assert.Single(JArray.Parse(result.ResponseBody).Where(x => (int?)x["order_flag"] == null || (int?)x["order_flag"] == 0));
+            Assert.Equal("石膏ボード", (string)row["product_name"]);
+
+            var handover = await new ProjectDetailServices().PostSlipCostDetailUpdateAsync(new List<int?> { (int?)row["cost_detail_id"] }, new m_suppliers { id = 2, supplier_cd = "000002", supplier_name = "サンプル資材株式会社" });
+            Assert.Equal(new int?[] { 2 }, JArray.Parse(handover.ResponseBody).Select(x => (int?)x["m_supplier_id"]));
+        }
+
+        /// <summary>
+        /// F_2_1：発注書の見出しと明細を画面と同じく SlipTool で組んで保存すると、購買の発注書として戻る
+        /// </summary>
+        [Fact]
+        public async Task PurchaseOrder_Save_ThenReadBack()
+        {
+            var saved = await new PurchaseBaseServices().PostPurchaseBase(new PurchaseBases { purchase_code = "F21-T01", purchase_name = "断熱材発注", status = 1, m_supplier_id = 2 });
+            var detail = new PurchaseDetails { id = JsonConvert.DeserializeObject<PurchaseBases>(saved.ResponseBody).id };
+            detail.t_purchase_slip_order_header = new t_project_slip_headers { slip_no = "O-001", total_amount = 9000 };
+            detail.t_purchase_slip_order_details = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { name_type = 0, product_name = "グラスウール", quantity = 3, price = 3000, amount = 9000 },
+            };
+            var model = new ProjectSlipRegistModel { purchase_order_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.BuyPurchaseOrder, null, detail, model, new Dictionary<string, int>(), 1);
+            model.slip_type = (int)SlipEnum.Type.BuyPurchaseOrder;
+            var result = await new PurchaseDetailServices().PostSlipDetailsAsync(model);
+
+            var read = JObject.Parse(result.ResponseBody);
+            Assert.Equal("O-001", (string)read["t_purchase_slip_order_header"]["slip_no"]);
+            Assert.Equal(new[] { "グラスウール" }, read["t_purchase_slip_order_details"].Select(x => (string)x["product_name"]));
+            Assert.Empty(read["t_purchase_slip_purchase_details"]);
+        }
+
+        /// <summary>
+        /// F_2_3：送付状は新規登録で ID が振られ、その ID で保存し直すと同じ送付状が書き換わり、購買明細の読込に載る
+        /// </summary>
+        [Fact]
+        public async Task CoverLetter_Save_ThenUpdate()
+        {
+            var services = new PurchaseBaseServices();
+            var purchaseId = JsonConvert.DeserializeObject<PurchaseBases>((await services.PostPurchaseBase(new PurchaseBases { purchase_code = "F23-T01", purchase_name = "窓枠発注", status = 1, m_supplier_id = 2 })).ResponseBody).id.Value;
+            var letter = new t_purchase_slip_letters { t_purchase_base_id = purchaseId, slip_date = new DateTime(2026, 7, 1), summary = "ご査収ください" };
+            var first = await new PurchaseDetailServices().PostSlipLettersAsync(letter);
+            letter.id = JsonConvert.DeserializeObject<int>(first.ResponseBody);
+            letter.summary = "納期のご確認をお願いします";
+            await new PurchaseDetailServices().PostSlipLettersAsync(letter);
+
+            var read = JObject.Parse((await services.GetPurchaseBaseOfDetailByIdAsync(purchaseId)).ResponseBody);
+            Assert.Single(read["t_purchase_slip_letters"]);
+            Assert.Equal("納期のご確認をお願いします", (string)read["t_purchase_slip_letter"]["summary"]);
+        }
+
+        /// <summary>
+        /// F_3：購買のコピーは新しい購買番号で同じ内容の購買を作る
+        /// </summary>
+        [Fact]
+        public async Task PurchaseCopy_NewCodeSameContents()
+        {
+            var services = new PurchaseBaseServices();
+            var source = JsonConvert.DeserializeObject<PurchaseBases>((await services.PostPurchaseBase(new PurchaseBases { purchase_code = "F3-T01", purchase_name = "塗料発注", status = 1, m_supplier_id = 2 })).ResponseBody);
+
+            var copy = JsonConvert.DeserializeObject<PurchaseBases>((await services.PostPurchaseCopyAsync(source.id.Value)).ResponseBody);
+            Assert.NotEqual(source.id, copy.id);
+            Assert.NotEqual("F3-T01", copy.purchase_code);
+            Assert.Equal("塗料発注", copy.purchase_name);
+        }
+
+        /// <summary>
+        /// G_2_2／G_5_2／G_3_2：一見の支払締めは一覧の行（購買）を締め、個別の支払通知書の対象に締めとともに出て、
+        /// 解除すると締めの対象に戻る
+        /// </summary>
+        [Fact]
+        public async Task PaymentClosingOne_IssuingOne_ThenCancelOne()
+        {
+            var date = new DateTime(2037, 5, 20);
+            var purchaseId = await PurchaseWithSlip("G22-T01", "左官材仕入", 3, date.AddDays(-3), 15000);
+            var closing = new PaymentClosingOneServices();
+            var open = JsonConvert.DeserializeObject<List<PaymentClosingOne>>((await closing.GetPaymentClosingOneListAsync(new PaymentClosingOneCondition { payment_closing_date = date, m_supplier_id = 3 }, 0)).ResponseBody);
+            var row = open.Single(x => x.purchase_code == "G22-T01");
+            Assert.Equal(purchaseId, row.id);
+
+            var closed = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostPaymentClosingOneAsync(
+                open.Where(x => x == row && x.purchase_flag == 1).Select(x => x.id).ToList(), date, open.Where(x => x == row && x.purchase_flag == 0).Select(x => x.id).ToList())).ResponseBody);
+            Assert.Equal(1, closed.success_count);
+
+            var issuing = JsonConvert.DeserializeObject<List<PaymentIssuingOne>>((await new PaymentIssuingServices().GetPaymentIssuingoneAsync(new PaymentIssuingOneCondition { payment_closing_date = date, m_supplier_id = 3 }, 0)).ResponseBody);
+            Assert.Equal(15000m, issuing.Single(x => x.purchase_code == "G22-T01").current_payment_amount);
+
+            var cancel = new PaymentClosingCancelOneServices();
+            var targets = JsonConvert.DeserializeObject<List<PaymentClosingCancelOne>>((await cancel.GetPaymentClosingCancelOneListAsync(new PaymentClosingCancelOneCondition { payment_closing_date = date, m_supplier_id = 3 }, 0)).ResponseBody)
+                .Where(x => x.purchase_code == "G22-T01").ToList();
+            var released = JsonConvert.DeserializeObject<ClosingReleaseResult>((await cancel.PostPaymentClosingCancelOneAsync(
+                targets.Where(x => x.purchase_flag == 1).Select(x => x.id).ToList(), targets.Where(x => x.purchase_flag == 1).Select(x => x.t_payment_summaries_id).ToList(), date,
+                targets.Where(x => x.purchase_flag == 0).Select(x => x.id).ToList(), targets.Where(x => x.purchase_flag == 0).Select(x => x.t_payment_summaries_id).ToList())).ResponseBody);
+            Assert.Equal(1, released.success_count);
+            var again = JsonConvert.DeserializeObject<List<PaymentClosingOne>>((await closing.GetPaymentClosingOneListAsync(new PaymentClosingOneCondition { payment_closing_date = date, m_supplier_id = 3 }, 0)).ResponseBody);
+            Assert.Contains(again, x => x.purchase_code == "G22-T01");
+        }
+
+        /// <summary>
+        /// G_5_1／G_6_1：締めた仕入先は一括の支払通知書の対象に出て、発行すると支払一覧の「未発行のみ」から外れ、
+        /// 全件では発行日とともに出る。一覧から支払明細（G_6_2）へは表示確認を通って進める
+        /// </summary>
+        [Fact]
+        public async Task PaymentNotice_Issue_ThenPaymentList()
+        {
+            var date = new DateTime(2038, 2, 20);
+            await PurchaseWithSlip("G51-T01", "金物仕入", 3, date.AddDays(-5), 7000);
+            await new PaymentClosingServices().PostPaymentClosingAsync(new List<int?> { 3 }, date.ToString("yyyy-MM-dd"));
+
+            var targets = JsonConvert.DeserializeObject<List<PaymentIssuing>>((await new PaymentIssuingServices().GetPaymentIssuingAsync(new PaymentIssuingCondition { payment_closing_date = date }, 0)).ResponseBody);
+            var target = targets.Single(x => x.supplier_cd == "000003");
+            var issued = await new PaymentIssuingServices().PostPaymentIssueFlagAsync(new List<t_payment_summaries> { new t_payment_summaries { id = target.t_payment_summaries_id, payment_form_issuing_date = new DateTime(2038, 2, 25) } });
+            Assert.Equal(200, issued.StatusCode);
+
+            var summaries = new PaymentSummaryServices();
+            var notIssued = JsonConvert.DeserializeObject<List<t_payment_summaries_list>>((await summaries.GetPaymentSummariesAsync(new t_payment_summariesCondition { m_supplier_id = 3, payment_closing_date2 = date, not_print = true }, 0)).ResponseBody);
+            Assert.Empty(notIssued);
+            var all = JsonConvert.DeserializeObject<List<t_payment_summaries_list>>((await summaries.GetPaymentSummariesAsync(new t_payment_summariesCondition { m_supplier_id = 3, payment_closing_date2 = date }, 0)).ResponseBody);
+            var row = Assert.Single(all);
+            Assert.NotNull(row.payment_form_issuing_date);
+            Assert.Equal(200, (await summaries.GetDetailDisplayCheck(new List<int> { row.id.Value })).StatusCode);
+
+            await new PaymentClosingCancelServices().PostPaymentClosingCancelAsync(new List<int> { 3 }, date);
+        }
+
+        /// <summary>
+        /// G_2_2／G_3_2：締め・解除の対象が購買にも出金にもなければ、送らずに断る
+        /// </summary>
+        [Fact]
+        public async Task OneOffClosingAndCancel_WithoutTargets_AreRefused()
+        {
+            await Assert.ThrowsAsync<ArgumentException>(() => new PaymentClosingOneServices().PostPaymentClosingOneAsync(new List<int>(), DateTime.Today, new List<int>()));
+            await Assert.ThrowsAsync<ArgumentException>(() => new PaymentClosingCancelOneServices().PostPaymentClosingCancelOneAsync(new List<int>(), new List<int>(), DateTime.Today, new List<int>(), new List<int>()));
+        }
+
+        /// <summary>仕入書（仕入日・金額）を持つ購買を仕入先に登録し、その ID を返す</summary>
+        private static async Task<int> PurchaseWithSlip(string code, string name, int supplierId, DateTime slipDate, decimal amount)
+        {
+            var saved = await new PurchaseBaseServices().PostPurchaseBase(new PurchaseBases { purchase_code = code, purchase_name = name, status = 4, m_supplier_id = supplierId });
+            var detail = new PurchaseDetails { id = JsonConvert.DeserializeObject<PurchaseBases>(saved.ResponseBody).id };
+            detail.t_purchase_slip_purchase_header = new t_project_slip_headers { slip_no = code, slip_date = slipDate, total_amount = amount };
+            detail.t_purchase_slip_purchase_details = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { name_type = 0, product_name = name, quantity = 1, price = amount, amount = amount, display_flag = 1 },
+            };
+            var model = new ProjectSlipRegistModel { purchase_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.BuyStockingDoc, null, detail, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.BuyStockingDoc;
+            await new PurchaseDetailServices().PostSlipDetailsAsync(model);
+            return detail.id.Value;
+        }
     }
 }
