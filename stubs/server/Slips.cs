@@ -105,7 +105,7 @@ public partial class Api
                 var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type && (kubun == null || Same(h["gross_profit_calc_kubun"], kubun)));
                 d[k.Prefix + name + "_header" + kubun] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
                 d[k.Prefix + name + "_details" + kubun] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type
-                    && (kubun == null ? header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
+                    && (kubun == null ? type == 10 || header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
             }
         }
         var letters = Scoped(call, k.Prefix + "letters").Where(r => Same(r[k.BaseKey], id)).ToList();
@@ -166,6 +166,17 @@ public partial class Api
                 if (kubun != null) rec["gross_profit_calc_kubun"] = kubun;
                 rec["row_no"] = ++row;
                 Save(call, k.Details, rec, null);
+            }
+
+        // project_slip_denpyo/cost: "parent" are the rows of the slip the costs belong to (kubun 1 estimate,
+        // 2 sale, 5 invoice); each stored row of the same row_number takes their cost key and figures.
+        if (type == 10 && body["parent"] is JsonArray parents && int.TryParse(kubun, out var pk) && (pk == 1 || pk == 2 || pk == 5))
+            foreach (var p in parents.OfType<JsonObject>())
+            {
+                var stored = DetailsOf(call, k, baseIdText).FirstOrDefault(r => Store.Num(r["slip_type"]) == pk && Same(r["row_number"], Store.Text(p["row_number"])));
+                if (stored == null) continue;
+                foreach (var (key, v) in p)
+                    if (key.StartsWith("cost_") || key.StartsWith("line_")) stored[key] = v?.DeepClone();
             }
 
         b[name + "_total_amount"] = header["total_amount"]?.DeepClone();
@@ -231,7 +242,8 @@ public partial class Api
         if (b == null) return NotFound();
         int.TryParse(B(call, "beforeStatus"), out var before);
         int.TryParse(B(call, "afterStatus"), out var after);
-        if (Store.Num(b["status"]) is decimal current && current != before)
+        // The client saves the base with its new status first, so the stored status may already be afterStatus.
+        if (Store.Num(b["status"]) is decimal current && current != before && current != after)
             return (409, Error("E0133", "ステータスが変更されているため、処理を取り消します。"));
         if (B(call, "isCostDeleteProcess") == "1")
             store.Table(k.Details).RemoveAll(r => Same(r[k.BaseKey], id) && k.CostSlips.Contains((int)Store.Dec(r["slip_type"])));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using PeldeRel.Common;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
@@ -77,6 +78,154 @@ namespace PeldeRel.Tests
             var read = JObject.Parse(result.ResponseBody);
             Assert.Equal("E-001", (string)read["t_project_slip_estimate_header"]["slip_no"]);
             Assert.Equal(new[] { "壁紙張替" }, read["t_project_slip_estimate_details"].Select(x => (string)x["product_name"]));
+        }
+
+        /// <summary>
+        /// C_2_7_1～3：原価表は画面と同じく粗利計算区分（見積=1）の見出し・明細から組まれ、原価だけの行は送られず、
+        /// 取引先コードのない仕入先は外される。区分ごとに保存され、請求（5）の原価表を保存しても見積の原価表は残る
+        /// </summary>
+        [Fact]
+        public async Task CostSlip_SavedPerGrossProfitKubun()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T71", project_name = "西棟原価", status = 1, m_supplier_id = 1 });
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
+            var columns = Const.ProjectSlipItemList.Select((item, index) => (item.Key, index)).ToDictionary(x => x.Key, x => x.index);
+
+            var estimate = new ProjectDetails { id = id, t_project_slip_cost1_header1 = new t_project_slip_headers { total_amount = 30000 } };
+            estimate.t_project_slip_cost1_details1 = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { name_type = 0, product_name = "下地材", quantity = 3, price = 10000, amount = 30000, purchase_supplier_id = 2, purchase_supplier_cd = " ", purchase_supplier_name = "サンプル資材" },
+                new t_project_slip_details { name_type = 0, cost_unit_price_material = 500 },
+            };
+            var read = await SaveCost(estimate, 1);
+            var rows = read["t_project_slip_cost1_details1"];
+            Assert.Equal(new[] { "下地材" }, rows.Select(x => (string)x["product_name"]));
+            Assert.Null((int?)rows[0]["purchase_supplier_id"]);
+
+            // 受注（2）の原価表は発注済フラグの設定がログイン情報（WPF）を読むため、請求（5）で確かめる
+            var invoice = new ProjectDetails { id = id, t_project_slip_cost1_header5 = new t_project_slip_headers { total_amount = 8000 } };
+            invoice.t_project_slip_cost1_details5 = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "養生材", amount = 8000 } };
+            read = await SaveCost(invoice, 5);
+            Assert.Equal(new[] { "養生材" }, read["t_project_slip_cost1_details5"].Select(x => (string)x["product_name"]));
+            Assert.Equal(new[] { "下地材" }, read["t_project_slip_cost1_details1"].Select(x => (string)x["product_name"]));
+
+            async Task<JObject> SaveCost(ProjectDetails detail, int kubun)
+            {
+                var model = new ProjectSlipRegistModel { cost_form_update_flag_1 = 1 };
+                SlipTool.SetRegistData(SlipEnum.Type.cost1, detail, null, model, columns, kubun);
+                model.slip_type = (int)SlipEnum.Type.cost1;
+                model.gross_profit_calc_kubun = kubun;
+                var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+                Assert.Equal(200, result.StatusCode);
+                return JObject.Parse(result.ResponseBody);
+            }
+        }
+
+        /// <summary>
+        /// C_2_7_4：原価明細入力は行の原価明細と親明細（見積の明細）を区分つきで送る。
+        /// 案件明細の原価明細には区分の違う明細も揃って戻り（画面が区分で絞る）、親明細の原価キーと原価合計が残る
+        /// </summary>
+        [Fact]
+        public async Task CostDetailEntry_Save_ReadBackWithParentRow()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T74", project_name = "南棟原価明細", status = 1, m_supplier_id = 1 });
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id.Value;
+            var estimate = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { total_amount = 20000 } };
+            estimate.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "外壁塗装", amount = 20000 } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            // 明細のモデルへの読込は発注済フラグの設定がWPFを読むため、画面の親明細は返った行から組む
+            var stored = JObject.Parse((await new ProjectDetailServices().PostSlipDetailsAsync(model)).ResponseBody)["t_project_slip_estimate_details"][0];
+            var parent = new t_project_slip_details { id = (int)stored["id"], row_number = (int)stored["row_number"], name_type = 0, product_name = "外壁塗装", amount = 20000, cost_input_key = (string)stored["cost_input_key"] };
+            Assert.Equal(20, parent.cost_input_key.Length);
+
+            var services = new ProjectDetailServices();
+            parent.line_cost_total_amount = 12000;
+            var cost = new t_project_slip_details { tab_id = 1, product_name = "塗料", amount = 12000, cost_input_key = parent.cost_input_key, cost_input_row_number = 1, gross_profit_calc_kubun = 1 };
+            Assert.Equal(200, (await services.PostCostInputDetailsAsync(id, new List<t_project_slip_details> { cost }, new List<t_project_slip_details> { parent }, 1)).StatusCode);
+            var sale = new t_project_slip_details { tab_id = 2, product_name = "足場", amount = 3000, cost_input_key = "K2", cost_input_row_number = 1, gross_profit_calc_kubun = 2 };
+            Assert.Equal(200, (await services.PostCostInputDetailsAsync(id, new List<t_project_slip_details> { sale }, new List<t_project_slip_details>(), 2)).StatusCode);
+
+            var read = JObject.Parse((await new ProjectBaseServices().GetProjectBaseOfDetailByIdAsync(id)).ResponseBody);
+            Assert.Equal(new[] { "塗料", "足場" }, read["t_project_slip_cost_details"].Select(x => (string)x["product_name"]).OrderBy(x => x == "足場"));
+            var row = read["t_project_slip_estimate_details"].Single();
+            Assert.Equal(parent.cost_input_key, (string)row["cost_input_key"]);
+            Assert.Equal(12000m, (decimal)row["line_cost_total_amount"]);
+        }
+
+        /// <summary>
+        /// C_2_8：送付状は保存で番号が返り、その番号で保存し直すと同じ送付状が書き換わる
+        /// </summary>
+        [Fact]
+        public async Task CoverLetter_Save_ThenUpdateSameLetter()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T81", project_name = "送付状案件", status = 1, m_supplier_id = 1 });
+            var projectId = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id.Value;
+            var services = new ProjectDetailServices();
+            var letter = new t_project_slip_letters { t_project_base_id = projectId, slip_date = new DateTime(2026, 4, 1), summary = "見積書を送付します" };
+
+            letter.id = JsonConvert.DeserializeObject<int>((await services.PostSlipLettersAsync(letter)).ResponseBody);
+            letter.summary = "請求書を送付します";
+            Assert.Equal(letter.id, JsonConvert.DeserializeObject<int>((await services.PostSlipLettersAsync(letter)).ResponseBody));
+
+            var read = JObject.Parse((await new ProjectBaseServices().GetProjectBaseOfDetailByIdAsync(projectId)).ResponseBody);
+            Assert.Equal(new[] { "請求書を送付します" }, read["t_project_slip_letters"].Select(x => (string)x["summary"]));
+        }
+
+        /// <summary>
+        /// C_2（ステータス変更）→C_2_2：見積から受注へ進めると、画面と同じく基本情報を受注で保存してから内部コピーし、
+        /// 見積の明細が受注請書に写る。別の利用者がステータスを変えていれば（前も後も違う）内部コピーは拒まれる
+        /// </summary>
+        [Fact]
+        public async Task StatusChange_ToOrderReceived_CopiesEstimateRowsToSale()
+        {
+            var baseServices = new ProjectBaseServices();
+            var project = new ProjectBases { project_code = "C2-T22", project_name = "受注案件", status = 1, m_supplier_id = 1 };
+            var id = JsonConvert.DeserializeObject<ProjectBases>((await baseServices.PostProjectBaseAsync(project)).ResponseBody).id.Value;
+            var estimate = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { total_amount = 9000 } };
+            estimate.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "防水工事", amount = 9000 } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+            project.id = id;
+            project.status = 3;
+            project.order_date = new DateTime(2026, 4, 1);
+            Assert.Equal(200, (await baseServices.PostProjectBaseAsync(project)).StatusCode);
+            Assert.Equal(200, (await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 3, 1, 0)).StatusCode);
+
+            var read = JObject.Parse((await baseServices.GetProjectBaseOfDetailByIdAsync(id)).ResponseBody);
+            Assert.Equal(new[] { "防水工事" }, read["t_project_slip_sale_details"].Select(x => (string)x["product_name"]));
+            Assert.True((await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 2, 1, 0)).StatusCode >= 400);
+        }
+
+        /// <summary>
+        /// C_3（コピー）：通常のコピーは新しい案件番号、同一案件の枝番コピーは同じ番号で次の枝番になり、どちらも明細を持つ
+        /// </summary>
+        [Fact]
+        public async Task ProjectCopy_NewCode_Or_SameCodeNextBranch()
+        {
+            var services = new ProjectBaseServices();
+            var source = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T31", branch_number = "0", project_name = "複写元案件", status = 1, m_supplier_id = 1 })).ResponseBody);
+            var estimate = new ProjectDetails { id = source.id, t_project_slip_estimate_header = new t_project_slip_headers { total_amount = 1000 } };
+            estimate.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "点検", amount = 1000 } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+            var copy = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectCopyAsync(source.id.Value, false)).ResponseBody);
+            var branch = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectCopyAsync(source.id.Value, true)).ResponseBody);
+
+            Assert.NotEqual("C3-T31", copy.project_code);
+            Assert.Equal(("C3-T31", "1"), (branch.project_code, branch.branch_number));
+            foreach (var id in new[] { copy.id.Value, branch.id.Value })
+            {
+                var read = JObject.Parse((await services.GetProjectBaseOfDetailByIdAsync(id)).ResponseBody);
+                Assert.Equal(new[] { "点検" }, read["t_project_slip_estimate_details"].Select(x => (string)x["product_name"]));
+            }
         }
 
         /// <summary>
