@@ -68,6 +68,12 @@ public partial class Api
         var closed = query.Remove(closedBox);
         var one = query.Remove("project_status", out var projectStatus) ? Store.Num(Store.SplitOp(projectStatus).value) : null;
         var locked = query.Remove("s_lock_flag");
+        // project_status_date: the range of the base's status_date; product_cd / product_name / standard:
+        // a slip row of the project holds them.
+        if (k == Project && query.Remove("project_status_date", out var statusDate)) query["status_date"] = statusDate;
+        var rowConditions = k != Project ? new Dictionary<string, string>() : new[] { "product_cd", "product_name", "standard" }
+            .Where(query.ContainsKey).ToDictionary(c => c, c => query[c]);
+        foreach (var c in rowConditions.Keys) query.Remove(c);
         var rows = Scoped(call, k.Bases).Where(b =>
         {
             var status = Store.Num(b["status"]);
@@ -75,6 +81,7 @@ public partial class Api
             if ((statuses.Count > 0 || closed) && !((status.HasValue && statuses.Contains(status.Value)) || (closed && Closed(call, k, id)))) return false;
             if (one.HasValue && status != one) return false;
             if (locked && Store.Text(b["lock_flag"]) != "1" && !Closed(call, k, id)) return false;
+            if (rowConditions.Count > 0 && !DetailsOf(call, k, id).Any(r => rowConditions.All(c => Store.Matches(r, c.Key, c.Value)))) return false;
             return true;
         });
         return Ok(ListAnswer(rows, query));

@@ -49,6 +49,39 @@ namespace PeldeRel.Tests
             Assert.DoesNotContain("北棟外壁塗装", await SearchNames(services, "外壁"));
         }
 
+        /// <summary>
+        /// C_3：一覧の検索は状態のチェック、日付（ステータス日付）の範囲、明細の品名で案件を絞る
+        /// </summary>
+        [Fact]
+        public async Task ProjectList_NarrowsByStatusBoxDateAndSlipProduct()
+        {
+            var services = new ProjectBaseServices();
+            async Task Add(string name, byte status, DateTime statusDate, string product)
+            {
+                var project = new ProjectBases { project_code = "C3-T4", project_name = name, status = status, status_date = statusDate, m_supplier_id = 1 };
+                var estimate = new ProjectDetails { id = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectBaseAsync(project)).ResponseBody).id };
+                estimate.t_project_slip_estimate_header = new t_project_slip_headers();
+                estimate.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = product, amount = 1000 } };
+                var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+                SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
+                model.slip_type = (int)SlipEnum.Type.estimate;
+                await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            }
+            await Add("絞込T4受注五月", 3, new DateTime(2026, 5, 10), "サイディング");
+            await Add("絞込T4受注六月", 3, new DateTime(2026, 6, 10), "瓦");
+            await Add("絞込T4見積五月", 1, new DateTime(2026, 5, 20), "サイディング");
+
+            async Task<string[]> Search(t_project_basesCondition condition)
+            {
+                condition.project_name = "絞込T4";
+                var result = await services.GetProjectBasesConditionAsync(condition, 0);
+                return JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).OrderBy(x => x).ToArray();
+            }
+            Assert.Equal(new[] { "絞込T4受注五月", "絞込T4受注六月" }, await Search(new t_project_basesCondition { ordersReceived_status = true }));
+            Assert.Equal(new[] { "絞込T4受注五月", "絞込T4見積五月" }, await Search(new t_project_basesCondition { status_date_from = new DateTime(2026, 5, 1), status_date_to = new DateTime(2026, 5, 31) }));
+            Assert.Equal(new[] { "絞込T4受注五月", "絞込T4見積五月" }, await Search(new t_project_basesCondition { product_name_Like = "サイディング" }));
+        }
+
         private static async Task<List<string>> SearchNames(ProjectBaseServices services, string namePart)
         {
             var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = namePart }, 0);
