@@ -364,25 +364,41 @@ public partial class Api
 
     #region deposits
 
-    /// <summary>t_deposits/projects: a customer's invoice slips with what is left to allocate.</summary>
+    /// <summary>
+    /// t_deposits/projects: a customer's invoice slips with what is allocated to them
+    /// (total_allocations_amount) and the deposit they are tied to; t_deposit_allocations/suppliers
+    /// (t_deposit_id=eq:D, not a filter): each slip with deposit D's allocation to it, if any.
+    /// </summary>
     (int, JsonNode) DepositProjects(Call call)
     {
+        var query = new Dictionary<string, string>(call.Query);
+        var deposit = query.Remove("t_deposit_id", out var depositText) ? Store.SplitOp(depositText).value : null;
         var rows = new List<JsonObject>();
         foreach (var h in Scoped(call, Project.Headers).Where(h => Store.Num(h["slip_type"]) == 5 || Store.Num(h["slip_type"]) == 3))
         {
             var b = Find(call, Project.Bases, Store.Text(h[Project.BaseKey]));
             var r = Store.Clone(h);
             r["t_project_base_project_code"] = b?["project_code"]?.DeepClone();
+            r["t_project_base_project_name"] = b?["project_name"]?.DeepClone();
             r["project_code"] = b?["project_code"]?.DeepClone();
             r["project_name"] = b?["project_name"]?.DeepClone();
             r["sales_date"] ??= h["slip_date"]?.DeepClone();
-            var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(a => Store.Dec(a["allocations_amount"]));
-            r["allocated_amount"] = allocated;
+            r["t_project_base_sales_date"] = r["sales_date"]?.DeepClone();
+            var sup = Find(call, "m_suppliers", Store.Text(h["m_supplier_id"]));
+            r["supplier_code"] = sup?["supplier_cd"]?.DeepClone();
+            r["supplier_name"] = sup?["supplier_name"]?.DeepClone();
+            var allocations = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).ToList();
+            var allocated = allocations.Sum(a => Store.Dec(a["allocations_amount"]));
+            var mine = deposit == null ? allocations.LastOrDefault() : allocations.FirstOrDefault(a => Same(a["t_deposit_id"], deposit));
+            r["total_allocations_amount"] = allocated;
             r["allocation_remains"] = Store.Dec(h["total_amount_tax_included"]) - allocated;
+            r["t_deposit_id"] = mine?["t_deposit_id"]?.DeepClone();
+            r["t_deposit_allocation_id"] = mine?["id"]?.DeepClone();
+            r["allocations_amount"] = Store.Dec(mine?["allocations_amount"]);
             r["t_project_slip_invoice_header_id"] = h["id"]!.DeepClone();
             rows.Add(r);
         }
-        return Ok(ListAnswer(rows, call.Query));
+        return Ok(ListAnswer(rows, query));
     }
 
     /// <summary>t_deposits/projects|suppliers[/{id}]: a deposit with its allocations to invoice slips.</summary>
@@ -393,6 +409,8 @@ public partial class Api
         var allocations = rec["allocations"] ?? rec["t_deposit_allocations"];
         rec.Remove("allocations");
         rec.Remove("t_deposit_allocations");
+        // t_deposits/projects is an individual deposit (deposit_method 0), t_deposits/suppliers a bulk one (1).
+        rec["deposit_method"] ??= call.Seg[1] == "projects" ? 0 : 1;
         if (string.IsNullOrEmpty(id) && string.IsNullOrEmpty(Store.Text(rec["deposit_code"])))
             rec["deposit_code"] = Numbering(call, "3").Item2 is JsonObject n ? n["number"]!.DeepClone() : null;
         if (rec["total_amount"] == null)
@@ -407,7 +425,7 @@ public partial class Api
                 ["t_project_base_id"] = rec["t_project_base_id"]?.DeepClone(),
                 ["allocations_amount"] = rec["allocations_amount"]?.DeepClone(),
             };
-            if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = rec["payment_complete_flag"]?.DeepClone();
+            if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = Store.Num(rec["payment_complete_flag"]) ?? 0;
         }
         var saved = Save(call, "t_deposits", rec, id);
         var depositId = Store.Text(saved["id"]);
@@ -433,13 +451,15 @@ public partial class Api
     };
 
     /// <summary>t_deposit_allocations/suppliers (POST): allocation rows saved (upsert by id); a body
-    /// {t_deposit_id, data: [rows]} as E_3_2 sends it gives one row per entry of data, with its deposit id.</summary>
+    /// {t_deposit_id, data: [rows]} as E_3_2 sends it replaces that deposit's allocations with one row
+    /// per entry of data.</summary>
     JsonNode Allocate(Call call, JsonNode body)
     {
         var saved = new JsonArray();
         foreach (var o in Objects(body))
         {
             var rows = o["data"] is JsonArray data ? data.OfType<JsonObject>().Select(Store.Clone).ToList() : new List<JsonObject> { o };
+            if (o["data"] != null) store.Table("t_deposit_allocations").RemoveAll(a => Same(a["t_deposit_id"], Store.Text(o["t_deposit_id"])));
             foreach (var a in rows)
             {
                 if (o["data"] != null) a["t_deposit_id"] = o["t_deposit_id"]?.DeepClone();

@@ -3,15 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
+using PeldeRel.Tools;
 using Xunit;
 
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 請求（D）：請求締め（D_2_1）と解除（D_2_3）、請求一覧（D_6_1）と、入金（E）：一括入金伝票（E_3_1）
+    /// 請求（D）：請求締め（D_2_1・一見 D_2_2）と解除（D_2_3）、請求書発行（一括 D_4_1・個別 D_5_1）、請求一覧（D_6_1）と請求明細（D_6_2）と、
+    /// 入金（E）：一括入金伝票（E_3_1）と入金割振（E_3_2）、個別入金の案件一覧（E_4_1）と入金伝票（E_4_2）、入金伝票一覧（E_5_1）と、
+    /// その締日・割振額の規則。
+    /// 締めは取引先ごとに後の締めがあると断られるため、締めるテストは自分の取引先を作る（得意先フラグを立てると得意先の検索件数が変わるため立てない）。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaDETests
@@ -93,6 +100,233 @@ namespace PeldeRel.Tests
             var list = await services.GetDepositAllAsync(new t_depositsCondition { m_supplier_id = 3, deposit_date_from = deposit.deposit_date, deposit_date_to = deposit.deposit_date }, 0);
             var read = JsonConvert.DeserializeObject<List<t_depositsCondition>>(list.ResponseBody).Single(x => x.id == id);
             Assert.Equal(12000m, read.deposit_amount_1);
+        }
+    
+        private static int _seq;
+
+        private static int NewId(ApiResultModel result)
+        {
+            Assert.True(result.StatusCode < 400, result.ErrorMessage);
+            return (int)JObject.Parse(result.ResponseBody)["id"];
+        }
+
+        /// <summary>試験用の取引先（一見）</summary>
+        private static async Task<int> NewSupplier()
+        {
+            var code = "9913" + System.Threading.Interlocked.Increment(ref _seq).ToString("00");
+            return NewId(await new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = code, supplier_name = "試験" + code, supplier_type = 2, c_closing_date1 = 31, m_supplier_staffs = new List<m_supplier_staffs>() }));
+        }
+
+        /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID と請求書見出しの ID</summary>
+        private static async Task<(int baseId, int invoiceId)> NewInvoice(int supplierId, DateTime slipDate, decimal amount)
+        {
+            var code = "D-" + supplierId + "-" + System.Threading.Interlocked.Increment(ref _seq);
+            var baseId = NewId(await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = code, project_name = "試験工事" + code, status = 5, m_supplier_id = supplierId }));
+            var detail = new ProjectDetails { id = baseId };
+            detail.t_project_slip_invoice_header = new t_project_slip_headers { slip_date = slipDate, total_amount = amount, tax_amount = amount / 10, total_amount_tax_included = amount + amount / 10 };
+            var model = new ProjectSlipRegistModel();
+            SlipTool.SetRegistData(SlipEnum.Type.invoice, detail, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.invoice;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            Assert.True(result.StatusCode < 400, result.ErrorMessage);
+            return (baseId, (int)JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"]["id"]);
+        }
+
+        private static List<T> Read<T>(ApiResultModel result)
+        {
+            Assert.True(result.StatusCode < 400, result.ErrorMessage);
+            return JsonConvert.DeserializeObject<List<T>>(result.ResponseBody);
+        }
+
+        /// <summary>
+        /// D_2_2：一見の締め対象一覧に得意先の未締めの請求書が出て、選んだ案件だけを締めると、その案件は一覧から消え、選ばなかった案件は残る
+        /// </summary>
+        [Fact]
+        public async Task OneOffClosing_ClosesTheChosenProjectOnly()
+        {
+            var supplierId = await NewSupplier();
+            var chosen = await NewInvoice(supplierId, new DateTime(2032, 3, 10), 10000m);
+            var other = await NewInvoice(supplierId, new DateTime(2032, 3, 12), 20000m);
+            var services = new BillingClosingOneServices();
+            var condition = new BillingClosingOneCondition { m_supplier_id = supplierId };
+            Assert.Equal(new[] { chosen.baseId, other.baseId }.OrderBy(x => x), Read<BillingClosingCancelOne>(await services.GetBillingClosingOneListAsync(condition, 0)).Select(x => x.t_project_base_id.Value).OrderBy(x => x));
+
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingOneAsync(new List<int> { chosen.baseId }, new DateTime(2032, 3, 31), new List<int>())).ResponseBody);
+            Assert.Equal(1, run.success_count);
+
+            Assert.Equal(new int?[] { other.baseId }, Read<BillingClosingCancelOne>(await services.GetBillingClosingOneListAsync(condition, 0)).Select(x => x.t_project_base_id));
+        }
+
+        /// <summary>
+        /// D_4_1：締めた請求は一括発行の一覧（締日・得意先）に出て、発行すると請求一覧で発行済みになる
+        /// </summary>
+        [Fact]
+        public async Task BulkInvoiceIssue_MarksTheSummaryIssued()
+        {
+            // 得意先 3 は D_2_3 のテストが 2033/01/31 に締めるため、それより前の締日で締める
+            var date = new DateTime(2032, 6, 30);
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 3 }, date);
+            var services = new BillingIssuingServices();
+            var row = Read<t_billing_summaries>(await services.GetBillingIssuingListAsync(new BillingIssuingCondition { billing_closing_date = date, m_supplier_id = 3 }, 0)).Single();
+
+            Assert.True((await services.PostBillingIssueFlagAsync(new List<t_billing_summaries> { new t_billing_summaries { id = row.id, billing_issue_date = DateTime.Today } })).StatusCode < 300);
+
+            var summary = Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).Single(s => s.id == row.id);
+            Assert.Equal((byte?)1, summary.billing_issue_flag);
+        }
+
+        /// <summary>
+        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、非表示行がなければ明細の確認を通る
+        /// </summary>
+        [Fact]
+        public async Task IndividualInvoiceIssue_ListsTheOneOffSummary()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 4, 5), 30000m);
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody);
+
+            var rows = Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId }, 0));
+            Assert.Equal(run.id, rows.Select(x => x.t_billing_summaries_id));
+            Assert.Equal(33000m, rows.Single().billing_amount);
+
+            Assert.Equal(200, (await new BillingSummaryServices().GetDetailDisplayCheck(run.id)).StatusCode);
+        }
+
+        /// <summary>
+        /// D_6_2：請求明細は締めた請求書と締めの期間の入金を持ち、今回請求額は前回請求額 − 入金 + 請求書（税込）。
+        /// 取得（GetBillingSummariesByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public async Task BillingDetail_HoldsTheClosedSlipsAndTheDepositsOfThePeriod()
+        {
+            var supplierId = await NewSupplier();
+            await NewInvoice(supplierId, new DateTime(2032, 5, 10), 10000m);
+            var depositId = NewId(await new DepositsServices().PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2032, 5, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 4000m }));
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingServices().PostBillingClosingAsync(new List<int> { supplierId }, new DateTime(2032, 5, 31))).ResponseBody);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/" + run.id.Single();
+            var detail = JsonConvert.DeserializeObject<BillingSummariesDetails>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody);
+            Assert.Single(detail.t_project_slip_invoice_headers);
+            Assert.Equal(new int?[] { depositId }, detail.t_deposits.Select(x => x.id));
+            Assert.Equal(4000m, detail.payment_amount);
+            Assert.Equal(-4000m + 11000m, detail.billing_amount);
+        }
+
+        /// <summary>
+        /// E_3_2：一括入金を請求書に割り振ると（画面と同じ本文）、その入金の割振先一覧で割振額と残額が出て、割り振り直すと置き換わる
+        /// </summary>
+        [Fact]
+        public async Task Allocation_ShownForItsDeposit_ResaveReplacesIt()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 7, 1), 8000m);
+            var deposit = new t_depositsCondition { deposit_date = new DateTime(2032, 7, 10), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 10000m };
+            deposit.id = NewId(await new DepositsServices().PostDepositSuppliers(deposit));
+            var services = new DepositAllocationsServices();
+
+            foreach (var amount in new[] { 6000m, 5000m })
+            {
+                var body = "{\"t_deposit_id\":" + deposit.id + ",\"data\":[{\"t_project_base_id\":" + invoice.baseId + ",\"t_project_slip_invoice_header_id\":" + invoice.invoiceId + ",\"allocations_amount\":" + amount + "}]}";
+                Assert.True((await services.PostDepositAllocationsSuppliers(body)).StatusCode < 300);
+
+                var row = Read<t_project_slip_invoice_headersCondition>(await services.GetDepositAllocationsSuppliersAllAsync(deposit, 0)).Single(x => x.id == invoice.invoiceId);
+                Assert.Equal(deposit.id, row.t_deposit_id);
+                Assert.Equal(amount, row.dsp_allocations_amount);
+                Assert.Equal(amount, row.total_allocations_amount);
+                Assert.Equal(8800m - amount, row.assignment_remains);
+            }
+        }
+
+        /// <summary>
+        /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を登録すると読み戻せ、一覧では入金済額と入金伝票が付く。
+        /// 読込（GetDepositDetailAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public async Task IndividualDeposit_OnAnInvoice_ReadBack_ProjectListShowsItPaid()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 8, 1), 10000m);
+            var services = new DepositsServices();
+            var condition = new t_project_slip_invoice_headersCondition { m_supplier_id = supplierId, deposit_type = 0 };
+            var listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
+            Assert.Equal(invoice.invoiceId, listed.id);
+            Assert.Equal(0m, listed.total_allocations_amount);
+
+            var id = NewId(await services.PostDepositProjects(new t_depositsCondition
+            {
+                deposit_type = 0, deposit_date = new DateTime(2032, 8, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 11000m,
+                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId,
+            }));
+
+            var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
+            Assert.Equal(11000m, read.deposit_amount_1);
+            Assert.Equal(supplierId, read.m_supplier_id);
+            listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
+            Assert.Equal(11000m, listed.total_allocations_amount);
+            Assert.Equal(id, listed.t_deposit_id);
+        }
+
+        /// <summary>
+        /// E_5_1：入金伝票一覧は入金方法（個別 0・一括 1）で絞れ、削除した入金伝票は一覧から消える
+        /// </summary>
+        [Fact]
+        public async Task DepositList_FiltersByMethod_DeleteRemovesIt()
+        {
+            var supplierId = await NewSupplier();
+            var services = new DepositsServices();
+            var bulk = NewId(await services.PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2032, 9, 1), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 1000m }));
+            var single = NewId(await services.PostDepositProjects(new t_depositsCondition { deposit_type = 0, deposit_date = new DateTime(2032, 9, 2), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 2000m }));
+
+            Assert.Equal(new int?[] { single }, Read<t_depositsCondition>(await services.GetDepositAllAsync(new t_depositsCondition { m_supplier_id = supplierId, deposit_method_individual = true }, 0)).Select(x => x.id));
+            Assert.Equal(new int?[] { bulk }, Read<t_depositsCondition>(await services.GetDepositAllAsync(new t_depositsCondition { m_supplier_id = supplierId, deposit_method_bulk = true }, 0)).Select(x => x.id));
+
+            Assert.True((await services.DeleteDeposits(new List<int> { single })).StatusCode < 300);
+            Assert.Equal(new int?[] { bulk }, Read<t_depositsCondition>(await services.GetDepositAllAsync(new t_depositsCondition { m_supplier_id = supplierId }, 0)).Select(x => x.id));
+        }
+
+        /// <summary>
+        /// 請求締日：必須で、直近の売掛締め（月次）の日以前は断られ、その翌日からは通る
+        /// </summary>
+        [Fact]
+        public void BillingClosingDate_IsRequired_AndMustFollowTheLastMonthlyClosing()
+        {
+            var last = new DateTime(2032, 3, 31);
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0001, "請求締日") }, new BillingClosingCondition { LatestConfirmationProcessClosingDate = last }.RegistValid());
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0125) }, new BillingClosingCondition { billing_closing_date = last, LatestConfirmationProcessClosingDate = last }.RegistValid());
+            Assert.True(new BillingClosingCondition { billing_closing_date = last.AddDays(1), LatestConfirmationProcessClosingDate = last }.IsRegistValid());
+        }
+
+        /// <summary>
+        /// 割振の残額：税込額 − 他の入金の割振額 − 今回の割振額。割り振りすぎは警告ありのとき赤、0 にすると選択が外れる
+        /// </summary>
+        [Fact]
+        public void AllocationRemains_TotalLessOtherDepositsLessThisOne()
+        {
+            var row = new t_project_slip_invoice_headersCondition { alertFlag = true, total_amount_tax_included = 110000m, total_allocations_amount = 80000m, allocations_amount = 50000m };
+            Assert.Equal(30000m, row.other_allocations_amount);
+            Assert.Equal(30000m, row.assignment_remains);
+            Assert.True(row.IsChecked);
+
+            row.dsp_allocations_amount = 90000m;
+            Assert.Equal(-10000m, row.assignment_remains);
+            Assert.Equal("Red", row.FontColor);
+
+            row.dsp_allocations_amount = 0m;
+            Assert.False(row.IsChecked);
+        }
+
+        /// <summary>
+        /// 割振額の符号：請求書が正なら負の割振を、赤伝（負）なら正の割振を断る
+        /// </summary>
+        [Theory]
+        [InlineData(11000, -1, false)]
+        [InlineData(11000, 1, true)]
+        [InlineData(-11000, 1, false)]
+        [InlineData(-11000, -1, true)]
+        public void AllocationAmount_SignFollowsTheInvoice(int total, int amount, bool valid)
+        {
+            var row = new t_project_slip_invoice_headersCondition { total_amount_tax_included = total, dsp_allocations_amount = amount };
+            Assert.Equal(valid, row.IsRegistValid());
         }
     }
 }
