@@ -278,6 +278,8 @@ public partial class Api
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
             "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
+            // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
+            "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
@@ -304,6 +306,8 @@ public partial class Api
             {
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // The report screens name the customer or supplier as supplier_id.
+                row["supplier_id"] ??= sup["id"]?.DeepClone();
             }
             return row;
         });

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
@@ -21,6 +24,182 @@ namespace PeldeRel.Tests
             WebApi.UserId = ServerFixture.UserId;
             WebApi.PassWord = ServerFixture.Password;
             WebApi.Token = WebApi.GetToken(ServerFixture.UserId, ServerFixture.Password, null).Result.access_token;
+        }
+
+        private static async Task<int> Post(string resource, Dictionary<string, string> values)
+        {
+            var created = await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/" + resource, values);
+            return (int)JObject.Parse(created.ResponseBody)["id"];
+        }
+
+        /// <summary>案件と、その請求書（売上）の伝票を1件登録する</summary>
+        private static async Task Invoice(string projectCode, int customerId, DateTime salesDate)
+        {
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", projectCode }, { "m_supplier_id", customerId.ToString() } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", customerId.ToString() }, { "slip_date", salesDate.ToString("yyyy-MM-dd") } });
+        }
+
+        /// <summary>購買と、その仕入書の伝票を1件登録する</summary>
+        private static async Task Purchase(string purchaseCode, int supplierId, DateTime purchaseDate)
+        {
+            var baseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", purchaseCode }, { "m_supplier_id", supplierId.ToString() } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", baseId.ToString() }, { "m_supplier_id", supplierId.ToString() }, { "slip_date", purchaseDate.ToString("yyyy-MM-dd") } });
+        }
+
+        /// <summary>
+        /// OUT_Q_1 原価比較（案件別）：期間の年月と得意先で、その月に売上のあった得意先の案件だけが出る
+        /// （OUT_Q_2～6 も同じ条件を同じサービスで送る）
+        /// </summary>
+        [Fact]
+        public async Task CostComparison_ListsTheMonthsInvoicedProjectsOfTheCustomer()
+        {
+            await Invoice("Q1-IN", 1, new DateTime(2036, 5, 10));
+            await Invoice("Q1-OTHER", 3, new DateTime(2036, 5, 12));
+            await Invoice("Q1-LATER", 1, new DateTime(2036, 7, 1));
+            // 画面は日付を選ぶが、年月だけを送る
+            var condition = new OUT_Q_1WindowViewModel.iv { target_ym_from = new DateTime(2036, 5, 20), target_ym_to = new DateTime(2036, 5, 20), m_supplier_id = "1" };
+
+            var result = await new PlanResultServices().SearchPlanResultProjectAsync(condition, "Q1");
+
+            Assert.Equal("Q1-IN", Assert.Single(result.Results).project_code);
+        }
+
+        /// <summary>
+        /// J_4_3_1 売上月報・J_2_1 得意先別原価チェックリスト：得意先で集計すると、対象月（期間）からの
+        /// その得意先の売上だけが出る（J_4_2_1 売上日報の条件は WPF の型を読むため Mono では作れない）
+        /// </summary>
+        [Fact]
+        public async Task SalesReports_ListTheCustomersSalesOfThePeriod()
+        {
+            await Invoice("J4-IN", 1, new DateTime(2037, 3, 10));
+            await Invoice("J4-OTHER", 3, new DateTime(2037, 3, 10));
+            await Invoice("J4-BEFORE", 1, new DateTime(2037, 1, 10));
+            var month = new DateTime(2037, 3, 10);
+
+            var monthly = await new SalesMonthlyReportServices().GetSalesMonthlyReportAllAsync(new SalesMonthlyReportCondition { target_ym_from = month, aggregate_unit_supplier = true, supplier_id = 1 }, 0);
+            var check = await new SalesCostCheckListBySupplierServices().GetSalesCostCheckListBySupplierAllAsync(
+                new SalesCostCheckListBySupplierCondition { target_ym_from = new DateTime(2037, 3, 1), target_ym_to = new DateTime(2037, 3, 31), m_suppliers = new m_suppliers { id = 1 }, m_varieties = new m_varieties() }, 0);
+
+            Assert.Equal("000001", Assert.Single(JsonConvert.DeserializeObject<List<SalesMonthlyReportCondition>>(monthly.ResponseBody)).supplier_cd);
+            Assert.Equal("株式会社サンプル建設", Assert.Single(JsonConvert.DeserializeObject<List<SalesCostCheckListBySupplierCondition>>(check.ResponseBody)).supplier_name);
+        }
+
+        /// <summary>
+        /// J_4_3_2 仕入月報・J_2_2 仕入先別原価チェックリスト：仕入先で集計すると、対象月（期間）からの
+        /// その仕入先の仕入だけが出る（J_4_2_2 仕入日報の条件は WPF の型を読むため Mono では作れない）
+        /// </summary>
+        [Fact]
+        public async Task PurchaseReports_ListTheSuppliersPurchasesOfThePeriod()
+        {
+            await Purchase("J4P-IN", 2, new DateTime(2037, 4, 10));
+            await Purchase("J4P-OTHER", 3, new DateTime(2037, 4, 10));
+            await Purchase("J4P-BEFORE", 2, new DateTime(2037, 2, 10));
+            var month = new DateTime(2037, 4, 10);
+
+            var monthly = await new PurchaseMonthlyReportServices().GetPurchaseMonthlyReportAllAsync(new PurchaseMonthlyReportCondition { target_ym_from = month, aggregate_unit_supplier = true, supplier_id = 2 }, 0);
+            var check = await new PurchaseCostCheckListBySupplierServices().GetPurchaseCostCheckListBySupplierAllAsync(
+                new PurchaseCostCheckListBySupplierCondition { target_ym_from = new DateTime(2037, 4, 1), target_ym_to = new DateTime(2037, 4, 30), m_suppliers = new m_suppliers { id = 2 }, m_varieties = new m_varieties() }, 0);
+
+            Assert.Equal("000002", Assert.Single(JsonConvert.DeserializeObject<List<PurchaseMonthlyReportCondition>>(monthly.ResponseBody)).supplier_cd);
+            Assert.Equal("サンプル資材株式会社", Assert.Single(JsonConvert.DeserializeObject<List<PurchaseCostCheckListBySupplierCondition>>(check.ResponseBody)).supplier_name);
+        }
+
+        /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
+        private static ApiResultModel Storage(string method, t_electric_storages model)
+        {
+            var type = typeof(BaseService).Assembly.GetType("PeldeRel.Service.ElectricStorageService");
+            return ((Task<ApiResultModel>)type.GetMethod(method).Invoke(Activator.CreateInstance(type, true), new object[] { model })).Result;
+        }
+
+        /// <summary>電子保存の1件（一覧・PDF表示の取得は件数上限で WPF を読むため、件数上限なしで直接読む）</summary>
+        private static JObject StoredDocument(int id) => JObject.Parse(new ExcuteHttpClient().GetDataListAsync(
+            ApiSetting.BaseAddress + "/api/v1/t_electric_storages/pdf", new Dictionary<string, string> { { "id", id.ToString() }, { "is_NotDownLoad", "1" } }, 0).Result.ResponseBody);
+
+        /// <summary>
+        /// M_5 スキャン・アップロード：PDFを書類の情報と取引先付きで電子保存し、
+        /// M_1 電子保存管理で摘要を書き換えると、その書類の摘要だけが変わる
+        /// </summary>
+        [Fact]
+        public void Upload_ThenSummaryEdit()
+        {
+            var uploaded = Storage("PostElectricStorageAsync", new t_electric_storages
+            {
+                is_ScanSave = true,
+                s3_path = "JVBERi0xLjQ=",
+                document_type = "A-1",
+                document_name = "スキャンした見積書",
+                supplier_id = 1,
+                supplier_cd = "000001",
+                summary = "受領分",
+            });
+            Assert.Equal(200, uploaded.StatusCode);
+            var id = (int)JObject.Parse(uploaded.ResponseBody)["id"];
+
+            var edited = Storage("PostElectricStorageAsyncUpdateSummary", new t_electric_storages { id = id, summary = "差し替え済" });
+
+            Assert.Equal(200, edited.StatusCode);
+            var document = StoredDocument(id);
+            Assert.Equal("差し替え済", (string)document["summary"]);
+            Assert.Equal("スキャンした見積書", (string)document["document_name"]);
+            Assert.Equal("JVBERi0xLjQ=", (string)document["s3_path_base64"]);
+        }
+
+        /// <summary>
+        /// M_3 作成したメールの再送：元のメールの宛先・件名・本文が、新しい電子保存として登録される
+        /// </summary>
+        [Fact]
+        public void MailResend_StoresACopyWithTheMailFields()
+        {
+            var first = (int)JObject.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { s3_path = "JVBERi0xLjQ=", document_type = "D-1" }).ResponseBody)["id"];
+            // M_3 は開いた電子保存情報の id と出力者を消して登録し直す
+            var resend = Storage("PostElectricStorageAsync", new t_electric_storages
+            {
+                is_ScanSave = true,
+                s3_path = "JVBERi0xLjQ=",
+                document_type = "D-1",
+                to_mail_address = "tanaka@example.com",
+                cc_mail_address = "cc@example.com",
+                mail_title = "請求書の再送",
+                mail_body = "再送いたします。",
+            });
+
+            Assert.Equal(200, resend.StatusCode);
+            var id = (int)JObject.Parse(resend.ResponseBody)["id"];
+            Assert.NotEqual(first, id);
+            var document = StoredDocument(id);
+            Assert.Equal("tanaka@example.com", (string)document["to_mail_address"]);
+            Assert.Equal("cc@example.com", (string)document["cc_mail_address"]);
+            Assert.Equal("請求書の再送", (string)document["mail_title"]);
+            Assert.Equal("再送いたします。", (string)document["mail_body"]);
+        }
+
+        /// <summary>
+        /// U_2_1・U_3_2：直近の売掛・買掛の締日は、締めた月のうち最も新しい月（1件だけ新しい順に取る）
+        /// </summary>
+        [Fact]
+        public async Task RecentClosingDate_IsTheLatestClosedMonth()
+        {
+            var receivable = new AccountsReceivableSummaryServices();
+            var payable = new AccountsPayableSummaryServices();
+            await receivable.PostClosing(new DateTime(2038, 1, 31).ToShortDateString());
+            await receivable.PostClosing(new DateTime(2038, 2, 28).ToShortDateString());
+            await payable.PostClosing(new DateTime(2038, 3, 31).ToShortDateString());
+            await payable.PostClosing(new DateTime(2038, 4, 30).ToShortDateString());
+
+            try
+            {
+                var processes = new ConfirmationProcessesServices();
+                Assert.Equal(new DateTime(2038, 2, 28), (await processes.GetRecentAccountClosingDate())?.Date);
+                Assert.Equal(new DateTime(2038, 4, 30), (await processes.GetRecentAccountPayableDate())?.Date);
+            }
+            finally
+            {
+                // 後の月が締まったままだと、他のテストの月を締められない
+                await receivable.PostClosingCancel(new DateTime(2038, 2, 28).ToShortDateString());
+                await receivable.PostClosingCancel(new DateTime(2038, 1, 31).ToShortDateString());
+                await payable.PostClosingCancel(new DateTime(2038, 4, 30).ToShortDateString());
+                await payable.PostClosingCancel(new DateTime(2038, 3, 31).ToShortDateString());
+            }
         }
 
         /// <summary>締め・解除の結果（件数上限のない取得は WPF を読むため、実行結果の件数で確かめる）</summary>
