@@ -82,6 +82,10 @@ public partial class Api
             case ("GET", "m_products/price"): return ProductPrice(call);
             case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
             case ("POST", "m_products/catalog"): return Catalog(call);
+            case ("GET", "t_billing_summaries/first"): return FirstBalances(call, path, "customer_flag");
+            case ("GET", "t_accounts_receivable_summaries/first"): return FirstBalances(call, path, "customer_flag");
+            case ("GET", "t_accounts_payable_summaries/first"): return FirstBalances(call, path, "supplier_flag");
+            case ("POST", "t_accounts_payable_summaries/first"): return SaveFirstBalances(call, path);
             case ("GET", "credit_limit_check"): return CreditLimit(call, true);
             case ("GET", "credit_limit_check_accounts_payable"): return CreditLimit(call, false);
 
@@ -178,7 +182,44 @@ public partial class Api
         if (s[0] == "dashboard" && m == "GET") return Dashboard(call, string.Join("/", s.Skip(1)));
         if (s[0] == "reports" && s.Length == 2) return m == "GET" ? Report(call, s[1]) : ReportFlag(call, s[1]);
         if (s[0] == "imports" && s.Length == 2 && m == "POST") return Import(call, s[1]);
+        if (m == "POST" && s.Length == 1 && s[0].StartsWith("m_") && Wrapped(call.Body) is { Count: > 0 } groups) return Ok(SaveWrapped(call, s[0], groups));
         return null;
+    }
+
+    /// <summary>
+    /// The groups of a bulk body that wraps its rows in "data": {name_type|target_year, data:[…]}
+    /// (name masters, budgets) or [{type_id, m_supplier_id, data:[…]}, …] (rates); else none.
+    /// </summary>
+    static List<JsonObject> Wrapped(JsonNode body) => body switch
+    {
+        JsonObject o when o["data"] is JsonArray => new() { o },
+        JsonArray a when a.Count > 0 && a.All(x => x is JsonObject g && g["data"] is JsonArray) => a.Cast<JsonObject>().ToList(),
+        _ => new(),
+    };
+
+    /// <summary>
+    /// Saves each row of the groups with its group's fields written into it: onto the row its id
+    /// names, else (a row naming m_xxx_id keys, e.g. a supplier's rate for one product) onto the
+    /// stored row with the same group fields and keys, else as a new row.
+    /// </summary>
+    JsonArray SaveWrapped(Call call, string table, List<JsonObject> groups)
+    {
+        var saved = new JsonArray();
+        foreach (var g in groups)
+            foreach (var item in ((JsonArray)g["data"]!).OfType<JsonObject>())
+            {
+                var row = Store.Clone(item);
+                foreach (var (k, v) in g) if (k != "data") row[k] = v?.DeepClone();
+                var id = Store.Text(row["id"]);
+                var keys = item.Select(p => p.Key).Where(k => k.StartsWith("m_") && k.EndsWith("_id")).ToList();
+                if (string.IsNullOrEmpty(id) && keys.Count > 0)
+                {
+                    var match = g.Select(p => p.Key).Where(k => k != "data").Concat(keys).ToList();
+                    id = Store.Text(Scoped(call, table).FirstOrDefault(r => match.All(k => Store.Text(r[k]) == Store.Text(row[k])))?["id"]);
+                }
+                saved.Add(Save(call, table, row, id));
+            }
+        return saved;
     }
 
     #region settings, numbering, lookups
@@ -477,16 +518,54 @@ public partial class Api
         return Ok(new JsonArray(codes.Where(used.Contains).Select(c => (JsonNode)c).ToArray()));
     }
 
-    /// <summary>m_products/catalog: catalog items made products (by product_cd, updated when it exists).</summary>
+    /// <summary>
+    /// m_products/catalog ([{id, use_m_length}]): the catalog items named by id made products (by
+    /// product_cd, updated when it exists); the item keeps the product's id in m_product_id.
+    /// </summary>
     (int, JsonNode) Catalog(Call call)
     {
         var saved = new JsonArray();
         foreach (var item in (call.Body as JsonArray ?? new JsonArray()).OfType<JsonObject>())
         {
-            var existing = Scoped(call, "m_products").FirstOrDefault(r => Same(r["product_cd"], Store.Text(item["product_cd"])));
-            var rec = Store.Clone(item);
-            rec.Remove("id");
-            saved.Add(Save(call, "m_products", rec, Store.Text(existing?["id"])));
+            var catalog = Find(call, "m_catalog_products", Store.Text(item["id"]));
+            var rec = Store.Clone(catalog ?? item);
+            foreach (var k in new[] { "id", "catalog_id", "catalog_name", "m_product_id" }) rec.Remove(k);
+            rec["use_m_length"] = item["use_m_length"]?.DeepClone();
+            var existing = Scoped(call, "m_products").FirstOrDefault(r => Same(r["product_cd"], Store.Text(rec["product_cd"])));
+            var product = Save(call, "m_products", rec, Store.Text(existing?["id"]));
+            if (catalog != null) catalog["m_product_id"] = product["id"]!.DeepClone();
+            saved.Add(product);
+        }
+        return Ok(saved);
+    }
+
+    /// <summary>
+    /// …/first: one opening-balance row per customer (customer_flag) or supplier (supplier_flag),
+    /// the stored one or an empty one (no id), with the partner's code and name.
+    /// </summary>
+    (int, JsonNode) FirstBalances(Call call, string table, string flag)
+    {
+        var rows = Scoped(call, "m_suppliers").Where(sup => Store.Text(sup[flag]) == "1").Select(sup =>
+        {
+            var row = Scoped(call, table).FirstOrDefault(r => Same(r["m_supplier_id"], Store.Text(sup["id"]))) is JsonObject stored
+                ? Store.Clone(stored) : new JsonObject { ["id"] = null, ["m_supplier_id"] = sup["id"]!.DeepClone() };
+            foreach (var k in new[] { "supplier_cd", "supplier_name", "c_closing_date1", "c_closing_date2", "c_closing_date3", "s_closing_date" })
+                row[k] = sup[k]?.DeepClone();
+            return row;
+        });
+        return Ok(ListAnswer(rows, call.Query));
+    }
+
+    /// <summary>t_accounts_payable_summaries/first: rows saved by id; a row sent with delete_flag 1 is removed.</summary>
+    (int, JsonNode) SaveFirstBalances(Call call, string table)
+    {
+        var saved = new JsonArray();
+        foreach (var item in (call.Body as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            if (Store.Text(item["delete_flag"]) == "1")
+                store.Table(table).RemoveAll(r => Same(r["id"], Store.Text(item["id"])) && Scoped(call, table).Contains(r));
+            else
+                saved.Add(Save(call, table, item, null));
         }
         return Ok(saved);
     }

@@ -31,15 +31,6 @@ namespace PeldeRel.Tests
             return JsonConvert.DeserializeObject<List<T>>(result.ResponseBody);
         }
 
-        /// <summary>口座・印字の項目は文字列を ToString で送るため、画面で入る値（空）を未設定のものに入れておく</summary>
-        private static void FillNullStrings(object model)
-        {
-            foreach (var p in model.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(model) == null))
-            {
-                p.SetValue(model, "");
-            }
-        }
-
         private static int NewId(ApiResultModel result)
         {
             Assert.True(result.StatusCode < 400, result.ErrorMessage);
@@ -57,7 +48,6 @@ namespace PeldeRel.Tests
             var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
             var company = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
             company.company_name_1 = "テスト工業株式会社";
-            FillNullStrings(company);
 
             Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
 
@@ -81,21 +71,19 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_3 部門：保存した名称が一覧の検索（Y_1_3_1）に出る
-        /// （新規の部門は id が 0 でも「/0」へ送られ、代役では登録できないため、既存の部門を保存する）
+        /// Y_1_3_2 部門：新規に登録した部門（口座・印字の項目は未入力）が一覧の検索（Y_1_3_1）に出て、削除すると消える
         /// </summary>
         [Fact]
-        public void DepartmentSave_ListedBySearch()
+        public void DepartmentSave_ListedBySearch_DeleteRemovesIt()
         {
             var service = new DepartmentServices();
-            var condition = new m_departmentsCondition { department_cd = "002" };
-            var department = Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Single();
-            department.department_name = "工事二部";
-            FillNullStrings(department);
+            var condition = new m_departmentsCondition { department_cd = "901" };
+            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "901", department_name = "試験部" }).Result);
 
-            Assert.True(service.PostDepartmentsByOrKeyAsync(department).Result.StatusCode < 400);
+            Assert.Equal(new[] { "試験部" }, Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Select(x => x.department_name).ToArray());
 
-            Assert.Equal(new[] { "工事二部" }, Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Select(x => x.department_name).ToArray());
+            Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
+            Assert.Empty(Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result));
         }
 
         /// <summary>
@@ -160,6 +148,225 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
             Assert.DoesNotContain(Read<m_banks>(service.GetBanksAsync(0).Result), x => x.id == id);
+        }
+
+        /// <summary>
+        /// Y_1_4 目標予算（自社）：年度の行を {target_year, data} で保存すると、その年度の検索で月別の金額が返る
+        /// </summary>
+        [Fact]
+        public void BudgetOwnCompanySave_ReadBackByYear()
+        {
+            var service = new BudgetOwnCompanyService();
+            var row = new Dictionary<string, object> { { "buget_amount_1", 500000 }, { "gross_profit_amount_1", 120000 }, { "buget_month_1", 4 } };
+            var body = new Dictionary<string, object> { { "target_year", 2031 }, { "data", new List<Dictionary<string, object>> { row } } };
+
+            Assert.True(service.PostAsync(body).Result.StatusCode < 400);
+
+            var saved = Read<Dictionary<string, object>>(service.GetAllAsync(new m_budget_own_companiesCondition { target_year = 2031 }, 0).Result).Single();
+            Assert.Equal(500000L, saved["buget_amount_1"]);
+            Assert.Equal(4L, saved["buget_month_1"]);
+            Assert.Empty(Read<Dictionary<string, object>>(service.GetAllAsync(new m_budget_own_companiesCondition { target_year = 2032 }, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_1_6_2 消費税率：登録した税率が一覧（Y_1_6_1、運用開始日の降順）に出て、一覧からの削除で消える
+        /// </summary>
+        [Fact]
+        public void TaxSave_Listed_DeleteRemovesIt()
+        {
+            var service = new TaxServices();
+            var id = NewId(service.PostTaxs(new m_taxs { tax_name = "試験税率", tax_rate = "8", operation_date_start = new System.DateTime(2030, 4, 1), operation_date_end = new System.DateTime(2099, 12, 31) }).Result);
+
+            Assert.Contains(Read<m_taxs>(service.GetTaxsListAsync(0, "-operation_date_start").Result), x => x.id == id && x.tax_name == "試験税率");
+
+            Assert.True(service.DeleteTaxsListAsync(new List<int> { id }).Result.StatusCode < 400);
+            Assert.DoesNotContain(Read<m_taxs>(service.GetTaxsListAsync(0, "-operation_date_start").Result), x => x.id == id);
+        }
+
+        /// <summary>
+        /// Y_2_2_1 初回残高請求額・Y_2_2_2 初回残高売掛額：得意先ごとに行が返り（仕入先だけの取引先は出ない）、
+        /// 金額を入れて保存するとその得意先の行に載り、削除すると未設定（id なし）の行に戻る
+        /// </summary>
+        [Fact]
+        public void CustomerOpeningBalances_OneRowPerCustomer_SaveThenDelete()
+        {
+            var billing = new BillingSummaryServices();
+            var rows = Read<t_billing_summaries>(billing.GetSummariesAsync(new t_billing_summaries(), 0).Result);
+            Assert.Contains(rows, x => x.supplier_cd == "000001");
+            Assert.DoesNotContain(rows, x => x.supplier_cd == "000002");
+            var byCustomer = new t_billing_summaries { m_supplier_id = 1 };
+            var row = Read<t_billing_summaries>(billing.GetSummariesAsync(byCustomer, 0).Result).Single();
+            row.billing_amount = 30000;
+            row.billing_closing_date = new System.DateTime(2024, 3, 31);
+
+            Assert.True(billing.PostSummaries(new List<t_billing_summaries> { row }).Result.StatusCode < 400);
+            var saved = Read<t_billing_summaries>(billing.GetSummariesAsync(byCustomer, 0).Result).Single();
+            Assert.Equal(30000m, saved.billing_amount);
+            Assert.True(billing.DeleteSummariesAsync(new List<int> { saved.id.Value }).Result.StatusCode < 400);
+            Assert.Null(Read<t_billing_summaries>(billing.GetSummariesAsync(byCustomer, 0).Result).Single().id);
+
+            var receivable = new AccountsReceivableSummaryServices();
+            var byReceivable = new t_accounts_receivable_summaries { m_supplier_id = 1 };
+            var open = Read<t_accounts_receivable_summaries>(receivable.GetSummariesAsync(byReceivable, 0).Result).Single();
+            Assert.Null(open.id);
+            open.current_accounts_receivable_amount = 12000;
+            open.current_closing_date = new System.DateTime(2024, 3, 31);
+
+            Assert.True(receivable.PostSummaries(new List<t_accounts_receivable_summaries> { open }).Result.StatusCode < 400);
+            var kept = Read<t_accounts_receivable_summaries>(receivable.GetSummariesAsync(byReceivable, 0).Result).Single();
+            Assert.Equal(12000m, kept.current_accounts_receivable_amount);
+            Assert.True(receivable.DeleteSummariesAsync(new List<int> { kept.id.Value }).Result.StatusCode < 400);
+        }
+
+        /// <summary>
+        /// Y_2_2_4 初回残高買掛額：仕入先ごとに行が返り（得意先だけの取引先は出ない）、保存した残高が載る。
+        /// 締日を消して保存すると残高は消える
+        /// </summary>
+        [Fact]
+        public void SupplierOpeningBalance_Save_ClearedByEmptyClosingDate()
+        {
+            var service = new AccountsPayableSummaryServices();
+            Assert.DoesNotContain(Read<t_accounts_payable_summaries>(service.GetSummariesAsync(new t_accounts_payable_summaries(), 0).Result), x => x.supplier_cd == "000001");
+            var condition = new t_accounts_payable_summaries { m_supplier_id = 2 };
+            var row = Read<t_accounts_payable_summaries>(service.GetSummariesAsync(condition, 0).Result).Single();
+            row.current_accounts_payable_amount = 45000;
+            row.current_closing_date = new System.DateTime(2024, 3, 31);
+
+            Assert.True(service.PostSummaries(new List<t_accounts_payable_summaries> { row }).Result.StatusCode < 400);
+            row = Read<t_accounts_payable_summaries>(service.GetSummariesAsync(condition, 0).Result).Single();
+            Assert.Equal(45000m, row.current_accounts_payable_amount);
+
+            row.current_closing_date = null;
+            Assert.True(service.PostSummaries(new List<t_accounts_payable_summaries> { row }).Result.StatusCode < 400);
+            Assert.Null(Read<t_accounts_payable_summaries>(service.GetSummariesAsync(condition, 0).Result).Single().id);
+        }
+
+        /// <summary>
+        /// Y_4_2_1 得意先別商品別掛率（Y_4_2_2/5/6 は種別と単価決定区分が違うだけの同じ形）：
+        /// 保存した掛率が画面の条件の検索で返る
+        /// </summary>
+        [Fact]
+        public void ProductRateSave_ListedByScreenCondition()
+        {
+            var service = new SupplierProductPriceRateServices();
+            var condition = new t_price_rate_Condition
+            {
+                type_id = 1,
+                m_suppliers = new m_suppliers { customer_flag = 1, c_unit_price_determination = (byte)SupplierRelatedEnum.UnitPriceDecisionKbn.MarkupRate, supplier_flag = 0 },
+                m_supplier_lank = new m_client_names { name_type = 2 },
+                products_all_checked = true,
+            };
+
+            Assert.True(service.PostPriceRates(new List<m_supplier_product_price_rates> { new m_supplier_product_price_rates { type_id = 1, m_supplier_id = 3, m_product_id = 2, rate = 85.5m } }).Result.StatusCode < 400);
+
+            Assert.Contains(Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(condition, 0).Result), x => x.m_supplier_id == 3 && x.m_product_id == 2 && x.rate == 85.5m);
+        }
+
+        /// <summary>
+        /// Y_4_2_3 品種別掛率（Y_4_2_4 も同じ形）：保存した得意先・品種の掛率が画面の条件の検索で返り、
+        /// 一括入力で同じ組へ保存し直すと上書きされる
+        /// </summary>
+        [Fact]
+        public void VarietyRateSave_ListedByScreenCondition_ResaveOverwrites()
+        {
+            var service = new SupplierVarietyRateServices();
+            var condition = new t_price_rate_Condition { type_id = 1, m_suppliers = new m_suppliers { customer_flag = 1, c_unit_price_determination = 2 }, m_supplier_lank = new m_client_names { name_type = 2 } };
+            var rate = new m_supplier_variety_rates { type_id = 1, m_supplier_id = 3, m_variety_id = 2, rate = 90m };
+
+            Assert.True(service.PostRates(new List<m_supplier_variety_rates> { rate }).Result.StatusCode < 400);
+            rate.rate = 75m;
+            Assert.True(service.PostRates(new List<m_supplier_variety_rates> { rate }).Result.StatusCode < 400);
+
+            Assert.Equal(new decimal?[] { 75m }, Read<m_supplier_variety_rates>(service.GetRatesAsync(condition, 0).Result).Where(x => x.m_supplier_id == 3 && x.m_variety_id == 2).Select(x => x.rate).ToArray());
+        }
+
+        /// <summary>
+        /// Y_4_5_1 カタログ商品取込：一覧のカタログ商品を選んで取り込むと、その商品コードの商品ができ、カタログ側に商品IDが付く
+        /// </summary>
+        [Fact]
+        public void CatalogImport_MakesTheProduct()
+        {
+            var catalog = Read<m_catalog_products>(new CatalogProductsServices().GetAllAsync(new m_catalog_productsCondition { catalog_id = "C2024" }, 0).Result).Single();
+            var targets = new List<Dictionary<string, object>> { new Dictionary<string, object> { { "id", catalog.id.ToString() }, { "use_m_length", 0 } } };
+
+            Assert.True(new ProductsServices().PostCatalogAsync(targets).Result.StatusCode < 400);
+
+            var product = Read<m_products>(new ProductsServices().GetProductsAsync(new m_productsCondition { product_cd = "C00101" }, 0).Result).Single();
+            Assert.Equal("化粧合板", product.product_name);
+            // 取込済みは「取込済みも含める」で出る
+            Assert.Equal<int?>(product.id, Read<m_catalog_products>(new CatalogProductsServices().GetAllAsync(new m_catalog_productsCondition { catalog_id = "C2024", include_product = true }, 0).Result).Single().m_product_id);
+        }
+
+        /// <summary>
+        /// Y_4_3_1 品種一覧：画面の取得（条件なし）で登録済みの品種が返る
+        /// </summary>
+        [Fact]
+        public void Varieties_ListedWithoutCondition()
+        {
+            var list = Read<m_varieties>(new VarietiesServices().GetVarietiesListAsync(null, 0).Result);
+
+            Assert.Contains(list, x => x.variety_code == "01" && x.variety_name == "建材");
+        }
+
+        /// <summary>
+        /// Y_4_4 要尺：読み込んだ要尺を変えて保存すると、次の読み込みで変えた値が返る
+        /// </summary>
+        [Fact]
+        public void LengthsSave_IsReadBack()
+        {
+            var service = new MLengthsServices();
+            var lengths = Read<m_lengths>(service.GetLengthsAsync(0).Result).Single();
+            lengths.cr_effective_width = 1.25m;
+
+            Assert.True(service.PostLengths(lengths).Result.StatusCode < 400);
+
+            Assert.Equal(1.25m, Read<m_lengths>(service.GetLengthsAsync(0).Result).Single().cr_effective_width);
+        }
+
+        /// <summary>
+        /// Y_5_1 顧客関連名称：{name_type, data} でまとめて保存した名称（既存の名称変更と新規の追加）が、
+        /// その種類の一覧に順序どおり出て、削除で消える
+        /// </summary>
+        [Fact]
+        public void ClientNamesSave_RenameAndAdd_ListedByType_DeleteRemovesIt()
+        {
+            var service = new ClientNamesServices();
+            var names = Read<m_client_names>(service.GetClientNamesAllAsync(1, 0).Result);
+            names.Single(x => x.name_code == "01").name_value = "元請業者";
+            names.Add(new m_client_names { name_type = 1, name_code = "02", name_value = "下請", order = 2 });
+
+            Assert.True(service.PostClientNames(names).Result.StatusCode < 400);
+
+            var saved = Read<m_client_names>(service.GetClientNamesAllAsync(1, 0).Result);
+            Assert.Equal(new[] { "元請業者", "下請" }, saved.Select(x => x.name_value).ToArray());
+            Assert.True(service.DeleteClientNames(new List<int> { saved[1].id.Value }).Result.StatusCode < 400);
+            Assert.Single(Read<m_client_names>(service.GetClientNamesAllAsync(1, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_5_2 見出名称・Y_5_3 システム関連名称・Y_5_4 集計区分名称：まとめて保存した新しい名称が、その種類の一覧に出る
+        /// （追加したものは削除して戻す）
+        /// </summary>
+        [Fact]
+        public void HeadlineSystemCategoryNamesSave_ListedByType()
+        {
+            var headline = new HeadLineNamesServices();
+            Assert.True(headline.PostHeadLineNames(new List<m_headline_names> { new m_headline_names { name_type = 5, name_code = "09", name_value = "試験見出", order = 1 } }).Result.StatusCode < 400);
+            var h = Read<m_headline_names>(headline.GetHeadLineNamesAllAsync(5, 0).Result).Single();
+            Assert.Equal("試験見出", h.name_value);
+            Assert.True(headline.DeleteHeadLineNames(new List<int> { h.id.Value }).Result.StatusCode < 400);
+
+            var system = new SystemNamesServices();
+            Assert.True(system.PostSystemNames(new List<m_system_names> { new m_system_names { name_type = 5, name_value = "試験区分", order = 1 } }).Result.StatusCode < 400);
+            var y = Read<m_system_names>(system.GetSystemNamesAllAsync(5, 0).Result).Single();
+            Assert.Equal("試験区分", y.name_value);
+            Assert.True(system.DeleteSystemNames(new List<int> { y.id.Value }).Result.StatusCode < 400);
+
+            var category = new CategoryNamesServices();
+            Assert.True(category.PostCategoryNames(new List<m_category_names> { new m_category_names { name_type = 5, name_code = "09", name_value = "試験集計", order = 1 } }).Result.StatusCode < 400);
+            var c = Read<m_category_names>(category.GetCategoryNamesAllAsync(5, 0).Result).Single();
+            Assert.Equal("試験集計", c.name_value);
+            Assert.True(category.DeleteCategoryNames(new List<int> { c.id.Value }).Result.StatusCode < 400);
         }
 
         /// <summary>

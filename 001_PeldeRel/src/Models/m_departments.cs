@@ -269,8 +269,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _deposit_type1;
-        public string deposit_type1
+        private int? _deposit_type1;
+        public int? deposit_type1
         {
             get { return _deposit_type1; }
             set
@@ -282,8 +282,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _deposit_type2;
-        public string deposit_type2
+        private int? _deposit_type2;
+        public int? deposit_type2
         {
             get { return _deposit_type2; }
             set
@@ -295,8 +295,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _deposit_type3;
-        public string deposit_type3
+        private int? _deposit_type3;
+        public int? deposit_type3
         {
             get { return _deposit_type3; }
             set
@@ -458,8 +458,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _m_bank_id1;
-        public string m_bank_id1
+        private int? _m_bank_id1;
+        public int? m_bank_id1
         {
             get { return _m_bank_id1; }
             set
@@ -471,8 +471,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _m_bank_id2;
-        public string m_bank_id2
+        private int? _m_bank_id2;
+        public int? m_bank_id2
         {
             get { return _m_bank_id2; }
             set
@@ -484,8 +484,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _m_bank_id3;
-        public string m_bank_id3
+        private int? _m_bank_id3;
+        public int? m_bank_id3
         {
             get { return _m_bank_id3; }
             set
@@ -526,8 +526,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_address1_flag;
-        public string print_address1_flag
+        private byte _print_address1_flag;
+        public byte print_address1_flag
         {
             get { return _print_address1_flag; }
             set
@@ -539,8 +539,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_address2_flag;
-        public string print_address2_flag
+        private byte _print_address2_flag;
+        public byte print_address2_flag
         {
             get { return _print_address2_flag; }
             set
@@ -552,8 +552,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_department_head_name_flag;
-        public string print_department_head_name_flag
+        private byte _print_department_head_name_flag;
+        public byte print_department_head_name_flag
         {
             get { return _print_department_head_name_flag; }
             set
@@ -565,8 +565,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info1_flag;
-        public string print_info1_flag
+        private byte _print_info1_flag;
+        public byte print_info1_flag
         {
             get { return _print_info1_flag; }
             set
@@ -578,8 +578,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info2_flag;
-        public string print_info2_flag
+        private byte _print_info2_flag;
+        public byte print_info2_flag
         {
             get { return _print_info2_flag; }
             set
@@ -591,8 +591,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info3_flag;
-        public string print_info3_flag
+        private byte _print_info3_flag;
+        public byte print_info3_flag
         {
             get { return _print_info3_flag; }
             set
@@ -604,8 +604,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info4_flag;
-        public string print_info4_flag
+        private byte _print_info4_flag;
+        public byte print_info4_flag
         {
             get { return _print_info4_flag; }
             set
@@ -617,8 +617,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info5_flag;
-        public string print_info5_flag
+        private byte _print_info5_flag;
+        public byte print_info5_flag
         {
             get { return _print_info5_flag; }
             set
@@ -630,8 +630,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_info6_flag;
-        public string print_info6_flag
+        private byte _print_info6_flag;
+        public byte print_info6_flag
         {
             get { return _print_info6_flag; }
             set
@@ -643,8 +643,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_invoice_number_flag;
-        public string print_invoice_number_flag
+        private byte _print_invoice_number_flag;
+        public byte print_invoice_number_flag
         {
             get { return _print_invoice_number_flag; }
             set
@@ -656,8 +656,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_postal_code_flag;
-        public string print_postal_code_flag
+        private byte _print_postal_code_flag;
+        public byte print_postal_code_flag
         {
             get { return _print_postal_code_flag; }
             set
@@ -669,8 +669,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _print_tel_fax_flag;
-        public string print_tel_fax_flag
+        private byte _print_tel_fax_flag;
+        public byte print_tel_fax_flag
         {
             get { return _print_tel_fax_flag; }
             set

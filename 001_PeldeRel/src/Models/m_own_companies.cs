@@ -326,8 +326,8 @@ namespace PeldeRel.Models
             }
         }
 
-        private string _disp_operation_date_start;
-        public string disp_operation_date_start
+        private DateTime? _disp_operation_date_start;
+        public DateTime? disp_operation_date_start
         {
             get { return _disp_operation_date_start; }
             set

@@ -8,7 +8,7 @@ namespace PeldeRel.Models
     /// </summary>
     public class t_accounts_receivable_summaries
     {
-        public int id { get; set; }
+        public int? id { get; set; }
 
         public decimal? current_accounts_receivable_amount { get; set; }
 

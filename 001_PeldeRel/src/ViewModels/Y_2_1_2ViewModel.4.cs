@@ -409,6 +409,7 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
             SupplierServices service = new SupplierServices();
             ApiResultModel resultModel = null;
+            _suppliers.m_supplier_staffs = SupplierStaffsList;
             Task.Run(async () =>
             {
                 resultModel = await service.PostSupplierAsync(_suppliers);

@@ -162,13 +162,13 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private void Delete()
         {
-            if (SelectedSummaries == null || SelectedSummaries.id == 0)
+            if (SelectedSummaries == null || SelectedSummaries.id == null)
             {
                 ShowMessage.ShowErrorMessages(MessageError.E0003, new string[] { "削除対象" });
                 return;
             }
             var services = new AccountsReceivableSummaryServices();
-            var idList = new List<int> { SelectedSummaries.id };
+            var idList = new List<int> { SelectedSummaries.id.Value };
             ApiResultModel result = null;
             Task.Run(async () =>
             {
