@@ -136,5 +136,83 @@ namespace PeldeRel.Tests
 
             Assert.Single(setting.RegistValid());
         }
+
+        /// <summary>
+        /// Z_2_3 商品検索（区分を固定しない場合の単価掛率の検索）：本登録の商品のうち、廃番でないものだけが返る
+        /// </summary>
+        [Fact]
+        public void ProductSearch_PriceRatePath_LeavesOutDiscontinued()
+        {
+            var service = new ProductsServices();
+            Assert.True(service.PostProducts(new m_productsCondition { product_cd = "Z23001", product_name = "試験石膏板", m_variety_id = 1, sale_flag = 1, purchase_flag = 1, status = 1, discontinued_flag = 0 }, new m_product_price_matrixesCondition(), false).Result.StatusCode < 400);
+            Assert.True(service.PostProducts(new m_productsCondition { product_cd = "Z23002", product_name = "試験廃番板", m_variety_id = 1, sale_flag = 1, purchase_flag = 1, status = 1, discontinued_flag = 1 }, new m_product_price_matrixesCondition(), false).Result.StatusCode < 400);
+
+            // 画面は検索のたびにステータス1（本登録）を条件に入れる
+            var result = service.GetProductPriceRatesAsync(new m_productsCondition { product_cd = "Z230", status = 1 }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "Z23001" }, JsonConvert.DeserializeObject<List<m_products>>(result.ResponseBody).Select(x => x.product_cd).ToArray());
+        }
+
+        /// <summary>
+        /// Z_2_5 品種検索：品種タイプと名称の一部で絞り込む
+        /// </summary>
+        [Fact]
+        public void VarietySearch_FiltersByTypeAndNamePart()
+        {
+            var result = new VarietiesServices().GetVarietiesListAsync(new m_varietiesCondition { variety_type = 1, variety_name = "設" }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "設備" }, JsonConvert.DeserializeObject<List<m_varieties>>(result.ResponseBody).Select(x => x.variety_name).ToArray());
+        }
+
+        /// <summary>
+        /// Z_2_8 システム関連・Z_2_9 顧客関連・Z_2_13 見出名称の検索：名称種類の一致するものだけが表示順に返る
+        /// </summary>
+        [Fact]
+        public void NameLookups_ReturnOnlyTheAskedNameType_InOrder()
+        {
+            var system = new SystemNamesServices().GetSystemNamesAllAsync(1, 0).Result;
+            Assert.Equal(new[] { "現金", "振込" }, JsonConvert.DeserializeObject<List<m_system_names>>(system.ResponseBody).Select(x => x.name_value).ToArray());
+            Assert.Equal(new[] { "手数料" }, JsonConvert.DeserializeObject<List<m_system_names>>(new SystemNamesServices().GetSystemNamesAllAsync(2, 0).Result.ResponseBody).Select(x => x.name_value).ToArray());
+
+            Assert.Equal(new[] { "元請" }, JsonConvert.DeserializeObject<List<m_client_names>>(new ClientNamesServices().GetClientNamesAllAsync(1, 0).Result.ResponseBody).Select(x => x.name_value).ToArray());
+            Assert.Empty(JsonConvert.DeserializeObject<List<m_client_names>>(new ClientNamesServices().GetClientNamesAllAsync(2, 0).Result.ResponseBody));
+
+            Assert.Equal(new[] { "見積書" }, JsonConvert.DeserializeObject<List<m_headline_names>>(new HeadLineNamesServices().GetHeadLineNamesAllAsync(1, 0).Result.ResponseBody).Select(x => x.name_value).ToArray());
+            Assert.Empty(JsonConvert.DeserializeObject<List<m_headline_names>>(new HeadLineNamesServices().GetHeadLineNamesAllAsync(2, 0).Result.ResponseBody));
+        }
+
+        /// <summary>
+        /// Z_3_1 案件検索：選んだ状態の案件だけが返る
+        /// </summary>
+        [Fact]
+        public void ProjectSearch_FiltersByStatus()
+        {
+            var services = new ProjectBaseServices();
+            Assert.Equal(200, services.PostProjectBaseAsync(new ProjectBases { project_code = "Z31-T01", project_name = "Z31試験 見積", status = 1 }).Result.StatusCode);
+            Assert.Equal(200, services.PostProjectBaseAsync(new ProjectBases { project_code = "Z31-T02", project_name = "Z31試験 受注", status = 3 }).Result.StatusCode);
+
+            var result = services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "Z31試験", status = 3 }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "Z31試験 受注" }, JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name).ToArray());
+        }
+
+        /// <summary>
+        /// Z_3_2 購買検索：選んだ状態の購買だけが返る
+        /// </summary>
+        [Fact]
+        public void PurchaseSearch_FiltersByStatus()
+        {
+            var services = new PurchaseBaseServices();
+            Assert.Equal(200, services.PostPurchaseBase(new PurchaseBases { purchase_code = "Z32-T01", purchase_name = "Z32試験 発注", status = 1, m_supplier_id = 2 }).Result.StatusCode);
+            Assert.Equal(200, services.PostPurchaseBase(new PurchaseBases { purchase_code = "Z32-T02", purchase_name = "Z32試験 仕入", status = 4, m_supplier_id = 2 }).Result.StatusCode);
+
+            var result = services.GetPurchaseBasesConditionAsync(new t_purchase_basesCondition { purchase_code = "Z32-", status = 4 }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "Z32試験 仕入" }, JsonConvert.DeserializeObject<List<t_purchase_bases>>(result.ResponseBody).Select(x => x.purchase_name).ToArray());
+        }
     }
 }
