@@ -276,8 +276,10 @@ public partial class Api
         return c switch
         {
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
+            "B2" or "B3" => (Headers(Project, 6), "order_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
+            "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),

@@ -173,6 +173,8 @@ public partial class Api
         }
         if ((s[0] == "t_project_slip_letters" || s[0] == "t_purchase_slip_letters") && m == "POST" && call.Body is JsonObject letter)
             return Ok(Save(call, s[0], letter, s.Length > 1 ? s[1] : null)["id"]!.DeepClone());
+        if ((s[0] == "t_project_slip_template" || s[0] == "t_purchase_slip_template") && m == "POST" && call.Body is JsonObject template)
+            return s.Length > 1 && Find(call, s[0], s[1]) == null ? NotFound() : Ok(SaveTemplate(call, s[0], template, s.Length > 1 ? s[1] : null));
         if ((s[0] == "t_deposits") && s.Length >= 2 && (s[1] == "projects" || s[1] == "suppliers") && m == "POST")
             return SaveDeposit(call, s.Length > 2 ? s[2] : null);
         if (s[0] == "dashboard" && m == "GET") return Dashboard(call, string.Join("/", s.Skip(1)));
@@ -219,6 +221,26 @@ public partial class Api
         if (login != null && store.Table("m_login_users").Any(u => Same(u["login_id"], login) && !Same(u["id"], id)))
             return (422, Error("E0015", "入力されたコードは既に存在しています。"));
         return Ok(Public(Save(call, "m_login_users", rec, stored == null ? null : id)));
+    }
+
+    /// <summary>t_*_slip_template: a template saved with its detail rows numbered (id, contract, template) and flags as 0/1, as its list reads them.</summary>
+    JsonObject SaveTemplate(Call call, string table, JsonObject body, string id)
+    {
+        var saved = Save(call, table, body, id);
+        var key = table + "_details";
+        var last = Scoped(call, table).SelectMany(t => (t[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            .Select(d => Store.Num(d["id"]) is decimal n ? (int)n : 0).DefaultIfEmpty(0).Max();
+        var stored = Find(call, table, Store.Text(saved["id"]))!;
+        foreach (var row in (stored[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            row["id"] = ++last;
+            row["m_contract_id"] = call.ContractId;
+            row["template_header_id"] = saved["id"]!.DeepClone();
+            // flags are stored as the 0/1 of their columns
+            foreach (var (k, v) in row.ToList())
+                if (v is JsonValue flag && flag.TryGetValue<bool>(out var on)) row[k] = on ? 1 : 0;
+        }
+        return Store.Clone(stored);
     }
 
     /// <summary>m_option_settings: the user's display flags saved; answers who saved them and when.</summary>

@@ -68,5 +68,64 @@ namespace PeldeRel.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
             Assert.Equal("OUTA4-01", Assert.Single(result.Results).project_manage_code);
         }
+
+        /// <summary>
+        /// OUT_B_2 受注一覧表：案件一覧（C_3）でチェックした案件だけが、日付によらず受注伝票として出る
+        /// </summary>
+        [Fact]
+        public async Task OrderList_FromCheckedProjects_ListsOnlyThose()
+        {
+            var month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            var checkedId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTB2-01" }, { "project_manage_code", "OUTB2-01" } });
+            var otherId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTB2-02" }, { "project_manage_code", "OUTB2-02" } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "6" }, { "t_project_base_id", checkedId.ToString() }, { "order_date", month.AddYears(-1).ToString("yyyy-MM-dd") } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "6" }, { "t_project_base_id", otherId.ToString() }, { "order_date", month.ToString("yyyy-MM-dd") } });
+            var condition = new OUT_B_2ViewModel.vw { FilteredItems = new List<(int? Id, string Name)> { (checkedId, "OUTB2-01") } };
+            condition.Clear();
+
+            var result = await new ProjectBaseServices().SearchProjectAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            Assert.Equal("OUTB2-01", Assert.Single(result.Results).ProjectManageCode);
+        }
+
+        /// <summary>
+        /// OUT_I_4 発注一覧表：購買一覧（F_3）でチェックした購買の発注書だけが出る
+        /// </summary>
+        [Fact]
+        public async Task PurchaseOrderList_FromCheckedPurchases_ListsOnlyTheirOrders()
+        {
+            var checkedId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTI4-01" }, { "purchase_manage_code", "OUTI4-01" } });
+            var otherId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTI4-02" } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", checkedId.ToString() }, { "order_date", DateTime.Today.ToString("yyyy-MM-dd") } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", checkedId.ToString() } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", otherId.ToString() } });
+            var condition = new OUT_I_4WindowViewModel.Conditionクラス { FilteredList = new List<(int?, string)> { (checkedId, "OUTI4-01") } };
+
+            var result = await new I4Service().SearchAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal("OUTI4-01", row.PurchaseManageCode);
+            Assert.Equal(DateTime.Today, row.OrderDate);
+        }
+
+        /// <summary>
+        /// OUT_G_2 入金一覧表：入金画面（E_5_1）でチェックがなければ、今月の入金日の入金が出る
+        /// </summary>
+        [Fact]
+        public async Task DepositList_WithoutCheckedRows_ListsThisMonthsDeposits()
+        {
+            var month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG2-01" }, { "deposit_date", month.AddDays(4).ToString("yyyy-MM-dd") } });
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG2-02" }, { "deposit_date", month.AddMonths(-1).ToString("yyyy-MM-dd") } });
+            var condition = new OUT_G_2WindowViewModel.wb { DepositDateFrom = month, DepositDateTo = month.AddMonths(1).AddDays(-1) };
+
+            var result = await new DepositsServices().SearchDepositsAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            Assert.Contains(result.Results, d => d.DepositCode == "OUTG2-01");
+            Assert.DoesNotContain(result.Results, d => d.DepositCode == "OUTG2-02");
+        }
     }
 }

@@ -9,6 +9,7 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
+using PeldeRel.Tools;
 using Xunit;
 
 namespace PeldeRel.Tests
@@ -45,7 +46,8 @@ namespace PeldeRel.Tests
             var row = JsonConvert.DeserializeObject<DataTable>(report.ResponseBody).AsEnumerable().Single(r => r["id"].ToString() == id.ToString());
             Assert.False(row.IsNull("print_time"));
         }
-            /// <summary>
+
+        /// <summary>
         /// Z_7_3 雛形保存：保存した雛形は名前で見つかり、その1件目の先頭項目（ID）を付けて保存し直すと同じ雛形が上書きされる
         /// </summary>
         [Fact]
@@ -79,18 +81,40 @@ namespace PeldeRel.Tests
         public async Task TemplateSelect_ListsAndDeletes_PurchaseKeptApart()
         {
             var services = new SlipTemplateServices();
-            // 代役のサーバーは入れ子の明細行にIDや契約IDを振らないため、画面のモデルで読めるよう明細なしで保存する
-            await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.order, TemplateName = "Z7-4雛形", SlipDetailModelList = new List<t_project_slip_details>() });
+            await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.order, TemplateName = "Z7-4雛形", SlipDetailModelList = new List<t_project_slip_details> { new t_project_slip_details { row_number = 1, name_type = 1, product_cd = "Z74-P" } } });
             await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.BuyPurchaseOrder, TemplateName = "Z7-4購買雛形", SlipDetailModelList = new List<t_project_slip_details>() });
 
             var list = JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.order, 0)).ResponseBody);
             var template = list.Single(x => x.template_name == "Z7-4雛形");
+            Assert.Equal("Z74-P", Assert.Single(template.t_project_slip_template_details).product_cd);
             Assert.DoesNotContain(list, x => x.template_name == "Z7-4購買雛形");
             var purchase = await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_template", null, 0);
             Assert.Contains(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>(purchase.ResponseBody), x => x.template_name == "Z7-4購買雛形");
 
             Assert.True((await services.DeleteTemplateAsync(SlipEnum.Type.order, template.id)).StatusCode < 400);
             Assert.DoesNotContain(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.order, 0)).ResponseBody), x => x.id == template.id);
+        }
+
+        /// <summary>
+        /// 寸法計算（Z_7_1）カーペット：実面積は仕上幅×長さ×枚数、集計は仕上幅がなければ寸法で代え、ロスは率を上乗せ。
+        /// 部屋寸法のときは縦×横
+        /// </summary>
+        [Fact]
+        public void Carpet_IntegrationFallsBackToSizing_RoomUsesItsSides()
+        {
+            var setting = new ScaleCalculationSetting { LossRate = 10 };
+            var rows = new List<ScaleDimension>
+            {
+                new ScaleDimension { FinishWidth = 0, Sizing = 100, LengthCarpet = 200, NumberCarpet = 2 },
+                new ScaleDimension { FinishWidth = 300, LengthCarpet = 100, NumberCarpet = 1 },
+            };
+
+            Assert.Equal(3, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.Actual, 0, setting, rows), 6);
+            Assert.Equal(3.3, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.Loss, 0, setting, rows), 6);
+            Assert.Equal(7, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.Integration, 0, setting, rows), 6);
+            Assert.Equal(7.7, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.IntegrationLoss, 0, setting, rows), 6);
+            var room = new List<ScaleDimension> { new ScaleDimension { RoomVerticalSunRoom = 300, RoomHorizontalSunRoom = 200 } };
+            Assert.Equal(6, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.Actual, 0, setting, room, false), 6);
         }
     }
 }
