@@ -238,7 +238,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を登録すると読み戻せ、一覧では入金済額と入金伝票が付く。
+        /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を（強制完了で）登録すると読み戻せ、一覧では入金済額と入金伝票と完了が付く。
         /// 読込（GetDepositDetailAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
         /// </summary>
         [Fact]
@@ -255,7 +255,7 @@ namespace PeldeRel.Tests
             var id = NewId(await services.PostDepositProjects(new t_depositsCondition
             {
                 deposit_type = 0, deposit_date = new DateTime(2032, 8, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 11000m,
-                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId,
+                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId, IsForcedCompletion = true,
             }));
 
             var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
@@ -264,6 +264,7 @@ namespace PeldeRel.Tests
             listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
             Assert.Equal(11000m, listed.total_allocations_amount);
             Assert.Equal(id, listed.t_deposit_id);
+            Assert.Equal(1, listed.payment_complete_flag);
         }
 
         /// <summary>

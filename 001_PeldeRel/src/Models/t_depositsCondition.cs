@@ -293,14 +293,16 @@ namespace PeldeRel.Models
             }
         }
 
-        private bool _IsForcedCompletion;
+        /// <summary>
+        /// 強制完了（登録で送る請求書の入金完了フラグ：1＝完了）
+        /// </summary>
         public bool IsForcedCompletion
         {
-            get { return _IsForcedCompletion; }
+            get { return t_project_slip_invoice_headers_payment_complete_flag == 1; }
             set
             {
-                if (_IsForcedCompletion == value) return;
-                _IsForcedCompletion = value;
+                if (IsForcedCompletion == value) return;
+                t_project_slip_invoice_headers_payment_complete_flag = (byte)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
