@@ -158,7 +158,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_4_1：締めた請求は一括発行の一覧（締日・得意先）に出て、発行すると請求一覧で発行済みになる
+        /// D_4_1：締めた請求は一括発行の一覧（締日・得意先）に出て、発行すると請求一覧（D_6_1）の「未印刷のみ」から外れる
         /// </summary>
         [Fact]
         public async Task BulkInvoiceIssue_MarksTheSummaryIssued()
@@ -168,11 +168,12 @@ namespace PeldeRel.Tests
             await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 3 }, date);
             var services = new BillingIssuingServices();
             var row = Read<t_billing_summaries>(await services.GetBillingIssuingListAsync(new BillingIssuingCondition { billing_closing_date = date, m_supplier_id = 3 }, 0)).Single();
+            var unprinted = new t_billing_summaries { m_supplier_id = 3, not_print = true };
+            Assert.Contains(Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(unprinted, 0)), s => s.id == row.id);
 
             Assert.True((await services.PostBillingIssueFlagAsync(new List<t_billing_summaries> { new t_billing_summaries { id = row.id, billing_issue_date = DateTime.Today } })).StatusCode < 300);
 
-            var summary = Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).Single(s => s.id == row.id);
-            Assert.Equal((byte?)1, summary.billing_issue_flag);
+            Assert.DoesNotContain(Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(unprinted, 0)), s => s.id == row.id);
         }
 
         /// <summary>
