@@ -310,6 +310,8 @@ public partial class Api
             row[k.CurrentKey] = SlipTotal(h);
             row[k == Billing ? "sales_date" : "purchase_date"] = h["slip_date"]?.DeepClone();
             row["existence_flag"] = 1;
+            // A billing row is a project's invoice slip (D_2_4 sends those as t_project_base_id / project_summary_id).
+            if (k == Billing) row["project_flag"] = 1;
             rows.Add(row);
         }
         return rows;

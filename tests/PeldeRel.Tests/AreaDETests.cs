@@ -15,7 +15,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 請求（D）：請求締め（D_2_1・一見 D_2_2）と解除（D_2_3）、請求書発行（一括 D_4_1・個別 D_5_1）、請求一覧（D_6_1）と請求明細（D_6_2）と、
+    /// 請求（D）：請求締め（D_2_1・一見 D_2_2）と解除（D_2_3・一見 D_2_4）、請求書発行（一括 D_4_1・個別 D_5_1）、請求一覧（D_6_1）と請求明細（D_6_2）と、
     /// 入金（E）：一括入金伝票（E_3_1）と入金割振（E_3_2）、個別入金の案件一覧（E_4_1）と入金伝票（E_4_2）、入金伝票一覧（E_5_1）と、
     /// その締日・割振額の規則。
     /// 締めは取引先ごとに後の締めがあると断られるため、締めるテストは自分の取引先を作る（得意先フラグを立てると得意先の検索件数が変わるため立てない）。
@@ -155,6 +155,27 @@ namespace PeldeRel.Tests
             Assert.Equal(1, run.success_count);
 
             Assert.Equal(new int?[] { other.baseId }, Read<BillingClosingCancelOne>(await services.GetBillingClosingOneListAsync(condition, 0)).Select(x => x.t_project_base_id));
+        }
+
+        /// <summary>
+        /// D_2_4：一見で締めた請求書は一見の解除一覧に出て、解除すると（画面と同じく案件の行を案件・請求 ID で送る）再び締め対象に戻る
+        /// </summary>
+        [Fact]
+        public async Task OneOffClosingCancel_ReturnsTheSlipToTheClosingList()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 2, 10), 5000m);
+            var date = new DateTime(2032, 2, 29);
+            await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, date, new List<int>());
+            var services = new BillingClosingCancelOneServices();
+            var rows = Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId }, 0));
+            var projects = rows.Where(x => x.project_flag == 1).ToList();
+            Assert.Equal(new int?[] { invoice.baseId }, projects.Select(x => x.t_project_base_id));
+
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelOneAsync(projects.Select(x => x.id).ToList(), projects.Select(x => x.t_billing_summaries_id).ToList(), date, new List<int>(), new List<int>())).ResponseBody);
+            Assert.Equal(1, run.success_count);
+            Assert.Empty(Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId }, 0)));
+            Assert.Contains(Read<BillingClosingCancelOne>(await new BillingClosingOneServices().GetBillingClosingOneListAsync(new BillingClosingOneCondition { m_supplier_id = supplierId }, 0)), x => x.t_project_base_id == invoice.baseId);
         }
 
         /// <summary>
