@@ -277,14 +277,14 @@ public partial class Api
         {
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
-            "S2" or "U22" or "U32" or "T4" => (Headers(Purchase, 14), "slip_date"),
-            "T2" or "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
+            "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
+            "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
             "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Scoped(call, Payment.Summaries), Payment.DateKey),
             "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
@@ -298,6 +298,7 @@ public partial class Api
     /// </summary>
     (int, JsonNode) Report(Call call, string code)
     {
+        if (code is "R3" or "T2") return Transition(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -319,6 +320,40 @@ public partial class Api
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
         return Ok(ListAnswer(rows, query));
+    }
+
+    /// <summary>
+    /// reports/R3 (sales) and T2 (purchases): the monthly totals of the period (12 months at most) and
+    /// of the same months a year before, as a row of month labels (row_type 0) and two amount rows.
+    /// </summary>
+    (int, JsonNode) Transition(Call call, string code)
+    {
+        var word = code == "R3" ? "sales" : "purchase";
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from);
+        var query = call.Query.Where(q => !q.Key.StartsWith("target_ym")).ToDictionary(q => q.Key, q => q.Value);
+        var slips = Store.Filter(ReportRows(call, code).rows.Select(r => { r["supplier_id"] ??= r["m_supplier_id"]?.DeepClone(); return r; }), query);
+        var header = new JsonObject { ["row_type"] = 0, ["sum_header"] = "合計", ["compare_rate_header"] = "前年比" };
+        var current = new JsonObject { ["row_type"] = 1, [word + "_period"] = $"{from:yyyy/MM}～{to:yyyy/MM}" };
+        var previous = new JsonObject { ["row_type"] = 2, [word + "_period"] = $"{from.AddYears(-1):yyyy/MM}～{to.AddYears(-1):yyyy/MM}" };
+        decimal now = 0, before = 0;
+        for (int i = 0; i < 12 && from.AddMonths(i) <= to; i++)
+        {
+            var m = from.AddMonths(i);
+            var n = i == 0 ? "" : i.ToString();
+            var a = Sum(In(slips, "slip_date", m, m.AddMonths(1)), "total_amount");
+            var b = Sum(In(slips, "slip_date", m.AddYears(-1), m.AddYears(-1).AddMonths(1)), "total_amount");
+            header[word + "month" + n] = m.ToString("yyyy/MM");
+            current[word + "_amount" + n] = a;
+            previous[word + "_amount" + n] = b;
+            now += a;
+            before += b;
+        }
+        var sumKey = code == "R3" ? "sum_sale_amount" : "sum_purchase_amount";
+        current[sumKey] = now;
+        previous[sumKey] = before;
+        current["compare_rate"] = before == 0 ? null : $"{Math.Round(now / before * 100m, 1)}%";
+        return Ok(new JsonArray(header, current, previous));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>

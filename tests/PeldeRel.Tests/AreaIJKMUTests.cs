@@ -33,17 +33,17 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>案件と、その請求書（売上）の伝票を1件登録する</summary>
-        private static async Task Invoice(string projectCode, int customerId, DateTime salesDate)
+        private static async Task Invoice(string projectCode, int customerId, DateTime salesDate, decimal amount = 0)
         {
             var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", projectCode }, { "m_supplier_id", customerId.ToString() } });
-            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", customerId.ToString() }, { "slip_date", salesDate.ToString("yyyy-MM-dd") } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", customerId.ToString() }, { "slip_date", salesDate.ToString("yyyy-MM-dd") }, { "total_amount", amount.ToString() } });
         }
 
         /// <summary>購買と、その仕入書の伝票を1件登録する</summary>
-        private static async Task Purchase(string purchaseCode, int supplierId, DateTime purchaseDate)
+        private static async Task Purchase(string purchaseCode, int supplierId, DateTime purchaseDate, decimal amount = 0)
         {
             var baseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", purchaseCode }, { "m_supplier_id", supplierId.ToString() } });
-            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", baseId.ToString() }, { "m_supplier_id", supplierId.ToString() }, { "slip_date", purchaseDate.ToString("yyyy-MM-dd") } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", baseId.ToString() }, { "m_supplier_id", supplierId.ToString() }, { "slip_date", purchaseDate.ToString("yyyy-MM-dd") }, { "total_amount", amount.ToString() } });
         }
 
         /// <summary>
@@ -71,14 +71,15 @@ namespace PeldeRel.Tests
         [Fact]
         public async Task SalesReports_ListTheCustomersSalesOfThePeriod()
         {
-            await Invoice("J4-IN", 1, new DateTime(2037, 3, 10));
-            await Invoice("J4-OTHER", 3, new DateTime(2037, 3, 10));
-            await Invoice("J4-BEFORE", 1, new DateTime(2037, 1, 10));
-            var month = new DateTime(2037, 3, 10);
+            // 月報は開始月からの全部を出すため、どのテストよりも後の年にする
+            await Invoice("J4-IN", 1, new DateTime(2045, 3, 10));
+            await Invoice("J4-OTHER", 3, new DateTime(2045, 3, 10));
+            await Invoice("J4-BEFORE", 1, new DateTime(2045, 1, 10));
+            var month = new DateTime(2045, 3, 10);
 
             var monthly = await new SalesMonthlyReportServices().GetSalesMonthlyReportAllAsync(new SalesMonthlyReportCondition { target_ym_from = month, aggregate_unit_supplier = true, supplier_id = 1 }, 0);
             var check = await new SalesCostCheckListBySupplierServices().GetSalesCostCheckListBySupplierAllAsync(
-                new SalesCostCheckListBySupplierCondition { target_ym_from = new DateTime(2037, 3, 1), target_ym_to = new DateTime(2037, 3, 31), m_suppliers = new m_suppliers { id = 1 }, m_varieties = new m_varieties() }, 0);
+                new SalesCostCheckListBySupplierCondition { target_ym_from = new DateTime(2045, 3, 1), target_ym_to = new DateTime(2045, 3, 31), m_suppliers = new m_suppliers { id = 1 }, m_varieties = new m_varieties() }, 0);
 
             Assert.Equal("000001", Assert.Single(JsonConvert.DeserializeObject<List<SalesMonthlyReportCondition>>(monthly.ResponseBody)).supplier_cd);
             Assert.Equal("株式会社サンプル建設", Assert.Single(JsonConvert.DeserializeObject<List<SalesCostCheckListBySupplierCondition>>(check.ResponseBody)).supplier_name);
@@ -91,17 +92,44 @@ namespace PeldeRel.Tests
         [Fact]
         public async Task PurchaseReports_ListTheSuppliersPurchasesOfThePeriod()
         {
-            await Purchase("J4P-IN", 2, new DateTime(2037, 4, 10));
-            await Purchase("J4P-OTHER", 3, new DateTime(2037, 4, 10));
-            await Purchase("J4P-BEFORE", 2, new DateTime(2037, 2, 10));
-            var month = new DateTime(2037, 4, 10);
+            await Purchase("J4P-IN", 2, new DateTime(2045, 4, 10));
+            await Purchase("J4P-OTHER", 3, new DateTime(2045, 4, 10));
+            await Purchase("J4P-BEFORE", 2, new DateTime(2045, 2, 10));
+            var month = new DateTime(2045, 4, 10);
 
             var monthly = await new PurchaseMonthlyReportServices().GetPurchaseMonthlyReportAllAsync(new PurchaseMonthlyReportCondition { target_ym_from = month, aggregate_unit_supplier = true, supplier_id = 2 }, 0);
             var check = await new PurchaseCostCheckListBySupplierServices().GetPurchaseCostCheckListBySupplierAllAsync(
-                new PurchaseCostCheckListBySupplierCondition { target_ym_from = new DateTime(2037, 4, 1), target_ym_to = new DateTime(2037, 4, 30), m_suppliers = new m_suppliers { id = 2 }, m_varieties = new m_varieties() }, 0);
+                new PurchaseCostCheckListBySupplierCondition { target_ym_from = new DateTime(2045, 4, 1), target_ym_to = new DateTime(2045, 4, 30), m_suppliers = new m_suppliers { id = 2 }, m_varieties = new m_varieties() }, 0);
 
             Assert.Equal("000002", Assert.Single(JsonConvert.DeserializeObject<List<PurchaseMonthlyReportCondition>>(monthly.ResponseBody)).supplier_cd);
             Assert.Equal("サンプル資材株式会社", Assert.Single(JsonConvert.DeserializeObject<List<PurchaseCostCheckListBySupplierCondition>>(check.ResponseBody)).supplier_name);
+        }
+
+        /// <summary>
+        /// J_1_3 売上推移・J_3_2 仕入推移：取引先で集計すると、期間の月ごとの合計と前年同月の合計が
+        /// 月の見出しの行（row_type 0）に続く2行で出る
+        /// </summary>
+        [Fact]
+        public async Task Transition_TotalsEachMonthAndTheYearBefore()
+        {
+            await Invoice("R3-APR", 1, new DateTime(2039, 4, 3), 100);
+            await Invoice("R3-MAY", 1, new DateTime(2039, 5, 30), 200);
+            await Invoice("R3-LASTYEAR", 1, new DateTime(2038, 4, 15), 50);
+            await Invoice("R3-OTHER", 3, new DateTime(2039, 4, 3), 999);
+            await Purchase("T2-APR", 2, new DateTime(2039, 4, 3), 70);
+            await Purchase("T2-OTHER", 3, new DateTime(2039, 4, 3), 999);
+            DateTime from = new DateTime(2039, 4, 1), to = new DateTime(2039, 5, 1);
+
+            var sales = JsonConvert.DeserializeObject<List<ProjectBasesTransitionCondition>>((await new ProjectBasesTransitionServices().GetProjectBasesTransitionAllAsync(
+                new ProjectBasesTransitionCondition { target_ym_from = from, target_ym_to = to, aggregate_unit_customer = true, customer_id = "1" }, 0)).ResponseBody);
+            var purchases = JsonConvert.DeserializeObject<List<PurchaseBasesTransitionCondition>>((await new PurchaseBasesTransitionServices().GetPurchaseBasesTransitionAllAsync(
+                new PurchaseBasesTransitionCondition { target_ym_from = from, target_ym_to = to, aggregate_unit_supplier = true, supplier_id = "2", supplier_cd = "000002" }, 0)).ResponseBody);
+
+            Assert.Equal(new[] { 0, 1, 2 }, sales.Select(x => x.row_type));
+            Assert.Equal(new[] { "2039/04", "2039/05" }, new[] { sales[0].salesmonth, sales[0].salesmonth1 });
+            Assert.Equal(new decimal?[] { 100, 200, 300 }, new[] { sales[1].sales_amount, sales[1].sales_amount1, sales[1].sum_sale_amount });
+            Assert.Equal(new decimal?[] { 50, 0, 50 }, new[] { sales[2].sales_amount, sales[2].sales_amount1, sales[2].sum_sale_amount });
+            Assert.Equal(new decimal?[] { 70, 0 }, new[] { purchases[1].purchase_amount, purchases[1].purchase_amount1 });
         }
 
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
