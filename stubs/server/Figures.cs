@@ -277,10 +277,10 @@ public partial class Api
         {
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R10" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
-            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
@@ -299,6 +299,7 @@ public partial class Api
     (int, JsonNode) Report(Call call, string code)
     {
         if (code is "R3" or "T2") return Transition(call, code);
+        if (code == "R10") return SalesReport(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -354,6 +355,43 @@ public partial class Api
         previous[sumKey] = before;
         current["compare_rate"] = before == 0 ? null : $"{Math.Round(now / before * 100m, 1)}%";
         return Ok(new JsonArray(header, current, previous));
+    }
+
+    /// <summary>
+    /// reports/R10: the sales (invoice slips) of the period with amount, tax and total, one row per
+    /// customer (aggregate_unit 0) or per slip, sorted by sort_item in sort_order.
+    /// </summary>
+    (int, JsonNode) SalesReport(Call call)
+    {
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1);
+        var slips = In(ReportRows(call, "R10").rows, "slip_date", from, to).Select(h =>
+        {
+            var sup = Find(call, "m_suppliers", Store.Text(h["m_supplier_id"]));
+            return new JsonObject
+            {
+                ["m_supplier_id"] = h["m_supplier_id"]?.DeepClone(),
+                ["supplier_cd"] = sup?["supplier_cd"]?.DeepClone(),
+                ["supplier_name"] = sup?["supplier_name"]?.DeepClone(),
+                ["project_code"] = h["project_code"]?.DeepClone(),
+                ["project_name"] = h["project_name"]?.DeepClone(),
+                ["sales_date"] = h["slip_date"]?.DeepClone(),
+                ["sales_amount"] = Store.Dec(h["total_amount"]),
+                ["tax"] = Tax(h),
+                ["sum_total"] = Store.Dec(h["total_amount"]) + Tax(h),
+            };
+        }).ToList();
+        var rows = Q(call, "aggregate_unit") != "0" ? slips : slips.GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => new JsonObject
+        {
+            ["supplier_cd"] = g.First()["supplier_cd"]?.DeepClone(),
+            ["supplier_name"] = g.First()["supplier_name"]?.DeepClone(),
+            ["sales_amount"] = Sum(g, "sales_amount"),
+            ["tax"] = Sum(g, "tax"),
+            ["sum_total"] = Sum(g, "sum_total"),
+        }).ToList();
+        var sort = Q(call, "sort_item");
+        var query = new Dictionary<string, string> { ["sort"] = string.IsNullOrEmpty(sort) ? null : (Q(call, "sort_order") == "desc" ? "-" : "") + sort };
+        return Ok(ListAnswer(rows, query, false));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>

@@ -132,6 +132,32 @@ namespace PeldeRel.Tests
             Assert.Equal(new decimal?[] { 70, 0 }, new[] { purchases[1].purchase_amount, purchases[1].purchase_amount1 });
         }
 
+        /// <summary>
+        /// J_1_10 売上レポート：得意先別にすると、期間の売上が得意先ごとに合計され、選んだ項目の降順に並ぶ
+        /// </summary>
+        [Fact]
+        public async Task SalesReport_TotalsPerCustomerInTheChosenOrder()
+        {
+            await Invoice("R10-A", 1, new DateTime(2040, 6, 1), 100);
+            await Invoice("R10-B", 1, new DateTime(2040, 6, 30), 50);
+            await Invoice("R10-C", 3, new DateTime(2040, 6, 15), 250);
+            await Invoice("R10-LATER", 3, new DateTime(2040, 7, 1), 1000);
+            var month = new DateTime(2040, 6, 1);
+
+            var result = await new InvoiceSummaryReportService().GetInvoiceSummaryReportAllAsync(new InvoiceSummaryReportCondition
+            {
+                target_ym_from = month,
+                target_ym_to = month,
+                aggregate_unit = J_1_10ViewModel.enum_aggregate_unit.Customer,
+                sort_item = "sum_total",
+                descending = true,
+            }, 0);
+
+            var rows = JsonConvert.DeserializeObject<List<InvoiceSummaryReportCondition>>(result.ResponseBody);
+            Assert.Equal(new[] { "000003", "000001" }, rows.Select(x => x.supplier_cd));
+            Assert.Equal(new decimal?[] { 250, 150 }, rows.Select(x => x.sum_total));
+        }
+
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
         private static ApiResultModel Storage(string method, t_electric_storages model)
         {
