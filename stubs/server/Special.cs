@@ -161,8 +161,9 @@ public partial class Api
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
-        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET")
-            return Ok(Array(Scoped(call, "t_customer_condition_bases").Where(r => Same(r["m_supplier_id"], s[2]))));
+        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET") return CustomerConditionSuppliers(call, s[2]);
+        if (s[0] == "t_customer_condition_bases" && s.Length <= 2 && m == "POST" && call.Body is JsonObject conditionBody)
+            return SaveCustomerCondition(call, conditionBody, s.Length == 2 ? s[1] : null);
         if (s.Length == 3 && s[1] == "detail" && m == "GET" && (s[0] == "t_project_bases" || s[0] == "t_purchase_bases"))
             return Detail(call, s[0] == "t_project_bases" ? Project : Purchase, s[2]);
         if ((s[0] == "project_slip_denpyo" || s[0] == "purchase_slip_denpyo") && m == "POST")
