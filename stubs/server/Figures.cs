@@ -385,7 +385,8 @@ public partial class Api
 
     /// <summary>
     /// imports/{target}: rows saved into the target's table (updated where the key code exists);
-    /// rows that are not objects or lack the key are counted as errors with their row number.
+    /// rows that are not objects or lack the key are counted as errors with their row number;
+    /// count is every row sent (the client shows count − error_count as the rows saved).
     /// </summary>
     (int, JsonNode) Import(Call call, string target)
     {
@@ -400,7 +401,7 @@ public partial class Api
             _ => null,
         };
         var rows = call.Body as JsonArray ?? (call.Body is JsonObject o && o["data"] is JsonArray a ? a : new JsonArray());
-        int count = 0, rowNo = 0;
+        int rowNo = 0;
         var errRows = new JsonArray(); var keys = new JsonArray(); var details = new JsonArray(); var oya = new JsonArray();
         foreach (var item in rows)
         {
@@ -420,9 +421,8 @@ public partial class Api
             if (table != "m_suppliers" && copy["m_supplier_id"] == null && Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], Store.Text(copy["supplier_cd"]))) is JsonObject party)
                 copy["m_supplier_id"] = party["id"]!.DeepClone();
             Save(call, table, copy, Store.Text(existing?["id"]));
-            count++;
         }
-        return Ok(new JsonObject { ["count"] = count, ["error_count"] = errRows.Count, ["row_no"] = errRows, ["key_value"] = keys, ["error_detail"] = details, ["oya_flag"] = oya });
+        return Ok(new JsonObject { ["count"] = rowNo, ["error_count"] = errRows.Count, ["row_no"] = errRows, ["key_value"] = keys, ["error_detail"] = details, ["oya_flag"] = oya });
     }
 
     #endregion

@@ -227,6 +227,10 @@ public partial class Api
         var body = call.Body as JsonObject ?? new JsonObject();
         var mine = Scoped(call, "m_option_settings").FirstOrDefault(r => Store.Num(r["m_login_users_staff_id"]) == call.UserId);
         var rec = Store.Clone(body);
+        // The client sends its yes/no settings as "1" / "0" and reads them back as booleans.
+        var sample = mine ?? Scoped(call, "m_option_settings").FirstOrDefault();
+        foreach (var (k, v) in body)
+            if (sample?[k] is JsonValue b && b.GetValueKind() is System.Text.Json.JsonValueKind.True or System.Text.Json.JsonValueKind.False && Store.Text(v) is "1" or "0") rec[k] = Store.Text(v) == "1";
         rec["m_login_users_staff_id"] = call.UserId;
         var saved = Save(call, "m_option_settings", rec, Store.Text(mine?["id"]));
         return Ok(new JsonObject { ["updated_user"] = saved["updated_user"]?.DeepClone(), ["updated_at"] = saved["updated_at"]?.DeepClone() });

@@ -3,10 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
+using PeldeRel.ViewModels;
 using Xunit;
 
 namespace PeldeRel.Tests
@@ -213,6 +215,105 @@ namespace PeldeRel.Tests
 
             Assert.Equal(200, result.StatusCode);
             Assert.Equal(new[] { "Z32試験 仕入" }, JsonConvert.DeserializeObject<List<t_purchase_bases>>(result.ResponseBody).Select(x => x.purchase_name).ToArray());
+        }
+
+        /// <summary>
+        /// Z_1_1 オプション設定：保存したテーマと明細項目の表示が、次のログイン情報（auth/me）に返る
+        /// </summary>
+        [Fact]
+        public void OptionSettingSave_IsReadBackWithTheLoginInfo()
+        {
+            var option = ReadMe().m_option_setting;
+            var (theme, remark) = (option.theme, option.m_slip_item_remark_flag);
+            option.theme = 2;
+            option.m_slip_item_remark_flag = false;
+
+            var saved = CallInternal("OptionSettingServices", "PostOptionSettingsByOrKeyAsync", option);
+
+            Assert.True(saved.StatusCode < 400, saved.ErrorMessage);
+            var read = ReadMe().m_option_setting;
+            Assert.Equal(2, read.theme);
+            Assert.False(read.m_slip_item_remark_flag);
+            // 他のテストが読むログイン情報を元に戻す
+            (option.theme, option.m_slip_item_remark_flag) = (theme, remark);
+            CallInternal("OptionSettingServices", "PostOptionSettingsByOrKeyAsync", option);
+        }
+
+        /// <summary>アセンブリ内部のサービスの、画面と同じメソッドをリフレクションで呼ぶ</summary>
+        private static ApiResultModel CallInternal(string service, string method, params object[] args)
+        {
+            var type = typeof(BaseService).Assembly.GetType("PeldeRel.Service." + service);
+            return ((Task<ApiResultModel>)type.GetMethod(method).Invoke(System.Activator.CreateInstance(type, true), args)).Result;
+        }
+
+        private static m_login_users ReadMe()
+        {
+            return JsonConvert.DeserializeObject<m_login_users>(new ExcuteHttpClient().GetDataListAsync(WebApi.server + "/api/v1/auth/me", null, 0).Result.ResponseBody);
+        }
+
+        /// <summary>
+        /// Z_1_3 ユーザー設定：画面の入力を登録モデルに写して送ると、今のパスワードが違えば422で変わらず、
+        /// 合えば新しいパスワードに変わってそのパスワードでログインできる
+        /// </summary>
+        [Fact]
+        public void UserSettingSave_ChangesThePassword_OnlyWithTheCurrentOne()
+        {
+            var services = new LoginUsersServices();
+            var created = services.PostLoginUsersAsync(new m_login_users { login_id = "z13_user", login_user_name = "ユーザー設定", password = "Before123" }).Result;
+            Assert.Equal(200, created.StatusCode);
+            var input = new m_login_users_setting { id = (int)JObject.Parse(created.ResponseBody)["id"], login_id = "z13_user", login_user_name = "ユーザー設定", password_old = "Wrong1234", password = "After1234", password_check = "After1234" };
+            Assert.Empty(input.RegistValid());
+            // Z_1_3ViewModel.LoginUsersSave と同じく写し、担当者がなければ0で送る
+            var model = new m_login_users();
+            DeepCopyHelper.DeepCopy(input, model);
+            model.own_company_staff_id = model.own_company_staff_id ?? 0;
+
+            Assert.Equal(422, services.PostLoginUsersAsyncForZ_1_3(model).Result.StatusCode);
+            Assert.Null(WebApi.GetToken("z13_user", "After1234", null).Result.access_token);
+
+            model.password_old = "Before123";
+            Assert.Equal(200, services.PostLoginUsersAsyncForZ_1_3(model).Result.StatusCode);
+            Assert.NotNull(WebApi.GetToken("z13_user", "After1234", null).Result.access_token);
+        }
+
+        /// <summary>
+        /// Z_1_3 ユーザー設定の入力規則：パスワードを変えるときは今のパスワードと一致する確認用が要り、
+        /// 秘密の質問と答えは3組すべて入れるか、すべて空けるか
+        /// </summary>
+        [Fact]
+        public void UserSettingRules_PasswordTrio_AndAllOrNoSecretQuestions()
+        {
+            Assert.Empty(new m_login_users_setting { staff_cd = "0001" }.RegistValid());
+            Assert.Single(new m_login_users_setting { password = "After1234", password_check = "After1234" }.RegistValid());
+            Assert.Single(new m_login_users_setting { password_old = "Before123", password = "After1234", password_check = "After1235" }.RegistValid());
+
+            var secrets = new m_login_users_setting { secret_question_1 = 1, secret_answer_1 = "さくら", secret_question_2 = 2, secret_answer_2 = "東京" };
+            Assert.Single(secrets.SecretQuestionAndAnswerValidation());
+            secrets.secret_question_3 = 3;
+            secrets.secret_answer_3 = "青";
+            Assert.Empty(secrets.SecretQuestionAndAnswerValidation());
+        }
+
+        /// <summary>
+        /// Z_1_5 データ取込（品種）：コードのある行は登録され、コードのない行はエラー行で返る。
+        /// 画面は成功件数を「件数 − エラー件数」で出すため、件数は送った全行
+        /// </summary>
+        [Fact]
+        public void DataImport_Varieties_SavesKeyedRows_CountsEveryRow()
+        {
+            var rows = new List<m_varieties_import>
+            {
+                new m_varieties_import { variety_type = 2, variety_code = "Z15", variety_name = "取込品種" },
+                new m_varieties_import { variety_type = 2, variety_name = "コードなし" },
+            };
+            var result = CallInternal("DataImportServices", "PostDataImportByOrKeyAsync", new EnumHolder<DataImportEnum>(DataImportEnum.Varieties), JsonConvert.SerializeObject(rows));
+
+            Assert.Equal(200, result.StatusCode);
+            var counts = JsonConvert.DeserializeObject<DataImportResult>(result.ResponseBody);
+            Assert.Equal(2, counts.count);
+            Assert.Equal(new[] { 2 }, counts.row_no.ToArray());
+            var listed = new VarietiesServices().GetVarietiesListAsync(new m_varietiesCondition { variety_type = 2 }, 0).Result;
+            Assert.Equal(new[] { "取込品種" }, JsonConvert.DeserializeObject<List<m_varieties>>(listed.ResponseBody).Select(x => x.variety_name).ToArray());
         }
     }
 }
