@@ -272,6 +272,13 @@ public partial class Api
                 foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
             return row;
         });
+        // A deposit's or payment summary's own id, also under the name the lists pick checked rows by.
+        IEnumerable<JsonObject> Own(string table, string idKey) => Scoped(call, table).Select(r =>
+        {
+            var row = Store.Clone(r);
+            row[idKey] ??= r["id"]?.DeepClone();
+            return row;
+        });
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
@@ -281,11 +288,11 @@ public partial class Api
             "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
             "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
+            "E1" or "G2" or "G3" or "G4" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T2" or "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
-            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Scoped(call, Payment.Summaries), Payment.DateKey),
+            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
             "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),

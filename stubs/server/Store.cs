@@ -154,6 +154,8 @@ public class Store
         raw ??= "";
         var colon = raw.IndexOf(':');
         if (colon > 0 && Ops.Contains(raw[..colon])) return (raw[..colon], raw[(colon + 1)..]);
+        // nul / nnul need no value and may come bare
+        if (raw == "nul" || raw == "nnul") return (raw, "");
         return ("eq", raw);
     }
 

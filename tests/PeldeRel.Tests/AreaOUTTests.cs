@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using PeldeRel.Helpers;
+using PeldeRel.Models;
 using PeldeRel.Service;
 using PeldeRel.ViewModels;
 using Xunit;
@@ -111,14 +112,14 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// OUT_G_2 入金一覧表：入金画面（E_5_1）でチェックがなければ、今月の入金日の入金が出る
+        /// OUT_G_2 入金一覧表：入金画面（E_5_1）でチェックがなければ今月の入金日の入金が、チェックがあればその入金だけが出る
         /// </summary>
         [Fact]
-        public async Task DepositList_WithoutCheckedRows_ListsThisMonthsDeposits()
+        public async Task DepositList_ThisMonthWithoutCheckedRows_OnlyCheckedOtherwise()
         {
             var month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
             await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG2-01" }, { "deposit_date", month.AddDays(4).ToString("yyyy-MM-dd") } });
-            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG2-02" }, { "deposit_date", month.AddMonths(-1).ToString("yyyy-MM-dd") } });
+            var checkedId = await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG2-02" }, { "deposit_date", month.AddMonths(-1).ToString("yyyy-MM-dd") } });
             var condition = new OUT_G_2WindowViewModel.wb { DepositDateFrom = month, DepositDateTo = month.AddMonths(1).AddDays(-1) };
 
             var result = await new DepositsServices().SearchDepositsAsync(condition);
@@ -126,6 +127,48 @@ namespace PeldeRel.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
             Assert.Contains(result.Results, d => d.DepositCode == "OUTG2-01");
             Assert.DoesNotContain(result.Results, d => d.DepositCode == "OUTG2-02");
+
+            // チェックした入金があれば、日付によらずその入金だけが出る
+            condition.FilteredDeposits = new List<(int? codes, string name)> { (checkedId, "OUTG2-02") };
+            Assert.Equal("OUTG2-02", Assert.Single((await new DepositsServices().SearchDepositsAsync(condition)).Results).DepositCode);
+        }
+
+        /// <summary>
+        /// OUT_L_3 支払一覧表：支払一覧（G_6_1）でチェックした支払の集計だけが、仕入先の名前付きで出る
+        /// </summary>
+        [Fact]
+        public async Task PaymentList_FromCheckedPayments_ListsOnlyThose()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTL3" }, { "supplier_name", "支払一覧の仕入先" }, { "supplier_flag", "1" } });
+            var checkedId = await Post("t_payment_summaries", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "payment_no", "OUTL3-01" }, { "payment_closing_date", "2020-01-31" } });
+            await Post("t_payment_summaries", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "payment_no", "OUTL3-02" }, { "payment_closing_date", "2020-02-29" } });
+            var condition = new OUT_L_3ViewModel.PaymentConditionL3 { FilteredItems = new List<(int? ClosingDate, string ColumnName)> { (checkedId, "OUTL3-01") } };
+
+            var result = await new PaymentSummaryServices().SearchPaymentL3Async(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal("支払一覧の仕入先", row.SupplierName);
+            Assert.Equal(new DateTime(2020, 1, 31), row.PaymentClosingDate);
+        }
+
+        /// <summary>
+        /// OUT_W_1 自社担当者一覧：状態（有効）で絞り、担当者コードの降順で出る（件数上限超過後の再検索と同じく上限0で読む）
+        /// </summary>
+        [Fact]
+        public async Task OwnStaffList_FiltersByStatus_SortsDescending()
+        {
+            await Post("m_own_company_staffs", new Dictionary<string, string> { { "staff_cd", "W1T-A" }, { "staff_name", "有効の担当" }, { "invalid_flag", "0" } });
+            await Post("m_own_company_staffs", new Dictionary<string, string> { { "staff_cd", "W1T-B" }, { "staff_name", "無効の担当" }, { "invalid_flag", "1" } });
+            var condition = new OwnCompanyStaffsList { h_status = 0, descending = true };
+
+            var result = await new OwnCompanyStaffListServices().GetOwnCompanyStaffListAllAsync(condition, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var codes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<OwnCompanyStaffsList>>(result.ResponseBody).Select(x => x.staff_cd).ToList();
+            Assert.Contains("W1T-A", codes);
+            Assert.DoesNotContain("W1T-B", codes);
+            Assert.Equal(codes.OrderByDescending(c => c, StringComparer.Ordinal).ToList(), codes);
         }
     }
 }

@@ -116,5 +116,25 @@ namespace PeldeRel.Tests
             var room = new List<ScaleDimension> { new ScaleDimension { RoomVerticalSunRoom = 300, RoomHorizontalSunRoom = 200 } };
             Assert.Equal(6, ScaleCalculationTool.Carpet((int)Dlengths.CaCalculatingType.Actual, 0, setting, room, false), 6);
         }
+
+        /// <summary>
+        /// Z_6_1 請求書の振込先：銀行名のある口座だけが銀行コード順に出る（画面は件数上限なしで読むため0を渡す）
+        /// </summary>
+        [Fact]
+        public async Task InvoiceBankAccounts_OnlyWithABank_InBankCodeOrder()
+        {
+            var client = new ExcuteHttpClient();
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_bank_accounts", new Dictionary<string, string> { { "m_bank_id", "2" }, { "bank_account_number", "Z61-0005" } });
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_bank_accounts", new Dictionary<string, string> { { "bank_account_number", "Z61-NOBANK" } });
+            var queries = new Dictionary<string, string> { { "bank_name", "nnul" }, { "sort", "bank_cd,branch_cd,deposit_type,bank_account_number" } };
+
+            var result = await new BankAccountServices().GetBanksAccountAsync(queries, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var accounts = JArray.Parse(result.ResponseBody).Select(a => (string)a["bank_account_number"]).ToList();
+            Assert.Contains("Z61-0005", accounts);
+            Assert.DoesNotContain("Z61-NOBANK", accounts);
+            Assert.True(accounts.IndexOf("1234567") < accounts.IndexOf("Z61-0005"));
+        }
     }
 }
