@@ -14,8 +14,9 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 発注・支払・出金（F、G、H）：購買の基本情報と一覧（F_1、F_3）、仕入書（F_2_2）、支払締め（G_2_1）と支払解除（G_3_1）、出金伝票の入力と一覧（H_2、H_3_1）の各画面が
-    /// ViewModelから呼ぶサービスを、Web APIの代役に対して通す。支払解除の締日の規則も確かめる。
+    /// 発注・支払・出金（F、G、H）：購買の基本情報・原価からの発注・一覧（F_1、F_1_1／F_1_2、F_3）、発注書・仕入書・送付状（F_2_1～F_2_3）、
+    /// 支払締めと解除（G_2_1／G_2_2、G_3_1／G_3_2）、支払通知書（G_5_1／G_5_2）、支払一覧（G_6_1）、出金伝票の入力と一覧（H_2、H_3_1）の各画面が
+    /// ViewModelから呼ぶサービスを、Web APIの代役に対して通す。締日の規則も確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaFGHTests
@@ -296,6 +297,29 @@ namespace PeldeRel.Tests
         {
             await Assert.ThrowsAsync<ArgumentException>(() => new PaymentClosingOneServices().PostPaymentClosingOneAsync(new List<int>(), DateTime.Today, new List<int>()));
             await Assert.ThrowsAsync<ArgumentException>(() => new PaymentClosingCancelOneServices().PostPaymentClosingCancelOneAsync(new List<int>(), new List<int>(), DateTime.Today, new List<int>(), new List<int>()));
+        }
+
+        /// <summary>
+        /// G_2_2・G_3_2・G_5_1 の締日：一見の締めは確定済の締日以前を、一見の解除は未入力と買掛締め済の日以前を、
+        /// 一括の支払通知書は未入力を断る
+        /// </summary>
+        [Fact]
+        public void OneOffAndNoticeClosingDate_Rules()
+        {
+            var closing = new PaymentClosingOneCondition { LatestConfirmationProcessClosingDate = new DateTime(2026, 3, 31), payment_closing_date = new DateTime(2026, 3, 31) };
+            Assert.False(closing.IsRegistValid());
+            closing.payment_closing_date = new DateTime(2026, 4, 20);
+            Assert.True(closing.IsRegistValid());
+
+            var cancel = new PaymentClosingCancelOneCondition { RecentAccountPayableDate = new DateTime(2026, 5, 31) };
+            Assert.False(cancel.IsRegistValid());
+            cancel.payment_closing_date = new DateTime(2026, 5, 31);
+            Assert.False(cancel.IsRegistValid());
+            cancel.payment_closing_date = new DateTime(2026, 6, 20);
+            Assert.True(cancel.IsRegistValid());
+
+            Assert.False(new PaymentIssuingCondition().IsRegistValid());
+            Assert.True(new PaymentIssuingCondition { payment_closing_date = new DateTime(2026, 6, 20) }.IsRegistValid());
         }
 
         /// <summary>仕入書（仕入日・金額）を持つ購買を仕入先に登録し、その ID を返す</summary>
