@@ -204,12 +204,16 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// 時刻指定：時刻0は未入力扱い。終日なら時刻は不要で、同じ日は通り、開始日が後ならE0031
+        /// 時刻指定：時刻0は未入力扱い。終日なら時刻は不要で、同じ日は通り、開始日が後ならE0031。タイトルは空白だけなら未入力
         /// </summary>
         [Fact]
-        public void Times_RequiredOnlyForTimedEvents_AllDayChecksDateOrder()
+        public void Times_RequiredOnlyForTimedEvents_AllDayChecksDateOrder_TitleRequired()
         {
             var day = new DateTime(2026, 12, 14);
+            var untitled = NewEvent(day, null, day, null, 1);
+            untitled.event_title = "　";
+
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0001, "タイトル") }, untitled.RegistValid());
 
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0001, "開始時刻") }, NewEvent(day, 0, day, 20, 0).RegistValid());
             Assert.True(NewEvent(day, null, day, null, 1).IsRegistValid());
