@@ -118,12 +118,13 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID と請求書見出しの ID</summary>
-        private static async Task<(int baseId, int invoiceId)> NewInvoice(int supplierId, DateTime slipDate, decimal amount)
+        private static async Task<(int baseId, int invoiceId)> NewInvoice(int supplierId, DateTime slipDate, decimal amount, params t_project_slip_details[] rows)
         {
             var code = "D-" + supplierId + "-" + System.Threading.Interlocked.Increment(ref _seq);
             var baseId = NewId(await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = code, project_name = "試験工事" + code, status = 5, m_supplier_id = supplierId }));
             var detail = new ProjectDetails { id = baseId };
             detail.t_project_slip_invoice_header = new t_project_slip_headers { slip_date = slipDate, total_amount = amount, tax_amount = amount / 10, total_amount_tax_included = amount + amount / 10 };
+            detail.t_project_slip_invoice_details = rows.ToList();
             var model = new ProjectSlipRegistModel();
             SlipTool.SetRegistData(SlipEnum.Type.invoice, detail, null, model, new Dictionary<string, int>());
             model.slip_type = (int)SlipEnum.Type.invoice;
@@ -198,20 +199,25 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、非表示行がなければ明細の確認を通る
+        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
         /// </summary>
         [Fact]
-        public async Task IndividualInvoiceIssue_ListsTheOneOffSummary()
+        public async Task IndividualInvoiceIssue_ListsTheOneOffSummaries_DisplayCheckCatchesHiddenRows()
         {
             var supplierId = await NewSupplier();
-            var invoice = await NewInvoice(supplierId, new DateTime(2032, 4, 5), 30000m);
-            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody);
+            var plain = await NewInvoice(supplierId, new DateTime(2032, 4, 5), 30000m, new t_project_slip_details { name_type = 0, product_name = "塗装", quantity = 1, price = 30000, amount = 30000, display_flag = 1 });
+            var hidden = await NewInvoice(supplierId, new DateTime(2032, 4, 6), 20000m, new t_project_slip_details { name_type = 0, product_name = "足場", quantity = 1, price = 20000, amount = 20000, display_flag = 0 });
+            var closing = new BillingClosingOneServices();
+            var plainId = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostBillingClosingOneAsync(new List<int> { plain.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody).id.Single();
+            var hiddenId = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostBillingClosingOneAsync(new List<int> { hidden.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody).id.Single();
 
             var rows = Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId }, 0));
-            Assert.Equal(run.id, rows.Select(x => x.t_billing_summaries_id));
-            Assert.Equal(33000m, rows.Single().billing_amount);
+            Assert.Equal(new[] { plainId, hiddenId }.OrderBy(x => x), rows.Select(x => x.t_billing_summaries_id).OrderBy(x => x));
+            Assert.Equal(33000m, rows.Single(x => x.t_billing_summaries_id == plainId).billing_amount);
 
-            Assert.Equal(200, (await new BillingSummaryServices().GetDetailDisplayCheck(run.id)).StatusCode);
+            var services = new BillingSummaryServices();
+            Assert.Equal(200, (await services.GetDetailDisplayCheck(new List<int> { plainId })).StatusCode);
+            Assert.NotEqual(200, (await services.GetDetailDisplayCheck(new List<int> { plainId, hiddenId })).StatusCode);
         }
 
         /// <summary>
