@@ -443,6 +443,32 @@ public partial class Api
         return Ok(saved);
     }
 
+    /// <summary>
+    /// t_deposit_allocations (GET): each allocation asked for (e.g. t_deposit_id=eq:D, as E_4_2 reads its
+    /// deposit) as its invoice slip: the slip's fields and id, the allocation's id, deposit and amount,
+    /// and what is allocated to the slip in all.
+    /// </summary>
+    (int, JsonNode) Allocations(Call call)
+    {
+        var rows = new List<JsonObject>();
+        foreach (var a in Store.Filter(Scoped(call, "t_deposit_allocations"), call.Query))
+        {
+            var h = Find(call, Project.Headers, Store.Text(a["t_project_slip_invoice_header_id"]));
+            var r = h == null ? new JsonObject() : Store.Clone(h);
+            var b = Find(call, Project.Bases, Store.Text(a[Project.BaseKey]) ?? Store.Text(h?[Project.BaseKey]));
+            r[Project.BaseKey] = b?["id"]?.DeepClone();
+            r["t_project_base_project_code"] = b?["project_code"]?.DeepClone();
+            r["t_project_base_project_name"] = b?["project_name"]?.DeepClone();
+            r["t_deposit_allocation_id"] = a["id"]?.DeepClone();
+            r["t_deposit_id"] = a["t_deposit_id"]?.DeepClone();
+            r["allocations_amount"] = Store.Dec(a["allocations_amount"]);
+            r["total_allocations_amount"] = h == null ? Store.Dec(a["allocations_amount"])
+                : Scoped(call, "t_deposit_allocations").Where(o => Same(o["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(o => Store.Dec(o["allocations_amount"]));
+            rows.Add(r);
+        }
+        return Ok(ListAnswer(rows, call.Query, false));
+    }
+
     static IEnumerable<JsonObject> Objects(JsonNode n) => n switch
     {
         JsonArray a => a.OfType<JsonObject>(),

@@ -106,6 +106,7 @@ public partial class Api
             case ("GET", "t_deposit_allocations/suppliers"): return DepositProjects(call);
             case ("GET", "t_deposit_allocations/advance_received"): return DepositProjects(call);
             case ("POST", "t_deposit_allocations/suppliers"): return Ok(Allocate(call, call.Body));
+            case ("GET", "t_deposit_allocations"): return Allocations(call);
 
             case ("GET", "m_suppliers/billing_closing"): return ClosingList(call, Billing, false);
             case ("GET", "m_suppliers/billing_closing_cancel"): return ClosingList(call, Billing, true);

@@ -267,7 +267,7 @@ namespace PeldeRel.Tests
 
         /// <summary>
         /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を（強制完了で）登録すると読み戻せ、一覧では入金済額と入金伝票と完了が付く。
-        /// 読込（GetDepositDetailAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// 読込（GetDepositDetailAsync・GetDepositAllocationsAllAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL・条件を上限0で読む
         /// </summary>
         [Fact]
         public async Task IndividualDeposit_OnAnInvoice_ReadBack_ProjectListShowsItPaid()
@@ -289,10 +289,14 @@ namespace PeldeRel.Tests
             var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
             Assert.Equal(11000m, read.deposit_amount_1);
             Assert.Equal(supplierId, read.m_supplier_id);
+            var allocation = Read<t_project_slip_invoice_headersCondition>(await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposit_allocations", new Dictionary<string, string> { ["t_deposit_id"] = "eq:" + id }, 0)).Single();
+            Assert.Equal((invoice.invoiceId, invoice.baseId), (allocation.id, allocation.t_project_base_id.Value));
+            Assert.Equal(11000m, allocation.dsp_allocations_amount);
+            Assert.Equal(1, allocation.payment_complete_flag);
+
             listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
             Assert.Equal(11000m, listed.total_allocations_amount);
             Assert.Equal(id, listed.t_deposit_id);
-            Assert.Equal(1, listed.payment_complete_flag);
         }
 
         /// <summary>
