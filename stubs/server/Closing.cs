@@ -267,7 +267,16 @@ public partial class Api
         var sup = Find(call, "m_suppliers", supplierId);
         if (k == Billing)
         {
-            d["t_project_slip_invoice_headers"] = Array(slips);
+            // Each slip with its project's code and name and its date as the sales date, as D_6_2 lists them.
+            d["t_project_slip_invoice_headers"] = new JsonArray(slips.Select(h =>
+            {
+                var o = Store.Clone(h);
+                var b = bases.FirstOrDefault(x => Same(h[k.Slips.BaseKey], Store.Text(x["id"])));
+                o["project_code"] = b?["project_code"]?.DeepClone();
+                o["project_name"] = b?["project_name"]?.DeepClone();
+                o["sales_date"] ??= h["slip_date"]?.DeepClone();
+                return (JsonNode)o;
+            }).ToArray());
             d["t_deposits"] = Array(money);
             d["t_project_bases"] = Array(bases);
             d["m_supplier_code"] = sup?["supplier_cd"]?.DeepClone();

@@ -117,8 +117,8 @@ namespace PeldeRel.Tests
             return NewId(await new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = code, supplier_name = "試験" + code, supplier_type = 2, c_closing_date1 = 31, m_supplier_staffs = new List<m_supplier_staffs>() }));
         }
 
-        /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID と請求書見出しの ID</summary>
-        private static async Task<(int baseId, int invoiceId)> NewInvoice(int supplierId, DateTime slipDate, decimal amount, params t_project_slip_details[] rows)
+        /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID、請求書見出しの ID、案件No.</summary>
+        private static async Task<(int baseId, int invoiceId, string code)> NewInvoice(int supplierId, DateTime slipDate, decimal amount, params t_project_slip_details[] rows)
         {
             var code = "D-" + supplierId + "-" + System.Threading.Interlocked.Increment(ref _seq);
             var baseId = NewId(await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = code, project_name = "試験工事" + code, status = 5, m_supplier_id = supplierId }));
@@ -130,7 +130,7 @@ namespace PeldeRel.Tests
             model.slip_type = (int)SlipEnum.Type.invoice;
             var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
             Assert.True(result.StatusCode < 400, result.ErrorMessage);
-            return (baseId, (int)JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"]["id"]);
+            return (baseId, (int)JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"]["id"], code);
         }
 
         private static List<T> Read<T>(ApiResultModel result)
@@ -221,20 +221,20 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_6_2：請求明細は締めた請求書と締めの期間の入金を持ち、今回請求額は前回請求額 − 入金 + 請求書（税込）。
+        /// D_6_2：請求明細は締めた請求書（案件No. 付き）と締めの期間の入金を持ち、今回請求額は前回請求額 − 入金 + 請求書（税込）。
         /// 取得（GetBillingSummariesByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
         /// </summary>
         [Fact]
         public async Task BillingDetail_HoldsTheClosedSlipsAndTheDepositsOfThePeriod()
         {
             var supplierId = await NewSupplier();
-            await NewInvoice(supplierId, new DateTime(2032, 5, 10), 10000m);
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 5, 10), 10000m);
             var depositId = NewId(await new DepositsServices().PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2032, 5, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 4000m }));
             var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingServices().PostBillingClosingAsync(new List<int> { supplierId }, new DateTime(2032, 5, 31))).ResponseBody);
 
             var url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/" + run.id.Single();
             var detail = JsonConvert.DeserializeObject<BillingSummariesDetails>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody);
-            Assert.Single(detail.t_project_slip_invoice_headers);
+            Assert.Equal(new[] { invoice.code }, detail.t_project_slip_invoice_headers.Select(x => x.project_code));
             Assert.Equal(new int?[] { depositId }, detail.t_deposits.Select(x => x.id));
             Assert.Equal(4000m, detail.payment_amount);
             Assert.Equal(-4000m + 11000m, detail.billing_amount);
