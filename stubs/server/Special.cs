@@ -135,6 +135,7 @@ public partial class Api
             case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
             case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
             case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);
+            case ("GET", "t_payment_summaries"): return SummaryList(call, Payment);
 
             case ("GET", "t_accounts_receivable_summaries/closing"): return MonthlyCheck(call, Receivable, false);
             case ("GET", "t_accounts_receivable_summaries/closing_cancel"): return MonthlyCheck(call, Receivable, true);
@@ -169,8 +170,9 @@ public partial class Api
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
-        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET")
-            return Ok(Array(Scoped(call, "t_customer_condition_bases").Where(r => Same(r["m_supplier_id"], s[2]))));
+        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET") return CustomerConditionSuppliers(call, s[2]);
+        if (s[0] == "t_customer_condition_bases" && s.Length <= 2 && m == "POST" && call.Body is JsonObject conditionBody)
+            return SaveCustomerCondition(call, conditionBody, s.Length == 2 ? s[1] : null);
         if (s.Length == 3 && s[1] == "detail" && m == "GET" && (s[0] == "t_project_bases" || s[0] == "t_purchase_bases"))
             return Detail(call, s[0] == "t_project_bases" ? Project : Purchase, s[2]);
         if ((s[0] == "project_slip_denpyo" || s[0] == "purchase_slip_denpyo") && m == "POST")
@@ -294,6 +296,10 @@ public partial class Api
         var body = call.Body as JsonObject ?? new JsonObject();
         var mine = Scoped(call, "m_option_settings").FirstOrDefault(r => Store.Num(r["m_login_users_staff_id"]) == call.UserId);
         var rec = Store.Clone(body);
+        // The client sends its yes/no settings as "1" / "0" and reads them back as booleans.
+        var sample = mine ?? Scoped(call, "m_option_settings").FirstOrDefault();
+        foreach (var (k, v) in body)
+            if (sample?[k] is JsonValue b && b.GetValueKind() is System.Text.Json.JsonValueKind.True or System.Text.Json.JsonValueKind.False && Store.Text(v) is "1" or "0") rec[k] = Store.Text(v) == "1";
         rec["m_login_users_staff_id"] = call.UserId;
         var saved = Save(call, "m_option_settings", rec, Store.Text(mine?["id"]));
         return Ok(new JsonObject { ["updated_user"] = saved["updated_user"]?.DeepClone(), ["updated_at"] = saved["updated_at"]?.DeepClone() });
