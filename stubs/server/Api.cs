@@ -346,6 +346,9 @@ public partial class Api
         switch (call.Method)
         {
             case "GET":
+                // m_suppliers closing_date: the customer's billing closing day, any of c_closing_date1 … 3.
+                if (id == null && table == "m_suppliers" && call.Query.TryGetValue("closing_date", out var day))
+                    return (200, ListAnswer(Scoped(call, table).Where(r => Enumerable.Range(1, 3).Any(n => Store.Matches(r, "c_closing_date" + n, day))), call.Query));
                 if (id == null) return (200, ListAnswer(Scoped(call, table), call.Query));
                 var one = Scoped(call, table).FirstOrDefault(r => Store.Text(r["id"]) == id);
                 return one == null ? (404, Error("E0008", "対象データが存在しません。")) : (200, Store.Clone(one));

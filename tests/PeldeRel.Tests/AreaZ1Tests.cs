@@ -315,5 +315,20 @@ namespace PeldeRel.Tests
             var listed = new VarietiesServices().GetVarietiesListAsync(new m_varietiesCondition { variety_type = 2 }, 0).Result;
             Assert.Equal(new[] { "取込品種" }, JsonConvert.DeserializeObject<List<m_varieties>>(listed.ResponseBody).Select(x => x.variety_name).ToArray());
         }
+
+        /// <summary>
+        /// Z_2_1 取引先検索：選んだ請求締日の得意先だけが返る（締日は得意先の締日1～3のいずれか）
+        /// </summary>
+        [Fact]
+        public void SupplierSearch_FiltersByBillingClosingDay()
+        {
+            var service = new SupplierServices();
+            Assert.True(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900211", supplier_name = "十五日締商事", supplier_type = 1, customer_flag = 1, c_closing_date1 = 15, m_supplier_staffs = new List<m_supplier_staffs>() }).Result.StatusCode < 400);
+
+            var result = service.GetSuppliersAllAsync(new m_suppliersCondition { customer_flag = 1, closing_date = 15 }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "900211" }, JsonConvert.DeserializeObject<List<m_suppliers>>(result.ResponseBody).Select(x => x.supplier_cd).ToArray());
+        }
     }
 }

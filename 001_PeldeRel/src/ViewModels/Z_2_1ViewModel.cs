@@ -757,6 +757,8 @@ namespace PeldeRel.ViewModels
                 return;
             }
             SupplierServices services = new SupplierServices();
+            // 選んだ請求締日は、サービスが読む closing_date で送る
+            _condition.closing_date = _condition.c_closing_date;
 
             ApiResultModel result = new ApiResultModel();
             ApiResultModel resultRetry = new ApiResultModel();
