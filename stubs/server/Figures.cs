@@ -272,18 +272,29 @@ public partial class Api
                 foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
             return row;
         });
+        // A deposit's or payment summary's own id, also under the name the lists pick checked rows by.
+        IEnumerable<JsonObject> Own(string table, string idKey) => Scoped(call, table).Select(r =>
+        {
+            var row = Store.Clone(r);
+            row[idKey] ??= r["id"]?.DeepClone();
+            return row;
+        });
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
+            "B2" or "B3" => (Headers(Project, 6), "order_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "S1" or "I1" or "I2" or "I3" or "I4" => (Headers(Project, 5), "slip_date"),
-            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" or "R10" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
+            "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
+            // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
+            "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
+            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "E1" or "G2" or "G3" or "G4" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
-            "S2" or "U22" or "U32" or "T4" => (Headers(Purchase, 14), "slip_date"),
-            "T2" or "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
-            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Scoped(call, Payment.Summaries), Payment.DateKey),
+            "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
+            "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
+            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
             "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
@@ -296,6 +307,8 @@ public partial class Api
     /// </summary>
     (int, JsonNode) Report(Call call, string code)
     {
+        if (code is "R3" or "T2") return Transition(call, code);
+        if (code == "R10") return SalesReport(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -304,6 +317,8 @@ public partial class Api
             {
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // The report screens name the customer or supplier as supplier_id.
+                row["supplier_id"] ??= sup["id"]?.DeepClone();
             }
             return row;
         });
@@ -315,6 +330,77 @@ public partial class Api
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
         return Ok(ListAnswer(rows, query));
+    }
+
+    /// <summary>
+    /// reports/R3 (sales) and T2 (purchases): the monthly totals of the period (12 months at most) and
+    /// of the same months a year before, as a row of month labels (row_type 0) and two amount rows.
+    /// </summary>
+    (int, JsonNode) Transition(Call call, string code)
+    {
+        var word = code == "R3" ? "sales" : "purchase";
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from);
+        var query = call.Query.Where(q => !q.Key.StartsWith("target_ym")).ToDictionary(q => q.Key, q => q.Value);
+        var slips = Store.Filter(ReportRows(call, code).rows.Select(r => { r["supplier_id"] ??= r["m_supplier_id"]?.DeepClone(); return r; }), query);
+        var header = new JsonObject { ["row_type"] = 0, ["sum_header"] = "合計", ["compare_rate_header"] = "前年比" };
+        var current = new JsonObject { ["row_type"] = 1, [word + "_period"] = $"{from:yyyy/MM}～{to:yyyy/MM}" };
+        var previous = new JsonObject { ["row_type"] = 2, [word + "_period"] = $"{from.AddYears(-1):yyyy/MM}～{to.AddYears(-1):yyyy/MM}" };
+        decimal now = 0, before = 0;
+        for (int i = 0; i < 12 && from.AddMonths(i) <= to; i++)
+        {
+            var m = from.AddMonths(i);
+            var n = i == 0 ? "" : i.ToString();
+            var a = Sum(In(slips, "slip_date", m, m.AddMonths(1)), "total_amount");
+            var b = Sum(In(slips, "slip_date", m.AddYears(-1), m.AddYears(-1).AddMonths(1)), "total_amount");
+            header[word + "month" + n] = m.ToString("yyyy/MM");
+            current[word + "_amount" + n] = a;
+            previous[word + "_amount" + n] = b;
+            now += a;
+            before += b;
+        }
+        var sumKey = code == "R3" ? "sum_sale_amount" : "sum_purchase_amount";
+        current[sumKey] = now;
+        previous[sumKey] = before;
+        current["compare_rate"] = before == 0 ? null : $"{Math.Round(now / before * 100m, 1)}%";
+        return Ok(new JsonArray(header, current, previous));
+    }
+
+    /// <summary>
+    /// reports/R10: the sales (invoice slips) of the period with amount, tax and total, one row per
+    /// customer (aggregate_unit 0) or per slip, sorted by sort_item in sort_order.
+    /// </summary>
+    (int, JsonNode) SalesReport(Call call)
+    {
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1);
+        var slips = In(ReportRows(call, "R10").rows, "slip_date", from, to).Select(h =>
+        {
+            var sup = Find(call, "m_suppliers", Store.Text(h["m_supplier_id"]));
+            return new JsonObject
+            {
+                ["m_supplier_id"] = h["m_supplier_id"]?.DeepClone(),
+                ["supplier_cd"] = sup?["supplier_cd"]?.DeepClone(),
+                ["supplier_name"] = sup?["supplier_name"]?.DeepClone(),
+                ["project_code"] = h["project_code"]?.DeepClone(),
+                ["project_name"] = h["project_name"]?.DeepClone(),
+                ["sales_date"] = h["slip_date"]?.DeepClone(),
+                ["sales_amount"] = Store.Dec(h["total_amount"]),
+                ["tax"] = Tax(h),
+                ["sum_total"] = Store.Dec(h["total_amount"]) + Tax(h),
+            };
+        }).ToList();
+        var rows = Q(call, "aggregate_unit") != "0" ? slips : slips.GroupBy(r => Store.Text(r["m_supplier_id"])).Select(g => new JsonObject
+        {
+            ["supplier_cd"] = g.First()["supplier_cd"]?.DeepClone(),
+            ["supplier_name"] = g.First()["supplier_name"]?.DeepClone(),
+            ["sales_amount"] = Sum(g, "sales_amount"),
+            ["tax"] = Sum(g, "tax"),
+            ["sum_total"] = Sum(g, "sum_total"),
+        }).ToList();
+        var sort = Q(call, "sort_item");
+        var query = new Dictionary<string, string> { ["sort"] = string.IsNullOrEmpty(sort) ? null : (Q(call, "sort_order") == "desc" ? "-" : "") + sort };
+        return Ok(ListAnswer(rows, query, false));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
