@@ -14,7 +14,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_4_1）、システム設定（Z_1_2）、メール送信の確認（Z_8）の
+    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_3_x、Z_4_1）、設定（Z_1_1、Z_1_2、Z_1_3）、データ取込（Z_1_5）、メール送信の確認（Z_8）の
     /// 各画面がViewModelから呼ぶサービスを、Web APIの代役に対して通す。
     /// 件数の上限は画面のログイン情報から読まれるため、テストでは上限0（上限なし）を渡す。
     /// </summary>
@@ -43,7 +43,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Z_2_7 集計区分検索：名称種類の一致するものだけが返る（Z_2_8、Z_2_9も同じ形）
+        /// Z_2_7 集計区分検索：名称種類の一致するものだけが返る
         /// </summary>
         [Fact]
         public void CategoryNameSearch_ReturnsOnlyTheAskedNameType()
