@@ -14,7 +14,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_4_1）、システム設定（Z_1_2）、メール送信の確認（Z_8）の
+    /// 領域Z（その1）：検索ダイアログ（Z_2_x、Z_3_x、Z_4_1）、設定（Z_1_1、Z_1_2、Z_1_3）、データ取込（Z_1_5）、メール送信の確認（Z_8）の
     /// 各画面がViewModelから呼ぶサービスを、Web APIの代役に対して通す。
     /// 件数の上限は画面のログイン情報から読まれるため、テストでは上限0（上限なし）を渡す。
     /// </summary>
@@ -43,7 +43,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Z_2_7 集計区分検索：名称種類の一致するものだけが返る（Z_2_8、Z_2_9も同じ形）
+        /// Z_2_7 集計区分検索：名称種類の一致するものだけが返る
         /// </summary>
         [Fact]
         public void CategoryNameSearch_ReturnsOnlyTheAskedNameType()
@@ -314,6 +314,21 @@ namespace PeldeRel.Tests
             Assert.Equal(new[] { 2 }, counts.row_no.ToArray());
             var listed = new VarietiesServices().GetVarietiesListAsync(new m_varietiesCondition { variety_type = 2 }, 0).Result;
             Assert.Equal(new[] { "取込品種" }, JsonConvert.DeserializeObject<List<m_varieties>>(listed.ResponseBody).Select(x => x.variety_name).ToArray());
+        }
+
+        /// <summary>
+        /// Z_2_1 取引先検索：選んだ請求締日の得意先だけが返る（締日は得意先の締日1～3のいずれか）
+        /// </summary>
+        [Fact]
+        public void SupplierSearch_FiltersByBillingClosingDay()
+        {
+            var service = new SupplierServices();
+            Assert.True(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900211", supplier_name = "十五日締商事", supplier_type = 1, customer_flag = 1, c_closing_date1 = 15, m_supplier_staffs = new List<m_supplier_staffs>() }).Result.StatusCode < 400);
+
+            var result = service.GetSuppliersAllAsync(new m_suppliersCondition { customer_flag = 1, closing_date = 15 }, 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            Assert.Equal(new[] { "900211" }, JsonConvert.DeserializeObject<List<m_suppliers>>(result.ResponseBody).Select(x => x.supplier_cd).ToArray());
         }
     }
 }
