@@ -958,11 +958,11 @@ namespace PeldeRel.ViewModels
             {
                 using (Z_9_2ViewModel viewModel1 = new Z_9_2ViewModel())
                 {
-                    viewModel1.FormTabList = EnumHelper.ToCollection<PrintForm>();
+                    viewModel1.FormTabList = EnumHelper.ToCollection<PrintForm>(false);
                     viewModel1.SelectedForm = new KeyValuePair<string, string>(((int)PrintForm.TotalBillingStandard).ToString(), EnumDisplayName.GetName(PrintForm.TotalBillingStandard));
                     Messenger.Raise(new TransitionMessage(viewModel1, "PrintCommand"));
                     _ret = (SystemSettingEnum.ReturnType)(viewModel1.ReturnModel.ReturnCode ?? (int)SystemSettingEnum.ReturnType.EndWithNoProcess);
-                    if (_ret == SystemSettingEnum.ReturnType.Print)
+                    if (_ret == SystemSettingEnum.ReturnType.OK)
                     {
                         if (viewModel1.SelectedForm == null)
                         {

@@ -500,7 +500,7 @@ namespace PeldeRel.ViewModels {
                     Messenger.Raise(new TransitionMessage(printDialog, "PrintCommand"));
                     ret = (SystemSettingEnum.ReturnType)(printDialog.ReturnModel.ReturnCode ?? (int)SystemSettingEnum.ReturnType.Close);
 
-                    if (ret == SystemSettingEnum.ReturnType.Execute) {
+                    if (ret == SystemSettingEnum.ReturnType.OK) {
                         if (printDialog.SelectedForm == null) {
                             return;
                         }

@@ -17,5 +17,16 @@ namespace Infragistics.Controls.Editors
     public class XamColorPicker : Control
     {
         public ObservableCollection<ColorPalette> ColorPalettes { get; } = new ObservableCollection<ColorPalette> { new ColorPalette() };
+
+        public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register(
+            nameof(SelectedColor), typeof(Color?), typeof(XamColorPicker),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        /// <summary>The chosen colour.</summary>
+        public Color? SelectedColor
+        {
+            get { return (Color?)GetValue(SelectedColorProperty); }
+            set { SetValue(SelectedColorProperty, value); }
+        }
     }
 }
