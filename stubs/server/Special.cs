@@ -78,6 +78,16 @@ public partial class Api
                     if (status == 200) foreach (var id in IdsOf(call.Body)) store.Table("t_deposit_allocations").RemoveAll(a => Same(a["t_deposit_id"], id));
                     return (status, answer);
                 }
+            case ("DELETE", "m_suppliers"):
+                {
+                    // A partner's own staff go with it; they do not hold it back as a reference.
+                    var ids = IdsOf(call.Body);
+                    var own = store.Table("m_supplier_staffs").Where(r => ids.Contains(Store.Text(r["m_supplier_id"]) ?? "") && Scoped(call, "m_supplier_staffs").Contains(r)).ToList();
+                    store.Table("m_supplier_staffs").RemoveAll(own.Contains);
+                    var (status, answer) = Generic(call);
+                    if (status != 200) store.Table("m_supplier_staffs").AddRange(own);
+                    return (status, answer);
+                }
             case ("GET", "t_deposits/get_closing_date"): return DepositClosingDate(call);
             case ("GET", "m_products/price"): return ProductPrice(call);
             case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
@@ -157,6 +167,8 @@ public partial class Api
         if (s[0] == "m_own_companies" && s.Length <= 2 && m == "POST" && call.Body is JsonObject company)
             return SaveOwnCompany(call, company, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_suppliers" && m == "POST" && (s.Length == 1 || (s.Length == 2 && IsId(s[1]))) && call.Body is JsonObject partner && partner["m_supplier_staffs"] is JsonArray staffs)
+            return SaveSupplier(call, partner, staffs, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
@@ -184,6 +196,30 @@ public partial class Api
         if (s[0] == "imports" && s.Length == 2 && m == "POST") return Import(call, s[1]);
         if (m == "POST" && s.Length == 1 && s[0].StartsWith("m_") && Wrapped(call.Body) is { Count: > 0 } groups) return Ok(SaveWrapped(call, s[0], groups));
         return null;
+    }
+
+    /// <summary>
+    /// m_suppliers(/{id}) with its m_supplier_staffs: the partner saved, its staff list stored in
+    /// m_supplier_staffs under the partner's id (staff no longer in the list are removed).
+    /// </summary>
+    (int, JsonNode) SaveSupplier(Call call, JsonObject body, JsonArray staffs, string id)
+    {
+        if (id != null && Find(call, "m_suppliers", id) == null) return NotFound();
+        var rec = Store.Clone(body);
+        rec.Remove("m_supplier_staffs");
+        var saved = Save(call, "m_suppliers", rec, id);
+        var supplierId = Store.Text(saved["id"]);
+        var kept = staffs.OfType<JsonObject>().Select(x => Store.Text(x["id"])).Where(x => !string.IsNullOrEmpty(x) && x != "0").ToHashSet();
+        store.Table("m_supplier_staffs").RemoveAll(r => Same(r["m_supplier_id"], supplierId) && !kept.Contains(Store.Text(r["id"])) && Scoped(call, "m_supplier_staffs").Contains(r));
+        var list = new JsonArray();
+        foreach (var staff in staffs.OfType<JsonObject>())
+        {
+            var row = Store.Clone(staff);
+            row["m_supplier_id"] = saved["id"]!.DeepClone();
+            list.Add(Save(call, "m_supplier_staffs", row, null));
+        }
+        saved["m_supplier_staffs"] = list;
+        return Ok(saved);
     }
 
     /// <summary>

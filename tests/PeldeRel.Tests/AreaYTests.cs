@@ -87,18 +87,22 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_2_1_2 取引先：登録した仕入先が一覧の検索（Y_2_1_1）に出て、削除すると消える
+        /// Y_2_1_2 取引先：担当者の表とともに登録した仕入先が一覧の検索（Y_2_1_1）に出て、担当者は画面の再表示で読む担当者一覧に出る。
+        /// 削除すると一覧から消える
         /// </summary>
         [Fact]
-        public void PartnerSave_ListedBySearch_DeleteRemovesIt()
+        public void PartnerSave_ListedBySearch_WithStaff_DeleteRemovesIt()
         {
             var service = new SupplierServices();
-            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900901", supplier_name = "試験資材株式会社", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = new List<m_supplier_staffs>() }).Result);
+            var staff = new List<m_supplier_staffs> { new m_supplier_staffs { staff_cd = "01", staff_name = "試験 次郎" } };
+            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900901", supplier_name = "試験資材株式会社", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = staff }).Result);
             var condition = new m_suppliersCondition { supplier_cd = "900901" };
 
             Assert.Equal(new int?[] { id }, Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result).Select(x => x.id).ToArray());
+            Assert.Equal(new[] { "試験 次郎" }, Read<m_supplier_staffs>(new SupplierStaffsServices().GetSupplierStaffsListAsync(new m_supplier_staffsCondition { m_supplier_id = id }, 0).Result).Select(x => x.staff_name).ToArray());
 
-            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+            var deleted = service.DeleteSuppliersAsync(id).Result;
+            Assert.True(deleted.StatusCode < 400, deleted.ErrorMessage);
             Assert.Empty(Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result));
         }
 
