@@ -138,6 +138,9 @@ public partial class Api
             case ("POST", "t_billing_summaries/closing_cancel_one"): return Ok(CancelOne(call, Billing));
             case ("POST", "t_payment_summaries/closing_cancel_one"): return Ok(CancelOne(call, Payment));
             case ("POST", "t_billing_summaries/billing_issue_flag"): return IssueFlag(call, Billing);
+            // The list's not_print=eq:0 (unprinted only) reads the issue flag.
+            case ("GET", "t_billing_summaries"):
+                return Ok(ListAnswer(Scoped(call, Billing.Summaries).Select(r => { var o = Store.Clone(r); o["not_print"] = Store.Num(r[Billing.IssueFlagKey]) ?? 0; return o; }), call.Query));
             case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
             case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
             case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);
@@ -177,8 +180,9 @@ public partial class Api
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
-        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET")
-            return Ok(Array(Scoped(call, "t_customer_condition_bases").Where(r => Same(r["m_supplier_id"], s[2]))));
+        if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET") return CustomerConditionSuppliers(call, s[2]);
+        if (s[0] == "t_customer_condition_bases" && s.Length <= 2 && m == "POST" && call.Body is JsonObject conditionBody)
+            return SaveCustomerCondition(call, conditionBody, s.Length == 2 ? s[1] : null);
         if (s.Length == 3 && s[1] == "detail" && m == "GET" && (s[0] == "t_project_bases" || s[0] == "t_purchase_bases"))
             return Detail(call, s[0] == "t_project_bases" ? Project : Purchase, s[2]);
         if ((s[0] == "project_slip_denpyo" || s[0] == "purchase_slip_denpyo") && m == "POST")
@@ -189,6 +193,8 @@ public partial class Api
         }
         if ((s[0] == "t_project_slip_letters" || s[0] == "t_purchase_slip_letters") && m == "POST" && call.Body is JsonObject letter)
             return Ok(Save(call, s[0], letter, s.Length > 1 ? s[1] : null)["id"]!.DeepClone());
+        if ((s[0] == "t_project_slip_template" || s[0] == "t_purchase_slip_template") && m == "POST" && call.Body is JsonObject template)
+            return s.Length > 1 && Find(call, s[0], s[1]) == null ? NotFound() : Ok(SaveTemplate(call, s[0], template, s.Length > 1 ? s[1] : null));
         if ((s[0] == "t_deposits") && s.Length >= 2 && (s[1] == "projects" || s[1] == "suppliers") && m == "POST")
             return SaveDeposit(call, s.Length > 2 ? s[2] : null);
         if (s[0] == "dashboard" && m == "GET") return Dashboard(call, string.Join("/", s.Skip(1)));
@@ -298,12 +304,36 @@ public partial class Api
         return Ok(Public(Save(call, "m_login_users", rec, stored == null ? null : id)));
     }
 
+    /// <summary>t_*_slip_template: a template saved with its detail rows numbered (id, contract, template) and flags as 0/1, as its list reads them.</summary>
+    JsonObject SaveTemplate(Call call, string table, JsonObject body, string id)
+    {
+        var saved = Save(call, table, body, id);
+        var key = table + "_details";
+        var last = Scoped(call, table).SelectMany(t => (t[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            .Select(d => Store.Num(d["id"]) is decimal n ? (int)n : 0).DefaultIfEmpty(0).Max();
+        var stored = Find(call, table, Store.Text(saved["id"]))!;
+        foreach (var row in (stored[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+        {
+            row["id"] = ++last;
+            row["m_contract_id"] = call.ContractId;
+            row["template_header_id"] = saved["id"]!.DeepClone();
+            // flags are stored as the 0/1 of their columns
+            foreach (var (k, v) in row.ToList())
+                if (v is JsonValue flag && flag.TryGetValue<bool>(out var on)) row[k] = on ? 1 : 0;
+        }
+        return Store.Clone(stored);
+    }
+
     /// <summary>m_option_settings: the user's display flags saved; answers who saved them and when.</summary>
     (int, JsonNode) OptionSettings(Call call)
     {
         var body = call.Body as JsonObject ?? new JsonObject();
         var mine = Scoped(call, "m_option_settings").FirstOrDefault(r => Store.Num(r["m_login_users_staff_id"]) == call.UserId);
         var rec = Store.Clone(body);
+        // The client sends its yes/no settings as "1" / "0" and reads them back as booleans.
+        var sample = mine ?? Scoped(call, "m_option_settings").FirstOrDefault();
+        foreach (var (k, v) in body)
+            if (sample?[k] is JsonValue b && b.GetValueKind() is System.Text.Json.JsonValueKind.True or System.Text.Json.JsonValueKind.False && Store.Text(v) is "1" or "0") rec[k] = Store.Text(v) == "1";
         rec["m_login_users_staff_id"] = call.UserId;
         var saved = Save(call, "m_option_settings", rec, Store.Text(mine?["id"]));
         return Ok(new JsonObject { ["updated_user"] = saved["updated_user"]?.DeepClone(), ["updated_at"] = saved["updated_at"]?.DeepClone() });
