@@ -21,5 +21,15 @@ namespace PeldeRel.Models
         /// 仕入先ID
         /// </summary>
         public int? m_supplier_id { get; set; }
+
+        /// <summary>
+        /// 得意先コード
+        /// </summary>
+        public string supplier_cd { get; set; }
+
+        /// <summary>
+        /// 得意先名
+        /// </summary>
+        public string supplier_name { get; set; }
     }
 }
