@@ -170,6 +170,13 @@ public partial class Api
         if (s[0] == "m_own_companies" && s.Length <= 2 && m == "POST" && call.Body is JsonObject company)
             return SaveOwnCompany(call, company, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_file_management" && s.Length <= 2 && m == "POST") return OwnCompanyFile(call, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_taxs" && m == "POST" && s.Length <= 2 && call.Body is JsonObject tax && Store.Text(tax["default_flag"]) == "1")
+        {
+            // A tax rate saved as the default takes the default over from the others.
+            var (status, answer) = Generic(call);
+            if (status == 200) foreach (var r in Scoped(call, "m_taxs").Where(r => !Same(r["id"], Store.Text(answer["id"])))) r["default_flag"] = 0;
+            return (status, answer);
+        }
         if (s[0] == "m_suppliers" && m == "POST" && (s.Length == 1 || (s.Length == 2 && IsId(s[1]))) && call.Body is JsonObject partner && partner["m_supplier_staffs"] is JsonArray staffs)
             return SaveSupplier(call, partner, staffs, s.Length == 2 ? s[1] : null);
         if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
