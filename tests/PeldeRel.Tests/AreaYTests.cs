@@ -124,6 +124,24 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_4_1_2_1 価格マトリックス：商品とともに保存したマトリックスが商品の読み込みで返り、セルに分かれる。
+        /// 項目名のない行・列のセルは保存されない
+        /// </summary>
+        [Fact]
+        public void ProductWithPriceMatrix_ReadBackIntoCells_UnnamedCellsDropped()
+        {
+            var service = new ProductsServices();
+            var matrix = new m_product_price_matrixesCondition { col_item_name1 = "910", col_item_name3 = "1220", row_item_name1 = "1820", row1_1 = 1200, row1_2 = 1300, row1_3 = 1500 };
+            var id = NewId(service.PostProducts(new m_productsCondition { product_cd = "T90002", product_name = "試験化粧板", m_variety_id = 1, sale_flag = 1, purchase_flag = 1 }, matrix, true).Result);
+
+            var saved = Read<m_productsCondition>(service.GetProductsAsync(new m_productsCondition { product_cd = "T90002" }, 0).Result).Single().m_product_price_matrix;
+            saved.SplitPriceMatrxies();
+            Assert.Equal(new decimal?[] { 1200, null, 1500 }, new[] { saved.row1_1, saved.row1_2, saved.row1_3 });
+
+            Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_3_1_2 物件：登録した物件が一覧の検索（Y_3_1_1）に出て、削除すると消える
         /// </summary>
         [Fact]

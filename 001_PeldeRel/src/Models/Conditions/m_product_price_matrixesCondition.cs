@@ -1091,6 +1091,79 @@ namespace PeldeRel.Models.Conditions
         }
 
         /// <summary>
+        /// セル（行R・列C）の入力可否：行と列の両方に項目名があるセルだけ入力できる（保存時、入力できないセルは空で送る）
+        /// </summary>
+        private bool IsCellEnabled(int row, int col)
+        {
+            return !string.IsNullOrEmpty(GetType().GetProperty("row_item_name" + row).GetValue(this) as string)
+                && !string.IsNullOrEmpty(GetType().GetProperty("col_item_name" + col).GetValue(this) as string);
+        }
+        public bool IsRowEnabled1_1 => IsCellEnabled(1, 1);
+        public bool IsRowEnabled1_2 => IsCellEnabled(1, 2);
+        public bool IsRowEnabled1_3 => IsCellEnabled(1, 3);
+        public bool IsRowEnabled1_4 => IsCellEnabled(1, 4);
+        public bool IsRowEnabled1_5 => IsCellEnabled(1, 5);
+        public bool IsRowEnabled1_6 => IsCellEnabled(1, 6);
+        public bool IsRowEnabled1_7 => IsCellEnabled(1, 7);
+        public bool IsRowEnabled1_8 => IsCellEnabled(1, 8);
+        public bool IsRowEnabled2_1 => IsCellEnabled(2, 1);
+        public bool IsRowEnabled2_2 => IsCellEnabled(2, 2);
+        public bool IsRowEnabled2_3 => IsCellEnabled(2, 3);
+        public bool IsRowEnabled2_4 => IsCellEnabled(2, 4);
+        public bool IsRowEnabled2_5 => IsCellEnabled(2, 5);
+        public bool IsRowEnabled2_6 => IsCellEnabled(2, 6);
+        public bool IsRowEnabled2_7 => IsCellEnabled(2, 7);
+        public bool IsRowEnabled2_8 => IsCellEnabled(2, 8);
+        public bool IsRowEnabled3_1 => IsCellEnabled(3, 1);
+        public bool IsRowEnabled3_2 => IsCellEnabled(3, 2);
+        public bool IsRowEnabled3_3 => IsCellEnabled(3, 3);
+        public bool IsRowEnabled3_4 => IsCellEnabled(3, 4);
+        public bool IsRowEnabled3_5 => IsCellEnabled(3, 5);
+        public bool IsRowEnabled3_6 => IsCellEnabled(3, 6);
+        public bool IsRowEnabled3_7 => IsCellEnabled(3, 7);
+        public bool IsRowEnabled3_8 => IsCellEnabled(3, 8);
+        public bool IsRowEnabled4_1 => IsCellEnabled(4, 1);
+        public bool IsRowEnabled4_2 => IsCellEnabled(4, 2);
+        public bool IsRowEnabled4_3 => IsCellEnabled(4, 3);
+        public bool IsRowEnabled4_4 => IsCellEnabled(4, 4);
+        public bool IsRowEnabled4_5 => IsCellEnabled(4, 5);
+        public bool IsRowEnabled4_6 => IsCellEnabled(4, 6);
+        public bool IsRowEnabled4_7 => IsCellEnabled(4, 7);
+        public bool IsRowEnabled4_8 => IsCellEnabled(4, 8);
+        public bool IsRowEnabled5_1 => IsCellEnabled(5, 1);
+        public bool IsRowEnabled5_2 => IsCellEnabled(5, 2);
+        public bool IsRowEnabled5_3 => IsCellEnabled(5, 3);
+        public bool IsRowEnabled5_4 => IsCellEnabled(5, 4);
+        public bool IsRowEnabled5_5 => IsCellEnabled(5, 5);
+        public bool IsRowEnabled5_6 => IsCellEnabled(5, 6);
+        public bool IsRowEnabled5_7 => IsCellEnabled(5, 7);
+        public bool IsRowEnabled5_8 => IsCellEnabled(5, 8);
+        public bool IsRowEnabled6_1 => IsCellEnabled(6, 1);
+        public bool IsRowEnabled6_2 => IsCellEnabled(6, 2);
+        public bool IsRowEnabled6_3 => IsCellEnabled(6, 3);
+        public bool IsRowEnabled6_4 => IsCellEnabled(6, 4);
+        public bool IsRowEnabled6_5 => IsCellEnabled(6, 5);
+        public bool IsRowEnabled6_6 => IsCellEnabled(6, 6);
+        public bool IsRowEnabled6_7 => IsCellEnabled(6, 7);
+        public bool IsRowEnabled6_8 => IsCellEnabled(6, 8);
+        public bool IsRowEnabled7_1 => IsCellEnabled(7, 1);
+        public bool IsRowEnabled7_2 => IsCellEnabled(7, 2);
+        public bool IsRowEnabled7_3 => IsCellEnabled(7, 3);
+        public bool IsRowEnabled7_4 => IsCellEnabled(7, 4);
+        public bool IsRowEnabled7_5 => IsCellEnabled(7, 5);
+        public bool IsRowEnabled7_6 => IsCellEnabled(7, 6);
+        public bool IsRowEnabled7_7 => IsCellEnabled(7, 7);
+        public bool IsRowEnabled7_8 => IsCellEnabled(7, 8);
+        public bool IsRowEnabled8_1 => IsCellEnabled(8, 1);
+        public bool IsRowEnabled8_2 => IsCellEnabled(8, 2);
+        public bool IsRowEnabled8_3 => IsCellEnabled(8, 3);
+        public bool IsRowEnabled8_4 => IsCellEnabled(8, 4);
+        public bool IsRowEnabled8_5 => IsCellEnabled(8, 5);
+        public bool IsRowEnabled8_6 => IsCellEnabled(8, 6);
+        public bool IsRowEnabled8_7 => IsCellEnabled(8, 7);
+        public bool IsRowEnabled8_8 => IsCellEnabled(8, 8);
+
+        /// <summary>
         /// 価格表行を各セルに分割します（行N はカンマ区切りの8列）
         /// </summary>
         public void SplitPriceMatrxies()
