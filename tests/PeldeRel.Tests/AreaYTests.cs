@@ -55,6 +55,23 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_1 自社情報のファイル（印影・ロゴ）：選んだファイルを取り込むと名称とファイル名つきで一覧に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void OwnCompanyFileUpload_Listed_DeleteRemovesIt()
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "seal_test.png");
+            System.IO.File.WriteAllBytes(path, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            var service = new OwnCompanyFileManagementServices();
+            var id = NewId(service.PostOwnCompanyFileManagement(new m_own_company_file_management { name_value = "社印", Upload_file_path = path }).Result);
+
+            Assert.Contains(Read<m_own_company_file_management>(service.GetOwnCompanyFileManagementAsync(0).Result), x => x.id == id && x.name_value == "社印" && x.file_name == "seal_test.png");
+
+            Assert.True(service.DeleteOwnCompanyFileManagement(new List<int> { id }).Result.StatusCode < 400);
+            Assert.DoesNotContain(Read<m_own_company_file_management>(service.GetOwnCompanyFileManagementAsync(0).Result), x => x.id == id);
+        }
+
+        /// <summary>
         /// Y_1_2_2 自社担当者：登録した担当者が一覧の検索（Y_1_2_1）に出て、削除すると消える
         /// </summary>
         [Fact]
