@@ -116,6 +116,7 @@ public partial class Api
             case ("GET", "t_deposit_allocations/suppliers"): return DepositProjects(call);
             case ("GET", "t_deposit_allocations/advance_received"): return DepositProjects(call);
             case ("POST", "t_deposit_allocations/suppliers"): return Ok(Allocate(call, call.Body));
+            case ("GET", "t_deposit_allocations"): return Allocations(call);
 
             case ("GET", "m_suppliers/billing_closing"): return ClosingList(call, Billing, false);
             case ("GET", "m_suppliers/billing_closing_cancel"): return ClosingList(call, Billing, true);
@@ -144,6 +145,7 @@ public partial class Api
             case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
             case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
             case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);
+            case ("GET", "t_payment_summaries"): return SummaryList(call, Payment);
 
             case ("GET", "t_accounts_receivable_summaries/closing"): return MonthlyCheck(call, Receivable, false);
             case ("GET", "t_accounts_receivable_summaries/closing_cancel"): return MonthlyCheck(call, Receivable, true);
