@@ -69,9 +69,7 @@ namespace PeldeRel.Service
                 }
                 if (condition.m_supplier_id != 0)
                 {
-                    // The supplier id here uses the prefix-search operator, not the equality match
-                    // the other services use for m_supplier_id.
-                    conditions.Add("m_supplier_id", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.PrefixSearch)) + condition.m_supplier_id);
+                    conditions.Add("m_supplier_id", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.Equal)) + condition.m_supplier_id);
                 }
                 return await Task.FromResult(await excuteHttpClient.GetDataListAsync(url, conditions, limit));
 

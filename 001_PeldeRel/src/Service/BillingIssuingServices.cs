@@ -46,11 +46,10 @@ namespace PeldeRel.Service
                     queryStrings.Add("billing_closing_date", string.Format(dicConditionTypes.ConvertToString(ConditionTypes.Equal)) + condition.billing_closing_date.Value.ToString("yyyy-MM-dd"));
                 }
 
-                // Supplier ID uses the prefix-search operator here, unlike the Equal match on the
-                // closing screen. Only null skips it; 0 is still sent.
+                // Only null skips it; 0 is still sent.
                 if (condition.m_supplier_id != null)
                 {
-                    queryStrings.Add("m_supplier_id", string.Format(dicConditionTypes.ConvertToString(ConditionTypes.PrefixSearch)) + condition.m_supplier_id);
+                    queryStrings.Add("m_supplier_id", string.Format(dicConditionTypes.ConvertToString(ConditionTypes.Equal)) + condition.m_supplier_id);
                 }
 
                 // Only a null supplier type is skipped, so 0 is sent as a real filter value.
