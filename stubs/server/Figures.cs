@@ -302,6 +302,7 @@ public partial class Api
     {
         if (code is "R3" or "T2") return Transition(call, code);
         if (code == "R10") return SalesReport(call);
+        if (code == "T3") return PurchaseByStatus(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -394,6 +395,39 @@ public partial class Api
         var sort = Q(call, "sort_item");
         var query = new Dictionary<string, string> { ["sort"] = string.IsNullOrEmpty(sort) ? null : (Q(call, "sort_order") == "desc" ? "-" : "") + sort };
         return Ok(ListAnswer(rows, query, false));
+    }
+
+    /// <summary>
+    /// reports/T3: the purchases of the period per status (発注, 発注済, 発注破棄, 仕入) and month of their
+    /// status date, the order amount or, once purchased, the purchase amount; a row of month labels
+    /// (row_type 0) and one row per status (row_type 1).
+    /// </summary>
+    (int, JsonNode) PurchaseByStatus(Call call)
+    {
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from);
+        var query = call.Query.Where(q => !q.Key.StartsWith("target_ym")).ToDictionary(q => q.Key, q => q.Value);
+        var bases = Store.Filter(Scoped(call, Purchase.Bases).Select(b => { var r = Store.Clone(b); r["supplier_id"] ??= b["m_supplier_id"]?.DeepClone(); return r; }), query);
+        var header = new JsonObject { ["row_type"] = 0, ["sum_header"] = "合計" };
+        var rows = new JsonArray(header);
+        foreach (var (status, name) in new[] { (1, "発注"), (2, "発注済"), (3, "発注破棄"), (4, "仕入") })
+        {
+            var ofStatus = bases.Where(b => Store.Num(b["status"]) == status).ToList();
+            var row = new JsonObject { ["row_type"] = 1, ["row_order"] = status, ["status"] = name };
+            decimal sum = 0;
+            for (int i = 0; i < 12 && from.AddMonths(i) <= to; i++)
+            {
+                var m = from.AddMonths(i);
+                var n = i == 0 ? "" : i.ToString();
+                header["month" + n] = m.ToString("yyyy/MM");
+                var a = Sum(In(ofStatus, "status_date", m, m.AddMonths(1)), status == 4 ? "purchase_total_amount" : "order_total_amount");
+                row["status_amount" + n] = a;
+                sum += a;
+            }
+            row["sum_status_amount"] = sum;
+            rows.Add(row);
+        }
+        return Ok(rows);
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>

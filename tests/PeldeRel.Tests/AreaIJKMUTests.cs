@@ -158,6 +158,32 @@ namespace PeldeRel.Tests
             Assert.Equal(new decimal?[] { 250, 150 }, rows.Select(x => x.sum_total));
         }
 
+        /// <summary>
+        /// J_3_3 仕入ステータス別集計：仕入先で集計すると、その仕入先の購買がステータスごとに
+        /// 状態日の月の列へ（発注は発注額、仕入は仕入額で）合計される
+        /// </summary>
+        [Fact]
+        public async Task PurchaseByStatus_TotalsEachStatusPerMonth()
+        {
+            async Task Base(int supplierId, int status, DateTime statusDate, string amountKey, int amount) =>
+                await Post("t_purchase_bases", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "status", status.ToString() }, { "status_date", statusDate.ToString("yyyy-MM-dd") }, { amountKey, amount.ToString() } });
+            await Base(2, 1, new DateTime(2041, 2, 10), "order_total_amount", 100);
+            await Base(2, 4, new DateTime(2041, 3, 5), "purchase_total_amount", 80);
+            await Base(3, 1, new DateTime(2041, 2, 10), "order_total_amount", 999);
+            await Base(2, 1, new DateTime(2041, 5, 1), "order_total_amount", 999);
+            var condition = new PurchaseBasesByStatusSummaryReportCondition { target_ym_from = new DateTime(2041, 2, 1), target_ym_to = new DateTime(2041, 3, 1), aggregate_unit_supplier = true, supplier_cd = "000002" };
+            condition.m_suppliers.id = 2;
+
+            var result = await new PurchaseBasesByStatusSummaryReportService().GetPurchaseBasesByStatusSummaryReportAllAsync(condition, 0);
+
+            var rows = JsonConvert.DeserializeObject<List<PurchaseBasesByStatusSummaryReportCondition>>(result.ResponseBody);
+            Assert.Equal(new[] { "2041/02", "2041/03" }, new[] { rows[0].month, rows[0].month1 });
+            var ordered = rows.Single(x => x.status == "発注");
+            var purchased = rows.Single(x => x.status == "仕入");
+            Assert.Equal(new[] { "100", "0", "100" }, new[] { ordered.status_amount, ordered.status_amount1, ordered.sum_status_amount });
+            Assert.Equal(new[] { "0", "80", "80" }, new[] { purchased.status_amount, purchased.status_amount1, purchased.sum_status_amount });
+        }
+
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
         private static ApiResultModel Storage(string method, t_electric_storages model)
         {
