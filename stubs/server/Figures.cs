@@ -272,6 +272,13 @@ public partial class Api
                 foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
             return row;
         });
+        // A deposit's or payment summary's own id, also under the name the lists pick checked rows by.
+        IEnumerable<JsonObject> Own(string table, string idKey) => Scoped(call, table).Select(r =>
+        {
+            var row = Store.Clone(r);
+            row[idKey] ??= r["id"]?.DeepClone();
+            return row;
+        });
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
@@ -283,11 +290,11 @@ public partial class Api
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" or "G4" => (Scoped(call, "t_deposits"), "deposit_date"),
+            "E1" or "G2" or "G3" or "G4" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
-            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Scoped(call, Payment.Summaries), Payment.DateKey),
+            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
             "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
@@ -498,7 +505,8 @@ public partial class Api
 
     /// <summary>
     /// imports/{target}: rows saved into the target's table (updated where the key code exists);
-    /// rows that are not objects or lack the key are counted as errors with their row number.
+    /// rows that are not objects or lack the key are counted as errors with their row number;
+    /// count is every row sent (the client shows count − error_count as the rows saved).
     /// </summary>
     (int, JsonNode) Import(Call call, string target)
     {
@@ -513,7 +521,7 @@ public partial class Api
             _ => null,
         };
         var rows = call.Body as JsonArray ?? (call.Body is JsonObject o && o["data"] is JsonArray a ? a : new JsonArray());
-        int count = 0, rowNo = 0;
+        int rowNo = 0;
         var errRows = new JsonArray(); var keys = new JsonArray(); var details = new JsonArray(); var oya = new JsonArray();
         foreach (var item in rows)
         {
@@ -533,9 +541,8 @@ public partial class Api
             if (table != "m_suppliers" && copy["m_supplier_id"] == null && Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], Store.Text(copy["supplier_cd"]))) is JsonObject party)
                 copy["m_supplier_id"] = party["id"]!.DeepClone();
             Save(call, table, copy, Store.Text(existing?["id"]));
-            count++;
         }
-        return Ok(new JsonObject { ["count"] = count, ["error_count"] = errRows.Count, ["row_no"] = errRows, ["key_value"] = keys, ["error_detail"] = details, ["oya_flag"] = oya });
+        return Ok(new JsonObject { ["count"] = rowNo, ["error_count"] = errRows.Count, ["row_no"] = errRows, ["key_value"] = keys, ["error_detail"] = details, ["oya_flag"] = oya });
     }
 
     #endregion

@@ -68,6 +68,12 @@ public partial class Api
         var closed = query.Remove(closedBox);
         var one = query.Remove("project_status", out var projectStatus) ? Store.Num(Store.SplitOp(projectStatus).value) : null;
         var locked = query.Remove("s_lock_flag");
+        // project_status_date: the range of the base's status_date; product_cd / product_name / standard:
+        // a slip row of the project holds them.
+        if (k == Project && query.Remove("project_status_date", out var statusDate)) query["status_date"] = statusDate;
+        var rowConditions = k != Project ? new Dictionary<string, string>() : new[] { "product_cd", "product_name", "standard" }
+            .Where(query.ContainsKey).ToDictionary(c => c, c => query[c]);
+        foreach (var c in rowConditions.Keys) query.Remove(c);
         var rows = Scoped(call, k.Bases).Where(b =>
         {
             var status = Store.Num(b["status"]);
@@ -75,6 +81,7 @@ public partial class Api
             if ((statuses.Count > 0 || closed) && !((status.HasValue && statuses.Contains(status.Value)) || (closed && Closed(call, k, id)))) return false;
             if (one.HasValue && status != one) return false;
             if (locked && Store.Text(b["lock_flag"]) != "1" && !Closed(call, k, id)) return false;
+            if (rowConditions.Count > 0 && !DetailsOf(call, k, id).Any(r => rowConditions.All(c => Store.Matches(r, c.Key, c.Value)))) return false;
             return true;
         });
         return Ok(ListAnswer(rows, query));
@@ -105,7 +112,7 @@ public partial class Api
                 var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type && (kubun == null || Same(h["gross_profit_calc_kubun"], kubun)));
                 d[k.Prefix + name + "_header" + kubun] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
                 d[k.Prefix + name + "_details" + kubun] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type
-                    && (kubun == null ? header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
+                    && (kubun == null ? type == 10 || header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
             }
         }
         var letters = Scoped(call, k.Prefix + "letters").Where(r => Same(r[k.BaseKey], id)).ToList();
@@ -166,6 +173,17 @@ public partial class Api
                 if (kubun != null) rec["gross_profit_calc_kubun"] = kubun;
                 rec["row_no"] = ++row;
                 Save(call, k.Details, rec, null);
+            }
+
+        // project_slip_denpyo/cost: "parent" are the rows of the slip the costs belong to (kubun 1 estimate,
+        // 2 sale, 5 invoice); each stored row of the same row_number takes their cost key and figures.
+        if (type == 10 && body["parent"] is JsonArray parents && int.TryParse(kubun, out var pk) && (pk == 1 || pk == 2 || pk == 5))
+            foreach (var p in parents.OfType<JsonObject>())
+            {
+                var stored = DetailsOf(call, k, baseIdText).FirstOrDefault(r => Store.Num(r["slip_type"]) == pk && Same(r["row_number"], Store.Text(p["row_number"])));
+                if (stored == null) continue;
+                foreach (var (key, v) in p)
+                    if (key.StartsWith("cost_") || key.StartsWith("line_")) stored[key] = v?.DeepClone();
             }
 
         b[name + "_total_amount"] = header["total_amount"]?.DeepClone();
@@ -231,7 +249,8 @@ public partial class Api
         if (b == null) return NotFound();
         int.TryParse(B(call, "beforeStatus"), out var before);
         int.TryParse(B(call, "afterStatus"), out var after);
-        if (Store.Num(b["status"]) is decimal current && current != before)
+        // The client saves the base with its new status first, so the stored status may already be afterStatus.
+        if (Store.Num(b["status"]) is decimal current && current != before && current != after)
             return (409, Error("E0133", "ステータスが変更されているため、処理を取り消します。"));
         if (B(call, "isCostDeleteProcess") == "1")
             store.Table(k.Details).RemoveAll(r => Same(r[k.BaseKey], id) && k.CostSlips.Contains((int)Store.Dec(r["slip_type"])));
@@ -313,29 +332,33 @@ public partial class Api
         return Ok(done);
     }
 
-    /// <summary>t_project_slip_cost_details: the cost rows of a project (t_project_id).</summary>
+    /// <summary>t_project_slip_cost_details: the cost rows of the projects (t_project_id, one or an in: list).</summary>
     (int, JsonNode) CostDetails(Call call)
     {
-        var id = Q(call, "t_project_id") ?? Q(call, "t_project_base_id");
-        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Same(r[Project.BaseKey], id)));
+        var id = call.Query.GetValueOrDefault("t_project_id") ?? call.Query.GetValueOrDefault("t_project_base_id");
+        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Store.Matches(r, Project.BaseKey, id)));
         var query = call.Query.Where(q => q.Key != "t_project_id").ToDictionary(q => q.Key, q => q.Value);
-        return Ok(ListAnswer(rows, query));
+        var answer = ListAnswer(rows, query);
+        // F_1_1 hands a row on to update_handover by its cost_detail_id.
+        foreach (var r in ((JsonArray)answer["rows"]!).OfType<JsonObject>()) r["cost_detail_id"] = r["id"]?.DeepClone();
+        return Ok(answer);
     }
 
     /// <summary>
     /// over_order_check: rows of other purchase orders for the same project and product made within
-    /// over_order_alert_days.
+    /// over_order_alert_days; the pairs come as details=[{"t_project_base_id":…,"m_product_id":…}, …]
+    /// (a row's project is its own, else its purchase's).
     /// </summary>
     (int, JsonNode) OverOrder(Call call)
     {
-        var project = Q(call, "t_project_base_id");
-        var product = Q(call, "m_product_id");
+        var pairs = (JsonNode.Parse(call.Query.GetValueOrDefault("details") ?? "[]") as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+            .Select(p => (Store.Text(p["t_project_base_id"]), Store.Text(p["m_product_id"]))).ToHashSet();
         var self = Q(call, "t_purchase_base_id");
         int.TryParse(Q(call, "over_order_alert_days"), out var days);
         var since = DateTime.Now.AddDays(-(days <= 0 ? 30 : days));
-        var ordersOfProject = Scoped(call, Purchase.Bases).Where(b => Same(b["t_project_base_id"], project) && !Same(b["id"], self)).Select(b => Store.Text(b["id"])).ToHashSet();
-        var rows = Scoped(call, Purchase.Details).Where(r => Store.Num(r["slip_type"]) == 13 && ordersOfProject.Contains(Store.Text(r[Purchase.BaseKey]))
-            && (product == null || product.Split(',').Contains(Store.Text(r["m_product_id"])))
+        var others = Scoped(call, Purchase.Bases).Where(b => !Same(b["id"], self)).ToDictionary(b => Store.Text(b["id"]), b => Store.Text(b["t_project_base_id"]));
+        var rows = Scoped(call, Purchase.Details).Where(r => Store.Num(r["slip_type"]) == 13 && others.TryGetValue(Store.Text(r[Purchase.BaseKey]) ?? "", out var project)
+            && pairs.Contains((Store.Text(r["t_project_base_id"]) ?? project, Store.Text(r["m_product_id"])))
             && (DateOf(r["created_at"]) ?? DateTime.MinValue) >= since);
         return Ok(Array(rows));
     }

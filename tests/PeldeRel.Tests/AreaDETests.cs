@@ -15,7 +15,7 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 請求（D）：請求締め（D_2_1・一見 D_2_2）と解除（D_2_3）、請求書発行（一括 D_4_1・個別 D_5_1）、請求一覧（D_6_1）と請求明細（D_6_2）と、
+    /// 請求（D）：請求締め（D_2_1・一見 D_2_2）と解除（D_2_3・一見 D_2_4）、請求書発行（一括 D_4_1・個別 D_5_1）、請求一覧（D_6_1）と請求明細（D_6_2）と、
     /// 入金（E）：一括入金伝票（E_3_1）と入金割振（E_3_2）、個別入金の案件一覧（E_4_1）と入金伝票（E_4_2）、入金伝票一覧（E_5_1）と、
     /// その締日・割振額の規則。
     /// 締めは取引先ごとに後の締めがあると断られるため、締めるテストは自分の取引先を作る（得意先フラグを立てると得意先の検索件数が変わるため立てない）。
@@ -158,7 +158,28 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_4_1：締めた請求は一括発行の一覧（締日・得意先）に出て、発行すると請求一覧で発行済みになる
+        /// D_2_4：一見で締めた請求書は一見の解除一覧に出て、解除すると（画面と同じく案件の行を案件・請求 ID で送る）再び締め対象に戻る
+        /// </summary>
+        [Fact]
+        public async Task OneOffClosingCancel_ReturnsTheSlipToTheClosingList()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 2, 10), 5000m);
+            var date = new DateTime(2032, 2, 29);
+            await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, date, new List<int>());
+            var services = new BillingClosingCancelOneServices();
+            var rows = Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId }, 0));
+            var projects = rows.Where(x => x.project_flag == 1).ToList();
+            Assert.Equal(new int?[] { invoice.baseId }, projects.Select(x => x.t_project_base_id));
+
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelOneAsync(projects.Select(x => x.id).ToList(), projects.Select(x => x.t_billing_summaries_id).ToList(), date, new List<int>(), new List<int>())).ResponseBody);
+            Assert.Equal(1, run.success_count);
+            Assert.Empty(Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId }, 0)));
+            Assert.Contains(Read<BillingClosingCancelOne>(await new BillingClosingOneServices().GetBillingClosingOneListAsync(new BillingClosingOneCondition { m_supplier_id = supplierId }, 0)), x => x.t_project_base_id == invoice.baseId);
+        }
+
+        /// <summary>
+        /// D_4_1：締めた請求は一括発行の一覧（締日・得意先）に出て、発行すると請求一覧（D_6_1）の「未印刷のみ」から外れる
         /// </summary>
         [Fact]
         public async Task BulkInvoiceIssue_MarksTheSummaryIssued()
@@ -168,11 +189,12 @@ namespace PeldeRel.Tests
             await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 3 }, date);
             var services = new BillingIssuingServices();
             var row = Read<t_billing_summaries>(await services.GetBillingIssuingListAsync(new BillingIssuingCondition { billing_closing_date = date, m_supplier_id = 3 }, 0)).Single();
+            var unprinted = new t_billing_summaries { m_supplier_id = 3, not_print = true };
+            Assert.Contains(Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(unprinted, 0)), s => s.id == row.id);
 
             Assert.True((await services.PostBillingIssueFlagAsync(new List<t_billing_summaries> { new t_billing_summaries { id = row.id, billing_issue_date = DateTime.Today } })).StatusCode < 300);
 
-            var summary = Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).Single(s => s.id == row.id);
-            Assert.Equal((byte?)1, summary.billing_issue_flag);
+            Assert.DoesNotContain(Read<t_billing_summaries>(await new BillingSummaryServices().GetBillingSummariesAsync(unprinted, 0)), s => s.id == row.id);
         }
 
         /// <summary>
@@ -238,7 +260,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を登録すると読み戻せ、一覧では入金済額と入金伝票が付く。
+        /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を（強制完了で）登録すると読み戻せ、一覧では入金済額と入金伝票と完了が付く。
         /// 読込（GetDepositDetailAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
         /// </summary>
         [Fact]
@@ -255,7 +277,7 @@ namespace PeldeRel.Tests
             var id = NewId(await services.PostDepositProjects(new t_depositsCondition
             {
                 deposit_type = 0, deposit_date = new DateTime(2032, 8, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 11000m,
-                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId,
+                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId, IsForcedCompletion = true,
             }));
 
             var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
@@ -264,6 +286,7 @@ namespace PeldeRel.Tests
             listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
             Assert.Equal(11000m, listed.total_allocations_amount);
             Assert.Equal(id, listed.t_deposit_id);
+            Assert.Equal(1, listed.payment_complete_flag);
         }
 
         /// <summary>
