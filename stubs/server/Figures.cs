@@ -285,7 +285,7 @@ public partial class Api
             "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
             "B2" or "B3" => (Headers(Project, 6), "order_date"),
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
+            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R5" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
             "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
@@ -310,6 +310,7 @@ public partial class Api
         if (code is "R3" or "T2") return Transition(call, code);
         if (code == "R10") return SalesReport(call);
         if (code == "T3") return PurchaseByStatus(call);
+        if (code == "R5") return SalesCross(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -435,6 +436,42 @@ public partial class Api
             rows.Add(row);
         }
         return Ok(rows);
+    }
+
+    /// <summary>
+    /// reports/R5: the period's sales (aggregate_amount 1) or gross profit (2: sales less the project's
+    /// cost slips, as the dashboard counts it) crossed by two items, aggregate_item_ver and _hor
+    /// (1–4 the project's aggregate types, 5 customer, 6 department, 7 own staff): one row per pair.
+    /// </summary>
+    (int, JsonNode) SalesCross(Call call)
+    {
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1);
+        (string id, string name) Item(JsonObject h, string item)
+        {
+            string Name(string table, string key, string field) => Store.Text(Find(call, table, Store.Text(h[key]))?[field]);
+            return item switch
+            {
+                "1" or "2" or "3" or "4" => (Store.Text(h["aggregate_type_" + item]), Store.Text(h["aggregate_type_name_" + item])),
+                "5" => (Store.Text(h["m_supplier_id"]), Name("m_suppliers", "m_supplier_id", "supplier_name")),
+                "6" => (Store.Text(h["m_department_id"]), Name("m_departments", "m_department_id", "department_name")),
+                "7" => (Store.Text(h["m_own_company_staff_id"]), Name("m_own_company_staffs", "m_own_company_staff_id", "staff_name")),
+                _ => (null, null),
+            };
+        }
+        decimal Amount(JsonObject h) => Store.Dec(h["total_amount"]) - (Q(call, "aggregate_amount") != "2" ? 0
+            : Project.CostSlips.Sum(t => Sum(SlipHeaders(call, Project, t).Where(c => Same(c[Project.BaseKey], Store.Text(h[Project.BaseKey]))), "total_amount")));
+        var rows = In(ReportRows(call, "R5").rows, "slip_date", from, to)
+            .GroupBy(h => (ver: Item(h, Q(call, "aggregate_item_ver")), hor: Item(h, Q(call, "aggregate_item_hor"))))
+            .Select(g => new JsonObject
+            {
+                ["aggregate_id_ver"] = g.Key.ver.id,
+                ["aggregate_name_ver"] = g.Key.ver.name,
+                ["aggregate_id_hor"] = g.Key.hor.id,
+                ["aggregate_name_hor"] = g.Key.hor.name,
+                ["sum_amount"] = g.Sum(Amount),
+            });
+        return Ok(new JsonArray(rows.ToArray<JsonNode>()));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>

@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
 using PeldeRel.ViewModels;
 using Xunit;
@@ -182,6 +183,39 @@ namespace PeldeRel.Tests
             var purchased = rows.Single(x => x.status == "仕入");
             Assert.Equal(new[] { "100", "0", "100" }, new[] { ordered.status_amount, ordered.status_amount1, ordered.sum_status_amount });
             Assert.Equal(new[] { "0", "80", "80" }, new[] { purchased.status_amount, purchased.status_amount1, purchased.sum_status_amount });
+        }
+
+        /// <summary>
+        /// J_1_5 売上クロス集計：縦に得意先、横に部門を選ぶと、期間の売上が得意先と部門の組ごとに合計される
+        /// </summary>
+        [Fact]
+        public async Task SalesCross_TotalsEachCustomerAndDepartmentPair()
+        {
+            async Task Sale(int customerId, int departmentId, DateTime salesDate, int amount)
+            {
+                var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "m_supplier_id", customerId.ToString() }, { "m_department_id", departmentId.ToString() } });
+                await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", customerId.ToString() }, { "slip_date", salesDate.ToString("yyyy-MM-dd") }, { "total_amount", amount.ToString() } });
+            }
+            await Sale(1, 1, new DateTime(2042, 3, 1), 100);
+            await Sale(1, 1, new DateTime(2042, 3, 31), 20);
+            await Sale(1, 2, new DateTime(2042, 3, 10), 40);
+            await Sale(3, 1, new DateTime(2042, 3, 10), 70);
+            await Sale(1, 1, new DateTime(2042, 5, 1), 999);
+            var month = new DateTime(2042, 3, 1);
+
+            var result = await new ProjectBaseSalesResultServices().GetSalesResultAllAsync(new ProjectBasesSalesResult
+            {
+                target_ym_from = month,
+                target_ym_to = month,
+                IsSale = true,
+                aggregate_item_ver = 5,
+                aggregate_item_hor = 6,
+            }, 0);
+
+            var rows = JsonConvert.DeserializeObject<List<ProjectBasesSalesResult>>(result.ResponseBody)
+                .OrderBy(x => x.aggregate_id_ver).ThenBy(x => x.aggregate_id_hor)
+                .Select(x => $"{x.aggregate_name_ver}/{x.aggregate_name_hor}/{x.sum_amount}");
+            Assert.Equal(new[] { "株式会社サンプル建設/営業部/120", "株式会社サンプル建設/工事部/40", "株式会社サンプル商事/営業部/70" }, rows);
         }
 
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
