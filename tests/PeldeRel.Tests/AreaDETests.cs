@@ -117,19 +117,20 @@ namespace PeldeRel.Tests
             return NewId(await new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = code, supplier_name = "試験" + code, supplier_type = 2, c_closing_date1 = 31, m_supplier_staffs = new List<m_supplier_staffs>() }));
         }
 
-        /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID と請求書見出しの ID</summary>
-        private static async Task<(int baseId, int invoiceId)> NewInvoice(int supplierId, DateTime slipDate, decimal amount)
+        /// <summary>取引先の案件と、その請求書（税10%、C_2 と同じく SlipTool で組んで保存）：案件 ID、請求書見出しの ID、案件No.</summary>
+        private static async Task<(int baseId, int invoiceId, string code)> NewInvoice(int supplierId, DateTime slipDate, decimal amount, params t_project_slip_details[] rows)
         {
             var code = "D-" + supplierId + "-" + System.Threading.Interlocked.Increment(ref _seq);
             var baseId = NewId(await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = code, project_name = "試験工事" + code, status = 5, m_supplier_id = supplierId }));
             var detail = new ProjectDetails { id = baseId };
             detail.t_project_slip_invoice_header = new t_project_slip_headers { slip_date = slipDate, total_amount = amount, tax_amount = amount / 10, total_amount_tax_included = amount + amount / 10 };
+            detail.t_project_slip_invoice_details = rows.ToList();
             var model = new ProjectSlipRegistModel();
             SlipTool.SetRegistData(SlipEnum.Type.invoice, detail, null, model, new Dictionary<string, int>());
             model.slip_type = (int)SlipEnum.Type.invoice;
             var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
             Assert.True(result.StatusCode < 400, result.ErrorMessage);
-            return (baseId, (int)JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"]["id"]);
+            return (baseId, (int)JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"]["id"], code);
         }
 
         private static List<T> Read<T>(ApiResultModel result)
@@ -198,37 +199,42 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、非表示行がなければ明細の確認を通る
+        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
         /// </summary>
         [Fact]
-        public async Task IndividualInvoiceIssue_ListsTheOneOffSummary()
+        public async Task IndividualInvoiceIssue_ListsTheOneOffSummaries_DisplayCheckCatchesHiddenRows()
         {
             var supplierId = await NewSupplier();
-            var invoice = await NewInvoice(supplierId, new DateTime(2032, 4, 5), 30000m);
-            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody);
+            var plain = await NewInvoice(supplierId, new DateTime(2032, 4, 5), 30000m, new t_project_slip_details { name_type = 0, product_name = "塗装", quantity = 1, price = 30000, amount = 30000, display_flag = 1 });
+            var hidden = await NewInvoice(supplierId, new DateTime(2032, 4, 6), 20000m, new t_project_slip_details { name_type = 0, product_name = "足場", quantity = 1, price = 20000, amount = 20000, display_flag = 0 });
+            var closing = new BillingClosingOneServices();
+            var plainId = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostBillingClosingOneAsync(new List<int> { plain.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody).id.Single();
+            var hiddenId = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostBillingClosingOneAsync(new List<int> { hidden.baseId }, new DateTime(2032, 4, 30), new List<int>())).ResponseBody).id.Single();
 
             var rows = Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId }, 0));
-            Assert.Equal(run.id, rows.Select(x => x.t_billing_summaries_id));
-            Assert.Equal(33000m, rows.Single().billing_amount);
+            Assert.Equal(new[] { plainId, hiddenId }.OrderBy(x => x), rows.Select(x => x.t_billing_summaries_id).OrderBy(x => x));
+            Assert.Equal(33000m, rows.Single(x => x.t_billing_summaries_id == plainId).billing_amount);
 
-            Assert.Equal(200, (await new BillingSummaryServices().GetDetailDisplayCheck(run.id)).StatusCode);
+            var services = new BillingSummaryServices();
+            Assert.Equal(200, (await services.GetDetailDisplayCheck(new List<int> { plainId })).StatusCode);
+            Assert.NotEqual(200, (await services.GetDetailDisplayCheck(new List<int> { plainId, hiddenId })).StatusCode);
         }
 
         /// <summary>
-        /// D_6_2：請求明細は締めた請求書と締めの期間の入金を持ち、今回請求額は前回請求額 − 入金 + 請求書（税込）。
+        /// D_6_2：請求明細は締めた請求書（案件No. 付き）と締めの期間の入金を持ち、今回請求額は前回請求額 − 入金 + 請求書（税込）。
         /// 取得（GetBillingSummariesByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
         /// </summary>
         [Fact]
         public async Task BillingDetail_HoldsTheClosedSlipsAndTheDepositsOfThePeriod()
         {
             var supplierId = await NewSupplier();
-            await NewInvoice(supplierId, new DateTime(2032, 5, 10), 10000m);
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 5, 10), 10000m);
             var depositId = NewId(await new DepositsServices().PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2032, 5, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 4000m }));
             var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingServices().PostBillingClosingAsync(new List<int> { supplierId }, new DateTime(2032, 5, 31))).ResponseBody);
 
             var url = ApiSetting.BaseAddress + "/api/v1/t_billing_summaries/" + run.id.Single();
             var detail = JsonConvert.DeserializeObject<BillingSummariesDetails>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody);
-            Assert.Single(detail.t_project_slip_invoice_headers);
+            Assert.Equal(new[] { invoice.code }, detail.t_project_slip_invoice_headers.Select(x => x.project_code));
             Assert.Equal(new int?[] { depositId }, detail.t_deposits.Select(x => x.id));
             Assert.Equal(4000m, detail.payment_amount);
             Assert.Equal(-4000m + 11000m, detail.billing_amount);
@@ -261,7 +267,7 @@ namespace PeldeRel.Tests
 
         /// <summary>
         /// E_4_1／E_4_2：個別入金の案件一覧に得意先の請求書が出て、その請求書への入金伝票を（強制完了で）登録すると読み戻せ、一覧では入金済額と入金伝票と完了が付く。
-        /// 読込（GetDepositDetailAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// 読込（GetDepositDetailAsync・GetDepositAllocationsAllAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL・条件を上限0で読む
         /// </summary>
         [Fact]
         public async Task IndividualDeposit_OnAnInvoice_ReadBack_ProjectListShowsItPaid()
@@ -283,10 +289,14 @@ namespace PeldeRel.Tests
             var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
             Assert.Equal(11000m, read.deposit_amount_1);
             Assert.Equal(supplierId, read.m_supplier_id);
+            var allocation = Read<t_project_slip_invoice_headersCondition>(await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposit_allocations", new Dictionary<string, string> { ["t_deposit_id"] = "eq:" + id }, 0)).Single();
+            Assert.Equal((invoice.invoiceId, invoice.baseId), (allocation.id, allocation.t_project_base_id.Value));
+            Assert.Equal(11000m, allocation.dsp_allocations_amount);
+            Assert.Equal(1, allocation.payment_complete_flag);
+
             listed = Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(condition, 0)).Single();
             Assert.Equal(11000m, listed.total_allocations_amount);
             Assert.Equal(id, listed.t_deposit_id);
-            Assert.Equal(1, listed.payment_complete_flag);
         }
 
         /// <summary>

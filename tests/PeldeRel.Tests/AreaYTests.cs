@@ -55,6 +55,23 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_1 自社情報のファイル（印影・ロゴ）：選んだファイルを取り込むと名称とファイル名つきで一覧に出て、削除すると消える
+        /// </summary>
+        [Fact]
+        public void OwnCompanyFileUpload_Listed_DeleteRemovesIt()
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "seal_test.png");
+            System.IO.File.WriteAllBytes(path, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            var service = new OwnCompanyFileManagementServices();
+            var id = NewId(service.PostOwnCompanyFileManagement(new m_own_company_file_management { name_value = "社印", Upload_file_path = path }).Result);
+
+            Assert.Contains(Read<m_own_company_file_management>(service.GetOwnCompanyFileManagementAsync(0).Result), x => x.id == id && x.name_value == "社印" && x.file_name == "seal_test.png");
+
+            Assert.True(service.DeleteOwnCompanyFileManagement(new List<int> { id }).Result.StatusCode < 400);
+            Assert.DoesNotContain(Read<m_own_company_file_management>(service.GetOwnCompanyFileManagementAsync(0).Result), x => x.id == id);
+        }
+
+        /// <summary>
         /// Y_1_2_2 自社担当者：登録した担当者が一覧の検索（Y_1_2_1）に出て、削除すると消える
         /// </summary>
         [Fact]
@@ -87,18 +104,22 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_2_1_2 取引先：登録した仕入先が一覧の検索（Y_2_1_1）に出て、削除すると消える
+        /// Y_2_1_2 取引先：担当者の表とともに登録した仕入先が一覧の検索（Y_2_1_1）に出て、担当者は画面の再表示で読む担当者一覧に出る。
+        /// 削除すると一覧から消える
         /// </summary>
         [Fact]
-        public void PartnerSave_ListedBySearch_DeleteRemovesIt()
+        public void PartnerSave_ListedBySearch_WithStaff_DeleteRemovesIt()
         {
             var service = new SupplierServices();
-            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900901", supplier_name = "試験資材株式会社", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = new List<m_supplier_staffs>() }).Result);
+            var staff = new List<m_supplier_staffs> { new m_supplier_staffs { staff_cd = "01", staff_name = "試験 次郎" } };
+            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900901", supplier_name = "試験資材株式会社", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = staff }).Result);
             var condition = new m_suppliersCondition { supplier_cd = "900901" };
 
             Assert.Equal(new int?[] { id }, Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result).Select(x => x.id).ToArray());
+            Assert.Equal(new[] { "試験 次郎" }, Read<m_supplier_staffs>(new SupplierStaffsServices().GetSupplierStaffsListAsync(new m_supplier_staffsCondition { m_supplier_id = id }, 0).Result).Select(x => x.staff_name).ToArray());
 
-            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+            var deleted = service.DeleteSuppliersAsync(id).Result;
+            Assert.True(deleted.StatusCode < 400, deleted.ErrorMessage);
             Assert.Empty(Read<m_suppliers>(service.GetSuppliersAllAsync(condition, 0).Result));
         }
 
@@ -117,6 +138,24 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_products>(service.GetProductsAsync(condition, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_4_1_2_1 価格マトリックス：商品とともに保存したマトリックスが商品の読み込みで返り、セルに分かれる。
+        /// 項目名のない行・列のセルは保存されない
+        /// </summary>
+        [Fact]
+        public void ProductWithPriceMatrix_ReadBackIntoCells_UnnamedCellsDropped()
+        {
+            var service = new ProductsServices();
+            var matrix = new m_product_price_matrixesCondition { col_item_name1 = "910", col_item_name3 = "1220", row_item_name1 = "1820", row1_1 = 1200, row1_2 = 1300, row1_3 = 1500 };
+            var id = NewId(service.PostProducts(new m_productsCondition { product_cd = "T90002", product_name = "試験化粧板", m_variety_id = 1, sale_flag = 1, purchase_flag = 1 }, matrix, true).Result);
+
+            var saved = Read<m_productsCondition>(service.GetProductsAsync(new m_productsCondition { product_cd = "T90002" }, 0).Result).Single().m_product_price_matrix;
+            saved.SplitPriceMatrxies();
+            Assert.Equal(new decimal?[] { 1200, null, 1500 }, new[] { saved.row1_1, saved.row1_2, saved.row1_3 });
+
+            Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
         }
 
         /// <summary>
