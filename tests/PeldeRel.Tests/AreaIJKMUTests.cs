@@ -15,7 +15,8 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 実績レポート（J）：仕入推移レポート（J_3_2）の検索条件の規則と、売掛締め（U_2_1）・解除（U_2_2）、買掛締め（U_3_1）・解除（U_3_2）
+    /// 原価比較（OUT_Q）・実績レポート（J）・電子保存とメール（M）・締め（U）の各画面が ViewModel から呼ぶサービスを、
+    /// 画面と同じ条件で Web API の代役に対して通す。仕入推移レポート（J_3_2）の検索条件の規則も確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaIJKMUTests
