@@ -313,6 +313,8 @@ public partial class Api
             {
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
+                if (code is "G3" or "M3") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
             }
             return row;
         });
@@ -321,6 +323,14 @@ public partial class Api
         foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte") })
             if (query.Remove(key, out var v) && !string.IsNullOrEmpty(Store.SplitOp(v).value))
                 query[dateKey + (bound == "gte" ? "_from" : "_to")] = bound + ":" + Store.SplitOp(v).value;
+        // A month (ym, target_ym, payment_ym as yyyyMM, yyyy/MM or yyyy-MM) bounds the rows' own date to that month.
+        foreach (var key in new[] { "ym", "target_ym", "payment_ym" })
+            if (query.Remove(key, out var ym) && DateTime.TryParseExact(new string(Store.SplitOp(ym).value.Where(char.IsDigit).ToArray()), "yyyyMM",
+                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var month))
+            {
+                query[dateKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
+                query[dateKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
+            }
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
         return Ok(ListAnswer(rows, query));

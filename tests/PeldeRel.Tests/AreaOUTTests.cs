@@ -170,5 +170,23 @@ namespace PeldeRel.Tests
             Assert.DoesNotContain("W1T-B", codes);
             Assert.Equal(codes.OrderByDescending(c => c, StringComparer.Ordinal).ToList(), codes);
         }
+
+        /// <summary>
+        /// OUT_G_3 入金チェックリスト：対象年月の入金が得意先名付きで出て、前月の入金は出ない（OUT_M_3 出金チェックリストも同じ組み立て）
+        /// </summary>
+        [Fact]
+        public async Task DepositCheckList_ListsTheMonthsDepositsWithTheCustomer()
+        {
+            var month = new DateTime(2021, 3, 1);
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG3" }, { "supplier_name", "入金チェックの得意先" }, { "customer_flag", "1" } });
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-01" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-03-31" } });
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-02" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-02-28" } });
+
+            var result = await new DepositsCheckListServices().GetDepositCheckListAllAsync(new DepositsCheckListCondition { target_ym = month }, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var row = Assert.Single(Newtonsoft.Json.JsonConvert.DeserializeObject<List<DepositsCheckListCondition>>(result.ResponseBody), r => r.m_supplier_name == "入金チェックの得意先");
+            Assert.Equal(new DateTime(2021, 3, 31), row.deposit_date);
+        }
     }
 }
