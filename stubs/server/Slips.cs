@@ -68,6 +68,12 @@ public partial class Api
         var closed = query.Remove(closedBox);
         var one = query.Remove("project_status", out var projectStatus) ? Store.Num(Store.SplitOp(projectStatus).value) : null;
         var locked = query.Remove("s_lock_flag");
+        // project_status_date: the range of the base's status_date; product_cd / product_name / standard:
+        // a slip row of the project holds them.
+        if (k == Project && query.Remove("project_status_date", out var statusDate)) query["status_date"] = statusDate;
+        var rowConditions = k != Project ? new Dictionary<string, string>() : new[] { "product_cd", "product_name", "standard" }
+            .Where(query.ContainsKey).ToDictionary(c => c, c => query[c]);
+        foreach (var c in rowConditions.Keys) query.Remove(c);
         var rows = Scoped(call, k.Bases).Where(b =>
         {
             var status = Store.Num(b["status"]);
@@ -75,6 +81,7 @@ public partial class Api
             if ((statuses.Count > 0 || closed) && !((status.HasValue && statuses.Contains(status.Value)) || (closed && Closed(call, k, id)))) return false;
             if (one.HasValue && status != one) return false;
             if (locked && Store.Text(b["lock_flag"]) != "1" && !Closed(call, k, id)) return false;
+            if (rowConditions.Count > 0 && !DetailsOf(call, k, id).Any(r => rowConditions.All(c => Store.Matches(r, c.Key, c.Value)))) return false;
             return true;
         });
         return Ok(ListAnswer(rows, query));
@@ -105,7 +112,7 @@ public partial class Api
                 var header = HeadersOf(call, k, id).FirstOrDefault(h => Store.Num(h["slip_type"]) == type && (kubun == null || Same(h["gross_profit_calc_kubun"], kubun)));
                 d[k.Prefix + name + "_header" + kubun] = header != null ? Store.Clone(header) : new JsonObject { [k.BaseKey] = b["id"]!.DeepClone(), ["slip_type"] = type };
                 d[k.Prefix + name + "_details" + kubun] = Array(DetailsOf(call, k, id).Where(r => Store.Num(r["slip_type"]) == type
-                    && (kubun == null ? header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
+                    && (kubun == null ? type == 10 || header == null || Same(r[k.Prefix + "headers_id"], Store.Text(header["id"])) : Same(r["gross_profit_calc_kubun"], kubun))));
             }
         }
         var letters = Scoped(call, k.Prefix + "letters").Where(r => Same(r[k.BaseKey], id)).ToList();
@@ -166,6 +173,17 @@ public partial class Api
                 if (kubun != null) rec["gross_profit_calc_kubun"] = kubun;
                 rec["row_no"] = ++row;
                 Save(call, k.Details, rec, null);
+            }
+
+        // project_slip_denpyo/cost: "parent" are the rows of the slip the costs belong to (kubun 1 estimate,
+        // 2 sale, 5 invoice); each stored row of the same row_number takes their cost key and figures.
+        if (type == 10 && body["parent"] is JsonArray parents && int.TryParse(kubun, out var pk) && (pk == 1 || pk == 2 || pk == 5))
+            foreach (var p in parents.OfType<JsonObject>())
+            {
+                var stored = DetailsOf(call, k, baseIdText).FirstOrDefault(r => Store.Num(r["slip_type"]) == pk && Same(r["row_number"], Store.Text(p["row_number"])));
+                if (stored == null) continue;
+                foreach (var (key, v) in p)
+                    if (key.StartsWith("cost_") || key.StartsWith("line_")) stored[key] = v?.DeepClone();
             }
 
         b[name + "_total_amount"] = header["total_amount"]?.DeepClone();
@@ -231,7 +249,8 @@ public partial class Api
         if (b == null) return NotFound();
         int.TryParse(B(call, "beforeStatus"), out var before);
         int.TryParse(B(call, "afterStatus"), out var after);
-        if (Store.Num(b["status"]) is decimal current && current != before)
+        // The client saves the base with its new status first, so the stored status may already be afterStatus.
+        if (Store.Num(b["status"]) is decimal current && current != before && current != after)
             return (409, Error("E0133", "ステータスが変更されているため、処理を取り消します。"));
         if (B(call, "isCostDeleteProcess") == "1")
             store.Table(k.Details).RemoveAll(r => Same(r[k.BaseKey], id) && k.CostSlips.Contains((int)Store.Dec(r["slip_type"])));
@@ -364,25 +383,41 @@ public partial class Api
 
     #region deposits
 
-    /// <summary>t_deposits/projects: a customer's invoice slips with what is left to allocate.</summary>
+    /// <summary>
+    /// t_deposits/projects: a customer's invoice slips with what is allocated to them
+    /// (total_allocations_amount) and the deposit they are tied to; t_deposit_allocations/suppliers
+    /// (t_deposit_id=eq:D, not a filter): each slip with deposit D's allocation to it, if any.
+    /// </summary>
     (int, JsonNode) DepositProjects(Call call)
     {
+        var query = new Dictionary<string, string>(call.Query);
+        var deposit = query.Remove("t_deposit_id", out var depositText) ? Store.SplitOp(depositText).value : null;
         var rows = new List<JsonObject>();
         foreach (var h in Scoped(call, Project.Headers).Where(h => Store.Num(h["slip_type"]) == 5 || Store.Num(h["slip_type"]) == 3))
         {
             var b = Find(call, Project.Bases, Store.Text(h[Project.BaseKey]));
             var r = Store.Clone(h);
             r["t_project_base_project_code"] = b?["project_code"]?.DeepClone();
+            r["t_project_base_project_name"] = b?["project_name"]?.DeepClone();
             r["project_code"] = b?["project_code"]?.DeepClone();
             r["project_name"] = b?["project_name"]?.DeepClone();
             r["sales_date"] ??= h["slip_date"]?.DeepClone();
-            var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(a => Store.Dec(a["allocations_amount"]));
-            r["allocated_amount"] = allocated;
+            r["t_project_base_sales_date"] = r["sales_date"]?.DeepClone();
+            var sup = Find(call, "m_suppliers", Store.Text(h["m_supplier_id"]));
+            r["supplier_code"] = sup?["supplier_cd"]?.DeepClone();
+            r["supplier_name"] = sup?["supplier_name"]?.DeepClone();
+            var allocations = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).ToList();
+            var allocated = allocations.Sum(a => Store.Dec(a["allocations_amount"]));
+            var mine = deposit == null ? allocations.LastOrDefault() : allocations.FirstOrDefault(a => Same(a["t_deposit_id"], deposit));
+            r["total_allocations_amount"] = allocated;
             r["allocation_remains"] = Store.Dec(h["total_amount_tax_included"]) - allocated;
+            r["t_deposit_id"] = mine?["t_deposit_id"]?.DeepClone();
+            r["t_deposit_allocation_id"] = mine?["id"]?.DeepClone();
+            r["allocations_amount"] = Store.Dec(mine?["allocations_amount"]);
             r["t_project_slip_invoice_header_id"] = h["id"]!.DeepClone();
             rows.Add(r);
         }
-        return Ok(ListAnswer(rows, call.Query));
+        return Ok(ListAnswer(rows, query));
     }
 
     /// <summary>t_deposits/projects|suppliers[/{id}]: a deposit with its allocations to invoice slips.</summary>
@@ -393,6 +428,8 @@ public partial class Api
         var allocations = rec["allocations"] ?? rec["t_deposit_allocations"];
         rec.Remove("allocations");
         rec.Remove("t_deposit_allocations");
+        // t_deposits/projects is an individual deposit (deposit_method 0), t_deposits/suppliers a bulk one (1).
+        rec["deposit_method"] ??= call.Seg[1] == "projects" ? 0 : 1;
         if (string.IsNullOrEmpty(id) && string.IsNullOrEmpty(Store.Text(rec["deposit_code"])))
             rec["deposit_code"] = Numbering(call, "3").Item2 is JsonObject n ? n["number"]!.DeepClone() : null;
         if (rec["total_amount"] == null)
@@ -407,7 +444,7 @@ public partial class Api
                 ["t_project_base_id"] = rec["t_project_base_id"]?.DeepClone(),
                 ["allocations_amount"] = rec["allocations_amount"]?.DeepClone(),
             };
-            if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = rec["payment_complete_flag"]?.DeepClone();
+            if (Find(call, Project.Headers, invoiceId) is JsonObject invoice) invoice["payment_complete_flag"] = Store.Num(rec["payment_complete_flag"]) ?? 0;
         }
         var saved = Save(call, "t_deposits", rec, id);
         var depositId = Store.Text(saved["id"]);
@@ -433,13 +470,15 @@ public partial class Api
     };
 
     /// <summary>t_deposit_allocations/suppliers (POST): allocation rows saved (upsert by id); a body
-    /// {t_deposit_id, data: [rows]} as E_3_2 sends it gives one row per entry of data, with its deposit id.</summary>
+    /// {t_deposit_id, data: [rows]} as E_3_2 sends it replaces that deposit's allocations with one row
+    /// per entry of data.</summary>
     JsonNode Allocate(Call call, JsonNode body)
     {
         var saved = new JsonArray();
         foreach (var o in Objects(body))
         {
             var rows = o["data"] is JsonArray data ? data.OfType<JsonObject>().Select(Store.Clone).ToList() : new List<JsonObject> { o };
+            if (o["data"] != null) store.Table("t_deposit_allocations").RemoveAll(a => Same(a["t_deposit_id"], Store.Text(o["t_deposit_id"])));
             foreach (var a in rows)
             {
                 if (o["data"] != null) a["t_deposit_id"] = o["t_deposit_id"]?.DeepClone();
