@@ -136,5 +136,22 @@ namespace PeldeRel.Tests
             Assert.DoesNotContain("Z61-NOBANK", accounts);
             Assert.True(accounts.IndexOf("1234567") < accounts.IndexOf("Z61-0005"));
         }
+
+        /// <summary>
+        /// Z_6_1 カスタム帳票：帳票種類の先頭3文字（見積書なら A_1）の雛形シートだけが出る（画面は件数上限なしで読むため0を渡す）
+        /// </summary>
+        [Fact]
+        public async Task CustomSheets_OfTheReportsDocumentTypeOnly()
+        {
+            var client = new ExcuteHttpClient();
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_custom_sheets", new Dictionary<string, string> { { "document_type", "A_1" }, { "sheet_id", "1" }, { "sheet_name", "Z61見積雛形" } });
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_custom_sheets", new Dictionary<string, string> { { "document_type", "B_1" }, { "sheet_id", "2" }, { "sheet_name", "Z61注文雛形" } });
+
+            var result = await new CustomSheetServices().GetCustomSheetsListAsync(ReportTypes.A_1ProjectSlipEstimateReport.ToString().Substring(0, 3), 0);
+
+            var sheets = JsonConvert.DeserializeObject<List<t_custom_sheets>>(result.ResponseBody).Select(x => x.sheet_name).ToList();
+            Assert.Contains("Z61見積雛形", sheets);
+            Assert.DoesNotContain("Z61注文雛形", sheets);
+        }
     }
 }
