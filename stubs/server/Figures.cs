@@ -325,8 +325,8 @@ public partial class Api
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
-        // The report's period (target_ym_from/to, target_ymd_from/to) bounds the rows' own date.
-        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte") })
+        // The report's period (target_ym_from/to, target_ymd_from/to, target_date_from/to) bounds the rows' own date.
+        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_date_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte"), ("target_date_to", "lte") })
             if (query.Remove(key, out var v) && !string.IsNullOrEmpty(Store.SplitOp(v).value))
                 query[dateKey + (bound == "gte" ? "_from" : "_to")] = bound + ":" + Store.SplitOp(v).value;
         // A month (ym, target_ym, payment_ym as yyyyMM, yyyy/MM or yyyy-MM) bounds the rows' own date to that month.

@@ -188,5 +188,22 @@ namespace PeldeRel.Tests
             var row = Assert.Single(Newtonsoft.Json.JsonConvert.DeserializeObject<List<DepositsCheckListCondition>>(result.ResponseBody), r => r.m_supplier_name == "入金チェックの得意先");
             Assert.Equal(new DateTime(2021, 3, 31), row.deposit_date);
         }
+
+        /// <summary>
+        /// OUT_I_3 発注チェックリスト：対象期間（年月）の発注日の発注書が出て、期間外は出ない
+        /// </summary>
+        [Fact]
+        public async Task PurchaseOrderCheckList_ListsTheOrdersOfThePeriod()
+        {
+            var baseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTI3-01" }, { "purchase_manage_code", "OUTI3-01" } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", baseId.ToString() }, { "order_date", "2022-05-20" } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", baseId.ToString() }, { "order_date", "2022-07-02" } });
+            var condition = new OUT_I_3WindowViewModel.hb { From = new DateTime(2022, 5, 1), To = new DateTime(2022, 5, 1) };
+
+            var result = await new I3Service().SearchAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            Assert.Equal(new DateTime(2022, 5, 20), Assert.Single(result.Results).OrderDate);
+        }
     }
 }
