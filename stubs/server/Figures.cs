@@ -287,6 +287,7 @@ public partial class Api
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
             "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
             "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
+            "J1" or "J3" => (Headers(Purchase, 14), "purchase_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),

@@ -91,7 +91,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// OUT_I_4 発注一覧表：購買一覧（F_3）でチェックした購買の発注書だけが出る
+        /// OUT_I_4 発注一覧表・OUT_J_3 仕入一覧表：購買一覧（F_3）でチェックした購買の発注書・仕入伝票だけが出る
         /// </summary>
         [Fact]
         public async Task PurchaseOrderList_FromCheckedPurchases_ListsOnlyTheirOrders()
@@ -109,6 +109,10 @@ namespace PeldeRel.Tests
             var row = Assert.Single(result.Results);
             Assert.Equal("OUTI4-01", row.PurchaseManageCode);
             Assert.Equal(DateTime.Today, row.OrderDate);
+
+            // OUT_J_3 仕入一覧表も同じチェックで、その購買の仕入伝票だけが出る
+            var purchases = await new J3Service().SearchAsync(new OUT_J_3WindowViewModel.Conditionクラス { FilteredList = condition.FilteredList });
+            Assert.Equal("OUTI4-01", Assert.Single(purchases.Results).PurchaseManageCode);
         }
 
         /// <summary>
