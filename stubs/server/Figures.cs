@@ -291,7 +291,16 @@ public partial class Api
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" or "G4" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            "E1" or "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            // The allocation table: each allocation with its deposit's and project's fields.
+            "G4" => (Scoped(call, "t_deposit_allocations").Select(a =>
+            {
+                var row = Store.Clone(a);
+                foreach (var (table, key) in new[] { ("t_deposits", "t_deposit_id"), (Project.Bases, "t_project_base_id") })
+                    if (Find(call, table, Store.Text(a[key])) is JsonObject o)
+                        foreach (var (k, v) in o) if (!row.ContainsKey(k)) row[k] = v?.DeepClone();
+                return row;
+            }), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),

@@ -209,5 +209,29 @@ namespace PeldeRel.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
             Assert.Equal(new DateTime(2022, 5, 20), Assert.Single(result.Results).OrderDate);
         }
+
+        /// <summary>
+        /// OUT_G_4 入金割振表：対象年月と得意先で、その月の入金の割振が案件ごとに割振額付きで出る
+        /// </summary>
+        [Fact]
+        public async Task DepositAllocationTable_ListsTheMonthsAllocationsOfTheCustomer()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG4" }, { "supplier_name", "割振表の得意先" }, { "customer_flag", "1" } });
+            var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTG4-P" }, { "project_name", "割振表の案件" } });
+            var inMonth = await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG4-01" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2023-08-10" } });
+            var lastMonth = await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG4-02" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2023-07-10" } });
+            await Post("t_deposit_allocations", new Dictionary<string, string> { { "t_deposit_id", inMonth.ToString() }, { "t_project_base_id", projectId.ToString() }, { "allocations_amount", "3000" } });
+            await Post("t_deposit_allocations", new Dictionary<string, string> { { "t_deposit_id", lastMonth.ToString() }, { "t_project_base_id", projectId.ToString() }, { "allocations_amount", "500" } });
+            var condition = new OUT_G_4ViewModel.gr { TargetYm = new DateTime(2023, 8, 1), SupplierId = supplierId };
+
+            var result = await new DepositsServices().SearchDepositsG4Async(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal("OUTG4-01", row.DepositCode);
+            Assert.Equal("OUTG4-P", row.ProjectCode);
+            Assert.Equal("割振表の得意先", row.SupplierName);
+            Assert.Equal(3000L, row.AllocationsAmount);
+        }
     }
 }
