@@ -319,6 +319,7 @@ public partial class Api
     {
         if (code is "R3" or "T2") return Transition(call, code);
         if (code == "R10") return SalesReport(call);
+        if (code == "O2") return PropertyStatus(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -384,6 +385,36 @@ public partial class Api
         previous[sumKey] = before;
         current["compare_rate"] = before == 0 ? null : $"{Math.Round(now / before * 100m, 1)}%";
         return Ok(new JsonArray(header, current, previous));
+    }
+
+    /// <summary>
+    /// reports/O2: per property, its projects' count and the estimate, order and sales amounts of their
+    /// slips, the purchase order and purchase amounts of its purchases; slips of target_ym (by slip_date) when given.
+    /// </summary>
+    (int, JsonNode) PropertyStatus(Call call)
+    {
+        var month = Store.Date(Store.SplitOp(Q(call, "target_ym") ?? "").value);
+        bool InMonth(JsonObject h) => month == null || (Store.Date(Store.Text(h["slip_date"])) is DateTime d && d.Year == month.Value.Year && d.Month == month.Value.Month);
+        decimal Amount(SlipKind k, int type, string property) => Scoped(call, k.Bases).Where(b => Same(b["m_property_id"], property))
+            .SelectMany(b => HeadersOf(call, k, Store.Text(b["id"]))).Where(h => Store.Num(h["slip_type"]) == type && InMonth(h)).Sum(h => Store.Dec(h["total_amount"]));
+        var rows = Scoped(call, "m_properties").Select(p =>
+        {
+            var id = Store.Text(p["id"]);
+            return new JsonObject
+            {
+                ["property_id"] = p["id"]?.DeepClone(),
+                ["prm_property_id"] = p["id"]?.DeepClone(),
+                ["property_code"] = p["property_code"]?.DeepClone(),
+                ["property_name"] = p["property_name"]?.DeepClone(),
+                ["project_count"] = Scoped(call, Project.Bases).Count(b => Same(b["m_property_id"], id)),
+                ["estimate_amount"] = Amount(Project, 1, id),
+                ["order_amount"] = Amount(Project, 6, id),
+                ["sale_amount"] = Amount(Project, 5, id),
+                ["purchase_order_amount"] = Amount(Purchase, 13, id),
+                ["purchase_amount"] = Amount(Purchase, 14, id),
+            };
+        });
+        return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "target_ym").ToDictionary(q => q.Key, q => q.Value)));
     }
 
     /// <summary>
