@@ -244,6 +244,7 @@ public partial class Api
             }
             row["sales_date"] ??= h["slip_date"]?.DeepClone();
             row["purchase_date"] ??= h["slip_date"]?.DeepClone();
+            PurchaseRow(k, row, h);
             rows.Add(row);
         }
         return Ok(ListAnswer(rows, call.Query));
@@ -267,7 +268,16 @@ public partial class Api
         var sup = Find(call, "m_suppliers", supplierId);
         if (k == Billing)
         {
-            d["t_project_slip_invoice_headers"] = Array(slips);
+            // Each slip with its project's code and name and its date as the sales date, as D_6_2 lists them.
+            d["t_project_slip_invoice_headers"] = new JsonArray(slips.Select(h =>
+            {
+                var o = Store.Clone(h);
+                var b = bases.FirstOrDefault(x => Same(h[k.Slips.BaseKey], Store.Text(x["id"])));
+                o["project_code"] = b?["project_code"]?.DeepClone();
+                o["project_name"] = b?["project_name"]?.DeepClone();
+                o["sales_date"] ??= h["slip_date"]?.DeepClone();
+                return (JsonNode)o;
+            }).ToArray());
             d["t_deposits"] = Array(money);
             d["t_project_bases"] = Array(bases);
             d["m_supplier_code"] = sup?["supplier_cd"]?.DeepClone();
@@ -310,11 +320,28 @@ public partial class Api
             row[k.CurrentKey] = SlipTotal(h);
             row[k == Billing ? "sales_date" : "purchase_date"] = h["slip_date"]?.DeepClone();
             row["existence_flag"] = 1;
+            PurchaseRow(k, row, h);
             // A billing row is a project's invoice slip (D_2_4 sends those as t_project_base_id / project_summary_id).
             if (k == Billing) row["project_flag"] = 1;
             rows.Add(row);
         }
         return rows;
+    }
+
+    /// <summary>A payment one-off row is a purchase (purchase_flag 1), keyed by its base as closing_one / closing_cancel_one take it (t_purchase_base_id).</summary>
+    static void PurchaseRow(ClosingKind k, JsonObject row, JsonObject h)
+    {
+        if (k != Payment) return;
+        row["id"] = h[k.Slips.BaseKey]?.DeepClone();
+        row["purchase_flag"] = 1;
+    }
+
+    /// <summary>t_payment_summaries (GET list): not_print=eq:0 keeps the summaries not issued yet.</summary>
+    (int, JsonNode) SummaryList(Call call, ClosingKind k)
+    {
+        var rows = Scoped(call, k.Summaries);
+        if (call.Query.ContainsKey("not_print")) rows = rows.Where(r => Store.Text(r[k.IssueFlagKey]) != "1");
+        return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "not_print").ToDictionary(q => q.Key, q => q.Value)));
     }
 
     /// <summary>billing_issue_flag: the given summaries are marked issued.</summary>
