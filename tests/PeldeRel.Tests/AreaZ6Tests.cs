@@ -15,8 +15,8 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 固定帳票（Z_6_1／Z_6_2）：印刷・出力のあとに帳票データ取得と印刷時刻更新がViewModelから呼ぶサービスを、
-    /// Web APIの代役に対して通す。
+    /// 固定帳票（Z_6_1／Z_6_2）と伝票ダイアログ（Z_7_x）：帳票データ・印刷時刻・振込先・カスタム帳票、雛形の保存と選択で
+    /// ViewModelから呼ぶサービスをWeb APIの代役に対して通し、寸法計算の規則を確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaZ6Tests
