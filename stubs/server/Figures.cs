@@ -287,10 +287,20 @@ public partial class Api
             "C1" or "C2" => (Headers(Project, 2), "slip_date"),
             "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R5" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
             "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
+            "J1" or "J3" => (Headers(Purchase, 14), "purchase_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" or "G4" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            "E1" or "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            // The allocation table: each allocation with its deposit's and project's fields.
+            "G4" => (Scoped(call, "t_deposit_allocations").Select(a =>
+            {
+                var row = Store.Clone(a);
+                foreach (var (table, key) in new[] { ("t_deposits", "t_deposit_id"), (Project.Bases, "t_project_base_id") })
+                    if (Find(call, table, Store.Text(a[key])) is JsonObject o)
+                        foreach (var (k, v) in o) if (!row.ContainsKey(k)) row[k] = v?.DeepClone();
+                return row;
+            }), "deposit_date"),
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
@@ -311,6 +321,7 @@ public partial class Api
         if (code == "R10") return SalesReport(call);
         if (code == "T3") return PurchaseByStatus(call);
         if (code == "R5") return SalesCross(call);
+        if (code == "O2") return PropertyStatus(call);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -319,16 +330,26 @@ public partial class Api
             {
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
+                if (code is "G3" or "M3") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
                 // The report screens name the customer or supplier as supplier_id.
                 row["supplier_id"] ??= sup["id"]?.DeepClone();
             }
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
-        // The report's period (target_ym_from/to, target_ymd_from/to) bounds the rows' own date.
-        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte") })
+        // The report's period (target_ym_from/to, target_ymd_from/to, target_date_from/to) bounds the rows' own date.
+        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_date_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte"), ("target_date_to", "lte") })
             if (query.Remove(key, out var v) && !string.IsNullOrEmpty(Store.SplitOp(v).value))
                 query[dateKey + (bound == "gte" ? "_from" : "_to")] = bound + ":" + Store.SplitOp(v).value;
+        // A month (ym, target_ym, payment_ym as yyyyMM, yyyy/MM or yyyy-MM) bounds the rows' own date to that month.
+        foreach (var key in new[] { "ym", "target_ym", "payment_ym" })
+            if (query.Remove(key, out var ym) && DateTime.TryParseExact(new string(Store.SplitOp(ym).value.Where(char.IsDigit).ToArray()), "yyyyMM",
+                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var month))
+            {
+                query[dateKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
+                query[dateKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
+            }
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
         return Ok(ListAnswer(rows, query));
@@ -366,6 +387,36 @@ public partial class Api
         previous[sumKey] = before;
         current["compare_rate"] = before == 0 ? null : $"{Math.Round(now / before * 100m, 1)}%";
         return Ok(new JsonArray(header, current, previous));
+    }
+
+    /// <summary>
+    /// reports/O2: per property, its projects' count and the estimate, order and sales amounts of their
+    /// slips, the purchase order and purchase amounts of its purchases; slips of target_ym (by slip_date) when given.
+    /// </summary>
+    (int, JsonNode) PropertyStatus(Call call)
+    {
+        var month = Store.Date(Store.SplitOp(Q(call, "target_ym") ?? "").value);
+        bool InMonth(JsonObject h) => month == null || (Store.Date(Store.Text(h["slip_date"])) is DateTime d && d.Year == month.Value.Year && d.Month == month.Value.Month);
+        decimal Amount(SlipKind k, int type, string property) => Scoped(call, k.Bases).Where(b => Same(b["m_property_id"], property))
+            .SelectMany(b => HeadersOf(call, k, Store.Text(b["id"]))).Where(h => Store.Num(h["slip_type"]) == type && InMonth(h)).Sum(h => Store.Dec(h["total_amount"]));
+        var rows = Scoped(call, "m_properties").Select(p =>
+        {
+            var id = Store.Text(p["id"]);
+            return new JsonObject
+            {
+                ["property_id"] = p["id"]?.DeepClone(),
+                ["prm_property_id"] = p["id"]?.DeepClone(),
+                ["property_code"] = p["property_code"]?.DeepClone(),
+                ["property_name"] = p["property_name"]?.DeepClone(),
+                ["project_count"] = Scoped(call, Project.Bases).Count(b => Same(b["m_property_id"], id)),
+                ["estimate_amount"] = Amount(Project, 1, id),
+                ["order_amount"] = Amount(Project, 6, id),
+                ["sale_amount"] = Amount(Project, 5, id),
+                ["purchase_order_amount"] = Amount(Purchase, 13, id),
+                ["purchase_amount"] = Amount(Purchase, 14, id),
+            };
+        });
+        return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "target_ym").ToDictionary(q => q.Key, q => q.Value)));
     }
 
     /// <summary>

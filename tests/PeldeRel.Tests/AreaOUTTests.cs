@@ -91,7 +91,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// OUT_I_4 発注一覧表：購買一覧（F_3）でチェックした購買の発注書だけが出る
+        /// OUT_I_4 発注一覧表・OUT_J_3 仕入一覧表：購買一覧（F_3）でチェックした購買の発注書・仕入伝票だけが出る
         /// </summary>
         [Fact]
         public async Task PurchaseOrderList_FromCheckedPurchases_ListsOnlyTheirOrders()
@@ -109,6 +109,10 @@ namespace PeldeRel.Tests
             var row = Assert.Single(result.Results);
             Assert.Equal("OUTI4-01", row.PurchaseManageCode);
             Assert.Equal(DateTime.Today, row.OrderDate);
+
+            // OUT_J_3 仕入一覧表も同じチェックで、その購買の仕入伝票だけが出る
+            var purchases = await new J3Service().SearchAsync(new OUT_J_3WindowViewModel.Conditionクラス { FilteredList = condition.FilteredList });
+            Assert.Equal("OUTI4-01", Assert.Single(purchases.Results).PurchaseManageCode);
         }
 
         /// <summary>
@@ -169,6 +173,89 @@ namespace PeldeRel.Tests
             Assert.Contains("W1T-A", codes);
             Assert.DoesNotContain("W1T-B", codes);
             Assert.Equal(codes.OrderByDescending(c => c, StringComparer.Ordinal).ToList(), codes);
+        }
+
+        /// <summary>
+        /// OUT_G_3 入金チェックリスト：対象年月の入金が得意先名付きで出て、前月の入金は出ない（OUT_M_3 出金チェックリストも同じ組み立て）
+        /// </summary>
+        [Fact]
+        public async Task DepositCheckList_ListsTheMonthsDepositsWithTheCustomer()
+        {
+            var month = new DateTime(2021, 3, 1);
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG3" }, { "supplier_name", "入金チェックの得意先" }, { "customer_flag", "1" } });
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-01" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-03-31" } });
+            await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-02" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-02-28" } });
+
+            var result = await new DepositsCheckListServices().GetDepositCheckListAllAsync(new DepositsCheckListCondition { target_ym = month }, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var row = Assert.Single(Newtonsoft.Json.JsonConvert.DeserializeObject<List<DepositsCheckListCondition>>(result.ResponseBody), r => r.m_supplier_name == "入金チェックの得意先");
+            Assert.Equal(new DateTime(2021, 3, 31), row.deposit_date);
+        }
+
+        /// <summary>
+        /// OUT_I_3 発注チェックリスト：対象期間（年月）の発注日の発注書が出て、期間外は出ない
+        /// </summary>
+        [Fact]
+        public async Task PurchaseOrderCheckList_ListsTheOrdersOfThePeriod()
+        {
+            var baseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTI3-01" }, { "purchase_manage_code", "OUTI3-01" } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", baseId.ToString() }, { "order_date", "2022-05-20" } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", baseId.ToString() }, { "order_date", "2022-07-02" } });
+            var condition = new OUT_I_3WindowViewModel.hb { From = new DateTime(2022, 5, 1), To = new DateTime(2022, 5, 1) };
+
+            var result = await new I3Service().SearchAsync(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            Assert.Equal(new DateTime(2022, 5, 20), Assert.Single(result.Results).OrderDate);
+        }
+
+        /// <summary>
+        /// OUT_G_4 入金割振表：対象年月と得意先で、その月の入金の割振が案件ごとに割振額付きで出る
+        /// </summary>
+        [Fact]
+        public async Task DepositAllocationTable_ListsTheMonthsAllocationsOfTheCustomer()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG4" }, { "supplier_name", "割振表の得意先" }, { "customer_flag", "1" } });
+            var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTG4-P" }, { "project_name", "割振表の案件" } });
+            var inMonth = await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG4-01" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2023-08-10" } });
+            var lastMonth = await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG4-02" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2023-07-10" } });
+            await Post("t_deposit_allocations", new Dictionary<string, string> { { "t_deposit_id", inMonth.ToString() }, { "t_project_base_id", projectId.ToString() }, { "allocations_amount", "3000" } });
+            await Post("t_deposit_allocations", new Dictionary<string, string> { { "t_deposit_id", lastMonth.ToString() }, { "t_project_base_id", projectId.ToString() }, { "allocations_amount", "500" } });
+            var condition = new OUT_G_4ViewModel.gr { TargetYm = new DateTime(2023, 8, 1), SupplierId = supplierId };
+
+            var result = await new DepositsServices().SearchDepositsG4Async(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal("OUTG4-01", row.DepositCode);
+            Assert.Equal("OUTG4-P", row.ProjectCode);
+            Assert.Equal("割振表の得意先", row.SupplierName);
+            Assert.Equal(3000L, row.AllocationsAmount);
+        }
+
+        /// <summary>
+        /// OUT_O_2 物件状況一覧表：物件一覧（Y_3_1_1）でチェックした物件の案件数と、対象年月の見積・売上・発注金額が出る
+        /// </summary>
+        [Fact]
+        public async Task PropertyStatus_OfCheckedProperty_SumsTheMonthsSlips()
+        {
+            var propertyId = await Post("m_properties", new Dictionary<string, string> { { "property_code", "OUTO2" }, { "property_name", "状況一覧の物件" } });
+            await Post("m_properties", new Dictionary<string, string> { { "property_code", "OUTO2-X" } });
+            var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTO2-P1" }, { "m_property_id", propertyId.ToString() } });
+            await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTO2-P2" }, { "m_property_id", propertyId.ToString() } });
+            var purchaseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTO2-B1" }, { "m_property_id", propertyId.ToString() } });
+            foreach (var (type, date, amount) in new[] { ("1", "2024-09-02", "1000"), ("5", "2024-09-30", "800"), ("5", "2024-10-01", "999") })
+                await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", type }, { "t_project_base_id", projectId.ToString() }, { "slip_date", date }, { "total_amount", amount } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", purchaseId.ToString() }, { "slip_date", "2024-09-15" }, { "total_amount", "300" } });
+            var condition = new OUT_O_2ViewModel.ho { TargetYm = new DateTime(2024, 9, 1), FilteredItems = new List<(int? Id, string Name)> { (propertyId, "OUTO2") } };
+
+            var result = await new PropertyServices().SearchPropertyO2Async(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal("状況一覧の物件", row.PropertyName);
+            Assert.Equal(new long?[] { 2, 1000, 800, 300, 0 }, new[] { row.ProjectCount, row.EstimateAmount, row.SaleAmount, row.PurchaseOrderAmount, row.PurchaseAmount });
         }
     }
 }

@@ -15,8 +15,8 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 固定帳票（Z_6_1／Z_6_2）：印刷・出力のあとに帳票データ取得と印刷時刻更新がViewModelから呼ぶサービスを、
-    /// Web APIの代役に対して通す。
+    /// 固定帳票（Z_6_1／Z_6_2）と伝票ダイアログ（Z_7_x）：帳票データ・印刷時刻・振込先・カスタム帳票、雛形の保存と選択で
+    /// ViewModelから呼ぶサービスをWeb APIの代役に対して通し、寸法計算の規則を確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaZ6Tests
@@ -135,6 +135,23 @@ namespace PeldeRel.Tests
             Assert.Contains("Z61-0005", accounts);
             Assert.DoesNotContain("Z61-NOBANK", accounts);
             Assert.True(accounts.IndexOf("1234567") < accounts.IndexOf("Z61-0005"));
+        }
+
+        /// <summary>
+        /// Z_6_1 カスタム帳票：帳票種類の先頭3文字（見積書なら A_1）の雛形シートだけが出る（画面は件数上限なしで読むため0を渡す）
+        /// </summary>
+        [Fact]
+        public async Task CustomSheets_OfTheReportsDocumentTypeOnly()
+        {
+            var client = new ExcuteHttpClient();
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_custom_sheets", new Dictionary<string, string> { { "document_type", "A_1" }, { "sheet_id", "1" }, { "sheet_name", "Z61見積雛形" } });
+            await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_custom_sheets", new Dictionary<string, string> { { "document_type", "B_1" }, { "sheet_id", "2" }, { "sheet_name", "Z61注文雛形" } });
+
+            var result = await new CustomSheetServices().GetCustomSheetsListAsync(ReportTypes.A_1ProjectSlipEstimateReport.ToString().Substring(0, 3), 0);
+
+            var sheets = JsonConvert.DeserializeObject<List<t_custom_sheets>>(result.ResponseBody).Select(x => x.sheet_name).ToList();
+            Assert.Contains("Z61見積雛形", sheets);
+            Assert.DoesNotContain("Z61注文雛形", sheets);
         }
     }
 }
