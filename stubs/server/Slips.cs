@@ -239,8 +239,8 @@ public partial class Api
 
     /// <summary>
     /// internal_copy: the base moves from beforeStatus to afterStatus; with isDetailsAddProcess the
-    /// rows of the old status's slip are copied into the new status's slip, with isCostDeleteProcess
-    /// the cost rows are dropped.
+    /// rows of the old status's slip are copied into the new status's slip, with isCostsAddProcess its
+    /// costs, with isCostDeleteProcess the cost rows are dropped.
     /// </summary>
     (int, JsonNode) InternalCopy(Call call, SlipKind k)
     {
@@ -273,6 +273,18 @@ public partial class Api
                 }
             }
         }
+        // isCostsAddProcess: the cost slips and cost rows of the old status's gross profit calculation
+        // (kubun = its slip type: 1 estimate, 2 sale, 5 invoice) are copied to the new one's.
+        if (B(call, "isCostsAddProcess") == "1" && B(call, "isCostDeleteProcess") != "1" && k.StatusSlip.TryGetValue(before, out var fromKubun)
+            && k.StatusSlip.TryGetValue(after, out var toKubun) && fromKubun != toKubun)
+            foreach (var table in new[] { k.Headers, k.Details })
+                foreach (var r in Scoped(call, table).Where(r => Same(r[k.BaseKey], id) && k.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && Same(r["gross_profit_calc_kubun"], fromKubun.ToString())).ToList())
+                {
+                    var copy = Store.Clone(r);
+                    copy.Remove("id");
+                    copy["gross_profit_calc_kubun"] = toKubun;
+                    Save(call, table, copy, null);
+                }
         b["status"] = after;
         b["status_date"] = Day(DateTime.Today);
         b["updated_user"] = call.UserId;

@@ -208,7 +208,7 @@ namespace PeldeRel.Tests
 
         /// <summary>
         /// C_2（ステータス変更）→C_2_2：見積から受注へ進めると、画面と同じく基本情報を受注で保存してから内部コピーし、
-        /// 見積の明細が受注請書に写る。別の利用者がステータスを変えていれば（前も後も違う）内部コピーは拒まれる
+        /// 見積の明細が受注請書に、見積の原価明細が受注の区分（2）に写る。別の利用者がステータスを変えていれば（前も後も違う）内部コピーは拒まれる
         /// </summary>
         [Fact]
         public async Task StatusChange_ToOrderReceived_CopiesEstimateRowsToSale()
@@ -222,15 +222,18 @@ namespace PeldeRel.Tests
             SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
             model.slip_type = (int)SlipEnum.Type.estimate;
             await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            var cost = new t_project_slip_details { tab_id = 1, product_name = "防水シート", amount = 4000, cost_input_key = "K22", cost_input_row_number = 1, gross_profit_calc_kubun = 1 };
+            await new ProjectDetailServices().PostCostInputDetailsAsync(id, new List<t_project_slip_details> { cost }, new List<t_project_slip_details>(), 1);
 
             project.id = id;
             project.status = 3;
             project.order_date = new DateTime(2026, 4, 1);
             Assert.Equal(200, (await baseServices.PostProjectBaseAsync(project)).StatusCode);
-            Assert.Equal(200, (await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 3, 1, 0)).StatusCode);
+            Assert.Equal(200, (await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 3, 1, 1)).StatusCode);
 
             var read = JObject.Parse((await baseServices.GetProjectBaseOfDetailByIdAsync(id)).ResponseBody);
             Assert.Equal(new[] { "防水工事" }, read["t_project_slip_sale_details"].Select(x => (string)x["product_name"]));
+            Assert.Equal(new[] { 1, 2 }, read["t_project_slip_cost_details"].Select(x => (int)x["gross_profit_calc_kubun"]).OrderBy(x => x));
             Assert.True((await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 2, 1, 0)).StatusCode >= 400);
         }
 
