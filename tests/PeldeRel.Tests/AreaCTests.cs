@@ -114,6 +114,27 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_2_5：請求書の保存で見出しに得意先の締日からの請求締対象日が付き（締日30日の2月は月末）、
+        /// 締め後に変更できる期限（3か月後）は月末なら3か月後の月末になる
+        /// </summary>
+        [Fact]
+        public async Task InvoiceSlip_Save_ClosingTargetDateAndChangeDeadline()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T51", project_name = "請求案件", status = 5, m_supplier_id = 1 });
+            var detail = new ProjectDetails { id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id };
+            detail.t_project_slip_invoice_header = new t_project_slip_headers { slip_date = new DateTime(2026, 2, 16), total_amount = 5000 };
+            detail.t_project_slip_invoice_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "補修", amount = 5000 } };
+            var model = new ProjectSlipRegistModel { billing_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.invoice, detail, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.invoice;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+            var header = JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"].ToObject<t_project_slip_headers>();
+            Assert.Equal(new DateTime(2026, 2, 28), header.billing_closing_target_date);
+            Assert.Equal(new DateTime(2026, 5, 31), header.billing_closing_target_date_addMonths3);
+        }
+
+        /// <summary>
         /// C_2_7_1～3：原価表は画面と同じく粗利計算区分（見積=1）の見出し・明細から組まれ、原価だけの行は送られず、
         /// 取引先コードのない仕入先は外される。区分ごとに保存され、請求（5）の原価表を保存しても見積の原価表は残る
         /// </summary>
