@@ -344,11 +344,12 @@ public partial class Api
         return Ok(done);
     }
 
-    /// <summary>t_project_slip_cost_details: the cost rows of a project (t_project_id).</summary>
+    /// <summary>t_project_slip_cost_details: the cost rows of the projects in t_project_id.</summary>
     (int, JsonNode) CostDetails(Call call)
     {
-        var id = Q(call, "t_project_id") ?? Q(call, "t_project_base_id");
-        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (id == null || Same(r[Project.BaseKey], id)));
+        // t_project_id: one project (eq:) or several (in:a,b).
+        var ids = (Q(call, "t_project_id") ?? Q(call, "t_project_base_id"))?.Split(',').Select(i => i.Trim()).ToList();
+        var rows = Scoped(call, Project.Details).Where(r => Project.CostSlips.Contains((int)Store.Dec(r["slip_type"])) && (ids == null || ids.Any(i => Same(r[Project.BaseKey], i))));
         var query = call.Query.Where(q => q.Key != "t_project_id").ToDictionary(q => q.Key, q => q.Value);
         return Ok(ListAnswer(rows, query));
     }
