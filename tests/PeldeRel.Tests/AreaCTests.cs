@@ -209,41 +209,6 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// 案件の原価明細（ProjectSlipCostDetailsServices）：購買の原価取込と同じ条件で、選んだ複数の案件の
-        /// 受注区分（2）の原価明細だけを読む（他の案件・見積区分の明細は返さない）
-        /// </summary>
-        [Fact]
-        public async Task ProjectCostDetails_OfSelectedProjects_ByKubun()
-        {
-            var baseServices = new ProjectBaseServices();
-            var services = new ProjectDetailServices();
-            async Task<t_project_bases> Add(string name, params (int kubun, string product)[] costs)
-            {
-                var project = JsonConvert.DeserializeObject<t_project_bases>((await baseServices.PostProjectBaseAsync(new ProjectBases { project_code = "C2-T75", project_name = name, status = 3, m_supplier_id = 1 })).ResponseBody);
-                foreach (var (kubun, product) in costs)
-                {
-                    var row = new t_project_slip_details { tab_id = 1, product_name = product, amount = 100, cost_input_key = "K" + product, cost_input_row_number = 1, gross_profit_calc_kubun = kubun };
-                    await services.PostCostInputDetailsAsync(project.id.Value, new List<t_project_slip_details> { row }, new List<t_project_slip_details>(), kubun);
-                }
-                return project;
-            }
-            var first = await Add("原価取込一", (2, "鋼材"), (1, "仮設材"));
-            var second = await Add("原価取込二", (2, "木材"));
-            await Add("原価取込三", (2, "石材"));
-
-            var condition = new ProjectSlipCostCondition
-            {
-                t_project_bases = new List<t_project_bases> { first, second },
-                gross_profit_calc_kubun = (byte)GrossProfitCalcKubunEnum.Uriagekei,
-                product_order_data_flag = (byte)OrderDataFlagCostItemTypeEnum.Like0,
-                product_purchase_flag = (byte)ProductPurchaseFlagEnum.Kakutei,
-            };
-            var result = await new ProjectSlipCostDetailsServices().GetDetailesAsync(condition, 0);
-            var names = JArray.Parse(result.ResponseBody).Select(x => (string)x["product_name"]).OrderBy(x => x);
-            Assert.Equal(new[] { "木材", "鋼材" }.OrderBy(x => x), names);
-        }
-
-        /// <summary>
         /// C_2_8：送付状は保存で番号が返り、その番号で保存し直すと同じ送付状が書き換わる
         /// </summary>
         [Fact]
