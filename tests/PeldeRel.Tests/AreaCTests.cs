@@ -224,7 +224,8 @@ namespace PeldeRel.Tests
             Assert.Equal(letter.id, JsonConvert.DeserializeObject<int>((await services.PostSlipLettersAsync(letter)).ResponseBody));
 
             var read = JObject.Parse((await new ProjectBaseServices().GetProjectBaseOfDetailByIdAsync(projectId)).ResponseBody);
-            Assert.Equal(new[] { "請求書を送付します" }, read["t_project_slip_letters"].Select(x => (string)x["summary"]));
+            Assert.Single(read["t_project_slip_letters"]);
+            Assert.Equal("請求書を送付します", (string)read["t_project_slip_letter"]["summary"]);
         }
 
         /// <summary>
