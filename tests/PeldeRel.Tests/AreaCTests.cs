@@ -114,6 +114,27 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_2_5：請求書の保存で見出しに得意先の締日からの請求締対象日が付き（締日30日の2月は月末）、
+        /// 締め後に変更できる期限（3か月後）は月末なら3か月後の月末になる
+        /// </summary>
+        [Fact]
+        public async Task InvoiceSlip_Save_ClosingTargetDateAndChangeDeadline()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "C2-T51", project_name = "請求案件", status = 5, m_supplier_id = 1 });
+            var detail = new ProjectDetails { id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id };
+            detail.t_project_slip_invoice_header = new t_project_slip_headers { slip_date = new DateTime(2026, 2, 16), total_amount = 5000 };
+            detail.t_project_slip_invoice_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "補修", amount = 5000 } };
+            var model = new ProjectSlipRegistModel { billing_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.invoice, detail, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.invoice;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+            var header = JObject.Parse(result.ResponseBody)["t_project_slip_invoice_header"].ToObject<t_project_slip_headers>();
+            Assert.Equal(new DateTime(2026, 2, 28), header.billing_closing_target_date);
+            Assert.Equal(new DateTime(2026, 5, 31), header.billing_closing_target_date_addMonths3);
+        }
+
+        /// <summary>
         /// C_2_7_1～3：原価表は画面と同じく粗利計算区分（見積=1）の見出し・明細から組まれ、原価だけの行は送られず、
         /// 取引先コードのない仕入先は外される。区分ごとに保存され、請求（5）の原価表を保存しても見積の原価表は残る
         /// </summary>
@@ -203,12 +224,13 @@ namespace PeldeRel.Tests
             Assert.Equal(letter.id, JsonConvert.DeserializeObject<int>((await services.PostSlipLettersAsync(letter)).ResponseBody));
 
             var read = JObject.Parse((await new ProjectBaseServices().GetProjectBaseOfDetailByIdAsync(projectId)).ResponseBody);
-            Assert.Equal(new[] { "請求書を送付します" }, read["t_project_slip_letters"].Select(x => (string)x["summary"]));
+            Assert.Single(read["t_project_slip_letters"]);
+            Assert.Equal("請求書を送付します", (string)read["t_project_slip_letter"]["summary"]);
         }
 
         /// <summary>
         /// C_2（ステータス変更）→C_2_2：見積から受注へ進めると、画面と同じく基本情報を受注で保存してから内部コピーし、
-        /// 見積の明細が受注請書に写る。別の利用者がステータスを変えていれば（前も後も違う）内部コピーは拒まれる
+        /// 見積の明細が受注請書に、見積の原価明細が受注の区分（2）に写る。別の利用者がステータスを変えていれば（前も後も違う）内部コピーは拒まれる
         /// </summary>
         [Fact]
         public async Task StatusChange_ToOrderReceived_CopiesEstimateRowsToSale()
@@ -222,15 +244,18 @@ namespace PeldeRel.Tests
             SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
             model.slip_type = (int)SlipEnum.Type.estimate;
             await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            var cost = new t_project_slip_details { tab_id = 1, product_name = "防水シート", amount = 4000, cost_input_key = "K22", cost_input_row_number = 1, gross_profit_calc_kubun = 1 };
+            await new ProjectDetailServices().PostCostInputDetailsAsync(id, new List<t_project_slip_details> { cost }, new List<t_project_slip_details>(), 1);
 
             project.id = id;
             project.status = 3;
             project.order_date = new DateTime(2026, 4, 1);
             Assert.Equal(200, (await baseServices.PostProjectBaseAsync(project)).StatusCode);
-            Assert.Equal(200, (await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 3, 1, 0)).StatusCode);
+            Assert.Equal(200, (await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 3, 1, 1)).StatusCode);
 
             var read = JObject.Parse((await baseServices.GetProjectBaseOfDetailByIdAsync(id)).ResponseBody);
             Assert.Equal(new[] { "防水工事" }, read["t_project_slip_sale_details"].Select(x => (string)x["product_name"]));
+            Assert.Equal(new[] { 1, 2 }, read["t_project_slip_cost_details"].Select(x => (int)x["gross_profit_calc_kubun"]).OrderBy(x => x));
             Assert.True((await baseServices.PostProjectInternalCopyAsync(id, 0, 1, 2, 1, 0)).StatusCode >= 400);
         }
 
