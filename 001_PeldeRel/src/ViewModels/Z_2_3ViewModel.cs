@@ -610,10 +610,8 @@ namespace PeldeRel.ViewModels
                                     {
                                         IsBusy = true;
                                         // The second argument of 0 is passed only on this retry,
-                                        // after the user chose to go past the limit. The retry
-                                        // always calls GetProductsAsync, even when IsKubunLock
-                                        // chose the price-rate call.
-                                        resultRetry = await services.GetProductsAsync(_condition, 0);
+                                        // after the user chose to go past the limit.
+                                        resultRetry = _isKubunLock == true ? await services.GetProductsAsync(_condition, 0) : await services.GetProductPriceRatesAsync(_condition, 0);
                                     });
 
                                     // タスク後処理
