@@ -93,6 +93,7 @@ public partial class Api
             case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
             case ("POST", "m_products/catalog"): return Catalog(call);
             case ("GET", "t_billing_summaries/first"): return FirstBalances(call, path, "customer_flag");
+            case ("GET", "t_payment_summaries/first"): return FirstBalances(call, path, "supplier_flag");
             case ("GET", "t_accounts_receivable_summaries/first"): return FirstBalances(call, path, "customer_flag");
             case ("GET", "t_accounts_payable_summaries/first"): return FirstBalances(call, path, "supplier_flag");
             case ("POST", "t_accounts_payable_summaries/first"): return SaveFirstBalances(call, path);

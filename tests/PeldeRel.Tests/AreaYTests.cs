@@ -258,6 +258,27 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_2_2_3 初回残高支払額：仕入先ごとに行が返り（得意先だけの取引先は出ない）、保存した支払額が載り、削除で空行に戻る
+        /// </summary>
+        [Fact]
+        public void SupplierOpeningPayments_OneRowPerSupplier_SaveThenDelete()
+        {
+            var service = new PaymentSummaryServices();
+            Assert.DoesNotContain(Read<t_payment_summaries_first>(service.GetSummariesAsync(new t_payment_summaries_first(), 0).Result), x => x.supplier_cd == "000001");
+            var bySupplier = new t_payment_summaries_first { m_supplier_id = 2 };
+            var row = Read<t_payment_summaries_first>(service.GetSummariesAsync(bySupplier, 0).Result).Single();
+            row.payment_amount = 45000;
+            row.payment_closing_date = new System.DateTime(2024, 3, 31);
+
+            Assert.True(service.PostSummaries(new List<t_payment_summaries_first> { row }).Result.StatusCode < 400);
+            var saved = Read<t_payment_summaries_first>(service.GetSummariesAsync(bySupplier, 0).Result).Single();
+            Assert.Equal(45000m, saved.payment_amount);
+            Assert.Equal(new System.DateTime(2024, 3, 31), saved.payment_closing_date);
+            Assert.True(service.DeleteSummariesAsync(new List<int> { saved.id.Value }).Result.StatusCode < 400);
+            Assert.Null(Read<t_payment_summaries_first>(service.GetSummariesAsync(bySupplier, 0).Result).Single().id);
+        }
+
+        /// <summary>
         /// Y_2_2_4 初回残高買掛額：仕入先ごとに行が返り（得意先だけの取引先は出ない）、保存した残高が載る。
         /// 締日を消して保存すると残高は消える
         /// </summary>

@@ -5,6 +5,8 @@ using PeldeRel.Models.Common;
 using PeldeRel.Models.Conditions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
 using System.Reflection;
 using System.Threading.Tasks;
 
@@ -152,6 +154,76 @@ namespace PeldeRel.Service
                 _logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
             }
             return result;
+        }
+
+        /// <summary>
+        /// 初回残高リスト取得
+        /// </summary>
+        public Task<ApiResultModel> GetSummariesAsync(t_payment_summaries_first param, int? limit = null)
+        {
+            var parameters = new Dictionary<string, string>();
+            if (param.m_supplier_id != null)
+            {
+                parameters.Add("m_supplier_id", ConditionTypes.Equal.GetName() + param.m_supplier_id);
+            }
+            if (param.closing_kubun != null)
+            {
+                parameters.Add("c_closing_date", ConditionTypes.Equal.GetName() + param.closing_kubun);
+            }
+            parameters.Add("sort", "supplier_cd");
+            return FirstAsync(client => client.GetDataListAsync(FirstApi, parameters, limit));
+        }
+
+        /// <summary>
+        /// 初回残高登録（idの無い行は新規、ある行は更新）
+        /// </summary>
+        public Task<ApiResultModel> PostSummaries(List<t_payment_summaries_first> param)
+        {
+            var parameterList = param.Select(p =>
+            {
+                var dic = new Dictionary<string, object>();
+                if (p.id != null)
+                {
+                    dic["id"] = p.id;
+                }
+                dic["m_supplier_id"] = p.m_supplier_id;
+                dic["closing_kubun"] = p.closing_kubun;
+                dic["payment_amount"] = p.payment_amount;
+                dic["payment_closing_date"] = p.payment_closing_date == null ? null : p.payment_closing_date.Value.ToString("yyyy/MM/dd");
+                return dic;
+            }).ToList();
+            return FirstAsync(client => client.PostDataListAsync(FirstApi, JsonConvert.SerializeObject(parameterList)));
+        }
+
+        /// <summary>
+        /// 初回残高削除
+        /// </summary>
+        public Task<ApiResultModel> DeleteSummariesAsync(List<int> param)
+        {
+            return FirstAsync(client => client.DeleteDataListAsync(FirstApi, JsonConvert.SerializeObject(param.Select(x => new { id = x }))));
+        }
+
+        private static string FirstApi => ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/first";
+
+        /// <summary>
+        /// 初回残高APIの呼び出し（開始・終了・エラーをログに残す）
+        /// </summary>
+        private async Task<ApiResultModel> FirstAsync(Func<ExcuteHttpClient, Task<ApiResultModel>> call)
+        {
+            _logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " start ");
+            try
+            {
+                return await call(new ExcuteHttpClient());
+            }
+            catch (Exception e)
+            {
+                _logger.Error(e.StackTrace + ":" + e.Message);
+                throw;
+            }
+            finally
+            {
+                _logger.Info(MethodBase.GetCurrentMethod().DeclaringType.FullName + " end ");
+            }
         }
 
         /// <summary>
