@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
 using PeldeRel.ViewModels;
 using Xunit;
@@ -14,7 +15,8 @@ using Xunit;
 namespace PeldeRel.Tests
 {
     /// <summary>
-    /// 実績レポート（J）：仕入推移レポート（J_3_2）の検索条件の規則と、売掛締め（U_2_1）・解除（U_2_2）、買掛締め（U_3_1）・解除（U_3_2）
+    /// 原価比較（OUT_Q）・実績レポート（J）・電子保存とメール（M）・締め（U）の各画面が ViewModel から呼ぶサービスを、
+    /// 画面と同じ条件で Web API の代役に対して通す。仕入推移レポート（J_3_2）の検索条件の規則も確かめる。
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class AreaIJKMUTests
@@ -156,6 +158,65 @@ namespace PeldeRel.Tests
             var rows = JsonConvert.DeserializeObject<List<InvoiceSummaryReportCondition>>(result.ResponseBody);
             Assert.Equal(new[] { "000003", "000001" }, rows.Select(x => x.supplier_cd));
             Assert.Equal(new decimal?[] { 250, 150 }, rows.Select(x => x.sum_total));
+        }
+
+        /// <summary>
+        /// J_3_3 仕入ステータス別集計：仕入先で集計すると、その仕入先の購買がステータスごとに
+        /// 状態日の月の列へ（発注は発注額、仕入は仕入額で）合計される
+        /// </summary>
+        [Fact]
+        public async Task PurchaseByStatus_TotalsEachStatusPerMonth()
+        {
+            async Task Base(int supplierId, int status, DateTime statusDate, string amountKey, int amount) =>
+                await Post("t_purchase_bases", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "status", status.ToString() }, { "status_date", statusDate.ToString("yyyy-MM-dd") }, { amountKey, amount.ToString() } });
+            await Base(2, 1, new DateTime(2041, 2, 10), "order_total_amount", 100);
+            await Base(2, 4, new DateTime(2041, 3, 5), "purchase_total_amount", 80);
+            await Base(3, 1, new DateTime(2041, 2, 10), "order_total_amount", 999);
+            await Base(2, 1, new DateTime(2041, 5, 1), "order_total_amount", 999);
+            var condition = new PurchaseBasesByStatusSummaryReportCondition { target_ym_from = new DateTime(2041, 2, 1), target_ym_to = new DateTime(2041, 3, 1), aggregate_unit_supplier = true, supplier_cd = "000002" };
+            condition.m_suppliers.id = 2;
+
+            var result = await new PurchaseBasesByStatusSummaryReportService().GetPurchaseBasesByStatusSummaryReportAllAsync(condition, 0);
+
+            var rows = JsonConvert.DeserializeObject<List<PurchaseBasesByStatusSummaryReportCondition>>(result.ResponseBody);
+            Assert.Equal(new[] { "2041/02", "2041/03" }, new[] { rows[0].month, rows[0].month1 });
+            var ordered = rows.Single(x => x.status == "発注");
+            var purchased = rows.Single(x => x.status == "仕入");
+            Assert.Equal(new[] { "100", "0", "100" }, new[] { ordered.status_amount, ordered.status_amount1, ordered.sum_status_amount });
+            Assert.Equal(new[] { "0", "80", "80" }, new[] { purchased.status_amount, purchased.status_amount1, purchased.sum_status_amount });
+        }
+
+        /// <summary>
+        /// J_1_5 売上クロス集計：縦に得意先、横に部門を選ぶと、期間の売上が得意先と部門の組ごとに合計される
+        /// </summary>
+        [Fact]
+        public async Task SalesCross_TotalsEachCustomerAndDepartmentPair()
+        {
+            async Task Sale(int customerId, int departmentId, DateTime salesDate, int amount)
+            {
+                var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "m_supplier_id", customerId.ToString() }, { "m_department_id", departmentId.ToString() } });
+                await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", customerId.ToString() }, { "slip_date", salesDate.ToString("yyyy-MM-dd") }, { "total_amount", amount.ToString() } });
+            }
+            await Sale(1, 1, new DateTime(2042, 3, 1), 100);
+            await Sale(1, 1, new DateTime(2042, 3, 31), 20);
+            await Sale(1, 2, new DateTime(2042, 3, 10), 40);
+            await Sale(3, 1, new DateTime(2042, 3, 10), 70);
+            await Sale(1, 1, new DateTime(2042, 5, 1), 999);
+            var month = new DateTime(2042, 3, 1);
+
+            var result = await new ProjectBaseSalesResultServices().GetSalesResultAllAsync(new ProjectBasesSalesResult
+            {
+                target_ym_from = month,
+                target_ym_to = month,
+                IsSale = true,
+                aggregate_item_ver = 5,
+                aggregate_item_hor = 6,
+            }, 0);
+
+            var rows = JsonConvert.DeserializeObject<List<ProjectBasesSalesResult>>(result.ResponseBody)
+                .OrderBy(x => x.aggregate_id_ver).ThenBy(x => x.aggregate_id_hor)
+                .Select(x => $"{x.aggregate_name_ver}/{x.aggregate_name_hor}/{x.sum_amount}");
+            Assert.Equal(new[] { "株式会社サンプル建設/営業部/120", "株式会社サンプル建設/工事部/40", "株式会社サンプル商事/営業部/70" }, rows);
         }
 
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
