@@ -34,7 +34,7 @@ public partial class Api
     static readonly ClosingKind Payment = new()
     {
         Summaries = "t_payment_summaries", DateKey = "payment_closing_date", ClosingDayKey = "s_closing_date", PartyFlag = "supplier_flag",
-        LinkKey = "t_payment_summary_id", NoKey = "payment_no", Money = "t_payment_lumps", MoneyDateKey = "payment_date",
+        LinkKey = "t_payment_summary_id", NoKey = "payment_no", Money = "t_payment_lumps", MoneyDateKey = "withdrawal_date",
         Monthly = "t_accounts_payable_summaries", SlipType = 14, NumberingType = 8, ConfirmationType = 3,
         PreviousKey = "last_payment_amount", MoneyKey = "current_withdrawal_amount", SlipKey = "current_stocking_amount", SlipTaxIncludedKey = "purchase_sum",
         CurrentKey = "current_payment_amount", IssueFlagKey = "payment_issue_flag", IssueDateKey = "payment_form_issuing_date",
@@ -44,9 +44,13 @@ public partial class Api
     static readonly ClosingKind Receivable = Billing;
     static readonly ClosingKind Payable = Payment;
 
-    /// <summary>The money of a deposit or payment: its total, or the sum of its amount columns 1–3.</summary>
-    static decimal Amount(JsonObject money) => Store.Num(money["total_amount"]) ?? Store.Num(money["amount"])
-        ?? Enumerable.Range(1, 3).Sum(i => Store.Dec(money["deposit_amount_" + i]) + Store.Dec(money["payment_amount_" + i]) + Store.Dec(money["amount_" + i]));
+    /// <summary>The money of a deposit or payment: its total, or the sum of its amount columns 1–3 (an outgoing payment's with its fee and adjustment, as H_2 totals them).</summary>
+    static decimal Amount(JsonObject money) => Plain(Store.Num(money["total_amount"]) ?? Store.Num(money["amount"]) ?? Store.Num(money["withdrawal_total_amount"])
+        ?? Enumerable.Range(1, 3).Sum(i => Store.Dec(money["deposit_amount_" + i]) + Store.Dec(money["payment_amount_" + i]) + Store.Dec(money["amount_" + i])
+            + Store.Dec(money["withdrawal_amount_" + i]) + Store.Dec(money["transfer_fee_" + i]) + Store.Dec(money["adjustment_amount_" + i])));
+
+    /// <summary>A sum without the trailing zeros of its parts (8000.0 + 440.0 → 8440), as the client's int amount columns read it.</summary>
+    static decimal Plain(decimal d) => d / 1.000000000000000000000000000000000m;
 
     /// <summary>A slip's tax (posted as total_tax_amount, kept by the client's header as tax_amount).</summary>
     static decimal Tax(JsonObject h) => Store.Num(h["total_tax_amount"]) ?? Store.Dec(h["tax_amount"]);
@@ -82,9 +86,10 @@ public partial class Api
 
     /// <summary>
     /// A closing: for each party, its slips up to the date that are not closed yet, with the money
-    /// received or paid since its last closing, become one summary; the slips are locked to it.
+    /// received or paid since its last closing, become one summary; the slips are locked to it. A
+    /// one-off payment closing takes only the named outgoing payments (onlyMoney) and locks them too.
     /// </summary>
-    JsonNode Close(Call call, ClosingKind k, List<string> supplierIds, string dateText, HashSet<string> onlyBases)
+    JsonNode Close(Call call, ClosingKind k, List<string> supplierIds, string dateText, HashSet<string> onlyBases, HashSet<string> onlyMoney = null)
     {
         var date = ParseDate(dateText) ?? throw new ApiError(422, "E0022", "締日の指定が不足しています。");
         int ok = 0;
@@ -103,7 +108,9 @@ public partial class Api
             var last = summaries.OrderBy(r => DateOf(r[k.DateKey])).LastOrDefault();
             var since = DateOf(last?[k.DateKey]) ?? DateTime.MinValue;
             var previous = Store.Dec(last?[k.CurrentKey]);
-            var money = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], supplierId) && DateOf(d[k.MoneyDateKey]) is DateTime dd && dd.Date > since.Date && dd.Date <= date.Date).Sum(Amount);
+            var moneyRows = Scoped(call, k.Money).Where(d => Same(d["m_supplier_id"], supplierId) && d[k.LinkKey] == null && (onlyMoney != null ? onlyMoney.Contains(Store.Text(d["id"]))
+                : DateOf(d[k.MoneyDateKey]) is DateTime dd && dd.Date > since.Date && dd.Date <= date.Date)).ToList();
+            var money = moneyRows.Sum(Amount);
             var amount = slips.Sum(h => Store.Dec(h["total_amount"]));
             var tax = slips.Sum(Tax);
             var (_, number) = Numbering(call, k.NumberingType.ToString());
@@ -125,7 +132,7 @@ public partial class Api
                 ["slip_count"] = slips.Count,
                 [k.IssueFlagKey] = 0,
             }, null);
-            foreach (var h in slips)
+            foreach (var h in onlyMoney != null ? slips.Concat(moneyRows) : slips)
             {
                 h[k.LinkKey] = summary["id"]!.DeepClone();
                 h["lock_flag"] = 1;
@@ -137,13 +144,15 @@ public partial class Api
         return RunResult(ok, errors, ids);
     }
 
-    /// <summary>closing_one: the closing of the named bases' slips only (date, t_project_base_id[] / t_purchase_base_id[]).</summary>
+    /// <summary>closing_one: the closing of the named bases' slips only (date, t_project_base_id[] / t_purchase_base_id[]), and for payments of the named outgoing payments (payment_id[]).</summary>
     JsonNode CloseOne(Call call, ClosingKind k)
     {
         var bases = BList(call, k.Slips.BaseKey).ToHashSet();
-        var suppliers = Scoped(call, k.Slips.Bases).Where(b => bases.Contains(Store.Text(b["id"]))).Select(b => Store.Text(b["m_supplier_id"])).ToList();
+        var payments = k == Payment ? BList(call, "payment_id").ToHashSet() : null;
+        var suppliers = Scoped(call, k.Slips.Bases).Where(b => bases.Contains(Store.Text(b["id"]))).Select(b => Store.Text(b["m_supplier_id"]))
+            .Concat(Scoped(call, k.Money).Where(m => payments?.Contains(Store.Text(m["id"])) == true).Select(m => Store.Text(m["m_supplier_id"]))).ToList();
         var date = B(call, "date") ?? B(call, k.DateKey) ?? Day(DateTime.Today);
-        return Close(call, k, suppliers, date, bases);
+        return Close(call, k, suppliers, date, bases, payments);
     }
 
     /// <summary>A cancel: the party's summary of the date is removed and its slips unlocked, if it is the party's last and not in a confirmed month.</summary>
@@ -169,7 +178,7 @@ public partial class Api
             if (SummariesOf(call, k, supplierId).Any(r => DateOf(r[k.DateKey]) > date)) { errors.Add($"{name}：より後の締めがあるため取り消せません。"); continue; }
             if (confirmed.HasValue && date.Date <= confirmed.Value.Date) { errors.Add($"{name}：月次締め済みのため取り消せません。"); continue; }
             var sid = Store.Text(summary["id"]);
-            foreach (var h in Scoped(call, k.Slips.Headers).Where(h => Same(h[k.LinkKey], sid)))
+            foreach (var h in Scoped(call, k.Slips.Headers).Concat(Scoped(call, k.Money)).Where(h => Same(h[k.LinkKey], sid)))
             {
                 h.Remove(k.LinkKey);
                 h["lock_flag"] = 0;
@@ -183,11 +192,13 @@ public partial class Api
         return RunResult(ok, errors, ids);
     }
 
-    /// <summary>closing_cancel_one: the named summaries cancelled (project_summary_id[] / purchase_summary_id[]).</summary>
+    /// <summary>closing_cancel_one: the named summaries cancelled (project_summary_id[] / purchase_summary_id[], and those the named outgoing payments are closed in: payment_id[]).</summary>
     JsonNode CancelOne(Call call, ClosingKind k)
     {
+        var payments = k == Payment ? BList(call, "payment_id").ToHashSet() : new HashSet<string>();
         var ids = BList(call, k == Billing ? "project_summary_id" : "purchase_summary_id").Concat(BList(call, "payment_summary_id"))
-            .Concat(BList(call, "t_billing_summary_id")).Concat(BList(call, "t_payment_summary_id")).Concat(BList(call, "id")).ToHashSet();
+            .Concat(BList(call, "t_billing_summary_id")).Concat(BList(call, "t_payment_summary_id")).Concat(BList(call, "id"))
+            .Concat(Scoped(call, k.Money).Where(m => payments.Contains(Store.Text(m["id"]))).Select(m => Store.Text(m[k.LinkKey]))).ToHashSet();
         return CancelSummaries(call, k, Scoped(call, k.Summaries).Where(r => ids.Contains(Store.Text(r["id"]))).ToList());
     }
 
@@ -247,6 +258,7 @@ public partial class Api
             PurchaseRow(k, row, h);
             rows.Add(row);
         }
+        if (k == Payment) rows.AddRange(Scoped(call, k.Money).Where(m => m[k.LinkKey] == null).Select(m => PaymentRow(call, k, m, null)));
         return Ok(ListAnswer(rows, call.Query));
     }
 
@@ -263,7 +275,7 @@ public partial class Api
         var supplierId = Store.Text(summary["m_supplier_id"]);
         var date = DateOf(summary[k.DateKey]) ?? DateTime.MaxValue;
         var since = SummariesOf(call, k, supplierId).Select(r => DateOf(r[k.DateKey])).Where(x => x < date).Max() ?? DateTime.MinValue;
-        var money = Scoped(call, k.Money).Where(m => Same(m["m_supplier_id"], supplierId) && DateOf(m[k.MoneyDateKey]) is DateTime md && md.Date > since.Date && md.Date <= date.Date);
+        var money = Scoped(call, k.Money).Where(m => Same(m[k.LinkKey], id) || (m[k.LinkKey] == null && Same(m["m_supplier_id"], supplierId) && DateOf(m[k.MoneyDateKey]) is DateTime md && md.Date > since.Date && md.Date <= date.Date));
         var bases = Scoped(call, k.Slips.Bases).Where(b => slips.Any(h => Same(h[k.Slips.BaseKey], Store.Text(b["id"])))).ToList();
         var sup = Find(call, "m_suppliers", supplierId);
         if (k == Billing)
@@ -325,7 +337,31 @@ public partial class Api
             if (k == Billing) row["project_flag"] = 1;
             rows.Add(row);
         }
+        if (k == Payment && oneOffOnly)
+            foreach (var m in Scoped(call, k.Money).Where(m => m[k.LinkKey] != null))
+                if (Find(call, k.Summaries, Store.Text(m[k.LinkKey])) is JsonObject summary && Store.Num(summary["closing_kubun"]) == 2) rows.Add(PaymentRow(call, k, m, summary));
         return rows;
+    }
+
+    /// <summary>A payment one-off row of an outgoing payment (purchase_flag 0): its id, number, supplier and date (as purchase_date), and its summary once closed.</summary>
+    JsonObject PaymentRow(Call call, ClosingKind k, JsonObject m, JsonObject summary)
+    {
+        var row = Store.Clone(m);
+        row["purchase_flag"] = 0;
+        row["purchase_date"] = m[k.MoneyDateKey]?.DeepClone();
+        row[k.CurrentKey] = Amount(m);
+        if (Find(call, "m_suppliers", Store.Text(m["m_supplier_id"])) is JsonObject sup)
+        {
+            row["supplier_cd"] = sup["supplier_cd"]?.DeepClone();
+            row["supplier_name"] = sup["supplier_name"]?.DeepClone();
+        }
+        if (summary != null)
+        {
+            row[k.Summaries + "_id"] = summary["id"]!.DeepClone();
+            row[k.DateKey] = summary[k.DateKey]?.DeepClone();
+            row["existence_flag"] = 1;
+        }
+        return row;
     }
 
     /// <summary>A payment one-off row is a purchase (purchase_flag 1), keyed by its base as closing_one / closing_cancel_one take it (t_purchase_base_id).</summary>
@@ -344,15 +380,16 @@ public partial class Api
         return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "not_print").ToDictionary(q => q.Key, q => q.Value)));
     }
 
-    /// <summary>billing_issue_flag: the given summaries are marked issued.</summary>
+    /// <summary>billing_issue_flag: the given summaries are marked issued, on the issue date each is sent with (today where none is sent).</summary>
     (int, JsonNode) IssueFlag(Call call, ClosingKind k)
     {
         var ids = IdsOf(call.Body);
+        var sent = Objects(call.Body).Where(o => o[k.IssueDateKey] != null).GroupBy(o => Store.Text(o["id"]) ?? "").ToDictionary(g => g.Key, g => g.First()[k.IssueDateKey]);
         var done = new JsonArray();
         foreach (var r in Scoped(call, k.Summaries).Where(r => ids.Contains(Store.Text(r["id"]))))
         {
             r[k.IssueFlagKey] = 1;
-            r[k.IssueDateKey] = Store.Now();
+            r[k.IssueDateKey] = sent.TryGetValue(Store.Text(r["id"]) ?? "", out var date) ? date!.DeepClone() : Store.Now();
             done.Add(Store.Clone(r));
         }
         return Ok(done);

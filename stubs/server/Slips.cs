@@ -450,9 +450,10 @@ public partial class Api
             rec["deposit_code"] = Numbering(call, "3").Item2 is JsonObject n ? n["number"]!.DeepClone() : null;
         if (rec["total_amount"] == null)
             rec["total_amount"] = Enumerable.Range(1, 3).Sum(i => Store.Num(rec["total_payment_" + i]) ?? Store.Dec(rec["deposit_amount_" + i]));
-        // A deposit on one invoice slip (t_deposits/projects) carries its allocation flat.
+        // A deposit on one invoice slip (t_deposits/projects) carries its allocation flat; an advance received (deposit_type 1) on its project.
         var invoiceId = Store.Text(rec["t_project_slip_invoice_header_id"]);
-        if (allocations == null && !string.IsNullOrEmpty(invoiceId) && invoiceId != "0")
+        var advance = Store.Text(rec["deposit_type"]) == "1" && !string.IsNullOrEmpty(Store.Text(rec["t_project_base_id"]));
+        if (allocations == null && (advance || (!string.IsNullOrEmpty(invoiceId) && invoiceId != "0")))
         {
             allocations = new JsonObject
             {
@@ -481,7 +482,7 @@ public partial class Api
     /// <summary>
     /// t_deposit_allocations (GET): each allocation asked for (e.g. t_deposit_id=eq:D, as E_4_2 reads its
     /// deposit) as its invoice slip: the slip's fields and id, the allocation's id, deposit and amount,
-    /// and what is allocated to the slip in all.
+    /// the project's totals (t_project_base_*, as an advance received is read) and what is allocated to the slip in all.
     /// </summary>
     (int, JsonNode) Allocations(Call call)
     {
@@ -494,9 +495,13 @@ public partial class Api
             r[Project.BaseKey] = b?["id"]?.DeepClone();
             r["t_project_base_project_code"] = b?["project_code"]?.DeepClone();
             r["t_project_base_project_name"] = b?["project_name"]?.DeepClone();
+            r["t_project_base_total_amount"] = Store.Dec(b?["total_amount"]);
+            r["t_project_base_tax_amount"] = Store.Dec(b?["tax_amount"]);
+            r["t_project_base_total_amount_tax_included"] = Store.Dec(b?["total_amount_tax_included"]);
             r["t_deposit_allocation_id"] = a["id"]?.DeepClone();
             r["t_deposit_id"] = a["t_deposit_id"]?.DeepClone();
             r["allocations_amount"] = Store.Dec(a["allocations_amount"]);
+            r["current_sum_allocations_amount"] = Store.Dec(a["allocations_amount"]);
             r["total_allocations_amount"] = h == null ? Store.Dec(a["allocations_amount"])
                 : Scoped(call, "t_deposit_allocations").Where(o => Same(o["t_project_slip_invoice_header_id"], Store.Text(h["id"]))).Sum(o => Store.Dec(o["allocations_amount"]));
             rows.Add(r);

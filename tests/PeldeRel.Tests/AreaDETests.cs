@@ -300,6 +300,28 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// E_4_2：案件への前受金（入金種別 1）の入金伝票は、画面と同じく割振の読込を前受の行に組むと案件の総合計と今回の入金額で読み戻せる
+        /// </summary>
+        [Fact]
+        public async Task AdvanceReceivedDeposit_ReadBackWithTheProjectTotals()
+        {
+            var supplierId = await NewSupplier();
+            var baseId = NewId(await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases
+                { project_code = "E42-ADV", project_name = "前受工事", status = 3, m_supplier_id = supplierId, total_amount = 50000m, tax_amount = 5000m, total_amount_tax_included = 55000m }));
+            var id = NewId(await new DepositsServices().PostDepositProjects(new t_depositsCondition
+            {
+                deposit_type = 1, deposit_date = new DateTime(2032, 9, 5), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 20000m,
+                total_payment_1 = 20000m, total_payment_sum = 20000m, t_project_base_id = baseId, t_project_slip_invoice_header_id = 0,
+            }));
+
+            var rows = JArray.Parse((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposit_allocations", new Dictionary<string, string> { ["t_deposit_id"] = "eq:" + id }, 0)).ResponseBody);
+            var advance = new t_project_slip_invoice_headersCondition();
+            advance.SetUpdateAdvanceReceived(rows.Single());
+            Assert.Equal(("E42-ADV", 50000m, 55000m), (advance.t_project_base_project_code, advance.total_amount, advance.total_amount_tax_included));
+            Assert.Equal(20000m, advance.dsp_allocations_amount);
+        }
+
+        /// <summary>
         /// E_5_1：入金伝票一覧は入金方法（個別 0・一括 1）で絞れ、削除した入金伝票は一覧から消える
         /// </summary>
         [Fact]

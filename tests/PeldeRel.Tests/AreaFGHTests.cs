@@ -263,6 +263,39 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// G_2_2／G_3_2：出金伝票だけの一見の支払締めは出金の行（purchase_flag 0）を締めて支払額に数え、解除すると締めの対象に戻る
+        /// </summary>
+        [Fact]
+        public async Task PaymentClosingOne_OfAnOutgoingPaymentOnly_ThenCancelOne()
+        {
+            var date = new DateTime(2037, 7, 20);
+            var supplierId = JsonConvert.DeserializeObject<m_suppliers_detail>((await new SupplierServices().PostSupplierAsync(new m_suppliers_detail
+                { supplier_cd = "991501", supplier_name = "試験出金先", supplier_type = 2, s_closing_date = 20, m_supplier_staffs = new List<m_supplier_staffs>() })).ResponseBody).id;
+            await new PaymentLumpsServices().PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "G22-W01", withdrawal_date = date.AddDays(-2), m_supplier_id = supplierId, withdrawal_amount_1 = 8000, transfer_fee_1 = 440 });
+            var closing = new PaymentClosingOneServices();
+            var condition = new PaymentClosingOneCondition { payment_closing_date = date, m_supplier_id = supplierId };
+            var open = JsonConvert.DeserializeObject<List<PaymentClosingOne>>((await closing.GetPaymentClosingOneListAsync(condition, 0)).ResponseBody);
+            var row = open.Single(x => x.withdrawal_no == "G22-W01");
+            Assert.Equal(0, row.purchase_flag);
+
+            var closed = JsonConvert.DeserializeObject<ClosingReleaseResult>((await closing.PostPaymentClosingOneAsync(
+                open.Where(x => x.purchase_flag == 1).Select(x => x.id).ToList(), date, open.Where(x => x.purchase_flag == 0).Select(x => x.id).ToList())).ResponseBody);
+            Assert.Equal(1, closed.success_count);
+            Assert.DoesNotContain(JsonConvert.DeserializeObject<List<PaymentClosingOne>>((await closing.GetPaymentClosingOneListAsync(condition, 0)).ResponseBody), x => x.withdrawal_no == "G22-W01");
+            var summary = JsonConvert.DeserializeObject<List<t_payment_summaries_list>>((await new PaymentSummaryServices().GetPaymentSummariesAsync(new t_payment_summariesCondition { m_supplier_id = supplierId, payment_closing_date2 = date }, 0)).ResponseBody).Single();
+            Assert.Equal(8440, summary.current_withdrawal_amount);
+
+            var cancel = new PaymentClosingCancelOneServices();
+            var targets = JsonConvert.DeserializeObject<List<PaymentClosingCancelOne>>((await cancel.GetPaymentClosingCancelOneListAsync(new PaymentClosingCancelOneCondition { payment_closing_date = date, m_supplier_id = supplierId }, 0)).ResponseBody);
+            Assert.Equal(row.id, targets.Single(x => x.purchase_flag == 0).id);
+            var released = JsonConvert.DeserializeObject<ClosingReleaseResult>((await cancel.PostPaymentClosingCancelOneAsync(
+                targets.Where(x => x.purchase_flag == 1).Select(x => x.id).ToList(), targets.Where(x => x.purchase_flag == 1).Select(x => x.t_payment_summaries_id).ToList(), date,
+                targets.Where(x => x.purchase_flag == 0).Select(x => x.id).ToList(), targets.Where(x => x.purchase_flag == 0).Select(x => x.t_payment_summaries_id).ToList())).ResponseBody);
+            Assert.Equal(1, released.success_count);
+            Assert.Contains(JsonConvert.DeserializeObject<List<PaymentClosingOne>>((await closing.GetPaymentClosingOneListAsync(condition, 0)).ResponseBody), x => x.withdrawal_no == "G22-W01");
+        }
+
+        /// <summary>
         /// G_5_1／G_6_1：締めた仕入先は一括の支払通知書の対象に出て、発行すると支払一覧の「未発行のみ」から外れ、
         /// 全件では発行日とともに出る。一覧から支払明細（G_6_2）へは表示確認を通って進める
         /// </summary>
@@ -283,7 +316,7 @@ namespace PeldeRel.Tests
             Assert.Empty(notIssued);
             var all = JsonConvert.DeserializeObject<List<t_payment_summaries_list>>((await summaries.GetPaymentSummariesAsync(new t_payment_summariesCondition { m_supplier_id = 3, payment_closing_date2 = date }, 0)).ResponseBody);
             var row = Assert.Single(all);
-            Assert.NotNull(row.payment_form_issuing_date);
+            Assert.Equal(new DateTime(2038, 2, 25), row.payment_form_issuing_date);
             Assert.Equal(200, (await summaries.GetDetailDisplayCheck(new List<int> { row.id.Value })).StatusCode);
 
             await new PaymentClosingCancelServices().PostPaymentClosingCancelAsync(new List<int> { 3 }, date);
