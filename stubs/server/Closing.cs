@@ -349,7 +349,6 @@ public partial class Api
         var row = Store.Clone(m);
         row["purchase_flag"] = 0;
         row["purchase_date"] = m[k.MoneyDateKey]?.DeepClone();
-        row[k.CurrentKey] = Amount(m);
         if (Find(call, "m_suppliers", Store.Text(m["m_supplier_id"])) is JsonObject sup)
         {
             row["supplier_cd"] = sup["supplier_cd"]?.DeepClone();
