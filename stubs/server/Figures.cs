@@ -545,8 +545,10 @@ public partial class Api
     #region electronic storage, import
 
     /// <summary>
-    /// t_electric_storages/entry: a document stored (s3_path holds the PDF as base64), or, with an id,
-    /// its mail, status and summary fields updated.
+    /// t_electric_storages/entry: a document stored (s3_path holds the PDF as base64), one entry for each
+    /// document of document_id (a comma list), or, with an id, its mail, status and summary fields updated.
+    /// The answer is the list of entries (the client reads it as an array); output_method_name is the
+    /// name of output_method as the client shows it.
     /// </summary>
     (int, JsonNode) StorageEntry(Call call)
     {
@@ -554,19 +556,34 @@ public partial class Api
         var id = Store.Text(body["id"]);
         if (!string.IsNullOrEmpty(id) && Find(call, "t_electric_storages", id) == null) return NotFound();
         var rec = Store.Clone(body);
+        if (OutputMethodNames.TryGetValue(Store.Text(rec["output_method"]) ?? "", out var methodName)) rec["output_method_name"] = methodName;
+        // The display flags come as "1"/"0" and are kept as the booleans the client's list model reads.
+        foreach (var flag in rec.Where(x => x.Key.StartsWith("is_")).Select(x => x.Key).ToList()) rec[flag] = Store.Text(rec[flag]) == "1";
+        var documents = new[] { Store.Text(rec["document_id"]) };
         if (string.IsNullOrEmpty(id))
         {
+            documents = (documents[0] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            if (documents.Length == 0) documents = new string[] { null };
             var contract = ContractOf(call.ContractId);
             var capacity = ((int)Store.Dec(contract?["max_capacity"]) + (int)Store.Dec(contract?["additional_capacity"])) * 1024L * 1024L;
             var used = Scoped(call, "t_electric_storages").Sum(d => (long)Base64Size(Store.Text(d["s3_path"])));
-            if (capacity > 0 && used + Base64Size(Store.Text(rec["s3_path"])) > capacity)
+            if (capacity > 0 && used + (long)Base64Size(Store.Text(rec["s3_path"])) * documents.Length > capacity)
                 return (422, Error("E0110", "保存容量の上限を超えています。"));
             rec["file_size"] = Base64Size(Store.Text(rec["s3_path"]));
         }
-        var saved = Save(call, "t_electric_storages", rec, id);
-        saved.Remove("s3_path");
+        var saved = new JsonArray();
+        foreach (var document in documents)
+        {
+            if (document != null) rec["document_id"] = document;
+            var one = Save(call, "t_electric_storages", rec, id);
+            one.Remove("s3_path");
+            saved.Add(one);
+        }
         return Ok(saved);
     }
+
+    /// <summary>The names of output_method, as the client's storage list (M_1) shows them.</summary>
+    static readonly Dictionary<string, string> OutputMethodNames = new() { ["1"] = "PDF", ["2"] = "印刷", ["3"] = "メール" };
 
     /// <summary>t_electric_storages/list: the stored documents (without their files) filtered as asked.</summary>
     (int, JsonNode) StorageList(Call call)

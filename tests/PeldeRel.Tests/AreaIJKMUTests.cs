@@ -248,7 +248,7 @@ namespace PeldeRel.Tests
                 summary = "受領分",
             });
             Assert.Equal(200, uploaded.StatusCode);
-            var id = (int)JObject.Parse(uploaded.ResponseBody)["id"];
+            var id = (int)JArray.Parse(uploaded.ResponseBody).Single()["id"];
 
             var edited = Storage("PostElectricStorageAsyncUpdateSummary", new t_electric_storages { id = id, summary = "差し替え済" });
 
@@ -265,7 +265,7 @@ namespace PeldeRel.Tests
         [Fact]
         public void MailResend_StoresACopyWithTheMailFields()
         {
-            var first = (int)JObject.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { s3_path = "JVBERi0xLjQ=", document_type = "D-1" }).ResponseBody)["id"];
+            var first = (int)JArray.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { s3_path = "JVBERi0xLjQ=", document_type = "D-1" }).ResponseBody)[0]["id"];
             // M_3 は開いた電子保存情報の id と出力者を消して登録し直す
             var resend = Storage("PostElectricStorageAsync", new t_electric_storages
             {
@@ -279,13 +279,37 @@ namespace PeldeRel.Tests
             });
 
             Assert.Equal(200, resend.StatusCode);
-            var id = (int)JObject.Parse(resend.ResponseBody)["id"];
+            var id = (int)JArray.Parse(resend.ResponseBody).Single()["id"];
             Assert.NotEqual(first, id);
             var document = StoredDocument(id);
             Assert.Equal("tanaka@example.com", (string)document["to_mail_address"]);
             Assert.Equal("cc@example.com", (string)document["cc_mail_address"]);
             Assert.Equal("請求書の再送", (string)document["mail_title"]);
             Assert.Equal("再送いたします。", (string)document["mail_body"]);
+        }
+
+        /// <summary>
+        /// M_4 メール送信管理：Z_6_1 がメールで出力した帳票は、伝票ごとの電子保存として登録されて配列で返り
+        /// （Z_6_1・M_3 が配列で読む）、Z_8 で送信した後、M_4 の条件（出力方法名「メール」）で見つかる。
+        /// 印刷で出力した帳票は見つからない
+        /// </summary>
+        [Fact]
+        public void MailHistory_FindsTheMailedDocuments_NotThePrinted()
+        {
+            // Z_6_1 の出力：出力方法のコードだけを送る（3:メール、2:印刷）
+            var mailed = JArray.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { document_type = "D-1", document_id_list = "41,42", s3_path = "JVBERi0xLjQ=", output_method = 3, property_name = "電子取引" }).ResponseBody);
+            var printed = JArray.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { document_type = "D-1", document_id_list = "43", s3_path = "JVBERi0xLjQ=", output_method = 2, property_name = "電子保存(出力)" }).ResponseBody);
+            Assert.Equal(new[] { "41", "42" }, mailed.Select(x => (string)x["document_id"]));
+            foreach (var entry in mailed)
+                Assert.Equal(200, Storage("PostElectricStorageAsync", new t_electric_storages { id = (int)entry["id"], to_mail_address = "sato@example.com", mail_title = "請求書", send_status = 2 }).StatusCode);
+
+            // M_4 の一覧取得と同じ条件 output_method_name = メール（件数上限は WPF を読むため、上限なしで直接読む）
+            var condition = new Dictionary<string, string> { { "output_method_name", EnumDisplayName.GetName(ConditionTypes.Equal) + "メール" } };
+            var found = JsonConvert.DeserializeObject<List<t_electric_storages>>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_electric_storages/list", condition, 0).Result.ResponseBody);
+
+            var ids = found.Select(x => x.id).ToList();
+            Assert.All(mailed, x => Assert.Contains((int?)x["id"], ids));
+            Assert.DoesNotContain((int?)printed.Single()["id"], ids);
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace PeldeRel.Tests
             System.Func<t_electric_storages, ApiResultModel> post = m => ((Task<ApiResultModel>)type.GetMethod("PostElectricStorageAsync").Invoke(service, new object[] { m })).Result;
             var entry = post(new t_electric_storages { s3_path = "JVBERi0xLjQ=" });
             Assert.Equal(200, entry.StatusCode);
-            var id = (int)JObject.Parse(entry.ResponseBody)["id"];
+            var id = (int)JArray.Parse(entry.ResponseBody).Single()["id"];
 
             var sent = post(new t_electric_storages { id = id, to_mail_address = "sato@example.com", mail_title = "請求書", send_status = 2 });
 
