@@ -1024,7 +1024,7 @@ namespace PeldeRel.ViewModels
             // ----------------------
             // 帳票出力
             // ----------------------
-            // 印刷の場合
+            // メールの場合
             if (outputMethod == 3)
             {
                 try
