@@ -1,30 +1,30 @@
-using Livet.Commands;
-using PeldeRel.Infrastructures;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using PeldeRel.Models;
+using PeldeRel.Service;
 
 namespace PeldeRel.ViewModels
 {
     /// <summary>
     /// Y_2_2_3 初回残高支払額のビューモデル
     /// </summary>
-    /// <remarks>
-    /// 支払残高の初回設定（t_payment_summaries/first）を扱うサービスがまだ無いため、
-    /// 一覧・登録は持たず、タブを閉じる操作だけを受け持つ。
-    /// </remarks>
-    public class Y_2_2_3ViewModel : ViewModelBase
+    public class Y_2_2_3ViewModel : OpeningBalanceViewModelBase<t_payment_summaries_first>
     {
-        #region 変数宣言
-        private const string myWindowName = "Y_2_2_3";
-        #endregion
-
-        #region コマンド
-        private ViewModelCommand _closeCommand;
         /// <summary>
-        /// 閉じる処理
+        /// コンストラクタ
         /// </summary>
-        public ViewModelCommand CloseCommand
+        public Y_2_2_3ViewModel() : base("Y_2_2_3")
         {
-            get { return _closeCommand ?? (_closeCommand = new ViewModelCommand(() => CloseClick(myWindowName))); }
         }
-        #endregion
+
+        protected override int? SupplierId(t_payment_summaries_first row) { return row.m_supplier_id; }
+
+        protected override int? Id(t_payment_summaries_first row) { return row.id; }
+
+        protected override Task<ApiResultModel> GetSummariesAsync(t_payment_summaries_first condition) { return new PaymentSummaryServices().GetSummariesAsync(condition, 0); }
+
+        protected override Task<ApiResultModel> PostSummaries(List<t_payment_summaries_first> rows) { return new PaymentSummaryServices().PostSummaries(rows); }
+
+        protected override Task<ApiResultModel> DeleteSummariesAsync(List<int> ids) { return new PaymentSummaryServices().DeleteSummariesAsync(ids); }
     }
 }
