@@ -8,14 +8,14 @@ namespace PeldeRel.Enums
     public static class ZpdfService
     {
         /// <summary>
-        /// 電子保存の出力方法（output_method。2:印刷 3:メールはElectric_Storage_Setting_Typeと同じ値）
+        /// 電子保存の出力方法（output_method。Electric_Storage_Setting_Typeと同じ値）
         /// </summary>
         [TypeConverter(typeof(EnumDisplayNameConverter))]
         public enum ZpdfOutputMethod
         {
-            // ファクス送信
+            // 送信（メール）：Z_6_1/Z_6_2の送信処理が渡す値（Electric_Storage_Setting_Type.EMail）
             [EnumDisplayName("FAX送信")]
-            FAX送信 = 4,
+            FAX送信 = 3,
         }
     }
 }
