@@ -322,6 +322,7 @@ public partial class Api
         if (code == "T3") return PurchaseByStatus(call);
         if (code == "R5") return SalesCross(call);
         if (code == "O2") return PropertyStatus(call);
+        if (code is "U2" or "U22" or "U3" or "U32") return DailyMonthly(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -523,6 +524,107 @@ public partial class Api
                 ["sum_amount"] = g.Sum(Amount),
             });
         return Ok(new JsonArray(rows.ToArray<JsonNode>()));
+    }
+
+    /// <summary>
+    /// reports/U2, U22 (daily) and U3, U32 (monthly): the sales (invoice slips) or purchase slips of the
+    /// day target_ymd_from or month target_ym_from, narrowed to the customer or supplier (supplier_id),
+    /// department (m_department_id) or own staff (own_company_staff_id): one row (row_type 1) per
+    /// customer or supplier, department or staff by aggregate_unit (1–3); daily after the day's total
+    /// (row_type 0, with the count), monthly titled by its name (the own company when aggregate_unit is 0,
+    /// then with the achievement of its budget by the term's sales up to the month's end).
+    /// Sales carry the project's cost slips and its purchases' slips as costs; the gross profit takes
+    /// the one gross_profit_calc names (0 cost slips, 1 purchases). Purchases carry the discount
+    /// (discount_amount) beside the amount after it (total_amount) and the tax.
+    /// </summary>
+    (int, JsonNode) DailyMonthly(Call call, string code)
+    {
+        var sales = code is "U2" or "U3";
+        var daily = code is "U2" or "U22";
+        var k = sales ? Project : Purchase;
+        var day = Store.Date(Q(call, daily ? "target_ymd_from" : "target_ym_from")) ?? DateTime.Today;
+        var slips = SlipHeaders(call, k, sales ? 5 : 14).Select(h =>
+        {
+            var row = Store.Clone(h);
+            if (Find(call, k.Bases, Store.Text(h[k.BaseKey])) is JsonObject b)
+                foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            return row;
+        }).Where(r => (Q(call, "supplier_id") is not { Length: > 0 } s || Same(r["m_supplier_id"], s))
+            && (Q(call, "m_department_id") is not { Length: > 0 } d || Same(r["m_department_id"], d))
+            && (Q(call, "own_company_staff_id") is not { Length: > 0 } o || Same(r["m_own_company_staff_id"], o))).ToList();
+        decimal ProjectCost(JsonObject h) => Project.CostSlips.Sum(t => Sum(SlipHeaders(call, Project, t).Where(c => Same(c[Project.BaseKey], Store.Text(h[Project.BaseKey]))), "total_amount"));
+        decimal PurchaseCost(JsonObject h) => Scoped(call, Purchase.Bases).Where(b => Same(b["t_project_base_id"], Store.Text(h[Project.BaseKey])))
+            .Sum(b => Sum(SlipHeaders(call, Purchase, 14).Where(p => Same(p[Purchase.BaseKey], Store.Text(b["id"]))), "total_amount"));
+        JsonObject Figures(List<JsonObject> rows, string prefix)
+        {
+            var o = new JsonObject();
+            if (sales)
+            {
+                var amount = Sum(rows, "total_amount");
+                var projectCost = rows.Sum(ProjectCost);
+                var purchaseCost = rows.Sum(PurchaseCost);
+                var gross = amount - (Q(call, "gross_profit_calc") == "1" ? purchaseCost : projectCost);
+                o[prefix + (daily ? "sales_amount" : "amount")] = amount;
+                o[prefix + "project_cost"] = projectCost;
+                o[prefix + "purchase_cost"] = purchaseCost;
+                o[prefix + "gross_profit_amount"] = gross;
+                o[prefix + "gross_profit_rate"] = Rate(gross, amount);
+            }
+            else
+            {
+                var after = Sum(rows, "total_amount");
+                var discount = Sum(rows, "discount_amount");
+                var tax = rows.Sum(Tax);
+                o["purchase_amount"] = after + discount;
+                o["discount_amount"] = discount;
+                if (daily) o["discounted_amount"] = after;
+                o["tax_amount"] = tax;
+                o["total_amount"] = after + tax;
+                o["discount_rate"] = Rate(discount, after + discount);
+            }
+            return o;
+        }
+        var (from, to) = daily ? (day.Date, day.Date.AddDays(1)) : (MonthStart(day), MonthStart(day).AddMonths(1));
+        var inPeriod = In(slips, "slip_date", from, to).ToList();
+        var result = new JsonArray();
+        string Count(IEnumerable<JsonObject> rows) => rows.Select(r => Store.Text(r[k.BaseKey])).Distinct().Count().ToString();
+        if (daily)
+        {
+            var total = Figures(inPeriod, sales ? "sum_" : "");
+            total["row_type"] = 0;
+            total[sales ? "project_count" : "purchase_count"] = Count(inPeriod);
+            result.Add(total);
+        }
+        var (idKey, table, cd, name) = Q(call, "aggregate_unit") switch
+        {
+            "1" => ("m_supplier_id", "m_suppliers", "supplier_cd", "supplier_name"),
+            "2" => ("m_department_id", "m_departments", "department_cd", "department_name"),
+            "3" => ("m_own_company_staff_id", "m_own_company_staffs", "staff_cd", "staff_name"),
+            _ => (null, null, null, null),
+        };
+        if (idKey == null && daily) return Ok(result);
+        foreach (var g in inPeriod.GroupBy(r => idKey == null ? null : Store.Text(r[idKey])))
+        {
+            var row = Figures(g.ToList(), daily && sales ? "sum_" : "");
+            row["row_type"] = 1;
+            if (daily) row[sales ? "project_count" : "purchase_count"] = Count(g);
+            if (idKey != null)
+            {
+                row[cd] = Find(call, table, g.Key)?[cd]?.DeepClone();
+                row[name] = Find(call, table, g.Key)?[name]?.DeepClone();
+            }
+            if (!daily)
+            {
+                row["title"] = idKey == null ? Store.Text(Scoped(call, "m_own_companies").FirstOrDefault()?["company_name_1"]) : Store.Text(row[name]);
+                // the own company's budget only: the sales of the term up to the month's end against the budget of those months
+                var term = TermStart(call, from);
+                if (sales && idKey == null)
+                    row["progress_rate"] = Rate(Sum(In(slips, "slip_date", term, to), "total_amount"),
+                        Enumerable.Range(0, (from.Year - term.Year) * 12 + from.Month - term.Month + 1).Sum(i => Budget(call, term.AddMonths(i)).sales));
+            }
+            result.Add(row);
+        }
+        return Ok(result);
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
