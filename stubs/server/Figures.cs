@@ -332,10 +332,13 @@ public partial class Api
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
                 // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
-                if (code is "G3" or "M3") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                if (code is "G3" or "M3" or "L4") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                if (code == "L4") PaymentPlan(call, sup, row);
                 // The report screens name the customer or supplier as supplier_id.
                 row["supplier_id"] ??= sup["id"]?.DeepClone();
             }
+            if (code == "G3") Outstanding(call, Billing, row, "last_billing_amount", "uncollected_payment");
+            if (code == "M3") Outstanding(call, Payment, row, "payment_expected_amount", "unpaid_amount");
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
@@ -348,12 +351,54 @@ public partial class Api
             if (query.Remove(key, out var ym) && DateTime.TryParseExact(new string(Store.SplitOp(ym).value.Where(char.IsDigit).ToArray()), "yyyyMM",
                     System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var month))
             {
-                query[dateKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
-                query[dateKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
+                // the payment plan's month (支払予定年月) is that of its expected payment date
+                var monthKey = code == "L4" && key == "payment_ym" ? "payment_expected_date" : dateKey;
+                query[monthKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
+                query[monthKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
-        return Ok(ListAnswer(rows, query));
+        var answer = ListAnswer(rows, query);
+        // the payment plan numbers its rows (支払先No)
+        if (code == "L4") { int n = 0; foreach (var r in answer["rows"]!.AsArray()) r!["seq_no"] = ++n; }
+        return Ok(answer);
+    }
+
+    /// <summary>
+    /// The check lists' money row (G3 a deposit, M3 a payment): the party's last closing on or before
+    /// its date (its billing or payment amount) and what is left of that after the party's money since,
+    /// up to and with this row; the row's own amount as payment_amount, its date as withdrawal_date (M3).
+    /// </summary>
+    void Outstanding(Call call, ClosingKind k, JsonObject row, string expectedKey, string leftKey)
+    {
+        var party = Store.Text(row["m_supplier_id"]);
+        var date = DateOf(row[k.MoneyDateKey]) ?? DateTime.MaxValue;
+        var last = Scoped(call, k.Summaries).Where(s => Same(s["m_supplier_id"], party) && DateOf(s[k.DateKey]) <= date).OrderBy(s => DateOf(s[k.DateKey])).LastOrDefault();
+        var closed = DateOf(last?[k.DateKey]) ?? DateTime.MinValue;
+        var paid = Scoped(call, k.Money).Where(m => Same(m["m_supplier_id"], party) && DateOf(m[k.MoneyDateKey]) is DateTime d && d > closed
+            && (d < date || d == date && Store.Dec(m["id"]) <= Store.Dec(row["id"]))).Sum(Amount);
+        row[expectedKey] = Store.Dec(last?[k.CurrentKey]);
+        row[leftKey] = Store.Dec(last?[k.CurrentKey]) - paid;
+        row["payment_amount"] ??= Amount(row);
+        if (k == Payment) row["withdrawal_date"] ??= row[k.MoneyDateKey]?.DeepClone();
+    }
+
+    /// <summary>
+    /// The payment plan's row (L4): the summary's payment amount as expected, the date the supplier is
+    /// paid (s_payment_month 1 the closing's month, 2 the next, 3 the one after; s_payment_day, 30 the
+    /// month's end) and the supplier's own staff (also as m_own_company_staff_id, which the plan filters by).
+    /// </summary>
+    void PaymentPlan(Call call, JsonObject sup, JsonObject row)
+    {
+        row["payment_expected_amount"] ??= row[Payment.CurrentKey]?.DeepClone();
+        row["m_own_company_staff_id"] ??= sup["s_m_own_company_staff_id"]?.DeepClone();
+        row["staff"] ??= Find(call, "m_own_company_staffs", Store.Text(sup["s_m_own_company_staff_id"]))?["staff_name"]?.DeepClone();
+        if (DateOf(row[Payment.DateKey]) is DateTime closing && Store.Num(sup["s_payment_month"]) is decimal pm and >= 1 && Store.Num(sup["s_payment_day"]) is decimal pd and >= 1)
+        {
+            var m = MonthStart(closing).AddMonths((int)pm - 1);
+            var last = DateTime.DaysInMonth(m.Year, m.Month);
+            row["payment_expected_date"] ??= Day(m.AddDays((pd >= 30 ? last : Math.Min((int)pd, last)) - 1));
+        }
     }
 
     /// <summary>

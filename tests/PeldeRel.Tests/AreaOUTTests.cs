@@ -257,5 +257,28 @@ namespace PeldeRel.Tests
             Assert.Equal("状況一覧の物件", row.PropertyName);
             Assert.Equal(new long?[] { 2, 1000, 800, 300, 0 }, new[] { row.ProjectCount, row.EstimateAmount, row.SaleAmount, row.PurchaseOrderAmount, row.PurchaseAmount });
         }
+
+        /// <summary>
+        /// OUT_L_4 支払予定表：仕入先の支払月（翌月）・支払日（月末）から出した支払予定日がその年月の支払が、
+        /// 予定日・支払予定額・担当・番号付きで出る（締日がその年月でも予定日が翌月なら出ない）
+        /// </summary>
+        [Fact]
+        public async Task PaymentPlan_ListsThePaymentsDueInTheMonth()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTL4" }, { "supplier_name", "支払予定の仕入先" }, { "supplier_flag", "1" }, { "s_payment_month", "2" }, { "s_payment_day", "30" }, { "s_m_own_company_staff_id", "2" } });
+            await Post("t_payment_summaries", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "payment_closing_date", "2025-01-31" }, { "current_payment_amount", "5000" } });
+            await Post("t_payment_summaries", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "payment_closing_date", "2025-02-28" }, { "current_payment_amount", "7000" } });
+            var condition = new OUT_L_4ViewModel.Conditions { TargetYm = new DateTime(2025, 2, 1), SupplierId = supplierId };
+
+            var result = await new PaymentSummaryServices().SearchPaymentL4Async(condition);
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
+            var row = Assert.Single(result.Results);
+            Assert.Equal(new DateTime(2025, 2, 28), row.PaymentExpectedDate);
+            Assert.Equal(5000L, row.PaymentExpectedAmount);
+            Assert.Equal("支払予定の仕入先", row.SupplierName);
+            Assert.Equal("田中 花子", row.Staff);
+            Assert.Equal(1, row.SeqNo);
+        }
     }
 }
