@@ -323,6 +323,7 @@ public partial class Api
         if (code == "R5") return SalesCross(call);
         if (code == "O2") return PropertyStatus(call);
         if (code is "U2" or "U22" or "U3" or "U32") return DailyMonthly(call, code);
+        if (code is "R6" or "T5") return ItemSummary(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -669,6 +670,62 @@ public partial class Api
             }
             result.Add(row);
         }
+        return Ok(result);
+    }
+
+    /// <summary>
+    /// reports/R6 (sales, the invoice slips) and T5 (purchases, the purchase slips) by item: the slips'
+    /// rows of the period (by slip_date) grouped by aggregate_item (1–4 the aggregate types, 5 customer
+    /// or supplier, 6 department, 7 own staff, 8 variety, 9 product), each with its count of projects or
+    /// purchases, quantity, amount (aggregate_amount 1 the rows' amount, 2 their gross profit) and share;
+    /// largest first, after the 15th also summed as その他, and the 【合計】 row last.
+    /// </summary>
+    (int, JsonNode) ItemSummary(Call call, string code)
+    {
+        var k = code == "R6" ? Project : Purchase;
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1);
+        var slips = In(SlipHeaders(call, k, code == "R6" ? 5 : 14), "slip_date", from, to).ToDictionary(h => Store.Text(h["id"]));
+        var lines = Scoped(call, k.Details).Where(d => Store.Text(d[k.Prefix + "headers_id"]) is string h && slips.ContainsKey(h)).Select(d =>
+        {
+            var row = Store.Clone(d);
+            var h = slips[Store.Text(d[k.Prefix + "headers_id"])];
+            foreach (var src in new[] { h, Find(call, k.Bases, Store.Text(h[k.BaseKey])) })
+                if (src != null) foreach (var (key, v) in src) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            return row;
+        }).ToList();
+        (string id, string code, string name) Item(JsonObject d)
+        {
+            (string, string, string) Master(string key, string table, string cd, string name) =>
+                (Store.Text(d[key]), Store.Text(Find(call, table, Store.Text(d[key]))?[cd] ?? d[cd]), Store.Text(Find(call, table, Store.Text(d[key]))?[name] ?? d[name]));
+            var item = Q(call, "aggregate_item");
+            return item switch
+            {
+                "1" or "2" or "3" or "4" => (Store.Text(d["aggregate_type_" + item]), Store.Text(d["aggregate_type_" + item]), Store.Text(d["aggregate_type_name_" + item])),
+                "5" => Master("m_supplier_id", "m_suppliers", "supplier_cd", "supplier_name"),
+                "6" => Master("m_department_id", "m_departments", "department_cd", "department_name"),
+                "7" => Master("m_own_company_staff_id", "m_own_company_staffs", "staff_cd", "staff_name"),
+                "8" => Master("m_variety_id", "m_varieties", "variety_code", "variety_name"),
+                "9" => Master("m_product_id", "m_products", "product_cd", "product_name"),
+                _ => (null, null, null),
+            };
+        }
+        var amountKey = Q(call, "aggregate_amount") == "2" ? "line_gross_profit_amount" : "amount";
+        JsonObject Row(string itemCode, string name, IEnumerable<JsonObject> rows) => new()
+        {
+            ["code"] = itemCode,
+            ["aggregate_item"] = name,
+            ["count"] = rows.Select(r => Store.Text(r[k.BaseKey])).Distinct().Count(),
+            ["quantity"] = Sum(rows, "quantity"),
+            ["amount"] = Sum(rows, amountKey),
+        };
+        var groups = lines.GroupBy(l => Item(l).id).Select(g => (row: Row(Item(g.First()).code, Item(g.First()).name, g), rows: g.ToList()))
+            .OrderByDescending(g => Store.Dec(g.row["amount"])).ToList();
+        var total = Row(null, "【合計】", lines);
+        var result = new JsonArray(groups.Select(g => (JsonNode)g.row).ToArray());
+        if (groups.Count > 15) result.Add(Row(null, "その他", groups.Skip(15).SelectMany(g => g.rows)));
+        result.Add(total);
+        foreach (var r in result.OfType<JsonObject>()) r["rate"] = Rate(Store.Dec(r["amount"]), Store.Dec(total["amount"]));
         return Ok(result);
     }
 
