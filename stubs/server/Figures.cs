@@ -324,6 +324,7 @@ public partial class Api
         if (code == "O2") return PropertyStatus(call);
         if (code is "U2" or "U22" or "U3" or "U32") return DailyMonthly(call, code);
         if (code is "R6" or "T5") return ItemSummary(call, code);
+        if (code is "S1" or "S2") return CostCheck(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -727,6 +728,71 @@ public partial class Api
         result.Add(total);
         foreach (var r in result.OfType<JsonObject>()) r["rate"] = Rate(Store.Dec(r["amount"]), Store.Dec(total["amount"]));
         return Ok(result);
+    }
+
+    /// <summary>
+    /// reports/S1 and S2: the cost check lists of the period's slips (target_ym_from/to as days, by
+    /// slip_date) of the customer or supplier (supplier_id), by variety (variety_id narrows). Each slip's
+    /// rows count under their variety (a slip without rows under none, with its total). S1: the invoiced
+    /// projects per customer and variety, their sales and the rows of the projects' cost slip by tab
+    /// (1 cost, 2 processing, 3 freight); S2: per purchase and variety, its cost beside the sales of its
+    /// project (the project's name and last sales date); both with the gross profit and its rate.
+    /// </summary>
+    (int, JsonNode) CostCheck(Call call, string code)
+    {
+        var k = code == "S1" ? Project : Purchase;
+        var from = Store.Date(Q(call, "target_ym_from")) ?? MonthStart(DateTime.Today);
+        var to = (Store.Date(Q(call, "target_ym_to")) ?? from.AddMonths(1).AddDays(-1)).AddDays(1);
+        var variety = Q(call, "variety_id");
+        IEnumerable<JsonObject> Lines(SlipKind kind, JsonObject h)
+        {
+            var rows = Scoped(call, kind.Details).Where(d => Same(d[kind.Prefix + "headers_id"], Store.Text(h["id"]))).ToList();
+            return rows.Count > 0 ? rows : new[] { new JsonObject { ["amount"] = Store.Dec(h["total_amount"]) } };
+        }
+        bool OfVariety(JsonObject l) => string.IsNullOrEmpty(variety) || Same(l["m_variety_id"], variety);
+        var slips = In(SlipHeaders(call, k, code == "S1" ? 5 : 14), "slip_date", from, to)
+            .Where(h => Q(call, "supplier_id") is not { Length: > 0 } sup || Same(h["m_supplier_id"], sup) || Same(Find(call, k.Bases, Store.Text(h[k.BaseKey]))?["m_supplier_id"], sup));
+        var lines = slips.SelectMany(h => Lines(k, h).Where(OfVariety).Select(l => (h, l))).ToList();
+        JsonObject Row(string supplierId, string varietyId, string varietyName, decimal sales, decimal cost)
+        {
+            var sup = Find(call, "m_suppliers", supplierId);
+            return new JsonObject
+            {
+                ["supplier_cd"] = sup?["supplier_cd"]?.DeepClone(),
+                ["supplier_name"] = sup?["supplier_name"]?.DeepClone(),
+                ["variety_name"] = Store.Text(Find(call, "m_varieties", varietyId)?["variety_name"]) ?? varietyName,
+                ["sales_amount"] = sales,
+                ["total_cost"] = cost,
+                ["gross_profit_amount"] = sales - cost,
+                ["gross_profit_rate"] = Rate(sales - cost, sales),
+            };
+        }
+        var rows = new List<JsonObject>();
+        if (code == "S1")
+            foreach (var g in lines.GroupBy(x => (sup: Store.Text(x.h["m_supplier_id"]), variety: Store.Text(x.l["m_variety_id"]))))
+            {
+                // the cost slip's rows of the group's projects, each project once
+                var costs = g.Select(x => Store.Text(x.h[Project.BaseKey])).Distinct().SelectMany(b => SlipHeaders(call, Project, 10).Where(c => Same(c[Project.BaseKey], b)))
+                    .SelectMany(c => Lines(Project, c)).Where(l => Store.Text(l["m_variety_id"]) == g.Key.variety).ToList();
+                var tabs = Enumerable.Range(1, 3).Select(t => Sum(costs.Where(l => Store.Num(l["tab_id"]) == t), "amount")).ToArray();
+                var row = Row(g.Key.sup, g.Key.variety, Store.Text(g.First().l["variety_name"]), g.Sum(x => Store.Dec(x.l["amount"])), tabs.Sum());
+                for (int t = 0; t < 3; t++) row[$"tab_id{t + 1}_cost"] = tabs[t];
+                rows.Add(row);
+            }
+        else
+            foreach (var g in lines.GroupBy(x => (purchase: Store.Text(x.h[Purchase.BaseKey]), variety: Store.Text(x.l["m_variety_id"]))))
+            {
+                var purchase = Find(call, Purchase.Bases, g.Key.purchase);
+                var projectId = Store.Text(purchase?["t_project_base_id"]);
+                var invoices = SlipHeaders(call, Project, 5).Where(h => Same(h[Project.BaseKey], projectId)).ToList();
+                var sales = invoices.SelectMany(h => Lines(Project, h)).Where(l => Store.Text(l["m_variety_id"]) == g.Key.variety).Sum(l => Store.Dec(l["amount"]));
+                var row = Row(Store.Text(g.First().h["m_supplier_id"] ?? purchase?["m_supplier_id"]), g.Key.variety, Store.Text(g.First().l["variety_name"]), sales, g.Sum(x => Store.Dec(x.l["amount"])));
+                row["purchase_name"] = purchase?["purchase_name"]?.DeepClone();
+                row["project_name"] = Find(call, Project.Bases, projectId)?["project_name"]?.DeepClone();
+                row["sales_date"] = invoices.Select(h => Store.Text(h["slip_date"])).Max();
+                rows.Add(row);
+            }
+        return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = "supplier_cd,variety_name", ["limit"] = Q(call, "limit") }, false));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
