@@ -305,7 +305,7 @@ public partial class Api
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
             "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
-            "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
+            "M2" or "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
         };
@@ -335,6 +335,8 @@ public partial class Api
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
                 // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
                 if (code is "G3" or "M3" or "L4") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // and filter by the party's supplier type (継続 1, 一見 2)
+                if (code is "G3" or "M3" or "L4") row["supplier_type"] ??= sup["supplier_type"]?.DeepClone();
                 if (code == "L4") PaymentPlan(call, sup, row);
                 // The report screens name the customer or supplier as supplier_id.
                 row["supplier_id"] ??= sup["id"]?.DeepClone();
@@ -369,7 +371,7 @@ public partial class Api
     /// <summary>
     /// The check lists' money row (G3 a deposit, M3 a payment): the party's last closing on or before
     /// its date (its billing or payment amount) and what is left of that after the party's money since,
-    /// up to and with this row; the row's own amount as payment_amount, its date as withdrawal_date (M3).
+    /// up to and with this row; the row's own amount as payment_amount.
     /// </summary>
     void Outstanding(Call call, ClosingKind k, JsonObject row, string expectedKey, string leftKey)
     {
@@ -382,7 +384,6 @@ public partial class Api
         row[expectedKey] = Store.Dec(last?[k.CurrentKey]);
         row[leftKey] = Store.Dec(last?[k.CurrentKey]) - paid;
         row["payment_amount"] ??= Amount(row);
-        if (k == Payment) row["withdrawal_date"] ??= row[k.MoneyDateKey]?.DeepClone();
     }
 
     /// <summary>

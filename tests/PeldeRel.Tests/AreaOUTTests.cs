@@ -182,11 +182,11 @@ namespace PeldeRel.Tests
         public async Task DepositCheckList_ListsTheMonthsDepositsWithTheCustomer()
         {
             var month = new DateTime(2021, 3, 1);
-            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG3" }, { "supplier_name", "入金チェックの得意先" }, { "customer_flag", "1" } });
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTG3" }, { "supplier_name", "入金チェックの得意先" }, { "customer_flag", "1" }, { "supplier_type", "1" } });
             await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-01" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-03-31" } });
             await Post("t_deposits", new Dictionary<string, string> { { "deposit_code", "OUTG3-02" }, { "m_supplier_id", supplierId.ToString() }, { "deposit_date", "2021-02-28" } });
 
-            var result = await new DepositsCheckListServices().GetDepositCheckListAllAsync(new DepositsCheckListCondition { target_ym = month }, 0);
+            var result = await new DepositsCheckListServices().GetDepositCheckListAllAsync(new DepositsCheckListCondition { target_ym = month, IsContinuation = true }, 0);
 
             Assert.Equal(200, result.StatusCode);
             var row = Assert.Single(Newtonsoft.Json.JsonConvert.DeserializeObject<List<DepositsCheckListCondition>>(result.ResponseBody), r => r.m_supplier_name == "入金チェックの得意先");
@@ -279,6 +279,31 @@ namespace PeldeRel.Tests
             Assert.Equal("支払予定の仕入先", row.SupplierName);
             Assert.Equal("田中 花子", row.Staff);
             Assert.Equal(1, row.SeqNo);
+        }
+
+        /// <summary>
+        /// OUT_M_3 出金チェックリスト：対象年月の出金が、継続の仕入先のものだけ、前回締めの支払額と
+        /// それまでの出金を引いた支払残付きで出る（一見の仕入先の出金は出ない）
+        /// </summary>
+        [Fact]
+        public async Task PaymentCheckList_ListsTheMonthsPaymentsWithWhatIsLeftToPay()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTM3" }, { "supplier_name", "出金チェックの仕入先" }, { "supplier_flag", "1" }, { "supplier_type", "1" } });
+            var onceId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTM3-X" }, { "supplier_name", "一見の仕入先" }, { "supplier_flag", "1" }, { "supplier_type", "2" } });
+            await Post("t_payment_summaries", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "payment_closing_date", "2026-04-30" }, { "current_payment_amount", "10000" } });
+            await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "withdrawal_date", "2026-05-10" }, { "total_amount", "3000" } });
+            await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "withdrawal_date", "2026-05-20" }, { "total_amount", "4000" } });
+            await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", onceId.ToString() }, { "withdrawal_date", "2026-05-20" }, { "total_amount", "500" } });
+
+            var result = await new PaymentLumpsCheckListServices().GetPaymentLumpsAllAsync(new PaymentLumpsCheckListCondition { target_ym = new DateTime(2026, 5, 1), IsContinuation = true }, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var all = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PaymentLumpsCheckListCondition>>(result.ResponseBody);
+            Assert.DoesNotContain(all, r => r.m_supplier_name == "一見の仕入先");
+            var rows = all.Where(r => r.m_supplier_name == "出金チェックの仕入先").OrderBy(r => r.withdrawal_date).ToList();
+            Assert.Equal(new DateTime?[] { new DateTime(2026, 5, 10), new DateTime(2026, 5, 20) }, rows.Select(r => r.withdrawal_date));
+            Assert.Equal(new decimal?[] { 10000, 10000 }, rows.Select(r => r.payment_expected_amount));
+            Assert.Equal(new decimal?[] { 7000, 3000 }, rows.Select(r => r.unpaid_amount));
         }
     }
 }
