@@ -73,7 +73,7 @@ namespace PeldeRel.Tests
         [Fact]
         public async Task SalesReports_ListTheCustomersSalesOfThePeriod()
         {
-            // 月報は開始月からの全部を出すため、どのテストよりも後の年にする
+            // 他のテストの伝票が集計に入らないよう、どのテストよりも後の年にする
             await Invoice("J4-IN", 1, new DateTime(2045, 3, 10));
             await Invoice("J4-OTHER", 3, new DateTime(2045, 3, 10));
             await Invoice("J4-BEFORE", 1, new DateTime(2045, 1, 10));
