@@ -23,7 +23,33 @@ namespace PeldeRel.ViewModels
     /// <summary>
     /// A-4案件見積一覧表
     /// </summary>
-    public class OUT_A_4WindowViewModel : ViewModelBase
+    public class OUT_A_4WindowViewModel : OUT_A_4WindowViewModel<QuoteList>
+    {
+        /// <summary>
+        /// 操作ログの画面コード
+        /// </summary>
+        protected override string FormCode => "OUT_A_4";
+
+        /// <summary>
+        /// 出力ファイル名
+        /// </summary>
+        protected override string ExportFileName => "案件見積一覧表";
+
+        /// <summary>
+        /// 検索失敗時のログ文言
+        /// </summary>
+        protected override string SearchErrorLog => "A-4案件見積一覧表検索処理失敗";
+
+        /// <summary>
+        /// 見積一覧の検索
+        /// </summary>
+        protected override Task<SearchApiResponse<QuoteList>> SearchListAsync() => Service.SearchQuoteAsync(Condition);
+    }
+
+    /// <summary>
+    /// A-4案件見積一覧表、A-5案件見積原価一覧表の共通処理（TRow：一覧の行）
+    /// </summary>
+    public abstract class OUT_A_4WindowViewModel<TRow> : ViewModelBase
     {
 
         private const int LC_GRID_COL_TOTAL = 5;
@@ -35,7 +61,27 @@ namespace PeldeRel.ViewModels
         ///Service
         public QuoteServices Service { get; private set; } = new QuoteServices();
 
-        public ObservableCollection<QuoteList> QuoteLists { get; set; } = new ObservableCollection<QuoteList>();
+        public ObservableCollection<TRow> QuoteLists { get; set; } = new ObservableCollection<TRow>();
+
+        /// <summary>
+        /// 操作ログの画面コード
+        /// </summary>
+        protected abstract string FormCode { get; }
+
+        /// <summary>
+        /// 出力ファイル名
+        /// </summary>
+        protected abstract string ExportFileName { get; }
+
+        /// <summary>
+        /// 検索失敗時のログ文言
+        /// </summary>
+        protected abstract string SearchErrorLog { get; }
+
+        /// <summary>
+        /// 一覧の検索
+        /// </summary>
+        protected abstract Task<SearchApiResponse<TRow>> SearchListAsync();
 
         private ViewModelCommand _loadedCommand = null;
         private ViewModelCommand _SearchCommand = null;
@@ -141,7 +187,7 @@ namespace PeldeRel.ViewModels
         public async Task SearchAsync()
         {
             //操作ログ
-            AddOperationLog("OUT_A_4", "Search", $"{FormTitle}検索");
+            AddOperationLog(FormCode, "Search", $"{FormTitle}検索");
             // 条件チェック
             var messages = ConditionValidation();
             // Validation runs before IsBusy is set, so a rejected search never leaves the screen
@@ -154,11 +200,11 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
             try
             {
-                var result = await Service.SearchQuoteAsync(Condition);
+                var result = await SearchListAsync();
 
                 // A non-success status shows only the generic E0033 message and keeps the previous
                 // results.
-                if (result.Status != SearchApiResponse<QuoteList>.ResponseStatus.Ok)
+                if (result.Status != SearchApiResponse<TRow>.ResponseStatus.Ok)
                 {
                     var errors = new List<string>();
                     errors.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));
@@ -192,7 +238,7 @@ namespace PeldeRel.ViewModels
                 ShowMessage.ShowErrorMessages(MessageError.E0070);
                 // The exception detail is not logged here, only the method name and a fixed
                 // message.
-                Logger.Error(MethodBase.GetCurrentMethod().Name + "A-4案件見積一覧表検索処理失敗");
+                Logger.Error(MethodBase.GetCurrentMethod().Name + SearchErrorLog);
             }
             finally
             {
@@ -228,9 +274,9 @@ namespace PeldeRel.ViewModels
         public void Export(XamDataGrid parameter)
         {
             //書式番号定義
-            const string fileName = "案件見積一覧表";
+            string fileName = ExportFileName;
             //操作ログ
-            AddOperationLog("OUT_A_4", nameof(Export), fileName + "Excel出力");
+            AddOperationLog(FormCode, nameof(Export), fileName + "Excel出力");
 
             try
             {

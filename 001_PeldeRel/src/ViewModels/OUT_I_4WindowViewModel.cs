@@ -23,13 +23,42 @@ namespace PeldeRel.ViewModels
     /// View model for the purchase order list screen: searches by order-date range or by a preset
     /// list of order ids, and exports the grid to a spreadsheet.
     /// </summary>
-    public class OUT_I_4WindowViewModel : Infrastructures.ViewModelBase
+    public class OUT_I_4WindowViewModel : OUT_I_4WindowViewModel<I4>
+    {
+        public I4Service Service { get; set; } = new I4Service();
+
+        public OUT_I_4WindowViewModel() : base(new Conditionクラス())
+        {
+        }
+
+        protected override string FormCode => nameof(FormTypes.OUT_I_4);
+        protected override string ExportFileName => "発注一覧表";
+        protected override string ExceptionName => "I-4発注一覧表";
+
+        /// <summary>
+        /// 発注一覧の検索
+        /// </summary>
+        protected override Task<SearchApiResponse<I4>> SearchListAsync() => Service.SearchAsync(Condition);
+    }
+
+    /// <summary>
+    /// I-4発注一覧表、J-3仕入一覧表の共通処理（TRow：一覧の行）。日付の範囲か、指定されたIDで検索し、
+    /// 一覧をExcelに出力する
+    /// </summary>
+    public abstract class OUT_I_4WindowViewModel<TRow> : Infrastructures.ViewModelBase
     {
         #region プロパティ
-        public I4Service Service { get; set; } = new I4Service();
         public EventDeliveryModel ClearParam { get; } = new EventDeliveryModel(new string[] { "表示している検索条件", "クリア" });
-        public ObservableCollection<I4> SearchResults { get; set; } = new ObservableCollection<I4>();
-        public Conditionクラス Condition { get; set; } = new Conditionクラス();
+        public ObservableCollection<TRow> SearchResults { get; set; } = new ObservableCollection<TRow>();
+        public Conditionクラス Condition { get; set; }
+
+        /// <summary>
+        /// 画面ごとの検索条件を受け取る
+        /// </summary>
+        protected OUT_I_4WindowViewModel(Conditionクラス condition)
+        {
+            Condition = condition;
+        }
 
         /// <summary>
         /// True until the first load has run, so the default dates, default sort and automatic
@@ -40,8 +69,17 @@ namespace PeldeRel.ViewModels
         private ViewModelCommand _SearchCommand;
         private ListenerCommand<XamDataGrid> _ExportCommand;
 
-        private string ExportFileName => "発注一覧表";
-        private string ExceptionName => "I-4発注一覧表";
+        /// <summary>
+        /// 操作ログの画面コード
+        /// </summary>
+        protected abstract string FormCode { get; }
+        protected abstract string ExportFileName { get; }
+        protected abstract string ExceptionName { get; }
+
+        /// <summary>
+        /// 一覧の検索
+        /// </summary>
+        protected abstract Task<SearchApiResponse<TRow>> SearchListAsync();
 
         /// <summary>
         /// Index of the totals row label column; the border loop and the label both key off this
@@ -141,11 +179,11 @@ namespace PeldeRel.ViewModels
             {
                 if (!Condition.From.HasValue && !Condition.To.HasValue)
                 {
-                    messages.Add(ShowMessage.GetErrorMessage(MessageError.E0001, "発注日"));
+                    messages.Add(ShowMessage.GetErrorMessage(MessageError.E0001, Condition.DateName));
                 }
                 if (Condition.From.HasValue && Condition.To.HasValue && Condition.From.Value > Condition.To.Value)
                 {
-                    messages.Add(ShowMessage.GetErrorMessage(MessageError.E0091, "発注日"));
+                    messages.Add(ShowMessage.GetErrorMessage(MessageError.E0091, Condition.DateName));
                 }
             }
             return messages;
@@ -182,7 +220,7 @@ namespace PeldeRel.ViewModels
         }
         public async Task SearchAsync()
         {
-            AddOperationLog(nameof(FormTypes.OUT_I_4), nameof(OperationTypes.Search), FormTitle + "検索");
+            AddOperationLog(FormCode, nameof(OperationTypes.Search), FormTitle + "検索");
             var messages = ConditionValidation();
             if (messages.Count > 0)
             {
@@ -192,10 +230,10 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
             try
             {
-                var data = await Service.SearchAsync(Condition);
+                var data = await SearchListAsync();
                 // A non-OK status aborts before results are touched, so the previous list stays on
                 // screen.
-                if (data.Status != SearchApiResponse<I4>.ResponseStatus.Ok)
+                if (data.Status != SearchApiResponse<TRow>.ResponseStatus.Ok)
                 {
                     var ms = new List<string>();
                     ms.Add(ShowMessage.GetErrorMessage(MessageError.E0033, "検索"));
@@ -246,7 +284,7 @@ namespace PeldeRel.ViewModels
         public void Export(XamDataGrid parameter)
         {
             var exportMessage = ExportFileName;
-            AddOperationLog(nameof(FormTypes.OUT_I_4), nameof(OperationTypes.Export), exportMessage + "Excel出力");
+            AddOperationLog(FormCode, nameof(OperationTypes.Export), exportMessage + "Excel出力");
             // An export with nothing to write shows the same no-data message as an empty search.
             if (!SearchResults.Any())
             {
@@ -283,6 +321,39 @@ namespace PeldeRel.ViewModels
         public class Conditionクラス : ConditionBase
         {
             /// <summary>
+            /// 日付項目の表示名（例：発注日）
+            /// </summary>
+            public string DateName { get; }
+
+            /// <summary>
+            /// 日付項目のサーバ側項目名（例：order_date）
+            /// </summary>
+            public string DateField { get; }
+
+            /// <summary>
+            /// 発注日で検索する条件（I-4）
+            /// </summary>
+            public Conditionクラス() : this("発注日", "order_date")
+            {
+            }
+
+            /// <summary>
+            /// 日付項目の表示名とサーバ側項目名を指定して作成する
+            /// </summary>
+            protected Conditionクラス(string dateName, string dateField)
+            {
+                DateName = dateName;
+                DateField = dateField;
+                SortItems = new List<Tuple<string, string>>
+                {
+                    new Tuple<string, string>("購買No", "purchase_code"),
+                    new Tuple<string, string>(dateName, dateField),
+                    new Tuple<string, string>("希望納期", "desired_delivery_date"),
+                    new Tuple<string, string>("仕入先", "supplier_cd"),
+                };
+            }
+
+            /// <summary>
             /// Range mode applies when there is no preset order list; with any entry, the date
             /// inputs cannot be changed.
             /// </summary>
@@ -315,13 +386,7 @@ namespace PeldeRel.ViewModels
             /// </summary>
             public List<(int?, string)> FilteredList { get; set; } = new List<(int?, string)>();
 
-            public List<Tuple<string, string>> SortItems { get; set; } = new List<Tuple<string, string>>
-            {
-                new Tuple<string, string>("購買No", "purchase_code"),
-                new Tuple<string, string>("発注日", "order_date"),
-                new Tuple<string, string>("希望納期", "desired_delivery_date"),
-                new Tuple<string, string>("仕入先", "supplier_cd"),
-            };
+            public List<Tuple<string, string>> SortItems { get; set; }
 
             private Tuple<string, string> _Sort;
             public Tuple<string, string> Sort
@@ -374,8 +439,8 @@ namespace PeldeRel.ViewModels
                     // A missing end is sent as an empty string, not left out. Example: From 2 Jan
                     // gives "gte:" plus the date in yyyy-MM-dd form.
                     return new Dictionary<string, string> {
-                        { "order_date_from", From != null ? "gte:" + From?.ToString("yyyy-MM-dd") : "" },
-                        { "order_date_to", To != null ? "lte:" + To?.ToString("yyyy-MM-dd") : "" }
+                        { DateField + "_from", From != null ? "gte:" + From?.ToString("yyyy-MM-dd") : "" },
+                        { DateField + "_to", To != null ? "lte:" + To?.ToString("yyyy-MM-dd") : "" }
                     };
                 }
                 // List mode sends the ids joined by commas, e.g. "in:3,8". If no ids are non-null,
@@ -392,7 +457,7 @@ namespace PeldeRel.ViewModels
                 if (From != null || To != null)
                 {
                     // A null end prints as empty, leaving only the "～" on that side.
-                    sb.Append(string.Format(" 発注日: {0:yyyy/MM/dd} ～ {1:yyyy/MM/dd}", From, To));
+                    sb.Append(string.Format(" " + DateName + ": {0:yyyy/MM/dd} ～ {1:yyyy/MM/dd}", From, To));
                 }
                 if (Sort != null)
                 {
