@@ -10,7 +10,7 @@ namespace PeldeRel.Models
     /// <summary>
     /// Condition and row model for the deposit check list. Only target_ym is validated.
     /// </summary>
-    public class DepositsCheckListCondition : NotificationObject, System.ComponentModel.IDataErrorInfo
+    public class DepositsCheckListCondition : NotificationObject, System.ComponentModel.IDataErrorInfo, ICheckListCondition
     {
         #region プロパティ
 

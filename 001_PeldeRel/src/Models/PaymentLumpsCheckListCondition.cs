@@ -11,7 +11,7 @@ namespace PeldeRel.Models
     /// <summary>
     /// 支払一括明細Model
     /// </summary>
-    public class PaymentLumpsCheckListCondition : NotificationObject, IDataErrorInfo
+    public class PaymentLumpsCheckListCondition : NotificationObject, IDataErrorInfo, ICheckListCondition
     {
         /// <summary>
         /// 外注工程/下請け区分

@@ -28,19 +28,44 @@ namespace PeldeRel.ViewModels
     /// View model for the payment check list screen: searches by target month and supplier type,
     /// fills the grid, and exports the grid to a printable Excel sheet.
     /// </summary>
-    public class OUT_M_3ViewModel : ViewModelBase
+    public class OUT_M_3ViewModel : OUT_M_3ViewModel<PaymentLumpsCheckListCondition>
+    {
+        /// <summary>
+        /// 操作ログの画面コード
+        /// </summary>
+        protected override string FormCode => "OUT_M_3";
+
+        /// <summary>
+        /// 帳票名（シート名・出力ファイル名）
+        /// </summary>
+        protected override string ListName => "出金チェックリスト";
+
+        /// <summary>
+        /// 出金チェックリストの検索
+        /// </summary>
+        protected override Task<ApiResultModel> GetCheckListAllAsync(PaymentLumpsCheckListCondition condition, int? limit = null)
+        {
+            return new PaymentLumpsCheckListServices().GetPaymentLumpsAllAsync(condition, limit);
+        }
+    }
+
+    /// <summary>
+    /// 出金チェックリスト（M-3）、入金チェックリスト（G-3）の共通処理（TCondition：検索条件兼 一覧の行）
+    /// </summary>
+    public abstract class OUT_M_3ViewModel<TCondition> : ViewModelBase
+        where TCondition : class, ICheckListCondition, new()
     {
         #region Properties
 
         /// <summary>
         /// 検索条件
         /// </summary>
-        private PaymentLumpsCheckListCondition _condition = new PaymentLumpsCheckListCondition();
+        private TCondition _condition = new TCondition();
 
         /// <summary>
         /// 表示リスト
         /// </summary>
-        private List<PaymentLumpsCheckListCondition> _dspList = new List<PaymentLumpsCheckListCondition>();
+        private List<TCondition> _dspList = new List<TCondition>();
 
         /// <summary>
         /// 特殊クリア用
@@ -72,6 +97,21 @@ namespace PeldeRel.ViewModels
         /// 金額の書式文字列
         /// </summary>
         private const string AmountFmt = "#,##0";
+
+        /// <summary>
+        /// 操作ログの画面コード
+        /// </summary>
+        protected abstract string FormCode { get; }
+
+        /// <summary>
+        /// 帳票名（シート名・出力ファイル名）
+        /// </summary>
+        protected abstract string ListName { get; }
+
+        /// <summary>
+        /// チェックリストの検索（limit：件数上限、0は全件）
+        /// </summary>
+        protected abstract Task<ApiResultModel> GetCheckListAllAsync(TCondition condition, int? limit = null);
 
         #endregion
 
@@ -110,7 +150,7 @@ namespace PeldeRel.ViewModels
             _targetYm = DateTime.Today;
 
             // 条件データを新規作成して設定する
-            Condition = new PaymentLumpsCheckListCondition
+            Condition = new TCondition
             {
                 target_ym = _targetYm, //対象年月プロパティに変更
                 IsContinuation = true
@@ -144,7 +184,7 @@ namespace PeldeRel.ViewModels
                     _searchCommand = new ViewModelCommand(() =>
                     {
                         // ビューモデルの現在の状態をログファイルに記録する
-                        AddOperationLog("OUT_M_3", "Search", FormTitle + "検索");
+                        AddOperationLog(FormCode, "Search", FormTitle + "検索");
 
                         // すでに検索中である場合、
                         if (IsBusy)
@@ -235,7 +275,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 条件プロパティ
         /// </summary>
-        public PaymentLumpsCheckListCondition Condition
+        public TCondition Condition
         {
             get => _condition;
             set
@@ -259,7 +299,7 @@ namespace PeldeRel.ViewModels
             }
         }
 
-        public List<PaymentLumpsCheckListCondition> DspList
+        public List<TCondition> DspList
         {
             get => _dspList;
             set
@@ -344,7 +384,7 @@ namespace PeldeRel.ViewModels
             if (model.DialogResult == DialogResult.Yes)
             {
                 // 条件を初期化
-                Condition = new PaymentLumpsCheckListCondition
+                Condition = new TCondition
                 {
                     target_ym = _targetYm,
                     IsContinuation = true
@@ -357,7 +397,7 @@ namespace PeldeRel.ViewModels
                 Total = 0.ToString();
                 // A new empty list rather than Clear(), because DspList only notifies when the
                 // reference changes.
-                DspList = new List<PaymentLumpsCheckListCondition>();
+                DspList = new List<TCondition>();
             }
         }
 
@@ -388,7 +428,6 @@ namespace PeldeRel.ViewModels
             // result and result2 are assigned inside the background tasks and read in the
             // continuations. The initial instances only matter if the task faults before
             // assigning.
-            var services = new PaymentLumpsCheckListServices();
             ApiResultModel result = new ApiResultModel();
             ApiResultModel result2 = new ApiResultModel();
 
@@ -398,7 +437,7 @@ namespace PeldeRel.ViewModels
             {
                 IsBusy = true;
                 //バックグラウンドで実行する処理
-                result = await services.GetPaymentLumpsAllAsync(_condition);
+                result = await GetCheckListAllAsync(_condition);
             });
 
             // This continuation runs on a thread-pool thread. Every message box and every grid
@@ -416,7 +455,7 @@ namespace PeldeRel.ViewModels
                             // 処理失敗時のエラーメッセージ
                             ShowMessage.ShowErrorMessages(MessageError.E0070);
                         });
-                        Logger.Error(MethodInfo.GetCurrentMethod().Name + "出金チェックリスト検索処理失敗");
+                        Logger.Error(MethodInfo.GetCurrentMethod().Name + ListName + "検索処理失敗");
                     }
                     else
                     {
@@ -498,7 +537,7 @@ namespace PeldeRel.ViewModels
                                             // as soon as it returns.
                                             IsBusy = true;
                                             // バックグラウンドで実行する処理
-                                            result2 = await services.GetPaymentLumpsAllAsync(_condition, 0);
+                                            result2 = await GetCheckListAllAsync(_condition, 0);
                                         }
                                     );
                                     
@@ -636,7 +675,7 @@ namespace PeldeRel.ViewModels
             // Excel header therefore keeps whatever the previous successful search built.
             if ("[]".Equals(result.ResponseBody))
             {
-                DspList = new List<PaymentLumpsCheckListCondition>();
+                DspList = new List<TCondition>();
                 Total = result.TotalCount.ToString();
                 ShowMessage.ShowErrorMessages(MessageError.E0008);
                 return;
@@ -645,7 +684,7 @@ namespace PeldeRel.ViewModels
             // Rows come back as the same type used for the condition. Assigning through DspList
             // raises the change notification for the grid.
             DspList = JsonConvert
-                .DeserializeObject<List<PaymentLumpsCheckListCondition>>(result.ResponseBody);
+                .DeserializeObject<List<TCondition>>(result.ResponseBody);
 
             // Covers a body that is not "[]" but still deserializes to null or an empty list.
             if (DspList == null || DspList.Count() <= 0)
@@ -692,7 +731,7 @@ namespace PeldeRel.ViewModels
         private void ExportByExcel(object param)
         {
             // ビューモデルの現在の状態をログファイルに記録する
-            AddOperationLog("OUT_M_3", "Export", "出金チェックリストExcel出力");
+            AddOperationLog(FormCode, "Export", ListName + "Excel出力");
 
             // The parameter is the hidden export grid, so the on-screen grid is never rebound.
             XamDataGrid gridView = param as XamDataGrid;
@@ -708,7 +747,7 @@ namespace PeldeRel.ViewModels
             {
                 // Returns null when the user cancels the save dialog, in which case nothing is
                 // written.
-                var sf = FileExportService.GetSaveFileDialog(SystemSettingEnum.ExportTypes.Excel, "出金チェックリスト");
+                var sf = FileExportService.GetSaveFileDialog(SystemSettingEnum.ExportTypes.Excel, ListName);
                 if (sf != null)
                 {
                     var exporter = new DataPresenterExcelExporter();
@@ -734,7 +773,7 @@ namespace PeldeRel.ViewModels
                     // The file is reopened after export because the sheet name and column formats
                     // are applied to the saved workbook, then written back over the same path.
                     Workbook currWkbk = Workbook.Load(exceltemplatepath, null);
-                    currWkbk.Sheets[0].Name = "出金チェックリスト";
+                    currWkbk.Sheets[0].Name = ListName;
 
                     // 金額列の書式を設定する
                     currWkbk.Worksheets[0].Columns[4].CellFormat.FormatString = AmountFmt;
