@@ -21,172 +21,18 @@ namespace PeldeRel.ViewModels
     /// <summary>
     /// D_4_1 請求書発行（一括）のViewModelクラス
     /// </summary>
-    public class D_4_1ViewModel : ViewModelBase
+    public class D_4_1ViewModel : BillingCheckListViewModelBase<BillingIssuingCondition, t_billing_summaries>
     {
         /// <summary>
         /// 画面名
         /// </summary>
-        private const string myWindowName = "D_4_1";
-
-        #region field
-        private ViewModelCommand _loadedCommand;
-        private ViewModelCommand _searchCommand;
-        private ViewModelCommand _executionCommand;
-        private ViewModelCommand _closeCommand;
-        private BillingIssuingCondition _condition = new BillingIssuingCondition();
-        private List<t_billing_summaries> _dspList = new List<t_billing_summaries>();
-        private m_suppliersCondition _conditionForSupplierCodeNameBox;
-        #endregion
-
-        #region constractor
-        /// <summary>
-        /// コンストラクタ
-        /// </summary>
-        public D_4_1ViewModel()
-        {
-            CurrentDispatcher = Dispatcher.CurrentDispatcher;
-            // 得意先締め
-            ConditionForSupplierCodeNameBox = new m_suppliersCondition()
-            {
-                c_closing_type = 1
-            };
-        }
-        #endregion
-
-        #region プロパティ
-        /// <summary>
-        /// 検索条件
-        /// </summary>
-        public BillingIssuingCondition Condition
-        {
-            get { return _condition; }
-            set
-            {
-                if (_condition == value)
-                    return;
-                _condition = value;
-                RaisePropertyChanged();
-            }
-        }
-
-        /// <summary>
-        /// 請求書発行一覧
-        /// </summary>
-        public List<t_billing_summaries> DspList
-        {
-            get { return _dspList; }
-            set
-            {
-                if (_dspList == value)
-                    return;
-                _dspList = value;
-                RaisePropertyChanged();
-                _executionCommand?.RaiseCanExecuteChanged();
-            }
-        }
-
-        /// <summary>
-        /// 得意先CodeNameBoxの追加条件
-        /// </summary>
-        public m_suppliersCondition ConditionForSupplierCodeNameBox
-        {
-            get { return _conditionForSupplierCodeNameBox; }
-            set
-            {
-                if (_conditionForSupplierCodeNameBox == value)
-                    return;
-                _conditionForSupplierCodeNameBox = value;
-                RaisePropertyChanged();
-            }
-        }
-        #endregion
-
-        #region コマンド定義
-        /// <summary>
-        /// 画面ロードコマンド
-        /// </summary>
-        public ViewModelCommand LoadedCommand
-        {
-            get
-            {
-                if (_loadedCommand == null)
-                {
-                    _loadedCommand = new ViewModelCommand(() => { });
-                }
-                return _loadedCommand;
-            }
-        }
-
-        /// <summary>
-        /// 検索コマンド
-        /// </summary>
-        public ViewModelCommand SearchCommand
-        {
-            get
-            {
-                if (_searchCommand == null)
-                {
-                    _searchCommand = new ViewModelCommand(() =>
-                    {
-                        AddOperationLog(myWindowName, "Search", FormTitle + "検索");
-                        if (!IsBusy)
-                        {
-                            Search();
-                        }
-                    });
-                }
-                return _searchCommand;
-            }
-        }
-
-        /// <summary>
-        /// 実行コマンド（発行）
-        /// </summary>
-        public ViewModelCommand ExecutionCommand
-        {
-            get
-            {
-                if (_executionCommand == null)
-                {
-                    _executionCommand = new ViewModelCommand(() =>
-                    {
-                        AddOperationLog(myWindowName, "Exec", FormTitle + "実行");
-                        if (IsBusy)
-                            return;
-                        List<int> idList = DspList.Where(x => x.IsChecked).Select(x => x.id.Value).ToList();
-                        if (idList.Count == 0)
-                        {
-                            ShowMessage.ShowErrorMessages(MessageError.E0003, new string[] { "実行対象" }, MessageBoxDefaultButton.Button1);
-                            return;
-                        }
-                        Print(idList);
-                    }, () => DspList != null && DspList.Any(x => x.IsChecked));
-                }
-                return _executionCommand;
-            }
-        }
-
-        /// <summary>
-        /// 閉じるコマンド
-        /// </summary>
-        public ViewModelCommand CloseCommand
-        {
-            get
-            {
-                if (_closeCommand == null)
-                {
-                    _closeCommand = new ViewModelCommand(() => { CloseClick(); });
-                }
-                return _closeCommand;
-            }
-        }
-        #endregion
+        protected override string WindowName => "D_4_1";
 
         #region メソッド
         /// <summary>
         /// 検索処理
         /// </summary>
-        private void Search()
+        protected override void Search()
         {
             var service = new BillingIssuingServices();
             IsBusy = true;
@@ -210,17 +56,7 @@ namespace PeldeRel.ViewModels
                         var list = "[]".Equals(result.ResponseBody) ? new List<t_billing_summaries>() : JsonConvert.DeserializeObject<List<t_billing_summaries>>(result.ResponseBody);
                         CurrentDispatcher.Invoke(() =>
                         {
-                            DspList = list;
-                            // チェックの変化で実行ボタンの活性を切り替える
-                            foreach (var row in list)
-                            {
-                                row.PropertyChanged += (s, e) => _executionCommand?.RaiseCanExecuteChanged();
-                            }
-                            if (list.Count == 0)
-                            {
-                                // 検索結果[0]件
-                                ShowMessage.ShowErrorMessages(MessageError.E0008, null);
-                            }
+                            SetDspList(list);
                         });
                     }
                 }
@@ -237,9 +73,22 @@ namespace PeldeRel.ViewModels
         }
 
         /// <summary>
-        /// 帳票を選択してプレビューを起動し、出力したら発行日を更新します
+        /// 行がチェックされているか
         /// </summary>
-        private void Print(List<int> idList)
+        protected override bool IsRowChecked(t_billing_summaries row) => row.IsChecked;
+
+        /// <summary>
+        /// チェックした請求書のIDを取得します
+        /// </summary>
+        protected override List<int> GetTargetIdList()
+        {
+            return DspList.Where(x => x.IsChecked).Select(x => x.id.Value).ToList();
+        }
+
+        /// <summary>
+        /// 帳票を選択してプレビューを起動し、出力したら発行日を更新します（発行）
+        /// </summary>
+        protected override void ExecuteTargets(List<int> idList)
         {
             using (var vm = new Z_9_2ViewModel())
             {
