@@ -314,6 +314,14 @@ namespace PeldeRel.ViewModels
 
         public void CellValueChanging(object sender, CellValueChangingEventArgs e)
         {
+            CellValueChanging(CenterSlipGrid, _columnPosition, e);
+        }
+
+        /// <summary>
+        /// セル値変更前チェック（明細グリッドとカラム位置を受け取り、C_2でも使う）
+        /// </summary>
+        internal static void CellValueChanging(GcSpreadGrid CenterSlipGrid, Dictionary<string, int> _columnPosition, CellValueChangingEventArgs e)
+        {
             // Pressing Delete outside permanent edit mode clears every selected cell. Only the
             // null value aimed at the active column is let through, and the rest are cancelled.
             if (Keyboard.IsKeyDown(Key.Delete) && !CenterSlipGrid.EditModePermanent && e.NewValue == null && e.Column != CenterSlipGrid.ActiveColumnIndex)
@@ -322,7 +330,7 @@ namespace PeldeRel.ViewModels
                 return;
             }
 
-            string columnName = ColumnPosition.First(x => x.Value == e.Column).Key;
+            string columnName = _columnPosition.First(x => x.Value == e.Column).Key;
             // A non-empty value typed into m_variety_name while it is being edited is rejected, so
             // that column can only be cleared by typing.
             if (columnName == "m_variety_name" && CenterSlipGrid[e.Row, _columnPosition[columnName]].IsEditing && !string.IsNullOrEmpty(e.NewValue?.ToString()))
