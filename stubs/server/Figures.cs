@@ -305,7 +305,7 @@ public partial class Api
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
             "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
-            "M2" or "M3" => (Scoped(call, "t_payment_lumps"), "payment_date"),
+            "M2" or "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
         };
@@ -322,6 +322,9 @@ public partial class Api
         if (code == "T3") return PurchaseByStatus(call);
         if (code == "R5") return SalesCross(call);
         if (code == "O2") return PropertyStatus(call);
+        if (code is "U2" or "U22" or "U3" or "U32") return DailyMonthly(call, code);
+        if (code is "R6" or "T5") return ItemSummary(call, code);
+        if (code is "S1" or "S2") return CostCheck(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -331,10 +334,15 @@ public partial class Api
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
                 // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
-                if (code is "G3" or "M3") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                if (code is "G3" or "M3" or "L4") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // and filter by the party's supplier type (継続 1, 一見 2)
+                if (code is "G3" or "M3" or "L4") row["supplier_type"] ??= sup["supplier_type"]?.DeepClone();
+                if (code == "L4") PaymentPlan(call, sup, row);
                 // The report screens name the customer or supplier as supplier_id.
                 row["supplier_id"] ??= sup["id"]?.DeepClone();
             }
+            if (code == "G3") Outstanding(call, Billing, row, "last_billing_amount", "uncollected_payment");
+            if (code == "M3") Outstanding(call, Payment, row, "payment_expected_amount", "unpaid_amount");
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
@@ -347,12 +355,53 @@ public partial class Api
             if (query.Remove(key, out var ym) && DateTime.TryParseExact(new string(Store.SplitOp(ym).value.Where(char.IsDigit).ToArray()), "yyyyMM",
                     System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var month))
             {
-                query[dateKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
-                query[dateKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
+                // the payment plan's month (支払予定年月) is that of its expected payment date
+                var monthKey = code == "L4" && key == "payment_ym" ? "payment_expected_date" : dateKey;
+                query[monthKey + "_from"] = "gte:" + month.ToString("yyyy-MM-dd");
+                query[monthKey + "_to"] = "lte:" + month.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
         if (query.TryGetValue("sort_item", out var item) && !query.ContainsKey("sort"))
             query["sort"] = (Q(call, "sort_order") == "2" || Q(call, "sort_order") == "desc" ? "-" : "") + Store.SplitOp(item).value;
-        return Ok(ListAnswer(rows, query));
+        var answer = ListAnswer(rows, query);
+        // the payment plan numbers its rows (支払先No)
+        if (code == "L4") { int n = 0; foreach (var r in answer["rows"]!.AsArray()) r!["seq_no"] = ++n; }
+        return Ok(answer);
+    }
+
+    /// <summary>
+    /// The check lists' money row (G3 a deposit, M3 a payment): the party's last closing on or before
+    /// its date (its billing or payment amount) and what is left of that after the party's money since,
+    /// up to and with this row; the row's own amount as payment_amount.
+    /// </summary>
+    void Outstanding(Call call, ClosingKind k, JsonObject row, string expectedKey, string leftKey)
+    {
+        var party = Store.Text(row["m_supplier_id"]);
+        var date = DateOf(row[k.MoneyDateKey]) ?? DateTime.MaxValue;
+        var last = Scoped(call, k.Summaries).Where(s => Same(s["m_supplier_id"], party) && DateOf(s[k.DateKey]) <= date).OrderBy(s => DateOf(s[k.DateKey])).LastOrDefault();
+        var closed = DateOf(last?[k.DateKey]) ?? DateTime.MinValue;
+        var paid = Scoped(call, k.Money).Where(m => Same(m["m_supplier_id"], party) && DateOf(m[k.MoneyDateKey]) is DateTime d && d > closed
+            && (d < date || d == date && Store.Dec(m["id"]) <= Store.Dec(row["id"]))).Sum(Amount);
+        row[expectedKey] = Store.Dec(last?[k.CurrentKey]);
+        row[leftKey] = Store.Dec(last?[k.CurrentKey]) - paid;
+        row["payment_amount"] ??= Amount(row);
+    }
+
+    /// <summary>
+    /// The payment plan's row (L4): the summary's payment amount as expected, the date the supplier is
+    /// paid (s_payment_month 1 the closing's month, 2 the next, 3 the one after; s_payment_day, 30 the
+    /// month's end) and the supplier's own staff (also as m_own_company_staff_id, which the plan filters by).
+    /// </summary>
+    void PaymentPlan(Call call, JsonObject sup, JsonObject row)
+    {
+        row["payment_expected_amount"] ??= row[Payment.CurrentKey]?.DeepClone();
+        row["m_own_company_staff_id"] ??= sup["s_m_own_company_staff_id"]?.DeepClone();
+        row["staff"] ??= Find(call, "m_own_company_staffs", Store.Text(sup["s_m_own_company_staff_id"]))?["staff_name"]?.DeepClone();
+        if (DateOf(row[Payment.DateKey]) is DateTime closing && Store.Num(sup["s_payment_month"]) is decimal pm and >= 1 && Store.Num(sup["s_payment_day"]) is decimal pd and >= 1)
+        {
+            var m = MonthStart(closing).AddMonths((int)pm - 1);
+            var last = DateTime.DaysInMonth(m.Year, m.Month);
+            row["payment_expected_date"] ??= Day(m.AddDays((pd >= 30 ? last : Math.Min((int)pd, last)) - 1));
+        }
     }
 
     /// <summary>
@@ -523,6 +572,228 @@ public partial class Api
                 ["sum_amount"] = g.Sum(Amount),
             });
         return Ok(new JsonArray(rows.ToArray<JsonNode>()));
+    }
+
+    /// <summary>
+    /// reports/U2, U22 (daily) and U3, U32 (monthly): the sales (invoice slips) or purchase slips of the
+    /// day target_ymd_from or month target_ym_from, narrowed to the customer or supplier (supplier_id),
+    /// department (m_department_id) or own staff (own_company_staff_id): one row (row_type 1) per
+    /// customer or supplier, department or staff by aggregate_unit (1–3); daily after the day's total
+    /// (row_type 0, with the count), monthly titled by its name (the own company when aggregate_unit is 0,
+    /// then with the achievement of its budget by the term's sales up to the month's end).
+    /// Sales carry the project's cost slips and its purchases' slips as costs; the gross profit takes
+    /// the one gross_profit_calc names (0 cost slips, 1 purchases). Purchases carry the discount
+    /// (discount_amount) beside the amount after it (total_amount) and the tax.
+    /// </summary>
+    (int, JsonNode) DailyMonthly(Call call, string code)
+    {
+        var sales = code is "U2" or "U3";
+        var daily = code is "U2" or "U22";
+        var k = sales ? Project : Purchase;
+        var day = Store.Date(Q(call, daily ? "target_ymd_from" : "target_ym_from")) ?? DateTime.Today;
+        var slips = SlipHeaders(call, k, sales ? 5 : 14).Select(h =>
+        {
+            var row = Store.Clone(h);
+            if (Find(call, k.Bases, Store.Text(h[k.BaseKey])) is JsonObject b)
+                foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            return row;
+        }).Where(r => (Q(call, "supplier_id") is not { Length: > 0 } s || Same(r["m_supplier_id"], s))
+            && (Q(call, "m_department_id") is not { Length: > 0 } d || Same(r["m_department_id"], d))
+            && (Q(call, "own_company_staff_id") is not { Length: > 0 } o || Same(r["m_own_company_staff_id"], o))).ToList();
+        decimal ProjectCost(JsonObject h) => Project.CostSlips.Sum(t => Sum(SlipHeaders(call, Project, t).Where(c => Same(c[Project.BaseKey], Store.Text(h[Project.BaseKey]))), "total_amount"));
+        decimal PurchaseCost(JsonObject h) => Scoped(call, Purchase.Bases).Where(b => Same(b["t_project_base_id"], Store.Text(h[Project.BaseKey])))
+            .Sum(b => Sum(SlipHeaders(call, Purchase, 14).Where(p => Same(p[Purchase.BaseKey], Store.Text(b["id"]))), "total_amount"));
+        JsonObject Figures(List<JsonObject> rows, string prefix)
+        {
+            var o = new JsonObject();
+            if (sales)
+            {
+                var amount = Sum(rows, "total_amount");
+                var projectCost = rows.Sum(ProjectCost);
+                var purchaseCost = rows.Sum(PurchaseCost);
+                var gross = amount - (Q(call, "gross_profit_calc") == "1" ? purchaseCost : projectCost);
+                o[prefix + (daily ? "sales_amount" : "amount")] = amount;
+                o[prefix + "project_cost"] = projectCost;
+                o[prefix + "purchase_cost"] = purchaseCost;
+                o[prefix + "gross_profit_amount"] = gross;
+                o[prefix + "gross_profit_rate"] = Rate(gross, amount);
+            }
+            else
+            {
+                var after = Sum(rows, "total_amount");
+                var discount = Sum(rows, "discount_amount");
+                var tax = rows.Sum(Tax);
+                o["purchase_amount"] = after + discount;
+                o["discount_amount"] = discount;
+                if (daily) o["discounted_amount"] = after;
+                o["tax_amount"] = tax;
+                o["total_amount"] = after + tax;
+                o["discount_rate"] = Rate(discount, after + discount);
+            }
+            return o;
+        }
+        var (from, to) = daily ? (day.Date, day.Date.AddDays(1)) : (MonthStart(day), MonthStart(day).AddMonths(1));
+        var inPeriod = In(slips, "slip_date", from, to).ToList();
+        var result = new JsonArray();
+        string Count(IEnumerable<JsonObject> rows) => rows.Select(r => Store.Text(r[k.BaseKey])).Distinct().Count().ToString();
+        if (daily)
+        {
+            var total = Figures(inPeriod, sales ? "sum_" : "");
+            total["row_type"] = 0;
+            total[sales ? "project_count" : "purchase_count"] = Count(inPeriod);
+            result.Add(total);
+        }
+        var (idKey, table, cd, name) = Q(call, "aggregate_unit") switch
+        {
+            "1" => ("m_supplier_id", "m_suppliers", "supplier_cd", "supplier_name"),
+            "2" => ("m_department_id", "m_departments", "department_cd", "department_name"),
+            "3" => ("m_own_company_staff_id", "m_own_company_staffs", "staff_cd", "staff_name"),
+            _ => (null, null, null, null),
+        };
+        if (idKey == null && daily) return Ok(result);
+        foreach (var g in inPeriod.GroupBy(r => idKey == null ? null : Store.Text(r[idKey])))
+        {
+            var row = Figures(g.ToList(), daily && sales ? "sum_" : "");
+            row["row_type"] = 1;
+            if (daily) row[sales ? "project_count" : "purchase_count"] = Count(g);
+            if (idKey != null)
+            {
+                row[cd] = Find(call, table, g.Key)?[cd]?.DeepClone();
+                row[name] = Find(call, table, g.Key)?[name]?.DeepClone();
+            }
+            if (!daily)
+            {
+                row["title"] = idKey == null ? Store.Text(Scoped(call, "m_own_companies").FirstOrDefault()?["company_name_1"]) : Store.Text(row[name]);
+                // the own company's budget only: the sales of the term up to the month's end against the budget of those months
+                var term = TermStart(call, from);
+                if (sales && idKey == null)
+                    row["progress_rate"] = Rate(Sum(In(slips, "slip_date", term, to), "total_amount"),
+                        Enumerable.Range(0, (from.Year - term.Year) * 12 + from.Month - term.Month + 1).Sum(i => Budget(call, term.AddMonths(i)).sales));
+            }
+            result.Add(row);
+        }
+        return Ok(result);
+    }
+
+    /// <summary>
+    /// reports/R6 (sales, the invoice slips) and T5 (purchases, the purchase slips) by item: the slips'
+    /// rows of the period (by slip_date) grouped by aggregate_item (1–4 the aggregate types, 5 customer
+    /// or supplier, 6 department, 7 own staff, 8 variety, 9 product), each with its count of projects or
+    /// purchases, quantity, amount (aggregate_amount 1 the rows' amount, 2 their gross profit) and share;
+    /// largest first, after the 15th also summed as その他, and the 【合計】 row last.
+    /// </summary>
+    (int, JsonNode) ItemSummary(Call call, string code)
+    {
+        var k = code == "R6" ? Project : Purchase;
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        var to = MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1);
+        var slips = In(SlipHeaders(call, k, code == "R6" ? 5 : 14), "slip_date", from, to).ToDictionary(h => Store.Text(h["id"]));
+        var lines = Scoped(call, k.Details).Where(d => Store.Text(d[k.Prefix + "headers_id"]) is string h && slips.ContainsKey(h)).Select(d =>
+        {
+            var row = Store.Clone(d);
+            var h = slips[Store.Text(d[k.Prefix + "headers_id"])];
+            foreach (var src in new[] { h, Find(call, k.Bases, Store.Text(h[k.BaseKey])) })
+                if (src != null) foreach (var (key, v) in src) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+            return row;
+        }).ToList();
+        (string id, string code, string name) Item(JsonObject d)
+        {
+            (string, string, string) Master(string key, string table, string cd, string name) =>
+                (Store.Text(d[key]), Store.Text(Find(call, table, Store.Text(d[key]))?[cd] ?? d[cd]), Store.Text(Find(call, table, Store.Text(d[key]))?[name] ?? d[name]));
+            var item = Q(call, "aggregate_item");
+            return item switch
+            {
+                "1" or "2" or "3" or "4" => (Store.Text(d["aggregate_type_" + item]), Store.Text(d["aggregate_type_" + item]), Store.Text(d["aggregate_type_name_" + item])),
+                "5" => Master("m_supplier_id", "m_suppliers", "supplier_cd", "supplier_name"),
+                "6" => Master("m_department_id", "m_departments", "department_cd", "department_name"),
+                "7" => Master("m_own_company_staff_id", "m_own_company_staffs", "staff_cd", "staff_name"),
+                "8" => Master("m_variety_id", "m_varieties", "variety_code", "variety_name"),
+                "9" => Master("m_product_id", "m_products", "product_cd", "product_name"),
+                _ => (null, null, null),
+            };
+        }
+        var amountKey = Q(call, "aggregate_amount") == "2" ? "line_gross_profit_amount" : "amount";
+        JsonObject Row(string itemCode, string name, IEnumerable<JsonObject> rows) => new()
+        {
+            ["code"] = itemCode,
+            ["aggregate_item"] = name,
+            ["count"] = rows.Select(r => Store.Text(r[k.BaseKey])).Distinct().Count(),
+            ["quantity"] = Sum(rows, "quantity"),
+            ["amount"] = Sum(rows, amountKey),
+        };
+        var groups = lines.GroupBy(l => Item(l).id).Select(g => (row: Row(Item(g.First()).code, Item(g.First()).name, g), rows: g.ToList()))
+            .OrderByDescending(g => Store.Dec(g.row["amount"])).ToList();
+        var total = Row(null, "【合計】", lines);
+        var result = new JsonArray(groups.Select(g => (JsonNode)g.row).ToArray());
+        if (groups.Count > 15) result.Add(Row(null, "その他", groups.Skip(15).SelectMany(g => g.rows)));
+        result.Add(total);
+        foreach (var r in result.OfType<JsonObject>()) r["rate"] = Rate(Store.Dec(r["amount"]), Store.Dec(total["amount"]));
+        return Ok(result);
+    }
+
+    /// <summary>
+    /// reports/S1 and S2: the cost check lists of the period's slips (target_ym_from/to as days, by
+    /// slip_date) of the customer or supplier (supplier_id), by variety (variety_id narrows). Each slip's
+    /// rows count under their variety (a slip without rows under none, with its total). S1: the invoiced
+    /// projects per customer and variety, their sales and the rows of the projects' cost slip by tab
+    /// (1 cost, 2 processing, 3 freight); S2: per purchase and variety, its cost beside the sales of its
+    /// project (the project's name and last sales date); both with the gross profit and its rate.
+    /// </summary>
+    (int, JsonNode) CostCheck(Call call, string code)
+    {
+        var k = code == "S1" ? Project : Purchase;
+        var from = Store.Date(Q(call, "target_ym_from")) ?? MonthStart(DateTime.Today);
+        var to = (Store.Date(Q(call, "target_ym_to")) ?? from.AddMonths(1).AddDays(-1)).AddDays(1);
+        var variety = Q(call, "variety_id");
+        IEnumerable<JsonObject> Lines(SlipKind kind, JsonObject h)
+        {
+            var rows = Scoped(call, kind.Details).Where(d => Same(d[kind.Prefix + "headers_id"], Store.Text(h["id"]))).ToList();
+            return rows.Count > 0 ? rows : new[] { new JsonObject { ["amount"] = Store.Dec(h["total_amount"]) } };
+        }
+        bool OfVariety(JsonObject l) => string.IsNullOrEmpty(variety) || Same(l["m_variety_id"], variety);
+        var slips = In(SlipHeaders(call, k, code == "S1" ? 5 : 14), "slip_date", from, to)
+            .Where(h => Q(call, "supplier_id") is not { Length: > 0 } sup || Same(h["m_supplier_id"], sup) || Same(Find(call, k.Bases, Store.Text(h[k.BaseKey]))?["m_supplier_id"], sup));
+        var lines = slips.SelectMany(h => Lines(k, h).Where(OfVariety).Select(l => (h, l))).ToList();
+        JsonObject Row(string supplierId, string varietyId, string varietyName, decimal sales, decimal cost)
+        {
+            var sup = Find(call, "m_suppliers", supplierId);
+            return new JsonObject
+            {
+                ["supplier_cd"] = sup?["supplier_cd"]?.DeepClone(),
+                ["supplier_name"] = sup?["supplier_name"]?.DeepClone(),
+                ["variety_name"] = Store.Text(Find(call, "m_varieties", varietyId)?["variety_name"]) ?? varietyName,
+                ["sales_amount"] = sales,
+                ["total_cost"] = cost,
+                ["gross_profit_amount"] = sales - cost,
+                ["gross_profit_rate"] = Rate(sales - cost, sales),
+            };
+        }
+        var rows = new List<JsonObject>();
+        if (code == "S1")
+            foreach (var g in lines.GroupBy(x => (sup: Store.Text(x.h["m_supplier_id"]), variety: Store.Text(x.l["m_variety_id"]))))
+            {
+                // the cost slip's rows of the group's projects, each project once
+                var costs = g.Select(x => Store.Text(x.h[Project.BaseKey])).Distinct().SelectMany(b => SlipHeaders(call, Project, 10).Where(c => Same(c[Project.BaseKey], b)))
+                    .SelectMany(c => Lines(Project, c)).Where(l => Store.Text(l["m_variety_id"]) == g.Key.variety).ToList();
+                var tabs = Enumerable.Range(1, 3).Select(t => Sum(costs.Where(l => Store.Num(l["tab_id"]) == t), "amount")).ToArray();
+                var row = Row(g.Key.sup, g.Key.variety, Store.Text(g.First().l["variety_name"]), g.Sum(x => Store.Dec(x.l["amount"])), tabs.Sum());
+                for (int t = 0; t < 3; t++) row[$"tab_id{t + 1}_cost"] = tabs[t];
+                rows.Add(row);
+            }
+        else
+            foreach (var g in lines.GroupBy(x => (purchase: Store.Text(x.h[Purchase.BaseKey]), variety: Store.Text(x.l["m_variety_id"]))))
+            {
+                var purchase = Find(call, Purchase.Bases, g.Key.purchase);
+                var projectId = Store.Text(purchase?["t_project_base_id"]);
+                var invoices = SlipHeaders(call, Project, 5).Where(h => Same(h[Project.BaseKey], projectId)).ToList();
+                var sales = invoices.SelectMany(h => Lines(Project, h)).Where(l => Store.Text(l["m_variety_id"]) == g.Key.variety).Sum(l => Store.Dec(l["amount"]));
+                var row = Row(Store.Text(g.First().h["m_supplier_id"] ?? purchase?["m_supplier_id"]), g.Key.variety, Store.Text(g.First().l["variety_name"]), sales, g.Sum(x => Store.Dec(x.l["amount"])));
+                row["purchase_name"] = purchase?["purchase_name"]?.DeepClone();
+                row["project_name"] = Find(call, Project.Bases, projectId)?["project_name"]?.DeepClone();
+                row["sales_date"] = invoices.Select(h => Store.Text(h["slip_date"])).Max();
+                rows.Add(row);
+            }
+        return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = "supplier_cd,variety_name", ["limit"] = Q(call, "limit") }, false));
     }
 
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
