@@ -172,7 +172,7 @@ namespace PeldeRel.Tests
         [Fact]
         public async Task PickedFiles_AreAttachedAndDeleted()
         {
-            var folder = new AttachmentFiles { attachment_file_name = "Goolip" };
+            var folder = new AttachmentFiles { attachment_file_name = PeldeRel.Common.Const.AppName };
             var drawings = new AttachmentFiles { attachment_file_name = "図面" };
             drawings.SubAttachmentFiles.Add(new AttachmentFiles { t_event_id = 9901, attachment_file_name = "平面図.pdf", IsChecked = true });
             folder.SubAttachmentFiles.Add(drawings);

@@ -6,7 +6,7 @@ namespace PeldeRel.Infrastructures
     public partial class ViewModelBase
     {
         /// <summary>
-        /// Ixravo向けの項目を表示するか（契約のサービス区分が1）
+        /// 契約のサービス区分が1の利用者向けの項目を表示するか
         /// </summary>
         public static bool IsIxravoVisible
         {

@@ -492,8 +492,8 @@ namespace FendaFen.ViewModels
             ZipFile.ExtractToDirectory(zipFile, stagingDir);
 
             // 使用中のファイルをバックアップし、新しいファイルに置き換える
-            // ログイン画面のexeはメインプログラムの起動時（App.copyFendaFen）に置き換えられる名前で残す
-            string loginExe = File.Exists(Path.Combine(baseDir, "CotonaviBrowser.exe")) ? "CotonaviLogin.exe" : "GoolipLogin.exe";
+            // 起動中のログイン画面のexe（このプログラム自身）は展開先に残す
+            string loginExe = Path.GetFileName(System.Reflection.Assembly.GetEntryAssembly().Location);
             bool hasLoginExe = false;
             foreach (string newFile in Directory.GetFiles(stagingDir, "*", SearchOption.AllDirectories))
             {
