@@ -297,7 +297,15 @@ public partial class Api
         }
         else
         {
-            d["t_purchase_slip_purchase_headers"] = Array(slips);
+            // Each slip with its purchase's code and name, as G_6_2 lists them.
+            d["t_purchase_slip_purchase_headers"] = new JsonArray(slips.Select(h =>
+            {
+                var o = Store.Clone(h);
+                var b = bases.FirstOrDefault(x => Same(h[k.Slips.BaseKey], Store.Text(x["id"])));
+                o["purchase_code"] = b?["purchase_code"]?.DeepClone();
+                o["purchase_name"] = b?["purchase_name"]?.DeepClone();
+                return (JsonNode)o;
+            }).ToArray());
             d["t_payment_lumps"] = Array(money);
             d["purchase_code"] = bases.FirstOrDefault()?["purchase_code"]?.DeepClone();
             d["purchase_name"] = bases.FirstOrDefault()?["purchase_name"]?.DeepClone();

@@ -189,7 +189,7 @@ public partial class Api
         if (m == "GET" && (path == "v_receivable_latest" || path == "v_payable_latest")) return Latest(call, path == "v_receivable_latest" ? Receivable : Payable);
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
-            return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(Store.Clone(sup)) : NotFound();
+            return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(WithInitialBalance(call, sup)) : NotFound();
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "customer_condition" && m == "GET") return CustomerConditionSuppliers(call, s[2]);
         if (s[0] == "t_customer_condition_bases" && s.Length <= 2 && m == "POST" && call.Body is JsonObject conditionBody)
             return SaveCustomerCondition(call, conditionBody, s.Length == 2 ? s[1] : null);
@@ -630,6 +630,19 @@ public partial class Api
             return row;
         });
         return Ok(ListAnswer(rows, call.Query));
+    }
+
+    /// <summary>
+    /// A partner with is_initial_balance_customer / is_initial_balance_supplier: whether an opening
+    /// receivable (Y_2_2_2) / payable (Y_2_2_4) balance is stored for it.
+    /// </summary>
+    JsonObject WithInitialBalance(Call call, JsonObject sup)
+    {
+        var rec = Store.Clone(sup);
+        bool Has(string table) => Scoped(call, table).Any(r => Same(r["m_supplier_id"], Store.Text(sup["id"])) && Store.Text(r["delete_flag"]) != "1");
+        rec["is_initial_balance_customer"] = Has("t_accounts_receivable_summaries/first");
+        rec["is_initial_balance_supplier"] = Has("t_accounts_payable_summaries/first");
+        return rec;
     }
 
     /// <summary>t_accounts_payable_summaries/first: rows saved by id; a row sent with delete_flag 1 is removed.</summary>

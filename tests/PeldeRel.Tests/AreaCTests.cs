@@ -379,5 +379,26 @@ namespace PeldeRel.Tests
             condition.not_invoice = false;
             Assert.True(condition.ProjectAllStatusFalse());
         }
+
+        /// <summary>
+        /// C_2 の売上の登録可否：得意先の初回残高の有無は、初回残高売掛額（Y_2_2_2）を保存すると有りになり、締日を消して保存すると無しに戻る。
+        /// 取得（GetSuppliersByCodeAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public async Task CustomerInitialBalance_SetByOpeningReceivable()
+        {
+            var customerId = JsonConvert.DeserializeObject<m_suppliers_detail>((await new SupplierServices().PostSupplierAsync(new m_suppliers_detail
+                { supplier_cd = "992501", supplier_name = "試験初回残高得意先", supplier_type = 1, customer_flag = 1, c_closing_date1 = 25, m_supplier_staffs = new List<m_supplier_staffs>() })).ResponseBody).id;
+            var receivable = new AccountsReceivableSummaryServices();
+            await receivable.PostSummaries(new List<t_accounts_receivable_summaries>
+                { new t_accounts_receivable_summaries { m_supplier_id = customerId, current_accounts_receivable_amount = 15000, current_closing_date = new DateTime(2024, 3, 31) } });
+            var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/code/992501";
+            Assert.True(JsonConvert.DeserializeObject<m_suppliers>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody).is_initial_balance_customer);
+
+            var row = JsonConvert.DeserializeObject<List<t_accounts_receivable_summaries>>((await receivable.GetSummariesAsync(new t_accounts_receivable_summaries { m_supplier_id = customerId }, 0)).ResponseBody).Single();
+            row.current_closing_date = null;
+            await receivable.PostSummaries(new List<t_accounts_receivable_summaries> { row });
+            Assert.False(JsonConvert.DeserializeObject<m_suppliers>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody).is_initial_balance_customer);
+        }
     }
 }

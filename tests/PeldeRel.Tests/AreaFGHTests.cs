@@ -79,6 +79,37 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// F_1 のステータス：新規の購買はステータス未選択では登録できず、選択欄が書く PurchaseStatus で選ぶと登録の判定が status で通る
+        /// </summary>
+        [Fact]
+        public void PurchaseHeader_NewNeedsStatusSelection()
+        {
+            var purchase = new PurchaseBases();
+            Assert.NotEmpty(purchase["PurchaseStatus"]);
+
+            purchase.PurchaseStatus = PurchaseSlipEnum.Status.Purchasing;
+            Assert.Equal((byte)4, purchase.status);
+            Assert.Empty(purchase["PurchaseStatus"]);
+        }
+
+        /// <summary>
+        /// F_1／F_2_2：仕入先の初回残高の有無（仕入の登録可否）は、初回残高買掛額（Y_2_2_4）を保存すると有りになる。
+        /// 取得（GetSuppliersByCodeAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public async Task SupplierInitialBalance_SetByOpeningPayable()
+        {
+            var supplierId = JsonConvert.DeserializeObject<m_suppliers_detail>((await new SupplierServices().PostSupplierAsync(new m_suppliers_detail
+                { supplier_cd = "992701", supplier_name = "試験初回残高仕入先", supplier_type = 1, supplier_flag = 1, s_closing_date = 25, m_supplier_staffs = new List<m_supplier_staffs>() })).ResponseBody).id;
+            var url = ApiSetting.BaseAddress + "/api/v1/m_suppliers/code/992701";
+            Assert.False(JsonConvert.DeserializeObject<m_suppliers>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody).is_initial_balance_supplier);
+
+            await new AccountsPayableSummaryServices().PostSummaries(new List<t_accounts_payable_summaries>
+                { new t_accounts_payable_summaries { m_supplier_id = supplierId, current_accounts_payable_amount = 20000, current_closing_date = new DateTime(2024, 3, 31) } });
+            Assert.True(JsonConvert.DeserializeObject<m_suppliers>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody).is_initial_balance_supplier);
+        }
+
+        /// <summary>
         /// F_2_2：仕入書の見出しと明細を画面と同じく SlipTool で登録モデルに組んで保存すると、購買明細に戻る
         /// </summary>
         [Fact]
@@ -104,16 +135,18 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// H_2／H_3_1：登録した出金伝票は出金番号の前方一致で一覧に当たり、行の支払額が残る
+        /// H_2／H_3_1：出金No.を画面と同じく出金Noの採番で振って登録した出金伝票は、その番号で一覧に当たり、行の支払額が残る
         /// </summary>
         [Fact]
         public async Task OutgoingPayment_Save_ListByNo()
         {
             var services = new PaymentLumpsServices();
-            var saved = await services.PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "H2-T01", withdrawal_date = new DateTime(2026, 6, 10), m_supplier_id = 2, withdrawal_amount_1 = 30000 });
+            var no = await new CommonUtility().GetNumberingAsync(NumberingEnum.Type.WithdrawalNo);
+            Assert.NotEmpty(no);
+            var saved = await services.PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = no, withdrawal_date = new DateTime(2026, 6, 10), m_supplier_id = 2, withdrawal_amount_1 = 30000 });
             Assert.Equal(200, saved.StatusCode);
 
-            var result = await services.GetPaymentLumpsAllAsync(new t_payment_lumpsCondition { withdrawal_no = "H2-T" }, 0);
+            var result = await services.GetPaymentLumpsAllAsync(new t_payment_lumpsCondition { withdrawal_no = no }, 0);
             var found = Assert.Single(JsonConvert.DeserializeObject<List<t_payment_lumps>>(result.ResponseBody));
             Assert.Equal(JsonConvert.DeserializeObject<t_payment_lumps>(saved.ResponseBody).id, found.id);
             Assert.Equal(30000m, found.withdrawal_amount_1);
@@ -320,6 +353,25 @@ namespace PeldeRel.Tests
             Assert.Equal(200, (await summaries.GetDetailDisplayCheck(new List<int> { row.id.Value })).StatusCode);
 
             await new PaymentClosingCancelServices().PostPaymentClosingCancelAsync(new List<int> { 3 }, date);
+        }
+
+        /// <summary>
+        /// G_6_2：支払明細の仕入伝票は、それぞれ自分の購買の購買番号で並ぶ。
+        /// 取得（GetPaymentSummariesByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public async Task PaymentDetail_SlipsCarryTheirPurchaseCode()
+        {
+            var date = new DateTime(2038, 6, 25);
+            var supplierId = JsonConvert.DeserializeObject<m_suppliers_detail>((await new SupplierServices().PostSupplierAsync(new m_suppliers_detail
+                { supplier_cd = "992702", supplier_name = "試験支払明細先", supplier_type = 1, supplier_flag = 1, s_closing_date = 25, m_supplier_staffs = new List<m_supplier_staffs>() })).ResponseBody).id.Value;
+            await PurchaseWithSlip("G62-T02", "配管材仕入", supplierId, date.AddDays(-4), 5000);
+            await PurchaseWithSlip("G62-T01", "電材仕入", supplierId, date.AddDays(-3), 6000);
+            var run = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new PaymentClosingServices().PostPaymentClosingAsync(new List<int?> { supplierId }, date.ToString("yyyy-MM-dd"))).ResponseBody);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/t_payment_summaries/" + run.id.Single();
+            var detail = JsonConvert.DeserializeObject<PaymentSummariesDetails>((await new ExcuteHttpClient().GetDataListAsync(url, null, 0)).ResponseBody);
+            Assert.Equal(new[] { "G62-T01", "G62-T02" }, detail.t_purchase_slip_purchase_headers.Select(x => x.purchase_code).OrderBy(x => x));
         }
 
         /// <summary>

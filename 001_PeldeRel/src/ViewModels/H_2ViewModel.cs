@@ -238,6 +238,13 @@ namespace PeldeRel.ViewModels
             IsBusy = true;
             try
             {
+                // 出金No.が未設定なら採番する（採番できなければ登録しない）
+                if (string.IsNullOrWhiteSpace(this.PaymentLumps.withdrawal_no))
+                {
+                    this.PaymentLumps.withdrawal_no = await new CommonUtility().GetNumberingAsync(NumberingEnum.Type.WithdrawalNo);
+                    if (string.IsNullOrEmpty(this.PaymentLumps.withdrawal_no))
+                        return;
+                }
                 var result = await new PaymentLumpsServices().PostPaymentLumpsAsync(this.PaymentLumps);
                 if (ShowApiError(result, "登録"))
                     return;
