@@ -224,6 +224,13 @@ public class Store
             var cond = raw;
             if (!list.Any(r => Resolve(r, key).Count > 0))
             {
+                // address / search_address on rows that hold address_1 / address_2: the two joined.
+                if ((key == "address" || key == "search_address") && list.Any(r => r.ContainsKey("address_1")))
+                {
+                    var (aop, avalue) = SplitOp(raw);
+                    list = list.Where(r => Test(aop, string.Concat(Text(r["address_1"]), Text(r["address_2"])), avalue)).ToList();
+                    continue;
+                }
                 // x_from / x_to on a column x: the lower / upper bound of a range.
                 var bound = key.EndsWith("_from") ? "gte" : key.EndsWith("_to") ? "lte" : null;
                 column = bound == null ? null : key[..key.LastIndexOf('_')];

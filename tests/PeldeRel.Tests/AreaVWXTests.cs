@@ -110,6 +110,38 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Z_2_1 取引先検索（Y_2_1_1 の住所も同じ条件）：住所は住所1と住所2を続けた文字列の部分一致で、合う取引先だけが出る
+        /// </summary>
+        [Fact]
+        public async Task SupplierSearch_ByAddress_MatchesAddress1And2Joined()
+        {
+            var services = new SupplierServices();
+            var saved = await services.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900911", supplier_name = "住所試験資材", supplier_type = 1, supplier_flag = 1, address_1 = "試験市本町", address_2 = "9-9", m_supplier_staffs = new List<m_supplier_staffs>() });
+            var id = JsonConvert.DeserializeObject<m_suppliers>(saved.ResponseBody).id;
+
+            var found = await services.GetSuppliersAllAsync(new m_suppliersCondition { address = "本町9-9" }, 0);
+            await services.DeleteSuppliersAsync(id.Value);
+
+            Assert.Equal(new[] { id }, JsonConvert.DeserializeObject<List<m_suppliers>>(found.ResponseBody).Select(x => x.id));
+        }
+
+        /// <summary>
+        /// Z_2_4 物件検索（Y_3_1_1 も同じ条件）：住所（search_address）は住所1と住所2を続けた文字列の部分一致で、合う物件だけが出る
+        /// </summary>
+        [Fact]
+        public async Task PropertySearch_BySearchAddress_MatchesAddress1And2Joined()
+        {
+            var services = new PropertyServices();
+            var saved = await services.PostProperties(new m_properties { property_code = "900911", property_name = "住所試験ビル", address_1 = "試験市本町", address_2 = "8-8" });
+            var id = JsonConvert.DeserializeObject<m_properties>(saved.ResponseBody).id;
+
+            var found = await services.GetPropertyAllAsync(new m_propertiesCondition { address = "本町8-8" }, 0);
+            await services.DeletePropertiesAsync(id.Value);
+
+            Assert.Equal(new[] { id }, JsonConvert.DeserializeObject<List<m_properties>>(found.ResponseBody).Select(x => x.id));
+        }
+
+        /// <summary>
         /// X_2：登録した予定は、予定一覧から時刻とともに読める
         /// </summary>
         [Fact]
