@@ -2,6 +2,7 @@
 // connector and the Outlook-style calendar view: they keep their settings and view state and draw
 // nothing.
 using System;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -11,9 +12,18 @@ namespace Infragistics.Controls.Schedules
     {
     }
 
-    /// <summary>A connector over lists of activities.</summary>
+    /// <summary>A connector over lists of activities: the appointments are the items of AppointmentItemsSource.</summary>
     public class ListScheduleDataConnector : ScheduleDataConnectorBase
     {
+        public static readonly DependencyProperty AppointmentItemsSourceProperty = DependencyProperty.Register(
+            nameof(AppointmentItemsSource), typeof(IEnumerable), typeof(ListScheduleDataConnector), new FrameworkPropertyMetadata(null));
+
+        public IEnumerable AppointmentItemsSource
+        {
+            get { return (IEnumerable)GetValue(AppointmentItemsSourceProperty); }
+            set { SetValue(AppointmentItemsSourceProperty, value); }
+        }
+
         public TimeZoneInfoProvider TimeZoneInfoProviderResolved { get; } = new TimeZoneInfoProvider();
     }
 

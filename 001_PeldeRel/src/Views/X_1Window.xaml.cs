@@ -337,6 +337,9 @@ namespace PeldeRel.Views
         {
             Cell oldCell = null;
 
+            // 検索結果（開始日時順）をリストの行にする
+            ListGrid.ItemsSource = _ViewModel.EventRecordsForList;
+
             for (int rowindex = 0; rowindex < ListGrid.RowCount; rowindex++)
             {
                 // ２列目（開始日）のセルを取得
