@@ -97,6 +97,10 @@ public partial class Api
             case ("GET", "t_accounts_receivable_summaries/first"): return FirstBalances(call, path, "customer_flag");
             case ("GET", "t_accounts_payable_summaries/first"): return FirstBalances(call, path, "supplier_flag");
             case ("POST", "t_accounts_payable_summaries/first"): return SaveFirstBalances(call, path);
+            case ("GET", "m_budget_departments"): return Budgets(call, path, Scoped(call, "m_departments"), "m_department_id", "department_cd", "department_name");
+            case ("GET", "m_budget_staffs"): return Budgets(call, path, Scoped(call, "m_own_company_staffs"), "m_own_company_staff_id", "staff_cd", "staff_name");
+            case ("GET", "m_budget_suppliers"): return Budgets(call, path, Scoped(call, "m_suppliers").Where(sup => Store.Text(sup["customer_flag"]) == "1"), "m_supplier_id", "supplier_cd", "supplier_name");
+            case ("GET", "m_supplier_product_price_rates"): return PriceRates(call);
             case ("GET", "credit_limit_check"): return CreditLimit(call, true);
             case ("GET", "credit_limit_check_accounts_payable"): return CreditLimit(call, false);
 
@@ -630,6 +634,60 @@ public partial class Api
             return row;
         });
         return Ok(ListAnswer(rows, call.Query));
+    }
+
+    /// <summary>
+    /// m_budget_departments / m_budget_staffs / m_budget_suppliers: one row per department, staff member or
+    /// customer, the year's (target_year) stored budget or an empty one (no id), with its code and name.
+    /// </summary>
+    (int, JsonNode) Budgets(Call call, string table, IEnumerable<JsonObject> owners, string key, string code, string name)
+    {
+        var year = Q(call, "target_year");
+        var rows = owners.Select(owner =>
+        {
+            var row = Scoped(call, table).FirstOrDefault(r => Same(r[key], Store.Text(owner["id"])) && Same(r["target_year"], year)) is JsonObject stored
+                ? Store.Clone(stored) : new JsonObject { ["id"] = null, ["target_year"] = null, [key] = owner["id"]!.DeepClone() };
+            for (int i = 1; i <= 12; i++)
+                foreach (var k in new[] { $"buget_month_{i}", $"buget_amount_{i}", $"gross_profit_amount_{i}" })
+                    if (!row.ContainsKey(k)) row[k] = null;
+            row[code] = owner[code]?.DeepClone();
+            row[name] = owner[name]?.DeepClone();
+            return row;
+        });
+        return Ok(ListAnswer(rows, call.Query.Where(q => q.Key != "target_year").ToDictionary(q => q.Key, q => q.Value)));
+    }
+
+    /// <summary>
+    /// m_supplier_product_price_rates: one row per supplier (the m_supplier_… conditions on its fields,
+    /// rank on m_client_name_lank) and product (m_product_id, m_variety_id, …), the stored rate or price
+    /// of the type (type_id) or an empty one, with the codes and names of the supplier, product and variety.
+    /// </summary>
+    (int, JsonNode) PriceRates(Call call)
+    {
+        var type = Q(call, "type_id");
+        var bySupplier = new Dictionary<string, string>();
+        var byProduct = new Dictionary<string, string>();
+        foreach (var (k, v) in call.Query)
+            if (k.StartsWith("m_supplier_"))
+                bySupplier[k switch { "m_supplier_id" => "id", "m_supplier_name" => "supplier_name", "m_supplier_rank" => "m_client_name_lank", _ => k["m_supplier_".Length..] }] = v;
+            else if (k != "type_id" && !Store.Reserved.Contains(k))
+                byProduct[k == "m_product_id" ? "id" : k] = v;
+        var stored = Scoped(call, "m_supplier_product_price_rates").Where(r => Same(r["type_id"], type)).ToList();
+        var products = Store.Filter(Scoped(call, "m_products"), byProduct);
+        var rows = Store.Filter(Scoped(call, "m_suppliers"), bySupplier).SelectMany(sup => products.Select(p =>
+        {
+            var row = stored.FirstOrDefault(r => Same(r["m_supplier_id"], Store.Text(sup["id"])) && Same(r["m_product_id"], Store.Text(p["id"]))) is JsonObject rate
+                ? Store.Clone(rate) : new JsonObject { ["type_id"] = int.TryParse(type, out var t) ? t : 0, ["m_supplier_id"] = sup["id"]!.DeepClone(), ["m_product_id"] = p["id"]!.DeepClone(), ["price"] = null, ["rate"] = null };
+            var variety = Find(call, "m_varieties", Store.Text(p["m_variety_id"]));
+            row["m_supplier_code"] = sup["supplier_cd"]?.DeepClone();
+            row["m_supplier_name"] = sup["supplier_name"]?.DeepClone();
+            row["m_product_code"] = p["product_cd"]?.DeepClone();
+            row["m_product_name"] = p["product_name"]?.DeepClone();
+            row["m_variety_code"] = variety?["variety_code"]?.DeepClone();
+            row["m_variety_name"] = variety?["variety_name"]?.DeepClone();
+            return row;
+        }));
+        return Ok(ListAnswer(rows, call.Query, false));
     }
 
     /// <summary>t_accounts_payable_summaries/first: rows saved by id; a row sent with delete_flag 1 is removed.</summary>

@@ -208,6 +208,39 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_4 目標予算（部門）：年度の検索で部門ごとにコード・名称つきの行が返り（未登録は id なし）、
+        /// 金額を入れて保存するとその部門の行に載る
+        /// </summary>
+        [Fact]
+        public void BudgetDepartments_OneRowPerDepartment_SaveReadBack()
+        {
+            var service = new BudgetDepartmentService();
+            var condition = new m_budget_departmentsCondition { target_year = 2033, m_department_id = 1 };
+            var empty = Read<Dictionary<string, object>>(service.GetAllAsync(condition, 0).Result).Single();
+            Assert.Equal(("001", null), ((string)empty["department_cd"], empty["id"]));
+
+            var row = new Dictionary<string, object> { { "m_department_id", 1 }, { "buget_amount_1", 300000 }, { "gross_profit_amount_1", 90000 }, { "buget_month_1", 4 } };
+            Assert.True(service.PostAsync(new Dictionary<string, object> { { "target_year", 2033 }, { "data", new List<Dictionary<string, object>> { row } } }).Result.StatusCode < 400);
+
+            var saved = Read<Dictionary<string, object>>(service.GetAllAsync(condition, 0).Result).Single();
+            Assert.Equal(("営業部", 300000L), ((string)saved["department_name"], (long)saved["buget_amount_1"]));
+        }
+
+        /// <summary>
+        /// Y_1_4 目標予算（担当者・得意先）：担当者ごと・得意先ごとにコードつきの行が返り、得意先には仕入先だけの取引先は出ない
+        /// </summary>
+        [Fact]
+        public void BudgetStaffsAndCustomers_OneRowEachWithCode_CustomersOnly()
+        {
+            var staffs = Read<Dictionary<string, object>>(new BudgetStaffService().GetAllAsync(new m_budget_staffsCondition { target_year = 2033 }, 0).Result);
+            var customers = Read<Dictionary<string, object>>(new BudgetSupplierService().GetAllAsync(new m_budget_suppliersCondition { target_year = 2033 }, 0).Result).Select(x => (string)x["supplier_cd"]).ToList();
+
+            Assert.Contains(staffs, x => (string)x["staff_cd"] == "0001" && (long)x["m_own_company_staff_id"] == 1);
+            Assert.Contains("000001", customers);
+            Assert.DoesNotContain("000002", customers);
+        }
+
+        /// <summary>
         /// Y_1_6_2 消費税率：登録した税率が一覧（Y_1_6_1、運用開始日の降順）に出て、一覧からの削除で消える
         /// </summary>
         [Fact]
@@ -302,8 +335,8 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_4_2_1 得意先別商品別掛率（Y_4_2_2/5/6 は種別と単価決定区分が違うだけの同じ形）：
-        /// 保存した掛率が画面の条件の検索で返る
+        /// Y_4_2_5 得意先別商品別単価（Y_4_2_1/2/6 は種別と単価決定区分が違うだけの同じ形）：
+        /// 未登録でも画面の条件の検索で得意先×商品の行がコード・名称つきで返り、単価を入れて保存するとその行に載る
         /// </summary>
         [Fact]
         public void ProductRateSave_ListedByScreenCondition()
@@ -311,15 +344,35 @@ namespace PeldeRel.Tests
             var service = new SupplierProductPriceRateServices();
             var condition = new t_price_rate_Condition
             {
-                type_id = 1,
-                m_suppliers = new m_suppliers { customer_flag = 1, c_unit_price_determination = (byte)SupplierRelatedEnum.UnitPriceDecisionKbn.MarkupRate, supplier_flag = 0 },
+                type_id = 3,
+                m_suppliers = new m_suppliers { customer_flag = 1, c_unit_price_determination = (byte)SupplierRelatedEnum.UnitPriceDecisionKbn.UnitPrice, supplier_flag = 0 },
                 m_supplier_lank = new m_client_names { name_type = 2 },
                 products_all_checked = true,
             };
+            var first = Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(condition, 0).Result).Single(x => x.m_supplier_id == 3 && x.m_product_id == 2);
+            Assert.Equal(("000003", null), (first.m_supplier_code, first.price));
 
-            Assert.True(service.PostPriceRates(new List<m_supplier_product_price_rates> { new m_supplier_product_price_rates { type_id = 1, m_supplier_id = 3, m_product_id = 2, rate = 85.5m } }).Result.StatusCode < 400);
+            first.price = 1500m;
+            Assert.True(service.PostPriceRates(new List<m_supplier_product_price_rates> { first }).Result.StatusCode < 400);
 
-            Assert.Contains(Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(condition, 0).Result), x => x.m_supplier_id == 3 && x.m_product_id == 2 && x.rate == 85.5m);
+            Assert.Contains(Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(condition, 0).Result), x => x.m_supplier_id == 3 && x.m_product_id == 2 && x.price == 1500m);
+        }
+
+        /// <summary>
+        /// Y_4_2_6 仕入先別単価・Y_4_2_1 得意先別掛率：行の取引先は画面の区分（得意先・仕入先、単価決定区分）に合うものだけ
+        /// </summary>
+        [Fact]
+        public void ProductRates_OnlySuppliersOfTheScreensKind()
+        {
+            var service = new SupplierProductPriceRateServices();
+            var suppliers = new t_price_rate_Condition { type_id = 4, m_suppliers = new m_suppliers { s_unit_price_determination = (byte)SupplierRelatedEnum.UnitPriceDecisionKbn.UnitPrice, supplier_flag = 1 }, m_supplier_lank = new m_client_names() };
+            var markupRate = new t_price_rate_Condition { type_id = 1, m_suppliers = new m_suppliers { customer_flag = 1, c_unit_price_determination = (byte)SupplierRelatedEnum.UnitPriceDecisionKbn.MarkupRate }, m_supplier_lank = new m_client_names() };
+
+            var codes = Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(suppliers, 0).Result).Select(x => x.m_supplier_code).ToList();
+            Assert.Contains("000002", codes);
+            Assert.DoesNotContain("000001", codes);
+            // 種データの得意先はどれも単価決定区分が単価
+            Assert.DoesNotContain(Read<m_supplier_product_price_rates>(service.GetPriceRatesAsync(markupRate, 0).Result), x => x.m_supplier_id <= 3);
         }
 
         /// <summary>
@@ -347,6 +400,7 @@ namespace PeldeRel.Tests
         public void CatalogImport_MakesTheProduct()
         {
             var catalog = Read<m_catalog_products>(new CatalogProductsServices().GetAllAsync(new m_catalog_productsCondition { catalog_id = "C2024" }, 0).Result).Single();
+            Assert.Equal(new object[] { "建材総合カタログ2024", "サンプルメーカー", "化粧合板", "3x6", "枚", 4800m }, new object[] { catalog.catalog_name, catalog.maker_name, catalog.product_name, catalog.standard, catalog.unit_name, catalog.retail_price_unit_price_tax_excluded });
             var targets = new List<Dictionary<string, object>> { new Dictionary<string, object> { { "id", catalog.id.ToString() }, { "use_m_length", 0 } } };
 
             Assert.True(new ProductsServices().PostCatalogAsync(targets).Result.StatusCode < 400);
