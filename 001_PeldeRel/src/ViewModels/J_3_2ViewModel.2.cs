@@ -79,6 +79,7 @@ namespace PeldeRel.ViewModels
 
         public J_3_2ViewModel()
         {
+            CurrentDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             Initialize();
         }
 

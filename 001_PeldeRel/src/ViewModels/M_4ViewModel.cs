@@ -53,6 +53,7 @@ namespace PeldeRel.ViewModels
 
         public M_4ViewModel()
         {
+            CurrentDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             Initialize();
         }
 
