@@ -272,6 +272,17 @@ public partial class Api
                 foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
             return row;
         });
+        // The slip reports read lines: one row per detail line with its header's fields merged (a slip without lines as itself).
+        IEnumerable<JsonObject> Lines(SlipKind k, int type) => Headers(k, type).SelectMany(h =>
+        {
+            var lines = Scoped(call, k.Details).Where(d => Same(d[k.Prefix + "headers_id"], Store.Text(h["id"]))).Select(d =>
+            {
+                var row = Store.Clone(d);
+                foreach (var (key, v) in h) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+                return row;
+            }).ToList();
+            return lines.Count > 0 ? lines : new List<JsonObject> { h };
+        });
         // A deposit's or payment summary's own id, also under the name the lists pick checked rows by.
         IEnumerable<JsonObject> Own(string table, string idKey) => Scoped(call, table).Select(r =>
         {
@@ -282,15 +293,22 @@ public partial class Api
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
-            "A1" or "A4" or "A5" => (Headers(Project, 1), "slip_date"),
+            "A1" => (Lines(Project, 1), "slip_date"),
+            "A4" or "A5" => (Headers(Project, 1), "slip_date"),
+            "B1" or "C1" or "C2" => (Lines(Project, 2), "slip_date"),
             "B2" or "B3" => (Headers(Project, 6), "order_date"),
-            "C1" or "C2" => (Headers(Project, 2), "slip_date"),
-            "C3" or "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R5" or "R10" or "S1" or "I1" or "I2" => (Headers(Project, 5), "slip_date"),
-            "I3" or "I4" => (Headers(Purchase, 13), "order_date"),
-            "J1" or "J3" => (Headers(Purchase, 14), "purchase_date"),
+            "C3" => (Lines(Project, 5), "slip_date"),
+            "D1" => (Lines(Project, 6), "slip_date"),
+            "I1" or "I2" => (Lines(Purchase, 13), "slip_date"),
+            "J2" => (Lines(Purchase, 14), "slip_date"),
+            "C8" or "C9" or "U2" or "U3" or "R2" or "R3" or "R5" or "R10" or "S1" => (Headers(Project, 5), "slip_date"),
+            "I3" => (Lines(Purchase, 13), "order_date"),
+            "I4" => (Headers(Purchase, 13), "order_date"),
+            "J1" => (Lines(Purchase, 14), "purchase_date"),
+            "J3" => (Headers(Purchase, 14), "purchase_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
-            "D1" or "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             // The allocation table: each allocation with its deposit's and project's fields.
             "G4" => (Scoped(call, "t_deposit_allocations").Select(a =>
@@ -304,8 +322,12 @@ public partial class Api
             "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
-            "H1" or "H2" or "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
-            "M2" or "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
+            // The receivable and payable management lists (U_2_3, U_3_3): the monthly rows of the closing month.
+            "H1" or "H2" => (Scoped(call, Receivable.Monthly), "current_closing_date"),
+            "N1" or "N2" => (Scoped(call, Payable.Monthly), "current_closing_date"),
+            "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
+            "M2" => (Own(Payment.Money, "payment_id"), Payment.MoneyDateKey),
+            "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
             _ => (Scoped(call, Project.Bases), "status_date"),
         };
@@ -325,6 +347,9 @@ public partial class Api
         if (code is "U2" or "U22" or "U3" or "U32") return DailyMonthly(call, code);
         if (code is "R6" or "T5") return ItemSummary(call, code);
         if (code is "S1" or "S2") return CostCheck(call, code);
+        if (code is "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6") return CostComparison(call, code);
+        if (code is "V1" or "V5" or "V6") return Ledger(call, code);
+        if (code is "V2" or "O1") return ProjectLedger(call, code);
         var (source, dateKey) = ReportRows(call, code);
         var rows = source.Select(r =>
         {
@@ -333,8 +358,8 @@ public partial class Api
             {
                 row["supplier_cd"] ??= sup["supplier_cd"]?.DeepClone();
                 row["supplier_name"] ??= sup["supplier_name"]?.DeepClone();
-                // the check lists name the party m_supplier_name (elsewhere the lists send a supplier id under that name)
-                if (code is "G3" or "M3" or "L4") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
+                // the check lists name the party m_supplier_name (I3 and J1 send its id under that name)
+                if (code is "G3" or "M3" or "L4" or "M2" or "I3" or "J1") row["m_supplier_name"] ??= sup["supplier_name"]?.DeepClone();
                 // and filter by the party's supplier type (継続 1, 一見 2)
                 if (code is "G3" or "M3" or "L4") row["supplier_type"] ??= sup["supplier_type"]?.DeepClone();
                 if (code == "L4") PaymentPlan(call, sup, row);
@@ -343,15 +368,33 @@ public partial class Api
             }
             if (code == "G3") Outstanding(call, Billing, row, "last_billing_amount", "uncollected_payment");
             if (code == "M3") Outstanding(call, Payment, row, "payment_expected_amount", "unpaid_amount");
+            if (code is "A5" or "B3" or "C9") CostFigures(row, code == "A5" ? "estimate_total_amount" : code == "B3" ? "order_total_amount" : "sales_total_amount");
+            if (code == "M2") PerMethod(row);
+            if (code is "H1" or "H2" or "N1" or "N2") row["target_yearmonth"] = row["current_closing_date"]?.DeepClone();
+            // the purchase check lists: the purchase's project (t_project_base_id kept, also when empty, as they filter by it)
+            if (code is "I3" or "J1")
+            {
+                row["t_project_base_id"] = Find(call, Purchase.Bases, Store.Text(r[Purchase.BaseKey]))?["t_project_base_id"]?.DeepClone();
+                var project = Find(call, Project.Bases, Store.Text(row["t_project_base_id"]));
+                row["project_name"] = project?["project_name"]?.DeepClone();
+                row["project_status"] = project?["status"]?.DeepClone();
+            }
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
-        // The report's period (target_ym_from/to, target_ymd_from/to, target_date_from/to) bounds the rows' own date.
-        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_date_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte"), ("target_date_to", "lte") })
+        // I3 and J1 send the supplier's id as m_supplier_name, the project as project_id and unrelated_project True for the purchases of none.
+        if (code is "I3" or "J1")
+        {
+            if (query.Remove("m_supplier_name", out var party)) query["m_supplier_id"] = party;
+            if (query.Remove("project_id", out var projectId)) query["t_project_base_id"] = projectId;
+            if (query.Remove("unrelated_project", out var unrelated) && Store.SplitOp(unrelated).value == "True") query["t_project_base_id"] = "nul";
+        }
+        // The report's period (target_ym_from/to, target_ymd_from/to, target_date_from/to, M2's payment_from/to) bounds the rows' own date.
+        foreach (var (key, bound) in new[] { ("target_ym_from", "gte"), ("target_ymd_from", "gte"), ("target_date_from", "gte"), ("payment_from", "gte"), ("target_ym_to", "lte"), ("target_ymd_to", "lte"), ("target_date_to", "lte"), ("payment_to", "lte") })
             if (query.Remove(key, out var v) && !string.IsNullOrEmpty(Store.SplitOp(v).value))
                 query[dateKey + (bound == "gte" ? "_from" : "_to")] = bound + ":" + Store.SplitOp(v).value;
-        // A month (ym, target_ym, payment_ym as yyyyMM, yyyy/MM or yyyy-MM) bounds the rows' own date to that month.
-        foreach (var key in new[] { "ym", "target_ym", "payment_ym" })
+        // A month (ym, target_ym, payment_ym, target_yearmonth as yyyyMM, yyyy/MM or yyyy-MM) bounds the rows' own date to that month.
+        foreach (var key in new[] { "ym", "target_ym", "payment_ym", "target_yearmonth" })
             if (query.Remove(key, out var ym) && DateTime.TryParseExact(new string(Store.SplitOp(ym).value.Where(char.IsDigit).ToArray()), "yyyyMM",
                     System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var month))
             {
@@ -365,7 +408,49 @@ public partial class Api
         var answer = ListAnswer(rows, query);
         // the payment plan numbers its rows (支払先No)
         if (code == "L4") { int n = 0; foreach (var r in answer["rows"]!.AsArray()) r!["seq_no"] = ++n; }
+        // the outgoing payment list ends with its 【合計】 row
+        if (code == "M2")
+        {
+            var total = new JsonObject { ["m_supplier_name"] = "【合計】" };
+            foreach (var key in WithdrawalMethods.Values.Concat(new[] { "sum_others", "sum_fee", "sum_Adjustment", "sum_horizontal" })) total[key] = Sum(answer["rows"]!.AsArray().OfType<JsonObject>(), key);
+            answer["rows"]!.AsArray().Add(total);
+        }
         return Ok(answer);
+    }
+
+    /// <summary>
+    /// A cost list's row (A5 estimates, B3 orders, C9 sales): its total (the slip's total_amount, kept as
+    /// totalKey), the cost (cost_total_amount), the gross profit and the cost and gross profit rates as
+    /// fractions of the total, rounded to 4 places as the lists' summaries round them.
+    /// </summary>
+    static void CostFigures(JsonObject row, string totalKey)
+    {
+        var total = Store.Num(row["total_amount"]) ?? Store.Dec(row[totalKey]);
+        var cost = Store.Dec(row["cost_total_amount"]);
+        row[totalKey] = total;
+        row["gross_profit_amount"] = total - cost;
+        row["cost_rate"] = Fraction(cost, total);
+        row["gross_profit_rate"] = Fraction(total - cost, total);
+    }
+
+    static decimal Fraction(decimal part, decimal whole) => whole == 0 ? 0 : Math.Round(part / whole, 4, MidpointRounding.AwayFromZero);
+
+    /// <summary>An outgoing payment's method (kubun_1…3) → the column M2 sums its amount in (any other under sum_others).</summary>
+    static readonly Dictionary<string, string> WithdrawalMethods = new() { ["1"] = "sum_cash", ["2"] = "sum_check", ["3"] = "sum_bill", ["5"] = "sum_offset", ["6"] = "sum_transfer", ["8"] = "sum_credit" };
+
+    /// <summary>The outgoing payment list's row (M2): its lines' amounts summed per method, its fees, adjustments and their total.</summary>
+    static void PerMethod(JsonObject row)
+    {
+        foreach (var key in WithdrawalMethods.Values.Append("sum_others")) row[key] = 0m;
+        for (int i = 1; i <= 3; i++)
+            if (Store.Num(row["withdrawal_amount_" + i]) is decimal amount)
+            {
+                var key = WithdrawalMethods.GetValueOrDefault(Store.Text(row["kubun_" + i]) ?? "", "sum_others");
+                row[key] = Store.Dec(row[key]) + amount;
+            }
+        row["sum_fee"] = Enumerable.Range(1, 3).Sum(i => Store.Dec(row["transfer_fee_" + i]));
+        row["sum_Adjustment"] = Enumerable.Range(1, 3).Sum(i => Store.Dec(row["adjustment_amount_" + i]));
+        row["sum_horizontal"] = WithdrawalMethods.Values.Concat(new[] { "sum_others", "sum_fee", "sum_Adjustment" }).Sum(key => Store.Dec(row[key]));
     }
 
     /// <summary>
@@ -796,6 +881,160 @@ public partial class Api
         return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = "supplier_cd,variety_name", ["limit"] = Q(call, "limit") }, false));
     }
 
+    /// <summary>A report's period: target_ymd_from/to as days, else target_ym_from/to as whole months (to exclusive).</summary>
+    static (DateTime from, DateTime to) Period(Call call)
+    {
+        if (Store.Date(Q(call, "target_ymd_from")) is DateTime day) return (day, (Store.Date(Q(call, "target_ymd_to")) ?? day).AddDays(1));
+        var from = MonthStart(Store.Date(Q(call, "target_ym_from")) ?? DateTime.Today);
+        return (from, MonthStart(Store.Date(Q(call, "target_ym_to")) ?? from).AddMonths(1));
+    }
+
+    /// <summary>
+    /// reports/Q1…Q6: the cost comparisons of the projects invoiced in the period (target_ym_from/to by
+    /// the invoice's slip_date; supplier_id the customer), one row per project (Q1, Q4), manage code
+    /// (Q2, Q5) or property (Q3, Q6): the invoices' sales; the order cost and the sales cost, the
+    /// projects' cost slips kept for the order acknowledgement (gross_profit_calc_kubun 2) and for the
+    /// invoice (5), the latter also as the project cost; the purchase cost, the purchase slips of the
+    /// projects' purchases; the gross profit of each; and the fluctuation of the cost compared (Q1–3
+    /// the sales cost, Q4–6 the purchase cost) from its base (the order cost, the project cost).
+    /// Rates are fractions, as the lists show them in percent.
+    /// </summary>
+    (int, JsonNode) CostComparison(Call call, string code)
+    {
+        var (from, to) = Period(call);
+        var invoices = In(ReportRows(call, code).rows, "slip_date", from, to).Where(h => Q(call, "supplier_id") is not { Length: > 0 } c || Same(h["m_supplier_id"], c));
+        var (groupKey, sortKey) = code is "Q1" or "Q4" ? (Project.BaseKey, "project_code") : code is "Q2" or "Q5" ? ("project_manage_code", "project_manage_code") : ("m_property_id", "property_code");
+        decimal Cost(IEnumerable<string> projects, string kubun) => Project.CostSlips.Sum(t => Sum(SlipHeaders(call, Project, t)
+            .Where(c => projects.Contains(Store.Text(c[Project.BaseKey])) && Same(c["gross_profit_calc_kubun"], kubun)), "total_amount"));
+        var rows = invoices.GroupBy(h => Store.Text(h[groupKey])).Select(g =>
+        {
+            var projects = g.Select(h => Store.Text(h[Project.BaseKey])).ToHashSet();
+            var sales = Sum(g, "total_amount");
+            var (order, salesCost) = (Cost(projects, "2"), Cost(projects, "5"));
+            var purchaseCost = Scoped(call, Purchase.Bases).Where(b => projects.Contains(Store.Text(b["t_project_base_id"])))
+                .Sum(b => Sum(SlipHeaders(call, Purchase, 14).Where(p => Same(p[Purchase.BaseKey], Store.Text(b["id"]))), "total_amount"));
+            var (baseCost, compared) = code is "Q1" or "Q2" or "Q3" ? (order, salesCost) : (salesCost, purchaseCost);
+            var property = Find(call, "m_properties", Store.Text(g.First()["m_property_id"]));
+            var dates = g.Select(h => DateOf(h["slip_date"])).OrderBy(d => d).ToList();
+            return new JsonObject
+            {
+                ["project_code"] = g.First()["project_code"]?.DeepClone(),
+                ["project_name"] = g.First()["project_name"]?.DeepClone(),
+                ["project_manage_code"] = g.First()["project_manage_code"]?.DeepClone(),
+                ["property_code"] = property?["property_code"]?.DeepClone(),
+                ["property_name"] = property?["property_name"]?.DeepClone(),
+                ["sales_date"] = Day(dates.Last()!.Value),
+                ["sales_priod"] = $"{dates.First():yyyy/MM/dd}～{dates.Last():yyyy/MM/dd}",
+                ["sales_amount"] = sales,
+                ["order_cost"] = order,
+                ["gross_profit_amount"] = sales - baseCost,
+                ["gross_profit_rate"] = Fraction(sales - baseCost, sales),
+                ["sales_cost"] = salesCost,
+                ["sales_gross_profit_amount"] = sales - salesCost,
+                ["sales_gross_profit_rate"] = Fraction(sales - salesCost, sales),
+                ["project_cost"] = salesCost,
+                ["purchase_cost"] = purchaseCost,
+                ["purchase_gross_profit_amount"] = sales - purchaseCost,
+                ["purchase_gross_profit_rate"] = Fraction(sales - purchaseCost, sales),
+                ["fluctuation_amount"] = compared - baseCost,
+                ["fluctuation_rate"] = Fraction(compared - baseCost, baseCost),
+                ["fluctuation_sign"] = compared > baseCost ? "+" : compared < baseCost ? "-" : "",
+            };
+        });
+        return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = sortKey }, false));
+    }
+
+    /// <summary>
+    /// reports/V1, V5 (customer ledgers) and V6 (supplier ledger): per customer or supplier (narrowed by
+    /// supplier_id, customer_id, prm_customer_id; by code, descending with sort_order 1) with anything to
+    /// show, the balance carried into the period (its slips with tax less its money before it) as a 繰越
+    /// row, then its invoices or purchase slips and its deposits or payments of the period by date, each
+    /// with the balance after it. Every row carries the same columns (project_code, the slip's project,
+    /// is what the ledger's print groups by).
+    /// </summary>
+    (int, JsonNode) Ledger(Call call, string code)
+    {
+        var k = code == "V6" ? Payable : Receivable;
+        var (from, to) = Period(call);
+        var parties = new[] { "supplier_id", "customer_id", "prm_customer_id" }.Select(key => Q(call, key)).Where(v => !string.IsNullOrEmpty(v)).Select(v => v.Split(',')).ToList();
+        var (slipKey, moneyKey) = code == "V6" ? ("purchase_amount", "payment_amount") : ("sales_amount", "deposit_amount");
+        var rows = new JsonArray();
+        var suppliers = Scoped(call, "m_suppliers").Where(s => parties.All(p => p.Contains(Store.Text(s["id"])))).OrderBy(s => Store.Text(s["supplier_cd"]));
+        foreach (var sup in Q(call, "sort_order") == "1" ? suppliers.Reverse() : suppliers)
+        {
+            var id = Store.Text(sup["id"]);
+            var slips = SlipsOf(call, k, id).ToList();
+            var money = Scoped(call, k.Money).Where(m => Same(m["m_supplier_id"], id)).ToList();
+            var balance = slips.Where(h => DateOf(h["slip_date"]) < from).Sum(SlipTotal) - money.Where(m => DateOf(m[k.MoneyDateKey]) < from).Sum(Amount);
+            var entries = In(slips, "slip_date", from, to).Select(h => (date: DateOf(h["slip_date"])!.Value, slip: h, paid: (JsonObject)null))
+                .Concat(In(money, k.MoneyDateKey, from, to).Select(m => (date: DateOf(m[k.MoneyDateKey])!.Value, slip: (JsonObject)null, paid: m))).OrderBy(e => e.date).ToList();
+            if (entries.Count == 0 && balance == 0) continue;
+            JsonObject Row(DateTime date, string summary, JsonObject slip, JsonObject paid)
+            {
+                var b = slip == null ? null : Find(call, k.Slips.Bases, Store.Text(slip[k.Slips.BaseKey]));
+                var project = k == Receivable ? b : Find(call, Project.Bases, Store.Text(b?["t_project_base_id"]));
+                balance += (slip == null ? 0 : SlipTotal(slip)) - (paid == null ? 0 : Amount(paid));
+                return new JsonObject
+                {
+                    ["supplier_id"] = sup["id"]?.DeepClone(),
+                    ["supplier_cd"] = sup["supplier_cd"]?.DeepClone(),
+                    ["supplier_name"] = sup["supplier_name"]?.DeepClone(),
+                    ["slip_date"] = Day(date),
+                    ["summary"] = summary,
+                    ["slip_no"] = slip?["slip_no"]?.DeepClone(),
+                    ["project_code"] = project?["project_code"]?.DeepClone(),
+                    ["project_name"] = project?["project_name"]?.DeepClone(),
+                    ["purchase_code"] = k == Payable ? b?["purchase_code"]?.DeepClone() : null,
+                    ["purchase_name"] = k == Payable ? b?["purchase_name"]?.DeepClone() : null,
+                    [slipKey] = slip == null ? null : Store.Dec(slip["total_amount"]),
+                    ["tax_amount"] = slip == null ? null : Tax(slip),
+                    [moneyKey] = paid == null ? null : Amount(paid),
+                    ["balance"] = balance,
+                };
+            }
+            rows.Add(Row(from, "繰越", null, null));
+            foreach (var (date, slip, paid) in entries)
+                rows.Add(Row(date, slip != null ? (k == Receivable ? "売上" : "仕入") : k == Receivable ? "入金" : "支払", slip, paid));
+        }
+        return Ok(rows);
+    }
+
+    /// <summary>
+    /// reports/V2 (construction ledger) and O1 (property ledger): the slips of the period (target_ym_from/to
+    /// by slip_date) of the projects of a property (property_id; O1 also prm_property_id) and, for V2,
+    /// of a status (status): each project's sales slips (its slips of that status, invoices by default)
+    /// as sales_amount and its costs as cost_amount (gross_profit_calc 1 its purchases' purchase slips,
+    /// otherwise its cost slips), each with the header's, the project's and its property's fields
+    /// (property_code, which O1's print groups by), by property, project and date.
+    /// </summary>
+    (int, JsonNode) ProjectLedger(Call call, string code)
+    {
+        var (from, to) = Period(call);
+        var properties = new[] { "property_id", "prm_property_id" }.Select(key => Q(call, key)).Where(v => !string.IsNullOrEmpty(v)).Select(v => v.Split(',')).ToList();
+        var status = code == "V2" ? Q(call, "status") : null;
+        var salesType = Project.StatusSlip.GetValueOrDefault(int.TryParse(status, out var st) ? st : 5, 5);
+        var rows = new List<JsonObject>();
+        foreach (var b in Scoped(call, Project.Bases).Where(b => properties.All(p => p.Contains(Store.Text(b["m_property_id"]))) && (string.IsNullOrEmpty(status) || Same(b["status"], status))))
+        {
+            var id = Store.Text(b["id"]);
+            var costs = Q(call, "gross_profit_calc") == "1"
+                ? Scoped(call, Purchase.Bases).Where(p => Same(p["t_project_base_id"], id)).SelectMany(p => HeadersOf(call, Purchase, Store.Text(p["id"])).Where(h => Store.Num(h["slip_type"]) == 14))
+                : HeadersOf(call, Project, id).Where(h => Project.CostSlips.Contains((int)Store.Dec(h["slip_type"])));
+            var property = Find(call, "m_properties", Store.Text(b["m_property_id"]));
+            var sales = In(HeadersOf(call, Project, id).Where(h => Store.Num(h["slip_type"]) == salesType), "slip_date", from, to).Select(h => (h, isSales: true));
+            foreach (var (h, isSales) in sales.Concat(In(costs, "slip_date", from, to).Select(h => (h, isSales: false))))
+            {
+                var row = Store.Clone(h);
+                foreach (var src in new[] { b, property }) if (src != null) foreach (var (key, v) in src) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+                row["property_code"] = property?["property_code"]?.DeepClone();
+                row["sales_amount"] = isSales ? Store.Dec(h["total_amount"]) : null;
+                row["cost_amount"] = isSales ? null : Store.Dec(h["total_amount"]);
+                rows.Add(row);
+            }
+        }
+        return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = "property_code,project_code,slip_date" }, false));
+    }
+
     /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
     (int, JsonNode) ReportFlag(Call call, string code)
     {
@@ -856,11 +1095,12 @@ public partial class Api
     /// <summary>The names of output_method, as the client's storage list (M_1) shows them.</summary>
     static readonly Dictionary<string, string> OutputMethodNames = new() { ["1"] = "PDF", ["2"] = "印刷", ["3"] = "メール" };
 
-    /// <summary>t_electric_storages/list: the stored documents (without their files) filtered as asked.</summary>
+    /// <summary>t_electric_storages/list: the stored documents (without their files) filtered as asked; document_type as A-1|B-1|… is any of them.</summary>
     (int, JsonNode) StorageList(Call call)
     {
         var rows = Scoped(call, "t_electric_storages").Select(r => { var c = Store.Clone(r); c.Remove("s3_path"); return c; });
-        return Ok(ListAnswer(rows, call.Query));
+        var query = call.Query.ToDictionary(q => q.Key, q => q.Key == "document_type" && q.Value.Contains('|') ? "in:" + q.Value.Replace('|', ',') : q.Value);
+        return Ok(ListAnswer(rows, query));
     }
 
     /// <summary>t_electric_storages/pdf: one document with its file as s3_path_base64.</summary>

@@ -67,6 +67,32 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// OUT_Q_1：売上と、受注請書・請求書の原価伝票の原価から、受注原価・売上原価とその粗利・率（割合）・変動が出る。
+        /// OUT_Q_6（物件別）：物件のコードと名前、案件原価（請求書の原価）と購買の仕入による購買原価の変動が出る
+        /// </summary>
+        [Fact]
+        public async Task CostComparison_ComputesEachCostAndItsFluctuation()
+        {
+            var propertyId = await Post("m_properties", new Dictionary<string, string> { { "property_code", "Q6-PROP" }, { "property_name", "原価比較の物件" } });
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "Q-FIG" }, { "m_supplier_id", "1" }, { "m_property_id", propertyId.ToString() } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "m_supplier_id", "1" }, { "slip_date", "2037-08-10" }, { "total_amount", "1000" } });
+            foreach (var (kubun, amount) in new[] { ("2", "600"), ("5", "700") })
+                await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "10" }, { "t_project_base_id", baseId.ToString() }, { "gross_profit_calc_kubun", kubun }, { "total_amount", amount } });
+            var purchaseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "t_project_base_id", baseId.ToString() } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", purchaseId.ToString() }, { "total_amount", "800" } });
+            var month = new DateTime(2037, 8, 1);
+
+            var project = Assert.Single((await new PlanResultServices().SearchPlanResultProjectAsync(new OUT_Q_1WindowViewModel.iv { target_ym_from = month, target_ym_to = month, m_supplier_id = "1" }, "Q1")).Results);
+            var property = Assert.Single((await new PlanResultServices().SearchPlanResultPropertyAsync(new OUT_Q_6WindowViewModel.SearchCondition { target_ym_from = month, target_ym_to = month, m_supplier_id = "1" }, "Q6")).Results);
+
+            Assert.Equal(new long?[] { 1000, 600, 400, 700, 300, 100 }, new[] { project.sales_amount, project.order_cost, project.gross_profit_amount, project.sales_cost, project.sales_gross_profit_amount, project.fluctuation_amount });
+            Assert.Equal(new double?[] { 0.4, 0.3, 0.1667 }, new[] { project.gross_profit_rate, project.sales_gross_profit_rate, project.fluctuation_rate });
+            Assert.Equal("+", project.fluctuation_sign);
+            Assert.Equal(new[] { "Q6-PROP", "原価比較の物件" }, new[] { property.property_code, property.property_name });
+            Assert.Equal(new long?[] { 700, 800, 200, 100 }, new[] { property.project_cost, property.purchase_cost, property.purchase_gross_profit_amount, property.fluctuation_amount });
+        }
+
+        /// <summary>
         /// J_4_3_1 売上月報・J_2_1 得意先別原価チェックリスト：得意先で集計すると、対象月（期間）からの
         /// その得意先の売上だけが出る（J_4_2_1 売上日報の条件は WPF の型を読むため Mono では作れない）
         /// </summary>
@@ -219,6 +245,56 @@ namespace PeldeRel.Tests
             Assert.Equal(new[] { "株式会社サンプル建設/営業部/120", "株式会社サンプル建設/工事部/40", "株式会社サンプル商事/営業部/70" }, rows);
         }
 
+        /// <summary>帳票データ（Z_6_1 と同じく表として読む）</summary>
+        private static async Task<List<System.Data.DataRow>> ReportRows(ReportTypes type, Dictionary<string, string> parameters) =>
+            System.Data.DataTableExtensions.AsEnumerable(JsonConvert.DeserializeObject<System.Data.DataTable>((await new ReportServices().GetAllAsync(type, parameters)).ResponseBody)).ToList();
+
+        /// <summary>
+        /// K_1 得意先元帳（Z_6_1 の V_1）：期間前の売上と入金の差が繰越になり、期間の売上・入金が日付順に、その後の残高付きで出る。
+        /// K_5 仕入先元帳（V_6）は仕入と支払で同じく出る
+        /// </summary>
+        [Fact]
+        public async Task Ledgers_CarryTheBalance_ThenSlipsAndMoneyByDate()
+        {
+            var customer = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "K1-LEDGER" }, { "supplier_name", "元帳の得意先" }, { "customer_flag", "1" } });
+            var supplier = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "K5-LEDGER" }, { "supplier_name", "元帳の仕入先" }, { "supplier_flag", "1" } });
+            await Invoice("K1-BEFORE", customer, new DateTime(2046, 1, 20), 500);
+            await Invoice("K1-IN", customer, new DateTime(2046, 2, 10), 1000);
+            await Post("t_deposits", new Dictionary<string, string> { { "m_supplier_id", customer.ToString() }, { "deposit_date", "2046-02-05" }, { "total_amount", "1200" } });
+            await Purchase("K5-IN", supplier, new DateTime(2046, 2, 3), 400);
+            await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", supplier.ToString() }, { "withdrawal_date", "2046-02-25" }, { "total_amount", "150" } });
+            // Z_6_1 が V_1・V_6 で送る条件
+            Dictionary<string, string> Condition(int party) => new Dictionary<string, string> { { "target_ym_from", "eq:2046/02" }, { "target_ym_to", "eq:2046/02" }, { "supplier_id", "eq:" + party }, { "sort_item", "eq:0" }, { "sort_order", "eq:0" } };
+
+            var customerRows = await ReportRows(ReportTypes.V_1CustomerLedgerReport, Condition(customer));
+            var supplierRows = await ReportRows(ReportTypes.V_6SupplierLedgerReport, Condition(supplier));
+
+            Assert.Equal(new[] { "繰越/500", "入金/-700", "売上/300" }, customerRows.Select(r => $"{r["summary"]}/{r["balance"]}"));
+            Assert.Equal("K1-IN", customerRows[2]["project_code"]);
+            Assert.Equal(new[] { "繰越/0", "仕入/400", "支払/250" }, supplierRows.Select(r => $"{r["summary"]}/{r["balance"]}"));
+        }
+
+        /// <summary>
+        /// K_6 物件台帳（Z_6_1 の O_1）：物件の案件の期間の売上（請求書）と、粗利を購買で計算するときは購買の仕入が原価として、
+        /// 物件コード付きで出る（期間外の売上は出ない）
+        /// </summary>
+        [Fact]
+        public async Task PropertyLedger_ListsTheProjectsSalesAndCostsWithTheProperty()
+        {
+            var propertyId = await Post("m_properties", new Dictionary<string, string> { { "property_code", "K6-PROP" }, { "property_name", "台帳の物件" } });
+            var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "K6-P1" }, { "m_property_id", propertyId.ToString() } });
+            foreach (var (date, amount) in new[] { ("2047-04-10", "900"), ("2047-06-10", "999") })
+                await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", projectId.ToString() }, { "slip_date", date }, { "total_amount", amount } });
+            var purchaseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "t_project_base_id", projectId.ToString() } });
+            await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "14" }, { "t_purchase_base_id", purchaseId.ToString() }, { "slip_date", "2047-04-20" }, { "total_amount", "400" } });
+            // FixedReportViewModel が O_1 で送る条件（粗利計算：購買）
+            var condition = new Dictionary<string, string> { { "target_ym_from", "gte:204704" }, { "target_ym_to", "lte:204704" }, { "gross_profit_calc", "eq:1" }, { "property_id", "eq:" + propertyId } };
+
+            var rows = await ReportRows(ReportTypes.O_1PropertyLedgerReport, condition);
+
+            Assert.Equal(new[] { "K6-PROP/K6-P1/900/", "K6-PROP/K6-P1//400" }, rows.Select(r => $"{r["property_code"]}/{r["project_code"]}/{r["sales_amount"]}/{r["cost_amount"]}"));
+        }
+
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>
         private static ApiResultModel Storage(string method, t_electric_storages model)
         {
@@ -313,6 +389,26 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// M_1 電子保存管理：案件の帳票を選ぶと、案件の書類種別（A-1|B-1|…の一つの値で送る）のどれかの書類が出て、
+        /// 購買の書類は出ない（件数上限は WPF を読むため、同じ条件を上限なしで直接送る）
+        /// </summary>
+        [Fact]
+        public void StorageList_ProjectKinds_ListsAnyOfThem()
+        {
+            int Stored(string kind) => (int)JArray.Parse(Storage("PostElectricStorageAsync", new t_electric_storages { s3_path = "JVBERi0xLjQ=", document_type = kind }).ResponseBody)[0]["id"];
+            var estimate = Stored("A-1");
+            var invoice = Stored("D-1");
+            var purchaseOrder = Stored("I-1");
+
+            var condition = new Dictionary<string, string> { { "document_type", "A-1|B-1|C-1|C-2|C-3|D-1|E-1" } };
+            var ids = JsonConvert.DeserializeObject<List<t_electric_storages>>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_electric_storages/list", condition, 0).Result.ResponseBody).Select(x => x.id).ToList();
+
+            Assert.Contains(estimate, ids);
+            Assert.Contains(invoice, ids);
+            Assert.DoesNotContain(purchaseOrder, ids);
+        }
+
+        /// <summary>
         /// U_2_1・U_3_2：直近の売掛・買掛の締日は、締めた月のうち最も新しい月（1件だけ新しい順に取る）
         /// </summary>
         [Fact]
@@ -374,6 +470,36 @@ namespace PeldeRel.Tests
 
             Assert.Equal(0, Run(await services.PostClosingCancel(month)).error_count);
             Assert.Equal(1, Run(await services.PostClosingCancel(month)).error_count);
+        }
+
+        /// <summary>
+        /// U_2_3 売掛管理表（H_1）・U_3_3 買掛管理表（N_1）：締めた月の売掛・買掛の行が、取引先で絞って対象年月付きで出る
+        /// </summary>
+        [Fact]
+        public async Task ManagementReports_ListTheClosedMonthsRowsOfTheParty()
+        {
+            var receivable = new AccountsReceivableSummaryServices();
+            var payable = new AccountsPayableSummaryServices();
+            var month = new DateTime(2051, 3, 31);
+            await receivable.PostClosing(month.ToShortDateString());
+            await payable.PostClosing(month.ToShortDateString());
+
+            try
+            {
+                // Z_6_1 が U_2_3・U_3_3 から開かれたときに送る条件
+                Dictionary<string, string> Condition(int party) => new Dictionary<string, string> { { "target_yearmonth", "eq:205103" }, { "supplier_id", "eq:" + party }, { "target_data", "eq:1" } };
+                var receivables = await ReportRows(ReportTypes.H_1FrontAllocationPaymentReport, Condition(1));
+                var payables = await ReportRows(ReportTypes.N_1AccountsPayableManagementReport, Condition(2));
+
+                Assert.Equal("000001", Assert.Single(receivables)["supplier_cd"]);
+                Assert.Equal(month, Convert.ToDateTime(receivables[0]["target_yearmonth"]));
+                Assert.Equal("000002", Assert.Single(payables)["supplier_cd"]);
+            }
+            finally
+            {
+                await receivable.PostClosingCancel(month.ToShortDateString());
+                await payable.PostClosingCancel(month.ToShortDateString());
+            }
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Service;
@@ -68,6 +70,47 @@ namespace PeldeRel.Tests
 
             Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
             Assert.Equal("OUTA4-01", Assert.Single(result.Results).project_manage_code);
+        }
+
+        /// <summary>
+        /// OUT_A_5 案件見積原価一覧表・OUT_C_9 案件売上原価一覧表：伝票の合計と案件の原価総額から、粗利と原価率・粗利率（割合）が出る
+        /// （C_9 は売上総額も）
+        /// </summary>
+        [Fact]
+        public async Task CostLists_ComputeGrossProfitAndRatesFromTheTotals()
+        {
+            var day = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_manage_code", "OUTA5-01" }, { "cost_total_amount", "600" } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "1" }, { "t_project_base_id", baseId.ToString() }, { "quote_date", day.ToString("yyyy-MM-dd") }, { "total_amount", "1000" } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "5" }, { "t_project_base_id", baseId.ToString() }, { "sales_date", day.ToString("yyyy-MM-dd") }, { "total_amount", "800" } });
+
+            var quote = Assert.Single((await new QuoteServices().SearchQuoteCostAsync(new OUT_A_5WindowViewModel.SearchCondition { quote_date_from = day, quote_date_to = day, project_manage_code = "OUTA5" })).Results);
+            var sale = Assert.Single((await new C9Service().SearchAsync(new OUT_C_9WindowViewModel.vi { From = day, To = day, ProjectManageCode = "OUTA5" })).Results);
+
+            Assert.Equal(new long?[] { 1000, 600, 400 }, new[] { quote.estimate_total_amount, quote.cost_total_amount, quote.gross_profit_amount });
+            Assert.Equal(new double?[] { 0.6, 0.4 }, new[] { quote.cost_rate, quote.gross_profit_rate });
+            Assert.Equal(new long?[] { 800, 600, 200 }, new[] { sale.SalesTotalAmount, sale.CostTotalAmount, sale.GrossProfitAmount });
+            Assert.Equal(new double?[] { 0.75, 0.25 }, new[] { sale.CostRate, sale.GrossProfitRate });
+        }
+
+        /// <summary>
+        /// Z_6_1 見積書（A_1）の帳票データ：印刷する案件の見積の明細1行ごとに、伝票と案件の項目を合わせた行が出る
+        /// </summary>
+        [Fact]
+        public async Task EstimateReport_OneRowPerDetailLine_WithHeaderAndProject()
+        {
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "Z61-A1" }, { "project_name", "見積帳票の案件" } });
+            var headerId = await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "1" }, { "t_project_base_id", baseId.ToString() }, { "slip_no", "Z61-A1-1" } });
+            foreach (var (product, quantity) in new[] { ("床材", "12"), ("施工費", "1") })
+                await Post("t_project_slip_details", new Dictionary<string, string> { { "t_project_slip_headers_id", headerId.ToString() }, { "t_project_base_id", baseId.ToString() }, { "slip_type", "1" }, { "product_name", product }, { "quantity", quantity } });
+            // 案件一覧から印刷するときの条件（FixedReportViewModel が案件 ID を in: で送る）
+            var condition = new Dictionary<string, string> { { "t_project_base_id", "in:" + baseId } };
+
+            var report = await new ReportServices().GetAllAsync(ReportTypes.A_1ProjectSlipEstimateReport, condition);
+
+            var rows = Newtonsoft.Json.JsonConvert.DeserializeObject<DataTable>(report.ResponseBody).AsEnumerable().ToList();
+            Assert.Equal(new[] { "床材/12", "施工費/1" }, rows.Select(r => $"{r["product_name"]}/{r["quantity"]}"));
+            Assert.All(rows, r => Assert.Equal("Z61-A1-1/Z61-A1/見積帳票の案件", $"{r["slip_no"]}/{r["project_code"]}/{r["project_name"]}"));
         }
 
         /// <summary>
@@ -211,6 +254,34 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// OUT_I_3 発注チェックリスト：仕入先で絞ると、その仕入先の発注書の明細が1行ずつ、商品・数量・単価・金額と仕入先名・案件付きで出る。
+        /// OUT_J_1 仕入チェックリスト：案件別で案件を選ぶとその案件の購買の仕入が、「案件に紐づかないもの」では案件のない購買の仕入だけが出る
+        /// </summary>
+        [Fact]
+        public async Task PurchaseCheckLists_ListTheLinesOfTheSupplierOrProject()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTI3S" }, { "supplier_name", "発注チェックの仕入先" }, { "supplier_flag", "1" } });
+            var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTI3-P" }, { "project_name", "発注チェックの案件" } });
+            var linked = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_name", "案件の購買" }, { "t_project_base_id", projectId.ToString() } });
+            var unlinked = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_name", "案件のない購買" } });
+            foreach (var (baseId, type, supplier) in new[] { (linked, "13", supplierId), (linked, "13", 2), (linked, "14", supplierId), (unlinked, "14", supplierId) })
+            {
+                var headerId = await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", type }, { "t_purchase_base_id", baseId.ToString() }, { "m_supplier_id", supplier.ToString() }, { "order_date", "2023-11-05" }, { "purchase_date", "2023-11-05" } });
+                await Post("t_purchase_slip_details", new Dictionary<string, string> { { "t_purchase_slip_headers_id", headerId.ToString() }, { "t_purchase_base_id", baseId.ToString() }, { "product_name", "合板" }, { "quantity", "3" }, { "price", "1200" }, { "amount", "3600" } });
+            }
+            var month = new DateTime(2023, 11, 1);
+
+            var order = Assert.Single((await new I3Service().SearchAsync(new OUT_I_3WindowViewModel.hb { From = month, To = month, SupplierId = supplierId })).Results);
+            var ofProject = await new J1Service().SearchAsync(new OUT_J_1WindowViewModel.SearchCondition { From = month, To = month, IsSearchTypeProject = true, ProjectId = projectId });
+            var ofNone = await new J1Service().SearchAsync(new OUT_J_1WindowViewModel.SearchCondition { From = month, To = month, IsSearchTypeProject = true, IsUnrelatedProject = true });
+
+            Assert.Equal("合板/3/1200/3600/発注チェックの仕入先/発注チェックの案件", $"{order.ProductName}/{order.Quantity}/{order.Price}/{order.Amount}/{order.SupplierName}/{order.ProjectName}");
+            Assert.Equal("案件の購買", Assert.Single(ofProject.Results).PurchaseName);
+            Assert.Contains(ofNone.Results, r => r.PurchaseName == "案件のない購買");
+            Assert.DoesNotContain(ofNone.Results, r => r.PurchaseName == "案件の購買");
+        }
+
+        /// <summary>
         /// OUT_G_4 入金割振表：対象年月と得意先で、その月の入金の割振が案件ごとに割振額付きで出る
         /// </summary>
         [Fact]
@@ -304,6 +375,33 @@ namespace PeldeRel.Tests
             Assert.Equal(new DateTime?[] { new DateTime(2026, 5, 10), new DateTime(2026, 5, 20) }, rows.Select(r => r.withdrawal_date));
             Assert.Equal(new decimal?[] { 10000, 10000 }, rows.Select(r => r.payment_expected_amount));
             Assert.Equal(new decimal?[] { 7000, 3000 }, rows.Select(r => r.unpaid_amount));
+        }
+
+        /// <summary>
+        /// OUT_M_2 出金一覧表（H_3_1 から）：出金日の範囲の出金が、仕入先名と区分ごと・手数料・横計の合計付きで出て【合計】行で終わり、
+        /// 出金を選んで開くとその出金だけが出る（条件の型は WPF を読むため、サービスと同じ条件を直接送る）
+        /// </summary>
+        [Fact]
+        public async Task WithdrawalList_SumsEachMethodWithinTheDates_OrTheChosenOnes()
+        {
+            var supplierId = await Post("m_suppliers", new Dictionary<string, string> { { "supplier_cd", "OUTM2" }, { "supplier_name", "出金一覧の仕入先" }, { "supplier_flag", "1" } });
+            await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "withdrawal_no", "OUTM2-01" }, { "withdrawal_date", "2027-06-10" }, { "kubun_1", "1" }, { "withdrawal_amount_1", "1000" }, { "kubun_2", "6" }, { "withdrawal_amount_2", "5000" }, { "transfer_fee_2", "440" } });
+            var chosen = await Post("t_payment_lumps", new Dictionary<string, string> { { "m_supplier_id", supplierId.ToString() }, { "withdrawal_no", "OUTM2-02" }, { "withdrawal_date", "2027-07-01" }, { "kubun_1", "3" }, { "withdrawal_amount_1", "999" } });
+            async Task<List<JObject>> Search(Dictionary<string, string> condition)
+            {
+                condition.Add("sort_item", "eq:withdrawal_no");
+                condition.Add("sort_order", "eq:asc");
+                return JArray.Parse((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/reports/M2", condition, 0)).ResponseBody).Cast<JObject>().ToList();
+            }
+
+            var ofDates = await Search(new Dictionary<string, string> { { "payment_from", "gte:2027/06/01" }, { "payment_to", "lte:2027/06/30" } });
+            var ofChosen = await Search(new Dictionary<string, string> { { "payment_id", "in:" + chosen } });
+
+            var row = Assert.Single(ofDates, r => (string)r["m_supplier_name"] == "出金一覧の仕入先");
+            Assert.Equal(new decimal[] { 1000, 5000, 440, 6440 }, new[] { "sum_cash", "sum_transfer", "sum_fee", "sum_horizontal" }.Select(k => (decimal)row[k]));
+            Assert.Equal("【合計】", (string)ofDates.Last()["m_supplier_name"]);
+            Assert.Equal(new[] { "OUTM2-02", null }, ofChosen.Select(r => (string)r["withdrawal_no"]));
+            Assert.Equal(999m, (decimal)ofChosen[0]["sum_bill"]);
         }
     }
 }
