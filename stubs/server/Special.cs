@@ -314,7 +314,7 @@ public partial class Api
         return Ok(Public(Save(call, "m_login_users", rec, stored == null ? null : id)));
     }
 
-    /// <summary>t_*_slip_template: a template saved with its detail rows numbered (id, contract, template) and flags as 0/1, as its list reads them.</summary>
+    /// <summary>t_*_slip_template: a template saved with its detail rows numbered (id, contract, template), flags as 0/1 and the variety under its template names, as its list reads them.</summary>
     JsonObject SaveTemplate(Call call, string table, JsonObject body, string id)
     {
         var saved = Save(call, table, body, id);
@@ -327,6 +327,9 @@ public partial class Api
             row["id"] = ++last;
             row["m_contract_id"] = call.ContractId;
             row["template_header_id"] = saved["id"]!.DeepClone();
+            // the variety is read back under the template detail's own names
+            row["m_varietie_id"] = row["m_variety_id"]?.DeepClone();
+            row["variety_name"] = row["m_variety_name"]?.DeepClone();
             // flags are stored as the 0/1 of their columns
             foreach (var (k, v) in row.ToList())
                 if (v is JsonValue flag && flag.TryGetValue<bool>(out var on)) row[k] = on ? 1 : 0;

@@ -743,9 +743,9 @@ namespace PeldeRel.Infrastructures
 
                 Type type = Type.GetType("PeldeRel.ViewModels.C_2ViewModel");
                 Type viewType = Type.GetType("PeldeRel.Views.C_2Window");
-                // The argument order must match a C_2ViewModel constructor. The flag is false only
-                // for id 0; a null id gives true.
-                object[] args = { reloadTitleId == 0 ? false : true, reloadTitleId, "C_1" };
+                // The argument order must match a C_2ViewModel constructor. The processing flag is
+                // New (0) only for id 0; a null id gives Reference (1).
+                object[] args = { reloadTitleId == 0 ? 0 : 1, reloadTitleId, "C_1" };
 
                 C_2Window C_2_window = (C_2Window)Activator.CreateInstance(viewType);
                 var c_2ViewModel = (C_2ViewModel)Activator.CreateInstance(type, System.Reflection.BindingFlags.CreateInstance, null, args, null);

@@ -165,6 +165,16 @@ namespace PeldeRel.ViewModels
                         contextMenu.Items.Add(menuItem);
                     }
                     break;
+                case "quantity":
+                    // The scale calculator is offered only when the width function is enabled
+                    // and the screen is not in cost input mode, as with F8 on this column.
+                    if (SystemSetting.width_function_flag == 1 && IsCostInput == false)
+                    {
+                        menuItem = new MenuItem { Header = "寸法計算", Name = "Scale", Command = OpenContextMenuCommand, CommandParameter = "Scale" };
+                        contextMenu.Items.Add(new Separator());
+                        contextMenu.Items.Add(menuItem);
+                    }
+                    break;
             }
 
             CenterSlipGrid.ContextMenu = contextMenu;
