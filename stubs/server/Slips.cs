@@ -125,10 +125,18 @@ public partial class Api
         return Ok(d);
     }
 
+    /// <summary>project_slip_denpyo: each document-creation flag of the body → the slip type it writes.</summary>
+    static readonly Dictionary<string, int> ProjectSlipFlags = new()
+    {
+        ["quotation_update_flag"] = 1, ["order_update_flag"] = 2, ["advance_received_update_flag"] = 3, ["temporary_sales_update_flag"] = 4, ["billing_update_flag"] = 5,
+        ["purchase_order_update_flag"] = 6, ["cost_form_update_flag_1"] = 7, ["cost_form_update_flag_2"] = 8, ["cost_form_update_flag_3"] = 9,
+    };
+
     /// <summary>
     /// project_slip_denpyo[/{base_id}] (and purchase_slip_denpyo): the slip header of the body's
     /// slip_type replaces the stored one and its "data" rows replace the stored rows; the base keeps the
-    /// slip's totals as {slip}_total_amount.
+    /// slip's totals as {slip}_total_amount. A project slip is written the same way under each other
+    /// slip type whose document-creation flag the body sets.
     /// </summary>
     (int, JsonNode) SaveSlip(Call call, SlipKind k, string baseId, string forcedType)
     {
@@ -185,6 +193,10 @@ public partial class Api
                 foreach (var (key, v) in p)
                     if (key.StartsWith("cost_") || key.StartsWith("line_")) stored[key] = v?.DeepClone();
             }
+
+        if (k == Project && forcedType == null)
+            foreach (var flagged in ProjectSlipFlags.Where(f => f.Value != type && B(call, f.Key) == "1"))
+                SaveSlip(call, k, baseIdText, flagged.Value.ToString());
 
         b[name + "_total_amount"] = header["total_amount"]?.DeepClone();
         b[name + "_total_amount_tax_included"] = header["total_amount_tax_included"]?.DeepClone();
