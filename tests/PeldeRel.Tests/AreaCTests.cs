@@ -8,6 +8,7 @@ using PeldeRel.Common;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
+using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
 using PeldeRel.Tools;
 using Xunit;
@@ -114,6 +115,26 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_2→Z_7_4：画面の明細から保存した雛形を一覧で読むと、各行の品種が雛形明細の名前（m_varietie_id／variety_name）で戻る。
+        /// ID での読込は件数上限を画面のログイン情報から読むため（WPF）、Z_7_4 の再検索と同じ上限0の一覧で確かめる
+        /// </summary>
+        [Fact]
+        public async Task TemplateSelect_RowsCarryTheirVariety()
+        {
+            var services = new SlipTemplateService();
+            await services.PostTemplateAsync(new SlipDetailForCondition
+            {
+                SlipType = SlipEnum.Type.estimate,
+                TemplateName = "C2-T74雛形品種",
+                SlipDetailModelList = new List<t_project_slip_details> { new t_project_slip_details { row_number = 1, name_type = 0, product_name = "床張替", m_variety_id = 74, m_variety_name = "クッションフロア" } },
+            });
+
+            var list = JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.estimate, 0)).ResponseBody);
+            var row = Assert.Single(list.Single(x => x.template_name == "C2-T74雛形品種").t_project_slip_template_details);
+            Assert.Equal((74, "クッションフロア"), (row.m_varietie_id, row.variety_name));
+        }
+
+        /// <summary>
         /// C_2_5：請求書の保存で見出しに得意先の締日からの請求締対象日が付き（締日30日の2月は月末）、
         /// 締め後に変更できる期限（3か月後）は月末なら3か月後の月末になる
         /// </summary>
@@ -206,6 +227,50 @@ namespace PeldeRel.Tests
             var row = read["t_project_slip_estimate_details"].Single();
             Assert.Equal(parent.cost_input_key, (string)row["cost_input_key"]);
             Assert.Equal(12000m, (decimal)row["line_cost_total_amount"]);
+        }
+
+        /// <summary>
+        /// C_2→Z_7_5（保存先選択）：見積タブから受注と発注を選んで保存すると、画面と同じ文書作成フラグで見積の明細が受注請書と発注書にも書かれ、
+        /// 選ばない請求書には書かれない
+        /// </summary>
+        [Fact]
+        public async Task SaveToSelectedSlips_WritesTheSlipUnderEachChosenType()
+        {
+            var read = await SaveEstimateWithFlags("C2-T75", "保存先選択案件", new ProjectSlipRegistModel { order_update_flag = 1, purchase_order_update_flag = 1 });
+
+            foreach (var slip in new[] { "estimate", "sale", "order" })
+                Assert.Equal(new[] { "床材" }, read[$"t_project_slip_{slip}_details"].Select(x => (string)x["product_name"]));
+            Assert.Empty(read["t_project_slip_invoice_details"]);
+        }
+
+        /// <summary>
+        /// C_2→Z_7_6（原価へ保存）：選んだ原価表（原価2）に見積の粗利計算区分（1）で見積の明細が書かれ、必要係数の指定が見出しに残る。他の原価表は空のまま
+        /// </summary>
+        [Fact]
+        public async Task SaveToCost_WritesTheChosenCostSheetOfTheKubun()
+        {
+            var read = await SaveEstimateWithFlags("C2-T76", "原価へ保存案件", new ProjectSlipRegistModel { cost_form_update_flag_2 = 1, required_coefficient_flag_2 = 1 });
+
+            Assert.Equal(new[] { "床材" }, read["t_project_slip_cost2_details1"].Select(x => (string)x["product_name"]));
+            Assert.Equal(1, (int)read["t_project_slip_cost2_header1"]["required_coefficient_flag_2"]);
+            Assert.Empty(read["t_project_slip_cost1_details1"]);
+        }
+
+        /// <summary>
+        /// 見積タブの保存（RegistSaveData）：選んだ伝票のフラグに見積自身のフラグを足し、見積の明細と粗利計算区分1で送る
+        /// </summary>
+        private static async Task<JObject> SaveEstimateWithFlags(string code, string name, ProjectSlipRegistModel model)
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = code, project_name = name, status = 1, m_supplier_id = 1 });
+            var detail = new ProjectDetails { id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id, t_project_slip_estimate_header = new t_project_slip_headers { total_amount = 7000 } };
+            detail.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "床材", amount = 7000 } };
+            model.quotation_update_flag = 1;
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, detail, null, model, new Dictionary<string, int>(), 1);
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            model.gross_profit_calc_kubun = 1;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+            Assert.Equal(200, result.StatusCode);
+            return JObject.Parse(result.ResponseBody);
         }
 
         /// <summary>
