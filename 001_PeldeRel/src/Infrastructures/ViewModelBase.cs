@@ -820,7 +820,7 @@ namespace PeldeRel.Infrastructures
 
                 Type type = Type.GetType("PeldeRel.ViewModels.F_2ViewModel");
                 Type viewType = Type.GetType("PeldeRel.Views.F_2Window");
-                object[] args = { reloadMarketId == 0 ? false : true, reloadMarketId, "F_1" };
+                object[] args = { reloadMarketId == 0 ? 0 : 1, reloadMarketId, "F_1" };
 
                 F_2Window f_2Window = (F_2Window)Activator.CreateInstance(viewType);
                 using (F_2ViewModel f_2ViewModel = (F_2ViewModel)Activator.CreateInstance(type, System.Reflection.BindingFlags.CreateInstance, null, args, null))
