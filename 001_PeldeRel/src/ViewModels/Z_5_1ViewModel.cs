@@ -201,6 +201,8 @@ namespace PeldeRel.ViewModels
             this.LoginUser = new LoginUserModel { login_id = loginInfo.login_id, name = loginInfo.login_user_name };
             // id null marks the next window as opened new, not for an existing record.
             openParam = new OpenWindowParameter() { id = null, windowName = nextWindowName }; //SystemSettingWindow
+            // ユーザー設定ボタンはメニューのユーザー設定と同じ権限で有効にする
+            IsOpenZ_1_3 = ControlAuthority.IsValidityControl(nextWindowName);
         }
 
         public override void Initialize()
