@@ -258,7 +258,7 @@ public partial class Api
             new(store.Table(table).Where(where).Select(r => (JsonNode)Store.Clone(r)).ToArray());
 
         var contract = ContractOf(cid);
-        me["m_contract"] = contract == null ? null : Store.Clone(contract);
+        me["m_contract"] = contract == null ? null : LimitFlags(call, Store.Clone(contract));
         me["m_license"] = OfContract("m_licenses");
         me["m_own_company"] = OfContract("m_own_companies");
         me["m_option_setting"] = store.Table("m_option_settings").FirstOrDefault(r => Store.Num(r["m_login_users_staff_id"]) == call.UserId) is JsonObject os
@@ -272,6 +272,24 @@ public partial class Api
         me["s_loging_users"] = All("s_loging_users", r => Store.Num(r["m_login_user_id"]) == call.UserId);
         me["StorageVolume"] = StorageVolume(call, contract);
         return me;
+    }
+
+    /// <summary>
+    /// The contract's limit flags as the client reads them, in place of the stored amounts: 9 when the
+    /// limit is reached, 8 when m_service_settings.capacity_alert_percent of it is, otherwise 0 (also
+    /// without a limit). capacity_limit: the stored documents against max_capacity + additional_capacity
+    /// (MB); download_limit: used_download against download_limit; usage_limit: the projects against
+    /// count_creatable_project (-1: unlimited).
+    /// </summary>
+    JsonObject LimitFlags(Call call, JsonObject contract)
+    {
+        var alert = Store.Dec(Scoped(call, "m_service_settings").FirstOrDefault()?["capacity_alert_percent"]);
+        int Flag(decimal used, decimal limit) => limit <= 0 ? 0 : used >= limit ? 9 : alert > 0 && used * 100 >= limit * alert ? 8 : 0;
+        var capacity = (Store.Dec(contract["max_capacity"]) + Store.Dec(contract["additional_capacity"])) * 1024 * 1024;
+        contract["capacity_limit"] = Flag(Scoped(call, "t_electric_storages").Sum(d => (decimal)Base64Size(Store.Text(d["s3_path"]))), capacity);
+        contract["download_limit"] = Flag(Store.Dec(contract["used_download"]), Store.Dec(contract["download_limit"]));
+        contract["usage_limit"] = Flag(Scoped(call, "t_project_bases").Count(), Store.Dec(contract["count_creatable_project"]));
+        return contract;
     }
 
     /// <summary>Capacity and download figures: the contract's limits against the stored documents.</summary>
