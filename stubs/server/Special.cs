@@ -182,6 +182,8 @@ public partial class Api
         }
         if (s[0] == "m_suppliers" && m == "POST" && (s.Length == 1 || (s.Length == 2 && IsId(s[1]))) && call.Body is JsonObject partner && partner["m_supplier_staffs"] is JsonArray staffs)
             return SaveSupplier(call, partner, staffs, s.Length == 2 ? s[1] : null);
+        // The staff lookups' "include invalid" box (Z_2_2, Z_2_6) sends invalid_flag=eq:1 for the valid and the invalid staff alike.
+        if ((s[0] == "m_supplier_staffs" || s[0] == "m_own_company_staffs") && m == "GET" && s.Length == 1 && call.Query.GetValueOrDefault("invalid_flag") == "eq:1") call.Query.Remove("invalid_flag");
         if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
         if (path == "password_reminder") return m == "GET" ? ReminderQuestions(call) : m == "POST" ? Reissue(call) : null;
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
@@ -286,7 +288,14 @@ public partial class Api
         var id = call.Seg.Length == 2 ? call.Seg[1] : null;
         if (call.Method == "GET")
         {
-            if (id != null) return Find(call, "m_login_users", id) is JsonObject u ? Ok(Public(u)) : NotFound();
+            if (id != null && Find(call, "m_login_users", id) is JsonObject u)
+            {
+                // With the user's staff connections, as auth/me sends them.
+                var one = Public(u);
+                one["m_login_user_connections"] = new JsonArray(store.Table("m_login_user_connections").Where(r => Same(r["m_login_user_id"], id)).Select(r => (JsonNode)Store.Clone(r)).ToArray());
+                return Ok(one);
+            }
+            if (id != null) return NotFound();
             var answer = ListAnswer(Scoped(call, "m_login_users"), call.Query);
             answer["rows"] = new JsonArray(((JsonArray)answer["rows"]!).OfType<JsonObject>().Select(u => (JsonNode)Public(u)).ToArray());
             return Ok(answer);
