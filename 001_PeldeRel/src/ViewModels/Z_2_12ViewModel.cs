@@ -321,7 +321,8 @@ namespace PeldeRel.ViewModels
             {
                 ReturnModel.DataClass = null;
             }
-            base.DialogClose(param);
+            // 次へ（CLOSE2）は呼出し元が選択として読む 0（OK）で閉じる
+            base.DialogClose(param == SystemSettingEnum.ReturnType.CLOSE2 ? SystemSettingEnum.ReturnType.OK : param);
         }
         /// <summary>
         /// Recomputes Next from the five checked flags only. Enabled and visible flags also call
