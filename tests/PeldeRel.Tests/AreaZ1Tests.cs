@@ -43,6 +43,22 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Z_2_2 取引先担当者検索・Z_2_6 自社担当者検索の「無効を含む」：有効の担当者も無効の担当者も返る
+        /// </summary>
+        [Fact]
+        public void StaffSearch_IncludeInvalid_GivesValidAndInvalid()
+        {
+            var staffs = new List<m_supplier_staffs> { new m_supplier_staffs { staff_cd = "Z26A", staff_name = "有効の担当" }, new m_supplier_staffs { staff_cd = "Z26B", staff_name = "無効の担当", invalid_flag = 1 } };
+            var created = new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900226", supplier_name = "無効担当商事", supplier_type = 1, supplier_flag = 1, m_supplier_staffs = staffs }).Result;
+            var id = (int)JObject.Parse(created.ResponseBody)["id"];
+
+            var result = new SupplierStaffsServices().GetSupplierStaffsListAsync(new m_supplier_staffsCondition { m_supplier_id = id }, 0, 1).Result;
+            Assert.Equal(new[] { "Z26A", "Z26B" }, JsonConvert.DeserializeObject<List<m_supplier_staffs>>(result.ResponseBody).Select(x => x.staff_cd).ToArray());
+            var own = new OwnCompanyStaffServices().GetOwnCompanyStaffsListAsync(new m_own_company_staffsCondition { staff_cd = "0001" }, 0, 1).Result;
+            Assert.Contains("0001", JsonConvert.DeserializeObject<List<m_own_company_staffs>>(own.ResponseBody).Select(x => x.staff_cd));
+        }
+
+        /// <summary>
         /// Z_2_7 集計区分検索：名称種類の一致するものだけが返る
         /// </summary>
         [Fact]
@@ -249,6 +265,22 @@ namespace PeldeRel.Tests
         private static m_login_users ReadMe()
         {
             return JsonConvert.DeserializeObject<m_login_users>(new ExcuteHttpClient().GetDataListAsync(WebApi.server + "/api/v1/auth/me", null, 0).Result.ResponseBody);
+        }
+
+        /// <summary>
+        /// Z_1_3 ユーザー設定の読込：サインインした利用者を id で読むと、auth/me と同じ担当者の紐付けが付き、画面はその先頭の担当者を読む
+        /// </summary>
+        [Fact]
+        public void UserSettingLoad_GivesTheUsersStaffConnection()
+        {
+            var me = ReadMe();
+
+            // LoginUsersServices.GetLoginUsersAsync と同じアドレス（件数の上限は画面のログイン情報から読まれるため0）
+            var result = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_login_users/" + me.id, new Dictionary<string, string>(), 0).Result;
+
+            Assert.Equal(200, result.StatusCode);
+            var keyinfo = JsonConvert.DeserializeObject<m_login_users>(result.ResponseBody);
+            Assert.Equal(me.m_login_user_connections.First().m_own_company_staff_id, keyinfo.m_login_user_connections.FirstOrDefault()?.m_own_company_staff_id);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
 using PeldeRel.Helpers;
 using PeldeRel.Models;
@@ -92,6 +93,73 @@ namespace PeldeRel.Tests
             Assert.Equal(24, salesTotal.months.Count);
             Assert.Equal(24, salesTotal.results.Count);
             Assert.StartsWith((year - 1).ToString() + "/", salesTotal.months[0]);
+        }
+
+        /// <summary>
+        /// BViewModel.GetDashBoardBudgetMonthly（目標予算の月別・今月のグラフ）：期の12か月の月・予算・実績が揃い、
+        /// 今月の列（今月のグラフの点）がその中にある
+        /// </summary>
+        [Fact]
+        public async Task DashboardBudgetMonthly_GivesTwelveMonthsWithThisMonth()
+        {
+            var result = await new ExcuteHttpClient().GetDataListAsync(MHttpClient._apiHost + "/api/v1/dashboard/budget/monthly", new Dictionary<string, string>(), 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var budgetMonthly = JsonConvert.DeserializeObject<DashboardBudgetMonthly>(result.ResponseBody);
+            Assert.Equal(12, budgetMonthly.months.Count);
+            Assert.Equal(12, budgetMonthly.budgets.Count);
+            Assert.Equal(12, budgetMonthly.results.Count);
+            Assert.Contains(DateTime.Today.ToString("yyyy/MM"), budgetMonthly.months);
+        }
+
+        /// <summary>
+        /// BViewModel.NewsSearch（NewsServices.GetNewsAsync と同じ、サーバー設定から組んだアドレス）：お知らせが日付・題名・リンクとともに返る
+        /// </summary>
+        [Fact]
+        public async Task News_ComeFromTheServerSetting()
+        {
+            var result = await new ExcuteHttpClient().GetDataListAsync(MHttpClient._apiHost + "/api/v1/news", null, 0);
+
+            Assert.Equal(200, result.StatusCode);
+            var news = JArray.Parse(result.ResponseBody).Single(x => (string)x["news_title"] == "システムメンテナンスのお知らせ");
+            Assert.Equal("2024/04/01", (string)news["news_date"]);
+            Assert.StartsWith("https://", (string)news["news_link"]);
+        }
+
+        /// <summary>
+        /// 起動時の利用制限（PeldeRelViewModel：ControlAuthority.IsUsageLimit で 8 は E0102、9 は E0103）：auth/me の契約の
+        /// usage_limit は、案件数が作成可能案件数の容量警告率（capacity_alert_percent）に届くと 8、作成可能案件数に届くと 9。
+        /// 容量・ダウンロード（capacity_limit / download_limit）も保存された量ではなく、上限から遠ければ 0 の区分で返る
+        /// </summary>
+        [Fact]
+        public async Task UsageLimit_NearAtTheAlertPercent_OverAtTheCreatableCount()
+        {
+            var client = new ExcuteHttpClient();
+            var contract = ReadMe().m_contract;
+            var alert = JsonConvert.DeserializeObject<List<m_service_settings>>((await client.GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_service_settings", null, 0)).ResponseBody)[0].capacity_alert_percent;
+            Assert.Equal(0, contract.capacity_limit);
+            Assert.Equal(0, contract.download_limit);
+            var near = contract.count_creatable_project * alert / 100;
+            var ids = new List<int?>();
+            Func<int, string, Task> create = async (count, name) => ids.AddRange(JArray.Parse((await client.PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_project_bases",
+                JsonConvert.SerializeObject(Enumerable.Range(0, count).Select(i => new { project_name = name })))).ResponseBody).Select(x => (int?)x["id"]));
+            try
+            {
+                await create(near, "上限近く");
+                Assert.Equal((byte?)8, ReadMe().m_contract.usage_limit);
+                await create(contract.count_creatable_project - near, "上限");
+                Assert.Equal((byte?)9, ReadMe().m_contract.usage_limit);
+            }
+            finally
+            {
+                await new ProjectBaseServices().DeleteProjectBases(ids);
+            }
+            Assert.Equal((byte?)0, ReadMe().m_contract.usage_limit);
+        }
+
+        private static m_login_users ReadMe()
+        {
+            return JsonConvert.DeserializeObject<m_login_users>(new ExcuteHttpClient().GetDataListAsync(WebApi.server + "/api/v1/auth/me", null, 0).Result.ResponseBody);
         }
     }
 }
