@@ -220,6 +220,8 @@ public partial class Api
             if (!closed && date.HasValue && ClosingDateFor(date.Value, (int)Store.Dec(sup[k.ClosingDayKey])) != date.Value.Date) continue;
             var row = closed ? Store.Clone(atDate) : new JsonObject { ["id"] = sup["id"]!.DeepClone() };
             if (closed) row[k.Summaries + "_id"] = atDate["id"]!.DeepClone();
+            // A cancel list's row is the party, as a closing list's is (D_2_3 / G_3_1 cancel the row ids as m_supplier_id); the issuing lists keep the summary's id.
+            if (call.Seg[^1].EndsWith("_cancel")) row["id"] = sup["id"]!.DeepClone();
             row["m_supplier_id"] = sup["id"]!.DeepClone();
             row["supplier_cd"] = sup["supplier_cd"]?.DeepClone();
             row["supplier_name"] = sup["supplier_name"]?.DeepClone();
@@ -241,7 +243,8 @@ public partial class Api
     /// </summary>
     (int, JsonNode) ClosingOneList(Call call, ClosingKind k, bool closed)
     {
-        if (closed) return Ok(ListAnswer(ClosedSlipRows(call, k, true), call.Query));
+        // The one-off cancel's date (the day after the last monthly closing, D_2_4 / G_3_2) lists the closings on or after it.
+        if (closed) return Ok(ListAnswer(ClosedSlipRows(call, k, true), call.Query.ToDictionary(q => q.Key, q => q.Key == k.DateKey && q.Value.StartsWith("eq:") ? "gte:" + q.Value[3..] : q.Value)));
         var rows = new List<JsonObject>();
         foreach (var h in Scoped(call, k.Slips.Headers).Where(h => Store.Num(h["slip_type"]) == k.SlipType && h[k.LinkKey] == null))
         {

@@ -140,9 +140,10 @@ public partial class Api
             case ("POST", "t_billing_summaries/closing_cancel_one"): return Ok(CancelOne(call, Billing));
             case ("POST", "t_payment_summaries/closing_cancel_one"): return Ok(CancelOne(call, Payment));
             case ("POST", "t_billing_summaries/billing_issue_flag"): return IssueFlag(call, Billing);
-            // The list's not_print=eq:0 (unprinted only) reads the issue flag.
+            // The list's not_print=eq:0 (unprinted only) reads the issue flag, its supplier_type (継続/一見) the customer's.
             case ("GET", "t_billing_summaries"):
-                return Ok(ListAnswer(Scoped(call, Billing.Summaries).Select(r => { var o = Store.Clone(r); o["not_print"] = Store.Num(r[Billing.IssueFlagKey]) ?? 0; return o; }), call.Query));
+                return Ok(ListAnswer(Scoped(call, Billing.Summaries).Select(r => { var o = Store.Clone(r); o["not_print"] = Store.Num(r[Billing.IssueFlagKey]) ?? 0;
+                    o["supplier_type"] = Find(call, "m_suppliers", Store.Text(r["m_supplier_id"]))?["supplier_type"]?.DeepClone(); return o; }), call.Query));
             case ("POST", "t_payment_summaries/payment_issue_flag"): return IssueFlag(call, Payment);
             case ("GET", "t_billing_summaries/detail_display_check"): return DetailDisplayCheck(call, Billing);
             case ("GET", "t_payment_summaries/detail_display_check"): return DetailDisplayCheck(call, Payment);

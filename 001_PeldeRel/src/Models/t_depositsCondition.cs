@@ -19,6 +19,7 @@ namespace PeldeRel.Models
             {
                 if (_adjustment_amount_1 == value) return;
                 _adjustment_amount_1 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -31,6 +32,7 @@ namespace PeldeRel.Models
             {
                 if (_adjustment_amount_2 == value) return;
                 _adjustment_amount_2 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -43,6 +45,7 @@ namespace PeldeRel.Models
             {
                 if (_adjustment_amount_3 == value) return;
                 _adjustment_amount_3 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -103,6 +106,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_amount_1 == value) return;
                 _deposit_amount_1 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -115,6 +119,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_amount_2 == value) return;
                 _deposit_amount_2 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -127,6 +132,7 @@ namespace PeldeRel.Models
             {
                 if (_deposit_amount_3 == value) return;
                 _deposit_amount_3 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -606,6 +612,7 @@ namespace PeldeRel.Models
             {
                 if (_transfer_commission_1 == value) return;
                 _transfer_commission_1 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -618,6 +625,7 @@ namespace PeldeRel.Models
             {
                 if (_transfer_commission_2 == value) return;
                 _transfer_commission_2 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -630,6 +638,7 @@ namespace PeldeRel.Models
             {
                 if (_transfer_commission_3 == value) return;
                 _transfer_commission_3 = value;
+                AmountCalculation();
                 RaisePropertyChanged();
             }
         }
@@ -663,6 +672,19 @@ namespace PeldeRel.Models
                 RaisePropertyChanged();
             }
         }
+
+        #region 計算メソッド
+        /// <summary>
+        /// 行ごとの入金額合計（入金額＋手数料＋調整額）と入金総額の算出
+        /// </summary>
+        public void AmountCalculation()
+        {
+            this.total_payment_1 = (this.deposit_amount_1 ?? 0) + (this.transfer_commission_1 ?? 0) + (this.adjustment_amount_1 ?? 0);
+            this.total_payment_2 = (this.deposit_amount_2 ?? 0) + (this.transfer_commission_2 ?? 0) + (this.adjustment_amount_2 ?? 0);
+            this.total_payment_3 = (this.deposit_amount_3 ?? 0) + (this.transfer_commission_3 ?? 0) + (this.adjustment_amount_3 ?? 0);
+            this.total_payment_sum = this.total_payment_1 + this.total_payment_2 + this.total_payment_3;
+        }
+        #endregion
 
         #region バリデーション
         /// <summary>

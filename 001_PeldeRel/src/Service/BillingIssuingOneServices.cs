@@ -71,6 +71,11 @@ namespace PeldeRel.Service
                 {
                     conditions.Add("m_supplier_id", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.Equal)) + condition.m_supplier_id);
                 }
+                //案件No.（前方一致）
+                if (!string.IsNullOrEmpty(condition.project_code))
+                {
+                    conditions.Add("project_code", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.PrefixSearch)) + condition.project_code);
+                }
                 return await Task.FromResult(await excuteHttpClient.GetDataListAsync(url, conditions, limit));
 
             }

@@ -184,6 +184,22 @@ namespace PeldeRel.ViewModels
 
         #region メソッド
         /// <summary>
+        /// すべてチェックボタンを押したときの動作です。
+        /// </summary>
+        public override void CheckOn()
+        {
+            DspList?.ForEach(x => SetRowChecked(x, true));
+        }
+
+        /// <summary>
+        /// すべて解除ボタンを押したときの動作です。
+        /// </summary>
+        public override void CheckOff()
+        {
+            DspList?.ForEach(x => SetRowChecked(x, false));
+        }
+
+        /// <summary>
         /// 検索結果を一覧に表示します（0件ならメッセージを出します）
         /// </summary>
         /// <param name="list">検索結果</param>
@@ -211,6 +227,11 @@ namespace PeldeRel.ViewModels
         /// 行がチェックされているか
         /// </summary>
         protected abstract bool IsRowChecked(TRow row);
+
+        /// <summary>
+        /// 行のチェックを設定します
+        /// </summary>
+        protected abstract void SetRowChecked(TRow row, bool isChecked);
 
         /// <summary>
         /// チェックした行から実行対象のIDを取得します

@@ -62,6 +62,11 @@ namespace PeldeRel.ViewModels
         protected override bool IsRowChecked(BillingClosingCancelOne row) => row.IsChecked;
 
         /// <summary>
+        /// 行のチェックを設定します
+        /// </summary>
+        protected override void SetRowChecked(BillingClosingCancelOne row, bool isChecked) => row.IsChecked = isChecked;
+
+        /// <summary>
         /// チェックした一見取引の案件IDを取得します
         /// </summary>
         protected override List<int> GetTargetIdList()

@@ -78,6 +78,11 @@ namespace PeldeRel.ViewModels
         protected override bool IsRowChecked(t_billing_summaries row) => row.IsChecked;
 
         /// <summary>
+        /// 行のチェックを設定します
+        /// </summary>
+        protected override void SetRowChecked(t_billing_summaries row, bool isChecked) => row.IsChecked = isChecked;
+
+        /// <summary>
         /// チェックした請求書のIDを取得します
         /// </summary>
         protected override List<int> GetTargetIdList()

@@ -8,6 +8,7 @@ using Livet.Messaging;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Threading;
@@ -57,6 +58,9 @@ namespace PeldeRel.ViewModels
             this.ProcessingFlag = paramProcessingFlag;
             this.parentWindowName = paramParentName;
             _depositsCondition.id = depositId;
+            // 新規はログインユーザーに紐づく自社担当者を担当者にする（E_5_1 はその担当者で絞り込む）
+            if (depositId == null)
+                _depositsCondition.m_own_company_staff_id = ((m_login_users)PeldeRelWindow.CurrentProperties["LoginInfo"]).m_login_user_connections.FirstOrDefault()?.m_own_company_staff_id;
         }
         #endregion
 
@@ -163,6 +167,13 @@ namespace PeldeRel.ViewModels
                             return;
                         if (ShowMessage.ShowQuestionMessages(MessageQuestion.Q0003, new string[] { "入金伝票", "登録" }) == DialogResult.No)
                             return;
+                        // 入力チェック
+                        var errMsgList = _depositsCondition.RegistValid();
+                        if (errMsgList.Count > 0)
+                        {
+                            ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                            return;
+                        }
                         IsBusy = true;
                         ApiResultModel result = null;
                         try

@@ -29,7 +29,12 @@ namespace Infragistics.Windows.DataPresenter
 
         public static readonly DependencyProperty ActiveDataItemProperty = DependencyProperty.Register(
             nameof(ActiveDataItem), typeof(object), typeof(DataPresenterBase),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => d.SetCurrentValue(ActiveRecordProperty, ((DataPresenterBase)d)._records.OfType<DataRecord>().FirstOrDefault(r => Equals(r.DataItem, e.NewValue)))));
+
+        /// <summary>The record of the active data item.</summary>
+        public static readonly DependencyProperty ActiveRecordProperty = DependencyProperty.Register(
+            nameof(ActiveRecord), typeof(Record), typeof(DataPresenterBase), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         private RecordCollection _records = new RecordCollection(new List<Record>());
         private Cell _activeCell;
@@ -68,6 +73,12 @@ namespace Infragistics.Windows.DataPresenter
         {
             get { return GetValue(ActiveDataItemProperty); }
             set { SetValue(ActiveDataItemProperty, value); }
+        }
+
+        public Record ActiveRecord
+        {
+            get { return (Record)GetValue(ActiveRecordProperty); }
+            set { SetValue(ActiveRecordProperty, value); }
         }
 
         /// <summary>The active cell; setting it raises CellDeactivating and CellActivated.</summary>
