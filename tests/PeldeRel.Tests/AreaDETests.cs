@@ -48,22 +48,25 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_2_3：締めた請求を解除すると請求一覧から消え、同じ締日の解除をもう一度すると締め済みなしとして断られる
+        /// D_2_3：締めた得意先は解除一覧に得意先の ID の行で出て、画面と同じくその ID で解除すると請求一覧から消え、同じ締日の解除をもう一度すると締め済みなしとして断られる
+        /// （2得意先を締めるのは、請求の ID が得意先の ID と偶々同じでも見分けるため）
         /// </summary>
         [Fact]
         public async Task BillingClosingCancel_RemovesTheSummaryOnce()
         {
             var date = new DateTime(2033, 1, 31);
-            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 3 }, date);
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { 1, 3 }, date);
             var services = new BillingClosingCancelServices();
+            var ids = Read<BillingClosingCancel>(await services.GetBillingClosingCancelListAsync(new BillingClosingCancelCondition { billing_closing_date = date }, 0)).Select(x => x.id).Where(id => id == 1 || id == 3).ToList();
+            Assert.Equal(new[] { 1, 3 }, ids);
 
-            var cancel = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(new List<int> { 3 }, date)).ResponseBody);
-            Assert.Equal(1, cancel.success_count);
+            var cancel = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(ids, date)).ResponseBody);
+            Assert.Equal(2, cancel.success_count);
             var list = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await new BillingSummaryServices().GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).ResponseBody);
             Assert.DoesNotContain(list, s => s.billing_closing_date?.Date == date);
 
-            var again = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(new List<int> { 3 }, date)).ResponseBody);
-            Assert.Equal(1, again.error_count);
+            var again = JsonConvert.DeserializeObject<ClosingReleaseResult>((await services.PostBillingClosingCancelAsync(ids, date)).ResponseBody);
+            Assert.Equal(2, again.error_count);
         }
 
         /// <summary>
@@ -81,6 +84,19 @@ namespace PeldeRel.Tests
 
             var others = JsonConvert.DeserializeObject<List<t_billing_summaries>>((await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = 3 }, 0)).ResponseBody);
             Assert.DoesNotContain(others, s => s.billing_closing_date?.Date == date);
+        }
+
+        /// <summary>
+        /// D_6_1：継続／一見の絞込は得意先の種別で、一見の得意先の請求は一見だけの一覧に出て、継続だけの一覧には出ない
+        /// </summary>
+        [Fact]
+        public async Task BillingList_FiltersByTheCustomerKind()
+        {
+            var supplierId = await NewSupplier();
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { supplierId }, new DateTime(2032, 10, 31));
+            var services = new BillingSummaryServices();
+            Assert.Single(Read<t_billing_summaries>(await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = supplierId, is_supplier_type_Glimpse = 1 }, 0)));
+            Assert.Empty(Read<t_billing_summaries>(await services.GetBillingSummariesAsync(new t_billing_summaries { m_supplier_id = supplierId, is_supplier_type_Continuation = 1 }, 0)));
         }
 
         /// <summary>
@@ -159,7 +175,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_2_4：一見で締めた請求書は一見の解除一覧に出て、解除すると（画面と同じく案件の行を案件・請求 ID で送る）再び締め対象に戻る
+        /// D_2_4：一見で締めた請求書は一見の解除一覧（画面と同じく締日は直近の売掛締めの翌日で、それ以後の締めが出る）に出て、解除すると（画面と同じく案件の行を案件・請求 ID で送る）再び締め対象に戻る
         /// </summary>
         [Fact]
         public async Task OneOffClosingCancel_ReturnsTheSlipToTheClosingList()
@@ -169,7 +185,7 @@ namespace PeldeRel.Tests
             var date = new DateTime(2032, 2, 29);
             await new BillingClosingOneServices().PostBillingClosingOneAsync(new List<int> { invoice.baseId }, date, new List<int>());
             var services = new BillingClosingCancelOneServices();
-            var rows = Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId }, 0));
+            var rows = Read<BillingClosingCancelOne>(await services.GetBillingClosingCancelOneListAsync(new BillingClosingCancelOneCondition { m_supplier_id = supplierId, billing_closing_date = new DateTime(2032, 2, 1) }, 0));
             var projects = rows.Where(x => x.project_flag == 1).ToList();
             Assert.Equal(new int?[] { invoice.baseId }, projects.Select(x => x.t_project_base_id));
 
@@ -199,7 +215,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
+        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て（案件No. で絞れる）、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
         /// </summary>
         [Fact]
         public async Task IndividualInvoiceIssue_ListsTheOneOffSummaries_DisplayCheckCatchesHiddenRows()
@@ -214,6 +230,7 @@ namespace PeldeRel.Tests
             var rows = Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId }, 0));
             Assert.Equal(new[] { plainId, hiddenId }.OrderBy(x => x), rows.Select(x => x.t_billing_summaries_id).OrderBy(x => x));
             Assert.Equal(33000m, rows.Single(x => x.t_billing_summaries_id == plainId).billing_amount);
+            Assert.Equal(new[] { plainId }, Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId, project_code = plain.code }, 0)).Select(x => x.t_billing_summaries_id));
 
             var services = new BillingSummaryServices();
             Assert.Equal(200, (await services.GetDetailDisplayCheck(new List<int> { plainId })).StatusCode);
@@ -283,7 +300,7 @@ namespace PeldeRel.Tests
             var id = NewId(await services.PostDepositProjects(new t_depositsCondition
             {
                 deposit_type = 0, deposit_date = new DateTime(2032, 8, 20), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 11000m,
-                total_payment_1 = 11000m, total_payment_sum = 11000m, t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId, IsForcedCompletion = true,
+                t_project_base_id = invoice.baseId, t_project_slip_invoice_header_id = invoice.invoiceId, IsForcedCompletion = true,
             }));
 
             var read = JsonConvert.DeserializeObject<t_depositsCondition>((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposits/" + id, null, 0)).ResponseBody);
@@ -311,7 +328,7 @@ namespace PeldeRel.Tests
             var id = NewId(await new DepositsServices().PostDepositProjects(new t_depositsCondition
             {
                 deposit_type = 1, deposit_date = new DateTime(2032, 9, 5), m_supplier_id = supplierId, deposit_classification_1 = 1, deposit_amount_1 = 20000m,
-                total_payment_1 = 20000m, total_payment_sum = 20000m, t_project_base_id = baseId, t_project_slip_invoice_header_id = 0,
+                t_project_base_id = baseId, t_project_slip_invoice_header_id = 0,
             }));
 
             var rows = JArray.Parse((await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_deposit_allocations", new Dictionary<string, string> { ["t_deposit_id"] = "eq:" + id }, 0)).ResponseBody);
@@ -349,6 +366,16 @@ namespace PeldeRel.Tests
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0001, "請求締日") }, new BillingClosingCondition { LatestConfirmationProcessClosingDate = last }.RegistValid());
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0125) }, new BillingClosingCondition { billing_closing_date = last, LatestConfirmationProcessClosingDate = last }.RegistValid());
             Assert.True(new BillingClosingCondition { billing_closing_date = last.AddDays(1), LatestConfirmationProcessClosingDate = last }.IsRegistValid());
+        }
+
+        /// <summary>
+        /// 入金額の合計（E_3_1・E_3_2・E_4_2）：行ごとに入金額＋手数料＋調整額、入金総額はその3行の和（空欄は 0）
+        /// </summary>
+        [Fact]
+        public void DepositTotals_FollowEachAmount()
+        {
+            var deposit = new t_depositsCondition { deposit_amount_1 = 10000m, transfer_commission_1 = 440m, adjustment_amount_1 = -200m, deposit_amount_3 = 5000m };
+            Assert.Equal(new decimal?[] { 10240m, 0m, 5000m, 15240m }, new[] { deposit.total_payment_1, deposit.total_payment_2, deposit.total_payment_3, deposit.total_payment_sum });
         }
 
         /// <summary>

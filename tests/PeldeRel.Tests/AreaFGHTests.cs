@@ -29,7 +29,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// G_2_1で締めた仕入先がG_3_1の解除一覧に出て、解除すると一覧から消える
+        /// G_2_1で締めた仕入先がG_3_1の解除一覧に（画面が解除に送る行の ID として）出て、解除すると一覧から消える
         /// </summary>
         [Fact]
         public async Task PaymentClosing_ThenBulkCancel()
@@ -43,7 +43,7 @@ namespace PeldeRel.Tests
 
             var cancelServices = new PaymentClosingCancelServices();
             var closed = await cancelServices.GetPaymentClosingCancelListAsync(new PaymentClosingCancelCondition { payment_closing_date = date }, 0);
-            var closedIds = JsonConvert.DeserializeObject<List<PaymentClosingCancel>>(closed.ResponseBody).Select(x => x.m_supplier_id).ToList();
+            var closedIds = JsonConvert.DeserializeObject<List<PaymentClosingCancel>>(closed.ResponseBody).Select(x => x.id).ToList();
             Assert.Contains(supplierId, closedIds);
 
             Assert.Equal(200, (await cancelServices.PostPaymentClosingCancelAsync(new List<int> { supplierId.Value }, date)).StatusCode);
