@@ -1,8 +1,8 @@
 // Stand-in for GrapeCity ActiveReports (GrapeCity.ActiveReports.SectionReport). Not the real
-// library. LoadLayout reads a plain XML layout (see LoadLayout); Run walks the data source and
-// raises the section events in report order, binds text boxes to their DataField and records the
-// texts of the printed sections on pages. There is no layout engine: a section goes on the current
-// page if its height still fits, otherwise on a new page.
+// library. LoadLayout reads a layout in the report's own .rpx form (see LoadLayout); Run walks the
+// data source and raises the section events in report order, binds text boxes to their DataField
+// and records the texts of the printed sections on pages. There is no layout engine: a section goes
+// on the current page if its height still fits, otherwise on a new page.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -53,35 +53,33 @@ namespace GrapeCity.ActiveReports
         }
 
         /// <summary>
-        /// Reads a layout. Every element whose Type attribute names a SectionType becomes a section;
-        /// its child elements named TextBox, Label, Line, Shape or Picture become its controls. A
-        /// PageSettings element (with an optional Margins child) sets the paper. Attributes set the
-        /// properties of the same name (text, numbers in inches, booleans, enum names).
+        /// Reads a layout in the report's own form (.rpx): an ActiveReportsLayout root whose Sections
+        /// hold Section elements (Type PageHeader, GroupHeader, Detail or GroupFooter; other types are
+        /// left out), each with Control elements (Type AR.Field a text box, AR.Label, AR.Line,
+        /// AR.Shape, AR.Image). Attributes set the properties of the same name (Caption a label's
+        /// text); sizes and positions are in twips (1440 an inch), flags 0/1 or False/True. A
+        /// PageSettings element gives the margins (TopMargin, BottomMargin) and Orientation (2 landscape).
         /// </summary>
         public void LoadLayout(XmlReader reader)
         {
             var root = XDocument.Load(reader).Root;
             Sections.Clear();
-            foreach (var element in root.DescendantsAndSelf())
+            foreach (var settings in root.Elements().Where(e => e.Name.LocalName == "PageSettings"))
             {
-                if (element.Name.LocalName == "PageSettings")
-                {
-                    SetProperties(PageSettings, element);
-                    foreach (var margins in element.Elements().Where(e => e.Name.LocalName == "Margins"))
-                    {
-                        SetProperties(PageSettings.Margins, margins);
-                    }
-                    continue;
-                }
+                PageSettings.Orientation = (string)settings.Attribute("Orientation") == "2" ? PageOrientation.Landscape : PageOrientation.Portrait;
+                SetProperties(PageSettings.Margins, settings, "Margin");
+            }
+            foreach (var element in root.Descendants().Where(e => e.Name.LocalName == "Section"))
+            {
                 var section = NewSection((string)element.Attribute("Type"));
                 if (section == null)
                 {
                     continue;
                 }
                 SetProperties(section, element);
-                foreach (var child in element.Elements())
+                foreach (var child in element.Elements().Where(e => e.Name.LocalName == "Control"))
                 {
-                    var control = NewControl(child.Name.LocalName);
+                    var control = NewControl((string)child.Attribute("Type"));
                     if (control != null)
                     {
                         SetProperties(control, child);
@@ -114,24 +112,33 @@ namespace GrapeCity.ActiveReports
             }
         }
 
-        private static ARControl NewControl(string name)
+        private static ARControl NewControl(string type)
         {
-            switch (name)
+            switch (type)
             {
-                case nameof(Model.TextBox): return new Model.TextBox();
-                case nameof(Model.Label): return new Model.Label();
-                case nameof(Line): return new Line();
-                case nameof(Shape): return new Shape();
-                case nameof(Picture): return new Picture();
+                case "AR.Field": return new Model.TextBox();
+                case "AR.Label": return new Model.Label();
+                case "AR.Line": return new Line();
+                case "AR.Shape": return new Shape();
+                case "AR.Image": return new Picture();
                 default: return null;
             }
         }
 
-        private static void SetProperties(object target, XElement element)
+        /// <summary>
+        /// Sets the properties named by the element's attributes (less <paramref name="suffix"/>):
+        /// text (Caption as Text), numbers from twips to inches, flags and enum names.
+        /// </summary>
+        private static void SetProperties(object target, XElement element, string suffix = "")
         {
             foreach (var attribute in element.Attributes())
             {
-                var property = target.GetType().GetProperty(attribute.Name.LocalName, BindingFlags.Public | BindingFlags.Instance);
+                var name = attribute.Name.LocalName == "Caption" ? "Text" : attribute.Name.LocalName;
+                if (!name.EndsWith(suffix))
+                {
+                    continue;
+                }
+                var property = target.GetType().GetProperty(name.Substring(0, name.Length - suffix.Length), BindingFlags.Public | BindingFlags.Instance);
                 if (property == null || !property.CanWrite || property.GetSetMethod() == null)
                 {
                     continue;
@@ -144,15 +151,15 @@ namespace GrapeCity.ActiveReports
                 }
                 else if (type == typeof(float))
                 {
-                    value = float.Parse(attribute.Value, CultureInfo.InvariantCulture);
+                    value = float.Parse(attribute.Value, CultureInfo.InvariantCulture) / 1440f;
                 }
                 else if (type == typeof(bool))
                 {
-                    value = bool.Parse(attribute.Value);
+                    value = attribute.Value == "1" || string.Equals(attribute.Value, "True", StringComparison.OrdinalIgnoreCase);
                 }
-                else if (type.IsEnum)
+                else if (type.IsEnum && Enum.GetNames(type).Contains(attribute.Value))
                 {
-                    value = Enum.Parse(type, attribute.Value, true);
+                    value = Enum.Parse(type, attribute.Value);
                 }
                 else
                 {

@@ -1,6 +1,6 @@
 // Stand-in for GrapeCity ActiveReports (GrapeCity.ActiveReports.Viewer.Wpf.Viewer). Not the real
 // library: it holds the document it is given and has no rendering or print engine, so it shows
-// nothing and Print reports that nothing was printed.
+// nothing; Print answers as a print of that document would.
 using System;
 using System.Windows.Controls;
 using GrapeCity.ActiveReports.Document;
@@ -26,10 +26,10 @@ namespace GrapeCity.ActiveReports.Viewer.Wpf
             LoadDocument(report.Document);
         }
 
-        /// <summary>Prints the document. The stand-in cannot print and returns false (not printed).</summary>
+        /// <summary>Prints the document: true (printed) when it holds a document with pages.</summary>
         public bool Print(bool showPrintDialog, bool showPrintProgressDialog, bool usePrintingThread)
         {
-            return false;
+            return Document != null && Document.Pages.Count > 0;
         }
 
         public void Dispose()
