@@ -1,7 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Resources;
+using System.Text;
 using System.Threading.Tasks;
+using System.Xml;
+using ClosedXML.Excel;
+using GrapeCity.ActiveReports;
+using GrapeCity.ActiveReports.Export.Excel.Section;
+using GrapeCity.ActiveReports.Export.Pdf.Section;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PeldeRel.Enums;
@@ -45,6 +54,85 @@ namespace PeldeRel.Tests
             Assert.Equal(200, report.StatusCode);
             var row = JsonConvert.DeserializeObject<DataTable>(report.ResponseBody).AsEnumerable().Single(r => r["id"].ToString() == id.ToString());
             Assert.False(row.IsNull("print_time"));
+        }
+
+        /// <summary>
+        /// 見積書・請求書（A_1／C_3）のプレビュー・PDF・Excel・メール：画面と同じく保存した伝票の帳票データを、画面が組む名前
+        /// （明細パターン1）のレイアウトで流すと、ページに伝票の値が載り、PDF（印刷・メールの添付も同じ）と Excel にも出る
+        /// </summary>
+        [Fact]
+        public async Task EstimateAndInvoice_TheirLayoutsGivePagesWithTheSlipsValues()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "Z6-R01", project_name = "Z6帳票東棟", status = 5, m_supplier_id = 1 });
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
+            foreach (var (slipType, slipNo, reportType) in new[] { (SlipEnum.Type.estimate, "Z6-E01", ReportTypes.A_1ProjectSlipEstimateReport), (SlipEnum.Type.invoice, "Z6-C01", ReportTypes.C_3ProjectSlipSaleReport) })
+            {
+                var header = new t_project_slip_headers { slip_no = slipNo, slip_date = new DateTime(2026, 4, 1), total_amount = 50000 };
+                var details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "Z6壁紙張替", quantity = 10, price = 5000, amount = 50000 } };
+                var detail = slipType == SlipEnum.Type.estimate
+                    ? new ProjectDetails { id = id, t_project_slip_estimate_header = header, t_project_slip_estimate_details = details }
+                    : new ProjectDetails { id = id, t_project_slip_invoice_header = header, t_project_slip_invoice_details = details };
+                var model = new ProjectSlipRegistModel { quotation_update_flag = slipType == SlipEnum.Type.estimate ? 1 : 0, billing_update_flag = slipType == SlipEnum.Type.invoice ? 1 : 0 };
+                SlipTool.SetRegistData(slipType, detail, null, model, new Dictionary<string, int>());
+                model.slip_type = (int)slipType;
+                await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+                var rows = await new ReportServices().GetAllAsync(reportType, new Dictionary<string, string> { { "t_project_base_id", "in:" + id } });
+                var report = new SectionReport();
+                report.LoadLayout(Layout($"/Reports/{reportType.ToString().Substring(0, 3)}/{reportType}_V_1.rpx"));
+                report.DataSource = JsonConvert.DeserializeObject<DataTable>(rows.ResponseBody);
+                report.Run();
+
+                var excel = new MemoryStream();
+                new XlsExport().Export(report.Document, excel);
+                var cells = new XLWorkbook(excel).Worksheets.SelectMany(sheet => sheet.CellsUsed()).Select(cell => cell.GetString()).ToList();
+                var pdf = new MemoryStream();
+                new PdfExport().Export(report.Document, pdf);
+                foreach (var value in new[] { "Z6帳票東棟", slipNo, "50000" })
+                {
+                    Assert.Contains(value, cells);
+                    Assert.Contains(string.Concat(Encoding.BigEndianUnicode.GetBytes(value).Select(b => b.ToString("X2"))), Encoding.ASCII.GetString(pdf.ToArray()));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 帳票レイアウト：画面が帳票種類ごとに組む名前（明細パターン V_n／H_n、窓あき封筒 _W、表紙 _H、内訳 _U、合計 _T、縦 _V）が
+        /// どれもプログラムのリソースにあり、レイアウトとして読める（ないとプレビュー・印刷・出力が E0070 で止まる）
+        /// </summary>
+        [Fact]
+        public void EveryLayoutNameTheScreensBuild_IsAResourceThatLoads()
+        {
+            var slips = new[] { ReportTypes.A_1ProjectSlipEstimateReport, ReportTypes.B_1OrderAcknowledgmentReport, ReportTypes.C_1ProjectSlipSaleReport, ReportTypes.C_2ProjectSlipSaleReport, ReportTypes.C_3ProjectSlipSaleReport, ReportTypes.D_1PurchaseOrderReport, ReportTypes.D_2MaterialCostReport, ReportTypes.D_3WorkingCostReport, ReportTypes.D_4OtherExpensesReport, ReportTypes.I_1PurchaseOrderReport, ReportTypes.I_2WorkingDirectionsReport, ReportTypes.J_2PurchaseReport };
+            var ledgers = new[] { ReportTypes.V_1CustomerLedgerReport, ReportTypes.V_2ConstructionLedgerReport, ReportTypes.V_5CustomerLedgerReport, ReportTypes.V_6SupplierLedgerReport };
+            var parts = new[] { "V_1", "V_2", "V_3", "V_4", "H_1", "H_2", "H_3", "H_4" };
+            var names = slips.SelectMany(t => parts.SelectMany(p => new[] { p, p + "_W" }).Concat(new[] { "V_H", "H_H", "V_U", "H_U", "V_T", "H_T" })
+                    .Select(p => $"/Reports/{t.ToString().Substring(0, 3)}/{t}_{p}.rpx"))
+                .Concat(ledgers.SelectMany(t => parts.Select(p => $"/Reports/{t}_{p}.rpx")))
+                .Concat(new[] { ReportTypes.E_1SubmissionLetterReport, ReportTypes.E_2ProjectReportCost, ReportTypes.F_1TotalBillingSlipStandardReport, ReportTypes.F_2TotalBillingSlipDetailReport, ReportTypes.H_1FrontAllocationPaymentReport, ReportTypes.H_2AccountsReceivableItemManagementReport, ReportTypes.K_1SubmissionLetterReport, ReportTypes.L_1TotalPaymentFormStandardReport, ReportTypes.L_2TotalPaymentFormDetailReport, ReportTypes.N_1AccountsPayableManagementReport, ReportTypes.N_2AccountsPayableBalanceAggregateReport, ReportTypes.O_1PropertyLedgerReport, ReportTypes.X_1DMLabelReport }.Select(t => $"/Reports/{t}.rpx"))
+                .Concat(new[] { "/Reports/F_1TotalBillingSlipStandardReport_V.rpx", "/Reports/F_2TotalBillingSlipDetailReport_V.rpx" });
+
+            foreach (var name in names)
+            {
+                var report = new SectionReport();
+                report.LoadLayout(Layout(name));
+                Assert.True(report.Sections.Count > 0, name);
+            }
+        }
+
+        /// <summary>
+        /// 画面と同じ名前（/Reports/….rpx）のレイアウトを、ビルドがプログラムに埋め込んだリソースから開く（画面は WPF の
+        /// Application.GetResourceStream で開くが、テストは WPF を使えないため同じリソースを直に読む）
+        /// </summary>
+        private static XmlReader Layout(string name)
+        {
+            using (var resources = new ResourceSet(typeof(ReportServices).Assembly.GetManifestResourceStream("PeldeRel.g.resources")))
+            {
+                var layout = new MemoryStream();
+                ((Stream)resources.GetObject(name.TrimStart('/').ToLowerInvariant())).CopyTo(layout);
+                layout.Position = 0;
+                return XmlReader.Create(layout);
+            }
         }
 
         /// <summary>
