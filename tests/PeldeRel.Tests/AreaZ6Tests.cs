@@ -77,7 +77,10 @@ namespace PeldeRel.Tests
                 model.slip_type = (int)slipType;
                 await new ProjectDetailServices().PostSlipDetailsAsync(model);
 
-                var rows = await new ReportServices().GetAllAsync(reportType, new Dictionary<string, string> { { "t_project_base_id", "in:" + id } });
+                // FixedReportViewModel.CreateApiParameter の既定（並び順、対象案件、請求書は本請求）
+                var parameters = new Dictionary<string, string> { { "sort", "project_code" }, { "t_project_base_id", "in:" + id } };
+                if (reportType == ReportTypes.C_3ProjectSlipSaleReport) parameters.Add("output_type", "eq:1");
+                var rows = await new ReportServices().GetAllAsync(reportType, parameters);
                 var report = new SectionReport();
                 report.LoadLayout(Layout($"/Reports/{reportType.ToString().Substring(0, 3)}/{reportType}_V_1.rpx"));
                 report.DataSource = JsonConvert.DeserializeObject<DataTable>(rows.ResponseBody);
