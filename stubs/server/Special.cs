@@ -419,7 +419,8 @@ public partial class Api
 
     /// <summary>
     /// m_products/price: the product's unit price for the supplier: the product's selling or purchase
-    /// price, times the supplier's rate for the product (or its variety) where one is stored.
+    /// price, times the supplier's rate for the product (or its variety) where one is stored, of the
+    /// slip's kind (type_id 1 the customer's for a sale, 2 the supplier's for a purchase).
     /// </summary>
     (int, JsonNode) ProductPrice(Call call)
     {
@@ -428,8 +429,9 @@ public partial class Api
         var sale = Q(call, "sale_purchase_flag") != "2";
         var supplierId = Q(call, "m_supplier_id");
         var varietyId = Q(call, "m_variety_id") ?? Store.Text(product["m_variety_id"]);
-        var rateRow = Scoped(call, "m_supplier_product_price_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_product_id"], Store.Text(product["id"])))
-            ?? Scoped(call, "m_supplier_variety_rates").FirstOrDefault(r => Same(r["m_supplier_id"], supplierId) && Same(r["m_variety_id"], varietyId));
+        bool Rate(JsonObject r) => Same(r["type_id"], sale ? "1" : "2") && Store.Num(r["rate"]) != null && Same(r["m_supplier_id"], supplierId);
+        var rateRow = Scoped(call, "m_supplier_product_price_rates").FirstOrDefault(r => Rate(r) && Same(r["m_product_id"], Store.Text(product["id"])))
+            ?? Scoped(call, "m_supplier_variety_rates").FirstOrDefault(r => Rate(r) && Same(r["m_variety_id"], varietyId));
         var rate = Store.Num(rateRow?["rate"]) ?? 100m;
         var retail = Store.Dec(product["retail_price_unit_price_tax_excluded"]);
         var basePrice = Store.Dec(product[sale ? "sale_price_tax_excluded" : "purchase_price_unit_price_tax_excluded"]);

@@ -376,6 +376,27 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_4_2_1／Y_4_2_2 の掛率を伝票が使う（明細で商品を選ぶと単価を引く）：保存が送る掛率の空の行は掛率にならず品種別掛率が効き、
+        /// 仕入先別掛率は仕入の伝票にだけ効く（掛率を持つ取引先は削除できないため、得意先・仕入先の件数を変えない一見の取引先で試す）。
+        /// 取得（ProjectDetailServices・PurchaseDetailServices の GetProductsPriceAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL・条件を上限0で読む
+        /// </summary>
+        [Fact]
+        public void ProductPrice_RateOfTheSlipsKind_EmptyRowLeavesTheVarietyRate()
+        {
+            var supplierId = NewId(new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900942", supplier_name = "掛率試験", supplier_type = 2, m_supplier_staffs = new List<m_supplier_staffs>() }).Result);
+            Assert.True(new SupplierVarietyRateServices().PostRates(new List<m_supplier_variety_rates> { new m_supplier_variety_rates { type_id = 1, m_supplier_id = supplierId, m_variety_id = 2, rate = 75m } }).Result.StatusCode < 400);
+            Assert.True(new SupplierProductPriceRateServices().PostPriceRates(new List<m_supplier_product_price_rates>
+            {
+                new m_supplier_product_price_rates { type_id = 1, m_supplier_id = supplierId, m_product_id = 2 },
+                new m_supplier_product_price_rates { type_id = 2, m_supplier_id = supplierId, m_product_id = 2, rate = 60m },
+            }).Result.StatusCode < 400);
+            string Rate(int salePurchaseFlag) => JObject.Parse(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/price",
+                new Dictionary<string, string> { ["m_supplier_id"] = "eq:" + supplierId, ["m_product_id"] = "eq:2", ["sale_purchase_flag"] = "eq:" + salePurchaseFlag }, 0).Result.ResponseBody)["rate"].ToString();
+
+            Assert.Equal(("75", "60"), (Rate(1), Rate(2)));
+        }
+
+        /// <summary>
         /// Y_4_2_3 品種別掛率（Y_4_2_4 も同じ形）：保存した得意先・品種の掛率が画面の条件の検索で返り、
         /// 一括入力で同じ組へ保存し直すと上書きされる
         /// </summary>
