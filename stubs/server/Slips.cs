@@ -413,7 +413,7 @@ public partial class Api
 
     /// <summary>
     /// t_deposits/projects: a customer's invoice slips with what is allocated to them
-    /// (total_allocations_amount) and the deposit they are tied to; t_deposit_allocations/suppliers
+    /// (total_allocations_amount), the deposit they are tied to and their project's staff; t_deposit_allocations/suppliers
     /// (t_deposit_id=eq:D, not a filter): each slip with deposit D's allocation to it, if any.
     /// </summary>
     (int, JsonNode) DepositProjects(Call call)
@@ -431,6 +431,7 @@ public partial class Api
             r["project_name"] = b?["project_name"]?.DeepClone();
             r["sales_date"] ??= h["slip_date"]?.DeepClone();
             r["t_project_base_sales_date"] = r["sales_date"]?.DeepClone();
+            r["m_own_company_staff_id"] = b?["m_own_company_staff_id"]?.DeepClone();
             var sup = Find(call, "m_suppliers", Store.Text(h["m_supplier_id"]));
             r["supplier_code"] = sup?["supplier_cd"]?.DeepClone();
             r["supplier_name"] = sup?["supplier_name"]?.DeepClone();

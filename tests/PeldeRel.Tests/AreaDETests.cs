@@ -317,6 +317,21 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// E_4_1：案件・自社担当者の条件（画面の CodeNameBox が入れる ID）で絞ると、その案件の請求書だけが出て、ほかの担当者の案件は出ない
+        /// </summary>
+        [Fact]
+        public async Task DepositProjects_FilteredByProjectAndStaff()
+        {
+            var supplierId = await NewSupplier();
+            var invoice = await NewInvoice(supplierId, new DateTime(2032, 10, 1), 1000m);
+            await NewInvoice(supplierId, new DateTime(2032, 10, 2), 2000m);
+            var services = new DepositsServices();
+
+            Assert.Equal(new[] { invoice.invoiceId }, Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(new t_project_slip_invoice_headersCondition { m_supplier_id = supplierId, t_project_base_id = invoice.baseId, deposit_type = 0 }, 0)).Select(x => x.id));
+            Assert.Empty(Read<t_project_slip_invoice_headers>(await services.GetDepositProjectsAllAsync(new t_project_slip_invoice_headersCondition { m_supplier_id = supplierId, m_own_company_staff_id = 1, deposit_type = 0 }, 0)));
+        }
+
+        /// <summary>
         /// E_4_2：案件への前受金（入金種別 1）の入金伝票は、画面と同じく割振の読込を前受の行に組むと案件の総合計と今回の入金額で読み戻せる
         /// </summary>
         [Fact]
