@@ -272,7 +272,9 @@ public partial class Api
                 foreach (var (key, v) in b) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
             return row;
         });
-        // The slip reports read lines: one row per detail line with its header's fields merged (a slip without lines as itself).
+        // The slip reports read lines: one row per detail line with its header's fields merged (a slip without lines as itself),
+        // each with the line columns the print pads its pages with (Z_6_1 _setEmptyRow), maker_cd_standard the line's maker
+        // code and standard as one text, and tax_amount the slip's tax (the forms' 消費税).
         IEnumerable<JsonObject> Lines(SlipKind k, int type) => Headers(k, type).SelectMany(h =>
         {
             var lines = Scoped(call, k.Details).Where(d => Same(d[k.Prefix + "headers_id"], Store.Text(h["id"]))).Select(d =>
@@ -280,8 +282,14 @@ public partial class Api
                 var row = Store.Clone(d);
                 foreach (var (key, v) in h) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
                 return row;
-            }).ToList();
-            return lines.Count > 0 ? lines : new List<JsonObject> { h };
+            }).DefaultIfEmpty(h).ToList();
+            foreach (var row in lines)
+            {
+                foreach (var key in new[] { "heading_flag", "maker_cd", "name_type", "product_name", "quantity", "price", "unit_name", "amount", "remark", "event_place", "place", "maker_name" }) row[key] ??= null;
+                row["maker_cd_standard"] = string.Join(" ", new[] { Store.Text(row["maker_cd"]), Store.Text(row["standard"]) }.Where(t => !string.IsNullOrEmpty(t)));
+                row["tax_amount"] = Tax(h);
+            }
+            return lines;
         });
         // A deposit's or payment summary's own id, also under the name the lists pick checked rows by.
         IEnumerable<JsonObject> Own(string table, string idKey) => Scoped(call, table).Select(r =>
@@ -295,9 +303,11 @@ public partial class Api
         {
             "A1" => (Lines(Project, 1), "slip_date"),
             "A4" or "A5" => (Headers(Project, 1), "slip_date"),
-            "B1" or "C1" or "C2" => (Lines(Project, 2), "slip_date"),
+            "B1" or "C2" => (Lines(Project, 2), "slip_date"),
+            // 前受金請求書: the advance slips (3); 請求書: output_type 2 (from the provisional sales slip) the provisional slips (4), else the invoices (5)
+            "C1" => (Lines(Project, 3), "slip_date"),
             "B2" or "B3" => (Headers(Project, 6), "order_date"),
-            "C3" => (Lines(Project, 5), "slip_date"),
+            "C3" => (Lines(Project, Q(call, "output_type") == "2" ? 4 : 5), "slip_date"),
             "D1" => (Lines(Project, 6), "slip_date"),
             "I1" or "I2" => (Lines(Purchase, 13), "slip_date"),
             "J2" => (Lines(Purchase, 14), "slip_date"),
@@ -308,7 +318,7 @@ public partial class Api
             "J3" => (Headers(Purchase, 14), "purchase_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
-            "D2" or "D3" or "D4" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "F1" or "F2" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "E1" or "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             // The allocation table: each allocation with its deposit's and project's fields.
             "G4" => (Scoped(call, "t_deposit_allocations").Select(a =>
@@ -319,7 +329,8 @@ public partial class Api
                         foreach (var (k, v) in o) if (!row.ContainsKey(k)) row[k] = v?.DeepClone();
                 return row;
             }), "deposit_date"),
-            "F1" or "F2" => (Headers(Purchase, 13), "slip_date"),
+            // 材料・作業原価書, その他経費書: the lines of cost slips 1–3 (types 7–9)
+            "D2" or "D3" or "D4" => (Lines(Project, 5 + c[1] - '0'), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
             // The receivable and payable management lists (U_2_3, U_3_3): the monthly rows of the closing month.
@@ -1005,7 +1016,11 @@ public partial class Api
     /// of a status (status): each project's sales slips (its slips of that status, invoices by default)
     /// as sales_amount and its costs as cost_amount (gross_profit_calc 1 its purchases' purchase slips,
     /// otherwise its cost slips), each with the header's, the project's and its property's fields
-    /// (property_code, which O1's print groups by), by property, project and date.
+    /// (property_code, which O1's print groups by), by property, project and date. O1 has one row per
+    /// project with a slip in the period instead, with the columns its print pads its pages with: the
+    /// totals of the period's estimates, order acknowledgements (order_amount), invoices (sale_amount),
+    /// cost slips (project_cost), its purchases' orders and purchase slips (purchase_cost), and the
+    /// gross profit over the cost that gross_profit_calc picks, with its rate.
     /// </summary>
     (int, JsonNode) ProjectLedger(Call call, string code)
     {
@@ -1021,6 +1036,25 @@ public partial class Api
                 ? Scoped(call, Purchase.Bases).Where(p => Same(p["t_project_base_id"], id)).SelectMany(p => HeadersOf(call, Purchase, Store.Text(p["id"])).Where(h => Store.Num(h["slip_type"]) == 14))
                 : HeadersOf(call, Project, id).Where(h => Project.CostSlips.Contains((int)Store.Dec(h["slip_type"])));
             var property = Find(call, "m_properties", Store.Text(b["m_property_id"]));
+            if (code == "O1")
+            {
+                var purchases = Scoped(call, Purchase.Bases).Where(p => Same(p["t_project_base_id"], id)).Select(p => Store.Text(p["id"])).ToList();
+                decimal Of(SlipKind k, IEnumerable<string> baseIds, params int[] types) =>
+                    In(baseIds.SelectMany(x => HeadersOf(call, k, x)).Where(h => types.Contains((int)Store.Dec(h["slip_type"]))), "slip_date", from, to).Sum(h => Store.Dec(h["total_amount"]));
+                var o = Store.Clone(b);
+                if (property != null) foreach (var (key, v) in property) if (!o.ContainsKey(key)) o[key] = v?.DeepClone();
+                o["property_code"] = property?["property_code"]?.DeepClone();
+                o["status"] ??= null;
+                var amounts = new[] { ("estimate_amount", Of(Project, new[] { id }, 1)), ("order_amount", Of(Project, new[] { id }, 2)), ("sale_amount", Of(Project, new[] { id }, 5)),
+                    ("project_cost", Of(Project, new[] { id }, Project.CostSlips)), ("purchase_order_amount", Of(Purchase, purchases, 13)), ("purchase_cost", Of(Purchase, purchases, 14)) };
+                if (amounts.All(a => a.Item2 == 0)) continue;
+                foreach (var (key, amount) in amounts) o[key] = amount;
+                var gross = amounts[2].Item2 - (Q(call, "gross_profit_calc") == "1" ? amounts[5].Item2 : amounts[3].Item2);
+                o["gross_profit_amount"] = gross;
+                o["gross_profit_rate"] = Fraction(gross, amounts[2].Item2);
+                rows.Add(o);
+                continue;
+            }
             var sales = In(HeadersOf(call, Project, id).Where(h => Store.Num(h["slip_type"]) == salesType), "slip_date", from, to).Select(h => (h, isSales: true));
             foreach (var (h, isSales) in sales.Concat(In(costs, "slip_date", from, to).Select(h => (h, isSales: false))))
             {

@@ -292,7 +292,7 @@ namespace PeldeRel.Tests
 
             var rows = await ReportRows(ReportTypes.O_1PropertyLedgerReport, condition);
 
-            Assert.Equal(new[] { "K6-PROP/K6-P1/900/", "K6-PROP/K6-P1//400" }, rows.Select(r => $"{r["property_code"]}/{r["project_code"]}/{r["sales_amount"]}/{r["cost_amount"]}"));
+            Assert.Equal(new[] { "K6-PROP/K6-P1/900/400/500" }, rows.Select(r => $"{r["property_code"]}/{r["project_code"]}/{r["sale_amount"]}/{r["purchase_cost"]}/{r["gross_profit_amount"]}"));
         }
 
         /// <summary>電子保存サービス（アセンブリ内部のクラスのため、画面と同じメソッドをリフレクションで呼ぶ）</summary>

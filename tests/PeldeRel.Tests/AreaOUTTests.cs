@@ -114,6 +114,34 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Z_6_1 の伝票帳票が読む伝票：前受金請求書（C_1）は前受金、請求書（C_3）は仮売上の画面から（output_type 2）なら仮売上・ほかは請求、
+        /// 材料原価書（D_2）は原価1（粗利計算区分ごと）の明細。明細のメーカー品番・規格は maker_cd_standard にもつながる。
+        /// 合計請求書（F_1）は D_5_1 で選んだ請求締めを読む
+        /// </summary>
+        [Fact]
+        public async Task SlipReports_ReadTheSlipsTheirScreensPrint()
+        {
+            var baseId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "Z61-SLIPS" } });
+            foreach (var (type, product) in new[] { ("3", "前受金"), ("4", "仮売上"), ("5", "請求"), ("7", "材料") })
+            {
+                var slip = new Dictionary<string, string> { { "slip_type", type }, { "t_project_base_id", baseId.ToString() }, { "gross_profit_calc_kubun", "1" } };
+                slip.Add("t_project_slip_headers_id", (await Post("t_project_slip_headers", slip)).ToString());
+                await Post("t_project_slip_details", new Dictionary<string, string>(slip) { { "product_name", product }, { "maker_cd", "MK1" }, { "standard", "W900" } });
+            }
+            var summaryId = await Post("t_billing_summaries", new Dictionary<string, string> { { "billing_no", "Z61-F1" } });
+            // FixedReportViewModel.CreateApiParameter の条件（案件 ID、請求書の output_type、原価書の gross_profit_calc_kubun、合計請求書は請求締めの ID）
+            async Task<DataTable> Rows(ReportTypes type, string key, string value) => Newtonsoft.Json.JsonConvert.DeserializeObject<DataTable>(
+                (await new ReportServices().GetAllAsync(type, new Dictionary<string, string> { { "t_project_base_id", "in:" + baseId }, { key, value } })).ResponseBody);
+
+            var slips = new[] { await Rows(ReportTypes.C_1ProjectSlipSaleReport, "sort", "project_code"), await Rows(ReportTypes.C_3ProjectSlipSaleReport, "output_type", "eq:2"),
+                await Rows(ReportTypes.C_3ProjectSlipSaleReport, "output_type", "eq:1"), await Rows(ReportTypes.D_2MaterialCostReport, "gross_profit_calc_kubun", "eq:1") };
+            var totals = new ReportServices().GetAllAsync(ReportTypes.F_1TotalBillingSlipStandardReport, new Dictionary<string, string> { { "id", "in:" + summaryId } });
+
+            Assert.Equal(new[] { "前受金/MK1 W900", "仮売上/MK1 W900", "請求/MK1 W900", "材料/MK1 W900" }, slips.Select(t => string.Join(",", t.AsEnumerable().Select(r => $"{r["product_name"]}/{r["maker_cd_standard"]}"))));
+            Assert.Equal("Z61-F1", (string)Assert.Single(JArray.Parse((await totals).ResponseBody))["billing_no"]);
+        }
+
+        /// <summary>
         /// OUT_B_2 受注一覧表：案件一覧（C_3）でチェックした案件だけが、日付によらず受注伝票として出る
         /// </summary>
         [Fact]

@@ -80,10 +80,12 @@ namespace PeldeRel.Tests
                 // FixedReportViewModel.CreateApiParameter の既定（並び順、対象案件、請求書は本請求）
                 var parameters = new Dictionary<string, string> { { "sort", "project_code" }, { "t_project_base_id", "in:" + id } };
                 if (reportType == ReportTypes.C_3ProjectSlipSaleReport) parameters.Add("output_type", "eq:1");
-                var rows = await new ReportServices().GetAllAsync(reportType, parameters);
+                var rows = JsonConvert.DeserializeObject<DataTable>((await new ReportServices().GetAllAsync(reportType, parameters)).ResponseBody);
+                // Z_6_1 は頁を空行で埋めるとき（SetFixedRow → _setEmptyRow、WPF のため Mono では通せない）この列に書く。ないと例外で止まる
+                Assert.All(new[] { "heading_flag", "maker_cd", "name_type", "product_name", "quantity", "price", "unit_name", "amount", "remark", "maker_cd_standard", "event_place", "place", "maker_name" }, c => Assert.True(rows.Columns.Contains(c), c));
                 var report = new SectionReport();
                 report.LoadLayout(Layout($"/Reports/{reportType.ToString().Substring(0, 3)}/{reportType}_V_1.rpx"));
-                report.DataSource = JsonConvert.DeserializeObject<DataTable>(rows.ResponseBody);
+                report.DataSource = rows;
                 report.Run();
 
                 var excel = new MemoryStream();
