@@ -265,7 +265,8 @@ public partial class Api
     /// <summary>Which stored rows a report lists (by its code's letter and number).</summary>
     (IEnumerable<JsonObject> rows, string dateKey) ReportRows(Call call, string code)
     {
-        IEnumerable<JsonObject> Headers(SlipKind k, int type) => SlipHeaders(call, k, type).Select(h =>
+        IEnumerable<JsonObject> Headers(SlipKind k, int type) => WithBase(k, SlipHeaders(call, k, type));
+        IEnumerable<JsonObject> WithBase(SlipKind k, IEnumerable<JsonObject> rows) => rows.Select(h =>
         {
             var row = Store.Clone(h);
             if (Find(call, k.Bases, Store.Text(h[k.BaseKey])) is JsonObject b)
@@ -319,7 +320,10 @@ public partial class Api
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
             "F1" or "F2" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
-            "E1" or "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
+            // 送付状 (E_1 of projects, K_1 of purchases): the letters with their project's or purchase's fields
+            "E1" => (WithBase(Project, Scoped(call, Project.Prefix + "letters")), "slip_date"),
+            "K1" => (WithBase(Purchase, Scoped(call, Purchase.Prefix + "letters")), "slip_date"),
             // The allocation table: each allocation with its deposit's and project's fields.
             "G4" => (Scoped(call, "t_deposit_allocations").Select(a =>
             {
@@ -333,9 +337,12 @@ public partial class Api
             "D2" or "D3" or "D4" => (Lines(Project, 5 + c[1] - '0'), "slip_date"),
             "S2" or "U22" or "U32" or "T2" or "T4" => (Headers(Purchase, 14), "slip_date"),
             "T3" or "T5" or "T6" => (Scoped(call, Purchase.Bases), "status_date"),
-            // The receivable and payable management lists (U_2_3, U_3_3): the monthly rows of the closing month.
-            "H1" or "H2" => (Scoped(call, Receivable.Monthly), "current_closing_date"),
-            "N1" or "N2" => (Scoped(call, Payable.Monthly), "current_closing_date"),
+            // The receivable and payable management lists (U_2_3, U_3_3): the monthly rows of the closing month;
+            // their item lists the invoices and purchase slips of the month.
+            "H1" => (Scoped(call, Receivable.Monthly), "current_closing_date"),
+            "N1" => (Scoped(call, Payable.Monthly), "current_closing_date"),
+            "H2" => (Headers(Project, 5), "slip_date"),
+            "N2" => (Headers(Purchase, 14), "slip_date"),
             "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
             "M2" => (Own(Payment.Money, "payment_id"), Payment.MoneyDateKey),
             "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
@@ -382,6 +389,27 @@ public partial class Api
             if (code is "A5" or "B3" or "C9") CostFigures(row, code == "A5" ? "estimate_total_amount" : code == "B3" ? "order_total_amount" : "sales_total_amount");
             if (code == "M2") PerMethod(row);
             if (code is "H1" or "H2" or "N1" or "N2") row["target_yearmonth"] = row["current_closing_date"]?.DeepClone();
+            // the management lists' print (H_1, N_1) names the balance carried, the month's money and adjustment and the balance now
+            if (code is "H1" or "N1")
+            {
+                row[code == "H1" ? "prev_receivable_amount" : "prev_payable_amount"] = row["previous_balance"]?.DeepClone();
+                if (code == "H1") row["current_month_payment_amount"] = row[Receivable.MonthlyMoneyKey]?.DeepClone();
+                row["current_month_adjustment_amount"] ??= null;
+                row["current_account_balance"] = row[code == "H1" ? Receivable.MonthlyBalanceKey : Payable.MonthlyBalanceKey]?.DeepClone();
+            }
+            // the item lists (H_2, N_2): each slip's date, tax and total with tax; H_2 what is allocated to the invoice and what is left
+            if (code is "H2" or "N2")
+            {
+                row[code == "H2" ? "sales_date" : "purchase_date"] = r["slip_date"]?.DeepClone();
+                row["tax_amount"] = Tax(r);
+                row["total_amount_tax_included"] = SlipTotal(r);
+            }
+            if (code == "H2")
+            {
+                var allocated = Scoped(call, "t_deposit_allocations").Where(a => Same(a["t_project_slip_invoice_header_id"], Store.Text(r["id"]))).Sum(a => Store.Dec(a["allocations_amount"]));
+                row["total_allocations_amount"] = allocated;
+                row["account_balance"] = SlipTotal(r) - allocated;
+            }
             // the purchase check lists: the purchase's project (t_project_base_id kept, also when empty, as they filter by it)
             if (code is "I3" or "J1")
             {
@@ -393,6 +421,8 @@ public partial class Api
             return row;
         });
         var query = call.Query.ToDictionary(q => q.Key, q => q.Value);
+        // E1 and K1 send the projects or purchases as project_base_id / purchase_base_id.
+        foreach (var k in new[] { Project, Purchase }) if (query.Remove(k.BaseKey[2..], out var bases)) query[k.BaseKey] = bases;
         // I3 and J1 send the supplier's id as m_supplier_name, the project as project_id and unrelated_project True for the purchases of none.
         if (code is "I3" or "J1")
         {

@@ -126,6 +126,48 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// 台帳・送付状・売掛／買掛管理表（K の V_n・O_1、C_2_8 の E_1、F_2_3 の K_1、U_2_3 の H_n、U_3_3 の N_n）：画面が送る条件の帳票データに、
+        /// そのレイアウトが DataField で読む列（頁を空行で埋めるときに書く列も同じ名前）がそろう
+        /// </summary>
+        [Fact]
+        public async Task LedgerLetterAndManagementLayouts_BindTheColumnsTheirRowsCarry()
+        {
+            async Task<string> Post(string resource, string values) => (await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/" + resource,
+                values.Split(',').Select(v => v.Split('=')).ToDictionary(v => v[0], v => v[1]))).ResponseBody.Trim('"');
+            string Id(string body) => (string)JObject.Parse(body)["id"];
+            var party = Id(await Post("m_suppliers", "supplier_cd=Z6-LAYOUT,supplier_name=Z6帳票の取引先,customer_flag=1,supplier_flag=1"));
+            var property = Id(await Post("m_properties", "property_code=Z6-LAYOUT,property_name=Z6帳票の物件"));
+            var project = Id(await Post("t_project_bases", $"project_code=Z6-LAYOUT,project_name=Z6帳票の案件,status=5,m_property_id={property},m_supplier_id={party}"));
+            var purchase = Id(await Post("t_purchase_bases", $"purchase_code=Z6-LAYOUT,purchase_name=Z6帳票の購買,t_project_base_id={project},m_supplier_id={party}"));
+            await Post("t_project_slip_headers", $"slip_type=5,slip_no=Z6-L5,slip_date=2052-03-10,total_amount=700,total_amount_tax_included=770,t_project_base_id={project},m_supplier_id={party}");
+            await Post("t_purchase_slip_headers", $"slip_type=14,slip_no=Z6-L14,slip_date=2052-03-12,total_amount=300,total_amount_tax_included=330,t_purchase_base_id={purchase},m_supplier_id={party}");
+            await Post("t_project_slip_letters", $"slip_date=2052-03-01,summary=Z6送付,t_project_base_id={project}");
+            await Post("t_purchase_slip_letters", $"slip_date=2052-03-01,summary=Z6送付,t_purchase_base_id={purchase}");
+            await Post("t_accounts_receivable_summaries", $"current_closing_date=2052-03-31,previous_balance=0,current_month_sales_amount=700,current_month_deposit_amount=0,current_accounts_receivable_amount=770,m_supplier_id={party}");
+            await Post("t_accounts_payable_summaries", $"current_closing_date=2052-03-31,previous_balance=0,current_month_stocking_amount=300,current_month_withdrawal_amount=0,current_accounts_payable_amount=330,m_supplier_id={party}");
+            // Z_6_1（FixedReportViewModel.CreateApiParameter と各帳票の CreateApiParam）が送る条件
+            var month = $"target_ym_from=eq:2052/03,target_ym_to=eq:2052/03,supplier_id=eq:{party},sort_item=eq:0,sort_order=eq:0";
+            var conditions = new Dictionary<ReportTypes, string>
+            {
+                { ReportTypes.V_1CustomerLedgerReport, month }, { ReportTypes.V_6SupplierLedgerReport, month },
+                { ReportTypes.V_5CustomerLedgerReport, $"target_ymd_from=eq:2052/03/01,target_ymd_to=eq:2052/03/31,customer_id=eq:{party}" },
+                { ReportTypes.V_2ConstructionLedgerReport, $"property_id=eq:{property},target_ym_from=eq:2052/03,target_ym_to=eq:2052/03,gross_profit_calc=eq:1,status=eq:5" },
+                { ReportTypes.O_1PropertyLedgerReport, $"target_ym_from=gte:205203,target_ym_to=lte:205203,gross_profit_calc=eq:1,property_id=eq:{property}" },
+                { ReportTypes.E_1SubmissionLetterReport, $"project_base_id=in:{project}" }, { ReportTypes.K_1SubmissionLetterReport, $"purchase_base_id=in:{purchase}" },
+                { ReportTypes.H_1FrontAllocationPaymentReport, $"target_yearmonth=eq:205203,supplier_id=eq:{party}" }, { ReportTypes.H_2AccountsReceivableItemManagementReport, $"target_yearmonth=eq:205203,supplier_id=eq:{party}" },
+                { ReportTypes.N_1AccountsPayableManagementReport, $"target_yearmonth=eq:205203,supplier_id=eq:{party}" }, { ReportTypes.N_2AccountsPayableBalanceAggregateReport, $"target_yearmonth=eq:205203,supplier_id=eq:{party}" },
+            };
+
+            foreach (var condition in conditions)
+            {
+                var rows = JsonConvert.DeserializeObject<DataTable>((await new ReportServices().GetAllAsync(condition.Key, condition.Value.Split(',').Select(v => v.Split('=')).ToDictionary(v => v[0], v => v[1]))).ResponseBody);
+                var layout = System.Xml.Linq.XDocument.Load(Layout($"/Reports/{condition.Key}{(condition.Key.ToString().StartsWith("V_") ? "_V_1" : "")}.rpx"));
+                Assert.True(rows.Rows.Count > 0, condition.Key.ToString());
+                Assert.All(layout.Descendants().Select(e => (string)e.Attribute("DataField")).Where(f => f != null), f => Assert.True(rows.Columns.Contains(f), $"{condition.Key}: {f}"));
+            }
+        }
+
+        /// <summary>
         /// 画面と同じ名前（/Reports/….rpx）のレイアウトを、ビルドがプログラムに埋め込んだリソースから開く（画面は WPF の
         /// Application.GetResourceStream で開くが、テストは WPF を使えないため同じリソースを直に読む）
         /// </summary>
