@@ -1047,7 +1047,7 @@ public partial class Api
     /// as sales_amount and its costs as cost_amount (gross_profit_calc 1 its purchases' purchase slips,
     /// otherwise its cost slips), each with the header's, the project's and its property's fields
     /// (property_code, which O1's print groups by), by property, project and date. O1 has one row per
-    /// project with a slip in the period instead, with the columns its print pads its pages with: the
+    /// project with an amount in the period instead, with the columns its print pads its pages with: the
     /// totals of the period's estimates, order acknowledgements (order_amount), invoices (sale_amount),
     /// cost slips (project_cost), its purchases' orders and purchase slips (purchase_cost), and the
     /// gross profit over the cost that gross_profit_calc picks, with its rate.
