@@ -299,6 +299,82 @@ public partial class Api
             row[idKey] ??= r["id"]?.DeepClone();
             return row;
         });
+        // 合計請求書 (F1, F2) and 支払明細書 (L1, L2): each summary's lines by date, each with the summary's own columns (id the summary's,
+        // which their print groups by; a summary without lines as one row): its slips (F2, L2 one row per slip line with its product columns)
+        // with the slip's date, number, summary and amount (sales_amount; purchase_amount, purchase_tax, total_amount_tax_included) and the
+        // project's or purchase's codes (the _short columns the same), and the deposits or outgoing payments of its period as its detail
+        // lists them (is_deposit / is_paymentlump 1) with their methods 1–3.
+        IEnumerable<JsonObject> Statement(ClosingKind k, bool detailed) => Scoped(call, k.Summaries).SelectMany(s =>
+        {
+            var f = k == Billing;
+            var id = Store.Text(s["id"]);
+            JsonObject Line(JsonObject slip, JsonObject line, JsonObject paid)
+            {
+                var row = Store.Clone(s);
+                var b = slip == null ? null : Find(call, k.Slips.Bases, Store.Text(slip[k.Slips.BaseKey]));
+                row["date"] = (slip?["slip_date"] ?? paid?[k.MoneyDateKey])?.DeepClone();
+                row["no"] = (slip?["slip_no"] ?? paid?[f ? "deposit_code" : "withdrawal_no"])?.DeepClone();
+                row["summary"] = slip?["summary"]?.DeepClone();
+                row[f ? "is_deposit" : "is_paymentlump"] = paid == null ? 0 : 1;
+                foreach (var (key, from) in f ? new[] { ("project_code", "project_code"), ("project_name", "project_name"), ("project_name_short", "project_name") }
+                    : new[] { ("purchase_manage_code", "purchase_manage_code"), ("purchase_manage_code_short", "purchase_manage_code"), ("delivery_slip_code", "delivery_slip_code") })
+                    row[key] = b?[from]?.DeepClone();
+                row[f ? "sales_amount" : "purchase_amount"] = slip == null ? null : Store.Dec(slip["total_amount"]);
+                if (!f) row["purchase_tax"] = slip == null ? null : Tax(slip);
+                if (!f) row["total_amount_tax_included"] = slip == null ? null : SlipTotal(slip);
+                for (int i = 1; i <= 3; i++)
+                {
+                    foreach (var key in f ? new[] { "deposit_classification_", "deposit_amount_", "transfer_commission_", "adjustment_amount_" } : new[] { "kubun_", "withdrawal_amount_", "transfer_fee_", "adjustment_amount_" })
+                        row[key + i] = Store.Num(paid?[key + i]);
+                    foreach (var key in new[] { f ? "note_" : "recital_", "bill_deadline_" }) row[key + i] = paid?[key + i]?.DeepClone();
+                }
+                if (detailed) foreach (var key in new[] { "product_cd", "product_name", "quantity", "unit_name", "price", "amount" }) row[key] = line?[key]?.DeepClone();
+                if (detailed) row["product_name_short"] = line?["product_name"]?.DeepClone();
+                return row;
+            }
+            var slips = Scoped(call, k.Slips.Headers).Where(h => Same(h[k.LinkKey], id)).SelectMany(h => (detailed
+                ? Scoped(call, k.Slips.Details).Where(d => Same(d[k.Slips.Prefix + "headers_id"], Store.Text(h["id"]))).DefaultIfEmpty(null) : new JsonObject[] { null }).Select(d => Line(h, d, null)));
+            var money = ((JsonArray)SummaryDetail(call, k, id).Item2[k.Money]!).OfType<JsonObject>().Select(m => Line(null, null, m));
+            return slips.Concat(money).OrderBy(r => DateOf(r["date"])).DefaultIfEmpty(Line(null, null, null));
+        });
+        // 案件原価書 (E_2; A1Cost, B1Cost, C3Cost for gross_profit_calc_kubun 1 estimate, 2 order, 5 invoice): one row per cost line (slip 10)
+        // of that kubun with its slip's and project's fields, after its parent line (the slip's line of its cost_input_key; a cost line of
+        // none is cost-only, under cost_only_title, its tab's name): the parent's product columns (parent_…), tab_name its tab's name
+        // (m_system_settings cost_tab_name1–3), and for the slip (no prefix) and the parent line (parent_) the amount (detail_amount: the
+        // slip's total, the line's amount), the total of their cost lines and per tab (1 material, 2 work, 3 other) and the gross profit
+        // rate in percent to 2 places (the parent's also as parent_line_gross_profit_amount).
+        IEnumerable<JsonObject> CostLines(int kubun) => Headers(Project, kubun).SelectMany(h =>
+        {
+            var lines = Scoped(call, Project.Details).Where(d => Same(d[Project.BaseKey], Store.Text(h[Project.BaseKey]))).ToList();
+            var costs = lines.Where(d => Store.Num(d["slip_type"]) == 10 && Store.Num(d["gross_profit_calc_kubun"]) == kubun).ToList();
+            var parents = lines.Where(d => Same(d[Project.Prefix + "headers_id"], Store.Text(h["id"]))).ToList();
+            var setting = Scoped(call, "m_system_settings").FirstOrDefault();
+            void Totals(JsonObject row, string prefix, decimal? amount, List<JsonObject> of)
+            {
+                var cost = Sum(of, "amount");
+                row[prefix + "detail_amount"] = amount;
+                row[prefix + "cost_total_amount"] = amount == null ? null : cost;
+                foreach (var (tab, name) in new[] { (1, "material"), (2, "work"), (3, "other") })
+                    row[prefix + "cost_total_" + name] = amount == null ? null : Sum(of.Where(d => Store.Num(d["tab_id"]) == tab), "amount");
+                row[prefix + "line_gross_profit"] = amount is decimal a && a != 0 ? Math.Round((a - cost) / a * 100m, 2, MidpointRounding.AwayFromZero) : null;
+            }
+            return costs.Select(c => (c, p: parents.FirstOrDefault(p => Same(p["cost_input_key"], Store.Text(c["cost_input_key"])))))
+                .OrderBy(x => x.p == null).ThenBy(x => Store.Dec(x.p?["row_number"])).ThenBy(x => Store.Dec(x.c["cost_input_row_number"])).Select(x =>
+            {
+                var row = Store.Clone(x.c);
+                foreach (var (key, v) in h) if (!row.ContainsKey(key)) row[key] = v?.DeepClone();
+                foreach (var key in new[] { "cost_input_key", "tab_id", "purchase_supplier_name", "product_name", "quantity", "price", "unit_name", "amount" }) row[key] ??= null;
+                foreach (var key in new[] { "product_name", "quantity", "unit_name", "price", "amount" }) row["parent_" + key] = x.p?[key]?.DeepClone();
+                row["tab_name"] = setting?["cost_tab_name" + Store.Text(x.c["tab_id"])]?.DeepClone();
+                row["cost_only_title"] = x.p == null ? row["tab_name"]?.DeepClone() : null;
+                var mine = costs.Where(d => x.p != null && Same(d["cost_input_key"], Store.Text(x.c["cost_input_key"]))).ToList();
+                Totals(row, "", Store.Dec(h["total_amount"]), costs);
+                Totals(row, "parent_", x.p == null ? null : Store.Dec(x.p["amount"]), mine);
+                row["parent_line_gross_profit_amount"] = x.p == null ? null : Store.Dec(x.p["amount"]) - Sum(mine, "amount");
+                return row;
+            });
+        });
+        if (code.EndsWith("Cost")) return (CostLines(code[0] == 'A' ? 1 : code[0] == 'B' ? 2 : 5), "slip_date");
         var c = code.Replace("VB", "").Replace("Cost", "").Replace("Print", "");
         return c switch
         {
@@ -319,7 +395,8 @@ public partial class Api
             "J3" => (Headers(Purchase, 14), "purchase_date"),
             // Cost comparisons (OUT_Q_1…6) list the invoiced projects by their sales month.
             "Q1" or "Q2" or "Q3" or "Q4" or "Q5" or "Q6" => (Headers(Project, 5), "slip_date"),
-            "F1" or "F2" or "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
+            "F1" or "F2" => (Statement(Billing, c == "F2"), Billing.DateKey),
+            "F3" or "F4" => (Scoped(call, Billing.Summaries), Billing.DateKey),
             "G2" or "G3" => (Own("t_deposits", "t_deposit_id"), "deposit_date"),
             // 送付状 (E_1 of projects, K_1 of purchases): the letters with their project's or purchase's fields
             "E1" => (WithBase(Project, Scoped(call, Project.Prefix + "letters")), "slip_date"),
@@ -343,7 +420,8 @@ public partial class Api
             "N1" => (Scoped(call, Payable.Monthly), "current_closing_date"),
             "H2" => (Headers(Project, 5), "slip_date"),
             "N2" => (Headers(Purchase, 14), "slip_date"),
-            "L1" or "L2" or "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
+            "L1" or "L2" => (Statement(Payment, c == "L2"), Payment.DateKey),
+            "L3" or "L4" => (Own(Payment.Summaries, Payment.LinkKey), Payment.DateKey),
             "M2" => (Own(Payment.Money, "payment_id"), Payment.MoneyDateKey),
             "M3" => (Scoped(call, Payment.Money), Payment.MoneyDateKey),
             "W1" => (Scoped(call, "m_own_company_staffs"), "created_at"),
