@@ -168,6 +168,88 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// 合計請求書・支払明細書（D_5_1 の F_1、G_5_x の L_1）：締めの帳票データは、その締めの伝票と期間（前回の締めの後から締日まで）の入金・出金を
+        /// 1行ずつ締めの列を付けて並べ（入金・出金の行は is_deposit／is_paymentlump が 1）、レイアウトが読む列と頁を空行で埋めるときに書く列がそろう
+        /// </summary>
+        [Fact]
+        public async Task BillingAndPaymentStatements_ListTheClosingsSlipsAndMoneyOfItsPeriod()
+        {
+            async Task<string> Post(string resource, string values) => (await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/" + resource,
+                values.Split(',').Select(v => v.Split('=')).ToDictionary(v => v[0], v => v[1]))).ResponseBody.Trim('"');
+            int Id(string body) => (int)JObject.Parse(body)["id"];
+            var party = Id(await Post("m_suppliers", "supplier_cd=Z6-STATEMENT,supplier_name=Z6明細の取引先,customer_flag=1,supplier_flag=1"));
+            var project = Id(await Post("t_project_bases", $"project_code=Z6-STATEMENT,project_name=Z6明細の案件,status=5,m_supplier_id={party}"));
+            var purchase = Id(await Post("t_purchase_bases", $"purchase_code=Z6-STATEMENT,purchase_manage_code=Z6管理,t_project_base_id={project},m_supplier_id={party}"));
+            await Post("t_project_slip_headers", $"slip_type=5,slip_no=Z6-S5,slip_date=2053-03-10,total_amount=800,t_project_base_id={project},m_supplier_id={party}");
+            await Post("t_purchase_slip_headers", $"slip_type=14,slip_no=Z6-S14,slip_date=2053-03-12,total_amount=400,t_purchase_base_id={purchase},m_supplier_id={party}");
+            var deposits = new DepositsServices();
+            await deposits.PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2053, 2, 20), m_supplier_id = party, deposit_classification_1 = 1, deposit_amount_1 = 200m });
+            await new BillingClosingServices().PostBillingClosingAsync(new List<int> { party }, new DateTime(2053, 2, 28));
+            await deposits.PostDepositSuppliers(new t_depositsCondition { deposit_date = new DateTime(2053, 3, 15), m_supplier_id = party, deposit_classification_1 = 1, deposit_amount_1 = 300m });
+            await new PaymentLumpsServices().PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "Z6-W01", withdrawal_date = new DateTime(2053, 3, 20), m_supplier_id = party, kubun_1 = 1, withdrawal_amount_1 = 150 });
+            var billing = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new BillingClosingServices().PostBillingClosingAsync(new List<int> { party }, new DateTime(2053, 3, 31))).ResponseBody).id.Single();
+            var payment = JsonConvert.DeserializeObject<ClosingReleaseResult>((await new PaymentClosingServices().PostPaymentClosingAsync(new List<int?> { party }, "2053-03-31")).ResponseBody).id.Single();
+            // Z_6_1 が頁を空行で埋めるとき（_setFixedRowSimple_erow の F_1／L_1、WPF のため Mono では通せない）に書く列
+            var statements = new[]
+            {
+                (ReportTypes.F_1TotalBillingSlipStandardReport, billing, "is_deposit sales_amount deposit_amount_1", "0 800 |1  300",
+                    "date,no,project_code,project_name,deposit_classification_1,deposit_classification_2,deposit_classification_3,sales_amount,deposit_amount_1,deposit_amount_2,deposit_amount_3,transfer_commission_1,transfer_commission_2,transfer_commission_3,adjustment_amount_1,adjustment_amount_2,adjustment_amount_3,summary,is_deposit"),
+                (ReportTypes.L_1TotalPaymentFormStandardReport, payment, "is_paymentlump purchase_amount withdrawal_amount_1", "0 400 |1  150",
+                    "date,no,purchase_manage_code,delivery_slip_code,kubun_1,kubun_2,kubun_3,purchase_amount,purchase_tax,total_amount_tax_included,withdrawal_amount_1,withdrawal_amount_2,withdrawal_amount_3,transfer_fee_1,transfer_fee_2,transfer_fee_3,adjustment_amount_1,adjustment_amount_2,adjustment_amount_3,summary,recital_1,recital_2,recital_3"),
+            };
+
+            foreach (var (type, id, columns, lines, padding) in statements)
+            {
+                // D_5_1／G_5_x が送る条件（FixedReportViewModel.CreateApiParameter：選んだ締めの ID）
+                var rows = JsonConvert.DeserializeObject<DataTable>((await new ReportServices().GetAllAsync(type, new Dictionary<string, string> { { "id", "in:" + id } })).ResponseBody);
+                var layout = System.Xml.Linq.XDocument.Load(Layout($"/Reports/{type}.rpx")).Descendants().Select(e => (string)e.Attribute("DataField")).Where(f => f != null);
+                Assert.All(layout.Concat(padding.Split(',')), f => Assert.True(rows.Columns.Contains(f), $"{type}: {f}"));
+                Assert.All(rows.AsEnumerable(), r => Assert.Equal(id.ToString(), r["id"].ToString()));
+                // 締めの伝票（入金・出金の印なし）、今期の入金・出金（前回の締めの期間の入金は載らない）
+                Assert.Equal(lines.Split('|'), rows.AsEnumerable().Select(r => string.Join(" ", columns.Split(' ').Select(c => r[c]))));
+            }
+        }
+
+        /// <summary>
+        /// 案件原価書（C_3 の E_2、原価の表示「見積」）：原価明細入力（C_2_7_4）で見積の明細に入れた原価明細が親明細の後に1行ずつ並び、親明細の品名・金額・
+        /// 原価合計（タブごと）・粗利と伝票の金額・原価合計・粗利率を持ち、親明細のない原価明細は原価のみとして後に並ぶ。レイアウトが読む列と頁を空行で埋めるときに書く列がそろう
+        /// </summary>
+        [Fact]
+        public async Task ProjectCostReport_CostLinesFollowTheirParentLineWithTheirTotals()
+        {
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "Z6-COST", project_name = "Z6原価書の案件", status = 1, m_supplier_id = 1 });
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id.Value;
+            var estimate = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { total_amount = 10000 } };
+            estimate.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "Z6外壁塗装", amount = 10000 } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, estimate, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            var stored = JObject.Parse((await new ProjectDetailServices().PostSlipDetailsAsync(model)).ResponseBody)["t_project_slip_estimate_details"][0];
+            var parent = new t_project_slip_details { id = (int)stored["id"], row_number = (int)stored["row_number"], name_type = 0, product_name = "Z6外壁塗装", amount = 10000, cost_input_key = (string)stored["cost_input_key"] };
+            var costs = new List<t_project_slip_details>
+            {
+                new t_project_slip_details { tab_id = 1, product_name = "Z6塗料", amount = 6000, cost_input_key = parent.cost_input_key, cost_input_row_number = 1, gross_profit_calc_kubun = 1 },
+                new t_project_slip_details { tab_id = 2, product_name = "Z6足場", amount = 2000, cost_input_key = parent.cost_input_key, cost_input_row_number = 2, gross_profit_calc_kubun = 1 },
+                new t_project_slip_details { tab_id = 3, product_name = "Z6運搬", amount = 500, cost_input_key = "Z6-ONLY", cost_input_row_number = 1, gross_profit_calc_kubun = 1 },
+            };
+            await new ProjectDetailServices().PostCostInputDetailsAsync(id, costs, new List<t_project_slip_details> { parent }, 1);
+
+            // FixedReportViewModel.CreateApiParameter が送る条件（並び順、対象案件、原価の表示「見積」）
+            var rows = JsonConvert.DeserializeObject<DataTable>((await new ReportServices().GetAllAsync(ReportTypes.E_2ProjectReportCost,
+                new Dictionary<string, string> { { "sort", "project_code" }, { "t_project_base_id", "in:" + id }, { "gross_profit_calc_kubun", "eq:1" } })).ResponseBody);
+            // Z_6_1 が頁を空行で埋めるとき（_setFixedRowSimple_erow の E_2）に書く列
+            var padding = "cost_only_title,cost_input_key,parent_product_name,parent_quantity,parent_unit_name,parent_price,parent_amount,detail_amount,cost_total_amount,cost_total_material,cost_total_work,cost_total_other,line_gross_profit,parent_detail_amount,parent_cost_total_amount,parent_cost_total_material,parent_cost_total_work,parent_cost_total_other,parent_line_gross_profit_amount,parent_line_gross_profit,tab_id,tab_name,purchase_supplier_name,product_name,quantity,price,unit_name,amount";
+            var layout = System.Xml.Linq.XDocument.Load(Layout("/Reports/E_2ProjectReportCost.rpx")).Descendants().Select(e => (string)e.Attribute("DataField")).Where(f => f != null);
+            Assert.All(layout.Concat(padding.Split(',')), f => Assert.True(rows.Columns.Contains(f), f));
+            Assert.Equal(new[] { "Z6塗料", "Z6足場", "Z6運搬" }, rows.AsEnumerable().Select(r => r["product_name"].ToString()));
+            string Values(DataRow row, string columns) => string.Join(" ", columns.Split(',').Select(c => row[c]));
+            Assert.Equal("Z6外壁塗装 10000 8000 6000 2000 0 2000 20 10000 8500 15", Values(rows.Rows[0], "parent_product_name,parent_detail_amount,parent_cost_total_amount,parent_cost_total_material,parent_cost_total_work,parent_cost_total_other,parent_line_gross_profit_amount,parent_line_gross_profit,detail_amount,cost_total_amount,line_gross_profit"));
+            Assert.True(rows.Rows[2].IsNull("parent_product_name"));
+            Assert.False(rows.Rows[2].IsNull("tab_name"));
+            Assert.Equal(rows.Rows[2]["tab_name"], rows.Rows[2]["cost_only_title"]);
+        }
+
+        /// <summary>
         /// 画面と同じ名前（/Reports/….rpx）のレイアウトを、ビルドがプログラムに埋め込んだリソースから開く（画面は WPF の
         /// Application.GetResourceStream で開くが、テストは WPF を使えないため同じリソースを直に読む）
         /// </summary>
