@@ -316,6 +316,9 @@ public partial class Api
                 row["no"] = (slip?["slip_no"] ?? paid?[f ? "deposit_code" : "withdrawal_no"])?.DeepClone();
                 row["summary"] = slip?["summary"]?.DeepClone();
                 row[f ? "is_deposit" : "is_paymentlump"] = paid == null ? 0 : 1;
+                // the party and the closing each statement is split by (the custom templates' print)
+                row["supplier_id"] ??= s["m_supplier_id"]?.DeepClone();
+                row[f ? "last_billing_closing_date" : "last_payment_closing_date"] = s[k.DateKey]?.DeepClone();
                 foreach (var (key, from) in f ? new[] { ("project_code", "project_code"), ("project_name", "project_name"), ("project_name_short", "project_name") }
                     : new[] { ("purchase_manage_code", "purchase_manage_code"), ("purchase_manage_code_short", "purchase_manage_code"), ("delivery_slip_code", "delivery_slip_code") })
                     row[key] = b?[from]?.DeepClone();
