@@ -386,7 +386,8 @@ public partial class Api
             "B1" or "C2" => (Lines(Project, 2), "slip_date"),
             // 前受金請求書: the advance slips (3); 請求書: output_type 2 (from the provisional sales slip) the provisional slips (4), else the invoices (5)
             "C1" => (Lines(Project, 3), "slip_date"),
-            "B2" or "B3" => (Headers(Project, 6), "order_date"),
+            // 受注一覧 (B2, B3): the order acknowledgements (2), as B1
+            "B2" or "B3" => (Headers(Project, 2), "order_date"),
             "C3" => (Lines(Project, Q(call, "output_type") == "2" ? 4 : 5), "slip_date"),
             "D1" => (Lines(Project, 6), "slip_date"),
             "I1" or "I2" => (Lines(Purchase, 13), "slip_date"),
@@ -666,7 +667,7 @@ public partial class Api
                 ["property_name"] = p["property_name"]?.DeepClone(),
                 ["project_count"] = Scoped(call, Project.Bases).Count(b => Same(b["m_property_id"], id)),
                 ["estimate_amount"] = Amount(Project, 1, id),
-                ["order_amount"] = Amount(Project, 6, id),
+                ["order_amount"] = Amount(Project, 2, id),
                 ["sale_amount"] = Amount(Project, 5, id),
                 ["purchase_order_amount"] = Amount(Purchase, 13, id),
                 ["purchase_amount"] = Amount(Purchase, 14, id),

@@ -150,8 +150,8 @@ namespace PeldeRel.Tests
             var month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
             var checkedId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTB2-01" }, { "project_manage_code", "OUTB2-01" } });
             var otherId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTB2-02" }, { "project_manage_code", "OUTB2-02" } });
-            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "6" }, { "t_project_base_id", checkedId.ToString() }, { "order_date", month.AddYears(-1).ToString("yyyy-MM-dd") } });
-            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "6" }, { "t_project_base_id", otherId.ToString() }, { "order_date", month.ToString("yyyy-MM-dd") } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "2" }, { "t_project_base_id", checkedId.ToString() }, { "order_date", month.AddYears(-1).ToString("yyyy-MM-dd") } });
+            await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "2" }, { "t_project_base_id", otherId.ToString() }, { "order_date", month.ToString("yyyy-MM-dd") } });
             var condition = new OUT_B_2ViewModel.vw { FilteredItems = new List<(int? Id, string Name)> { (checkedId, "OUTB2-01") } };
             condition.Clear();
 
@@ -334,7 +334,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// OUT_O_2 物件状況一覧表：物件一覧（Y_3_1_1）でチェックした物件の案件数と、対象年月の見積・売上・発注金額が出る
+        /// OUT_O_2 物件状況一覧表：物件一覧（Y_3_1_1）でチェックした物件の案件数と、対象年月の見積・受注（受注請書）・売上・発注金額が出る
         /// </summary>
         [Fact]
         public async Task PropertyStatus_OfCheckedProperty_SumsTheMonthsSlips()
@@ -344,7 +344,7 @@ namespace PeldeRel.Tests
             var projectId = await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTO2-P1" }, { "m_property_id", propertyId.ToString() } });
             await Post("t_project_bases", new Dictionary<string, string> { { "project_code", "OUTO2-P2" }, { "m_property_id", propertyId.ToString() } });
             var purchaseId = await Post("t_purchase_bases", new Dictionary<string, string> { { "purchase_code", "OUTO2-B1" }, { "m_property_id", propertyId.ToString() } });
-            foreach (var (type, date, amount) in new[] { ("1", "2024-09-02", "1000"), ("5", "2024-09-30", "800"), ("5", "2024-10-01", "999") })
+            foreach (var (type, date, amount) in new[] { ("1", "2024-09-02", "1000"), ("2", "2024-09-05", "900"), ("6", "2024-09-06", "500"), ("5", "2024-09-30", "800"), ("5", "2024-10-01", "999") })
                 await Post("t_project_slip_headers", new Dictionary<string, string> { { "slip_type", type }, { "t_project_base_id", projectId.ToString() }, { "slip_date", date }, { "total_amount", amount } });
             await Post("t_purchase_slip_headers", new Dictionary<string, string> { { "slip_type", "13" }, { "t_purchase_base_id", purchaseId.ToString() }, { "slip_date", "2024-09-15" }, { "total_amount", "300" } });
             var condition = new OUT_O_2ViewModel.ho { TargetYm = new DateTime(2024, 9, 1), FilteredItems = new List<(int? Id, string Name)> { (propertyId, "OUTO2") } };
@@ -354,7 +354,7 @@ namespace PeldeRel.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, result.StatusCode);
             var row = Assert.Single(result.Results);
             Assert.Equal("状況一覧の物件", row.PropertyName);
-            Assert.Equal(new long?[] { 2, 1000, 800, 300, 0 }, new[] { row.ProjectCount, row.EstimateAmount, row.SaleAmount, row.PurchaseOrderAmount, row.PurchaseAmount });
+            Assert.Equal(new long?[] { 2, 1000, 900, 800, 300, 0 }, new[] { row.ProjectCount, row.EstimateAmount, row.OrderAmount, row.SaleAmount, row.PurchaseOrderAmount, row.PurchaseAmount });
         }
 
         /// <summary>
