@@ -531,8 +531,8 @@ public partial class Api
         var answer = ListAnswer(rows, query);
         // the payment plan numbers its rows (支払先No)
         if (code == "L4") { int n = 0; foreach (var r in answer["rows"]!.AsArray()) r!["seq_no"] = ++n; }
-        // the outgoing payment list ends with its 【合計】 row
-        if (code == "M2")
+        // the outgoing payment list ends with its 【合計】 row (none when no payment matches)
+        if (code == "M2" && answer["rows"]!.AsArray().Count > 0)
         {
             var total = new JsonObject { ["m_supplier_name"] = "【合計】" };
             foreach (var key in WithdrawalMethods.Values.Concat(new[] { "sum_others", "sum_fee", "sum_Adjustment", "sum_horizontal" })) total[key] = Sum(answer["rows"]!.AsArray().OfType<JsonObject>(), key);

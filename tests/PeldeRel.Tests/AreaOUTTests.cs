@@ -407,7 +407,8 @@ namespace PeldeRel.Tests
 
         /// <summary>
         /// OUT_M_2 出金一覧表（H_3_1 から）：出金日の範囲の出金が、仕入先名と区分ごと・手数料・横計の合計付きで出て【合計】行で終わり、
-        /// 出金を選んで開くとその出金だけが出る（条件の型は WPF を読むため、サービスと同じ条件を直接送る）
+        /// 出金を選んで開くとその出金だけが出る。該当する出金がなければ行はなく（【合計】行もない）、画面は E0008 を出す
+        /// （条件の型は WPF を読むため、サービスと同じ条件を直接送る）
         /// </summary>
         [Fact]
         public async Task WithdrawalList_SumsEachMethodWithinTheDates_OrTheChosenOnes()
@@ -424,12 +425,14 @@ namespace PeldeRel.Tests
 
             var ofDates = await Search(new Dictionary<string, string> { { "payment_from", "gte:2027/06/01" }, { "payment_to", "lte:2027/06/30" } });
             var ofChosen = await Search(new Dictionary<string, string> { { "payment_id", "in:" + chosen } });
+            var ofNone = await Search(new Dictionary<string, string> { { "payment_from", "gte:1999/06/01" }, { "payment_to", "lte:1999/06/30" } });
 
             var row = Assert.Single(ofDates, r => (string)r["m_supplier_name"] == "出金一覧の仕入先");
             Assert.Equal(new decimal[] { 1000, 5000, 440, 6440 }, new[] { "sum_cash", "sum_transfer", "sum_fee", "sum_horizontal" }.Select(k => (decimal)row[k]));
             Assert.Equal("【合計】", (string)ofDates.Last()["m_supplier_name"]);
             Assert.Equal(new[] { "OUTM2-02", null }, ofChosen.Select(r => (string)r["withdrawal_no"]));
             Assert.Equal(999m, (decimal)ofChosen[0]["sum_bill"]);
+            Assert.Empty(ofNone);
         }
     }
 }

@@ -38,22 +38,26 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// 見積書（A_1）を印刷すると、印刷した伝票に印刷時刻が記録され、帳票データにも表れる
+        /// 見積書（A_1）を印刷すると、画面は帳票データの行の伝票ヘッダID（案件のIDではない）を送り、印刷した伝票に印刷時刻が記録される
         /// </summary>
         [Fact]
         public async Task EstimatePrint_RecordsPrintTimeOnThePrintedSlip()
         {
-            var created = await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_project_slip_headers",
-                new Dictionary<string, string> { { "slip_type", "1" }, { "slip_no", "Z6-T01" } });
-            int id = (int)JObject.Parse(created.ResponseBody)["id"];
+            var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "Z6-P01", project_name = "Z6印刷", status = 1, m_supplier_id = 1 });
+            var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
+            var detail = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { slip_no = "Z6-T01" }, t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { product_name = "Z6印刷明細" } } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1, slip_type = (int)SlipEnum.Type.estimate };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, detail, null, model, new Dictionary<string, int>());
+            await new ProjectDetailServices().PostSlipDetailsAsync(model);
             var services = new ReportServices();
+            var parameters = new Dictionary<string, string> { { "t_project_base_id", "in:" + id } };
+            DataTable Rows() => JsonConvert.DeserializeObject<DataTable>(services.GetAllAsync(ReportTypes.A_1ProjectSlipEstimateReport, parameters).Result.ResponseBody);
 
-            Assert.True(await services.UpdatePrintTimeAsync(ReportTypes.A_1ProjectSlipEstimateReport, new List<int> { id }));
+            // Z_6_1ViewModel.UpdatePrintTimeAsync（WPF のため Mono では通せない）と同じく、出力した行の t_project_slip_headers_id
+            var headerIds = Rows().Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["t_project_slip_headers_id"])).Distinct().ToList();
+            Assert.True(await services.UpdatePrintTimeAsync(ReportTypes.A_1ProjectSlipEstimateReport, headerIds));
 
-            var report = await services.GetAllAsync(ReportTypes.A_1ProjectSlipEstimateReport, new Dictionary<string, string>());
-            Assert.Equal(200, report.StatusCode);
-            var row = JsonConvert.DeserializeObject<DataTable>(report.ResponseBody).AsEnumerable().Single(r => r["id"].ToString() == id.ToString());
-            Assert.False(row.IsNull("print_time"));
+            Assert.False(Rows().Rows.Cast<DataRow>().Single().IsNull("print_time"));
         }
 
         /// <summary>

@@ -52,5 +52,15 @@ namespace PeldeRel.Tests
             Assert.Equal(new int?[] { null, 0, 1, 2, 3, 4 }, purchase.Select(x => x.Value).ToArray());
             Assert.Equal("発注済", purchase.Single(x => x.Value == 2).Key);
         }
+
+        /// <summary>
+        /// F_1 のスキャナ保存は契約の capacity_limit を ContainerCapacityExceeded.Exceeded と比べて Z_10 を出す：その値は auth/me が
+        /// 保存容量の上限で返し、他の画面（BViewModel・ViewModelBase）が超過と読む 9（8 は警告率に届いただけ）
+        /// </summary>
+        [Fact]
+        public void CapacityExceeded_IsTheFlagOfAFullStorage()
+        {
+            Assert.Equal(9, (int)SettingValues.ContainerCapacityExceeded.Exceeded);
+        }
     }
 }

@@ -43,12 +43,12 @@ namespace PeldeRel.Enums
         }
 
         /// <summary>
-        /// 保存容量の上限超過（capacity_limit）
+        /// 保存容量の上限超過（capacity_limit：上限に届くと9）
         /// </summary>
         public enum ContainerCapacityExceeded
         {
             NotExceeded = 0,
-            Exceeded = 1,
+            Exceeded = 9,
         }
 
         /// <summary>

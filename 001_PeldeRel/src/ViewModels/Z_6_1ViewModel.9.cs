@@ -378,13 +378,17 @@ namespace PeldeRel.ViewModels
         /// 印刷時刻更新
         /// </summary>
         /// <param name="reportType">帳票種類</param>
-        /// <param name="targetId">出力した伝票のID</param>
-        /// <param name="data">出力した帳票データ</param>
+        /// <param name="targetId">出力対象のID（案件・仕入のID）</param>
+        /// <param name="data">出力した帳票データ（行の伝票ヘッダIDに印刷時刻を記録する）</param>
         /// <param name="selectedGrossProfitCalcKubun">粗利計算区分</param>
         /// <returns></returns>
         public async Task<bool> UpdatePrintTimeAsync(ReportTypes reportType, IList<int> targetId, DataTable data, int? selectedGrossProfitCalcKubun = null)
         {
-            var headerIds = targetId?.ToList() ?? new List<int>();
+            // 出力した行の伝票ヘッダID（仕入の帳票は仕入伝票のヘッダID）
+            var column = data?.Columns.Contains("t_purchase_slip_headers_id") == true ? "t_purchase_slip_headers_id" : "t_project_slip_headers_id";
+            var headerIds = data?.Columns.Contains(column) == true
+                ? data.Rows.Cast<DataRow>().Where(r => !r.IsNull(column)).Select(r => Convert.ToInt32(r[column])).Distinct().ToList()
+                : new List<int>();
             var service = new ReportServices();
             return await Task.Run(async () => await service.UpdatePrintTimeAsync(reportType, headerIds, selectedGrossProfitCalcKubun));
         }
