@@ -43,9 +43,11 @@ namespace PeldeRel.Tests
         [Fact]
         public async Task EstimatePrint_RecordsPrintTimeOnThePrintedSlip()
         {
+            // 先にある別の伝票（伝票ヘッダIDが案件IDとずれる）
+            await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_project_slip_headers", new Dictionary<string, string> { { "slip_type", "10" } });
             var saved = await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "Z6-P01", project_name = "Z6印刷", status = 1, m_supplier_id = 1 });
             var id = JsonConvert.DeserializeObject<ProjectBases>(saved.ResponseBody).id;
-            var detail = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { slip_no = "Z6-T01" }, t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { product_name = "Z6印刷明細" } } };
+            var detail = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { slip_no = "Z6-T01" }, t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "Z6印刷明細" } } };
             var model = new ProjectSlipRegistModel { quotation_update_flag = 1, slip_type = (int)SlipEnum.Type.estimate };
             SlipTool.SetRegistData(SlipEnum.Type.estimate, detail, null, model, new Dictionary<string, int>());
             await new ProjectDetailServices().PostSlipDetailsAsync(model);
