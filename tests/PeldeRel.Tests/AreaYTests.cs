@@ -560,5 +560,33 @@ namespace PeldeRel.Tests
             lengths.cr_effective_width = 0;
             Assert.DoesNotContain(lengths.RegistValid(), m => m.Contains("クロス-有効巾"));
         }
+
+        /// <summary>
+        /// Y_2_1_2 取引先：画面が入力させる項目（コード・住所・電話・得意先と仕入先の単価決定区分・締日・入金／支払条件・税端数処理）で
+        /// 保存ボタンが押せ、保存した取引先を画面の再表示（ID指定）で読むと同じ値が返る
+        /// </summary>
+        [Fact]
+        public void PartnerSave_CustomerAndSupplierTerms_ReadBackById()
+        {
+            var partner = new m_suppliers_detail
+            {
+                supplier_cd = "900951", supplier_name = "試験商事株式会社", supplier_type = 1, customer_flag = 1, supplier_flag = 1,
+                postal_code = "100-0001", m_prefecture_id = 13, address_1 = "千代田区千代田", address_2 = "1-1", tell_number = "03-1234-5678",
+                c_unit_price_determination = 1, c_closing_date1 = 20, c_payment_month1 = 2, c_payment_day1 = 10, c_tax_fraction_processing = 2,
+                s_unit_price_determination = 2, s_closing_date = 30, s_payment_month = 2, s_payment_day = 30, s_tax_fraction_processing = 1,
+                m_supplier_staffs = new List<m_supplier_staffs>(),
+            };
+            Assert.Empty(partner.RegistValid());
+            var service = new SupplierServices();
+            var id = NewId(service.PostSupplierAsync(partner).Result);
+
+            // 再表示はGetSuppliersByIdAsyncと同じURL（上限の既定は画面のログイン情報（WPF）を読むため上限0で読む）
+            var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_suppliers/" + id, null, 0).Result.ResponseBody);
+            Assert.Equal(new object[] { "900951", "100-0001", 13, "千代田区千代田", "1-1", "03-1234-5678", (byte)1, (byte)20, (byte)2, (byte)10, (byte)2, (byte)2, (byte)30, (byte)2, (byte)30, (byte)1 },
+                new object[] { saved.supplier_cd, saved.postal_code, saved.m_prefecture_id, saved.address_1, saved.address_2, saved.tell_number, saved.c_unit_price_determination, saved.c_closing_date1, saved.c_payment_month1, saved.c_payment_day1, saved.c_tax_fraction_processing,
+                    saved.s_unit_price_determination, saved.s_closing_date, saved.s_payment_month, saved.s_payment_day, saved.s_tax_fraction_processing });
+
+            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+        }
     }
 }
