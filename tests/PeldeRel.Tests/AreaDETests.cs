@@ -215,7 +215,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て（案件No. で絞れる）、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
+        /// D_5_1：一見で締めた請求書は個別発行の一覧に締めの請求 ID とともに出て（案件No. で絞れ、得意先なしの締日だけでも出る）、明細の確認は非表示の行がある請求だけを通さない（画面は警告を出す）
         /// </summary>
         [Fact]
         public async Task IndividualInvoiceIssue_ListsTheOneOffSummaries_DisplayCheckCatchesHiddenRows()
@@ -231,6 +231,7 @@ namespace PeldeRel.Tests
             Assert.Equal(new[] { plainId, hiddenId }.OrderBy(x => x), rows.Select(x => x.t_billing_summaries_id).OrderBy(x => x));
             Assert.Equal(33000m, rows.Single(x => x.t_billing_summaries_id == plainId).billing_amount);
             Assert.Equal(new[] { plainId }, Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { m_supplier_id = supplierId, project_code = plain.code }, 0)).Select(x => x.t_billing_summaries_id));
+            Assert.Contains(plainId, Read<BillingIssuingOne>(await new BillingIssuingOneServices().GetBillingIssuingOneListAsync(new BillingIssuingOneCondition { billing_closing_date = new DateTime(2032, 4, 30) }, 0)).Select(x => x.t_billing_summaries_id));
 
             var services = new BillingSummaryServices();
             Assert.Equal(200, (await services.GetDetailDisplayCheck(new List<int> { plainId })).StatusCode);

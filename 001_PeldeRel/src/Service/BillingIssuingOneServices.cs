@@ -67,7 +67,7 @@ namespace PeldeRel.Service
                 {
                     conditions.Add("t_project_base_id", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.Equal)) + condition.t_project_base_id);
                 }
-                if (condition.m_supplier_id != 0)
+                if (condition.m_supplier_id.GetValueOrDefault() != 0)
                 {
                     conditions.Add("m_supplier_id", string.Format(enumDisplayNameConverter.ConvertToString(ConditionTypes.Equal)) + condition.m_supplier_id);
                 }
