@@ -742,8 +742,10 @@ namespace PeldeRel.ViewModels
                         {
                             if (sum_total_amount_tax_included > x.assignment_remains)
                             {
-                                x.dsp_allocations_amount = x.assignment_remains;
-                                sum_total_amount_tax_included = sum_total_amount_tax_included - x.assignment_remains;
+                                // 割振額を入れると配賦残は0に再計算されるため、先に控えておく
+                                decimal? wk_assignment_remains = x.assignment_remains;
+                                x.dsp_allocations_amount = wk_assignment_remains;
+                                sum_total_amount_tax_included = sum_total_amount_tax_included - wk_assignment_remains;
                             }
                             else
                             {
