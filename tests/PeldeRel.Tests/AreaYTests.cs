@@ -7,6 +7,7 @@ using PeldeRel.Helpers;
 using PeldeRel.Models;
 using PeldeRel.Models.Conditions;
 using PeldeRel.Service;
+using PeldeRel.Tools;
 using Xunit;
 
 namespace PeldeRel.Tests
@@ -444,18 +445,21 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_4_4 要尺：読み込んだ要尺を変えて保存すると、次の読み込みで変えた値が返る
+        /// Y_4_4 要尺：読み込んだ要尺を変えて保存すると、次の読み込みで変えた値が返る（クッションフロア・カーペットの欄も）
         /// </summary>
         [Fact]
         public void LengthsSave_IsReadBack()
         {
             var service = new MLengthsServices();
             var lengths = Read<m_lengths>(service.GetLengthsAsync(0).Result).Single();
-            lengths.cr_effective_width = 1.25m;
+            lengths.cf_effective_width = 1.25m;
+            lengths.ca_sale_type = (byte)Dlengths.CaCalculatingType.IntegrationLoss;
 
+            Assert.True(lengths.IsRegistValid());
             Assert.True(service.PostLengths(lengths).Result.StatusCode < 400);
 
-            Assert.Equal(1.25m, Read<m_lengths>(service.GetLengthsAsync(0).Result).Single().cr_effective_width);
+            var saved = Read<m_lengths>(service.GetLengthsAsync(0).Result).Single();
+            Assert.Equal((1.25m, (byte)6), (saved.cf_effective_width.Value, saved.ca_sale_type.Value));
         }
 
         /// <summary>
@@ -559,6 +563,53 @@ namespace PeldeRel.Tests
 
             lengths.cr_effective_width = 0;
             Assert.DoesNotContain(lengths.RegistValid(), m => m.Contains("クロス-有効巾"));
+        }
+
+        /// <summary>
+        /// Y_1_6_2 消費税率：画面が送る税率・運用期間・激変緩和（期間と適用する税）が保存されて税の一覧に返り、
+        /// 明細の消費税はその税率（一覧の tax_rate を Convert.ToDecimal したもの）で計算される
+        /// </summary>
+        [Fact]
+        public void TaxRateSave_WithTransitional_RateUsedByTaxCalculation()
+        {
+            var service = new TaxServices();
+            var id = NewId(service.PostTaxs(new m_taxs
+            {
+                tax_name = "試験税率12%", tax_rate = "12", operation_date_start = new System.DateTime(2040, 4, 1), operation_date_end = new System.DateTime(2099, 12, 31),
+                transitional_date_start = new System.DateTime(2040, 10, 1), transitional_date_end = new System.DateTime(2041, 3, 31), transitional_measures_applying_id = 1,
+            }).Result);
+
+            var saved = Read<m_taxs>(service.GetTaxsListAsync(0).Result).Single(x => x.id == id);
+            Assert.Equal<int?>(1, saved.transitional_measures_applying_id);
+            Assert.Equal(new System.DateTime(2041, 3, 31), saved.transitional_date_end);
+            Assert.Equal(120m, SlipTool.RoundTheTaxAmount(1000m, System.Convert.ToDecimal(saved.tax_rate), (byte)TaxRelatedEnum.TaxKbn.Excluded, 1));
+
+            Assert.True(service.DeleteTaxsListAsync(new List<int> { id }).Result.StatusCode < 400);
+        }
+
+        /// <summary>
+        /// Y_4_1_2 商品：画面が送る売価・本体小売価格・購入価格が保存され、掛率のない得意先の売上伝票には売価、
+        /// 仕入先の仕入伝票には購入価格で単価が付く（小売価格は unit_price_tax）。
+        /// 取得（GetProductsPriceAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL・条件を上限0で読む
+        /// </summary>
+        [Fact]
+        public void ProductWithPrices_PricedInSaleAndPurchaseSlips()
+        {
+            var service = new ProductsServices();
+            var id = NewId(service.PostProducts(new m_productsCondition
+            {
+                product_cd = "T90371", product_name = "試験建具", standard = "W800", m_variety_id = 1, sale_flag = 1, purchase_flag = 1, quantity = 10, reference_unit_price = 800,
+                sale_price_tax_excluded = 700, sale_price_tax_included = 770, retail_price_unit_price_tax_excluded = 1000, retail_price_unit_price_tax_included = 1100, sales_tax_rate_kubun = 1,
+                purchase_price_unit_price_tax_excluded = 500, purchase_price_unit_price_tax_included = 550, purchase_tax_rate_kubun = 1,
+            }, new m_product_price_matrixesCondition(), false).Result);
+            JObject Price(int supplierId, int salePurchaseFlag) => JObject.Parse(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/price",
+                new Dictionary<string, string> { ["m_supplier_id"] = "eq:" + supplierId, ["m_product_id"] = "eq:" + id, ["sale_purchase_flag"] = "eq:" + salePurchaseFlag }, 0).Result.ResponseBody);
+
+            var sale = Price(1, 1);
+            Assert.Equal(("700", "1000"), (sale["unit_price"].ToString(), sale["unit_price_tax"].ToString()));
+            Assert.Equal("500", Price(2, 2)["unit_price"].ToString());
+
+            Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
         }
     }
 }
