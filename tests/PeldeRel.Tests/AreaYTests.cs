@@ -616,7 +616,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_4_1_2 商品：画面が送る売価・本体小売価格・購入価格が保存され、掛率のない得意先の売上伝票には売価、
+        /// Y_4_1_2 商品：画面のチェック（販売区分・仕入区分・本登録）と売価・本体小売価格・購入価格が保存され、掛率のない得意先の売上伝票には売価、
         /// 仕入先の仕入伝票には購入価格で単価が付く（小売価格は unit_price_tax）。
         /// 取得（GetProductsPriceAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL・条件を上限0で読む
         /// </summary>
@@ -626,7 +626,7 @@ namespace PeldeRel.Tests
             var service = new ProductsServices();
             var id = NewId(service.PostProducts(new m_productsCondition
             {
-                product_cd = "T90371", product_name = "試験建具", standard = "W800", m_variety_id = 1, sale_flag = 1, purchase_flag = 1, quantity = 10, reference_unit_price = 800,
+                product_cd = "T90371", product_name = "試験建具", standard = "W800", m_variety_id = 1, sale_flagChecked = true, purchase_flagChecked = true, main_registrationChecked = true, quantity = 10, reference_unit_price = 800,
                 sale_price_tax_excluded = 700, sale_price_tax_included = 770, retail_price_unit_price_tax_excluded = 1000, retail_price_unit_price_tax_included = 1100, sales_tax_rate_kubun = 1,
                 purchase_price_unit_price_tax_excluded = 500, purchase_price_unit_price_tax_included = 550, purchase_tax_rate_kubun = 1,
             }, new m_product_price_matrixesCondition(), false).Result);
@@ -636,6 +636,8 @@ namespace PeldeRel.Tests
             var sale = Price(1, 1);
             Assert.Equal(("700", "1000"), (sale["unit_price"].ToString(), sale["unit_price_tax"].ToString()));
             Assert.Equal("500", Price(2, 2)["unit_price"].ToString());
+            var saved = JsonConvert.DeserializeObject<m_products>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/" + id, null, 0).Result.ResponseBody);
+            Assert.Equal(("1", "1", "1"), (saved.sale_flag.ToString(), saved.purchase_flag.ToString(), saved.status.ToString()));
 
             Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
         }

@@ -60,6 +60,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_discontinued_flagChecked == value) return;
                 _discontinued_flagChecked = value;
+                discontinued_flag = (byte?)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
@@ -108,6 +109,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_main_registrationChecked == value) return;
                 _main_registrationChecked = value;
+                if (value) status = 1;
                 RaisePropertyChanged();
             }
         }
@@ -159,6 +161,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_order_data_flagChecked == value) return;
                 _order_data_flagChecked = value;
+                order_data_flag = (byte?)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
@@ -186,6 +189,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_over_order_alert_flagChecked == value) return;
                 _over_order_alert_flagChecked = value;
+                over_order_alert_flag = (Int16?)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
@@ -285,6 +289,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_purchase_flagChecked == value) return;
                 _purchase_flagChecked = value;
+                purchase_flag = (Int16?)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
@@ -411,6 +416,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_sale_flagChecked == value) return;
                 _sale_flagChecked = value;
+                sale_flag = (Int16?)(value ? 1 : 0);
                 RaisePropertyChanged();
             }
         }
@@ -471,6 +477,7 @@ namespace PeldeRel.Models.Conditions
             {
                 if (_temporary_registrationChecked == value) return;
                 _temporary_registrationChecked = value;
+                if (value) status = 0;
                 RaisePropertyChanged();
             }
         }
