@@ -420,7 +420,8 @@ public partial class Api
     /// <summary>
     /// m_products/price: the product's unit price for the supplier: the product's selling or purchase
     /// price, times the supplier's rate for the product (or its variety) where one is stored, of the
-    /// slip's kind (type_id 1 the customer's for a sale, 2 the supplier's for a purchase).
+    /// slip's kind (type_id 1 the customer's for a sale, 2 the supplier's for a purchase); where none
+    /// applies, the supplier's stored unit price for the product of that kind (type_id 3 / 4), if any.
     /// </summary>
     (int, JsonNode) ProductPrice(Call call)
     {
@@ -435,7 +436,9 @@ public partial class Api
         var rate = Store.Num(rateRow?["rate"]) ?? 100m;
         var retail = Store.Dec(product["retail_price_unit_price_tax_excluded"]);
         var basePrice = Store.Dec(product[sale ? "sale_price_tax_excluded" : "purchase_price_unit_price_tax_excluded"]);
-        var price = rateRow != null ? Math.Round(retail * rate / 100m, 0) : basePrice;
+        var unitPrice = Scoped(call, "m_supplier_product_price_rates").FirstOrDefault(r => Same(r["type_id"], sale ? "3" : "4")
+            && Same(r["m_supplier_id"], supplierId) && Same(r["m_product_id"], Store.Text(product["id"])) && Store.Num(r["price"]) != null);
+        var price = rateRow != null ? Math.Round(retail * rate / 100m, 0) : Store.Num(unitPrice?["price"]) ?? basePrice;
         string T(decimal d) => d.ToString(CultureInfo.InvariantCulture);
         return Ok(new JsonObject
         {

@@ -397,6 +397,24 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_4_2_6 仕入先別商品別単価を伝票が使う：掛率のない取引先の仕入の伝票は保存した単価（777）を引き、売上の伝票は商品の売価のまま
+        /// （取得は上のテストと同じく同じ URL・条件を上限0で読む）
+        /// </summary>
+        [Fact]
+        public void ProductPrice_StoredUnitPriceOfTheSlipsKind()
+        {
+            var supplierId = NewId(new SupplierServices().PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900943", supplier_name = "単価試験", supplier_type = 2, m_supplier_staffs = new List<m_supplier_staffs>() }).Result);
+            Assert.True(new SupplierProductPriceRateServices().PostPriceRates(new List<m_supplier_product_price_rates>
+            {
+                new m_supplier_product_price_rates { type_id = 4, m_supplier_id = supplierId, m_product_id = 1, price = 777m },
+            }).Result.StatusCode < 400);
+            string Price(int salePurchaseFlag) => JObject.Parse(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/price",
+                new Dictionary<string, string> { ["m_supplier_id"] = "eq:" + supplierId, ["m_product_id"] = "eq:1", ["sale_purchase_flag"] = "eq:" + salePurchaseFlag }, 0).Result.ResponseBody)["unit_price"].ToString();
+
+            Assert.Equal(("1000", "777"), (Price(1), Price(2)));
+        }
+
+        /// <summary>
         /// Y_4_2_3 品種別掛率（Y_4_2_4 も同じ形）：保存した得意先・品種の掛率が画面の条件の検索で返り、
         /// 一括入力で同じ組へ保存し直すと上書きされる
         /// </summary>
