@@ -83,6 +83,25 @@ namespace PeldeRel.Tests
             Assert.Equal(new[] { "絞込T4受注五月", "絞込T4見積五月" }, await Search(new t_project_basesCondition { product_name_Like = "サイディング" }));
         }
 
+        /// <summary>
+        /// C_1：納品先住所（郵便番号は書式を確かめ、7桁はハイフン付きで持つ・都道府県・住所1／2）は保存され、一覧の検索で返る
+        /// </summary>
+        [Fact]
+        public async Task ProjectHeader_DeliveryAddress_SavedAndReadBack()
+        {
+            var services = new ProjectBaseServices();
+            var project = new ProjectBases { project_code = "C1-T91", project_name = "納品先試験", status = 1, quote_date = new DateTime(2026, 6, 1), supplier_cd = "S001", m_supplier_id = 1, d_postal_code = "53-0001", d_m_prefecture_id = 27, d_address_1 = "大阪市北区梅田1-1", d_address_2 = "梅田ビル3F" };
+            Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0069, "郵便番号") }, project.RegistValid());
+            project.d_postal_code = "5300001";
+            Assert.Empty(project.RegistValid());
+
+            Assert.Equal(200, (await services.PostProjectBaseAsync(project)).StatusCode);
+
+            var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "納品先試験" }, 0);
+            var found = Assert.Single(JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody));
+            Assert.Equal(("530-0001", (byte?)27, "大阪市北区梅田1-1", "梅田ビル3F"), (found.d_postal_code, found.d_m_prefecture_id, found.d_address_1, found.d_address_2));
+        }
+
         private static async Task<List<string>> SearchNames(ProjectBaseServices services, string namePart)
         {
             var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = namePart }, 0);
