@@ -38,7 +38,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_1 自社情報：保存した社名が次の取得で返る
+        /// Y_1_1 自社情報：画面で入力する社名・代表者・電話・率・登録番号・会社情報・印字の指定を保存すると次の取得で返る
         /// </summary>
         [Fact]
         public void OwnCompanySave_IsReadBack()
@@ -48,10 +48,19 @@ namespace PeldeRel.Tests
             var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
             var company = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
             company.company_name_1 = "テスト工業株式会社";
+            company.representative_name = "試験 一郎";
+            company.tell_number = "03-1111-2222";
+            company.sales_gross_profit_rate = 22.5;
+            company.social_insurance_charge_rate = 16.5m;
+            company.registration_number = "R-001";
+            company.own_companies_info_6 = "許可 第1号";
+            company.print_tel_fax_flag = 1;
 
             Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
 
-            Assert.Equal("テスト工業株式会社", JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody).company_name_1);
+            var read = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            Assert.Equal(new object[] { "テスト工業株式会社", "試験 一郎", "03-1111-2222", 22.5, 16.5m, "R-001", "許可 第1号", (byte)1 },
+                new object[] { read.company_name_1, read.representative_name, read.tell_number, read.sales_gross_profit_rate, read.social_insurance_charge_rate, read.registration_number, read.own_companies_info_6, read.print_tel_fax_flag });
         }
 
         /// <summary>
