@@ -97,16 +97,17 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_3_2 部門：新規に登録した部門（口座・印字の項目は未入力）が一覧の検索（Y_1_3_1）に出て、削除すると消える
+        /// Y_1_3_2 部門：画面で入力する電話・都道府県・銀行・印字の指定とともに新規に登録した部門が一覧の検索（Y_1_3_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
         public void DepartmentSave_ListedBySearch_DeleteRemovesIt()
         {
             var service = new DepartmentServices();
             var condition = new m_departmentsCondition { department_cd = "901" };
-            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "901", department_name = "試験部" }).Result);
+            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "901", department_name = "試験部", tell_number = "03-3333-4444", m_prefecture_id = 13, m_bank_id1 = 1, print_tel_fax_flag = 1, print_info6_flag = 1 }).Result);
 
-            Assert.Equal(new[] { "試験部" }, Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Select(x => x.department_name).ToArray());
+            var found = Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Single();
+            Assert.Equal(new object[] { "試験部", "03-3333-4444", 13, 1, (byte)1, (byte)1 }, new object[] { found.department_name, found.tell_number, found.m_prefecture_id, found.m_bank_id1, found.print_tel_fax_flag, found.print_info6_flag });
 
             Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result));
