@@ -81,16 +81,17 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_2_2 自社担当者：登録した担当者が一覧の検索（Y_1_2_1）に出て、削除すると消える
+        /// Y_1_2_2 自社担当者：画面で入力する部門・携帯電話・E-Mail・状態とともに登録した担当者が一覧の検索（Y_1_2_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
         public void StaffSave_ListedBySearch_DeleteRemovesIt()
         {
             var service = new OwnCompanyStaffServices();
-            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T901", staff_name = "試験 花子", m_department_id = 1 }).Result);
+            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T901", staff_name = "試験 花子", m_department_id = 1, mobile_number = "090-1111-2222", email = "hanako@example.com", invalid_flag = 1 }).Result);
             var condition = new m_own_company_staffsCondition { staff_cd = "T901" };
 
-            Assert.Equal(new int?[] { id }, Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result).Select(x => x.id).ToArray());
+            var found = Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result).Single();
+            Assert.Equal(new object[] { id, 1, "090-1111-2222", "hanako@example.com", (byte)1 }, new object[] { found.id, found.m_department_id, found.mobile_number, found.email, found.invalid_flag });
 
             Assert.True(service.DeleteOwnCompanyStaffsAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result));
