@@ -39,7 +39,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_1 自社情報：保存した社名が次の取得で返る
+        /// Y_1_1 自社情報：画面で入力する社名・代表者・電話・率・登録番号・会社情報・印字の指定を保存すると次の取得で返る
         /// </summary>
         [Fact]
         public void OwnCompanySave_IsReadBack()
@@ -49,10 +49,19 @@ namespace PeldeRel.Tests
             var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
             var company = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
             company.company_name_1 = "テスト工業株式会社";
+            company.representative_name = "試験 一郎";
+            company.tell_number = "03-1111-2222";
+            company.sales_gross_profit_rate = 22.5;
+            company.social_insurance_charge_rate = 16.5m;
+            company.registration_number = "R-001";
+            company.own_companies_info_6 = "許可 第1号";
+            company.print_tel_fax_flag = 1;
 
             Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
 
-            Assert.Equal("テスト工業株式会社", JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody).company_name_1);
+            var read = JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            Assert.Equal(new object[] { "テスト工業株式会社", "試験 一郎", "03-1111-2222", 22.5, 16.5m, "R-001", "許可 第1号", (byte)1 },
+                new object[] { read.company_name_1, read.representative_name, read.tell_number, read.sales_gross_profit_rate, read.social_insurance_charge_rate, read.registration_number, read.own_companies_info_6, read.print_tel_fax_flag });
         }
 
         /// <summary>
@@ -73,32 +82,34 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_1_2_2 自社担当者：登録した担当者が一覧の検索（Y_1_2_1）に出て、削除すると消える
+        /// Y_1_2_2 自社担当者：画面で入力する部門・携帯電話・E-Mail・状態とともに登録した担当者が一覧の検索（Y_1_2_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
         public void StaffSave_ListedBySearch_DeleteRemovesIt()
         {
             var service = new OwnCompanyStaffServices();
-            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T901", staff_name = "試験 花子", m_department_id = 1 }).Result);
+            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T901", staff_name = "試験 花子", m_department_id = 1, mobile_number = "090-1111-2222", email = "hanako@example.com", invalid_flag = 1 }).Result);
             var condition = new m_own_company_staffsCondition { staff_cd = "T901" };
 
-            Assert.Equal(new int?[] { id }, Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result).Select(x => x.id).ToArray());
+            var found = Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result).Single();
+            Assert.Equal(new object[] { id, 1, "090-1111-2222", "hanako@example.com", (byte)1 }, new object[] { found.id, found.m_department_id, found.mobile_number, found.email, found.invalid_flag });
 
             Assert.True(service.DeleteOwnCompanyStaffsAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_own_company_staffs>(service.GetOwnCompanyStaffsListAsync(condition, 0).Result));
         }
 
         /// <summary>
-        /// Y_1_3_2 部門：新規に登録した部門（口座・印字の項目は未入力）が一覧の検索（Y_1_3_1）に出て、削除すると消える
+        /// Y_1_3_2 部門：画面で入力する電話・都道府県・銀行・印字の指定とともに新規に登録した部門が一覧の検索（Y_1_3_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
         public void DepartmentSave_ListedBySearch_DeleteRemovesIt()
         {
             var service = new DepartmentServices();
             var condition = new m_departmentsCondition { department_cd = "901" };
-            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "901", department_name = "試験部" }).Result);
+            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "901", department_name = "試験部", tell_number = "03-3333-4444", m_prefecture_id = 13, m_bank_id1 = 1, print_tel_fax_flag = 1, print_info6_flag = 1 }).Result);
 
-            Assert.Equal(new[] { "試験部" }, Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Select(x => x.department_name).ToArray());
+            var found = Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result).Single();
+            Assert.Equal(new object[] { "試験部", "03-3333-4444", 13, 1, (byte)1, (byte)1 }, new object[] { found.department_name, found.tell_number, found.m_prefecture_id, found.m_bank_id1, found.print_tel_fax_flag, found.print_info6_flag });
 
             Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result));
