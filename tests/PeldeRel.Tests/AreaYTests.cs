@@ -588,5 +588,17 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
         }
+
+        /// <summary>
+        /// Y_2_1_2 取引先の都道府県：画面のリストは先頭が未選択の空行で、郵便番号検索が返す都道府県名から保存するIDが決まる
+        /// </summary>
+        [Fact]
+        public void PartnerPrefectures_BlankFirst_NamePicksTheId()
+        {
+            var prefectures = new CommonUtility().GetMPrefectureListAsync(true).Result;
+
+            Assert.Null(prefectures[0].prefectures_name);
+            Assert.Equal(13, prefectures.Where(x => x.prefectures_name == "東京都").FirstOrDefault()?.id);
+        }
     }
 }

@@ -145,16 +145,54 @@ namespace PeldeRel.ViewModels
                 AfterOpenReadOnlyCheck("保存");
             });
             IsEnableDelete = !(_suppliers.id == null || _suppliers.id == 0);
-            if (IsEnableDelete)
+            // 取引先の読込ではコンボボックスの選択をリストから決めるため、リストの取得後に行う
+            IsBusy = true;
+            Task.Run(async () =>
             {
-                SearchSuppliers((int)_suppliers.id);
-            }
-            else
+                await GetComboBoxSource(new CommonUtility());
+            }).ContinueWith(resultTask =>
             {
-                SetListner();
-                IsCheck = true;
-            }
+                CurrentDispatcher.Invoke(() =>
+                {
+                    IsBusy = false;
+                    if (resultTask.IsFaulted)
+                    {
+                        ShowMessage.ShowErrorMessages(MessageError.E0033, new string[] { "都道府県・取引条件のリスト取得" });
+                        return;
+                    }
+                    if (IsEnableDelete)
+                    {
+                        SearchSuppliers((int)_suppliers.id);
+                    }
+                    else
+                    {
+                        SetListner();
+                        IsCheck = true;
+                    }
+                });
+            });
             IsInitialize = true;
+        }
+
+        /// <summary>
+        /// コンボボックスのソース取得
+        /// </summary>
+        private async Task GetComboBoxSource(CommonUtility util)
+        {
+            PriceDeterminationUnitList = EnumHelper.ToCollection<SupplierRelatedEnum.UnitPriceDecisionKbn>(true);
+            PaymentMonthList = EnumHelper.ToCollection<SupplierRelatedEnum.PaymentMonth>(true);
+            TaxRelaedList = EnumHelper.ToCollection<TaxRelatedEnum.TaxKbn>(true);
+            TaxUnitList = EnumHelper.ToCollection<TaxRelatedEnum.TaxationUnit>(true);
+            sTaxUnitList = EnumHelper.ToCollection<TaxRelatedEnum.sTaxationUnit>(true);
+            TaxRoundingList = EnumHelper.ToCollection<TaxRelatedEnum.TaxRounding>(true);
+            AmountRoundDigitsList = EnumHelper.ToCollection<TaxRelatedEnum.AmountRoundDigits>(true);
+            // 都道府県
+            PrefecturesList = await util.GetMPrefectureListAsync(true);
+            // 取引条件（先頭は未選択の空行。得意先情報のクリアで先頭を選ぶ）
+            var result = await new SystemNamesServices().GetSystemNamesAllAsync((int)NameKbnEnum.SystemRelated.TradeCondition, 0);
+            var systemNames = JsonConvert.DeserializeObject<List<m_system_names>>(result.ResponseBody);
+            systemNames.Insert(0, new m_system_names());
+            TradeConditionList = systemNames;
         }
 
         /// <summary>
@@ -181,6 +219,37 @@ namespace PeldeRel.ViewModels
                         return;
                     }
                     Suppliers = JsonConvert.DeserializeObject<m_suppliers_detail>(supplierResult.ResponseBody);
+                    // 取引先区分（CustomerFlag・SupplierFlagへの設定は入力をクリアするため、フィールドへ設定する）
+                    _customerFlag = Suppliers.customer_flag == 1;
+                    _supplierFlag = Suppliers.supplier_flag == 1;
+                    RaisePropertyChanged(nameof(CustomerFlag));
+                    RaisePropertyChanged(nameof(SupplierFlag));
+                    RaisePropertyChanged(nameof(IsSupplierTypeContinuation));
+                    RaisePropertyChanged(nameof(IsSupplierTypeGlimpse));
+                    // 締日は取得した値を設定し直して、締日・入金・支払の表示を更新する
+                    CustomerClosingDate1 = Suppliers.c_closing_date1;
+                    CustomerClosingDate2 = Suppliers.c_closing_date2;
+                    CustomerClosingDate3 = Suppliers.c_closing_date3;
+                    SupplierClosingDate = Suppliers.s_closing_date;
+                    // コンボボックスの初期設定
+                    SelectedPrefectures = _prefectureList.Where(x => x.id == Suppliers.m_prefecture_id).FirstOrDefault();
+                    SelectedTradeCondition = _systemNames.Where(x => x.id == Suppliers.c_m_system_name_id).FirstOrDefault();
+                    SelectedCPriceDeterminationUnit = Suppliers.c_unit_price_determination;
+                    SelectedSPriceDeterminationUnit = Suppliers.s_unit_price_determination;
+                    SelectedCPaymentMonth1 = Suppliers.c_payment_month1;
+                    SelectedCPaymentMonth2 = Suppliers.c_payment_month2;
+                    SelectedCPaymentMonth3 = Suppliers.c_payment_month3;
+                    SelectedSPaymentMonth = Suppliers.s_payment_month;
+                    SelectedCTaxRelaed = Suppliers.c_tax_classification;
+                    SelectedSTaxRelaed = Suppliers.s_tax_classification;
+                    SelectedCTaxUnit = Suppliers.c_taxable_unit;
+                    SelectedSTaxUnit = Suppliers.s_taxable_unit;
+                    SelectedCTaxRounding = Suppliers.c_tax_fraction_processing;
+                    SelectedSTaxRounding = Suppliers.s_tax_fraction_processing;
+                    SelectedCAmountRoundDigits = Suppliers.c_rounding_fractional;
+                    SelectedSAmountRoundDigits = Suppliers.s_rounding_fractional;
+                    SelectedCAmountRounding = Suppliers.c_fractional_processing;
+                    SelectedSAmountRounding = Suppliers.s_fractional_processing;
                     if (staffResult != null && staffResult.StatusCode < 400 && !string.IsNullOrEmpty(staffResult.ResponseBody))
                     {
                         SupplierStaffsList = JsonConvert.DeserializeObject<List<m_supplier_staffs>>(staffResult.ResponseBody);
@@ -207,6 +276,38 @@ namespace PeldeRel.ViewModels
                 {
                     _suppliers = value;
                     RaisePropertyChanged(nameof(Suppliers));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 都道府県のリスト
+        /// </summary>
+        public List<m_prefectures> PrefecturesList
+        {
+            get { return _prefectureList; }
+            set
+            {
+                if (_prefectureList != value)
+                {
+                    _prefectureList = value;
+                    RaisePropertyChanged(nameof(PrefecturesList));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 取引条件のリスト
+        /// </summary>
+        public List<m_system_names> TradeConditionList
+        {
+            get { return _systemNames; }
+            set
+            {
+                if (_systemNames != value)
+                {
+                    _systemNames = value;
+                    RaisePropertyChanged(nameof(TradeConditionList));
                 }
             }
         }
