@@ -1269,12 +1269,12 @@ namespace PeldeRel.Controls
                     else if (!empty10.Equals(this.RecordCode))
                     {
                         this.LostFocusSearchingList.Add(this.BoxType.GetName());
-                        var r = await cmn.GetPurchaseBaseByCodeAsync(empty10);
+                        var r = (await cmn.GetBankListAsync(false))?.Where(x => x.bank_cd == empty10).FirstOrDefault();
                         if (r is not null)
                         {
                             RecordID = r.id;
-                            RecordCode = r.purchase_code;
-                            RecordName = r.purchase_name;
+                            RecordCode = r.bank_cd;
+                            RecordName = r.bank_branch_name;
                         }
                         else
                         {
