@@ -89,6 +89,7 @@ public partial class Api
                     return (status, answer);
                 }
             case ("GET", "t_deposits/get_closing_date"): return DepositClosingDate(call);
+            case ("GET", "m_products"): return Ok(ListAnswer(Scoped(call, "m_products").Select(p => WithNames(call, p)), call.Query));
             case ("GET", "m_products/price"): return ProductPrice(call);
             case ("GET", "m_products/verify_unused_product_cd"): return VerifyUnusedProductCd(call);
             case ("POST", "m_products/catalog"): return Catalog(call);
@@ -194,6 +195,7 @@ public partial class Api
         if (s.Length == 2 && m == "GET" && IsId(s[1]) && (s[0] == "t_billing_summaries" || s[0] == "t_payment_summaries"))
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
         if (m == "GET" && (path == "v_receivable_latest" || path == "v_payable_latest")) return Latest(call, path == "v_receivable_latest" ? Receivable : Payable);
+        if (s.Length == 2 && s[0] == "m_products" && m == "GET" && IsId(s[1])) return Find(call, "m_products", s[1]) is JsonObject product ? Ok(WithNames(call, product)) : NotFound();
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(WithInitialBalance(call, sup)) : NotFound();
@@ -425,7 +427,7 @@ public partial class Api
     /// </summary>
     (int, JsonNode) ProductPrice(Call call)
     {
-        var product = Find(call, "m_products", Q(call, "m_product_id"));
+        var product = Find(call, "m_products", Q(call, "m_product_id")) is JsonObject found ? WithNames(call, found) : null;
         if (product == null) return Ok(new JsonObject());
         var sale = Q(call, "sale_purchase_flag") != "2";
         var supplierId = Q(call, "m_supplier_id");
@@ -449,6 +451,25 @@ public partial class Api
             ["unit_name"] = Store.Text(product["unit_name"]) ?? "",
             ["purchase_unit"] = Store.Text(product["purchase_unit_name"]) ?? Store.Text(product["unit_name"]) ?? "",
         });
+    }
+
+    /// <summary>
+    /// A product with the names of its unit (unit), purchase unit (purchase_unit) and maker (maker_id)
+    /// from m_system_names and of its variety (m_variety_id) from m_varieties, where the stored id names
+    /// one (Y_4_1_2 saves the ids only); else the names stored on the row.
+    /// </summary>
+    JsonObject WithNames(Call call, JsonObject product)
+    {
+        var p = Store.Clone(product);
+        void Name(string nameKey, string table, string idKey, string valueKey)
+        {
+            if (Find(call, table, Store.Text(p[idKey])) is JsonObject named) p[nameKey] = named[valueKey]?.DeepClone();
+        }
+        Name("unit_name", "m_system_names", "unit", "name_value");
+        Name("purchase_unit_name", "m_system_names", "purchase_unit", "name_value");
+        Name("maker_name", "m_system_names", "maker_id", "name_value");
+        Name("variety_name", "m_varieties", "m_variety_id", "variety_name");
+        return p;
     }
 
     JsonObject UserByLoginId(string loginId) => string.IsNullOrEmpty(loginId) ? null

@@ -879,6 +879,7 @@ namespace PeldeRel.ViewModels
                 }
 
                 RaisePropertyChanged();
+                RaisePropertyChanged("Variety_Id");
             }
         }
         public List<m_product_price_matrixesCondition> mProductPriceMatrixesList
@@ -1283,7 +1284,7 @@ namespace PeldeRel.ViewModels
         {
             get
             {
-                return _variety_Id;
+                return _m_productsCondition.m_variety_id;
             }
             set
             {
