@@ -583,14 +583,14 @@ public partial class Api
         return Ok(saved);
     }
 
-    /// <summary>m_own_company_staffs (list or one): each staff with its department (m_department_id) as department.</summary>
+    /// <summary>m_own_company_staffs (list or one): each staff with its department (m_department_id) as m_department.</summary>
     (int, JsonNode) StaffsWithDepartment(Call call)
     {
         var (status, answer) = Generic(call);
         var rows = answer is JsonObject list && list["rows"] is JsonArray a ? a.OfType<JsonObject>()
             : answer is JsonObject one && status == 200 ? new[] { one } : Enumerable.Empty<JsonObject>();
         foreach (var staff in rows)
-            staff["department"] = Find(call, "m_departments", Store.Text(staff["m_department_id"])) is JsonObject d ? Store.Clone(d) : null;
+            staff["m_department"] = Find(call, "m_departments", Store.Text(staff["m_department_id"])) is JsonObject d ? Store.Clone(d) : null;
         return (status, answer);
     }
 

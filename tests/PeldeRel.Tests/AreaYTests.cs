@@ -99,6 +99,22 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_2_2 自社担当者：部門を指定して登録した担当者を開き直すと（Y_1_2_1 → Y_1_2_2、F_1 の担当者選択も同じ取得）、その部門のコードと名称が返る。
+        /// 取得（GetOwnCompanyStaffsByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public void StaffReopened_CarriesItsDepartment()
+        {
+            var service = new OwnCompanyStaffServices();
+            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T902", staff_name = "試験 三郎", m_department_id = 2 }).Result);
+            var url = ApiSetting.BaseAddress + "/api/v1/m_own_company_staffs/" + id;
+            var staff = JsonConvert.DeserializeObject<m_own_company_staffs>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            Assert.Equal(new object[] { 2, "002", "工事部" }, new object[] { staff.department?.id, staff.department?.department_cd, staff.department?.department_name });
+
+            Assert.True(service.DeleteOwnCompanyStaffsAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_1_3_2 部門：画面で入力する電話・都道府県・銀行・印字の指定とともに新規に登録した部門が一覧の検索（Y_1_3_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
