@@ -153,6 +153,28 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// H_2（H_3_1 から開き直し）：支払先・自社担当者・銀行1を入れて登録した出金伝票を開き直すと、画面が各idで引くコードと名称が当たる
+        /// （引き当ては ViewModel にあるため、画面が呼ぶ取得と銀行の一覧を通す。各idでの取得は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む）
+        /// </summary>
+        [Fact]
+        public async Task OutgoingPaymentReopened_CodesAndNamesByIds()
+        {
+            var services = new PaymentLumpsServices();
+            var saved = await services.PostPaymentLumpsAsync(new t_payment_lumps { withdrawal_no = "H2-T02", withdrawal_date = new DateTime(2026, 6, 11), m_supplier_id = 3, m_own_company_staff_id = 2, handling_bank_id1 = 2, withdrawal_amount_1 = 1000 });
+            var id = JsonConvert.DeserializeObject<t_payment_lumps>(saved.ResponseBody).id.Value;
+
+            Func<string, Task<string>> get = async path => (await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/" + path, null, 0)).ResponseBody;
+            var opened = JsonConvert.DeserializeObject<t_payment_lumps>(await get("t_payment_lumps/" + id));
+            var supplier = JsonConvert.DeserializeObject<m_suppliers>(await get("m_suppliers/" + opened.m_supplier_id));
+            var staff = JsonConvert.DeserializeObject<m_own_company_staffs>(await get("m_own_company_staffs/" + opened.m_own_company_staff_id));
+            var bank = (await new CommonUtility().GetBankListAsync(false)).Single(x => x.id == opened.handling_bank_id1);
+            Assert.Equal(new[] { "000003", "株式会社サンプル商事", "0002", "田中 花子", "0005", "三菱ＵＦＪ銀行本店" },
+                new[] { supplier.supplier_cd, supplier.supplier_name, staff.staff_cd, staff.staff_name, bank.bank_cd, bank.bank_branch_name });
+
+            Assert.True((await services.DeletePaymentLumps(new List<int> { id })).StatusCode < 400);
+        }
+
+        /// <summary>
         /// G_3_1の締日：未入力、確定済の締日以前、買掛締め済の日以前は解除できない
         /// </summary>
         [Fact]

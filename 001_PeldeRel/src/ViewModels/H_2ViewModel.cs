@@ -37,6 +37,36 @@ namespace PeldeRel.ViewModels
         /// <summary>出金伝票</summary>
         private t_payment_lumps _paymentLumps = new t_payment_lumps();
 
+        /// <summary>支払先コード（読み込んだidのもの）</summary>
+        private string _supplierCode;
+
+        /// <summary>支払先名（読み込んだidのもの）</summary>
+        private string _supplierName;
+
+        /// <summary>自社担当者コード（読み込んだidのもの）</summary>
+        private string _staffCode;
+
+        /// <summary>自社担当者名（読み込んだidのもの）</summary>
+        private string _staffName;
+
+        /// <summary>銀行1コード（読み込んだidのもの）</summary>
+        private string _bankCode1;
+
+        /// <summary>銀行1名称（読み込んだidのもの）</summary>
+        private string _bankName1;
+
+        /// <summary>銀行2コード（読み込んだidのもの）</summary>
+        private string _bankCode2;
+
+        /// <summary>銀行2名称（読み込んだidのもの）</summary>
+        private string _bankName2;
+
+        /// <summary>銀行3コード（読み込んだidのもの）</summary>
+        private string _bankCode3;
+
+        /// <summary>銀行3名称（読み込んだidのもの）</summary>
+        private string _bankName3;
+
         private ViewModelCommand _loadedCommand;
         private ViewModelCommand _saveCommand;
         private ViewModelCommand _deleteCommand;
@@ -97,6 +127,136 @@ namespace PeldeRel.ViewModels
                     return;
                 _paymentLumps = value;
                 RaisePropertyChanged(nameof(PaymentLumps));
+            }
+        }
+
+        /// <summary>
+        /// 支払先コード
+        /// </summary>
+        public string SupplierCode
+        {
+            get { return _supplierCode; }
+            set
+            {
+                _supplierCode = value;
+                RaisePropertyChanged(nameof(SupplierCode));
+            }
+        }
+
+        /// <summary>
+        /// 支払先名
+        /// </summary>
+        public string SupplierName
+        {
+            get { return _supplierName; }
+            set
+            {
+                _supplierName = value;
+                RaisePropertyChanged(nameof(SupplierName));
+            }
+        }
+
+        /// <summary>
+        /// 自社担当者コード
+        /// </summary>
+        public string StaffCode
+        {
+            get { return _staffCode; }
+            set
+            {
+                _staffCode = value;
+                RaisePropertyChanged(nameof(StaffCode));
+            }
+        }
+
+        /// <summary>
+        /// 自社担当者名
+        /// </summary>
+        public string StaffName
+        {
+            get { return _staffName; }
+            set
+            {
+                _staffName = value;
+                RaisePropertyChanged(nameof(StaffName));
+            }
+        }
+
+        /// <summary>
+        /// 銀行1コード
+        /// </summary>
+        public string BankCode1
+        {
+            get { return _bankCode1; }
+            set
+            {
+                _bankCode1 = value;
+                RaisePropertyChanged(nameof(BankCode1));
+            }
+        }
+
+        /// <summary>
+        /// 銀行1名称
+        /// </summary>
+        public string BankName1
+        {
+            get { return _bankName1; }
+            set
+            {
+                _bankName1 = value;
+                RaisePropertyChanged(nameof(BankName1));
+            }
+        }
+
+        /// <summary>
+        /// 銀行2コード
+        /// </summary>
+        public string BankCode2
+        {
+            get { return _bankCode2; }
+            set
+            {
+                _bankCode2 = value;
+                RaisePropertyChanged(nameof(BankCode2));
+            }
+        }
+
+        /// <summary>
+        /// 銀行2名称
+        /// </summary>
+        public string BankName2
+        {
+            get { return _bankName2; }
+            set
+            {
+                _bankName2 = value;
+                RaisePropertyChanged(nameof(BankName2));
+            }
+        }
+
+        /// <summary>
+        /// 銀行3コード
+        /// </summary>
+        public string BankCode3
+        {
+            get { return _bankCode3; }
+            set
+            {
+                _bankCode3 = value;
+                RaisePropertyChanged(nameof(BankCode3));
+            }
+        }
+
+        /// <summary>
+        /// 銀行3名称
+        /// </summary>
+        public string BankName3
+        {
+            get { return _bankName3; }
+            set
+            {
+                _bankName3 = value;
+                RaisePropertyChanged(nameof(BankName3));
             }
         }
 
@@ -219,6 +379,7 @@ namespace PeldeRel.ViewModels
                     return;
                 this.PaymentLumps = JsonConvert.DeserializeObject<t_payment_lumps>(result.ResponseBody);
                 this.PaymentLumps.IsChanged = false;
+                await this.SetCodeNamesAsync();
             }
             catch (Exception)
             {
@@ -228,6 +389,37 @@ namespace PeldeRel.ViewModels
             {
                 IsBusy = false;
             }
+        }
+
+        /// <summary>
+        /// 読み込んだ支払先・自社担当者・銀行1～3のidからコードと名称を設定する
+        /// </summary>
+        private async Task SetCodeNamesAsync()
+        {
+            if (PaymentLumps.m_supplier_id != null)
+            {
+                var supplier = await new SupplierServices().GetSuppliersByIdAsync(PaymentLumps.m_supplier_id.Value);
+                var m_supplier = supplier.StatusCode < 400 ? JsonConvert.DeserializeObject<m_suppliers>(supplier.ResponseBody) : null;
+                SupplierCode = m_supplier?.supplier_cd;
+                SupplierName = m_supplier?.supplier_name;
+            }
+            if (PaymentLumps.m_own_company_staff_id != null)
+            {
+                var staff = await new OwnCompanyStaffServices().GetOwnCompanyStaffsByIdAsync(PaymentLumps.m_own_company_staff_id.Value);
+                var m_staff = staff.StatusCode < 400 ? JsonConvert.DeserializeObject<m_own_company_staffs>(staff.ResponseBody) : null;
+                StaffCode = m_staff?.staff_cd;
+                StaffName = m_staff?.staff_name;
+            }
+            var banks = await new CommonUtility().GetBankListAsync(false) ?? new List<m_banks>();
+            var bank1 = banks.FirstOrDefault(x => x.id == PaymentLumps.handling_bank_id1);
+            var bank2 = banks.FirstOrDefault(x => x.id == PaymentLumps.handling_bank_id2);
+            var bank3 = banks.FirstOrDefault(x => x.id == PaymentLumps.handling_bank_id3);
+            BankCode1 = bank1?.bank_cd;
+            BankName1 = bank1?.bank_branch_name;
+            BankCode2 = bank2?.bank_cd;
+            BankName2 = bank2?.bank_branch_name;
+            BankCode3 = bank3?.bank_cd;
+            BankName3 = bank3?.bank_branch_name;
         }
 
         /// <summary>
