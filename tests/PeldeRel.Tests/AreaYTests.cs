@@ -132,6 +132,25 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_3_2 部門（Y_1_3_1 から開き直し）：銀行1・3を選んで登録した部門を開き直すと、画面が銀行の一覧から各銀行idで引くコードと名称が当たる
+        /// （引き当ては ViewModel にあるため、画面が呼ぶ取得と銀行の一覧を通す。取得（GetDepartmentsByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む）
+        /// </summary>
+        [Fact]
+        public void DepartmentReopened_BankCodesAndNamesByIds()
+        {
+            var service = new DepartmentServices();
+            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "902", department_name = "試験二部", m_bank_id1 = 2, m_bank_id3 = 1 }).Result);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/m_departments/" + id;
+            var opened = JsonConvert.DeserializeObject<m_departments>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            var banks = new CommonUtility().GetBankListAsync(false).Result;
+            Assert.Equal(new[] { "0005", "三菱ＵＦＪ銀行本店", "0001", "みずほ銀行東京営業部" }, new[] { opened.m_bank_id1, opened.m_bank_id3 }
+                .Select(bankId => banks.Single(x => x.id == bankId)).SelectMany(x => new[] { x.bank_cd, x.bank_branch_name }));
+
+            Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_2_1_2 取引先：担当者の表とともに登録した仕入先が一覧の検索（Y_2_1_1）に出て、担当者は画面の再表示で読む担当者一覧に出る。
         /// 削除すると一覧から消える
         /// </summary>

@@ -39,6 +39,36 @@ namespace PeldeRel.ViewModels
         /// 部門情報
         /// </summary>
         private m_departments _m_departments = new m_departments();
+
+        /// <summary>
+        /// 銀行1のコード（部門の銀行1のidのもの）
+        /// </summary>
+        private string _bankCode1;
+
+        /// <summary>
+        /// 銀行1の名称（部門の銀行1のidのもの）
+        /// </summary>
+        private string _bankName1;
+
+        /// <summary>
+        /// 銀行2のコード（部門の銀行2のidのもの）
+        /// </summary>
+        private string _bankCode2;
+
+        /// <summary>
+        /// 銀行2の名称（部門の銀行2のidのもの）
+        /// </summary>
+        private string _bankName2;
+
+        /// <summary>
+        /// 銀行3のコード（部門の銀行3のidのもの）
+        /// </summary>
+        private string _bankCode3;
+
+        /// <summary>
+        /// 銀行3の名称（部門の銀行3のidのもの）
+        /// </summary>
+        private string _bankName3;
         #endregion
 
         #region コンストラクタ
@@ -111,6 +141,133 @@ namespace PeldeRel.ViewModels
                     return;
                 _m_departments = value;
                 RaisePropertyChanged("Departments");
+                // 銀行1～3のコードと名称を部門の銀行idから設定
+                SetBankCodeNames(value);
+            }
+        }
+
+        /// <summary>
+        /// 銀行1のコード
+        /// </summary>
+        public string BankCode1
+        {
+            get
+            {
+                return _bankCode1;
+            }
+            set
+            {
+                _bankCode1 = value;
+                RaisePropertyChanged("BankCode1");
+            }
+        }
+
+        /// <summary>
+        /// 銀行1の名称
+        /// </summary>
+        public string BankName1
+        {
+            get
+            {
+                return _bankName1;
+            }
+            set
+            {
+                _bankName1 = value;
+                RaisePropertyChanged("BankName1");
+            }
+        }
+
+        /// <summary>
+        /// 銀行2のコード
+        /// </summary>
+        public string BankCode2
+        {
+            get
+            {
+                return _bankCode2;
+            }
+            set
+            {
+                _bankCode2 = value;
+                RaisePropertyChanged("BankCode2");
+            }
+        }
+
+        /// <summary>
+        /// 銀行2の名称
+        /// </summary>
+        public string BankName2
+        {
+            get
+            {
+                return _bankName2;
+            }
+            set
+            {
+                _bankName2 = value;
+                RaisePropertyChanged("BankName2");
+            }
+        }
+
+        /// <summary>
+        /// 銀行3のコード
+        /// </summary>
+        public string BankCode3
+        {
+            get
+            {
+                return _bankCode3;
+            }
+            set
+            {
+                _bankCode3 = value;
+                RaisePropertyChanged("BankCode3");
+            }
+        }
+
+        /// <summary>
+        /// 銀行3の名称
+        /// </summary>
+        public string BankName3
+        {
+            get
+            {
+                return _bankName3;
+            }
+            set
+            {
+                _bankName3 = value;
+                RaisePropertyChanged("BankName3");
+            }
+        }
+
+        /// <summary>
+        /// 部門の銀行1～3のidから銀行のコードと名称を設定する
+        /// </summary>
+        /// <param name="model">部門情報</param>
+        private async void SetBankCodeNames(m_departments model)
+        {
+            try
+            {
+                var banks = await new CommonUtility().GetBankListAsync(false) ?? new List<m_banks>();
+                // 取得中に部門情報が置き換わった場合は設定しない
+                if (model != Departments)
+                    return;
+                var bank1 = banks.FirstOrDefault(x => x.id == model?.m_bank_id1);
+                var bank2 = banks.FirstOrDefault(x => x.id == model?.m_bank_id2);
+                var bank3 = banks.FirstOrDefault(x => x.id == model?.m_bank_id3);
+                BankCode1 = bank1?.bank_cd;
+                BankName1 = bank1?.bank_branch_name;
+                BankCode2 = bank2?.bank_cd;
+                BankName2 = bank2?.bank_branch_name;
+                BankCode3 = bank3?.bank_cd;
+                BankName3 = bank3?.bank_branch_name;
+            }
+            catch (Exception)
+            {
+                // システムエラー
+                this.CurrentDispatcher.Invoke(() => ShowMessage.ShowErrorMessages(MessageError.E0070, null));
             }
         }
 
