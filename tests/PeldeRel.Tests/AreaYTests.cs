@@ -303,6 +303,25 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_6_2 消費税率（Y_1_6_1 の明細から開く）：登録した税率を開くとき、画面が経過措置の選択に読む消費税リストは空行（id なし）を含まず、開いた税率を含む。
+        /// 取得（GetTaxDetailByIdAsync、GetMTaxListAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public void TaxReopened_ListHasNoBlank()
+        {
+            var service = new TaxServices();
+            var id = NewId(service.PostTaxs(new m_taxs { tax_name = "試験税率2", tax_rate = "9", operation_date_start = new System.DateTime(2031, 4, 1), operation_date_end = new System.DateTime(2099, 12, 31) }).Result);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/m_taxs/" + id;
+            var opened = JsonConvert.DeserializeObject<m_taxs>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            var list = Read<m_taxs>(service.GetTaxsListAsync(0).Result);
+            Assert.DoesNotContain(list, x => x.id == null);
+            Assert.Contains(list, x => x.id == opened.id);
+
+            Assert.True(service.DeleteTaxsListAsync(new List<int> { id }).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_2_2_1 初回残高請求額・Y_2_2_2 初回残高売掛額：得意先ごとに行が返り（仕入先だけの取引先は出ない）、
         /// 金額を入れて保存するとその得意先の行に載り、削除すると未設定（id なし）の行に戻る
         /// </summary>

@@ -428,7 +428,7 @@ namespace PeldeRel.ViewModels
         private async Task GetComboBoxSource(CommonUtility util)
         {
             var transitionalMeasuresApplyingList = new Dictionary<string, string>();
-            var mTaxList = await util.GetMTaxListAsync();
+            var mTaxList = await util.GetMTaxListAsync(false);
 
             if (mTaxList != null)
             {
