@@ -99,6 +99,22 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_2_2 自社担当者：部門を指定して登録した担当者を開き直すと（Y_1_2_1 → Y_1_2_2、F_1 の担当者選択も同じ取得）、その部門のコードと名称が返る。
+        /// 取得（GetOwnCompanyStaffsByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public void StaffReopened_CarriesItsDepartment()
+        {
+            var service = new OwnCompanyStaffServices();
+            var id = NewId(service.PostOwnCompanyStaffsByOrKeyAsync(new m_own_company_staffs { staff_cd = "T902", staff_name = "試験 三郎", m_department_id = 2 }).Result);
+            var url = ApiSetting.BaseAddress + "/api/v1/m_own_company_staffs/" + id;
+            var staff = JsonConvert.DeserializeObject<m_own_company_staffs>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            Assert.Equal(new object[] { 2, "002", "工事部" }, new object[] { staff.department?.id, staff.department?.department_cd, staff.department?.department_name });
+
+            Assert.True(service.DeleteOwnCompanyStaffsAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_1_3_2 部門：画面で入力する電話・都道府県・銀行・印字の指定とともに新規に登録した部門が一覧の検索（Y_1_3_1）にその値で出て、削除すると消える
         /// </summary>
         [Fact]
@@ -113,6 +129,25 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
             Assert.Empty(Read<m_departments>(service.GetDepartmentsListAsync(condition, 0).Result));
+        }
+
+        /// <summary>
+        /// Y_1_3_2 部門（Y_1_3_1 から開き直し）：銀行1・3を選んで登録した部門を開き直すと、画面が銀行の一覧から各銀行idで引くコードと名称が当たる
+        /// （引き当ては ViewModel にあるため、画面が呼ぶ取得と銀行の一覧を通す。取得（GetDepartmentsByIdAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む）
+        /// </summary>
+        [Fact]
+        public void DepartmentReopened_BankCodesAndNamesByIds()
+        {
+            var service = new DepartmentServices();
+            var id = NewId(service.PostDepartmentsByOrKeyAsync(new m_departments { department_cd = "902", department_name = "試験二部", m_bank_id1 = 2, m_bank_id3 = 1 }).Result);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/m_departments/" + id;
+            var opened = JsonConvert.DeserializeObject<m_departments>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            var banks = new CommonUtility().GetBankListAsync(false).Result;
+            Assert.Equal(new[] { "0005", "三菱ＵＦＪ銀行本店", "0001", "みずほ銀行東京営業部" }, new[] { opened.m_bank_id1, opened.m_bank_id3 }
+                .Select(bankId => banks.Single(x => x.id == bankId)).SelectMany(x => new[] { x.bank_cd, x.bank_branch_name }));
+
+            Assert.True(service.DeleteDepartmentstAsync(id).Result.StatusCode < 400);
         }
 
         /// <summary>
@@ -265,6 +300,25 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteTaxsListAsync(new List<int> { id }).Result.StatusCode < 400);
             Assert.DoesNotContain(Read<m_taxs>(service.GetTaxsListAsync(0, "-operation_date_start").Result), x => x.id == id);
+        }
+
+        /// <summary>
+        /// Y_1_6_2 消費税率（Y_1_6_1 の明細から開く）：登録した税率を開くとき、画面が経過措置の選択に読む消費税リストは空行（id なし）を含まず、開いた税率を含む。
+        /// 取得（GetTaxDetailByIdAsync、GetMTaxListAsync）は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
+        /// </summary>
+        [Fact]
+        public void TaxReopened_ListHasNoBlank()
+        {
+            var service = new TaxServices();
+            var id = NewId(service.PostTaxs(new m_taxs { tax_name = "試験税率2", tax_rate = "9", operation_date_start = new System.DateTime(2031, 4, 1), operation_date_end = new System.DateTime(2099, 12, 31) }).Result);
+
+            var url = ApiSetting.BaseAddress + "/api/v1/m_taxs/" + id;
+            var opened = JsonConvert.DeserializeObject<m_taxs>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            var list = Read<m_taxs>(service.GetTaxsListAsync(0).Result);
+            Assert.DoesNotContain(list, x => x.id == null);
+            Assert.Contains(list, x => x.id == opened.id);
+
+            Assert.True(service.DeleteTaxsListAsync(new List<int> { id }).Result.StatusCode < 400);
         }
 
         /// <summary>
