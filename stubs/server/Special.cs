@@ -541,7 +541,9 @@ public partial class Api
 
     /// <summary>
     /// m_own_companies (GET): the contract's own company with its bank accounts (those of no
-    /// department) and its files (without their content); "[]" when there is none.
+    /// department), its files (without their content) and the counts of its stored projects,
+    /// purchases and budgets (t_project_bases_count, t_purchase_bases_count,
+    /// m_budget_{own_company,department,staff}_count); "[]" when there is none.
     /// </summary>
     (int, JsonNode) OwnCompany(Call call)
     {
@@ -551,6 +553,11 @@ public partial class Api
         var files = Array(Scoped(call, "m_own_company_file_management"));
         foreach (var f in files.OfType<JsonObject>()) f.Remove("file_name_base64");
         own["m_own_file_management"] = files;
+        own["t_project_bases_count"] = Scoped(call, "t_project_bases").Count();
+        own["t_purchase_bases_count"] = Scoped(call, "t_purchase_bases").Count();
+        own["m_budget_own_company_count"] = Scoped(call, "m_budget_own_companies").Count();
+        own["m_budget_department_count"] = Scoped(call, "m_budget_departments").Count();
+        own["m_budget_staff_count"] = Scoped(call, "m_budget_staffs").Count();
         return Ok(own);
     }
 

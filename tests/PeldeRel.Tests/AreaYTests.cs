@@ -65,6 +65,35 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_1_1 自社情報：売上締月とともに保存した運用開始日が次の取得で返り、売上締月をロックする案件の件数は保存された案件から返る
+        /// （登録すると増え、削除すると戻る）。締月から開始日を求める計算は ViewModel（WPF）にあるため、ここではサーバーとサービスを確かめる
+        /// </summary>
+        [Fact]
+        public void OwnCompanyStartDate_IsSaved_ProjectCountFollowsStoredProjects()
+        {
+            var service = new OwnCompanyServices();
+            var url = ApiSetting.BaseAddress + "/api/v1/m_own_companies";
+            m_own_companies Read() => JsonConvert.DeserializeObject<m_own_companies>(new ExcuteHttpClient().GetDataListAsync(url, null, 0).Result.ResponseBody);
+            var company = Read();
+            var (month, start, projects) = (company.receivable_cclosing_month, company.operation_date_start, company.t_project_bases_count);
+            company.receivable_cclosing_month = 9;
+            company.operation_date_start = new System.DateTime(2039, 4, 1);
+            Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
+            var saved = Read();
+            Assert.Equal(((byte?)9, (System.DateTime?)new System.DateTime(2039, 4, 1)), (saved.receivable_cclosing_month, saved.operation_date_start));
+
+            var projectServices = new ProjectBaseServices();
+            var id = NewId(projectServices.PostProjectBaseAsync(new ProjectBases { project_code = "Y1-T01", project_name = "締月ロック試験", status = 1 }).Result);
+            Assert.Equal(projects + 1, Read().t_project_bases_count);
+            Assert.True(projectServices.DeleteProjectBases(new List<int?> { id }).Result.StatusCode < 300);
+            Assert.Equal(projects, Read().t_project_bases_count);
+
+            company.receivable_cclosing_month = month;
+            company.operation_date_start = start;
+            Assert.True(service.PostOwnCompanys(company).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_1_1 自社情報のファイル（印影・ロゴ）：選んだファイルを取り込むと名称とファイル名つきで一覧に出て、削除すると消える
         /// </summary>
         [Fact]

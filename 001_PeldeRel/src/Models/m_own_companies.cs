@@ -338,7 +338,7 @@ namespace PeldeRel.Models
             }
         }
 
-        private bool _disp_receivable_cclosing_month_enable;
+        private bool _disp_receivable_cclosing_month_enable = true;
         public bool disp_receivable_cclosing_month_enable
         {
             get { return _disp_receivable_cclosing_month_enable; }

@@ -128,9 +128,9 @@ namespace PeldeRel.Service
                 content.Add(new StringContent(param.invoice_number ?? String.Empty), "invoice_number");
 
                 DateTime dateValue;
-                // The field is added only when the display value is not empty. When the date
-                // parses, it is sent as yyyy/MM/dd, for example 2024/04/01.
-                if (!string.IsNullOrEmpty(param.disp_operation_date_start.ToString()))
+                // The field is added only when the start date is set. It is sent as yyyy/MM/dd,
+                // for example 2024/04/01.
+                if (!string.IsNullOrEmpty(param.operation_date_start.ToString()))
                 {
                     content.Add(new StringContent(DateTime.TryParse(param.operation_date_start.ToString(),out dateValue)?dateValue.ToString("yyyy/MM/dd"):null), "operation_date_start");
                 }

@@ -1561,7 +1561,7 @@ namespace PeldeRel.ViewModels
             l1.RegisterHandler(() => _mOwnCompanies.bank_account_number2, (s, e) => { RaiseCanExecuteChanged(); });
             l1.RegisterHandler(() => _mOwnCompanies.bank_account_name3, (s, e) => { RaiseCanExecuteChanged(); });
             l1.RegisterHandler(() => _mOwnCompanies.bank_account_number3, (s, e) => { RaiseCanExecuteChanged(); });
-            l1.RegisterHandler(() => _mOwnCompanies.disp_operation_date_start, (s, e) => { RaiseCanExecuteChanged(); });
+            l1.RegisterHandler(() => _mOwnCompanies.operation_date_start, (s, e) => { RaiseCanExecuteChanged(); });
             l1.RegisterHandler(() => _mOwnCompanies.receivable_cclosing_month, (s, e) => 
             {
                 RaiseCanExecuteChanged();
