@@ -1,4 +1,5 @@
 using PeldeRel.Controls;
+using PeldeRel.Helpers;
 using System.Windows;
 
 namespace PeldeRel.Views
@@ -48,6 +49,26 @@ namespace PeldeRel.Views
         private void HelpImage_MouseLeftButtonUp6(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             HelpPopup6.IsOpen = true;
+        }
+
+        /// <summary>
+        /// 都道府県（納品先）のコンボボックスソース
+        /// </summary>
+        private async void CbPrefectures_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The view model offers no prefecture list, so the combo reads it once here, as
+            // Y_1_3_2 does. A failed read (already logged by the helper) leaves the combo empty.
+            if (CbPrefectures.ItemsSource != null)
+            {
+                return;
+            }
+            try
+            {
+                CbPrefectures.ItemsSource = await new CommonUtility().GetMPrefectureListAsync(true);
+            }
+            catch
+            {
+            }
         }
     }
 }
