@@ -52,7 +52,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public ViewModelCommand SaveCommand
         {
-            get { return _saveCommand ?? (_saveCommand = new ViewModelCommand(Save)); }
+            get { return _saveCommand ?? (_saveCommand = new ViewModelCommand(Save, IsCanControlCheck)); }
         }
 
         private ViewModelCommand _closeCommand;
