@@ -1181,13 +1181,17 @@ public partial class Api
         return Ok(ListAnswer(rows, new Dictionary<string, string> { ["sort"] = "property_code,project_code,slip_date" }, false));
     }
 
-    /// <summary>reports/{code} (POST): the issue flag or print time set on the slips named by headerIds.</summary>
+    /// <summary>
+    /// reports/{code} (POST): the issue flag or print time set on the slips named by headerIds, of the kind the report
+    /// prints (as ReportRows reads it: I purchase orders and working directions, J purchases, K their letters are purchase
+    /// slips, the others project slips).
+    /// </summary>
     (int, JsonNode) ReportFlag(Call call, string code)
     {
         var raw = B(call, "headerIds") ?? "[]";
         var ids = IdsOf(raw.TrimStart().StartsWith("[") ? JsonNode.Parse(raw) : JsonValue.Create(raw));
         var done = new JsonArray();
-        foreach (var k in new[] { Project, Purchase })
+        foreach (var k in new[] { "IJK".Contains(code[0]) ? Purchase : Project })
             foreach (var h in Scoped(call, k.Headers).Where(h => ids.Contains(Store.Text(h["id"]))))
             {
                 if (code.EndsWith("Print")) h["print_time"] = Store.Now(); else h["issue_flag"] = 1;

@@ -63,6 +63,44 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// 案件の見積書（A_1）と購買の発注書（I_1）の印刷：同じ伝票ヘッダIDの伝票が案件と購買の両方にあっても、印刷した種類の伝票にだけ印刷時刻が記録される
+        /// </summary>
+        [Fact]
+        public async Task ProjectAndPurchasePrint_RecordPrintTimeOnlyOnThePrintedKind()
+        {
+            var services = new ReportServices();
+            async Task<int> Pad(string table) => (int)JObject.Parse((await new ExcuteHttpClient().PostDataListAsync(ApiSetting.BaseAddress + "/api/v1/" + table, new Dictionary<string, string> { { "slip_type", "0" } })).ResponseBody)["id"];
+            DataTable Rows(ReportTypes type, string baseKey, int? id) => JsonConvert.DeserializeObject<DataTable>(services.GetAllAsync(type, new Dictionary<string, string> { { baseKey, "in:" + id } }).Result.ResponseBody);
+            bool Printed(DataTable rows) => rows.Columns.Contains("print_time") && !rows.Rows.Cast<DataRow>().Single().IsNull("print_time");
+            foreach (var n in new[] { 2, 3 })
+            {
+                // 案件と購買の伝票ヘッダの次のIDを揃え、見積書と発注書を同じIDで保存する
+                int project = await Pad("t_project_slip_headers"), purchase = await Pad("t_purchase_slip_headers");
+                while (project < purchase) project = await Pad("t_project_slip_headers");
+                while (purchase < project) purchase = await Pad("t_purchase_slip_headers");
+                var projectId = JsonConvert.DeserializeObject<ProjectBases>((await new ProjectBaseServices().PostProjectBaseAsync(new ProjectBases { project_code = "Z6-P0" + n, project_name = "Z6印刷案件", status = 1, m_supplier_id = 1 })).ResponseBody).id;
+                var estimate = new ProjectSlipRegistModel { quotation_update_flag = 1, slip_type = (int)SlipEnum.Type.estimate };
+                SlipTool.SetRegistData(SlipEnum.Type.estimate, new ProjectDetails { id = projectId, t_project_slip_estimate_header = new t_project_slip_headers { slip_no = "Z6-T0" + n }, t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "Z6見積明細" } } }, null, estimate, new Dictionary<string, int>());
+                await new ProjectDetailServices().PostSlipDetailsAsync(estimate);
+                var purchaseId = JsonConvert.DeserializeObject<PurchaseBases>((await new PurchaseBaseServices().PostPurchaseBase(new PurchaseBases { purchase_code = "Z6-O0" + n, purchase_name = "Z6印刷発注", status = 1, m_supplier_id = 2 })).ResponseBody).id;
+                var order = new ProjectSlipRegistModel { purchase_order_update_flag = 1 };
+                SlipTool.SetRegistData(SlipEnum.Type.BuyPurchaseOrder, null, new PurchaseDetails { id = purchaseId, t_purchase_slip_order_header = new t_project_slip_headers { slip_no = "Z6-O0" + n }, t_purchase_slip_order_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "Z6発注明細" } } }, order, new Dictionary<string, int>(), 1);
+                order.slip_type = (int)SlipEnum.Type.BuyPurchaseOrder;
+                await new PurchaseDetailServices().PostSlipDetailsAsync(order);
+                var estimateRows = Rows(ReportTypes.A_1ProjectSlipEstimateReport, "t_project_base_id", projectId);
+                var orderRows = Rows(ReportTypes.I_1PurchaseOrderReport, "t_purchase_base_id", purchaseId);
+                Assert.Equal(Convert.ToInt32(estimateRows.Rows[0]["t_project_slip_headers_id"]), Convert.ToInt32(orderRows.Rows[0]["t_purchase_slip_headers_id"]));
+
+                // 1回目は見積書、2回目は発注書を、Z_6_1ViewModel.UpdatePrintTimeAsync と同じく出力した行の伝票ヘッダIDで印刷する
+                var purchasePrint = n == 3;
+                var (type, rows, column) = purchasePrint ? (ReportTypes.I_1PurchaseOrderReport, orderRows, "t_purchase_slip_headers_id") : (ReportTypes.A_1ProjectSlipEstimateReport, estimateRows, "t_project_slip_headers_id");
+                Assert.True(await services.UpdatePrintTimeAsync(type, new List<int> { Convert.ToInt32(rows.Rows[0][column]) }));
+                Assert.Equal(!purchasePrint, Printed(Rows(ReportTypes.A_1ProjectSlipEstimateReport, "t_project_base_id", projectId)));
+                Assert.Equal(purchasePrint, Printed(Rows(ReportTypes.I_1PurchaseOrderReport, "t_purchase_base_id", purchaseId)));
+            }
+        }
+
+        /// <summary>
         /// 見積書・請求書（A_1／C_3）のプレビュー・PDF・Excel・メール：画面と同じく保存した伝票の帳票データを、画面が組む名前
         /// （明細パターン1）のレイアウトで流すと、ページに伝票の値が載り、PDF（印刷・メールの添付も同じ）と Excel にも出る
         /// </summary>
