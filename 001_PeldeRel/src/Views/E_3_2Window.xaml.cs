@@ -31,6 +31,12 @@ namespace PeldeRel.Views
 
 		private void XamDataGrid_CellChanged(object sender, CellChangedEventArgs e)
 		{
+			// 今回割振額の列だけを扱う（選択列のチェックは割振額ではない）
+			if (e.Cell.Field.Name != "dsp_allocations_amount")
+			{
+				return;
+			}
+
 			// A cleared cell counts as amount zero.
 			var amount = new decimal();
 			if (e.Editor.Value != null)
