@@ -196,6 +196,12 @@ public partial class Api
             return SummaryDetail(call, s[0] == "t_billing_summaries" ? Billing : Payment, s[1]);
         if (m == "GET" && (path == "v_receivable_latest" || path == "v_payable_latest")) return Latest(call, path == "v_receivable_latest" ? Receivable : Payable);
         if (s.Length == 2 && s[0] == "m_products" && m == "GET" && IsId(s[1])) return Find(call, "m_products", s[1]) is JsonObject product ? Ok(WithNames(call, product)) : NotFound();
+        // The saved product is answered with its names too (Y_4_1_2 shows the save's answer).
+        if (s[0] == "m_products" && m == "POST" && (s.Length == 1 || (s.Length == 2 && IsId(s[1]))))
+        {
+            var (status, answer) = Generic(call);
+            return (status, status < 400 && answer is JsonObject saved ? WithNames(call, saved) : answer);
+        }
         if (s.Length == 3 && s[0] == "m_numbering_settings" && s[1] == "numbering" && m == "POST") return Numbering(call, Last());
         if (s.Length == 3 && s[0] == "m_suppliers" && s[1] == "code" && m == "GET")
             return Scoped(call, "m_suppliers").FirstOrDefault(r => Same(r["supplier_cd"], s[2])) is JsonObject sup ? Ok(WithInitialBalance(call, sup)) : NotFound();

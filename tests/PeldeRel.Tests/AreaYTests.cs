@@ -755,7 +755,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_4_1_2 商品：単位・発注単位・メーカーを選択画面（Z_2_8）の名称から選んで ID で保存した商品は、開き直し・一覧（Y_4_1_1）・伝票の単価取得で
+        /// Y_4_1_2 商品：単位・発注単位・メーカーを選択画面（Z_2_8）の名称から選んで ID で保存した商品は、保存の応答・開き直し・一覧（Y_4_1_1）・伝票の単価取得で
         /// 単位・発注単位・メーカー（と品種）の名称が返る。明細と単価の取得は件数上限を画面のログイン情報（WPF）から読むため、同じ URL を上限0で読む
         /// </summary>
         [Fact]
@@ -765,12 +765,15 @@ namespace PeldeRel.Tests
             var unit = Read<m_system_names>(names.GetSystemNamesAllAsync(2, 0).Result).First();
             var maker = Read<m_system_names>(names.GetSystemNamesAllAsync((int)SystemSettingEnum.SystemNameType.Maker, 0).Result).First();
             var service = new ProductsServices();
-            var id = NewId(service.PostProducts(new m_productsCondition
+            var saved = service.PostProducts(new m_productsCondition
             {
                 product_cd = "T90372", product_name = "試験床材", m_variety_id = 1, unit = unit.id, purchase_unit = unit.id, maker_id = maker.id,
                 sale_flagChecked = true, purchase_flagChecked = true, main_registrationChecked = true, sale_price_tax_excluded = 700, purchase_price_unit_price_tax_excluded = 500,
-            }, new m_product_price_matrixesCondition(), false).Result);
+            }, new m_product_price_matrixesCondition(), false).Result;
+            var id = NewId(saved);
 
+            // 登録後の画面は保存の応答を表示する
+            Assert.Equal(maker.name_value, (string)JObject.Parse(saved.ResponseBody)["maker_name"]);
             var opened = JsonConvert.DeserializeObject<m_productsCondition>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/" + id, null, 0).Result.ResponseBody);
             Assert.Equal((unit.name_value, unit.name_value, maker.name_value), (opened.unit_name, opened.purchase_unit_name, opened.maker_name));
             var listed = Read<m_products>(service.GetProductsAsync(new m_productsCondition { product_cd = "T90372" }, 0).Result).Single();

@@ -94,6 +94,7 @@ namespace PeldeRel.ViewModels
                         {
                             m_own_companies.m_bank_id1 = null;
                             BankName1 = null;
+                            BankCode1 = null;
                         });
                 }
                 return _bank1ClearCommand;
@@ -115,6 +116,7 @@ namespace PeldeRel.ViewModels
                         {
                             m_own_companies.m_bank_id2 = null;
                             BankName2 = null;
+                            BankCode2 = null;
                         });
                 }
                 return _bank2ClearCommand;
@@ -136,6 +138,7 @@ namespace PeldeRel.ViewModels
                         {
                             m_own_companies.m_bank_id3 = null;
                             BankName3 = null;
+                            BankCode3 = null;
                         });
                 }
                 return _bank3ClearCommand;
@@ -359,6 +362,7 @@ namespace PeldeRel.ViewModels
                         _mOwnCompanies.bank_account_number1 = bankAccount1.bank_account_number;
                         _mOwnCompanies.m_bank_id1 = bankAccount1.m_bank_id;
                         BankName1 = null;
+                        BankCode1 = null;
                         // If the stored bank id is not in the bank list, the id is cleared so the
                         // screen does not show a dangling reference. A null bank list skips this
                         // check entirely.
@@ -372,6 +376,7 @@ namespace PeldeRel.ViewModels
                             else
                             {
                                 BankName1 = bank.bank_branch_name;
+                                BankCode1 = bank.bank_cd;
                             }
                         }
                         if (DepositTypeList != null)
@@ -391,6 +396,7 @@ namespace PeldeRel.ViewModels
                         _mOwnCompanies.bank_account_number2 = bankAccount2.bank_account_number;
                         _mOwnCompanies.m_bank_id2 = bankAccount2.m_bank_id;
                         BankName2 = null;
+                        BankCode2 = null;
                         if (_mOwnCompanies.m_bank_id2 != null && _bankList != null)
                         {
                             var bank = _bankList.Where(w => w.id == _mOwnCompanies.m_bank_id2).FirstOrDefault();
@@ -401,6 +407,7 @@ namespace PeldeRel.ViewModels
                             else
                             {
                                 BankName2 = bank.bank_branch_name;
+                                BankCode2 = bank.bank_cd;
                             }
                         }
                         if (DepositTypeList != null)
@@ -420,6 +427,7 @@ namespace PeldeRel.ViewModels
                         _mOwnCompanies.bank_account_number3 = bankAccount3.bank_account_number;
                         _mOwnCompanies.m_bank_id3 = bankAccount3.m_bank_id;
                         BankName3 = null;
+                        BankCode3 = null;
                         if (_mOwnCompanies.m_bank_id3 != null && _bankList != null)
                         {
                             var bank = _bankList.Where(w => w.id == _mOwnCompanies.m_bank_id3).FirstOrDefault();
@@ -430,6 +438,7 @@ namespace PeldeRel.ViewModels
                             else
                             {
                                 BankName3 = bank.bank_branch_name;
+                                BankCode3 = bank.bank_cd;
                             }
                         }
                         if (DepositTypeList != null)
@@ -2960,6 +2969,49 @@ namespace PeldeRel.ViewModels
             {
                 _bankeName3 = value;
                 RaisePropertyChanged("BankName3");
+            }
+        }
+
+        /// <summary>
+        /// 銀行コード（読み込んだ銀行idのもの）
+        /// </summary>
+        private string _bankCode1;
+        public string BankCode1
+        {
+            get
+            {
+                return _bankCode1;
+            }
+            set
+            {
+                _bankCode1 = value;
+                RaisePropertyChanged("BankCode1");
+            }
+        }
+        private string _bankCode2;
+        public string BankCode2
+        {
+            get
+            {
+                return _bankCode2;
+            }
+            set
+            {
+                _bankCode2 = value;
+                RaisePropertyChanged("BankCode2");
+            }
+        }
+        private string _bankCode3;
+        public string BankCode3
+        {
+            get
+            {
+                return _bankCode3;
+            }
+            set
+            {
+                _bankCode3 = value;
+                RaisePropertyChanged("BankCode3");
             }
         }
 
