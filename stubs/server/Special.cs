@@ -187,6 +187,7 @@ public partial class Api
         }
         if (s[0] == "m_suppliers" && m == "POST" && (s.Length == 1 || (s.Length == 2 && IsId(s[1]))) && call.Body is JsonObject partner && partner["m_supplier_staffs"] is JsonArray staffs)
             return SaveSupplier(call, partner, staffs, s.Length == 2 ? s[1] : null);
+        if (s[0] == "m_suppliers" && m == "GET" && s.Length == 2 && IsId(s[1])) return SupplierWithStaffs(call);
         // The staff lookups' "include invalid" box (Z_2_2, Z_2_6) sends invalid_flag=eq:1 for the valid and the invalid staff alike.
         if ((s[0] == "m_supplier_staffs" || s[0] == "m_own_company_staffs") && m == "GET" && s.Length == 1 && call.Query.GetValueOrDefault("invalid_flag") == "eq:1") call.Query.Remove("invalid_flag");
         if (s[0] == "m_own_company_staffs" && m == "GET" && (s.Length == 1 || (s.Length == 2 && IsId(s[1])))) return StaffsWithDepartment(call);
@@ -243,6 +244,20 @@ public partial class Api
         }
         saved["m_supplier_staffs"] = list;
         return Ok(saved);
+    }
+
+    /// <summary>
+    /// m_suppliers/{id}: the partner with its customer and supplier staff (c_/s_m_own_company_staff_id) as
+    /// c_m_own_company_staff and s_m_own_company_staff (left out when there is none: the client keeps its empty
+    /// one).
+    /// </summary>
+    (int, JsonNode) SupplierWithStaffs(Call call)
+    {
+        var (status, answer) = Generic(call);
+        if (status != 200 || answer is not JsonObject sup) return (status, answer);
+        foreach (var side in new[] { "c", "s" })
+            if (Find(call, "m_own_company_staffs", Store.Text(sup[side + "_m_own_company_staff_id"])) is JsonObject staff) sup[side + "_m_own_company_staff"] = Store.Clone(staff);
+        return (status, answer);
     }
 
     /// <summary>

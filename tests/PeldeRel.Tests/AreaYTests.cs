@@ -623,6 +623,27 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_2_1_2 取引先：画面が保存した得意先・仕入先の担当者（ID）は、再表示（ID指定）で担当者ボックスが表示する
+        /// c_m_own_company_staff・s_m_own_company_staff のコードと名称として返る
+        /// </summary>
+        [Fact]
+        public void PartnerReopened_StaffReadBackNested()
+        {
+            var service = new SupplierServices();
+            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail
+            {
+                supplier_cd = "900961", supplier_name = "担当者試験商事", supplier_type = 1, customer_flag = 1, supplier_flag = 1,
+                c_m_own_company_staff_id = 1, s_m_own_company_staff_id = 2, m_supplier_staffs = new List<m_supplier_staffs>(),
+            }).Result);
+
+            var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_suppliers/" + id, null, 0).Result.ResponseBody);
+            Assert.Equal(("0001", "山田 太郎", "0002", "田中 花子"),
+                (saved.c_m_own_company_staff.staff_cd, saved.c_m_own_company_staff.staff_name, saved.s_m_own_company_staff.staff_cd, saved.s_m_own_company_staff.staff_name));
+
+            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_1_6_2 消費税率：画面が送る税率・運用期間・激変緩和（期間と適用する税）が保存されて税の一覧に返り、
         /// 明細の消費税はその税率（一覧の tax_rate を Convert.ToDecimal したもの）で計算される
         /// </summary>
