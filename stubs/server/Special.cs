@@ -249,7 +249,7 @@ public partial class Api
     /// <summary>
     /// m_suppliers/{id}: the partner with its customer and supplier staff (c_/s_m_own_company_staff_id) as
     /// c_m_own_company_staff and s_m_own_company_staff (left out when there is none: the client keeps its empty
-    /// one).
+    /// one), and the names of its categories (c_m_category_name_id1 … 4) as c_m_category_name_id{n}_name.
     /// </summary>
     (int, JsonNode) SupplierWithStaffs(Call call)
     {
@@ -257,6 +257,8 @@ public partial class Api
         if (status != 200 || answer is not JsonObject sup) return (status, answer);
         foreach (var side in new[] { "c", "s" })
             if (Find(call, "m_own_company_staffs", Store.Text(sup[side + "_m_own_company_staff_id"])) is JsonObject staff) sup[side + "_m_own_company_staff"] = Store.Clone(staff);
+        for (var n = 1; n <= 4; n++)
+            sup[$"c_m_category_name_id{n}_name"] = Find(call, "m_category_names", Store.Text(sup[$"c_m_category_name_id{n}"]))?["name_value"]?.DeepClone();
         return (status, answer);
     }
 

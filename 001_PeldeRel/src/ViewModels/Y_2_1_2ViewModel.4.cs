@@ -145,6 +145,12 @@ namespace PeldeRel.ViewModels
                 AfterOpenReadOnlyCheck("保存");
             });
             IsEnableDelete = !(_suppliers.id == null || _suppliers.id == 0);
+            // 顧客分類１～４の見出し（伝票ヘッダ集計区分名）
+            var systemSetting = ((m_login_users)PeldeRelWindow.CurrentProperties["LoginInfo"])?.m_system_setting;
+            CSlipAggregateKubunName1 = systemSetting?.slip_header_aggregate_name1;
+            CSlipAggregateKubunName2 = systemSetting?.slip_header_aggregate_name2;
+            CSlipAggregateKubunName3 = systemSetting?.slip_header_aggregate_name3;
+            CSlipAggregateKubunName4 = systemSetting?.slip_header_aggregate_name4;
             // 取引先の読込ではコンボボックスの選択をリストから決めるため、リストの取得後に行う
             IsBusy = true;
             Task.Run(async () =>
@@ -250,6 +256,7 @@ namespace PeldeRel.ViewModels
                     SelectedSAmountRoundDigits = Suppliers.s_rounding_fractional;
                     SelectedCAmountRounding = Suppliers.c_fractional_processing;
                     SelectedSAmountRounding = Suppliers.s_fractional_processing;
+                    PaymentKbnEnum = (SupplierRelatedEnum.PaymentKbn)(Suppliers.s_purchase_category ?? 0);
                     if (staffResult != null && staffResult.StatusCode < 400 && !string.IsNullOrEmpty(staffResult.ResponseBody))
                     {
                         SupplierStaffsList = JsonConvert.DeserializeObject<List<m_supplier_staffs>>(staffResult.ResponseBody);
