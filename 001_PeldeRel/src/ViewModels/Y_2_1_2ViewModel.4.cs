@@ -92,6 +92,9 @@ namespace PeldeRel.ViewModels
         private string _cSlipAggregateKubunName3;
         private string _cSlipAggregateKubunName4;
 
+        /// <summary>編集中かどうか</summary>
+        private bool _isEdited;
+
         private ViewModelCommand _existsPostsCommand;
         private ViewModelCommand _postalCodesSearchCommand;
         private ViewModelCommand _saveCommand;
@@ -225,38 +228,7 @@ namespace PeldeRel.ViewModels
                         return;
                     }
                     Suppliers = JsonConvert.DeserializeObject<m_suppliers_detail>(supplierResult.ResponseBody);
-                    // 取引先区分（CustomerFlag・SupplierFlagへの設定は入力をクリアするため、フィールドへ設定する）
-                    _customerFlag = Suppliers.customer_flag == 1;
-                    _supplierFlag = Suppliers.supplier_flag == 1;
-                    RaisePropertyChanged(nameof(CustomerFlag));
-                    RaisePropertyChanged(nameof(SupplierFlag));
-                    RaisePropertyChanged(nameof(IsSupplierTypeContinuation));
-                    RaisePropertyChanged(nameof(IsSupplierTypeGlimpse));
-                    // 締日は取得した値を設定し直して、締日・入金・支払の表示を更新する
-                    CustomerClosingDate1 = Suppliers.c_closing_date1;
-                    CustomerClosingDate2 = Suppliers.c_closing_date2;
-                    CustomerClosingDate3 = Suppliers.c_closing_date3;
-                    SupplierClosingDate = Suppliers.s_closing_date;
-                    // コンボボックスの初期設定
-                    SelectedPrefectures = _prefectureList.Where(x => x.id == Suppliers.m_prefecture_id).FirstOrDefault();
-                    SelectedTradeCondition = _systemNames.Where(x => x.id == Suppliers.c_m_system_name_id).FirstOrDefault();
-                    SelectedCPriceDeterminationUnit = Suppliers.c_unit_price_determination;
-                    SelectedSPriceDeterminationUnit = Suppliers.s_unit_price_determination;
-                    SelectedCPaymentMonth1 = Suppliers.c_payment_month1;
-                    SelectedCPaymentMonth2 = Suppliers.c_payment_month2;
-                    SelectedCPaymentMonth3 = Suppliers.c_payment_month3;
-                    SelectedSPaymentMonth = Suppliers.s_payment_month;
-                    SelectedCTaxRelaed = Suppliers.c_tax_classification;
-                    SelectedSTaxRelaed = Suppliers.s_tax_classification;
-                    SelectedCTaxUnit = Suppliers.c_taxable_unit;
-                    SelectedSTaxUnit = Suppliers.s_taxable_unit;
-                    SelectedCTaxRounding = Suppliers.c_tax_fraction_processing;
-                    SelectedSTaxRounding = Suppliers.s_tax_fraction_processing;
-                    SelectedCAmountRoundDigits = Suppliers.c_rounding_fractional;
-                    SelectedSAmountRoundDigits = Suppliers.s_rounding_fractional;
-                    SelectedCAmountRounding = Suppliers.c_fractional_processing;
-                    SelectedSAmountRounding = Suppliers.s_fractional_processing;
-                    PaymentKbnEnum = (SupplierRelatedEnum.PaymentKbn)(Suppliers.s_purchase_category ?? 0);
+                    SetSuppliersSelections();
                     if (staffResult != null && staffResult.StatusCode < 400 && !string.IsNullOrEmpty(staffResult.ResponseBody))
                     {
                         SupplierStaffsList = JsonConvert.DeserializeObject<List<m_supplier_staffs>>(staffResult.ResponseBody);
@@ -265,6 +237,50 @@ namespace PeldeRel.ViewModels
                     IsCheck = true;
                 });
             });
+        }
+
+        /// <summary>
+        /// 取引先の値から画面の選択（取引先区分・締日・コンボボックス・支払区分）を設定する（読込時と続けて登録時）
+        /// </summary>
+        private void SetSuppliersSelections()
+        {
+            // 取引先区分（CustomerFlag・SupplierFlagへの設定は入力をクリアするため、フィールドへ設定する）
+            _customerFlag = Suppliers.customer_flag == 1;
+            _supplierFlag = Suppliers.supplier_flag == 1;
+            RaisePropertyChanged(nameof(CustomerFlag));
+            RaisePropertyChanged(nameof(SupplierFlag));
+            RaisePropertyChanged(nameof(IsSupplierTypeContinuation));
+            RaisePropertyChanged(nameof(IsSupplierTypeGlimpse));
+            // 締日は取得した値を設定し直して、締日・入金・支払の表示を更新する（「その他」の選択は外す）
+            IsCheckedCustomerClosingDate1Other = false;
+            IsCheckedCustomerClosingDate2Other = false;
+            IsCheckedCustomerClosingDate3Other = false;
+            IsCheckedSupplierClosingDateOther = false;
+            CustomerClosingDate1 = Suppliers.c_closing_date1;
+            CustomerClosingDate2 = Suppliers.c_closing_date2;
+            CustomerClosingDate3 = Suppliers.c_closing_date3;
+            SupplierClosingDate = Suppliers.s_closing_date;
+            // コンボボックスの初期設定
+            SelectedPrefectures = _prefectureList.Where(x => x.id == Suppliers.m_prefecture_id).FirstOrDefault();
+            SelectedTradeCondition = _systemNames.Where(x => x.id == Suppliers.c_m_system_name_id).FirstOrDefault();
+            // 単価決定区分は null の選択を受け付けないため、値のない時は空行を選ぶ
+            SelectedCPriceDeterminationUnit = (object)Suppliers.c_unit_price_determination ?? string.Empty;
+            SelectedSPriceDeterminationUnit = (object)Suppliers.s_unit_price_determination ?? string.Empty;
+            SelectedCPaymentMonth1 = Suppliers.c_payment_month1;
+            SelectedCPaymentMonth2 = Suppliers.c_payment_month2;
+            SelectedCPaymentMonth3 = Suppliers.c_payment_month3;
+            SelectedSPaymentMonth = Suppliers.s_payment_month;
+            SelectedCTaxRelaed = Suppliers.c_tax_classification;
+            SelectedSTaxRelaed = Suppliers.s_tax_classification;
+            SelectedCTaxUnit = Suppliers.c_taxable_unit;
+            SelectedSTaxUnit = Suppliers.s_taxable_unit;
+            SelectedCTaxRounding = Suppliers.c_tax_fraction_processing;
+            SelectedSTaxRounding = Suppliers.s_tax_fraction_processing;
+            SelectedCAmountRoundDigits = Suppliers.c_rounding_fractional;
+            SelectedSAmountRoundDigits = Suppliers.s_rounding_fractional;
+            SelectedCAmountRounding = Suppliers.c_fractional_processing;
+            SelectedSAmountRounding = Suppliers.s_fractional_processing;
+            PaymentKbnEnum = (SupplierRelatedEnum.PaymentKbn)(Suppliers.s_purchase_category ?? 0);
         }
 
         #endregion
@@ -477,12 +493,21 @@ namespace PeldeRel.ViewModels
                     this._continueToSaveCommand = new ViewModelCommand(
                         () =>
                         {
-                            // 新規登録状態へ戻す
+                            // 編集中の時、確認を表示
+                            if (IsEditing() && ShowMessage.OpenEditDateResetConfirmDialog(MessageQuestion.Q0006) == System.Windows.Forms.DialogResult.No)
+                            {
+                                return;
+                            }
+                            // 新規登録状態へ戻す（選択は読込時と同じく新しい取引先から設定し直す）
+                            IsCheck = false;
                             Suppliers = new m_suppliers_detail();
                             SupplierStaffsList = new List<m_supplier_staffs>();
+                            SetSuppliersSelections();
                             SetListner();
+                            IsCheck = true;
                             IsEnableDelete = false;
                             RaiseCanExecuteChanged();
+                            _isEdited = false;
                         },
                         () => !IsFromDialog && IsCanControlCheck());
                 return _continueToSaveCommand;
@@ -538,6 +563,7 @@ namespace PeldeRel.ViewModels
                         return;
                     }
                     var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(resultModel.ResponseBody);
+                    _isEdited = false;
                     ReturnModel = new CommonPageDataCollection()
                     {
                         ReturnCode = 1,
@@ -561,9 +587,19 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private void RaiseCanExecuteChanged()
         {
+            // 変更検知から呼ばれるため、編集中とする
+            _isEdited = true;
             SaveCommand.RaiseCanExecuteChanged();
             ContinueToSaveCommand.RaiseCanExecuteChanged();
             SaveAndCloseCommand.RaiseCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// 編集中かどうか（読込・新規登録状態への戻し・保存の後に変更されたか）
+        /// </summary>
+        public override bool IsEditing()
+        {
+            return _isEdited;
         }
 
         /// <summary>
