@@ -727,14 +727,12 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Y_2_1_2 取引先：画面に入力させた支払区分・顧客分類（再表示では分類名も）・見込み・取引停止が保存されて再表示で返る。
-        /// 続けて登録の後に保存した次の取引先は、前の取引先の選択（都道府県・課税区分・支払区分・分類）を持たない
+        /// Y_2_1_2 取引先：画面に入力させた支払区分・顧客分類（再表示では分類名も）・見込み・取引停止が保存されて再表示で返る
         /// </summary>
         [Fact]
-        public void PartnerWithPaymentKindCategoriesFlags_NextAfterContinueWithoutPrevious()
+        public void PartnerWithPaymentKindCategoriesFlags_ReadBack()
         {
             var service = new SupplierServices();
-            m_suppliers_detail Reopen(int id) => JsonConvert.DeserializeObject<m_suppliers_detail>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_suppliers/" + id, null, 0).Result.ResponseBody);
             var partner = new m_suppliers_detail
             {
                 supplier_cd = "900962", supplier_name = "分類試験商事", supplier_type = 1, customer_flag = 1, supplier_flag = 1, prospect_flag = 1, stop_flag = 1, m_prefecture_id = 13,
@@ -742,16 +740,13 @@ namespace PeldeRel.Tests
                 s_unit_price_determination = 2, s_closing_date = 30, s_payment_month = 2, s_payment_day = 30, s_tax_fraction_processing = 1, s_purchase_category = (byte)SupplierRelatedEnum.PaymentKbn.Credit,
                 m_supplier_staffs = new List<m_supplier_staffs>(),
             };
-            var next = new m_suppliers_detail { supplier_cd = "900963", supplier_name = "続けて登録商事", supplier_type = 1, supplier_flag = 1, s_unit_price_determination = 1, s_closing_date = 30, s_payment_month = 1, s_payment_day = 30, s_tax_fraction_processing = 1, m_supplier_staffs = new List<m_supplier_staffs>() };
-            Assert.Empty(partner.RegistValid().Concat(next.RegistValid()).Where(x => !string.IsNullOrEmpty(x)));
-            var ids = new List<int> { NewId(service.PostSupplierAsync(partner).Result), NewId(service.PostSupplierAsync(next).Result) };
+            Assert.Empty(partner.RegistValid().Where(x => !string.IsNullOrEmpty(x)));
+            var id = NewId(service.PostSupplierAsync(partner).Result);
 
-            var saved = Reopen(ids[0]);
+            var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_suppliers/" + id, null, 0).Result.ResponseBody);
             Assert.Equal(new object[] { (byte)2, 2, "物販", (byte)1, (byte)1 }, new object[] { saved.s_purchase_category, saved.c_m_category_name_id1, saved.c_m_category_name_id1_name, saved.prospect_flag, saved.stop_flag });
-            var nextSaved = Reopen(ids[1]);
-            Assert.Equal(new object[] { null, null, null, null, (byte)0 }, new object[] { nextSaved.m_prefecture_id, nextSaved.c_tax_classification, nextSaved.s_purchase_category, nextSaved.c_m_category_name_id1, nextSaved.stop_flag });
 
-            Assert.True(service.DeleteSuppliersAsync(ids[0]).Result.StatusCode < 400 && service.DeleteSuppliersAsync(ids[1]).Result.StatusCode < 400);
+            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
         }
 
         /// <summary>

@@ -95,6 +95,9 @@ namespace PeldeRel.ViewModels
         /// <summary>編集中かどうか</summary>
         private bool _isEdited;
 
+        /// <summary>開いた時の区分（1:得意先 2:仕入先 null:両方）</summary>
+        private int? _paramType;
+
         private ViewModelCommand _existsPostsCommand;
         private ViewModelCommand _postalCodesSearchCommand;
         private ViewModelCommand _saveCommand;
@@ -118,6 +121,7 @@ namespace PeldeRel.ViewModels
             ProcessingFlag = paramProcessingFlag;
             _suppliers.id = paramId;
             _parentWindowName = paramParentName;
+            _paramType = paramType;
             if (paramType == 1)
             {
                 CustomerFlag = true;
@@ -503,6 +507,15 @@ namespace PeldeRel.ViewModels
                             Suppliers = new m_suppliers_detail();
                             SupplierStaffsList = new List<m_supplier_staffs>();
                             SetSuppliersSelections();
+                            // 区分を指定して開いた時は、次の取引先もその区分とする
+                            if (_paramType == 1)
+                            {
+                                CustomerFlag = true;
+                            }
+                            else if (_paramType == 2)
+                            {
+                                SupplierFlag = true;
+                            }
                             SetListner();
                             IsCheck = true;
                             IsEnableDelete = false;
