@@ -576,6 +576,8 @@ namespace PeldeRel.ViewModels
                         return;
                     }
                     var saved = JsonConvert.DeserializeObject<m_suppliers_detail>(resultModel.ResponseBody);
+                    // 画面に留まって保存し直す時は、登録した取引先を更新する
+                    _suppliers.id = saved?.id;
                     _isEdited = false;
                     ReturnModel = new CommonPageDataCollection()
                     {
