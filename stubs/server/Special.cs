@@ -478,8 +478,8 @@ public partial class Api
 
     /// <summary>
     /// A product with the names of its unit (unit), purchase unit (purchase_unit) and maker (maker_id)
-    /// from m_system_names and of its variety (m_variety_id) from m_varieties, where the stored id names
-    /// one (Y_4_1_2 saves the ids only); else the names stored on the row.
+    /// from m_system_names and of its variety (m_variety_id) from m_varieties, with the variety's type, where
+    /// the stored id names one (Y_4_1_2 saves the ids only); else the names stored on the row.
     /// </summary>
     JsonObject WithNames(Call call, JsonObject product)
     {
@@ -492,6 +492,7 @@ public partial class Api
         Name("purchase_unit_name", "m_system_names", "purchase_unit", "name_value");
         Name("maker_name", "m_system_names", "maker_id", "name_value");
         Name("variety_name", "m_varieties", "m_variety_id", "variety_name");
+        Name("variety_type", "m_varieties", "m_variety_id", "variety_type");
         return p;
     }
 

@@ -99,7 +99,7 @@ namespace PeldeRel.Tests
 
             var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "納品先試験" }, 0);
             var found = Assert.Single(JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody));
-            Assert.Equal(("530-0001", (byte?)27, "大阪市北区梅田1-1", "梅田ビル3F"), (found.d_postal_code, found.d_m_prefecture_id, found.d_address_1, found.d_address_2));
+            Assert.Equal(("530-0001", (int?)27, "大阪市北区梅田1-1", "梅田ビル3F"), (found.d_postal_code, found.d_m_prefecture_id, found.d_address_1, found.d_address_2));
         }
 
         private static async Task<List<string>> SearchNames(ProjectBaseServices services, string namePart)

@@ -828,5 +828,26 @@ namespace PeldeRel.Tests
 
             Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
         }
+
+        /// <summary>
+        /// Y_4_1_2 商品：交差幅の品種（種別2）で保存した商品は、開き直すと品種の種別が返る（画面は SetVarieties で種別から幅の欄を出す）
+        /// </summary>
+        [Fact]
+        public void ProductSavedWithCrossWidthVariety_ReopensWithVarietyType()
+        {
+            var varieties = new VarietiesServices();
+            Assert.True(varieties.PostVarietiesAsync(new List<m_varieties> { new m_varieties { variety_code = "T45", variety_name = "試験交差", variety_type_name = "[2 中分類]" } },
+                new Dictionary<string, string> { ["2"] = "中分類" }, null).Result.StatusCode < 400);
+            var variety = Read<m_varieties>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_varieties", new Dictionary<string, string> { ["variety_code"] = "eq:T45" }, 0).Result).Single();
+            var service = new ProductsServices();
+            var id = NewId(service.PostProducts(new m_productsCondition { product_cd = "T90451", product_name = "試験幅材", m_variety_id = variety.id, sale_flagChecked = true, main_registrationChecked = true },
+                new m_product_price_matrixesCondition(), false).Result);
+
+            var opened = JsonConvert.DeserializeObject<m_productsCondition>(new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_products/" + id, null, 0).Result.ResponseBody);
+            Assert.Equal(2, opened.variety_type);
+
+            Assert.True(service.DeleteProductsAsync(id).Result.StatusCode < 400);
+            Assert.True(varieties.DeleteVarietiesList(new List<int> { variety.id }).Result.StatusCode < 400);
+        }
     }
 }

@@ -394,8 +394,8 @@ namespace PeldeRel.Models
         /// <summary>
         /// 都道府県（納品先）
         /// </summary>
-        private byte? _d_m_prefecture_id;
-        public byte? d_m_prefecture_id
+        private int? _d_m_prefecture_id;
+        public int? d_m_prefecture_id
         {
             get { return this._d_m_prefecture_id; }
             set
