@@ -209,6 +209,7 @@ namespace PeldeRel
                 foreach (Process p in processes)
                 {
                     p.Kill();
+                    p.WaitForExit();
                 }
                 var targetPath = AppDomain.CurrentDomain.BaseDirectory;
                 var targetFile = Path.Combine(targetPath, ksLoginExeFullName);
