@@ -64,11 +64,17 @@ namespace PeldeRel.Behaviors
             Grid layoutGrid = new Grid();
 
             // XamDataGridを子から除去し、レイアウト用のグリッドを挟む
+            int index = parent.Children.IndexOf(AssociatedObject);
+            Grid.SetRow(layoutGrid, Grid.GetRow(AssociatedObject));
+            Grid.SetColumn(layoutGrid, Grid.GetColumn(AssociatedObject));
+            Grid.SetRowSpan(layoutGrid, Grid.GetRowSpan(AssociatedObject));
+            Grid.SetColumnSpan(layoutGrid, Grid.GetColumnSpan(AssociatedObject));
+            DockPanel.SetDock(layoutGrid, DockPanel.GetDock(AssociatedObject));
             parent.Children.Remove(AssociatedObject);
             // The grid must already be removed from its old panel here. WPF throws if an element
             // is added while it still has a parent.
             layoutGrid.Children.Add(AssociatedObject);
-            parent.Children.Add(layoutGrid);
+            parent.Children.Insert(index, layoutGrid);
 
             // デフォルトのすぐ下にスクロールバーがあるのでレイアウト用のスタックパネルを作成
             StackPanel rightBottom = new StackPanel();
