@@ -173,7 +173,7 @@ namespace PeldeRel.Enums
         [EnumDisplayName("{0}と{1}が一致しません。")]
         E0050 = 50,
 
-        [EnumDisplayName("{0}に複数の{2}が有ります。いづれか一つを選択してください。")]
+        [EnumDisplayName("{0}に複数の{1}が有ります。いづれか一つを選択してください。")]
         E0051 = 51,
 
         [EnumDisplayName("{0}以外のファイルが選択されています。{0}のファイルを選択してください。")]
