@@ -142,8 +142,8 @@ namespace PeldeRel
             else if((int)value == 0)
             {
                 // Adds nine hours to UTC to get the day number; if that day does not exist in the
-                // given month, for example the 31st in April, this throws.
-                return new DateTime(year, month, DateTime.UtcNow.AddHours(9).Day);
+                // given month, for example the 31st in April, the month's last day is used.
+                return new DateTime(year, month, Math.Min(DateTime.UtcNow.AddHours(9).Day, DateTime.DaysInMonth(year, month)));
             }
             //締め日が指定されているなら指定した月・日にちのDateTimeを返す
             else
