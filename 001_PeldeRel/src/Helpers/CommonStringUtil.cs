@@ -75,7 +75,7 @@ namespace PeldeRel.Helpers
                     // Booleans always give an empty field.
                     break;
                 default:
-                    Type t = o.GetType().GetProperty("MyProperty").PropertyType;
+                    Type t = o.GetType();
                     if (t.IsGenericType)
                     {
                         if (t.GetGenericTypeDefinition() == typeof(Nullable<int>) ||
@@ -119,6 +119,7 @@ namespace PeldeRel.Helpers
             else
             {
                 int ii = 0;
+                ss = value.Length;
                 // ss becomes the index just after the character whose running byte total first
                 // reaches startindex. With "あいう" and startindex 2, あ totals 2 bytes, so ss is 1.
                 for (int i = 0; i < value.Length; i++)
