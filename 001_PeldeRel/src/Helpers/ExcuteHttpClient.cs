@@ -91,6 +91,10 @@ namespace PeldeRel.Helpers
                 {
                     endpoint += "?";
                 }
+                else if (parameters.Count > 0 && !endpoint.EndsWith("?") && !endpoint.EndsWith("&"))
+                {
+                    endpoint += "&";
+                }
                 Logger.Debug(MethodBase.GetCurrentMethod().DeclaringType.FullName + " [endpoint] " + endpoint);
                 Logger.Debug(MethodBase.GetCurrentMethod().DeclaringType.FullName + " [parameters] " + JsonConvert.SerializeObject(parameters));
 
@@ -295,6 +299,9 @@ namespace PeldeRel.Helpers
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);
 
                 HttpResponseMessage response;
+                // The body is kept before sending, because the content is disposed after the send.
+                var body = await parameters.ReadAsByteArrayAsync();
+                var contentType = parameters.Headers.ContentType;
                 response = await client.PostAsync(endpoint, parameters);
 
                 // An upload is retried only once after a 401, using a freshly fetched token.
@@ -304,7 +311,9 @@ namespace PeldeRel.Helpers
                     WebApi.Token = WebApi.GetToken(WebApi.UserId, WebApi.PassWord, PeldeRel.Service.ApiSetting.BaseAddress, false)?.Result?.access_token;
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", WebApi.Token);
 
-                    response = await client.PostAsync(endpoint, parameters);
+                    var retryContent = new ByteArrayContent(body);
+                    retryContent.Headers.ContentType = contentType;
+                    response = await client.PostAsync(endpoint, retryContent);
                 }
                 return await Task.FromResult(await StoreApiResult(response));
             }
