@@ -52,6 +52,7 @@ namespace PeldeRel.Helpers
 
                     var jsonStr = JsonConvert.SerializeObject(credentialData);
                     MemoryStream credential = new MemoryStream(Encoding.UTF8.GetBytes(jsonStr));
+                    PeldeRelWindow.CurrentProperties["credential"] = credential;
                 }
             }
             catch (Exception ex)
