@@ -24,11 +24,11 @@ namespace PeldeRel.Helpers
             try
             {
                 var rptType = rpt.GetType();
-                // rpt.DataSource is dereferenced for logging, so a report with no data source
-                // throws here before any tab is opened.
-                var dataSourceType = rpt.DataSource.GetType();
+                // rpt.DataSource is read only for logging and may be null when the report
+                // binds its data itself at run time.
+                var dataSourceType = rpt.DataSource?.GetType();
                 Logger.Debug(MethodBase.GetCurrentMethod().Name + " [rpt] " + rptType.Name);
-                Logger.Debug(MethodBase.GetCurrentMethod().Name + " [data] " + dataSourceType.FullName);
+                Logger.Debug(MethodBase.GetCurrentMethod().Name + " [data] " + dataSourceType?.FullName);
                 Logger.Debug(MethodBase.GetCurrentMethod().Name + " [tabTitle] " + tabTitle);
                 ViewModelBase vm = new ViewModelBase();
                 // The returned tab content must be a ContentControl whose Content is an
