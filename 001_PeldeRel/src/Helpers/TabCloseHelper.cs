@@ -29,7 +29,7 @@ namespace PeldeRel.Helpers
             {
                 int index = -1;
                 //対象のタブを検索
-                for (int i = ViewModelBase.Tabs.Count - 1; i > 0; i--)
+                for (int i = ViewModelBase.Tabs.Count - 1; i >= 0; i--)
                 {
                     // A tab matches either the exact name or the name with a trailing underscore.
                     // The search runs from the end, so the last matching tab is the one used.
