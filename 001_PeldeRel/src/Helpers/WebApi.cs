@@ -35,7 +35,7 @@ namespace PeldeRel.Helpers
         {
             try
             {
-                var client = new RestSharp.RestClient(WebApi.server + "/api/v1/auth/login");
+                var client = new RestSharp.RestClient((string.IsNullOrEmpty(serverUrl) ? WebApi.server : serverUrl) + "/api/v1/auth/login");
                 RestSharp.IRestResponse response;
                 var request = new RestSharp.RestRequest(RestSharp.Method.POST);
                 //ログインログ出力
