@@ -823,7 +823,7 @@ namespace PeldeRel.Infrastructures
                 object[] args = { reloadMarketId == 0 ? 0 : 1, reloadMarketId, "F_1" };
 
                 F_2Window f_2Window = (F_2Window)Activator.CreateInstance(viewType);
-                using (F_2ViewModel f_2ViewModel = (F_2ViewModel)Activator.CreateInstance(type, System.Reflection.BindingFlags.CreateInstance, null, args, null))
+                F_2ViewModel f_2ViewModel = (F_2ViewModel)Activator.CreateInstance(type, System.Reflection.BindingFlags.CreateInstance, null, args, null);
                 {
                     if (f_2ViewModel.IsInitialize)
                     {
@@ -920,9 +920,7 @@ namespace PeldeRel.Infrastructures
             //編集中のデータの保存処理
             if (((ViewModelBase)((UserControl)tab.Content).DataContext).IsEditing())
             {
-                // Saving or confirming happens only for the selected tab. An editing tab that is
-                // closed while not selected is removed without a prompt.
-                if (tab.IsSelected)
+                // Saving or confirming happens for every editing tab; the tab is shown first.
                 {
                     tab.IsSelected = true;  //保存対象のタブを表示する
                     if (tab.Uid.StartsWith("C_2"))  //Uidのタブがタイトル詳細の場合は編集中画面破棄の確認
