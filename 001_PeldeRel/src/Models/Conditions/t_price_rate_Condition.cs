@@ -654,7 +654,7 @@ namespace PeldeRel.Models.Conditions {
                             int temp = 0;
 
                             if (int.TryParse(((KeyValuePair<string, string>)value).Key, out temp)) {
-                                if (_selectedVarietyType != null && !"0".Equals(_selectedVarietyType.ToString())) {
+                                if (!"0".Equals(((KeyValuePair<string, string>)value).Key)) {
                                     this.m_varietiesCondition.variety_type = temp;
                                 } else {
                                     this.m_varietiesCondition.variety_type = null;
