@@ -219,7 +219,7 @@ namespace PeldeRel.Models
             }
 
             //1につづけて入力されていること
-            if (secret_question_2 != null || secret_question_3 != null)
+            if (!IsEmptyQuestion(secret_question_2) || !IsEmptyQuestion(secret_question_3))
             {
                 if (secret_question_1 == null || secret_question_1.Value == 0)
                 {
@@ -236,7 +236,7 @@ namespace PeldeRel.Models
         /// </summary>
         public string SecretQuestion1Validation()
         {
-            if (secret_question_2 != null || secret_question_3 != null)
+            if (!IsEmptyQuestion(secret_question_2) || !IsEmptyQuestion(secret_question_3))
             {
                 if (secret_question_1 == null || secret_question_1.Value == 0)
                 {
@@ -249,7 +249,7 @@ namespace PeldeRel.Models
 
         /// <summary>
         /// Answer 2 must be 1 to 50 characters when question 2 is a non-zero value. It also
-        /// requires question 2 to be selected once question 1 or 3 is non-null.
+        /// requires question 2 to be selected once question 1 or 3 is selected.
         /// </summary>
         private string SecretAnswer2Validation()
         {
@@ -268,7 +268,7 @@ namespace PeldeRel.Models
             }
 
             //1につづけて入力されていること
-            if (secret_question_1 != null || secret_question_3 != null)
+            if (!IsEmptyQuestion(secret_question_1) || !IsEmptyQuestion(secret_question_3))
             {
                 if (secret_question_2 == null || secret_question_2.Value == 0)
                 {
@@ -284,7 +284,7 @@ namespace PeldeRel.Models
         /// </summary>
         public string SecretQuestion2Validation()
         {
-            if (secret_question_1 != null || secret_question_3 != null)
+            if (!IsEmptyQuestion(secret_question_1) || !IsEmptyQuestion(secret_question_3))
             {
                 if (secret_question_2 == null || secret_question_2.Value == 0)
                 {
@@ -297,7 +297,7 @@ namespace PeldeRel.Models
 
         /// <summary>
         /// Answer 3 has the same 1 to 50 character rule. Question 3 must be selected once question
-        /// 1 or 2 is non-null.
+        /// 1 or 2 is selected.
         /// </summary>
         private string SecretAnswer3Validation()
         {
@@ -316,7 +316,7 @@ namespace PeldeRel.Models
             }
 
             //1または2につづけて入力されていること
-            if (secret_question_1 != null || secret_question_2 != null)
+            if (!IsEmptyQuestion(secret_question_1) || !IsEmptyQuestion(secret_question_2))
             {
                 if (secret_question_3 == null || secret_question_3.Value == 0)
                 {
@@ -332,7 +332,7 @@ namespace PeldeRel.Models
         /// </summary>
         public string SecretQuestion3Validation()
         {
-            if (secret_question_1 != null || secret_question_2 != null)
+            if (!IsEmptyQuestion(secret_question_1) || !IsEmptyQuestion(secret_question_2))
             {
                 if (secret_question_3 == null || secret_question_3.Value == 0)
                 {
