@@ -90,7 +90,7 @@ namespace PeldeRel.Tests
         public async Task ProjectHeader_DeliveryAddress_SavedAndReadBack()
         {
             var services = new ProjectBaseServices();
-            var project = new ProjectBases { project_code = "C1-T91", project_name = "納品先試験", status = 1, quote_date = new DateTime(2026, 6, 1), supplier_cd = "S001", m_supplier_id = 1, d_postal_code = "53-0001", d_m_prefecture_id = 27, d_address_1 = "大阪市北区梅田1-1", d_address_2 = "梅田ビル3F" };
+            var project = new ProjectBases { project_code = "C1-T91", project_name = "納品先試験", status = 1, quote_date = new DateTime(2026, 6, 1), expiration_date = new DateTime(2026, 6, 30), supplier_cd = "S001", m_supplier_id = 1, d_postal_code = "53-0001", d_m_prefecture_id = 27, d_address_1 = "大阪市北区梅田1-1", d_address_2 = "梅田ビル3F" };
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0069, "郵便番号") }, project.RegistValid());
             project.d_postal_code = "5300001";
             Assert.Empty(project.RegistValid());
@@ -439,7 +439,7 @@ namespace PeldeRel.Tests
         [Fact]
         public void ProjectHeader_ManageCode_RejectsFolderPathChars()
         {
-            var project = new ProjectBases { project_name = "本社改修工事", status = 1, supplier_cd = "S001", quote_date = new DateTime(2026, 4, 1), project_manage_code = "A/01" };
+            var project = new ProjectBases { project_name = "本社改修工事", status = 1, supplier_cd = "S001", quote_date = new DateTime(2026, 4, 1), expiration_date = new DateTime(2026, 4, 30), project_manage_code = "A/01" };
 
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0127, "管理番号", "\\/:*?\"<>|") }, project.RegistValid());
             project.project_manage_code = "A-01";

@@ -96,6 +96,7 @@ namespace PeldeRel.Models
                     case "d_postal_code": result = PostalCodeValidation(); break;
                     case "sales_date": result = SalesDateValidation(); break;
                     case "quote_date": result = QuoteDateValidation(); break;
+                    case "expiration_date": result = ExpirationDateValidation(); break;
                     case "quotation_discard_date": result = QuotationDiscardDateValidation(); break;
                     case "order_date": result = OrderDateValidation(); break;
                     case "failure_date": result = FailureDateValidation(); break;
@@ -144,6 +145,7 @@ namespace PeldeRel.Models
                 PostalCodeValidation(),
                 SalesDateValidation(),
                 QuoteDateValidation(),
+                ExpirationDateValidation(),
                 QuotationDiscardDateValidation(),
                 OrderDateValidation(),
                 FailureDateValidation(),
