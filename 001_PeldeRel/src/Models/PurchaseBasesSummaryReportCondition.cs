@@ -309,7 +309,7 @@ namespace PeldeRel.Models
                 if (_sort_order_asc == value)
                     return;
 
-                this._sort_order = ViewModels.J_3_6ViewModel.enum_sort_order.asc;
+                this._sort_order = value ? ViewModels.J_3_6ViewModel.enum_sort_order.asc : ViewModels.J_3_6ViewModel.enum_sort_order.desc;
 
                 // After this, the two flags always hold opposite values.
                 this._sort_order_asc = value;
@@ -338,7 +338,7 @@ namespace PeldeRel.Models
                 if (_sort_order_desc == value)
                     return;
 
-                this._sort_order = ViewModels.J_3_6ViewModel.enum_sort_order.desc;
+                this._sort_order = value ? ViewModels.J_3_6ViewModel.enum_sort_order.desc : ViewModels.J_3_6ViewModel.enum_sort_order.asc;
 
                 this._sort_order_asc = !value;
                 this._sort_order_desc = value;
