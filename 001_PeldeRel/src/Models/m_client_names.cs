@@ -395,10 +395,11 @@ namespace PeldeRel.Models
             }
             else
             {
-                // A blank or whitespace name is not an error. It clears IsChanged instead, so
-                // after this call the row counts as unedited and every later check on it passes.
-                // Because this method is public, any caller can trigger that.
-                IsChanged = false;
+                // A blank or whitespace name is not an error. For a new row (no id) it clears
+                // IsChanged instead, so after this call that row counts as unedited and every later
+                // check on it passes. Because this method is public, any caller can trigger that.
+                if (!id.HasValue)
+                    IsChanged = false;
             }
 
             return string.Empty;
