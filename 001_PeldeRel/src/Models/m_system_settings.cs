@@ -770,6 +770,8 @@ namespace PeldeRel.Models
             // returns string.Empty on success and a message on failure.
             List<string> results = new List<string>
             {
+                CostTabName1Validation(),
+                CostTabName2Validation(),
                 CostTabName3Validation(),
                 SlipHeaderAggregateName1Validation(),
                 SlipHeaderAggregateName2Validation(),
