@@ -224,9 +224,9 @@ namespace PeldeRel.Service
             try
             {
                 string str_url = URL;
-                // Because of the "||", any non-null id appends "/{id}", including zero, so only a
-                // null id posts to the collection path.
-                if (model.id > 0 || model.id != null)
+                // Only a positive id appends "/{id}"; a null or zero id posts to the collection
+                // path.
+                if (model.id > 0 && model.id != null)
                 {
                     str_url += "/";
                     str_url = $"{str_url}{model.id}";
