@@ -132,7 +132,7 @@ namespace PeldeRel.Service
                 // for example 2024/04/01.
                 if (!string.IsNullOrEmpty(param.operation_date_start.ToString()))
                 {
-                    content.Add(new StringContent(DateTime.TryParse(param.operation_date_start.ToString(),out dateValue)?dateValue.ToString("yyyy/MM/dd"):null), "operation_date_start");
+                    content.Add(new StringContent(DateTime.TryParse(param.operation_date_start.ToString(),out dateValue)?dateValue.ToString("yyyy/MM/dd"):String.Empty), "operation_date_start");
                 }
 
                 content.Add(new StringContent(param.registration_number ?? String.Empty), "registration_number");
