@@ -112,9 +112,8 @@ namespace PeldeRel.Service
                 }
                 if (idStr != "") json += idStr.Substring(1);
 
-                // The date is put in with the default DateTime-to-string conversion for the
-                // current culture, not yyyy-MM-dd, and a null date gives an empty string.
-                json += "], \"payment_closing_date\":\"" + paymentcloseTime + "\"}";
+                // The date is put in as yyyy-MM-dd, and a null date gives an empty string.
+                json += "], \"payment_closing_date\":\"" + paymentcloseTime?.ToString(@"yyyy-MM-dd") + "\"}";
 
                 return await Task.FromResult(await excuteHttpClient.PostDataListAsync(url, json));
 
