@@ -141,9 +141,9 @@ namespace PeldeRel.Service
                 }
                 if (idStr != "") json += idStr.Substring(1);
                 json += "],";
-                // The closing date uses the culture-dependent default DateTime text, and a null
+                // The closing date is sent as yyyy-MM-dd, and a null
                 // date gives "".
-                json += " \"payment_closing_date\":\"" + paymentcloseTime + "\"}";
+                json += " \"payment_closing_date\":\"" + paymentcloseTime?.ToString(@"yyyy-MM-dd") + "\"}";
 
                 return await Task.FromResult(await excuteHttpClient.PostDataListAsync(url, json));
 
