@@ -83,9 +83,8 @@ namespace PeldeRel.Service
                     //案件ステータス
                     keyValues.Add("project_status", $"{converter_Prefix.ConvertToString(ConditionTypes.Equal)}" + Condition.status);
                     // Only status 1 adds the expiration range here. If estimating_status is also
-                    // set, the block below adds the same "expiration_date" key, and Dictionary.Add
-                    // throws ArgumentException on a duplicate key, so the two must not both be
-                    // active.
+                    // set, the block below sets the same "expiration_date" key again with the
+                    // same value.
                     if (Condition.status == 1)
                     {
                         //有効期限
@@ -118,7 +117,7 @@ namespace PeldeRel.Service
                     if (Condition.expiration_date_to.GetValueOrDefault() != DateTime.MinValue) { expirationStr += Condition.expiration_date_to.Value.ToString("yyyy-MM-dd"); }
                     if (expirationStr != ",")
                     {
-                        keyValues.Add("expiration_date", $"{converter_Prefix.ConvertToString(ConditionTypes.Between)}" + expirationStr);
+                        keyValues["expiration_date"] = $"{converter_Prefix.ConvertToString(ConditionTypes.Between)}" + expirationStr;
                     }
                 }
                 //受注
