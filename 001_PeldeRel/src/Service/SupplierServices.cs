@@ -473,7 +473,7 @@ namespace PeldeRel.Service
                 string ClearStaff = base.JsonConvertRemoveItem(staff, StaffColumns);
 
                 // JSONにスタッフ分を追加
-                strjson = strjson.Replace("}", "") + ", \"m_supplier_staffs\": " + ClearStaff + "}";
+                strjson = strjson.Substring(0, strjson.LastIndexOf("}")) + ", \"m_supplier_staffs\": " + ClearStaff + "}";
                 ///////////////////////////////////////////////////////////////////////////
 
                 // POST処理
@@ -518,21 +518,21 @@ namespace PeldeRel.Service
                 URI = ApiSetting.BaseAddress + "/api/v1/t_payment_lumps";
                 ApiResultModel resultLump = await client.GetDataListAsync(URI, dic);
 
-                // Only a successful status with a non-empty array counts as a hit. An error status
-                // is treated as no usage, so a failed lookup can report the record as unused.
-                if (resultProj.StatusCode < 300 && !"[]".Equals(resultProj.ResponseBody))
+                // A non-empty array counts as a hit. An error status is also treated as usage,
+                // since the lookup could not confirm the record is unused.
+                if (resultProj.StatusCode >= 300 || !"[]".Equals(resultProj.ResponseBody))
                 {
                     result = true;
                 }
-                if (resultPurc.StatusCode < 300 && !"[]".Equals(resultPurc.ResponseBody))
+                if (resultPurc.StatusCode >= 300 || !"[]".Equals(resultPurc.ResponseBody))
                 {
                     result = true;
                 }
-                if (resultDep.StatusCode < 300 && !"[]".Equals(resultDep.ResponseBody))
+                if (resultDep.StatusCode >= 300 || !"[]".Equals(resultDep.ResponseBody))
                 {
                     result = true;
                 }
-                if (resultLump.StatusCode < 300 && !"[]".Equals(resultLump.ResponseBody))
+                if (resultLump.StatusCode >= 300 || !"[]".Equals(resultLump.ResponseBody))
                 {
                     result = true;
                 }
