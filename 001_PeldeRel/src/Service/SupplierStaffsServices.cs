@@ -187,13 +187,13 @@ namespace PeldeRel.Service
                 ApiResultModel resultServ = await client.GetDataListAsync(url, dic);
 
 
-                // A record counts as found only on a status below 300 with a body other than an
-                // empty JSON array, "[]". An error status counts as not used.
-                if (resultProj.StatusCode < 300 && "[]".Equals(resultProj.ResponseBody) == false)
+                // A record counts as found on a status below 300 with a body other than an
+                // empty JSON array, "[]". An error status counts as used.
+                if (resultProj.StatusCode >= 300 || "[]".Equals(resultProj.ResponseBody) == false)
                 {
                     result = true;
                 }
-                else if (resultServ.StatusCode < 300 && "[]".Equals(resultServ.ResponseBody) == false)
+                else if (resultServ.StatusCode >= 300 || "[]".Equals(resultServ.ResponseBody) == false)
                 {
                     result = true;
                 }
