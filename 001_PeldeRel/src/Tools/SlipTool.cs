@@ -355,7 +355,7 @@ namespace PeldeRel.Tools
 
                     // The property name is built from the enum name, for example
                     // "t_project_slip_cost_header2" when costType is 2. Renaming an enum member or
-                    // a property breaks this lookup at run time, and the error is only logged.
+                    // a property breaks this lookup at run time, and the error is logged and rethrown.
                     header = (t_project_slip_headers)data.GetType().GetProperty("t_project_slip_" + fileName + "_header" + costNo).GetValue(data);
                     details = (List<t_project_slip_details>)data.GetType().GetProperty("t_project_slip_" + fileName + "_details" + costNo).GetValue(data);
                 }
@@ -373,8 +373,8 @@ namespace PeldeRel.Tools
                     }
                 }
 
-                // The header's id must have a value; a null id throws here, the error is logged,
-                // and registModel is left half filled.
+                // The header's id must have a value; a null id throws here, and the error is logged
+                // and rethrown to the caller.
                 registModel.base_id = type < SlipEnum.Type.BuyPurchaseOrder ? data.id.Value : data2.id.Value;
                 registModel.slip_date = header.slip_date;
                 registModel.slip_no = header.slip_no;
@@ -616,6 +616,7 @@ namespace PeldeRel.Tools
             catch (System.Exception er)
             {
                 _logger.Error(er.StackTrace);
+                throw;
             }
             finally { _logger.Info(MethodInfo.GetCurrentMethod().Name + " end "); }
         }
