@@ -277,11 +277,22 @@ namespace PeldeRel.ViewModels
             CurrentDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             Title = title;
             // The start is today's year and month, written directly so the range setters do not
-            // drop them before MinYm and MaxYm are set. Today is not checked against the range.
+            // drop them before MinYm and MaxYm are set. Outside the range, it moves to the nearer end.
             _Year = DateTime.Now.Year;
             _Month = DateTime.Now.Month;
             _MinYm = minym;
             _MaxYm = maxym;
+            var start_dt = new DateTime(_Year, _Month, 1);
+            if (start_dt < minym)
+            {
+                _Year = minym.Year;
+                _Month = minym.Month;
+            }
+            else if (maxym < start_dt)
+            {
+                _Year = maxym.Year;
+                _Month = maxym.Month;
+            }
             // The starting code 9 matches cancel, so closing without "2" reads as cancel.
             return_cd = 9;
         }
