@@ -440,7 +440,7 @@ namespace PeldeRel.ViewModels
                                         var price = CenterSlipGrid[row, _columnPosition["price"]].Value?.ToString();
                                         // An empty price means amount is typed directly; with a
                                         // price set, amount is left read-only.
-                                        numberCellType.IsReadOnly = string.IsNullOrEmpty(price) ? true : false;
+                                        numberCellType.IsReadOnly = string.IsNullOrEmpty(price) ? false : true;
                                     }
 
                                     if ("purchase_social_insurance_charge_rate".Equals(item.Key))
