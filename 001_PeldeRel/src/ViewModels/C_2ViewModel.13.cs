@@ -368,8 +368,8 @@ namespace PeldeRel.ViewModels
             var record = this.CenterSlipGrid.ItemsSource.Cast<t_project_slip_details>().ToList()[rowIndex];
             var records = this.CenterSlipGrid.ItemsSource.Cast<t_project_slip_details>().ToList();
             // CellValueChanged is detached while amounts are written so these writes do not
-            // re-enter the change handler. The early return for a missing price leaves the handler
-            // detached.
+            // re-enter the change handler. The early return for a missing price reattaches the
+            // handler first.
             this.CenterSlipGrid.CellValueChanged -= this.CellValueChanged;
             switch (record.name_type)
             {
@@ -381,6 +381,7 @@ namespace PeldeRel.ViewModels
                         {
                             // Only a missing price stops the calculation; a missing quantity
                             // counts as 0, so the amount becomes 0.
+                            this.CenterSlipGrid.CellValueChanged += this.CellValueChanged;
                             return;
                         }
 
@@ -468,7 +469,7 @@ namespace PeldeRel.ViewModels
             //大値引行の場合、小計行の再計算
             this.CalcDiscountSubTotalAmount(rowIndex);
 
-            // Reattached only on paths that reach this line; see the early return above.
+            // Reattached here on paths that reach this line; the early return above reattaches it itself.
             this.CenterSlipGrid.CellValueChanged += this.CellValueChanged;
         }
 
