@@ -492,7 +492,7 @@ namespace PeldeRel.ViewModels
                             var selectById = ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource)[e.Row];
 
                             //見出しなしの場合
-                            if ((int)NameTypeEnum.Normal >= (int)CenterSlipGrid[e.Row, _columnPosition["name_type"]].Value)
+                            if ((int)NameTypeEnum.Normal >= ((int?)CenterSlipGrid[e.Row, _columnPosition["name_type"]].Value ?? (int)NameTypeEnum.Normal))
                             {
                                 //仕入先情報が存在する場合
                                 if (supplierData != null)
