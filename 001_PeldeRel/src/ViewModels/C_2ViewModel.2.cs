@@ -53,13 +53,17 @@ namespace PeldeRel.ViewModels
             catch (System.Exception ex)
             {
                 this.Logger.Error(ex.StackTrace + ":" + ex.Message);
+                this.IsBusy = false;
+                this.IsLocked = true;
+                return false;
             }
 
-            // When the project has no patterns, or the option setting selects pattern 0, a fixed
-            // seven-column layout is used. Otherwise the pattern whose id matches the application
-            // resource DefaultSlipPattern is chosen.
+            // When the project has no patterns, none of them matches DefaultSlipPattern, or the
+            // option setting selects pattern 0, a fixed seven-column layout is used. Otherwise the
+            // pattern whose id matches the application resource DefaultSlipPattern is chosen.
             if (result.m_slip_item_patterns == null ||
-                _loginInfo?.m_option_setting?.m_slip_item_patterns_id == 0)
+                _loginInfo?.m_option_setting?.m_slip_item_patterns_id == 0 ||
+                !result.m_slip_item_patterns.Any(x => x.id == (int)System.Windows.Application.Current.Resources["DefaultSlipPattern"]))
             {
                 result.m_slip_item_pattern = new m_slip_item_patterns
                 {
@@ -126,8 +130,17 @@ namespace PeldeRel.ViewModels
                 });
                 // A timeout here ends the load with false but, unlike the first fetch, does not
                 // lock the screen.
-                if (!System.Threading.Tasks.Task.WaitAll(new System.Threading.Tasks.Task[] { task }, 20000))
+                try
                 {
+                    if (!System.Threading.Tasks.Task.WaitAll(new System.Threading.Tasks.Task[] { task }, 20000))
+                    {
+                        this.IsBusy = false;
+                        return false;
+                    }
+                }
+                catch (System.Exception ex)
+                {
+                    this.Logger.Error(ex.StackTrace + ":" + ex.Message);
                     this.IsBusy = false;
                     return false;
                 }
@@ -629,6 +642,7 @@ namespace PeldeRel.ViewModels
                         {
                             // Same walk as the estimate list, but cost rows are matched under the
                             // estimate-cost grouping. The list is reversed back in finally.
+                            sumSekisanA = sumSekisanM = sumSekisanF = sumArariF = sumArariRateA = sumArariRateM = sumArariRateF = ConstClass.DECIMAL_ZERO;
                             result.t_project_slip_sale_details.Reverse();
                             foreach (var detail in result.t_project_slip_sale_details)
                             {
@@ -753,8 +767,9 @@ namespace PeldeRel.ViewModels
                         try
                         {
                             // Same walk again for the invoice list, matched under the invoice-slip
-                            // grouping. The running totals start from zero here because the
-                            // previous walk ended by clearing them at its last processed subtotal.
+                            // grouping. The running totals are cleared first so nothing carries
+                            // over from the previous walk.
+                            sumSekisanA = sumSekisanM = sumSekisanF = sumArariF = sumArariRateA = sumArariRateM = sumArariRateF = ConstClass.DECIMAL_ZERO;
                             result.t_project_slip_invoice_details.Reverse();
                             foreach (var detail in result.t_project_slip_invoice_details)
                             {
