@@ -56,6 +56,8 @@ namespace PeldeRel.ViewModels
         }
 
 
+        private Action _afterSaveAction;
+
         /// <summary>
         /// 原価移動・売上登録
         /// </summary>
@@ -73,10 +75,10 @@ namespace PeldeRel.ViewModels
                             }
 
                             // The slip data is saved first, and the status change comes after it.
-                            // RegistSaveData does its server work in the background, so the two
-                            // requests are not strictly ordered.
+                            // RegistSaveData does its server work in the background and runs the
+                            // status change only after the save has succeeded and the screen reloaded.
+                            _afterSaveAction = ChangeStatus;
                             RegistSaveData();
-                            ChangeStatus();
                             
                         }));
             }
@@ -332,15 +334,17 @@ namespace PeldeRel.ViewModels
                         }
                     }
                 });
+            Task.WaitAny(task2);
         }
 
         public void SaveProjectBaseInternalCopy()
         {
+            var isSuccess = false;
             try
             {
                 // The active cell position is remembered here. RegistSaveData puts it back after
                 // its reload.
-                tempPosition = CenterSlipGrid.ActiveCellPosition;
+                CurrentDispatcher.Invoke(() => tempPosition = CenterSlipGrid.ActiveCellPosition);
 
                 var services = new ProjectBaseServices();
                 var result = new ApiResultModel();
@@ -349,9 +353,11 @@ namespace PeldeRel.ViewModels
                     var temp = await services.PostProjectInternalCopyAsync(ProjectDetail.id.Value, (_isCostDeleteProcess ? 1 : 0), _beforeStatus.Value, _afterStatus.Value, (_isDetailsAddProcess ? 1 : 0), (_isCostsAddProcess ? 1 : 0));
                     result = temp;
                 });
-                // Returning from inside the try still runs the finally block. The info message and
-                // the screen reload therefore always happen, while the internal-copy request may
-                // still be running.
+                task.Wait();
+                isSuccess = result.StatusCode < 400;
+                // Returning from inside the try still runs the finally block. The result message
+                // and the screen reload therefore always happen once the internal-copy request
+                // has finished.
                 return;
             }
             catch (Exception ex)
@@ -361,8 +367,16 @@ namespace PeldeRel.ViewModels
             finally
             {
                 CurrentDispatcher.Invoke(() =>
-                    ShowMessage.ShowInfoMessages(MessageInformation.I0001)
-                );
+                {
+                    if (isSuccess)
+                    {
+                        ShowMessage.ShowInfoMessages(MessageInformation.I0001);
+                    }
+                    else
+                    {
+                        ShowMessage.ShowErrorMessages(MessageError.E0070);
+                    }
+                });
 
                 //初期化処理
                 CurrentDispatcher.Invoke(() =>
@@ -592,6 +606,9 @@ namespace PeldeRel.ViewModels
         /// <param name="registModel"></param>
         private void RegistSaveData(ProjectSlipRegistModel registModel = null)
         {
+            var afterSave = _afterSaveAction;
+            _afterSaveAction = null;
+
             if (registModel == null)
             {
                 registModel = new ProjectSlipRegistModel();
@@ -826,6 +843,10 @@ namespace PeldeRel.ViewModels
                                     
                             }
                         });
+                        if (afterSave != null)
+                        {
+                            CurrentDispatcher.Invoke(() => afterSave());
+                        }
                     }
                     // IsBusy is cleared after every outcome, including errors, so the commands
                     // accept input again.
