@@ -484,9 +484,10 @@ namespace PeldeRel.ViewModels
                 {
                     // If the post threw, result is still the empty ApiResultModel created before
                     // Task.Run. The status checks below would be meaningless, so the method
-                    // returns here. IsBusy is not reset on this path.
+                    // returns here, after clearing IsBusy.
                     if (taskResult.IsFaulted)
                     {
+                        IsBusy = false;
                         //登録処理中にエラー発生した場合
                         CurrentDispatcher.Invoke(() =>
                         {
@@ -797,6 +798,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (taskResult.IsFaulted)
                     {
+                        IsBusy = false;
                         //登録処理中にエラー発生した場合
                         CurrentDispatcher.Invoke(() =>
                         {
