@@ -661,7 +661,14 @@ namespace PeldeRel.ViewModels
                     }
                 }
             );
-            System.Threading.Tasks.Task.WaitAll(new System.Threading.Tasks.Task[] { task }, 20000);
+            try
+            {
+                System.Threading.Tasks.Task.WaitAll(new System.Threading.Tasks.Task[] { task }, 20000);
+            }
+            catch (AggregateException ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+            }
 
             if (productDetail == null)
             {
