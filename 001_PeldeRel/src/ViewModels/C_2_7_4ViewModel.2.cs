@@ -80,9 +80,9 @@ namespace PeldeRel.ViewModels
                     break;
                 //注文書 請求書 以外
                 default:
-                    parent_t_project_slip_detail.quantity = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault().quantity;
-                    parent_t_project_slip_detail.price = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault().price;
-                    parent_t_project_slip_detail.amount = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault().amount;
+                    parent_t_project_slip_detail.quantity = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault()?.quantity ?? parent_t_project_slip_detail.quantity;
+                    parent_t_project_slip_detail.price = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault()?.price ?? parent_t_project_slip_detail.price;
+                    parent_t_project_slip_detail.amount = ProjectDetail.t_project_slip_estimate_details.Where(w => w.row_number == parent_t_project_slip_detail.row_number).FirstOrDefault()?.amount ?? parent_t_project_slip_detail.amount;
                     break;
             }
 
@@ -131,6 +131,12 @@ namespace PeldeRel.ViewModels
         {
             // InputHeaderRowNumber is taken as a 1-based position in the parent list, so this
             // relies on row numbers matching list order.
+            if (!InputHeaderRowNumber.HasValue || InputHeaderRowNumber.Value < 1 || InputHeaderRowNumber.Value > parent_t_project_slip_details.Count)
+            {
+                ShowMessage.ShowErrorMessages(MessageError.E9999, new string[] { "明細行ではありません。" });
+                InputHeaderRowNumber = parent_t_project_slip_detail.row_number;
+                return;
+            }
             t_project_slip_details moveDetail = parent_t_project_slip_details[InputHeaderRowNumber.Value - 1];
             // Only lines with name_type 0 carry costs. For any other line the error is shown and
             // the header number is put back to the line being edited.
