@@ -699,6 +699,7 @@ namespace PeldeRel.ViewModels
                                     decimal amount = SlipTool.RoundTheAmount((target.price ?? 0) * (target.quantity ?? 0), 1, (byte)(ProjectDetail?.c_fractional_processing ?? 1));
                                     target.amount = amount;
                                     target.amount_cal = amount;
+                                    SetCostInputHeader();
                                 }
                             }
                         }
