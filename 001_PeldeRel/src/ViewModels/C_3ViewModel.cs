@@ -1625,10 +1625,10 @@ namespace PeldeRel.ViewModels
                                 for (int i = 1; i <= 4; i++)
                                 {
                                     // Reads slip_header_aggregate_name1 to 4 by reflection;
-                                    // renaming those properties, or leaving one null, makes
-                                    // GetProperty or ToString throw here.
+                                    // renaming those properties makes GetProperty throw here,
+                                    // and an unset name is shown as an empty title.
                                     SlipHeaderAggregateTitle[i - 1] = systemSetting
-                                        .GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(systemSetting).ToString();
+                                        .GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(systemSetting)?.ToString() ?? string.Empty;
                                 }
                             }
                             RaisePropertyChanged("SlipHeaderAggregateTitle");
@@ -2630,11 +2630,16 @@ namespace PeldeRel.ViewModels
                 ApiResultModel result = new ApiResultModel();
                 Task task = Task.Run(async () =>
                 {
-                    result = await services.PostProjectCopyAsync(id, _condition.same_project_branch_number_copy);
-                    // The branch-copy flag lives on the shared search condition, so it is reset
-                    // right after the request; if the request throws first, the flag stays true
-                    // and the next plain copy would also be sent as a branch copy.
-                    _condition.same_project_branch_number_copy = false;
+                    try
+                    {
+                        result = await services.PostProjectCopyAsync(id, _condition.same_project_branch_number_copy);
+                    }
+                    finally
+                    {
+                        // The branch-copy flag lives on the shared search condition, so it is
+                        // reset after the request whether or not the request succeeds.
+                        _condition.same_project_branch_number_copy = false;
+                    }
                 });
                 Task.WhenAll(task).ContinueWith((resultTask) =>
                 {
