@@ -1437,13 +1437,13 @@ namespace PeldeRel.ViewModels
                         {
                             // 1始まりの数ではないものが紛れ込んでいないかチェック
                             int cnt = 0;
-                            if (!int.TryParse(aControl.DataField.Substring(aControl.DataField.Length - 1, 1), out cnt))
+                            if (!int.TryParse(new string(aControl.DataField.Reverse().TakeWhile(c => char.IsDigit(c)).Reverse().ToArray()), out cnt))
                             {
                                 continue;
                             }
-                            // A trailing "0" gives -1. The count check below still passes, and
-                            // indexing at -1 then throws.
-                            int flag_no = int.Parse(aControl.DataField.Substring(aControl.DataField.Length - 1, 1)) - 1;
+                            // The whole trailing number, counted from 1, picks the print flag slot,
+                            // so detail10 to detail12 read the tenth to twelfth slots.
+                            int flag_no = cnt - 1;
                             string CompanyData = "";
                             if (company_print_flag.Count() >= flag_no + 1)
                             {
