@@ -385,6 +385,7 @@ namespace PeldeRel.ViewModels
                             }
                             this.IsBusy = false;
                         });
+                        return;
                     }
                     else
                     {
