@@ -1112,10 +1112,10 @@ namespace PeldeRel.ViewModels
             //[納品日]の場合
             if (e.Cell.Field.Index == 5 && e.Cell.Value == null)
             {
-                t_accounts_payable_summaries model = (t_accounts_payable_summaries)((XamDataGrid)sender).ActiveDataItem;
+                t_accounts_payable_summaries model = ((XamDataGrid)sender).ActiveDataItem as t_accounts_payable_summaries;
 
                 //読取専用で無い場合
-                if (model.readonly_flag == 0)
+                if (model != null && model.readonly_flag == 0)
                 {
                     //[納品日]を本日日付、[締日]を単価マスタの締日区分とマスタの値に従い自動セットする
                     //取引先の締日を判定して[締日]をセットする
