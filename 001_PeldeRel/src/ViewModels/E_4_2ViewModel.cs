@@ -350,9 +350,9 @@ namespace PeldeRel.ViewModels
                         }
                         this.SearchProjectDepositAsync();
 
-                        // Deposit date defaults to the current time, including the time of day, so
-                        // the closing-date comparisons see today's clock time.
-                        _depositsCondition.deposit_date = System.DateTime.Now;
+                        // Deposit date defaults to today's date without a time of day, so
+                        // the closing-date comparisons treat it as a calendar date.
+                        _depositsCondition.deposit_date = System.DateTime.Today;
 
                         this.Selecteddeposit_type = _depositsCondition.deposit_type;
 
@@ -902,6 +902,7 @@ namespace PeldeRel.ViewModels
                             BillDeadline1 = string.Empty;
                             BankEanbled1 = false;
                         }
+                        _selecteddeposit_classification_1 = value;
                         // RaiseCanExecuteChanged is called only on the combo path. Programmatic
                         // sets rely on the model listeners instead.
                         RaiseCanExecuteChanged();
@@ -995,10 +996,12 @@ namespace PeldeRel.ViewModels
                         }
                         else
                         {
+                            _depositsCondition.deposit_classification_2 = null;
                             BillDeadlineEanbled2 = false;
                             BillDeadline2 = string.Empty;
                             BankEanbled2 = false;
                         }
+                        _selecteddeposit_classification_2 = value;
                         RaiseCanExecuteChanged();
                     }
                     else
@@ -1095,10 +1098,12 @@ namespace PeldeRel.ViewModels
                         }
                         else
                         {
+                            _depositsCondition.deposit_classification_3 = null;
                             BillDeadlineEanbled3 = false;
                             BillDeadline3 = string.Empty;
                             BankEanbled3 = false;
                         }
+                        _selecteddeposit_classification_3 = value;
                         RaiseCanExecuteChanged();
                     }
                     else
@@ -1180,6 +1185,7 @@ namespace PeldeRel.ViewModels
                             // carries no bank for this line.
                             _depositsCondition.m_bank_id_1 = null;
                         }
+                        _selectedm_bank_id1 = value;
                         RaiseCanExecuteChanged();
                     }
                     else
@@ -1190,7 +1196,7 @@ namespace PeldeRel.ViewModels
                         // The bank id is matched against the dictionary keys, which are built from
                         // m_banks.id.ToString().
                         IEnumerable<KeyValuePair<string, string>> IEnumParsingBankList = ((IDictionary<string, string>)BankList).Where(x => x.Key.Equals(value.ToString()));
-                        if (IEnumParsingBankList != null)
+                        if (IEnumParsingBankList.Any())
                         {
                             var bank = IEnumParsingBankList.FirstOrDefault();
 
@@ -1237,6 +1243,7 @@ namespace PeldeRel.ViewModels
                         {
                             _depositsCondition.m_bank_id_2 = null;
                         }
+                        _selectedm_bank_id2 = value;
                         RaiseCanExecuteChanged();
                     }
                     else
@@ -1245,7 +1252,7 @@ namespace PeldeRel.ViewModels
                         _selectedm_bank_id2 = 0;
 
                         IEnumerable<KeyValuePair<string, string>> IEnumParsingBankList = ((IDictionary<string, string>)BankList).Where(x => x.Key.Equals(value.ToString()));
-                        if (IEnumParsingBankList != null)
+                        if (IEnumParsingBankList.Any())
                         {
                             var bank = IEnumParsingBankList.FirstOrDefault();
 
@@ -1292,6 +1299,7 @@ namespace PeldeRel.ViewModels
                         {
                             _depositsCondition.m_bank_id_3 = null;
                         }
+                        _selectedm_bank_id3 = value;
                         RaiseCanExecuteChanged();
                     }
                     else
@@ -1300,7 +1308,7 @@ namespace PeldeRel.ViewModels
                         _selectedm_bank_id3 = 0;
 
                         IEnumerable<KeyValuePair<string, string>> IEnumParsingBankList = ((IDictionary<string, string>)BankList).Where(x => x.Key.Equals(value.ToString()));
-                        if (IEnumParsingBankList != null)
+                        if (IEnumParsingBankList.Any())
                         {
                             var bank = IEnumParsingBankList.FirstOrDefault();
 
