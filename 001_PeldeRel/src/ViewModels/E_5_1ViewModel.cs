@@ -148,6 +148,8 @@ namespace PeldeRel.ViewModels
 
             // In pre-filtered mode the report buttons are disabled.
             _isEnabled_Print = false;
+            _projectCodeEnabled = true;
+            _depositTypeAdvanceReceivedEnabled = true;
             // This async void call returns at its first await. The constructor can therefore
             // finish before Condition holds the project and supplier.
             InitializeAsync(depositType, projectCode, supplierCode, projectId, projectName);
