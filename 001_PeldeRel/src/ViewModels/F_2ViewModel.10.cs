@@ -56,7 +56,7 @@ namespace PeldeRel.ViewModels
                         return;
                     case "m_tax_id":
                     case "tax_rate":
-                        if ((int)CenterSlipGrid[e.Row, _columnPosition["name_type"]].Value != 3)
+                        if ((int?)CenterSlipGrid[e.Row, _columnPosition["name_type"]].Value != 3)
                         {
                             CenterSlipGrid[e.Row, _columnPosition[colName]].Text = string.Empty;
                             return;
@@ -345,16 +345,16 @@ namespace PeldeRel.ViewModels
             }
 
             int currentRowCount = CenterSlipGrid.RowCount;
+            // Every grid handler is detached while the rows are rebuilt, so that clearing and
+            // adding rows does not run edit or value-change logic on half-built rows.
+            CenterSlipGrid.EditElementShowing -= new EventHandler<EditElementShowingEventArgs>(this.EditElementShowing);
+            CenterSlipGrid.CellEditEnding -= new EventHandler<SpreadCellEditEndingEventArgs>(this.CellEditEnding);
+            this.CenterSlipGrid.MouseRightButtonUp -= new System.Windows.Input.MouseButtonEventHandler(this.MouseRightButtonUp);
+            this.CenterSlipGrid.KeyUp -= new System.Windows.Input.KeyEventHandler(this.CenterSlipGrid_KeyUp);
+            CenterSlipGrid.CellValueChanged -= new EventHandler<CellValueChangedEventArgs>(this.CellValueChanged);
+            CenterSlipGrid.CellEnter -= new EventHandler<SpreadCellEnterEventArgs>(this.CellEntered);
             if (currentRowCount > 0)
             {
-                // Every grid handler is detached while the rows are rebuilt, so that clearing and
-                // adding rows does not run edit or value-change logic on half-built rows.
-                CenterSlipGrid.EditElementShowing -= new EventHandler<EditElementShowingEventArgs>(this.EditElementShowing);
-                CenterSlipGrid.CellEditEnding -= new EventHandler<SpreadCellEditEndingEventArgs>(this.CellEditEnding);
-                this.CenterSlipGrid.MouseRightButtonUp -= new System.Windows.Input.MouseButtonEventHandler(this.MouseRightButtonUp);
-                this.CenterSlipGrid.KeyUp -= new System.Windows.Input.KeyEventHandler(this.CenterSlipGrid_KeyUp);
-                CenterSlipGrid.CellValueChanged -= new EventHandler<CellValueChangedEventArgs>(this.CellValueChanged);
-                CenterSlipGrid.CellEnter -= new EventHandler<SpreadCellEnterEventArgs>(this.CellEntered);
                 CenterSlipGrid.Rows.Clear();
             }
             CenterSlipGrid.ItemsSource = new List<t_project_slip_details>();
