@@ -134,10 +134,9 @@ namespace PeldeRel.ViewModels
                 foreach (var row in moveRows)
                 {
                     int index = ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource).IndexOf(row);
-                    // After the descending sort, moveRows.Last() is the topmost checked row, so
-                    // this test fires when that row sits on the last grid row; the edge check for
-                    // the up direction uses the current row instead.
-                    int lastmvIndex = ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource).IndexOf(moveRows.Last());
+                    // The last-row test uses the current row, like the edge check for the up
+                    // direction.
+                    int lastmvIndex = ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource).IndexOf(row);
 
                     // A checked row at index 0 cannot move up. Rows handled before it in this loop
                     // have already moved, so the grid can be left partly moved, although it is not
@@ -328,18 +327,18 @@ namespace PeldeRel.ViewModels
 
             try
             {
-                // Ids are cleared so pasted rows carry no database key from the source row. Where
-                // rows carries a shared model, this clears the id on the checked rows of the grid
-                // itself.
-                check.First().id = null;
-                foreach (var box in check)
+                // Ids are cleared so pasted rows carry no database key from the source row. The
+                // ids are cleared on copies, so the checked rows of the grid keep theirs.
+                var copies = JsonConvert.DeserializeObject<List<t_project_slip_details>>(JsonConvert.SerializeObject(check));
+                copies.First().id = null;
+                foreach (var box in copies)
                 {
                     box.id = null;
                 }
 
                 // Checked rows go onto the clipboard as JSON text, the format GridRowPaste reads
                 // back.
-                Clipboard.SetText(JsonConvert.SerializeObject(check));
+                Clipboard.SetText(JsonConvert.SerializeObject(copies));
 
                 //コピーしました。
                 ShowMessage.ShowInfoMessages(MessageInformation.I0008, new string[] { "コピー" });
