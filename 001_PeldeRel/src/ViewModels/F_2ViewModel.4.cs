@@ -705,11 +705,18 @@ namespace PeldeRel.ViewModels
                 {
                     overAlertDetails = await service.GetOverOrderAsync(PurchaseDetail, registModel, SystemSetting);
                 });
-                // Waits at most 20000 ms (20 s). If the check is still running then,
-                // overAlertDetails keeps its empty list and the save goes on as if nothing was
-                // over-ordered. Only a service result of null stops the save here.
-                Task.WaitAll(new[] { req }, 20000);
-                if (overAlertDetails == null)
+                // Waits at most 20000 ms (20 s). If the check is still running then, fails, or
+                // the service returns null, the save stops here.
+                bool overOrderChecked;
+                try
+                {
+                    overOrderChecked = Task.WaitAll(new[] { req }, 20000);
+                }
+                catch (AggregateException)
+                {
+                    overOrderChecked = false;
+                }
+                if (!overOrderChecked || overAlertDetails == null)
                 {
                     // 過剰発注チェックに失敗しました。管理者に連絡してください。
                     ShowMessage.ShowErrorMessages(MessageError.E0033, new[] { "過剰発注チェック" });
@@ -747,8 +754,7 @@ namespace PeldeRel.ViewModels
                 if (taskResult.IsCompleted)
                 {
                     // A faulted task leaves result as the empty ApiResultModel created before the
-                    // request. The return also leaves this lambda before IsBusy = false, so IsBusy
-                    // stays true after this failure.
+                    // request. IsBusy is cleared before the return after this failure.
                     if (taskResult.IsFaulted)
                     {
                         // 異常発生時
@@ -759,6 +765,7 @@ namespace PeldeRel.ViewModels
                             ShowMessage.ShowErrorMessages(MessageError.E0070);
                         });
                         Logger.Error(MethodBase.GetCurrentMethod().Name + " 伝票明細登録更新処理失敗①");
+                        IsBusy = false;
                         return;
                     }
                     // Codes 500 and above are checked first so that the 400 branch only catches
@@ -958,11 +965,18 @@ namespace PeldeRel.ViewModels
                     {
                         overAlertDetails = await service.GetOverOrderAsync(PurchaseDetail, registModel, SystemSetting);
                     });
-                    // Waits at most 20000 ms (20 s). If the check is still running then,
-                    // overAlertDetails keeps its empty list and the auto save goes on as if
-                    // nothing was over-ordered.
-                    Task.WaitAll(new[] { req }, 20000);
-                    if (overAlertDetails == null)
+                    // Waits at most 20000 ms (20 s). If the check is still running then, fails,
+                    // or the service returns null, the auto save stops here.
+                    bool overOrderChecked;
+                    try
+                    {
+                        overOrderChecked = Task.WaitAll(new[] { req }, 20000);
+                    }
+                    catch (AggregateException)
+                    {
+                        overOrderChecked = false;
+                    }
+                    if (!overOrderChecked || overAlertDetails == null)
                     {
                         // 過剰発注チェックに失敗しました。管理者に連絡してください。
                         ShowMessage.ShowErrorMessages(MessageError.E0033, new[] { "過剰発注チェック" });
@@ -996,8 +1010,7 @@ namespace PeldeRel.ViewModels
                 {
                     if (taskResult.IsCompleted)
                     {
-                        // The return leaves this lambda before IsBusy = false, so IsBusy stays
-                        // true after a faulted request.
+                        // IsBusy is cleared before the return after a faulted request.
                         if (taskResult.IsFaulted)
                         {
                             // 異常発生時
@@ -1008,6 +1021,7 @@ namespace PeldeRel.ViewModels
                                 ShowMessage.ShowErrorMessages(MessageError.E0070);
                             });
                             Logger.Error(MethodBase.GetCurrentMethod().Name + " 伝票明細登録更新処理失敗①");
+                            IsBusy = false;
                             return;
                         }
                         // Codes 500 and above are checked first so that the 400 branch only
