@@ -262,8 +262,8 @@ namespace PeldeRel.ViewModels
                         m_products model = (m_products)z_2_3.ReturnModel.DataClass;
                         Header.IsChangedDetails = true;
                         setProducts(row, model);
-                        // This adds the handler without first removing it. Every NORMAL return
-                        // subscribes CellValueChanged once more.
+                        // The handler is removed before it is added, so it stays subscribed once.
+                        this.CenterSlipGrid.CellValueChanged -= this.CellValueChanged;
                         this.CenterSlipGrid.CellValueChanged += this.CellValueChanged;
                         this.ChangeNameType(0, this.CenterSlipGrid.ActiveRowIndex);
                         break;
