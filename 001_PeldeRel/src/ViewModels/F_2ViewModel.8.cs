@@ -68,24 +68,22 @@ namespace PeldeRel.ViewModels
                         {
 
                             var temp = record.amount ?? 0;
-                            // Walks every detail row with a name type from the last row number
-                            // upward, so discount rows met before a body row fold their amount
-                            // into the running total before it is taxed.
-                            foreach (var r in ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource).Where(x => ((x.name_type ?? -1) > -1)).OrderByDescending(x => x.row_number))
+                            // Walks the detail rows with a name type above this row, from the
+                            // nearest upward, skipping other discount rows until a body row is met.
+                            foreach (var r in ((List<t_project_slip_details>)CenterSlipGrid.ItemsSource).Where(x => ((x.name_type ?? -1) > -1) && x.row_number < record.row_number).OrderByDescending(x => x.row_number))
                             {
                                 // 相殺用
                                 if (r.name_type == 3)
                                 {
-                                    temp += r.amount ?? 0;
                                     continue;
                                 }
-                                // The running total is taxed at the rate of each body row reached
-                                // in turn, and each pass overwrites the same record, so the result
-                                // written last comes from the body row with the lowest row number.
+                                // This row's amount is taxed at the rate of the nearest body row
+                                // above it.
                                 var (amount, taxAmount, taxIncludedAmount) = CalcTaxAmount(temp, r.tax_rate ?? 0);
 
                                 record.tax_amount = taxAmount;
                                 record.amount_cal = taxIncludedAmount;
+                                break;
                             }
                         }
 
