@@ -226,7 +226,7 @@ namespace PeldeRel.ViewModels
                                 keyUp_sender = null;
                                 return;
                             }
-                            RegistKeyUp((GcSpreadGrid)sender);
+                            RegistKeyUp(CenterSlipGrid);
                             keyUp_sender = sender;
                         }
                         break;
