@@ -234,9 +234,8 @@ namespace PeldeRel.ViewModels
             // If the start fails to parse, fromYmd stays DateTime.MinValue, so no end date is ever
             // earlier than it.
             DateTime.TryParse(TargetYmdFrom.ToString(), out DateTime fromYmd);
-            // Compares the full date and time values, because no truncation to the day is done
-            // here.
-            if (toYmd < fromYmd)
+            // Compares the dates only, so the time of day does not affect the order check.
+            if (toYmd.Date < fromYmd.Date)
             {
                 return ShowMessage.GetErrorMessage(MessageError.E0031, new string[0]);
             }
