@@ -262,9 +262,9 @@ namespace PeldeRel.ViewModels
             // flag 0 in the second. Rows with any other value are sent in neither list.
             List<int> purchaseIdList = DspList.Where(x => x.IsChecked).Where(x => x.purchase_flag == 1).Select(x => x.id).ToList();
             List<int> paymentIdList = DspList.Where(x => x.IsChecked).Where(x => x.purchase_flag == 0).Select(x => x.id).ToList();
-            // The closing date is taken from the condition at the moment of execution, not from
-            // ClosingTime captured at search time.
-            DateTime? paymentCloseDateTime = _condition.payment_closing_date;
+            // The closing date is taken from ClosingTime captured at search time, not from the
+            // condition at the moment of execution.
+            DateTime? paymentCloseDateTime = ClosingTime;
             RegistExePurchases(purchaseIdList, paymentCloseDateTime, paymentIdList);
         }
 
@@ -845,8 +845,8 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// Batch entry point. It overwrites Condition.payment_closing_date with closingDate,
         /// fetches with 0 as the extra argument, and posts every listed row whether ticked or not.
-        /// It returns the collected error messages. An exception is only logged and yields the list
-        /// gathered so far, possibly empty.
+        /// It returns the collected error messages. An exception is logged and adds the general
+        /// error message to the list gathered so far.
         /// </summary>
         public List<string> RegistExeSuppliers(DateTime? closingDate)
         {
@@ -881,7 +881,7 @@ namespace PeldeRel.ViewModels
                         result = await BCservices.PostPaymentClosingOneAsync(projectIdList, paymentCloseDateTime, paymentIdList);
                     });
                     // 600000 ms is 10 minutes. Only a timeout adds the timeout message. A finished
-                    // call with a status other than 200 or 201 adds nothing.
+                    // call with a status other than 200 or 201 adds the execution error message.
                     if (Task.WaitAll(new[] { task }, 600000))
                     { //10分
                         ClosingReleaseResult returnResult = new ClosingReleaseResult();
@@ -905,6 +905,15 @@ namespace PeldeRel.ViewModels
                                 }
                             }
                         }
+                        else
+                        {
+                            Logger.Error(System.Reflection.MethodBase.GetCurrentMethod().Name + " StatusCode:" + result.StatusCode);
+                            string strExecErr = ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "実行" });
+                            if (!errMsgList.Contains(strExecErr))
+                            {
+                                errMsgList.Add(strExecErr);
+                            }
+                        }
                     }
                     else
                     {
@@ -922,6 +931,7 @@ namespace PeldeRel.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0070));
             }
             finally
             {
