@@ -72,13 +72,22 @@ namespace PeldeRel.ViewModels
             // arrive, and that makes the Search and Output commands return early in the meantime.
             Task.Run(async () =>
             {
-                var service = new SupplierServices();
-                ClosingDateGroup = await service.GetClosingDateGroup(this.CurrentDispatcher);
-                RaisePropertyChanged(nameof(ClosingDateGroup));
-                RaisePropertyChanged(nameof(ClosingDays));
-                RaisePropertyChanged("IsEnabledSupplierClosingDate");
-
-                this.IsBusy = false;
+                try
+                {
+                    var service = new SupplierServices();
+                    ClosingDateGroup = await service.GetClosingDateGroup(this.CurrentDispatcher);
+                    RaisePropertyChanged(nameof(ClosingDateGroup));
+                    RaisePropertyChanged(nameof(ClosingDays));
+                    RaisePropertyChanged("IsEnabledSupplierClosingDate");
+                }
+                catch (Exception e)
+                {
+                    Logger.Error(MethodBase.GetCurrentMethod().Name + e.StackTrace);
+                }
+                finally
+                {
+                    this.IsBusy = false;
+                }
             });
         }
 
@@ -940,10 +949,10 @@ namespace PeldeRel.ViewModels
                 }
                 else
                 {
-                    // If no closing day has been picked yet, the first closing day of the
-                    // customers' group is used. This needs ClosingDateGroup to be loaded; the
-                    // group is fetched in the background during Initialize.
-                    var closing = _selectedClosingDay ?? ClosingDateGroup.Customers.FirstOrDefault();
+                    // If no closing day has been picked yet, the first supplier closing day is
+                    // used. Before the background load in Initialize finishes there is none, and
+                    // the first day is used.
+                    var closing = _selectedClosingDay ?? ClosingDays.Keys.FirstOrDefault();
                     // A closing value of 0 is treated as the first day, so the ToDatetimeFromYM
                     // conversion below always receives a real closing day.
                     closing = (int)closing == 0 ? ClosingDate.OneDay : closing;
