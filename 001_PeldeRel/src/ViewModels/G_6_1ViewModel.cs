@@ -495,8 +495,8 @@ namespace PeldeRel.ViewModels
                 {
                     _condition.is_supplier_type_Glimpse = int.Parse(value.value7);
                 }
-                // If the supplier id was not saved, it keeps its current value because it is not
-                // reset first.
+                // If the supplier id was not saved, it is cleared like the other fields.
+                _condition.m_supplier_id = null;
                 if (value.value8 != null)
                 {
                     _condition.m_supplier_id = int.Parse(value.value8);
