@@ -822,6 +822,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
 
                             }
                         }
