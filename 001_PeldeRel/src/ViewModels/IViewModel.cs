@@ -138,6 +138,8 @@ namespace PeldeRel.ViewModels
                         // through CurrentDispatcher, captured in the constructor.
                         Task.Run(async () =>
                         {
+                            try
+                            {
                             var systemSettingsServices = new SystemSettingsServices();
                             var apiResult = await systemSettingsServices.GetSystemSettingAsync();
                             if (apiResult.StatusCode == 200)
@@ -180,6 +182,16 @@ namespace PeldeRel.ViewModels
                                 // On a non-200 status the busy state is cleared and nothing opens,
                                 // with no message.
                                 CurrentDispatcher.Invoke(() => { IsBusy = false; });
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                                CurrentDispatcher.Invoke(() =>
+                                {
+                                    IsBusy = false;
+                                    ShowMessage.ShowErrorMessages(MessageError.E0070, null, MessageBoxDefaultButton.Button1);
+                                });
                             }
                         });
 
