@@ -421,6 +421,7 @@ namespace PeldeRel.ViewModels
                     {
                         if (value.GetType() == typeof(System.Collections.Generic.KeyValuePair<string, string>))
                         {
+                            _selected_aggregate_type = value;
                             if (!string.IsNullOrEmpty(((System.Collections.Generic.KeyValuePair<string, string>)value).Key))
                             {
                                 if (int.TryParse(((System.Collections.Generic.KeyValuePair<string, string>)value).Key, out int i_value))
@@ -471,6 +472,7 @@ namespace PeldeRel.ViewModels
                     {
                         if (value.GetType() == typeof(System.Collections.Generic.KeyValuePair<string, string>))
                         {
+                            _selected_sort_item = value;
                             if (!string.IsNullOrEmpty(((System.Collections.Generic.KeyValuePair<string, string>)value).Key))
                             {
                                 if (int.TryParse(((System.Collections.Generic.KeyValuePair<string, string>)value).Key, out int i_value))
@@ -648,8 +650,8 @@ namespace PeldeRel.ViewModels
 
                                 // This nested continuation shows its messages and sets IsBusy
                                 // without going through CurrentDispatcher; only SetDspList is
-                                // marshalled. The outer IsBusy = false below runs straight after
-                                // the request is launched, not after it finishes.
+                                // marshalled. The outer IsBusy = false below is skipped on this
+                                // path, so IsBusy stays set until this request finishes.
                                 Task.WhenAll(new Task[] { Task2 }).ContinueWith(resultTask2 =>
                                 {
                                     if (resultTask2.IsCompleted)
@@ -688,6 +690,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
