@@ -1120,6 +1120,7 @@ namespace PeldeRel.ViewModels
                     book.Sheets[0].Name = "売上推移レポート";
 
                     // 金額セルをフォーマット
+                    int rateCol = xamDataGrid.FieldLayouts[0].Fields["compare_rate"].Column;
                     for (int i = 1; i <= 2; i++)
                     {
                         book.Worksheets[0].Rows[i].Cells[1].CellFormat.FormatString = AmountFmt;
@@ -1135,9 +1136,9 @@ namespace PeldeRel.ViewModels
                         book.Worksheets[0].Rows[i].Cells[11].CellFormat.FormatString = AmountFmt;
                         book.Worksheets[0].Rows[i].Cells[12].CellFormat.FormatString = AmountFmt;
                         book.Worksheets[0].Rows[i].Cells[13].CellFormat.FormatString = AmountFmt;
-                        book.Worksheets[0].Rows[i].Cells[14].CellFormat.FormatString = PercentageFmt;
+                        book.Worksheets[0].Rows[i].Cells[rateCol].CellFormat.FormatString = PercentageFmt;
                     }
-                    book.Worksheets[0].Rows[2].Cells[14].CellFormat.Alignment = HorizontalCellAlignment.Center;
+                    book.Worksheets[0].Rows[2].Cells[rateCol].CellFormat.Alignment = HorizontalCellAlignment.Center;
                     book.Save(path);
 
                     // Excelファイル表示
