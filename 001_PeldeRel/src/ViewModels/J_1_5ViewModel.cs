@@ -119,6 +119,7 @@ namespace PeldeRel.ViewModels
                     {
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            _selected_aggregate_ver = value;
                             if (!String.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
                                 int iValue = 0;
@@ -580,7 +581,11 @@ namespace PeldeRel.ViewModels
                                 // with a second argument of 0 and shows that result instead.
                                 if (ret == DialogResult.No)
                                 {
-                                    SetDspList(result);
+                                    CurrentDispatcher.Invoke(
+                                        () =>
+                                        {
+                                            SetDspList(result);
+                                        });
                                     Total = CommonUtility.GetSearchCountLimit().ToString();
                                 }
                                 else
