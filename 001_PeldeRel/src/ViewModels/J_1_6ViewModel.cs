@@ -413,6 +413,7 @@ namespace PeldeRel.ViewModels
 					var type = value.GetType();
 					if (typeof(KeyValuePair<string, string>) == type)
 					{
+						_selectedAggregateUnitItem = value;
 						if (!string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
 						{
 							int parsed;
@@ -651,6 +652,9 @@ namespace PeldeRel.ViewModels
 			if ("[]".Equals(result.ResponseBody))
 			{
                 ResultList = new List<ProjectBasesByItemSummaryReportCondition>();
+				DspList = new List<ProjectBasesByItemSummaryReportCondition>();
+				GraphCircleVisibility = Visibility.Collapsed.ToString();
+				GraphColumnVisibility = Visibility.Collapsed.ToString();
 				Totalw = 0;
 				ShowMessage.ShowErrorMessages(MessageError.E0008);
 			}
@@ -660,6 +664,9 @@ namespace PeldeRel.ViewModels
 
 				if (ResultList == null || ResultList.Count() <= 0)
 				{
+					DspList = new List<ProjectBasesByItemSummaryReportCondition>();
+					GraphCircleVisibility = Visibility.Collapsed.ToString();
+					GraphColumnVisibility = Visibility.Collapsed.ToString();
 					Totalw = 0;
 					ShowMessage.ShowErrorMessages(MessageError.E0008);
 					return;
