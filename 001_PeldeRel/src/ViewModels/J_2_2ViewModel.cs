@@ -361,6 +361,7 @@ namespace PeldeRel.ViewModels
 
             var result = new ApiResultModel();
             var result2 = new ApiResultModel();
+            var fetchAll = false;
 
             // The first request runs with the service's default paging and reports TotalCount,
             // which is later compared with the search limit.
@@ -435,6 +436,7 @@ namespace PeldeRel.ViewModels
                             }
                             else
                             {
+                                fetchAll = true;
                                 var task2 = Task.Run(async () =>
                                 {
                                     IsBusy = true;
@@ -488,7 +490,7 @@ namespace PeldeRel.ViewModels
                                             });
                                         }
                                         // Cleared here for the second request. The outer line
-                                        // below has already set IsBusy false before this point,
+                                        // below skips clearing IsBusy when all rows are fetched,
                                         // since this continuation is not awaited.
                                         this.IsBusy = false;
                                     }            
@@ -512,7 +514,10 @@ namespace PeldeRel.ViewModels
                             SetDspList(result);
                         });
                     }
-                    this.IsBusy = false;
+                    if (!fetchAll)
+                    {
+                        this.IsBusy = false;
+                    }
                 }
                 
             });
