@@ -291,9 +291,9 @@ namespace PeldeRel.ViewModels
 			if (model.DialogResult == DialogResult.Yes)
 			{
 				// Rebuilds the same defaults as Initialize: today, project-slip cost,
-				// whole-company grouping. The field is replaced directly, so the change is raised
-				// by hand.
-				this._condition = new SalesDailyReportCondition() {
+				// whole-company grouping. The condition is replaced through the property, so the
+				// listeners are registered again.
+				this.Condition = new SalesDailyReportCondition() {
 					target_ymd_from = this._targetYmd,
 					gross_profit_calc_project_slip_cost = true,
 					aggregate_unit_all = true
@@ -410,8 +410,11 @@ namespace PeldeRel.ViewModels
 								// user's answer is already set here.
 								if (ret == DialogResult.No)
 								{
-									SetDspList(result);
-									Totalw = CommonUtility.GetSearchCountLimit();
+									CurrentDispatcher.Invoke(() =>
+									{
+										SetDspList(result);
+										Totalw = CommonUtility.GetSearchCountLimit();
+									});
 								}
 								else
 								{
