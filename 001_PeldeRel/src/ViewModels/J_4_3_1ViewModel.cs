@@ -433,6 +433,7 @@ namespace PeldeRel.ViewModels
             // and it is read only after that task has finished.
             Task.WhenAll(task).ContinueWith(resultTask =>
             {
+                bool fetchingAll = false;
                 if (resultTask.IsCompleted)
                 {
                     if (resultTask.IsFaulted)
@@ -518,6 +519,7 @@ namespace PeldeRel.ViewModels
                                     // The second call passes 0 as an extra argument, which is what
                                     // separates the full fetch from the count-checked first call.
                                     // IsBusy stays raised until the inner continuation clears it.
+                                    fetchingAll = true;
                                     Task task2 = Task.Run(async () =>
                                     {
                                         this.IsBusy = true;
@@ -613,8 +615,11 @@ namespace PeldeRel.ViewModels
                         }
                     }
 
-                    //プロパティ処理中を解除
-                    this.IsBusy = false;
+                    //プロパティ処理中を解除（全件取得中は全件取得側で解除）
+                    if (!fetchingAll)
+                    {
+                        this.IsBusy = false;
+                    }
                 }
             });
         }
