@@ -172,6 +172,8 @@ namespace PeldeRel.ViewModels
                         // through CurrentDispatcher.
                         Task.Run(async () =>
                         {
+                          try
+                          {
                             var systemSettingsServices = new SystemSettingsServices();
                             var apiResult = await systemSettingsServices.GetSystemSettingAsync();
                             if (apiResult.StatusCode == 200)
@@ -215,6 +217,16 @@ namespace PeldeRel.ViewModels
                                 // with no message.
                                 CurrentDispatcher.Invoke(() => { IsBusy = false; });
                             }
+                          }
+                          catch (Exception ex)
+                          {
+                            Logger.Error(ex.StackTrace + ":" + ex.Message);
+                            CurrentDispatcher.Invoke(() =>
+                            {
+                                IsBusy = false;
+                                ShowMessage.ShowErrorMessages(MessageError.E0070, null, MessageBoxDefaultButton.Button1);
+                            });
+                          }
                         });
 
                         // Done runs later on the dispatcher, so the synchronous path must stop
