@@ -1012,9 +1012,15 @@ namespace PeldeRel.ViewModels
                 IsBusy = true;
                 result = await os.GetElectricStorageByIdAsync(id, true);
             });
-            // Waits up to 20 seconds on the UI thread. If the wait times out, result is still the
-            // empty default model and the checks below run on it.
-            Task.WaitAll(new Task[] { t1 }, 20000);
+            // The rest runs on the UI thread once the request ends, without blocking it.
+            t1.ContinueWith((resultTask) =>
+            {
+            if (resultTask.IsFaulted)
+            {
+                IsBusy = false;
+                Logger.Error(resultTask.Exception?.Message);
+                return;
+            }
 
             //回答に失敗した場合
             if (result.StatusCode >= 400)
@@ -1096,6 +1102,7 @@ namespace PeldeRel.ViewModels
             {
                 IsBusy = false;
             }
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
@@ -1149,8 +1156,8 @@ namespace PeldeRel.ViewModels
             {
                 return;
             }
-            // Adds a new handler on every execute, so repeated activations make one edit send the
-            // summary update several times.
+            // The handler is removed before it is added, so it is attached only once.
+            grid.CellUpdated -= new EventHandler<Infragistics.Windows.DataPresenter.Events.CellUpdatedEventArgs>(this.StaffGridCellDeactivating);
             grid.CellUpdated += new EventHandler<Infragistics.Windows.DataPresenter.Events.CellUpdatedEventArgs>(this.StaffGridCellDeactivating);
         }
 
