@@ -35,11 +35,10 @@ namespace PeldeRel.ViewModels
         #region メンバ変数
 
         /// <summary>
-        /// Static, so every instance shares this list, and the nested M_3ViewModel built in
-        /// OpenElectronic overwrites it for this instance too. Initialize and OpenConfirmWindow
-        /// read it, so a later construction changes what an earlier dialog sees.
+        /// Held per instance, so each dialog keeps the list it was constructed with, including the
+        /// nested M_3ViewModel built in OpenElectronic. Initialize and OpenConfirmWindow read it.
         /// </summary>
-        private static System.Collections.Generic.List<PeldeRel.Models.t_electric_storages> _t_electric_storages_list;
+        private System.Collections.Generic.List<PeldeRel.Models.t_electric_storages> _t_electric_storages_list;
         private string _formTitle = "メール作成";
         private bool _isVisibilityStandard = true;
 
@@ -77,6 +76,8 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public M_3ViewModel(System.Collections.Generic.List<PeldeRel.Models.t_electric_storages> t_electric_storages_list, bool blnParam_pdf = true) : base()
         {
+            // The registration call shows its error messages through this dispatcher.
+            CurrentDispatcher = Dispatcher.CurrentDispatcher;
             _t_electric_storages_list = t_electric_storages_list;
 
             if (blnParam_pdf == false)
@@ -315,7 +316,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public void OpenConfirmWindow()
         {
-            // The confirm view model gets the edited model and the shared static list. It is
+            // The confirm view model gets the edited model and this instance's list. It is
             // disposed once the modal transition returns.
             using (Z_8ViewModel viewModel = new Z_8ViewModel(tElectricStorage, _t_electric_storages_list))
             {
@@ -905,9 +906,9 @@ namespace PeldeRel.ViewModels
 
                         // 電子保存情報登録API呼出
                         // ----------------------------------------------
-                        Task task = Task.Run(async () =>
+                        Task<bool> task = Task.Run(async () =>
                         {
-                            await CallNewEntryElectricStorageApiAsync();
+                            return await CallNewEntryElectricStorageApiAsync();
                         });
 
                         // 最大20秒待つ。
@@ -921,6 +922,14 @@ namespace PeldeRel.ViewModels
                         this.tElectricStorage.bcc_mail_address = bcc_mail_address;
                         this.tElectricStorage.mail_title = mail_title;
                         this.tElectricStorage.mail_body = mail_body;
+
+                        if (!task.IsCompleted)
+                        {
+                            ShowMessage.ShowErrorMessages(MessageError.E0070);
+                            return;
+                        }
+                        if (!task.Result)
+                            return;
                     }
 
                     // The list holds the current tElectricStorage, which may be the object from
@@ -998,7 +1007,7 @@ namespace PeldeRel.ViewModels
                 List<string> errMsgList = new List<string>();
                 errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "電子保存" }));
                 errMsgList.Add(result.ErrorMessage);
-                base.CurrentDispatcher.Invoke(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error); });
+                base.CurrentDispatcher.BeginInvoke(new Action(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error); }));
                 return false;
             }
 
@@ -1017,7 +1026,7 @@ namespace PeldeRel.ViewModels
                 {
                     errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0070, null));
                 }
-                base.CurrentDispatcher.Invoke(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error); });
+                base.CurrentDispatcher.BeginInvoke(new Action(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error); }));
                 return false;
             }
 
