@@ -240,7 +240,7 @@ namespace PeldeRel.ViewModels
         /// <summary>
         /// 確認画面の表示処理
         /// </summary>
-        public void OpenConfirmWindow()
+        public async void OpenConfirmWindow()
         {
             //SelectedSaveMethodのValueをCondition.property_nameにセットする
             Condition.property_name = (this.SelectedSaveMethod != null) ? ((KeyValuePair<int, string>)SelectedSaveMethod).Value : string.Empty;
@@ -251,10 +251,19 @@ namespace PeldeRel.ViewModels
                 //電子保存API呼出
                 var task = Task.Run(async () =>
                  {
-                     await CallNewEntryElectricStorageApiAsync();
+                     return await CallNewEntryElectricStorageApiAsync();
                  });
-                // WaitAll with a timeout returns false instead of throwing when the time runs out.
-                Task.WaitAll(new[] { task }, 20000);
+                // The UI thread is not blocked while waiting, so the API call can show its own message boxes.
+                if (await Task.WhenAny(task, Task.Delay(20000)) != task)
+                {
+                    var timeoutMsgList = new List<string> { ShowMessage.GetErrorMessage(MessageError.E0033, "電子保存") };
+                    ShowMessage.ShowMessages(timeoutMsgList, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    return;
+                }
+                if (!await task)
+                {
+                    return;
+                }
                 
                 //応答結果を確認後出力
                 var errMsgList = new List<string> { ShowMessage.GetErrorMessage(PeldeRel.Enums.MessageError.E9999, "電子取引/スキャナ保存が完了しました。") };
@@ -268,9 +277,10 @@ namespace PeldeRel.ViewModels
             }
             catch (Exception ex)
             {
-                // Only the declaring type name and the stack trace are logged, so the exception
-                // message is not written.
-                Logger.Error(MethodBase.GetCurrentMethod().DeclaringType.FullName + ex.StackTrace);
+                // The declaring type name, the exception message and the stack trace are logged.
+                Logger.Error(MethodBase.GetCurrentMethod().DeclaringType.FullName + ex.Message + ex.StackTrace);
+                var exMsgList = new List<string> { ShowMessage.GetErrorMessage(MessageError.E0033, "電子保存"), ex.Message };
+                ShowMessage.ShowMessages(exMsgList, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             }
             finally
             {
