@@ -352,8 +352,9 @@ namespace PeldeRel.ViewModels
             }
             catch (Exception ex)
             {
-                // Export failures are only logged. No message is shown to the user.
+                // Export failures are logged and an error message is shown to the user.
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                ShowMessage.ShowErrorMessages(MessageError.E0070, null, MessageBoxDefaultButton.Button1);
             }
             finally
             {
