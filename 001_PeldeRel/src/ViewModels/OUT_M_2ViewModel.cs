@@ -118,15 +118,6 @@ namespace PeldeRel.ViewModels
                     {
                         return;
                     }
-                    if (!_isFirst)
-                    {
-                        // The listener is set up and the first search runs only once, on the first
-                        // load. Later Loaded events skip both steps.
-                        _isFirst = true;
-                        SetListner();
-                        SearchList();
-                    }
-
                     // 出金一覧より遷移の場合は出金IDで絞り込み、開始日と終了日を外す
                     if (this.FilteredPayments.Count > 0)
                     {
@@ -143,6 +134,15 @@ namespace PeldeRel.ViewModels
                         this.paymentDateTo = null;
                         this._condition.payment_from = this.paymentDateFrom;
                         this._condition.payment_to = this.paymentDateTo;
+                    }
+
+                    if (!_isFirst)
+                    {
+                        // The listener is set up and the first search runs only once, on the first
+                        // load. Later Loaded events skip both steps.
+                        _isFirst = true;
+                        SetListner();
+                        SearchList();
                     }
 
                 }));
@@ -364,6 +364,7 @@ namespace PeldeRel.ViewModels
                         // ToString() text.
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            this._selected_sort_item = value;
                             if (!string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
                                 int idx = 0;
