@@ -430,6 +430,7 @@ namespace PeldeRel.ViewModels
             // assigning.
             ApiResultModel result = new ApiResultModel();
             ApiResultModel result2 = new ApiResultModel();
+            bool fullFetchStarted = false;
 
             // The service call runs off the UI thread. IsBusy is set inside the task, so the flag
             // goes up only once the task actually starts.
@@ -529,12 +530,13 @@ namespace PeldeRel.ViewModels
                                 else
                                 {
                                     //全件取得を推奨しているため前回検索を参考に全件取得
+                                    fullFetchStarted = true;
                                     Task task2 = Task.Run(async () =>
                                         {
                                             // Yes re-queries with 0 as the second argument to
                                             // fetch every row. This search manages its own busy
-                                            // flag, because the outer continuation clears IsBusy
-                                            // as soon as it returns.
+                                            // flag, and the outer continuation leaves IsBusy set
+                                            // for it.
                                             IsBusy = true;
                                             // バックグラウンドで実行する処理
                                             result2 = await GetCheckListAllAsync(_condition, 0);
@@ -631,9 +633,12 @@ namespace PeldeRel.ViewModels
                         }
                     }
 
-                    // Reached for every outcome of the first search, including when the full-fetch
-                    // search has only just been started.
-                    IsBusy = false;
+                    // Reached for every outcome of the first search. When the full-fetch search
+                    // has been started, its own continuation clears the flag instead.
+                    if (!fullFetchStarted)
+                    {
+                        IsBusy = false;
+                    }
                 }
             });
         }
