@@ -254,6 +254,7 @@ namespace PeldeRel.ViewModels
                         // StatusList.
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            this._selectedStatus = value;
                             // The blank key fails this check, so h_status stays null.
                             if (!string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
