@@ -646,9 +646,9 @@ namespace PeldeRel.ViewModels
                         //以前のTabを選択状態にする
                         Tabs[Oldtab].IsSelected = true;
                         //指示があったTabは選択状態を解除する
-                        if (value < Tabs.Count && Tabs[value].IsSelected)
+                        if (tabNo < Tabs.Count && Tabs[tabNo].IsSelected)
                         {
-                            Tabs[value].IsSelected = false;
+                            Tabs[tabNo].IsSelected = false;
                         }
                         this.Title = (string)Tabs[Oldtab].Header;
                         RaisePropertyChanged("TabPage");
