@@ -50,7 +50,7 @@ namespace PeldeRel.ViewModels
                 windowName = MyWindowName
             };
             // Starts empty so bindings have a list before the background load replaces it. The
-            // postal code setter indexes [0], so it needs the loaded list.
+            // postal code setter selects nothing while it is empty.
             _prefectureList = new List<m_prefectures>();
 
             // ユーティリティ
@@ -182,15 +182,13 @@ namespace PeldeRel.ViewModels
                                             break;
                                         case (int)CommonEnums.DialogReturnCode.Return:
                                         case (int)CommonEnums.DialogReturnCode.Cancel:
-                                            // Return and Cancel leave through return, so the
-                                            // Remove below is skipped and the entry stays in
-                                            // CurrentProperties.
-                                            return;
+                                            // Return and Cancel apply nothing, and the entry is
+                                            // removed below.
+                                            break;
                                     }
                                 }
                             }
-                            // Removed only after a New result or an unrecognised code, so the same
-                            // result is not applied twice.
+                            // Removed after any result, so the same result is not applied twice.
                             PeldeRelWindow.CurrentProperties.Remove("TEST|Y_1_3_2");
                         }
                         if (PeldeRelWindow.CurrentProperties.Contains("TEST|Y_3_1_2"))
@@ -224,8 +222,7 @@ namespace PeldeRel.ViewModels
                                             break;
                                         case (int)CommonEnums.DialogReturnCode.Return:
                                         case (int)CommonEnums.DialogReturnCode.Cancel:
-                                            // As above, Return and Cancel return before the
-                                            // Remove.
+                                            // Return and Cancel return before the Remove.
                                             return;
                                     }
                                 }
@@ -948,8 +945,7 @@ namespace PeldeRel.ViewModels
             {
                 return _supplierCode;
             }
-            // Unlike the staff code setter, a non-blank code keeps the current id and name until
-            // the lookup replaces them. Only a blank code clears them.
+            // Like the staff code setter, any change clears the id and name before a lookup.
             set
             {
                 if (_supplierCode != value)
@@ -962,6 +958,8 @@ namespace PeldeRel.ViewModels
                     }
                     else
                     {
+                        SupplierId = null;
+                        SupplierName = string.Empty;
                         SetSupplierData();
                     }
                     RaisePropertyChanged(nameof(SupplierCode));
@@ -1005,7 +1003,8 @@ namespace PeldeRel.ViewModels
                     //取引先ID
                     SupplierId = sup.id;
                     //取引先コード
-                    SupplierCode = sup.supplier_cd;
+                    _supplierCode = sup.supplier_cd;
+                    RaisePropertyChanged(nameof(SupplierCode));
                     //取引先名
                     SupplierName = sup.supplier_name;
                 }
@@ -1319,7 +1318,8 @@ namespace PeldeRel.ViewModels
                     //商品ID
                     ProductsId = model.id;
                     //商品コード
-                    ProductsCode = model.product_cd;
+                    _productsCode = model.product_cd;
+                    this.RaisePropertyChanged("ProductsCode");
                     //商品名
                     ProductsName = model.product_name;
                 }
@@ -1468,9 +1468,9 @@ namespace PeldeRel.ViewModels
                     if (String.IsNullOrEmpty(_postal_code))
                     {
                         address_1 = null;
-                        // Needs at least one loaded prefecture. Before the background load has
-                        // finished, the list is empty and indexing throws.
-                        SelectedPrefectures = _prefectureList[0];
+                        // Before the background load has finished, the list is empty and the
+                        // selection becomes null.
+                        SelectedPrefectures = _prefectureList.FirstOrDefault();
                     }
                     else
                     {
@@ -2294,8 +2294,12 @@ namespace PeldeRel.ViewModels
                 string[] list = PrintIdString.Split(',');
                 foreach (var s in list)
                 {
-                    // int.Parse throws on an empty item, as in "1,,2", or on any non-numeric text.
-                    printIdList.Add(int.Parse(s));
+                    // An empty item, as in "1,,2", or any non-numeric text is skipped.
+                    int id;
+                    if (int.TryParse(s, out id))
+                    {
+                        printIdList.Add(id);
+                    }
                 }
             }
 
