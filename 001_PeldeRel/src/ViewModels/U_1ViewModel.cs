@@ -166,7 +166,14 @@ namespace PeldeRel.ViewModels
                                 RecentAccountClosingDate = await BCservicesConfirmationProcesses.GetLatestConfirmationProcessClosingDate();
                             });
 
-                            _task.Wait(20000);
+                            try
+                            {
+                                _task.Wait(20000);
+                            }
+                            catch (AggregateException ex)
+                            {
+                                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                            }
 
                             // DispClosingDate must be non-null here, or this cast throws. If no
                             // month has been confirmed yet (RecentAccountClosingDate is null),
@@ -360,7 +367,7 @@ namespace PeldeRel.ViewModels
         {
             // Returns the collected messages. An empty list means the month was confirmed, or the
             // confirmation timed out without reporting errors. Exceptions are logged and
-            // swallowed, so callers see only the messages gathered before the failure.
+            // reported as an error message.
             List<string> ErrMessageList = new List<string>();
             Task _task = null;
             var BCservices = new AccountsSummaryServices();
@@ -408,8 +415,8 @@ namespace PeldeRel.ViewModels
                     {
                         var ClosingResult = new ClosingReleaseResult();
 
-                        // Any status other than 200 or 201 is ignored here and adds no message, so
-                        // the caller treats the month as successful.
+                        // Any status other than 200 or 201 adds an error message for the month, so
+                        // the caller stops at it.
                         if (result.StatusCode == 200 || result.StatusCode == 201)
                         {
                             ClosingResult = JsonConvert.DeserializeObject<ClosingReleaseResult>(result.ResponseBody);
@@ -431,6 +438,14 @@ namespace PeldeRel.ViewModels
                                         ErrMessageList.Add(ClosingResultErrMessage);
                                     }
                                 }
+                            }
+                        }
+                        else
+                        {
+                            ErrMessageList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の確定締め" }));
+                            if (!string.IsNullOrEmpty(result.ErrorMessage))
+                            {
+                                ErrMessageList.Add(result.ErrorMessage);
                             }
                         }
 
@@ -576,6 +591,7 @@ namespace PeldeRel.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                ErrMessageList.Add(ShowMessage.GetErrorMessage(MessageError.E0070));
             }
             finally
             {
@@ -596,8 +612,8 @@ namespace PeldeRel.ViewModels
         public List<string> ExecuteClosingCancel(DateTime? closingDate, bool _isContinuationProcessing = false)
         {
             // The cancel mirrors the confirm flow without the pre-check. Any status other than 200
-            // or 201, a timeout and an exception all return an empty list, which the loop above
-            // treats as success.
+            // or 201, a timeout and an exception each add an error message, which stops the loop
+            // above.
             List<string> ErrMessageList = new List<string>();
             Task _task = null;
             var BCservices = new AccountsSummaryServices();
@@ -610,8 +626,8 @@ namespace PeldeRel.ViewModels
                     _task = Task.Run(async () =>
                     {
                         // In cancel mode, the receivable and payable cancels are sent before the
-                        // company cancel. Only records found for the displayed date in
-                        // getConfirmationProcesses are cancelled, and the replies to these two
+                        // company cancel. Only records found for the month being cancelled are
+                        // cancelled, and the replies to these two
                         // calls are not read.
                         if (SelectedClosingProcess == ClosingProcessInitString)
                         {
@@ -619,16 +635,20 @@ namespace PeldeRel.ViewModels
                         }
                         else
                         {
-                            // _accountsClosingConfirmationProcesses and
-                            // _accountsPayableConfirmationProcesses are matched against the
-                            // displayed date, not against the month this loop is cancelling.
-                            if (_accountsClosingConfirmationProcesses != null)
+                            // The receivable and payable records are matched against the month
+                            // this loop is cancelling.
+                            var CPservices = new ConfirmationProcessesServices();
+                            var arResult = await CPservices.GetConfirmationProcessesAsync(ClosingEnum.Process.AccountClosing, 0, false);
+                            var apResult = await CPservices.GetConfirmationProcessesAsync(ClosingEnum.Process.AccountsPayable, 0, false);
+                            var arProcess = JsonConvert.DeserializeObject<List<t_confirmation_processes>>(arResult.ResponseBody).Find(v => v.closing_date == closingDate);
+                            var apProcess = JsonConvert.DeserializeObject<List<t_confirmation_processes>>(apResult.ResponseBody).Find(v => v.closing_date == closingDate);
+                            if (arProcess != null)
                             {
                                 var BCServices_ar = new AccountsReceivableSummaryServices();
                                 await BCServices_ar.PostClosingCancel(closingDate?.ToShortDateString());
                             }
 
-                            if (_accountsPayableConfirmationProcesses != null)
+                            if (apProcess != null)
                             {
                                 var BCServices_ap = new AccountsPayableSummaryServices();
                                 await BCServices_ap.PostClosingCancel(closingDate?.ToShortDateString());
@@ -641,7 +661,12 @@ namespace PeldeRel.ViewModels
                     _task.Wait(20000);
                 }
 
-                if (result.StatusCode == 200 || result.StatusCode == 201)
+                if (_task.IsCompleted == false)
+                {
+                    // タイムアウトの場合
+                    ErrMessageList.Add(ShowMessage.GetErrorMessage(MessageError.E9999, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の確定解除はタイムアウトしました。" }));
+                }
+                else if (result.StatusCode == 200 || result.StatusCode == 201)
                 {
                     var ClosingResult = new ClosingReleaseResult();
 
@@ -664,11 +689,20 @@ namespace PeldeRel.ViewModels
                     }
 
                 }
+                else
+                {
+                    ErrMessageList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { result.StatusCode.ToString() }));
+                    if (!string.IsNullOrEmpty(result.ErrorMessage))
+                    {
+                        ErrMessageList.Add(result.ErrorMessage);
+                    }
+                }
 
             }
             catch (Exception ex)
             {
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                ErrMessageList.Add(ShowMessage.GetErrorMessage(MessageError.E0070));
             }
             finally
             {
@@ -1142,6 +1176,8 @@ namespace PeldeRel.ViewModels
                 errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { "実行" }));
                 errMsgList.Add(result.ErrorMessage);
                 CurrentDispatcher.Invoke(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1); });
+                IsBusy = false;
+                return false;
             }
             // クライアントエラー
             else if (result.StatusCode >= 400)
@@ -1159,6 +1195,8 @@ namespace PeldeRel.ViewModels
                 }
 
                 CurrentDispatcher.Invoke(() => { ShowMessage.ShowMessages(errMsgList, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1); });
+                IsBusy = false;
+                return false;
             }
             else
             {
@@ -1194,7 +1232,7 @@ namespace PeldeRel.ViewModels
                 }
             }
 
-            // A 4xx or 5xx reply shows its error and still reaches this point, returning true.
+            // A 4xx or 5xx reply shows its error and returns false before this point.
             IsBusy = false;
             return true;
         }
