@@ -58,9 +58,9 @@ namespace PeldeRel.ViewModels
             CheckedChohyoFlag = false;
             // The rights check for each screen name is assigned directly as the enabled state.
             IsEnabledShimeFlag = ControlAuthority.IsReadOnlyControl(_nameShime);
-            // The report reprint option is never checked here, so it stays at its field default of
-            // true.
             IsEnabledShimeKaijyoFlag = ControlAuthority.IsReadOnlyControl(_nameShimeKaijyo);
+            // The report reprint option is checked the same way.
+            IsEnabledChohyoFlag = ControlAuthority.IsReadOnlyControl(_nameChohyo);
         }
         #endregion
 
