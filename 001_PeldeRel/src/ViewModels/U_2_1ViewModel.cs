@@ -139,12 +139,16 @@ namespace PeldeRel.ViewModels
                 IsBusy = true;
                 task = Task.Run(async () =>
                 {
-                    // The pre-check result is read after a 20-second wait whether or not it
-                    // finished. A late result leaves result as the empty model, and the code then
-                    // behaves as if no errors came back.
+                    // The pre-check gets a 20-second wait. If it does not finish in time, only a
+                    // timeout message is returned for this month.
                     result = await services.CheckClosing(closingDate.Value);
                 });
-                Task.WaitAll(new Task[] { task }, 20000);
+                if (!Task.WaitAll(new Task[] { task }, 20000))
+                {
+                    var timeoutMsg = ShowMessage.GetErrorMessage(MessageError.E9999, $"{closingDate?.Year}年{closingDate?.ToString("MM")}月の売掛締めはタイムアウトしました。");
+                    msgList.Add(timeoutMsg);
+                    return msgList;
+                }
 
                 CheckResponse response = new CheckResponse();
 
@@ -170,8 +174,8 @@ namespace PeldeRel.ViewModels
                     if (Task.WaitAll(new Task[] { task }, 600000))
                     {
                         ClosingReleaseResult _result = new ClosingReleaseResult();
-                        // Both success codes count as success. Any other status adds no message,
-                        // so the caller sees an empty list and treats it as success.
+                        // Both success codes count as success. Any other status adds an error
+                        // message for this month.
                         if (result.StatusCode == (int)WEB_API_RESPONSE_STATUS_CODE.success || result.StatusCode == (int)WEB_API_RESPONSE_STATUS_CODE.success2)
                         {
                             _result = JsonConvert.DeserializeObject<ClosingReleaseResult>(result.ResponseBody);
@@ -181,7 +185,12 @@ namespace PeldeRel.ViewModels
                             _updcount.ToString();
                             if (_result.error_count > 0)
                             {
-                                foreach (var r in _result.error_message)
+                                var errMsg = ShowMessage.GetErrorMessage(MessageError.E0033, $"{closingDate.Value.Year}年{closingDate?.ToString("MM")}月の売掛締め");
+                                if (!msgList.Contains(errMsg))
+                                {
+                                    msgList.Add(errMsg);
+                                }
+                                foreach (var r in _result.error_message ?? Enumerable.Empty<string>())
                                 {
                                     // The check uses <= 50, so the list can grow to 51 entries.
                                     // Duplicates are skipped so the same supplier error is not
@@ -191,6 +200,15 @@ namespace PeldeRel.ViewModels
                                         msgList.Add(r);
                                     }
                                 }
+                            }
+                        }
+                        else
+                        {
+                            var errMsg = ShowMessage.GetErrorMessage(MessageError.E0033, $"{closingDate?.Year}年{closingDate?.ToString("MM")}月の売掛締め");
+                            msgList.Add(errMsg);
+                            if (!string.IsNullOrEmpty(result.ErrorMessage) && !msgList.Contains(result.ErrorMessage))
+                            {
+                                msgList.Add(result.ErrorMessage);
                             }
                         }
                     }
@@ -295,6 +313,11 @@ namespace PeldeRel.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                var errMsg = ShowMessage.GetErrorMessage(MessageError.E0033, $"{closingDate?.Year}年{closingDate?.ToString("MM")}月の売掛締め");
+                if (!msgList.Contains(errMsg))
+                {
+                    msgList.Add(errMsg);
+                }
             }
             finally
             {
@@ -498,11 +521,11 @@ namespace PeldeRel.ViewModels
                     }
                     else
                     {
-                        // The second status is used only when the first is not success. Errors
+                        // The second status is used only when the first is success. Errors
                         // from the first call take priority.
                         int statusCode = result.StatusCode;
                         string errorMessage = result.ErrorMessage;
-                        if (statusCode != (int)WEB_API_RESPONSE_STATUS_CODE.success)
+                        if (statusCode == (int)WEB_API_RESPONSE_STATUS_CODE.success)
                         {
                             statusCode = result2.StatusCode;
                             errorMessage = result2.ErrorMessage;
@@ -895,8 +918,13 @@ namespace PeldeRel.ViewModels
                     // its older value, and the walk starts from that.
                     Task.WaitAll(new Task[] { task }, 20000);
 
-                    // The cast throws when DispClosingDate is null. The execute command is enabled
-                    // only after validation passes, but validation lets a null date through.
+                    // The execute command is enabled only after validation passes, but validation
+                    // lets a null date through, so a missing date ends the run here.
+                    if (!DispClosingDate.HasValue)
+                    {
+                        ShowMessage.ShowErrorMessages(MessageError.E0070);
+                        return;
+                    }
                     DateTime _closingDate = (DateTime)DispClosingDate;
                     bool exec = false;
 
