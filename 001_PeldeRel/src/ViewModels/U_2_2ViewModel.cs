@@ -634,9 +634,13 @@ namespace PeldeRel.ViewModels
                     response = await cps.CheckCancelClosing(closingDate.Value);
                 });
 
-                // The 20-second wait result is ignored. After a timeout, response still holds the
-                // empty model, so the check is treated as clear.
-                Task.WaitAll(new Task[] { task }, 20000);
+                // The check waits up to 20 seconds. A timeout is reported as an error and the
+                // cancel is not posted.
+                if (!Task.WaitAll(new Task[] { task }, 20000))
+                {
+                    ret.Add(ShowMessage.GetErrorMessage(MessageError.E9999, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の売掛締め解除はタイムアウトしました。" }));
+                    return ret;
+                }
 
                 var errRecords = new CheckResponse();
                 if (response != null && response.ResponseBody != null && !"[]".Equals(response.ResponseBody))
@@ -656,21 +660,35 @@ namespace PeldeRel.ViewModels
                     {
                         ClosingReleaseResult result = new ClosingReleaseResult();
 
-                        // Only 200 and 201 bodies are read. Any other status adds no message, so
-                        // the caller carries on to the next month.
+                        // Only 200 and 201 bodies are read. A 4xx or 5xx status adds an error
+                        // message, so the caller stops.
                         if (response.StatusCode == 200 || response.StatusCode == 201)
                         {
                             result = JsonConvert.DeserializeObject<ClosingReleaseResult>(response.ResponseBody);
                             if (result.error_count > 0)
                             {
-                                // error_message is enumerated without a null check whenever
-                                // error_count is above zero.
-                                foreach (string msg in result.error_message)
+                                // With no error_message, a general failure message is added
+                                // instead.
+                                if (result.error_message == null)
                                 {
-                                    if (!ret.Contains(msg) && ret.Count() <= 50)
-                                        ret.Add(msg);
+                                    ret.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の売掛締め解除" }));
+                                }
+                                else
+                                {
+                                    foreach (string msg in result.error_message)
+                                    {
+                                        if (!ret.Contains(msg) && ret.Count() <= 50)
+                                            ret.Add(msg);
+                                    }
                                 }
                             }
+                        }
+                        else if (response.StatusCode >= 400)
+                        {
+                            this.Logger.Error(MethodBase.GetCurrentMethod().Name + " StatusCode:" + response.StatusCode);
+                            ret.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の売掛締め解除" }));
+                            if (!string.IsNullOrEmpty(response.ErrorMessage))
+                                ret.Add(response.ErrorMessage);
                         }
                     }
                     else
@@ -702,9 +720,11 @@ namespace PeldeRel.ViewModels
             }
             catch (Exception ex)
             {
-                // The exception is only logged. The messages gathered so far are returned, and an
-                // empty list lets the batch continue.
+                // The exception is logged and an error message is added, so the batch stops.
                 this.Logger.Error(MethodBase.GetCurrentMethod().DeclaringType.FullName + ex.StackTrace);
+                string exMessage = ShowMessage.GetErrorMessage(MessageError.E0033, new string[] { closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の売掛締め解除" });
+                if (!ret.Contains(exMessage))
+                    ret.Add(exMessage);
             }
             finally
             {
