@@ -134,9 +134,13 @@ namespace PeldeRel.ViewModels
                     result = await BCservices.CheckClosing((DateTime)closingDate);
                 });
 
-                // If the check does not finish within 20 seconds the wait returns anyway, and the
-                // empty response below is treated as having no errors.
-                Task.WaitAll(new[] {task}, 20000);
+                // If the check does not finish within 20 seconds, a timeout message for that month
+                // is returned and nothing is posted.
+                if (!Task.WaitAll(new[] {task}, 20000))
+                {
+                    errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E9999, new[]{closingDate.Value.Year+"年"+closingDate.Value.ToString("MM")+"月の買掛締めはタイムアウトしました。"}));
+                    return errMsgList;
+                }
                 var response = new CheckResponse();
                 // An empty JSON array body means no prerequisite errors, so the response is left
                 // without messages.
@@ -145,8 +149,8 @@ namespace PeldeRel.ViewModels
                     response = JsonConvert.DeserializeObject<CheckResponse>(result.ResponseBody);
                 }
 
-                // No prerequisite errors, so the closing is posted. Only a 200 or 201 reply is
-                // read for per-item errors; other status codes add no message.
+                // No prerequisite errors, so the closing is posted. A 200 or 201 reply is read for
+                // per-item errors; other status codes add an error message.
                 if (response.errorMessage == null || !response.errorMessage.Any())
                 {
                     task = Task.Run(async () =>
@@ -183,6 +187,12 @@ namespace PeldeRel.ViewModels
                                 }
                             }
                             
+                        }
+                        else
+                        {
+                            errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0033, new[] { result.StatusCode.ToString() }));
+                            if (!string.IsNullOrEmpty(result.ErrorMessage))
+                                errMsgList.Add(result.ErrorMessage);
                         }
                     }
                     else
@@ -295,9 +305,10 @@ namespace PeldeRel.ViewModels
             {
                 
                 
-                // Any failure is only logged, and the messages collected so far are returned, so a
-                // caller sees an empty list as success.
+                // Any failure is logged and an error message is added to the messages collected so
+                // far, so a caller never sees an empty list for a failed closing.
                 Logger.Error(e.StackTrace + ":" + e.Message);
+                errMsgList.Add(ShowMessage.GetErrorMessage(MessageError.E0070));
             }
             finally
             {
