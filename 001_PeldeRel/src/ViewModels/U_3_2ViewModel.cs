@@ -413,12 +413,21 @@ namespace PeldeRel.ViewModels
 
                 task = Task.Run(async () =>
                 {
-                    // closingDate.Value throws when closingDate is null; the catch below only logs
-                    // it and returns whatever messages were collected, and an empty list counts as
-                    // success to the caller.
+                    // closingDate.Value throws when closingDate is null; the catch below logs it
+                    // and adds an error message, so the caller does not treat the month as
+                    // released.
                     result = await BCservices.CheckCancelClosing(closingDate.Value);
                 });
-                Task.WaitAll(new Task[] { task }, 20000);
+                if (!Task.WaitAll(new Task[] { task }, 20000))
+                {
+                    //タイムアウトエラー
+                    errMsgList.Add(ShowMessage.GetErrorMessage(
+                        MessageError.E9999,
+                        new string[] {
+                            closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の買掛締め解除はタイムアウトしました。"
+                        }));
+                    return errMsgList;
+                }
 
                 CheckResponse response = new CheckResponse();
 
@@ -442,8 +451,8 @@ namespace PeldeRel.ViewModels
 
                         ClosingReleaseResult closingReleaseResult = new ClosingReleaseResult();
 
-                        // Only 200 and 201 bodies are read; any other status adds no message, so
-                        // the batch treats that month as released and moves on.
+                        // Only 200 and 201 bodies are read; any other status adds an error
+                        // message, so the batch stops at that month.
                         if (result.StatusCode == 200 || result.StatusCode == 201)
                         {
                             closingReleaseResult = JsonConvert.DeserializeObject<ClosingReleaseResult>(result.ResponseBody);
@@ -463,6 +472,15 @@ namespace PeldeRel.ViewModels
                                     }
                                 }
                             }
+                        }
+                        else
+                        {
+                            //年月の締処理エラー
+                            errMsgList.Add(ShowMessage.GetErrorMessage(
+                                MessageError.E0033,
+                                new string[] {
+                                    closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の買掛締め解除"
+                                }));
                         }
                     }
                     else
@@ -509,6 +527,15 @@ namespace PeldeRel.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(MethodBase.GetCurrentMethod().DeclaringType.FullName + ex.StackTrace);
+                string errMessage = ShowMessage.GetErrorMessage(
+                    MessageError.E0033,
+                    new string[] {
+                        closingDate?.Year + "年" + closingDate?.ToString("MM") + "月の買掛締め解除"
+                    });
+                if (!errMsgList.Contains(errMessage))
+                {
+                    errMsgList.Add(errMessage);
+                }
             }
             finally
             {
