@@ -502,6 +502,7 @@ namespace PeldeRel.ViewModels
                         {
                             PeldeRel.Helpers.ShowMessage.ShowErrorMessages(MessageError.E0070, null);
                         }));
+                        IsBusy = false;
                         return;
                     }
                     // Status 500 and up shows a search failure with the server message; 400 to 499
