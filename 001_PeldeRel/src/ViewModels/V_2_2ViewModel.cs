@@ -548,16 +548,17 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private void SetListener()
         {
-            // One listener watches the header name and every detail row present now, keeping
-            // Save's CanExecute up to date. Rows added later get their own listeners in
-            // _underInsert.
-            PropertyChangedEventListener propertyChangedListener = new PropertyChangedEventListener(_customerConditionList);
+            // One listener watches the header name and one more watches each detail row present
+            // now, keeping Save's CanExecute up to date. Rows added later get their own listeners
+            // in _underInsert.
+            PropertyChangedEventListener headerListener = new PropertyChangedEventListener(_customerConditionList);
 
-            propertyChangedListener.RegisterHandler(() => _customerConditionList.search_name
+            headerListener.RegisterHandler(() => _customerConditionList.search_name
             , (s, e) => { _saveCommand.RaiseCanExecuteChanged(); });
 
             foreach (var model in _customerConditionList.t_customer_condition_details)
             {
+                PropertyChangedEventListener propertyChangedListener = new PropertyChangedEventListener(model);
                 propertyChangedListener.RegisterHandler(() => model.conjunction, (s, e) => { _saveCommand.RaiseCanExecuteChanged(); });
                 propertyChangedListener.RegisterHandler(() => model.previous_parenthesis, (s, e) => { _saveCommand.RaiseCanExecuteChanged(); });
                 propertyChangedListener.RegisterHandler(() => model.item, (s, e) => { _saveCommand.RaiseCanExecuteChanged(); });
@@ -1294,7 +1295,7 @@ namespace PeldeRel.ViewModels
                     //項目id 名称取得
                     if (model.comparing_value_3 != (int)ClientSearchEnum.CMP3.Is || model.comparing_value_3 != (int)ClientSearchEnum.CMP3.IsNot)
                     {
-                        if (model.comparing_value_1 != null)
+                        if (!string.IsNullOrEmpty(model.comparing_value_1))
                         {
                             // comparing_value_1 holds an id or code for the chosen item. int.Parse
                             // throws on non-numeric text, and nothing here catches it. The lookups
