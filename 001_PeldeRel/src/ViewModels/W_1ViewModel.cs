@@ -43,10 +43,14 @@ namespace PeldeRel.ViewModels
         }
 
         /// <summary>
-        /// Both parameters are ignored; the properties stay null until set.
+        /// Both parameters are stored in the FolderName and DriveFolders properties.
         /// </summary>
         public W_1ViewModel(String folderName, List<string> driveFolders)
         {
+            CurrentDispatcher = Dispatcher.CurrentDispatcher;
+            FolderName = folderName;
+            DriveFolders = driveFolders;
+
             Initialize();
         }
 
