@@ -228,14 +228,15 @@ namespace PeldeRel.ViewModels
             //Function Task
             Task.Run(async () =>
             {
+                try
+                {
                 SystemSettingsServices service = new SystemSettingsServices();
                 ApiResultModel r = await service.GetSystemSettingAsync();
                 //Status200
                 if (r.StatusCode == 200)
                 {
                     // A null or empty body would make schedules null, and Any() would then throw
-                    // inside the task. That exception is never observed, so IsBusy would stay
-                    // true.
+                    // inside the task. That exception is caught below, logged and shown as E0070.
                     List<m_system_settings> schedules = JsonConvert.DeserializeObject<List<m_system_settings>>(r.ResponseBody);
                     // An empty list skips the check and still opens the department screen with the
                     // cached flag left as it was.
@@ -269,6 +270,20 @@ namespace PeldeRel.ViewModels
                         OwnTabClose("Y_1");
                         return;
                     });
+                }
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex.StackTrace + ":" + ex.Message);
+                    dis.Invoke(() =>
+                    {
+                        IsBusy = false;
+                        ShowMessage.ShowErrorMessages(MessageError.E0070, null, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    });
+                }
+                finally
+                {
+                    dis.Invoke(() => { IsBusy = false; });
                 }
             });
         }
