@@ -1683,10 +1683,11 @@ namespace PeldeRel.ViewModels
         private async Task SetData(String body)
         {
             // An empty JSON array means no own-company record exists yet. The model keeps its
-            // defaults and IsBusy is not cleared here.
+            // defaults and IsBusy is cleared here.
             if ("[]".Equals(body))
             {
                 //データがない場合
+                IsBusy = false;
                 return;
             }
 
@@ -3048,11 +3049,11 @@ namespace PeldeRel.ViewModels
 
                     }
                     // Builds the day after the last closing date as the first of the closing
-                    // month, one year back, then subtracts a day. Example: now 2024-05 in UTC+9,
+                    // month, one year back, then adds a month. Example: now 2024-05 in UTC+9,
                     // closing month 3; 5 > 3 moves the year to 2025, so the result is 2024-03-01
-                    // minus one day, which is 2024-02-29.
-                    DateTime datedate = DateTime.Parse(string.Format("{0}/{1}/01 00:00:00", systemDate.Year, m_own_companies.receivable_cclosing_month)).AddYears(-1);
-                    return datedate.AddDays(-1);
+                    // plus one month, which is 2024-04-01.
+                    DateTime datedate = DateTime.Parse(string.Format("{0}/{1}/01 00:00:00", systemDate.Year, m_own_companies.receivable_cclosing_month)).AddYears(-1).AddMonths(1);
+                    return datedate;
                 }
             }
         }
