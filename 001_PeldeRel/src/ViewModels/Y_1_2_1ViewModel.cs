@@ -473,7 +473,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         private void SetOwnCompanyStaffsList(ApiResultModel param)
         {
-            mOwnCompanyStaffsList = JsonConvert.DeserializeObject<List<m_own_company_staffs>>(param.ResponseBody);
+            mOwnCompanyStaffsList = param.ResponseBody == null ? null : JsonConvert.DeserializeObject<List<m_own_company_staffs>>(param.ResponseBody);
             // Edit and delete availability depend on the new rows, so both are re-evaluated as
             // soon as the list is replaced.
             _openBaseCommand.RaiseCanExecuteChanged();
