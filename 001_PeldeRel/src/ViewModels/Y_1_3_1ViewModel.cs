@@ -622,6 +622,14 @@ namespace PeldeRel.ViewModels
                                     ShowErrorMessages(MessageError.E0070);
                                 });
                     }
+                    else if (ownResult == null || ownResult.StatusCode >= 400 || ownResult.ResponseBody == null)
+                    {
+                        CurrentDispatcher.Invoke(
+                                () =>
+                                {
+                                    ShowErrorMessages(MessageError.E0070);
+                                });
+                    }
                     else if (JsonConvert.DeserializeObject<List<m_own_company_staffs>>(ownResult.ResponseBody).Where(x => delIdList.Contains(x.m_department_id == null ? 0 : (int)x.m_department_id)).Count() > 0)
                     {
                         CurrentDispatcher.Invoke(
@@ -714,6 +722,10 @@ namespace PeldeRel.ViewModels
                                     // The re-search sets IsBusy again and refreshes Totalw and the
                                     // rows from the server after a delete.
                                     SearchDepatmentList();
+                                }
+                                else
+                                {
+                                    IsBusy = false;
                                 }
                             }
                         }
