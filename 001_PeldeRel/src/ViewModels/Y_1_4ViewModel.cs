@@ -585,6 +585,7 @@ namespace PeldeRel.ViewModels
             {
                 ShowMessage.ShowErrorMessages(MessageError.E0013);
             }
+            if (this.DataSource == null) { this.DataSource = CreateDefaultTable(); }
             // Marks the loaded rows as unchanged, so IsEditing reports false until the user edits
             // something. Without this call, every freshly loaded row would count as an unsaved
             // change.
@@ -674,7 +675,7 @@ namespace PeldeRel.ViewModels
                         // buget_month_i. The amount is moved to the column for that month, so data
                         // saved under one closing month lines up with the columns of the current
                         // one.
-                        int pos = int.Parse(data[$"buget_month_{i}"].ToString());
+                        int pos = data[$"buget_month_{i}"] == null ? int.Parse(ClosingMonth[i - 1]) : int.Parse(data[$"buget_month_{i}"].ToString());
                         // Keeps values only for real month numbers. Anything above 12 would index
                         // past the end of work.
                         if (pos <= 12)
@@ -964,22 +965,23 @@ namespace PeldeRel.ViewModels
             }
 
             this.IsBusy = true;
+            bool isSaved = false;
 
             if (DisplayModel != null)
             {
                 switch ((DisplayType)DisplayModel)
                 {
                     case DisplayType.Company:
-                        await SaveCompanyAsync();
+                        isSaved = await SaveCompanyAsync();
                         break;
                     case DisplayType.Department:
-                        await SaveDepartmentAsync();
+                        isSaved = await SaveDepartmentAsync();
                         break;
                     case DisplayType.Staff:
-                        await SaveStaffAsync();
+                        isSaved = await SaveStaffAsync();
                         break;
                     case DisplayType.Supplier:
-                        await SaveSupplierAsync();
+                        isSaved = await SaveSupplierAsync();
                         break;
                     default:
                         ShowMessage.ShowErrorMessages(MessageError.E0013);
@@ -989,6 +991,11 @@ namespace PeldeRel.ViewModels
             else
             {
                 ShowMessage.ShowErrorMessages(MessageError.E0013);
+            }
+            if (!isSaved)
+            {
+                this.IsBusy = false;
+                return;
             }
             // Resets the change baseline once the save completes, so closing or searching
             // afterwards does not ask about discarding edits.
