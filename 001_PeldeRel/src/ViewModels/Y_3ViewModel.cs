@@ -101,10 +101,11 @@ namespace PeldeRel.ViewModels
             // every dialog or tab action is marshalled back through the dispatcher captured above.
             Task.Run(async () =>
             {
+                try
+                {
                 SystemSettingsServices systemSettingsService = new SystemSettingsServices();
                 ApiResultModel result = await systemSettingsService.GetSystemSettingAsync();
-                // When the status is not 200 nothing runs here, so IsBusy is never reset to false
-                // and no message is shown.
+                // When the status is not 200 only the busy state is released.
                 if (result.StatusCode == 200)
                 {
                     // Only the first row of the returned settings is used; an empty list skips the
@@ -140,6 +141,23 @@ namespace PeldeRel.ViewModels
                         OpenTabCommand.Execute("Y_3_1_1");
                         // The new tab is opened before this menu's own tab is closed.
                         OwnTabClose("Y_3");
+                    });
+                }
+                else
+                {
+                    currentDispatcher.Invoke(() =>
+                    {
+                        IsBusy = false;
+                    });
+                }
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex.StackTrace + ":" + ex.Message);
+                    currentDispatcher.Invoke(() =>
+                    {
+                        IsBusy = false;
+                        ShowMessage.ShowErrorMessages(MessageError.E0070, null, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     });
                 }
             });
