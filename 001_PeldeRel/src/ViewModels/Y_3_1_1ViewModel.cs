@@ -567,7 +567,7 @@ namespace PeldeRel.ViewModels
         private void SetPropertiesList(ApiResultModel param)
         {
             //APIから受け取ったデータを物件リストにセット
-            mPropertiesList = JsonConvert.DeserializeObject<List<m_properties>>(param.ResponseBody);
+            mPropertiesList = JsonConvert.DeserializeObject<List<m_properties>>(param.ResponseBody) ?? new List<m_properties>();
             // _OpenTabWinthParamCommand is called without a null check, so the base class must
             // have created it before any search result arrives.
             _OpenTabWinthParamCommand.RaiseCanExecuteChanged();
@@ -1123,12 +1123,19 @@ namespace PeldeRel.ViewModels
                     {
                         // Excel
                         var exporter = new DataPresenterExcelExporter();
-                        // Rebinding the grid to the checked rows leaves it showing only those rows
-                        // after the export.
-                        XDG.DataSource = this.mPropertiesList.Where(x => x.IsChecked).ToList();
+                        // The grid shows only the checked rows during the export and returns to
+                        // its own source afterwards.
+                        XDG.SetCurrentValue(XamDataGrid.DataSourceProperty, this.mPropertiesList.Where(x => x.IsChecked).ToList());
                         // The workbook is written first. It is then reloaded only to rename its
                         // first sheet and saved again to the same path.
-                        exporter.Export(XDG, saveFileDialog.FileName, WorkbookFormat.Excel2007MacroEnabled);
+                        try
+                        {
+                            exporter.Export(XDG, saveFileDialog.FileName, WorkbookFormat.Excel2007MacroEnabled);
+                        }
+                        finally
+                        {
+                            XDG.InvalidateProperty(XamDataGrid.DataSourceProperty);
+                        }
 
                         //	シート名を変更
                         var fileName = saveFileDialog.FileName;
