@@ -637,14 +637,18 @@ namespace PeldeRel.ViewModels
                 if (_properties != value)
                 {
                     _properties = value;
-                    // The combo box is only synced when the prefecture list is loaded and the
-                    // model has a prefecture id. Otherwise the previous selection stays on screen.
+                    // The combo box is only synced when the prefecture list is loaded. A model
+                    // without a prefecture id clears the selection.
                     if (_prefectureList != null)
                     {
                         // コンボボックスの初期設定
                         if (_properties.m_prefecture_id != null)
                         {
                             SelectedPrefectures = _prefectureList.Where(x => x.id == _properties.m_prefecture_id).FirstOrDefault();
+                        }
+                        else
+                        {
+                            SelectedPrefectures = null;
                         }
                     }
 
@@ -904,17 +908,28 @@ namespace PeldeRel.ViewModels
             if (String.IsNullOrWhiteSpace(_properties.property_code))
             {
                 CommonUtility util = new CommonUtility();
+                string numberedCode = null;
                 var taskGetProjectNumbering = Task.Run(async () =>
                 {
                     // A code is numbered only when the user left it blank. A typed code is sent as
                     // entered.
-                    _properties.property_code = await util.GetNumberingAsync(NumberingEnum.Type.PropertyCode);
+                    numberedCode = await util.GetNumberingAsync(NumberingEnum.Type.PropertyCode);
 
                 });
                 // This blocks the calling thread for up to 20 000 ms (20 s) while a new property
                 // code is numbered. If nothing arrives in time the code stays empty and the save
                 // stops without a message.
-                Task.WaitAll(new[] { taskGetProjectNumbering }, 20000);
+                try
+                {
+                    Task.WaitAll(new[] { taskGetProjectNumbering }, 20000);
+                }
+                catch (AggregateException)
+                {
+                }
+                if (taskGetProjectNumbering.Status == TaskStatus.RanToCompletion)
+                {
+                    _properties.property_code = numberedCode;
+                }
 
                 if (string.IsNullOrEmpty(_properties.property_code))
                 {
@@ -979,6 +994,8 @@ namespace PeldeRel.ViewModels
                         // the screen.
                         if (isForceClose)
                         {
+                            _returnType = (int)SystemSettingEnum.ReturnType.YChangeOnThisScreen;
+                            SetReturnProperty((int)SystemSettingEnum.ReturnType.YChangeOnThisScreen, ProcessingFlag, Properties);
                             CurrentDispatcher.Invoke(() =>
                             {
                                 ShowMessage.ShowInfoMessages(MessageInformation.I0001);
