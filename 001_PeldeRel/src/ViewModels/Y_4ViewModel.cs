@@ -197,6 +197,8 @@ namespace PeldeRel.ViewModels
             var currentDispatcher = Dispatcher.CurrentDispatcher;
             IsBusy = true;
             Task.Run(async () => {
+                try
+                {
                 var systemSettingService = new SystemSettingsServices();
                 var result = await systemSettingService.GetSystemSettingAsync();
                 if (result.StatusCode == 200)
@@ -236,6 +238,14 @@ namespace PeldeRel.ViewModels
                     // to the user.
                     currentDispatcher.Invoke(() => {
                         IsBusy = false;
+                    });
+                }
+                }
+                catch (Exception)
+                {
+                    currentDispatcher.Invoke(() => {
+                        IsBusy = false;
+                        ShowMessage.ShowErrorMessages(MessageError.E0070);
                     });
                 }
             });
