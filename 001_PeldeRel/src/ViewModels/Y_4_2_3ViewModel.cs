@@ -521,7 +521,8 @@ namespace PeldeRel.ViewModels
                 // 任意の値以外は更新しない、編集を戻されるのみ
                 if (!float.TryParse(activeCell.Value.ToString(), out rate_val) && !((object)activeCell.Value).Equals(DBNull.Value)) return;
                 // 値が変わっていない場合は処理を行わない
-                if (rate_val == _XDG1_value) return;
+                float? newValue = activeCell.Value.Equals(DBNull.Value) ? (float?)null : rate_val;
+                if (newValue == _XDG1_value) return;
 
                 // 未入力は更新対象
                 if (!activeCell.Value.Equals(DBNull.Value))
@@ -556,6 +557,8 @@ namespace PeldeRel.ViewModels
                     rate = rate == -1 ? null : (decimal?)rate,
                 };
                 var editList = new List<m_supplier_variety_rates>() { updData };
+                _XDG1_value = newValue;
+                PrevValue = activeCell.Value;
                 // A list with one entry is treated by SaveRate as a single edit, so the grid is
                 // not reloaded afterwards.
                 SaveRate(editList);
@@ -692,7 +695,7 @@ namespace PeldeRel.ViewModels
         /// </summary>
         public void InputRate()
         {
-            if (varieties == null || varieties.Count == 0)
+            if (varieties == null || varieties.Count == 0 || suppliers == null)
             {
                 return;
             }
