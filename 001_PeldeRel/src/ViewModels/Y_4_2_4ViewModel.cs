@@ -554,7 +554,8 @@ namespace PeldeRel.ViewModels
                     return;
                 }
                 // 元値 == 新値ならば終了
-                if (newVal == _XDG1_value)
+                float? newValue = cell.Value.Equals(DBNull.Value) ? (float?)null : newVal;
+                if (newValue == _XDG1_value)
                 {
                     return;
                 }
@@ -575,6 +576,8 @@ namespace PeldeRel.ViewModels
                         return;
                     }
                 }
+                _XDG1_value = newValue;
+                PrevValue = cell.Value;
                 
                 // try parseで変換したら、minus oneが適用されてしまう対策で、
                 // NullableにParseしたものを明示的にキャストする。
@@ -958,9 +961,26 @@ namespace PeldeRel.ViewModels
                             {
                                 resultSupplierAll = await supplierServices.GetSuppliersAllAsync(searchSuppliersCondition);
                             });
-                            // Waits at most 20 seconds. If the wait times out, resultSupplier
-                            // becomes the still-empty ApiResultModel and no suppliers are shown.
-                            Task.WaitAll(new Task[] { taskSupplierAll }, 20000);
+                            // Waits at most 20 seconds. If the wait times out or the query fails,
+                            // an error is shown and the chain stops.
+                            bool completedAll;
+                            try
+                            {
+                                completedAll = Task.WaitAll(new Task[] { taskSupplierAll }, 20000);
+                            }
+                            catch (AggregateException)
+                            {
+                                completedAll = false;
+                            }
+                            if (!completedAll || resultSupplierAll.StatusCode >= (int)HttpStatusCode.BadRequest)
+                            {
+                                CurrentDispatcher.Invoke(() =>
+                                {
+                                    ShowMessage.ShowErrorMessages(MessageError.E0070);
+                                });
+                                IsBusy = false;
+                                return;
+                            }
                             resultSupplier = resultSupplierAll;
                         }
                     }
@@ -1471,13 +1491,14 @@ namespace PeldeRel.ViewModels
         {
             System.Text.StringBuilder buf = new System.Text.StringBuilder();
             string strHead = string.Empty;
-            // The header is the grid field labels, but the rows below have only three values
-            // (supplier code, variety code, rate), so the header does not line up with the rows.
-            for (int columnnum = 0; columnnum < XDG.FieldLayouts[0].FieldItems.Count(); columnnum++)
+            // The header has the same three values as the rows below
+            // (supplier code, variety code, rate).
+            string[] csvLabels = { "取引先コード", "品種コード", "掛率" };
+            for (int columnnum = 0; columnnum < csvLabels.Length; columnnum++)
             {
                 if (strHead != string.Empty)
                     strHead += ",";
-                strHead += string.Format("\"{0}\"", XDG.FieldLayouts[0].FieldItems[columnnum].Label);
+                strHead += string.Format("\"{0}\"", csvLabels[columnnum]);
             }
             buf.AppendLine(strHead);
             strHead = string.Empty;
