@@ -565,7 +565,7 @@ namespace PeldeRel.ViewModels
                     _loadedCommand = new ViewModelCommand(() =>
                     {
                         // 2重起動禁止
-                        if (this.IsBusy)
+                        if (this.IsBusy && this.VarietyTypeList != null)
                         {
                             return;
                         }
