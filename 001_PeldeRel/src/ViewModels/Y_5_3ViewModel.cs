@@ -942,9 +942,11 @@ namespace PeldeRel.ViewModels
                 // Sorting by order puts the new row right after the checked row.
                 System_names_List = newList.OrderBy(x => x.order).ToList();
 
-                // Adds handlers for the new row and clears IsChanged on all rows. Existing rows
-                // lose their edited flag here as well.
+                // Adds handlers for the new row and clears IsChanged on all rows. Rows that were
+                // already edited get their edited flag back afterwards.
+                List<m_system_names> changedRows = System_names_List.Where(x => x.IsChanged).ToList();
                 setListener();
+                changedRows.ForEach(x => x.IsChanged = true);
 
                 Total = System_names_List.Count().ToString(); //総件数
                 // grdSystemName is set only by grd_Loaded, so this needs the grid to have loaded
