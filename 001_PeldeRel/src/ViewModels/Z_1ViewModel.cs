@@ -44,7 +44,7 @@ namespace PeldeRel.ViewModels
             get
             {
                 // A new command is created on every get. The setter of RadioButtonSelectedType
-                // raises CanExecuteChanged only on the last instance built, and throws if the
+                // raises CanExecuteChanged only on the last instance built, and skips it if the
                 // getter has never run.
                 _openTabCommand = new Livet.Commands.ViewModelCommand(
                         () =>
@@ -100,7 +100,7 @@ namespace PeldeRel.ViewModels
             {
                 _radioButtonSelectedType = value;
                 RaisePropertyChanged(nameof(RadioButtonSelectedType));
-                _openTabCommand.RaiseCanExecuteChanged();
+                _openTabCommand?.RaiseCanExecuteChanged();
             }
         }
 
