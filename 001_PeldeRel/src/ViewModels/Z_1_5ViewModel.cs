@@ -399,10 +399,7 @@ namespace PeldeRel.ViewModels
             {
                 return _closeCommand ?? (_closeCommand = new ViewModelCommand(() =>
                 {
-                    _closeCommand = new ViewModelCommand(() =>
-                    {
-                        CloseClick(MyWindowName);
-                    });
+                    CloseClick(MyWindowName);
                 }));
             }
         }
@@ -1004,7 +1001,7 @@ namespace PeldeRel.ViewModels
             {
                 // A non-text cell in the header row gives null after the cast, so it never equals
                 // an expected name.
-                if (_headers[i] != (string)_headerRow.Cells[i].Value)
+                if (_headers[i] != (_headerRow.Cells[i].Value as string))
                 {
                     IsErrorHeader = true;
 
@@ -1158,6 +1155,8 @@ namespace PeldeRel.ViewModels
 
             if (!getSuppliers())
                 return;
+
+            _supplierLists = new m_suppliers_imports();
 
             // The staff file is optional. Without it, only suppliers are sent in the combined
             // payload.
