@@ -107,10 +107,9 @@ namespace PeldeRel.ViewModels
                     else
                     {
                         // A value that is not a KeyValuePair is taken as a key and looked up in
-                        // CClosingDayList, which must then be an IDictionary<string, string>. The
-                        // filtered sequence built in GetComboBoxSource is not one, so the cast
-                        // fails when the type is 1.
-                        var selectedItem = ((IDictionary<string, string>)CClosingDayList).Where(x => x.Key.Equals(value.ToString()));
+                        // CClosingDayList, read as a sequence of key/value pairs. This covers both
+                        // the dictionary and the filtered sequence built in GetComboBoxSource.
+                        var selectedItem = ((IEnumerable<KeyValuePair<string, string>>)CClosingDayList).Where(x => x.Key.Equals(value.ToString()));
                         // Where never returns null, so this branch always runs. With no matching
                         // key, FirstOrDefault gives a pair with a null key, which is stored as 0.
                         if (selectedItem != null)
@@ -170,8 +169,8 @@ namespace PeldeRel.ViewModels
                     else
                     {
                         // This is the same lookup as the billing setter, against SClosingDayList.
-                        // The same cast rule applies when s_closing_type is 1.
-                        var selectedItem = ((IDictionary<string, string>)SClosingDayList).Where(x => x.Key.Equals(value.ToString()));
+                        // The same sequence rule applies when s_closing_type is 1.
+                        var selectedItem = ((IEnumerable<KeyValuePair<string, string>>)SClosingDayList).Where(x => x.Key.Equals(value.ToString()));
                         if (selectedItem != null)
                         {
                             KeyValuePair<string, string> newValue = selectedItem.FirstOrDefault();
