@@ -234,14 +234,13 @@ namespace PeldeRel.ViewModels
                                                     SetSupplierStaffList(resultRetry);
                                                 }
                                             }
-                                            // IsBusy is cleared here for the retry, but the outer
-                                            // continuation below clears it as soon as the question
-                                            // is answered, so it may already be false while the
+                                            // IsBusy is cleared here for the retry; the outer
+                                            // continuation returns without clearing it while the
                                             // retry is still running.
                                             IsBusy = false;
                                         }
                                     });
-
+                                    return;
                                 }
                             }
                             else
@@ -261,7 +260,7 @@ namespace PeldeRel.ViewModels
                         }
                     }
                     // Reached on every completed outcome of the first search, including errors and
-                    // the over-limit branch.
+                    // the over-limit branch when no full fetch is started.
                     IsBusy = false;
                 }
             });
