@@ -248,9 +248,8 @@ namespace PeldeRel.ViewModels
             CommonUtility util = new CommonUtility();
             base.Initialize();
 
-            // The prefecture list and the first search run concurrently. SetPropertyList reads
-            // _prefectureList to fill prefecture names, so rows returned before the list arrives
-            // get no prefecture name.
+            // The first search starts only after the prefecture list request has finished, since
+            // SetPropertyList reads _prefectureList to fill prefecture names.
             Task getComboBoxTask = Task.Run(async () =>
             {
                 await GetComboBoxSource(util);
@@ -288,7 +287,7 @@ namespace PeldeRel.ViewModels
 
             // The initial search runs when the dialog opens, using whatever condition was passed
             // in.
-            Task initTask = Task.Run(() =>
+            Task initTask = getComboBoxTask.ContinueWith((comboTask) =>
             {
                 AddOperationLog("Z_2_4", "Search", $"{FormTitle}検索");
                 SearchDepatmentList();
