@@ -203,10 +203,10 @@ namespace PeldeRel.ViewModels
                     // slip_header_aggregate_name2.
                     if (kbn <= 4)
                     {
-                        // ?. only guards GetType, so a null m_system_setting still fails at
-                        // GetProperty. A name_type of 0 or below also asks for a property name
-                        // that does not exist.
-                        _formTitle = loginInfo.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + kbn).GetValue(loginInfo.m_system_setting).ToString() + "検索";
+                        // ?. guards each step of the lookup, so a missing setting, property or
+                        // value leaves only the suffix. A name_type of 0 or below also asks for a
+                        // property name that does not exist.
+                        _formTitle = loginInfo.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + kbn)?.GetValue(loginInfo.m_system_setting)?.ToString() + "検索";
                     }
                     else if (kbn <= 6)
                     {
@@ -214,7 +214,7 @@ namespace PeldeRel.ViewModels
                         // becomes 2 and reads product_aggregate_name2. Values above 6 leave the
                         // title null.
                         kbn -= 4;
-                        _formTitle = loginInfo.m_system_setting?.GetType().GetProperty("product_aggregate_name" + kbn).GetValue(loginInfo.m_system_setting).ToString() + "検索";
+                        _formTitle = loginInfo.m_system_setting?.GetType().GetProperty("product_aggregate_name" + kbn)?.GetValue(loginInfo.m_system_setting)?.ToString() + "検索";
                     }
                     // The raised name is the field name "_formTitle", so a binding to FormTitle
                     // gets no notice from this call.
