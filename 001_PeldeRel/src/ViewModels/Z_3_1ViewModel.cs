@@ -319,7 +319,7 @@ namespace PeldeRel.ViewModels
                     // null.
                     for (int number = (int)ControlEnum.ControlNumber.snum1; number <= (int)ControlEnum.ControlNumber.snum4; number++)
                     {
-                        SlipHeaderAggregateTitle[number - 1] = loginuser.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + number).GetValue(loginuser.m_system_setting).ToString();
+                        SlipHeaderAggregateTitle[number - 1] = loginuser.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + number).GetValue(loginuser.m_system_setting)?.ToString();
                     }
                     // The array elements are changed in place, so the setter's reference check
                     // would not fire. The explicit notification makes bindings reread the titles.
