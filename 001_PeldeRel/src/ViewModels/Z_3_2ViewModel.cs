@@ -786,7 +786,7 @@ namespace PeldeRel.ViewModels
             {
                 // A null or zero id counts as no selection; the dialog stays open and shows an
                 // error naming the target.
-                if (_selectedData.id == null || _selectedData.id == 0)
+                if (_selectedData == null || _selectedData.id == null || _selectedData.id == 0)
                 {
                     PeldeRel.Helpers.ShowMessage.ShowErrorMessages(PeldeRel.Enums.MessageError.E0003, "対象");
                     return;
