@@ -307,6 +307,7 @@ namespace PeldeRel.ViewModels
                     // loaded list, or null when the list is empty.
                     SelectedPrefectures = _prefectureList.FirstOrDefault();
                 }
+                _condition.PropertyChanged += Condition_PropertyChanged;
                 _condition.IsSearchKana = false;
                 // Totalw back to 0 also means a later clear will not force the confirmation for
                 // results.
