@@ -159,21 +159,17 @@ namespace PeldeRel.ViewModels
             // ロゴ画像をImage型に変換
             if (rtnModel.logo_image_base64 != null)
             {
-                // The stream is disposed right after Image.FromStream; GDI+ images loaded from a
+                // The stream is left open after Image.FromStream; GDI+ images loaded from a
                 // stream normally expect that stream to stay open while the image is used.
-                using (var ms = new System.IO.MemoryStream(Convert.FromBase64String(rtnModel.logo_image_base64)))
-                {
-                    rtnModel.logo_image_image = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new System.IO.MemoryStream(Convert.FromBase64String(rtnModel.logo_image_base64));
+                rtnModel.logo_image_image = System.Drawing.Image.FromStream(ms);
             }
 
             // 社印画像をImage型に変換
             if (rtnModel.company_seal_image_base64 != null)
             {
-                using (var ms = new System.IO.MemoryStream(Convert.FromBase64String(rtnModel.company_seal_image_base64)))
-                {
-                    rtnModel.company_seal_image_image = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new System.IO.MemoryStream(Convert.FromBase64String(rtnModel.company_seal_image_base64));
+                rtnModel.company_seal_image_image = System.Drawing.Image.FromStream(ms);
             }
             return rtnModel;
         }
