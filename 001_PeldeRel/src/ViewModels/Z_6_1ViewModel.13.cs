@@ -514,8 +514,8 @@ namespace PeldeRel.ViewModels
             // GetResourceStream return null, which throws here.
             using (var stream = System.Windows.Application.GetResourceStream(uri).Stream)
             using (var reader = System.Xml.XmlReader.Create(stream))
-            using (GrapeCity.ActiveReports.SectionReport report = new GrapeCity.ActiveReports.SectionReport())
             {
+                GrapeCity.ActiveReports.SectionReport report = new GrapeCity.ActiveReports.SectionReport();
                 report.LoadLayout(reader);
                 report.DataSource = data;
                 report.Run();
