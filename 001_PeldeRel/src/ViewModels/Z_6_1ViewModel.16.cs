@@ -223,8 +223,12 @@ namespace PeldeRel.ViewModels
                 {
                     tgtRow = fixRow_p1;
                 }
-                // Pads up to fixRow_p1 in both branches, so the first page is always full before
-                // the page-break padding below runs.
+                if (Model.ShowAdvancePayment_IsChecked)
+                {
+                    tgtRow--;
+                }
+                // Pads up to fixRow_p1 in both branches, one row less when the advance payment row
+                // is shown, so the first page is full before the page-break padding below runs.
                 for (int i = result.Rows.Count; i < tgtRow; i++)
                 {
                     //空行の追加
