@@ -118,10 +118,9 @@ namespace PeldeRel.ViewModels
                     cellReportPdf.Report.End();
 
                     //エクセルファイルに変換
-                    string xlsxFilePath = dialog.FileName.Substring(0, dialog.FileName.Length - 3) + "xlsx";
-                    // The PDF path's last three characters are swapped for "xlsx", so
-                    // "C:\out\report.pdf" becomes "C:\out\report.xlsx". The copy sits next to the
-                    // PDF and is deleted once the conversion is done.
+                    string xlsxFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+                    // The Excel copy is given a unique name in the temporary folder, so no file
+                    // beside the PDF is touched. It is deleted once the conversion is done.
                     cellReportPdf.Report.SaveAs(xlsxFilePath);
 
                     //エクセルファイルからPDFに変換
