@@ -704,6 +704,8 @@ namespace PeldeRel.ViewModels
                 {
                 ex.Message
                 }));
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+                throw new Exception(list[0]);
             }
 
             return cellReport;
