@@ -209,16 +209,18 @@ namespace PeldeRel.ViewModels
                         cellReport.Cell(blankCells).Copy();
                         cellReport.Cell(reductionTotalCells).Paste();
 
-                        if (this.SelectedSheet.id != (int)ReportIndexEnum.ItemizedReport_Reduction || this.SelectedSheet.id != (int)ReportIndexEnum.ColumnarReport_Reduction
+                        if (this.SelectedSheet.id != (int)ReportIndexEnum.ItemizedReport_Reduction && this.SelectedSheet.id != (int)ReportIndexEnum.ColumnarReport_Reduction
                             )
                         {
                             cellReport.Cell(blankCells).Copy();
                             cellReport.Cell(standardTotalCells).Paste(); //標準を複写
                         }
-                        if (allocationsCells == string.Empty)
+                        if (!string.IsNullOrWhiteSpace(allocationsCells))
                         {
                             cellReport.Cell(allocationsCells).Copy();
                             cellReport.Cell(reductionTotalCells).Paste(); //割振りを複写
+                            cellReport.Cell(blankCells).Copy();
+                            cellReport.Cell(allocationsCells).Paste();
                         }
                     }
                     else if (!isVisibleReductionField) //標準は表示
