@@ -13,7 +13,7 @@ using Spire.Pdf.Print;
 namespace Spire.Pdf
 {
     /// <summary>A PDF file.</summary>
-    public class PdfDocument
+    public class PdfDocument : IDisposable
     {
         private static readonly Regex PageObject = new Regex(@"/Type\s*/Page(?![A-Za-z])");
         private static readonly Regex MediaBox = new Regex(@"/MediaBox\s*\[\s*([-\d.]+)\s+([-\d.]+)\s+([-\d.]+)\s+([-\d.]+)\s*\]");
@@ -65,6 +65,11 @@ namespace Spire.Pdf
                 {
                 }
             }
+        }
+
+        /// <summary>Releases the document. LoadFromFile keeps no file open, so there is nothing to free.</summary>
+        public void Dispose()
+        {
         }
 
         private static double Number(Group group)

@@ -851,6 +851,7 @@ namespace PeldeRel.ViewModels
             string pdfFileName = string.Empty;
             dynamic excelApp = null;
             dynamic workbook = null;
+            PdfDocument doc = null;
 
             try
             {
@@ -890,7 +891,7 @@ namespace PeldeRel.ViewModels
                     }
                     workbook.ExportAsFixedFormat(0, pdfFileName);
                     Spire.License.LicenseProvider.SetLicenseKey(@"YOUR_SPIRE_PDF_LICENSE_KEY");
-                    PdfDocument doc = new PdfDocument();
+                    doc = new PdfDocument();
                     doc.LoadFromFile(pdfFileName);
                     //Display Print dialog
                     System.Windows.Forms.PrintDialog pd = new System.Windows.Forms.PrintDialog();
@@ -1087,6 +1088,7 @@ namespace PeldeRel.ViewModels
                         }
                     }
                 }
+                doc?.Dispose();
                 //作成したExcelを削除する
                 File.Delete(excFileName);
                 // pdfFileName is already absolute, so Path.Combine returns it unchanged.
