@@ -2311,7 +2311,7 @@ namespace PeldeRel.ViewModels
                         }
 
                         //再利用の数からタイル面数を引いて端数置きと引き上げ処理
-                        int Y = B * B + A * D + B * C + A * C;
+                        int Y = B * D + A * D + B * C + A * C;
                         int seam = A + B;
                         int Z = C + D;
                         // With reuse on, if the two cut pieces on opposite sides plus the cutting
