@@ -203,7 +203,7 @@ namespace PeldeRel.ViewModels
                     }
 
                     // 粗利
-                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CTaxClassification != null)
+                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CTaxClassification != null && this.DiscountAmountSet.CTaxFractionProcessing != null)
                     {
                         if ((TaxRelatedEnum.TaxKbn)(byte)this.DiscountAmountSet.CTaxClassification == TaxRelatedEnum.TaxKbn.Excluded)
                         {
@@ -228,9 +228,8 @@ namespace PeldeRel.ViewModels
                             requiredDiscountAmount = (this.DiscountAmountSet.TotalIncludingTax - this.DiscountAmountSet.PriceAfterAdjustmentTaxIncluded);
                         }
 
-                        // The fraction rule code is cast straight to byte. If
-                        // CTaxFractionProcessing is null, the cast throws here, although the range
-                        // checks above have already passed.
+                        // The fraction rule code is cast straight to byte. The enclosing check
+                        // ensures CTaxFractionProcessing is not null here.
                         requiredDiscountAmount = RoundTheAmount(requiredDiscountAmount, (byte)this.DiscountAmountSet.CTaxFractionProcessing);
                     }
 
@@ -252,10 +251,9 @@ namespace PeldeRel.ViewModels
                     }
 
                     // 粗利
-                    if (this.DiscountAmountSet.DetailAmount != null)
+                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CTaxClassification != null && this.DiscountAmountSet.CTaxFractionProcessing != null)
                     {
-                        // Unlike case "0", CTaxClassification is not null-checked here, so this
-                        // cast throws when it is null.
+                        // As in case "0", CTaxClassification is null-checked before this cast.
                         if ((TaxRelatedEnum.TaxKbn)(byte)this.DiscountAmountSet.CTaxClassification == TaxRelatedEnum.TaxKbn.Excluded)
                         {
                             requiredDiscountAmount =
@@ -295,7 +293,7 @@ namespace PeldeRel.ViewModels
                     }
 
                     // 粗利
-                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CostAmount != null)
+                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CostAmount != null && this.DiscountAmountSet.CTaxFractionProcessing != null)
                     {
                         requiredDiscountAmount = AmountTool.DiscountAmountFromGrossProfit(this.DiscountAmountSet.DetailAmount, this.DiscountAmountSet.CostAmount, this.DiscountAmountSet.GrossProfitRatePreference);
 
@@ -343,7 +341,7 @@ namespace PeldeRel.ViewModels
                     }
 
                     // 掛率
-                    if (this.DiscountAmountSet.DetailAmount != null)
+                    if (this.DiscountAmountSet.DetailAmount != null && this.DiscountAmountSet.CTaxFractionProcessing != null)
                     {
                         requiredDiscountAmount = AmountTool.DiscountAmountFromMarkupRate(this.DiscountAmountSet.DetailAmount, this.DiscountAmountSet.MarkupRatePreference);
 
