@@ -122,7 +122,10 @@ namespace PeldeRel.ViewModels
         /// <param name="model"></param>
         public Z_7_8ViewModel(m_productsCondition model)
         {
-            // This path neither sets the dispatcher nor fetches data. SetProducts(null) only
+            // UpdateControl用ディスパチャ
+            this.CurrentDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
+            // This path does not fetch data. SetProducts(null) only
             // builds the matrix from the given model.
             ProductsCondition = model;
             SetProducts(null);
@@ -276,7 +279,7 @@ namespace PeldeRel.ViewModels
             {
                 // 空行追加
                 mProductPriceMatrixesList = ToolBarHelper.AddLine(mProductPriceMatrixesList, true);
-                // Invoke needs CurrentDispatcher, which the model-based constructor never sets.
+                // Invoke needs CurrentDispatcher, which the constructors set.
                 CurrentDispatcher.Invoke(() =>
                 {
                     // 単価マトリクスのデータ取得に失敗しました。
