@@ -466,7 +466,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[intIndex].CanUserResize = true;
 
                 _columnPosition.Add(CenterSlipGrid.Columns[intIndex].Name, intIndex);         //Focus設定用,列Position記憶
-                CenterSlipGrid.Columns[intIndex].CellType = SlipTool.GetNumberCellType(intUnit_price_zero_up, intUnit_price_zero_down, new NumberFieldSet("###,###,###,##0,,,-,"));
+                cellType_number = SlipTool.GetNumberCellType(intUnit_price_zero_up, intUnit_price_zero_down, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[intIndex].CellType = cellType_number;
 
                 // 金額
@@ -478,7 +478,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[intIndex].CanUserResize = true;
 
                 _columnPosition.Add(CenterSlipGrid.Columns[intIndex].Name, intIndex);         //Focus設定用,列Position記憶
-                CenterSlipGrid.Columns[intIndex].CellType = SlipTool.GetNumberCellType(intUnit_price_zero_up, intUnit_price_zero_down, new NumberFieldSet("###,###,###,##0,,,-,"));
+                cellType_number = SlipTool.GetNumberCellType(intUnit_price_zero_up, intUnit_price_zero_down, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[intIndex].CellType = cellType_number;
 
                 // 備考
