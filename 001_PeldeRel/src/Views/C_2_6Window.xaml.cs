@@ -491,7 +491,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[colCount].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[colCount].Name, colCount);
 
-                CenterSlipGrid.Columns[colCount].CellType = SlipTool.GetNumberCellType(
+                numberCellType = SlipTool.GetNumberCellType(
                     min, mod, new NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[colCount].CellType = numberCellType;
 
@@ -506,7 +506,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[colCount].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[colCount].Name, colCount);
 
-                CenterSlipGrid.Columns[colCount].CellType = SlipTool.GetNumberCellType(
+                numberCellType = SlipTool.GetNumberCellType(
                     min, mod, new NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[colCount].CellType = numberCellType;
 
