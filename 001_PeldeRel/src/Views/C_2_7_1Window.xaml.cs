@@ -241,9 +241,9 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[c].TabIndex = c;
                     //結合ボタンを挿入された分も結合
                     var colspan = slipItemPattern.GetType().GetProperty("colspan_" + count).GetValue(slipItemPattern);
-                    // int.Parse throws if colspan is null or not numeric. Because this runs before
-                    // the null check below, a null colspan fails here.
-                    _centerColCount += int.Parse(colspan.ToString());
+                    // int.Parse throws if colspan is not numeric. A null colspan counts as one
+                    // column, as the slot still takes one grid column and gets no button.
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
 
                     int col_width;
                     // A non-numeric width leaves col_width at 0, which gives a hidden column. The
