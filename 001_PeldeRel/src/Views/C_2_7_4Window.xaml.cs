@@ -512,7 +512,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
                 _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
                 CenterSlipGrid.ColumnHeader[0, columnTemp].CellTipContent = Const.ProjectSlipItemTips[(("price".ToString()))].Item2 + _tipsString;
-                CenterSlipGrid.Columns[columnTemp].CellType = SlipTool
+                numberCellType = SlipTool
                     .GetNumberCellType(AMOUNT_MAXVALUE, AMOUNT_MINVALUE, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[columnTemp].CellType = numberCellType;
                 //--------------------------
@@ -526,7 +526,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
                 _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
                 CenterSlipGrid.ColumnHeader[0, columnTemp].CellTipContent = Const.ProjectSlipItemTips[(("amount".ToString()))].Item2 + _tipsString;
-                CenterSlipGrid.Columns[columnTemp].CellType = SlipTool
+                numberCellType = SlipTool
                     .GetNumberCellType(AMOUNT_MAXVALUE, AMOUNT_MINVALUE, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[columnTemp].CellType = numberCellType;
                 //--------------------------
