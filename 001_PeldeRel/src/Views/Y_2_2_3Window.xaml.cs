@@ -18,12 +18,13 @@ namespace PeldeRel.Views
         }
 
         /// <summary>
-        /// This overload skips the export menu name-scope setup, so named bindings inside that menu
-        /// may not resolve.
+        /// This overload also sets up the export menu name scope, so named bindings inside that menu
+        /// resolve.
         /// </summary>
         public Y_2_2_3Window(PeldeRelWindow bw)
         {
             InitializeComponent();
+            NameScope.SetNameScope(ExportMenu, NameScope.GetNameScope(this));
             ks = bw;
         }
     }
