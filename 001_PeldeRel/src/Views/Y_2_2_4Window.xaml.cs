@@ -30,6 +30,7 @@ namespace PeldeRel.Views
         {
             this.InitializeComponent();
             ks = bw; // 親のインスタンスを受け取る
+            NameScope.SetNameScope(ExportMenu, NameScope.GetNameScope(this));
         }
     }
 }
