@@ -131,7 +131,7 @@ namespace PeldeRel.Views
 
             // A paste is only taken when the active cell is the corner field "cell_empty", the
             // same anchor the copy handler uses.
-            if (xdg.ActiveCell.Field.Name == "cell_empty")
+            if (xdg.ActiveCell != null && xdg.ActiveCell.Field.Name == "cell_empty")
             {
                 // Text that is not in the plain text format is ignored, and the table is left as
                 // it was.
