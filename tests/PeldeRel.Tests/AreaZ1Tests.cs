@@ -156,6 +156,20 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Z_1_2 システム設定：原価タブ名称1が空では保存できない（保存前のチェック）
+        /// </summary>
+        [Fact]
+        public void SystemSettingCheck_RejectsAnEmptyCostTabName()
+        {
+            var read = new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/m_system_settings", null, 0).Result;
+            var setting = JsonConvert.DeserializeObject<List<m_system_settings>>(read.ResponseBody).First();
+
+            setting.cost_tab_name1 = "";
+
+            Assert.Single(setting.RegistValid());
+        }
+
+        /// <summary>
         /// Z_2_3 商品検索（区分を固定しない場合の単価掛率の検索）：本登録の商品のうち、廃番でないものだけが返る
         /// </summary>
         [Fact]
