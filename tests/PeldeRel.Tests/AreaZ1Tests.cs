@@ -341,6 +341,15 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Z_1_3 ユーザー設定の入力規則：秘密の質問が3つとも未選択（0）なら登録できる
+        /// </summary>
+        [Fact]
+        public void UserSettingRules_UnselectedSecretQuestions_CanBeRegistered()
+        {
+            Assert.Empty(new m_login_users_setting { secret_question_1 = 0, secret_question_2 = 0, secret_question_3 = 0 }.RegistValid());
+        }
+
+        /// <summary>
         /// Z_1_5 データ取込（品種）：コードのある行は登録され、コードのない行はエラー行で返る。
         /// 画面は成功件数を「件数 − エラー件数」で出すため、件数は送った全行
         /// </summary>
