@@ -84,6 +84,21 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_3：状態「見積中」（status 1）と見積中のチェックに有効期限の範囲を合わせても検索でき、期限内の案件が当たる
+        /// </summary>
+        [Fact]
+        public async Task ProjectList_EstimatingStatusAndBoxWithExpirationRange()
+        {
+            var services = new ProjectBaseServices();
+            var id = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectBaseAsync(new ProjectBases { project_code = "C3-T61", project_name = "期限T6見積", status = 1, expiration_date = new DateTime(2026, 7, 15), m_supplier_id = 1 })).ResponseBody).id;
+
+            var result = await services.GetProjectBasesConditionAsync(new t_project_basesCondition { project_name = "期限T6", status = 1, estimating_status = true, expiration_date_from = new DateTime(2026, 7, 1), expiration_date_to = new DateTime(2026, 7, 31) }, 0);
+            Assert.Equal(new[] { "期限T6見積" }, JsonConvert.DeserializeObject<List<t_project_bases>>(result.ResponseBody).Select(x => x.project_name));
+
+            Assert.True((await services.DeleteProjectBases(new List<int?> { id })).StatusCode < 300);
+        }
+
+        /// <summary>
         /// C_1：納品先住所（郵便番号は書式を確かめ、7桁はハイフン付きで持つ・都道府県・住所1／2）は保存され、一覧の検索で返る
         /// </summary>
         [Fact]
