@@ -200,6 +200,21 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// Y_2_1_2 取引先：波括弧を含むメモも担当者とともにそのまま保存される
+        /// </summary>
+        [Fact]
+        public void PartnerSave_MemoWithBraces_IsReadBack()
+        {
+            var service = new SupplierServices();
+            var staff = new List<m_supplier_staffs> { new m_supplier_staffs { staff_cd = "01", staff_name = "試験 三郎" } };
+            var id = NewId(service.PostSupplierAsync(new m_suppliers_detail { supplier_cd = "900902", supplier_name = "試験建材株式会社", supplier_type = 1, supplier_flag = 1, memo = "{現場直送}", m_supplier_staffs = staff }).Result);
+
+            Assert.Equal(new[] { "{現場直送}" }, Read<m_suppliers>(service.GetSuppliersAllAsync(new m_suppliersCondition { supplier_cd = "900902" }, 0).Result).Select(x => x.memo).ToArray());
+
+            Assert.True(service.DeleteSuppliersAsync(id).Result.StatusCode < 400);
+        }
+
+        /// <summary>
         /// Y_4_1_2 商品（価格マトリックスなし）：登録した商品が一覧の検索（Y_4_1_1）に出て、削除すると消える
         /// </summary>
         [Fact]
