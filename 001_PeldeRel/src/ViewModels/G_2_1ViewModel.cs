@@ -571,7 +571,7 @@ namespace PeldeRel.ViewModels {
                 // Waits at most 20 seconds for the closing-day groups and then carries on even if
                 // the wait timed out. ClosingDateGroup was set to null just above, so a late or
                 // failed load makes the loop below throw, and the catch turns that into a log
-                // entry and a partial result.
+                // entry and an error message.
                 Task.WaitAll(new[] { resultTask }, millisecondsTimeout: 20 * 1000);
                 var BCservices = new PaymentClosingServices();
                 var result = new ApiResultModel();
@@ -637,6 +637,12 @@ namespace PeldeRel.ViewModels {
                                     }
                                 }
                             }
+                            else
+                            {
+                                Logger.Error(MethodBase.GetCurrentMethod().Name + " StatusCode:" + result.StatusCode);
+                                var execErr = ShowMessage.GetErrorMessage(Enums.MessageError.E0033, new string[] { "実行" });
+                                if(!errMsgList.Contains(execErr)) { errMsgList.Add(execErr); }
+                            }
                         }
                         else
                         {
@@ -649,6 +655,7 @@ namespace PeldeRel.ViewModels {
             catch(Exception ex)
             {
                 Logger.Error(ex.StackTrace + ":" + ex.Message);
+                errMsgList.Add(ShowMessage.GetErrorMessage(Enums.MessageError.E0070));
             }
             finally
             {
