@@ -831,10 +831,10 @@ namespace PeldeRel.ViewModels {
                     Condition.payment_closing_date = null;
                     _selectedClosingDay = null;
                 }else {
-                    // With no day chosen yet, the first customer closing day is used, and
+                    // With no day chosen yet, the first supplier closing day is used, and
                     // NotAssigned falls back to the 1st. Throws if ClosingDateGroup has not loaded
                     // yet.
-                    var settingDay = _selectedClosingDay ?? ClosingDateGroup.Customers.FirstOrDefault();
+                    var settingDay = _selectedClosingDay ?? ClosingDateGroup.Suppliers.FirstOrDefault();
                     settingDay = settingDay == ClosingEnum.ClosingDate.Anytime ? Enums.ClosingEnum.ClosingDate.OneDay : settingDay;
                     Condition.payment_closing_date = settingDay.ToDatetimeFromYM((int)value.Value.Year, (int)value.Value.Month);
                     _selectedClosingDay = settingDay;
