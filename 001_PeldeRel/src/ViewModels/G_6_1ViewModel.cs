@@ -299,10 +299,10 @@ namespace PeldeRel.ViewModels
                 }
                 else
                 {
-                    // When no day has been picked yet, the first customer closing day is used, and
+                    // When no day has been picked yet, the first supplier closing day is used, and
                     // NotSet falls back to OneDay. The month and the day together form
                     // payment_closing_date2.
-                    var closingDay = _selectedClosingDay ?? ClosingDateGroup.Customers.FirstOrDefault();
+                    var closingDay = _selectedClosingDay ?? ClosingDateGroup.Suppliers.FirstOrDefault();
                     closingDay = closingDay == ClosingEnum.ClosingDate.Anytime ? ClosingEnum.ClosingDate.OneDay : closingDay;
                     Condition.payment_closing_date2 = closingDay.ToDatetimeFromYM(value.Value.Year, value.Value.Month);
                     _selectedClosingDay = closingDay;
