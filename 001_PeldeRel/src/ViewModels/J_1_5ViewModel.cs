@@ -183,6 +183,7 @@ namespace PeldeRel.ViewModels
 
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            _selected_aggregate_hor = value;
                             if (!String.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
                                 int iValue = 0;
