@@ -673,6 +673,7 @@ namespace PeldeRel.ViewModels
                         // AggregateType1.
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            this._selectedAggregateUnitItem = value;
                             if (string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key) == false)
                             {
                                 int itemId = 0;
