@@ -1154,6 +1154,7 @@ namespace PeldeRel.ViewModels
                         // sales_tax_rate_kubun = 3.
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            _selectedSalesTaxRateKubun = value;
                             if (!string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
                                 int parseIdInt;
@@ -1203,6 +1204,7 @@ namespace PeldeRel.ViewModels
                         // against the purchase list TaxKubunList.
                         if (typeof(KeyValuePair<string, string>) == value.GetType())
                         {
+                            _selectedPurchaseTtaxRateKubun = value;
                             if (!string.IsNullOrEmpty(((KeyValuePair<string, string>)value).Key))
                             {
                                 int parseIdInt;
