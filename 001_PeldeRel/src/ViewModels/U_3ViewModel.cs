@@ -27,10 +27,10 @@ namespace PeldeRel.ViewModels
             CheckedShimeFlag = false;
             CheckedShimeKaijyoFlag = false;
             CheckedChohyoFlag = false;
-            // The closing options take their state from the access check for their screen ids; the
-            // report option has no check and stays at its default of true.
+            // Each option takes its state from the access check for its screen id.
             IsEnabledShimeFlag = ControlAuthority.IsReadOnlyControl(_nameShime);
             IsEnabledShimeKaijyoFlag = ControlAuthority.IsReadOnlyControl(_nameShimeKaijyo);
+            IsEnabledChohyoFlag = ControlAuthority.IsReadOnlyControl(_nameChohyo);
         }
 
         /// <summary>
