@@ -1241,10 +1241,17 @@ namespace PeldeRel.ViewModels
                     {
                         // 選択したデータだけをエクスポートする
                         var ExcelExporter = new DataPresenterExcelExporter();
-                        // The grid's data source is replaced with only the checked rows so the
-                        // exporter writes just those. The grid keeps this reduced data afterwards.
-                        XDG.DataSource = summariesList.Where(x => x.IsChecked).ToList();
-                        ExcelExporter.Export(XDG, saveFileDialog.FileName, WorkbookFormat.Excel2007);
+                        // The grid shows only the checked rows during the export, so the
+                        // exporter writes just those, and returns to its own source afterwards.
+                        XDG.SetCurrentValue(XamDataGrid.DataSourceProperty, summariesList.Where(x => x.IsChecked).ToList());
+                        try
+                        {
+                            ExcelExporter.Export(XDG, saveFileDialog.FileName, WorkbookFormat.Excel2007);
+                        }
+                        finally
+                        {
+                            XDG.InvalidateProperty(XamDataGrid.DataSourceProperty);
+                        }
 
                         String TemplatePath = saveFileDialog.FileName;
                         // The exported file is reopened just to rename its first sheet and then
