@@ -1527,7 +1527,7 @@ namespace PeldeRel.ViewModels
         }
 
         /// <summary>
-        /// Writes a header line of the grid's field labels. After it comes one line per rate in
+        /// Writes a header line of the three column names. After it comes one line per rate in
         /// dataList, each with the customer code, variety code and rate, all quoted. The file is
         /// written in Shift_JIS.
         /// </summary>
@@ -1537,13 +1537,14 @@ namespace PeldeRel.ViewModels
             string tempStr = string.Empty;
 
             //ヘッダ一行目
-            for (int i = 0; i < XDG.FieldLayouts[0].FieldItems.Count; i++)
+            string[] csvLabels = { "取引先コード", "品種コード", "掛率" };
+            for (int i = 0; i < csvLabels.Length; i++)
             {
                 if (tempStr != string.Empty)
                 {
                     tempStr += ",";
                 }
-                tempStr += string.Format("\"{0}\"", XDG.FieldLayouts[0].FieldItems[i].Label);
+                tempStr += string.Format("\"{0}\"", csvLabels[i]);
             }
             csvData.AppendLine(tempStr);
 
