@@ -112,8 +112,8 @@ namespace PeldeRel.ViewModels
                     {
                         // Reads slip_header_aggregate_name1 to 4 by reflection, so the settings
                         // type must expose all four names. A null m_system_setting or a null name
-                        // throws here.
-                        SlipHeaderAggregateTitle[i - 1] = LoginInfo.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(LoginInfo.m_system_setting).ToString();
+                        // leaves the title null.
+                        SlipHeaderAggregateTitle[i - 1] = LoginInfo.m_system_setting?.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(LoginInfo.m_system_setting)?.ToString();
                     }
                     this.RaisePropertyChanged("SlipHeaderAggregateTitle");
                 }
