@@ -1207,8 +1207,8 @@ namespace PeldeRel.ViewModels
                                 {
                                     // The four aggregate titles are read by reflection from
                                     // slip_header_aggregate_name1 to slip_header_aggregate_name4.
-                                    // A null value makes ToString throw.
-                                    SlipHeaderAggregateTitle[i - 1] = systeminfo.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(systeminfo).ToString();
+                                    // A null value leaves the title null.
+                                    SlipHeaderAggregateTitle[i - 1] = systeminfo.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(systeminfo)?.ToString();
                                 }
                             }
                             BaseVisibleHeight();
