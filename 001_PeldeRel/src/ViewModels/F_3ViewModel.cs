@@ -566,8 +566,8 @@ namespace PeldeRel.ViewModels
                                 // The four titles are read by reflection from
                                 // slip_header_aggregate_name1 to 4. Renaming those properties
                                 // gives a null PropertyInfo and an exception here. A null setting
-                                // value also throws on ToString.
-                                SlipHeaderAggregateTitle[i - 1] = appUserSetting.m_system_setting.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(appUserSetting.m_system_setting).ToString();
+                                // value leaves the title null.
+                                SlipHeaderAggregateTitle[i - 1] = appUserSetting.m_system_setting.GetType().GetProperty("slip_header_aggregate_name" + i).GetValue(appUserSetting.m_system_setting)?.ToString();
                             }
 
                             RaisePropertyChanged(nameof(SlipHeaderAggregateTitle));
