@@ -232,7 +232,7 @@ namespace PeldeRel.Views
                     // as 2. Example: colspans 1, 2 and 1 give a centre count of 4 for three
                     // pattern entries. A colspan that is not an integer makes int.Parse throw
                     // here.
-                    _centerColCount += int.Parse(_colspan.ToString());//中央部列数の計算
+                    _centerColCount += _colspan == null ? 1 : int.Parse(_colspan.ToString());//中央部列数の計算
                     int _width = 0;
                     // If width_N does not parse, _width stays 0 and the column is created with no
                     // width. A null width_N throws on ToString before TryParse is reached.
