@@ -266,7 +266,7 @@ namespace PeldeRel.Views
                     // _centerColCount adds up each pattern column's colspan, not the number of
                     // pattern columns. For example, colspans 1, 2 and 1 give 4. int.Parse needs
                     // colspan_p to hold an integer string for every column the loop reaches.
-                    _centerColCount += int.Parse(col_colspan.ToString());
+                    _centerColCount += col_colspan == null ? 1 : int.Parse(col_colspan.ToString());
                     int intItemWigth = 40;
                     // If width_p is not an integer string, TryParse sets the width to 0, so the
                     // default of 40 is not kept.
