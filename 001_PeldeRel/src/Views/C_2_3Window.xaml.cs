@@ -215,9 +215,9 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[col].TabIndex = col;
 
                     var colspan = slipItemPattern.GetType().GetProperty("colspan_" + i).GetValue(slipItemPattern);
-                    // int.Parse throws if colspan is null or not numeric. A colspan of 2 counts as
-                    // two centre columns: the value column plus its button column.
-                    _centerColCount += int.Parse(colspan.ToString());
+                    // int.Parse throws if colspan is not numeric; a null one counts as 1. A colspan
+                    // of 2 counts as two centre columns: the value column plus its button column.
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
 
                     var width = 0;
                     // If the width does not parse, TryParse leaves width at 0, and the column is
