@@ -219,7 +219,7 @@ namespace PeldeRel.Views
                     // Counts grid columns, not pattern slots: a slot with colspan 2 adds 2 because
                     // a lookup button column is inserted after it. The total is passed to the view
                     // model as CenterColCount.
-                    _centerColCount += int.Parse(colspan.ToString());
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
                     int columnWidth;
                     int.TryParse(ptn.GetType().GetProperty("width_" + i).GetValue(ptn).ToString(), out columnWidth);
 
