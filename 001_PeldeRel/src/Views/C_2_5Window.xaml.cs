@@ -234,7 +234,7 @@ namespace PeldeRel.Views
                     // colspan_N must hold an integer whenever column_name_N is set, because
                     // int.Parse throws otherwise. The sum counts the grid columns that the pattern
                     // part occupies, including the button columns.
-                    _centerColCount += int.Parse(colspan.ToString());
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
                     int width;
 
                     //テキストボックスの画面上表示サイズ
