@@ -291,7 +291,7 @@ namespace PeldeRel.Views
                     var colMerge = pattern.GetType().GetProperty("colspan_" + i).GetValue(pattern);
 
                     // カラム数計算①
-                    _centerColCount += int.Parse(colMerge.ToString());
+                    _centerColCount += colMerge == null ? 1 : int.Parse(colMerge.ToString());
 
                     //幅(int型に変換できない場合は0を代入)
                     bool bol = int.TryParse(pattern.GetType().GetProperty("width_" + i).GetValue(pattern).ToString(), out int width);
