@@ -207,7 +207,7 @@ namespace PeldeRel.Views
 					// _centerColCount counts grid columns, not layout slots. A span-2 slot adds 2
 					// because it also gets a button column. colspan must hold integer text, or
 					// int.Parse throws.
-					this._centerColCount += int.Parse(colspan.ToString());
+					this._centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
 					int width = 0;
 					// A width that doesn't parse leaves 0, which is a zero-width column.
 					int.TryParse(columnSetting.GetType().GetProperty("width_" + k).GetValue(columnSetting).ToString(), out width);
