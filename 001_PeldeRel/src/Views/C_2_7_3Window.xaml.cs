@@ -240,7 +240,7 @@ namespace PeldeRel.Views {
                     // This sums the colspans, so a unit-plus-button pair counts as 2. For example,
                     // three items with colspans 1, 2 and 1 give 4. An unparsable colspan throws
                     // here.
-                    _centerColCount += int.Parse(colspan.ToString());
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
                     // An unparsable width is not an error; it leaves colWidth at 0.
                     int.TryParse(slipItemPatten.GetType().GetProperty("width_" + x).GetValue(slipItemPatten).ToString(), out var colWidth);
                     // With colspan 2, the configured width covers the item and its 20-wide button
