@@ -331,10 +331,10 @@ namespace PeldeRel.Views
                     }
                     CenterSlipGrid.Columns[columnTemp].TabIndex = columnTemp;
                     // _centerColCount adds up colspan rather than counting names, so a text column
-                    // with a lookup button counts as 2. int.Parse throws if colspan is null or not
-                    // numeric.
+                    // with a lookup button counts as 2 and a null colspan as 1. int.Parse throws if
+                    // colspan is not numeric.
                     var colspan = typeof(m_slip_item_patterns).GetProperty("colspan_" + i).GetValue(pattern);
-                    _centerColCount += int.Parse(colspan.ToString());
+                    _centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
                     int width;
                     // If width_N is not numeric, TryParse leaves width at 0 and the column
                     // collapses.
