@@ -254,11 +254,11 @@ namespace PeldeRel.Views
                     this.CenterSlipGrid.Columns[i].TabIndex = i;
                     //横幅をパターン設定から取得して、項目名押下ボタンが付くなら20引く
                     var colspan = pattern.GetType().GetProperty("colspan_" + n.ToString()).GetValue(pattern);
-                    // int.Parse throws if colspan is null or not numeric. The running total counts
+                    // int.Parse throws if colspan is not numeric; null adds 1. The running total counts
                     // slots, not grid columns; for example, colspans 1, 2 and 1 give a centre
                     // count of 4, which matches the grid columns added because a colspan of 2 adds
                     // a button column.
-                    this._centerColCount += int.Parse(colspan.ToString());
+                    this._centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
 
                     int width = 0;
                     // A width that does not parse leaves width at 0, which makes the column take
