@@ -275,7 +275,7 @@ namespace PeldeRel.Views
                     // The centre count sums colspans, not slots. For example, slots with colspans
                     // 1, 2 and 1 give 4, which matches the number of grid columns those slots
                     // produce.
-                    this._centerColCount += int.Parse(colspan.ToString());
+                    this._centerColCount += colspan == null ? 1 : int.Parse(colspan.ToString());
 
                     // 表示幅
                     int.TryParse(slipItemPattern.GetType().GetProperty("width_" + i).GetValue(slipItemPattern).ToString(), out int width);
