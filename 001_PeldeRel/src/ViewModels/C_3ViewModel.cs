@@ -2016,6 +2016,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
@@ -2027,9 +2028,8 @@ namespace PeldeRel.ViewModels
                     {
                         SetDspList(result);
                     }
-                    // Also runs while the Yes re-query is still pending, so IsBusy can go false
-                    // before the full result arrives; that inner continuation sets it false again
-                    // when done.
+                    // Skipped on the Yes re-query path, whose inner continuation sets IsBusy
+                    // false when the full result arrives.
                     IsBusy = false;
                 }
             });
