@@ -676,19 +676,20 @@ namespace PeldeRel.ViewModels
                                         this.SetClosingCancelList(tempModel);
                                     }
                                     // IsBusy is cleared here once the full fetch ends. The outer
-                                    // IsBusy = false below has already run, because this
-                                    // continuation is not awaited.
+                                    // IsBusy = false below is skipped on this path, so IsBusy
+                                    // stays set until then.
                                     this.IsBusy = false;
                                 }
                             });
+                            return;
                         }
                         else
                         {
                             this.SetClosingCancelList(model);
                         }
                     }
-                    // This also runs straight after the full fetch is started, so IsBusy can
-                    // briefly read false while that fetch is still in progress.
+                    // Skipped when the full fetch is started; that fetch clears IsBusy itself
+                    // when it ends.
                     this.IsBusy = false;
                 }
             });
