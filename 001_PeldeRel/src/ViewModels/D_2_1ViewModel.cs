@@ -680,6 +680,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
