@@ -541,6 +541,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
@@ -548,9 +549,8 @@ namespace PeldeRel.ViewModels
                             SetClosingCancelOneList(result);
                         }
                     }
-                    // This line also runs right after the second fetch starts. IsBusy therefore
-                    // turns false before that fetch finishes, and the inner continuation sets it
-                    // false again when it ends.
+                    // This line is skipped when the second fetch starts; the inner continuation
+                    // sets IsBusy false when that fetch ends.
                     IsBusy = false;
                 }
             });
