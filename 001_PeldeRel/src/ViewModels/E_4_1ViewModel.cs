@@ -433,9 +433,8 @@ namespace PeldeRel.ViewModels
                                 return;
                             }
                             // This second query runs in its own continuation, so it does not delay
-                            // the outer continuation. The outer block still reaches IsBusy = false
-                            // before this query finishes, and this block then sets IsBusy = false
-                            // again when it completes.
+                            // the outer continuation. The outer block returns without clearing
+                            // IsBusy, and this block sets IsBusy = false when it completes.
                             Task task2 = Task.Run(async () =>
                             {
                                 IsBusy = true;
@@ -477,6 +476,7 @@ namespace PeldeRel.ViewModels
                                     IsBusy = false;
                                 }
                             });
+                            return;
                         }
                         else
                         {
@@ -488,7 +488,7 @@ namespace PeldeRel.ViewModels
                         }
                     }
                     // This line runs after every outcome except the No answer, which has already
-                    // cleared IsBusy and returned.
+                    // cleared IsBusy and returned, and the second query, which clears it itself.
                     IsBusy = false;
                 }
             });
