@@ -924,11 +924,12 @@ namespace PeldeRel.ViewModels
         {
             SetDepositsList(result2);
         }
-        // IsBusy is cleared by the outer continuation right after the second request starts, so
-        // the screen can accept input while the full fetch is still running.
+        // The outer continuation returns without clearing IsBusy once the second request
+        // starts, so IsBusy stays set until the full fetch has finished.
         IsBusy = false;
     }
 });
+                                return;
                             }
                         }
                         else
