@@ -287,13 +287,14 @@ namespace PeldeRel.ViewModels
 
                                     IsBusy = false;
                                 });
+								return;
 							}
 						}
 					}
 				}
 
-                // Reached right after the inner search is started, so IsBusy can turn false while
-                // the reload is still running.
+                // Skipped once the inner search is started; the reload clears IsBusy when it
+                // finishes.
                 IsBusy = false;
             });
 		}
