@@ -836,6 +836,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
 
                         }
@@ -849,7 +850,7 @@ namespace PeldeRel.ViewModels
                         SetDspList(result);
                     }
                     // Reached for every outcome of the first request, including the error
-                    // branches.
+                    // branches, except the retry, which clears IsBusy itself.
                     IsBusy = false;
                 }
             });
