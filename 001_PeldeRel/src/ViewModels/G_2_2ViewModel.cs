@@ -592,6 +592,7 @@ namespace PeldeRel.ViewModels
                                 }
                                 IsBusy = false;
                             });
+                            return;
 
                         }
                         else
@@ -599,9 +600,8 @@ namespace PeldeRel.ViewModels
                             SetClosingOneList(result);
                         }
                     }
-                    // When the second fetch was started, this still runs at once, so IsBusy is
-                    // false while that fetch is in flight. The inner continuation clears it again
-                    // when it ends.
+                    // Skipped when the second fetch was started; the inner continuation clears
+                    // IsBusy when that fetch ends.
                     IsBusy = false;
                 }
             });
