@@ -583,6 +583,7 @@ namespace PeldeRel.ViewModels
                                 }
                                 this.IsBusy = false;
                             });
+                            return;
                         }
                     }
                     else
@@ -590,8 +591,8 @@ namespace PeldeRel.ViewModels
                         SetClosingCancelOneList(result);
                     }
                 }
-                // In the Yes branch this runs while the second query is still pending, so IsBusy
-                // drops early. The inner continuation sets it again when that query finishes.
+                // The Yes branch returns before this line; the inner continuation clears IsBusy
+                // when the second query finishes.
                 this.IsBusy = false;
             });
 
