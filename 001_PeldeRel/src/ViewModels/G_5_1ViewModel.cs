@@ -332,6 +332,7 @@ namespace PeldeRel.ViewModels
                                     this.IsBusy = false;
                                 }
                             });
+                            return;
 
                         }
                         else
