@@ -425,6 +425,7 @@ namespace PeldeRel.ViewModels
                                                     IsBusy = false;
                                                 }
                                             });
+                                        return;
                                     }
                                 }
                                 else
