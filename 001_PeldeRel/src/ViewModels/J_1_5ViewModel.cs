@@ -649,10 +649,11 @@ namespace PeldeRel.ViewModels
 
                                             }
                                             // Cleared only after the second fetch has finished.
-                                            // The outer IsBusy = false below can run earlier,
-                                            // while this fetch is still in progress.
+                                            // The outer IsBusy = false below is skipped on this
+                                            // path.
                                             IsBusy = false;
                                         });
+                                    return;
                                 }
                             }
                             else
