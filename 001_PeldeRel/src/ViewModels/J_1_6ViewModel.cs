@@ -593,6 +593,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
 						}
                         else
@@ -601,8 +602,8 @@ namespace PeldeRel.ViewModels
                         }
 					}
 
-					// This reset runs right after the second fetch is started, so IsBusy turns
-					// false before result2 arrives.
+					// This reset is skipped once the second fetch is started, so IsBusy stays
+					// set until result2 arrives.
 					IsBusy = false;
 				}
 			});
