@@ -689,13 +689,13 @@ namespace PeldeRel.ViewModels
                                                 });
                                             }
                                             // The second request clears IsBusy itself, since the
-                                            // outer continuation may have cleared it already
-                                            // before this one ends.
+                                            // outer continuation returns without clearing it.
                                             IsBusy = false;
                                         }
 
 
                                     });
+                                    return;
                                 }
                             }
                             else
@@ -718,8 +718,8 @@ namespace PeldeRel.ViewModels
                             });
                         }
                     }
-                    // Reached after every outcome of the first request, error or success, so the
-                    // busy state never stays on.
+                    // Reached after every outcome of the first request except the second request,
+                    // which clears IsBusy itself, so the busy state never stays on.
                     IsBusy = false;
                 }
 
