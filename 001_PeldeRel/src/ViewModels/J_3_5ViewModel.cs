@@ -868,10 +868,10 @@ namespace PeldeRel.ViewModels
                                         }
                                     }
                                     // IsBusy is cleared only after the second request finishes.
-                                    // The outer continuation below clears it too, possibly
-                                    // earlier.
+                                    // The outer continuation returns without clearing it.
                                     IsBusy = false;
                                 });
+                                return;
 
                             }
                         }
