@@ -483,6 +483,7 @@ namespace PeldeRel.ViewModels
 											IsBusy = false;
 										}
 									});
+									return;
 								}
 							}
 							else
@@ -495,7 +496,7 @@ namespace PeldeRel.ViewModels
 							}
 						}
 					}
-					// Clears the busy flag for the first fetch, whichever branch ran.
+					// Clears the busy flag for the first fetch, unless the full fetch was started.
 					IsBusy = false;
 				}
 			});
