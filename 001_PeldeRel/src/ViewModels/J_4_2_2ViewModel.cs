@@ -522,6 +522,7 @@ namespace PeldeRel.ViewModels
                                             this.IsBusy = false;
                                         }
                                     });
+                                    return;
 
                                 }
                             }
