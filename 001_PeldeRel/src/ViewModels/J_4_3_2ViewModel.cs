@@ -529,13 +529,13 @@ namespace PeldeRel.ViewModels
                                                 }
 
                                                 // IsBusy is cleared inside the nested continuation,
-                                                // but the outer continuation also clears it right
-                                                // after starting the second fetch, so the busy flag
-                                                // can drop while the full-data request is still
-                                                // running.
+                                                // and the outer continuation returns without clearing
+                                                // it, so the busy flag stays set while the full-data
+                                                // request is still running.
                                                 this.IsBusy = false;
                                             }
                                         });
+                                    return;
                                 }
                             }
                             else
