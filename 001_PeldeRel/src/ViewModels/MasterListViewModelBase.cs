@@ -381,6 +381,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
@@ -404,7 +405,7 @@ namespace PeldeRel.ViewModels
 
                     }
                     // Cleared on every outcome of the first fetch, including errors and the No
-                    // choice.
+                    // choice, except the full fetch, whose own continuation clears it.
                     IsBusy = false;
                 }
             });
