@@ -394,6 +394,7 @@ namespace PeldeRel.ViewModels
                                     IsBusy = false;
                                 }
                             });
+                            return;
                         }
                     }
                     else
