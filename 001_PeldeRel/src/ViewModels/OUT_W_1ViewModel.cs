@@ -466,6 +466,7 @@ namespace PeldeRel.ViewModels
                                     //通信完了 || 正常処理完了
                                     this.IsBusy = false;
                                 });
+                                return;
                             }
                         }
                         else
