@@ -439,11 +439,12 @@ namespace PeldeRel.ViewModels
                                     SetOwnCompanyStaffsList(result2);//データをセットする
                                 }
                                 // IsBusy is cleared here for the second search whatever its
-                                // outcome. The outer IsBusy = false below also runs right after
-                                // this continuation is scheduled.
+                                // outcome. The outer IsBusy = false below is skipped on this
+                                // path.
                                 IsBusy = false;
                             }
                         });
+                        return;
                         #endregion       
                     }
                     else
