@@ -296,6 +296,7 @@ namespace PeldeRel.ViewModels
                                 }
                             }
                             );
+                            return;
 
                         }
                     }
@@ -303,8 +304,8 @@ namespace PeldeRel.ViewModels
                     {
                         SetTaxsList(result);
                     }
-                    // Also runs right after taskA2 is started, so IsBusy is cleared while the full
-                    // load is still running. taskA2 sets it back to true when it starts.
+                    // Skipped once taskA2 is started, so IsBusy stays set until the full load
+                    // has finished.
                     IsBusy = false;
                 }
                 
