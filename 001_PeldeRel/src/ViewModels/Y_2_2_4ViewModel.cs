@@ -930,13 +930,14 @@ namespace PeldeRel.ViewModels
                                 IsBusy = false;
                             }
                         });
+                        return;
                     }
                     else
                     {
                         SetSummariesList(result);
                     }
-                    // This clears IsBusy even while the second fetch is still running, and that
-                    // fetch sets it again.
+                    // Skipped while the second fetch is running; that fetch clears IsBusy when
+                    // it ends.
                     IsBusy = false;
                 }
             });
