@@ -549,6 +549,7 @@ namespace PeldeRel.ViewModels
                                     IsBusy = false;
                                 }
                             });
+                            return;
                         }
                     }
                     else
