@@ -240,10 +240,11 @@ namespace PeldeRel.ViewModels
                                     }
                                 }
                                 // This clears the busy flag only for the reloaded search. The
-                                // outer continuation also sets IsBusy to false when it returns,
-                                // which can happen before this reload ends.
+                                // outer continuation returns without clearing IsBusy, so it
+                                // stays set until this reload ends.
                                 this.IsBusy = false;
                             });
+                            return;
                         }
                     }
                     else
@@ -252,8 +253,8 @@ namespace PeldeRel.ViewModels
                         this.SetCatalogProductList(result);
                     }
                 }
-                // This runs on every path, including after an error, so the screen does not stay
-                // busy. It is not marshalled to the dispatcher.
+                // This runs on every path but the reload, including after an error, so the screen
+                // does not stay busy. It is not marshalled to the dispatcher.
                 this.IsBusy = false;
             });
         }
