@@ -502,15 +502,15 @@ namespace PeldeRel.ViewModels
                                 IsBusy = false;
                             }
                         });
+                        return;
                     }
                     else
                     {
                         SetSystemNamesList(result);
                     }
 
-                    // This runs once the second request has been started, not once it has
-                    // finished; the inner continuation clears IsBusy again when the second
-                    // response arrives.
+                    // Skipped once the second request has been started; the inner continuation
+                    // clears IsBusy when the second response arrives.
                     IsBusy = false;
                 }
             });
