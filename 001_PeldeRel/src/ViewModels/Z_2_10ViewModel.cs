@@ -305,9 +305,9 @@ namespace PeldeRel.ViewModels
                                 resultRetry = await service.GetDepartmentsListAsync(_condition,0);
                             });
 
-                            // This continuation runs on its own, so the outer continuation's
-                            // IsBusy = false can fire before the retry finishes; this inner block
-                            // sets IsBusy false again when the retry completes.
+                            // This continuation runs on its own, and the outer continuation
+                            // returns without clearing IsBusy; this inner block sets IsBusy
+                            // false when the retry completes.
                             Task.WhenAll(task2).ContinueWith((resultTask2) =>
                             {
                                 if (!resultTask2.IsCompleted) { return; }
@@ -332,6 +332,7 @@ namespace PeldeRel.ViewModels
                                 }
                                 IsBusy = false;
                             });
+                            return;
 
                         }
 
