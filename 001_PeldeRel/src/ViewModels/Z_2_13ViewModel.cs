@@ -197,9 +197,8 @@ namespace PeldeRel.ViewModels
                                         //全件とりなおし
                                         Task taskRetryHeadlineNames = Task.Run(async () =>
                                         {
-                                            // This is set again because the outer continuation's
-                                            // IsBusy = false runs while the retry is still in
-                                            // flight.
+                                            // This is set again so the screen stays busy until
+                                            // the retry's own continuation clears it.
                                             IsBusy = true;
                                             resultRetry = await services.GetHeadLineNamesAllAsync(_condition.name_type, 0);
                                         });
@@ -237,6 +236,7 @@ namespace PeldeRel.ViewModels
                                                 IsBusy = false;
                                             }
                                         });
+                                        return;
                                     }
                                 }
                                 else
@@ -260,8 +260,8 @@ namespace PeldeRel.ViewModels
                             }
                         }
                     }
-                    // This runs before the retry started above finishes. The retry sets IsBusy
-                    // true itself to cover that gap.
+                    // Skipped once the retry above has started; the retry clears IsBusy itself
+                    // when it finishes.
                     IsBusy = false;
                 }
             });
