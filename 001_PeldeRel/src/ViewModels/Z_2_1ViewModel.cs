@@ -844,8 +844,8 @@ namespace PeldeRel.ViewModels
                                     else
                                     {
                                         // Answering Yes starts a second fetch. The IsBusy = false
-                                        // at the end of the outer continuation runs right after,
-                                        // while this fetch is still pending.
+                                        // at the end of the outer continuation is skipped, so
+                                        // IsBusy stays set while this fetch is pending.
                                         Task t2 = Task.Run(async () => //非同期用
                                         {
                                             IsBusy = true;
@@ -883,6 +883,7 @@ namespace PeldeRel.ViewModels
                                                 IsBusy = false;
                                             }
                                         });
+                                        return;
 
                                     }
                                 }
