@@ -645,11 +645,12 @@ namespace PeldeRel.ViewModels
                                                 }
                                             }
                                             // The retry clears IsBusy when it finishes. The outer
-                                            // continuation also clears IsBusy right away at 631,
-                                            // while the retry may still be running.
+                                            // continuation returns without clearing it while the
+                                            // retry is still running.
                                             IsBusy = false;
                                         }
                                     });
+                                    return;
                                 }
                             }
                             else
