@@ -472,8 +472,8 @@ namespace PeldeRel.ViewModels
                             {
 
                                 // Answering Yes starts a second request, and its own continuation
-                                // clears IsBusy. The outer IsBusy = false below runs right away,
-                                // without waiting for that request to finish.
+                                // clears IsBusy. The outer IsBusy = false below is skipped on this
+                                // path, so IsBusy stays set until that request finishes.
                                 Task searchRetTask = Task.Run(async () =>
                                 {
                                     IsBusy = true;
@@ -509,6 +509,7 @@ namespace PeldeRel.ViewModels
                                     }
 
                                 });
+                                return;
 
 
                             }
