@@ -257,11 +257,12 @@ namespace PeldeRel.ViewModels
                                             SetOwnStaffsList(resultRetry);
                                         }
                                         // Runs on every path of the retry, because the outer
-                                        // IsBusy reset may already have happened before the retry
-                                        // finished.
+                                        // IsBusy reset is skipped once the retry has been
+                                        // started.
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
 
                         }
@@ -278,8 +279,8 @@ namespace PeldeRel.ViewModels
                             }
                         }
                     }
-                    // Reached on every branch of the first response; an accepted retry sets IsBusy
-                    // back to true on its own task.
+                    // Reached on every branch of the first response except an accepted retry,
+                    // which clears IsBusy in its own continuation.
                     IsBusy = false;
                 }
             });            
