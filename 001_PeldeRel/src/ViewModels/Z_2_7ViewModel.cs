@@ -353,6 +353,7 @@ namespace PeldeRel.ViewModels
                                             IsBusy = false;
                                         }
                                     });
+                                    return;
 
                                 }
                             }
@@ -378,8 +379,8 @@ namespace PeldeRel.ViewModels
                         }
 
                     }
-                    // On the reload path this runs before task2 ends, so busy can drop until the
-                    // retry sets it again.
+                    // Skipped on the reload path, where the retry clears busy itself once
+                    // task2 ends.
                     IsBusy = false;
                 }
             });
