@@ -331,11 +331,12 @@ namespace PeldeRel.ViewModels
                                                 SetDspList(resultRetry);
                                             }
                                             // The reload continuation clears busy itself, because
-                                            // the outer IsBusy = false below runs as soon as the
+                                            // the outer IsBusy = false below is skipped once the
                                             // reload has been started.
                                             IsBusy = false;
                                         }
                                     });
+                                    return;
                                 }
                             }
                             else
@@ -360,8 +361,8 @@ namespace PeldeRel.ViewModels
                         }
                     }
 
-                    // This runs before task2 finishes on the reload path, so the busy flag can
-                    // drop briefly until the retry sets it again.
+                    // Skipped on the reload path, where the retry clears the busy flag itself
+                    // once task2 finishes.
                     IsBusy = false;
                 }
             });
