@@ -179,9 +179,8 @@ namespace PeldeRel.ViewModels
                                         // states.
                                         var taskClientNamesRetry = Task.Run(async () =>
                                         {
-                                            // IsBusy is set again because the outer continuation
-                                            // clears it at its end while this retry may still be
-                                            // running.
+                                            // IsBusy is set again so the screen stays busy until
+                                            // this retry's own continuation clears it.
                                             IsBusy = true;
 
                                             resultRetry = await services.GetClientNamesAllAsync(Condition.name_type, 0);
@@ -211,11 +210,12 @@ namespace PeldeRel.ViewModels
                                                     }
                                                 }
                                                 // The busy flag is only cleared when the retry task
-                                                // has completed; the outer IsBusy = false may
-                                                // already have run before this.
+                                                // has completed; the outer IsBusy = false is
+                                                // skipped on this path.
                                                 IsBusy = false;
                                             }
                                         });
+                                        return;
                                     }
                                 }
                                 else
