@@ -712,7 +712,7 @@ namespace PeldeRel.ViewModels
                                 Task.WhenAll(executerRetry).ContinueWith(resultTask2 =>
                                 {
                                     // Clears busy state on its own, because the outer continuation
-                                    // has already set IsBusy to false once the retry was started.
+                                    // returns without clearing IsBusy once the retry is started.
                                     if (resultTask2.IsCompleted)
                                     {
                                         if (resultTask2.IsFaulted)
@@ -740,6 +740,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
