@@ -422,6 +422,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
@@ -434,8 +435,8 @@ namespace PeldeRel.ViewModels
                         SetDspList(result);
                     }
 
-                    // For the limit-exceeded Yes path, this runs as soon as the retry is started,
-                    // so busy can turn false before the retry result arrives.
+                    // Skipped on the limit-exceeded Yes path, so busy stays set until the retry
+                    // result arrives.
                     IsBusy = false;
                 }
             });
