@@ -418,8 +418,8 @@ namespace PeldeRel.ViewModels
                             }
                             else
                             {
-                                // The retry runs as its own task, so the outer continuation
-                                // reaches its IsBusy = false before the retry finishes. IsBusy is
+                                // The retry runs as its own task; the outer continuation
+                                // returns without reaching its IsBusy = false. IsBusy is
                                 // set to true again here so the screen stays busy until the
                                 // retry's own continuation clears it.
                                 Task taskRetry = Task.Run(async () =>
@@ -456,6 +456,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
