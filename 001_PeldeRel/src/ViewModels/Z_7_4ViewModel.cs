@@ -261,9 +261,8 @@ namespace PeldeRel.ViewModels
                                 Task.Run(async () =>
                                 {
                                     IsBusy = true;
-                                    // The first continuation ends and clears IsBusy while this
-                                    // retry is still running; the retry sets it again and clears
-                                    // it when done.
+                                    // The first continuation ends without clearing IsBusy while
+                                    // this retry is still running; the retry clears it when done.
                                     resultRetry = await service.GetTemplateListAsync(Condition.SlipType, 0);
                                 }).ContinueWith(resultTask2 =>
                                 {
@@ -294,6 +293,7 @@ namespace PeldeRel.ViewModels
                                         IsBusy = false;
                                     }
                                 });
+                                return;
                             }
                         }
                         else
@@ -316,7 +316,7 @@ namespace PeldeRel.ViewModels
                         }
                     }
                 }
-                // Reached on every path, including errors, so the dialog is never left busy.
+                // Reached on every path but the retry, including errors, so the dialog is never left busy.
                 IsBusy = false;
             });
             #endregion
