@@ -1235,9 +1235,9 @@ namespace PeldeRel.ViewModels
                     SettingModel.Company = await SettingModel.CallOwnCompanyApiAsync();
                     SettingModel.cellReportPdf = SettingModel.SetData(result, SettingModel.cellReportPdf);
                     SettingModel.cellReportPdf.Report.End();
-                    // The last three characters, "pdf", are replaced, so "report.pdf" becomes
-                    // "report.xlsx"; this relies on the name ending in a three-letter extension.
-                    string fileNameXlsx = dialog.FileName.Substring(0, dialog.FileName.Length - 3) + "xlsx";
+                    // The Excel copy is given a unique name in the temporary folder, so no file
+                    // beside the PDF is touched. It is deleted once the conversion is done.
+                    string fileNameXlsx = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
                     SettingModel.cellReportPdf.Report.SaveAs(fileNameXlsx);
                     #region PDF化処理
                     //pdf化処理は、ローカルPCにexcelを保存しているため、excelを起動し、pdfファイルへ変換する
