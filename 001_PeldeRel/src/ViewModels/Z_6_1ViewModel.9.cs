@@ -679,6 +679,7 @@ namespace PeldeRel.ViewModels
             string pdfFilePath = baseName + ".pdf";
             dynamic oApp = null;
             dynamic oWorkbook = null;
+            PdfDocument doc = null;
 
             try
             {
@@ -728,7 +729,7 @@ namespace PeldeRel.ViewModels
                 }
 
                 Spire.License.LicenseProvider.SetLicenseKey(@"YOUR_SPIRE_PDF_LICENSE_KEY");
-                PdfDocument doc = new PdfDocument();
+                doc = new PdfDocument();
                 doc.LoadFromFile(pdfFilePath);
 
                 //印刷ダイアログ
@@ -817,6 +818,7 @@ namespace PeldeRel.ViewModels
                         Logger.Error(ex.StackTrace + ":" + ex.Message);
                     }
                 }
+                doc?.Dispose();
                 try
                 {
                     File.Delete(xlsxFilePath);
