@@ -119,9 +119,8 @@ namespace PeldeRel.Service
                 {
                     listCondition+= tmpCondition.Substring(1);
                 }
-                // The closing date is written with the current culture's default DateTime format,
-                // not yyyy-MM-dd. A null date yields an empty string.
-                listCondition += "], \"billing_closing_date\":\"" + bilingcloseTime + "\"}";
+                // The closing date is written as yyyy-MM-dd. A null date yields an empty string.
+                listCondition += "], \"billing_closing_date\":\"" + bilingcloseTime?.ToString("yyyy-MM-dd") + "\"}";
                 /*****</param>作成*****/
                 return await Task.FromResult(await httpClient.PostDataListAsync(url, listCondition));
             }
