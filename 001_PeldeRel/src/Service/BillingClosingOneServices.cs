@@ -136,9 +136,8 @@ namespace PeldeRel.Service
                 }
                 if (idStr != "") json += idStr.Substring(1);
                 json += "],";
-                // The billing closing date uses the culture-dependent default DateTime text, and
-                // null gives "".
-                json += " \"billing_closing_date\":\"" + bilingcloseTime + "\"}";
+                // The billing closing date is sent as yyyy-MM-dd, and null gives "".
+                json += " \"billing_closing_date\":\"" + bilingcloseTime?.ToString(@"yyyy-MM-dd") + "\"}";
 
                 return await Task.FromResult(await excuteHttpClient.PostDataListAsync(url, json));
 
