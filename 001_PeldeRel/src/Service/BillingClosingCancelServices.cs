@@ -109,9 +109,8 @@ namespace PeldeRel.Service
                 }
                 if (idStr != "") json += idStr.Substring(1);
 
-                // The closing date is written with the culture-dependent default DateTime text,
-                // and null gives "".
-                json += "], \"billing_closing_date\":\"" + bilingcloseTime + "\"}";
+                // The closing date is written as yyyy-MM-dd, and null gives "".
+                json += "], \"billing_closing_date\":\"" + bilingcloseTime?.ToString(@"yyyy-MM-dd") + "\"}";
 
                 return await Task.FromResult(await excuteHttpClient.PostDataListAsync(url, json));
 
