@@ -189,9 +189,8 @@ namespace PeldeRel.Service
                 }
                 data += "],";
 
-                // The date is written with the current culture's default DateTime format, not an
-                // ISO date, and a null date gives "".
-                data += " \"billing_closing_date\":\"" + bilingcloseTime + "\"}";
+                // The date is written as yyyy-MM-dd, and a null date gives "".
+                data += " \"billing_closing_date\":\"" + bilingcloseTime?.ToString("yyyy-MM-dd") + "\"}";
 
                 var apiResult = await Task.FromResult(await excuteClient.PostDataListAsync(api, data));
                 return apiResult;
