@@ -181,9 +181,8 @@ namespace PeldeRel.Service
                     param += idstr.Substring(1);
                 }
                 param += "],";
-                // The date is written with DateTime's default ToString, so its format follows the
-                // current culture. A null date gives an empty string.
-                param += " \"payment_closing_date\":\"" + paymentCloseDateTime + "\"}";
+                // The date is written as yyyy-MM-dd. A null date gives an empty string.
+                param += " \"payment_closing_date\":\"" + paymentCloseDateTime?.ToString("yyyy-MM-dd") + "\"}";
 
 
 
