@@ -177,11 +177,10 @@ namespace PeldeRel.Service
                 string slipDetailsJson = JsonConvertRemoveItem<SlipDetailModel>(slipDetails, listSipRemove);
 
 
-                // The header is a flat object whose only "}" is its closing brace, so removing
-                // every "}" reopens it and "data" can be appended. For example, {"slip_type":"1"}
-                // becomes {"slip_type":"1", "data": [...]}. Header values must therefore not
-                // contain "}", or they would be cut.
-                var insertSendData = uid.Replace("}", "") + @", ""data"": " + slipDetailsJson + "}";
+                // The header is a flat object, so cutting its last "}" reopens it and "data" can
+                // be appended. For example, {"slip_type":"1"} becomes
+                // {"slip_type":"1", "data": [...]}. A "}" inside a header value is kept.
+                var insertSendData = uid.Substring(0, uid.LastIndexOf("}")) + @", ""data"": " + slipDetailsJson + "}";
 
                 var result = await apiClient.PostDataListAsync(url, insertSendData);
 
