@@ -170,7 +170,7 @@ namespace PeldeRel.Service
                 string json_detail = this.JsonConvertRemoveItem(slipDetails, items);
 
                 //json合併
-                var slip_last = json_slip.Replace("}", "");
+                var slip_last = json_slip.Substring(0, json_slip.LastIndexOf("}"));
                 var detail_last = json_detail;
                 string json = slip_last + ", \"data\": " + detail_last + "}";
 
