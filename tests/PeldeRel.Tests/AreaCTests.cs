@@ -149,6 +149,25 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// C_2：波括弧を含む見積書の摘要もそのまま保存される
+        /// </summary>
+        [Fact]
+        public async Task EstimateSlip_SummaryWithBraces_IsReadBack()
+        {
+            var services = new ProjectBaseServices();
+            var id = JsonConvert.DeserializeObject<ProjectBases>((await services.PostProjectBaseAsync(new ProjectBases { project_code = "C2-T02", project_name = "摘要括弧案件", status = 1, m_supplier_id = 1 })).ResponseBody).id;
+            var detail = new ProjectDetails { id = id, t_project_slip_estimate_header = new t_project_slip_headers { summary = "{a}" } };
+            detail.t_project_slip_estimate_details = new List<t_project_slip_details> { new t_project_slip_details { name_type = 0, product_name = "床材", amount = 1000 } };
+            var model = new ProjectSlipRegistModel { quotation_update_flag = 1 };
+            SlipTool.SetRegistData(SlipEnum.Type.estimate, detail, null, model, new Dictionary<string, int>());
+            model.slip_type = (int)SlipEnum.Type.estimate;
+            var result = await new ProjectDetailServices().PostSlipDetailsAsync(model);
+
+            Assert.Equal("{a}", (string)JObject.Parse(result.ResponseBody)["t_project_slip_estimate_header"]["summary"]);
+            Assert.True((await services.DeleteProjectBases(new List<int?> { id })).StatusCode < 300);
+        }
+
+        /// <summary>
         /// C_2→Z_7_4：画面の明細から保存した雛形を一覧で読むと、各行の品種が雛形明細の名前（m_varietie_id／variety_name）で戻る。
         /// ID での読込は件数上限を画面のログイン情報から読むため（WPF）、Z_7_4 の再検索と同じ上限0の一覧で確かめる
         /// </summary>
