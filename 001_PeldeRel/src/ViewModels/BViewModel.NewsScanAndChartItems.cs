@@ -14,7 +14,7 @@ using PeldeRel.Views;
 using Livet.Commands;
 using Livet.Messaging;
 using Newtonsoft.Json;
-using Internal = System.Windows.Forms;
+using WinForms = System.Windows.Forms;
 
 namespace PeldeRel.ViewModels
 {
@@ -312,7 +312,7 @@ namespace PeldeRel.ViewModels
                 if (!SettingManager.Config.UserInfo.check_excel_instance_message)
                 {
                     Logger.Error(ex.StackTrace + ":" + ex.Message);
-                    ShowMessage.ShowInfoMessages(MessageInformation.I9999, new string[] { "MicrosoftExcel®が検出できませんでした。\r\nデザインテンプレートを利用した印刷が行えない可能性があります。\r\n※最新のExcelをご利用ではない場合、Excelを正しく検出できない場合があります。" }, Internal.MessageBoxDefaultButton.Button1);
+                    ShowMessage.ShowInfoMessages(MessageInformation.I9999, new string[] { "MicrosoftExcel®が検出できませんでした。\r\nデザインテンプレートを利用した印刷が行えない可能性があります。\r\n※最新のExcelをご利用ではない場合、Excelを正しく検出できない場合があります。" }, WinForms.MessageBoxDefaultButton.Button1);
                     SettingManager.Config.UserInfo.check_excel_instance_message = true;
                     SettingManager.Save();
                 }

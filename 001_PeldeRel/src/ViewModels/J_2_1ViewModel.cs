@@ -453,10 +453,10 @@ namespace PeldeRel.ViewModels
 
         #endregion 初期処理
 
-        #region Liven Listnerセット
+        #region Livet Listnerセット
 
         /// <summary>
-        /// Liven Listnerセット
+        /// Livet Listnerセット
         /// </summary>
         private void SetListner()
         {
@@ -477,7 +477,7 @@ namespace PeldeRel.ViewModels
             });
         }
 
-        #endregion Liven Listnerセット
+        #endregion Livet Listnerセット
 
         #region クリアボタン押下
 

@@ -639,10 +639,9 @@ namespace PeldeRel.Views
         /// </summary>
         private void Border_Loaded(object sender, RoutedEventArgs e)
         {
-            Grid hoge = sender as Grid;
-            ContentPresenter fuga = hoge.TemplatedParent as ContentPresenter;
-            var piyo = fuga.Parent;
-            ToolTip PrintToolTip = fuga.TemplatedParent as ToolTip;
+            Grid grid = sender as Grid;
+            ContentPresenter presenter = grid.TemplatedParent as ContentPresenter;
+            ToolTip PrintToolTip = presenter.TemplatedParent as ToolTip;
 
             PrintToolTip.Placement = System.Windows.Controls.Primitives.PlacementMode.Center;
             PrintToolTip.HorizontalOffset = 40;

@@ -1,7 +1,7 @@
 namespace PeldeRel.Views
 {
     using System.Windows;
-    using xv = PeldeRel.ViewModels;
+    using ViewModels = PeldeRel.ViewModels;
 
     /// <summary>
     /// M_2Window の相互作用ロジック
@@ -12,7 +12,7 @@ namespace PeldeRel.Views
         {
             InitializeComponent();
             // Sets a new M_1ViewModel with default constructor values, so Project is preselected.
-            M_2VIEW.DataContext = new xv.M_1ViewModel();
+            M_2VIEW.DataContext = new ViewModels.M_1ViewModel();
         }
     }
 }
