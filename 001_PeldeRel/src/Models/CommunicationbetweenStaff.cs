@@ -150,7 +150,7 @@ namespace PeldeRel.Models
             {
                 // value is compared as byte? against 0. A null value fails the comparison and
                 // stays null.
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _c_unit_price_determination = value;
             }
         }
@@ -188,7 +188,7 @@ namespace PeldeRel.Models
             get { return _c_payment_month2; }
             set
             {
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _c_payment_month2 = value;
             }
         }
@@ -205,7 +205,7 @@ namespace PeldeRel.Models
             get { return _c_payment_day2; }
             set
             {
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _c_payment_day2 = value;
             }
         }
@@ -226,7 +226,7 @@ namespace PeldeRel.Models
             get { return _c_payment_month3; }
             set
             {
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _c_payment_month3 = value;
             }
         }
@@ -243,7 +243,7 @@ namespace PeldeRel.Models
             get { return _c_payment_day3; }
             set
             {
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _c_payment_day3 = value;
             }
         }
@@ -317,7 +317,7 @@ namespace PeldeRel.Models
             get { return _s_unit_price_determination; }
             set
             {
-                if ((byte?)value == (int)0) value = null;
+                if ((byte?)value == 0) value = null;
                 _s_unit_price_determination = value;
             }
         }

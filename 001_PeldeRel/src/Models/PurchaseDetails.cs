@@ -762,9 +762,7 @@ namespace PeldeRel.Models
             // MemberwiseClone is a shallow copy: header, detail lists, letter and pattern
             // references are shared with this instance. Use DeepCopy when those must be
             // independent.
-            var info = (PurchaseDetails)this.MemberwiseClone();
-
-            return info;
+            return (PurchaseDetails)this.MemberwiseClone();
         }
 
         /// <summary>

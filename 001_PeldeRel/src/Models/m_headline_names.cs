@@ -351,9 +351,7 @@ namespace PeldeRel.Models
         public bool IsRegistValid()
         {
             var errorlist = this.RegistValid();
-            bool isValid = (errorlist.Count == 0);
-
-            return isValid;
+            return errorlist.Count == 0;
         }
 
         public List<string> RegistValid()

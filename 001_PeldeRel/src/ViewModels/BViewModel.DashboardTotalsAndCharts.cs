@@ -916,8 +916,7 @@ namespace PeldeRel.ViewModels
                 return 0;
             }
 
-            double roundAD = decimal.ToDouble(decimalDt.Value);
-            return roundAD;
+            return decimal.ToDouble(decimalDt.Value);
         }
 
         /// <summary>

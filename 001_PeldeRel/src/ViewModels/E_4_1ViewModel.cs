@@ -243,8 +243,7 @@ namespace PeldeRel.ViewModels
         {
             // Opening the deposit screen is allowed whenever the list has at least one row. Mode 2
             // ignores the check state of the rows.
-            var retCheck = IsSearchCheck(2);
-            return retCheck;
+            return IsSearchCheck(2);
         }
 
         /// <summary>

@@ -136,7 +136,7 @@ namespace PeldeRel.ViewModels
                     // "System.Object". That case and non-positive values are skipped so the
                     // decimal cast and price update only run for real amounts.
                     if (e.NewValue != null && !"System.Object".Equals(e.NewValue.ToString())
-                        && (decimal)e.NewValue > (decimal)0)
+                        && (decimal)e.NewValue > 0)
                     {
                         decimal? rate = (decimal?)CenterSlipGrid[e.Row, _columnPosition["rate"]].Value;
                         // Comparing a null rate with > gives false, so no price is computed until
@@ -152,7 +152,7 @@ namespace PeldeRel.ViewModels
                     break;
                 case "rate":
                     if (e.NewValue != null && !"System.Object".Equals(e.NewValue.ToString())
-                        && (decimal)e.NewValue > (decimal)0)
+                        && (decimal)e.NewValue > 0)
                     {
                         decimal? retailPriceUnitPrice = (decimal?)CenterSlipGrid[e.Row, _columnPosition["retail_price_unit_price"]].Value;
                         if (retailPriceUnitPrice > decimal.Zero)

@@ -94,8 +94,7 @@ namespace PeldeRel.ViewModels
         public int SetSlipHeight(int row)
         {
             // The row count is not used; the frame height is 428 for any number of rows.
-            var height = 428;
-            return height;
+            return 428;
         }
 
         /// <summary>

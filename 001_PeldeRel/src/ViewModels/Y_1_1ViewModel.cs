@@ -3052,8 +3052,7 @@ namespace PeldeRel.ViewModels
                     // month, one year back, then adds a month. Example: now 2024-05 in UTC+9,
                     // closing month 3; 5 > 3 moves the year to 2025, so the result is 2024-03-01
                     // plus one month, which is 2024-04-01.
-                    DateTime datedate = DateTime.Parse(string.Format("{0}/{1}/01 00:00:00", systemDate.Year, m_own_companies.receivable_cclosing_month)).AddYears(-1).AddMonths(1);
-                    return datedate;
+                    return DateTime.Parse(string.Format("{0}/{1}/01 00:00:00", systemDate.Year, m_own_companies.receivable_cclosing_month)).AddYears(-1).AddMonths(1);
                 }
             }
         }

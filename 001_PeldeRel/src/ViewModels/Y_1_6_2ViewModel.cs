@@ -321,7 +321,7 @@ namespace PeldeRel.ViewModels
                 _default_flag_checked = value;
                 // The checkbox is mirrored into the model as 1 or 0. The change is flagged
                 // immediately so that close confirmation and the save button states react to it.
-                Taxs.default_flag = _default_flag_checked ? (int)1 : (int)0;
+                Taxs.default_flag = _default_flag_checked ? 1 : 0;
                 this._m_taxs.IsChanged = true;
                 this.RaiseCanExecuteChanged();
                 RaisePropertyChanged();

@@ -43,8 +43,7 @@ namespace PeldeRel.ViewModels
                     { "bank_name", "nnul" },
                     { "sort", "bank_cd,branch_cd,deposit_type,bank_account_number" },
                 };
-                var result = await service.GetBanksAccountAsync(queries);
-                return result;
+                return await service.GetBanksAccountAsync(queries);
             });
 
             // Any status of 500 or above is a server failure: the generic search-error message is
@@ -117,8 +116,7 @@ namespace PeldeRel.ViewModels
             var response = await Task.Run(async () =>
             {
                 var service = new OwnCompanyServices();
-                var result = await service.GetOwnCompanyDetailAllAsync();
-                return result;
+                return await service.GetOwnCompanyDetailAllAsync();
             });
 
             if (response.StatusCode >= 500)
@@ -308,8 +306,7 @@ namespace PeldeRel.ViewModels
             var response = await Task.Run(async () =>
             {
                 var service = new ElectricStorageService();
-                var result = await service.PostElectricStorageAsync(param);
-                return result;
+                return await service.PostElectricStorageAsync(param);
             });
 
             // Same status handling as the lookups, but failures return false so the caller stops
