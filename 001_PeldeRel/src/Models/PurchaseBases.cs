@@ -656,7 +656,7 @@ namespace PeldeRel.Models
                 _purchaseStatus = value;
                 status = (byte)value;
 
-                //#14123 初期化
+                //初期化
                 this.IsEnableOrderDate = false;
                 this.IsEnableOrderCancelDate = false;
                 this.IsEnablePurchaseDate = false;
@@ -668,20 +668,20 @@ namespace PeldeRel.Models
                     case PurchaseSlipEnum.Status.Order:
                     case PurchaseSlipEnum.Status.Ordered:
                         this.IsEnableOrderDate = true;
-                        //#14099 初期化
+                        //初期化
                         this.order_date = order_date ?? DateTime.UtcNow.AddHours(9);
                         break;
                     //発注破棄 発注破棄日
                     case PurchaseSlipEnum.Status.Discard:
                         this.IsEnableOrderCancelDate = true;
-                        //#14099 初期化
+                        //初期化
                         this.order_cancel_date = order_cancel_date ?? DateTime.UtcNow.AddHours(9);
                         break;
                     //仕入中 仕入日
                     case PurchaseSlipEnum.Status.Purchasing:
                         this.IsEnablePurchaseDate = true;
                         this.IsPaymentExpectedDateVisible = true;
-                        //#14099 初期化
+                        //初期化
                         this.purchase_date = purchase_date ?? DateTime.UtcNow.AddHours(9);
                         break;
                 }

@@ -18,7 +18,6 @@ namespace PeldeRel.ViewModels
     public partial class BViewModel : ViewModelBase
     {
 
-        // #1411 対応 スタート
         #region 売上：売上合計
         /// <summary>
         /// 売上：売上合計を取得
@@ -85,7 +84,7 @@ namespace PeldeRel.ViewModels
 
         }
         #endregion
-        #region #1411 売掛・買掛：売掛額
+        #region 売掛・買掛：売掛額
         /// <summary>
         /// 売掛・買掛：売掛額
         /// </summary>
@@ -144,7 +143,7 @@ namespace PeldeRel.ViewModels
             });
         }
         #endregion
-        #region #1411 売掛・買掛：買掛額
+        #region 売掛・買掛：買掛額
         /// <summary>
         /// 売掛・買掛：買掛額
         /// </summary>
@@ -201,7 +200,7 @@ namespace PeldeRel.ViewModels
             });
         }
         #endregion
-        #region #1411 売掛・買掛：移動平均表示日（売掛）、移動平均表示日（買掛）
+        #region 売掛・買掛：移動平均表示日（売掛）、移動平均表示日（買掛）
         /// <summary>
         /// 売掛・買掛：移動平均表示日（売掛）、移動平均表示日（買掛）
         /// </summary>
@@ -219,7 +218,6 @@ namespace PeldeRel.ViewModels
             return closingDateString;
         }
         #endregion
-        // #1411対応 エンド
 
         #region 費用：発注・仕入
         /// <summary>
@@ -446,14 +444,14 @@ namespace PeldeRel.ViewModels
         {
             // The grid divides as decimal and EditAmount then rounds to whole thousands. For
             // example, 1234567 / 1000 = 1234.567, shown as "1,235".
-            int unit = 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+            int unit = 1000; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
 
             #region 月別グラフ
             var dc1 = new List<CategoryDataPoint>();
             var grid1_1 = new ChartGridData();
             var grid1_2 = new ChartGridData();
             var grid1_3 = new ChartGridData();
-            // #836,837 対応 月別売り上げグラフに合わせた機能追加です。
+            // 月別売り上げグラフに合わせた機能追加です。
             DateTime dt = DateTime.Now;
             #endregion
             #region 選択月グラフ
@@ -481,7 +479,7 @@ namespace PeldeRel.ViewModels
                     // the year and the two-digit month text.
                     var monthText = month.Split('/');
 
-                    // 今月は、別グラフでも集約する #1632
+                    // 今月は、別グラフでも集約する
                     if (monthText.Length == 2)
                     {
                         if (monthText[0].Equals(dt.Year.ToString())
@@ -503,11 +501,11 @@ namespace PeldeRel.ViewModels
                 #region 目標予算
                 if (i < budgetMonthly.budgets.Count)
                 {
-                    // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
-                    grid1_2.Cols.Add(EditAmount(budgetMonthly.budgets[i] / unit)); // #837対応
+                    // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    grid1_2.Cols.Add(EditAmount(budgetMonthly.budgets[i] / unit));
                     // The chart value is a double in thousands but is not rounded. For example,
                     // 1234567 becomes 1234.567.
-                    dataPoint.Value1 = Decimal2Double(budgetMonthly.budgets[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    dataPoint.Value1 = Decimal2Double(budgetMonthly.budgets[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                 }
                 else
                 {
@@ -519,9 +517,9 @@ namespace PeldeRel.ViewModels
                 #region 実績合計
                 if (i < budgetMonthly.results.Count)
                 {
-                    // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                     grid1_3.Cols.Add(EditAmount(budgetMonthly.results[i] / unit));
-                    dataPoint.Value2 = Decimal2Double(budgetMonthly.results[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    dataPoint.Value2 = Decimal2Double(budgetMonthly.results[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                 }
                 else
                 {
@@ -536,11 +534,11 @@ namespace PeldeRel.ViewModels
 
 
 
-                #region #836,837,1632 選択月グラフ
+                #region 選択月グラフ
 
-                // #836,837 月別売り上げグラフに合わせた機能追加です。
+                // 月別売り上げグラフに合わせた機能追加です。
                 // 今月であれば、選択月グラフのリストにセットします
-                // #1632 並び、合わせ、表示のレイアウトは変更
+                // 並び、合わせ、表示のレイアウトは変更
 
                 if (thisMonth)
                 {
@@ -551,15 +549,15 @@ namespace PeldeRel.ViewModels
                     grid2_1.Cols.Add(budgetMonthly.months[i]);
 
                     #region 目標予算
-                    // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                     grid2_2.Cols.Add(EditAmount(budgetMonthly.budgets[i] / unit));
-                    dataPoint2.Value1 = Decimal2Double(budgetMonthly.budgets[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    dataPoint2.Value1 = Decimal2Double(budgetMonthly.budgets[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                     #endregion
 
                     #region 実績合計
-                    // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                     grid2_3.Cols.Add(EditAmount(budgetMonthly.results[i] / unit));
-                    dataPoint2.Value2 = Decimal2Double(budgetMonthly.results[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    dataPoint2.Value2 = Decimal2Double(budgetMonthly.results[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                     #endregion
 
                     dc2.Add(dataPoint2);
@@ -586,7 +584,7 @@ namespace PeldeRel.ViewModels
 
 
 
-            // #836,837 月別売り上げグラフに合わせた機能追加です。
+            // 月別売り上げグラフに合わせた機能追加です。
             #region グラフ作成
             this.BudgetThisMonthChartData = dc2;
             this.BudgetThisMonthGridMonths = grid2_1;
@@ -656,7 +654,7 @@ namespace PeldeRel.ViewModels
         {
             // Uses the same thousands rounding as the monthly grid, with one whole thousand per
             // cell.
-            int unit = 1000; // #836,#837 月別売り上げグラフに合わせ、千円単位で表示する
+            int unit = 1000; // 月別売り上げグラフに合わせ、千円単位で表示する
             var dc = new List<CategoryDataPoint>();
             var grid1 = new ChartGridData();
             var grid2 = new ChartGridData();
@@ -681,8 +679,8 @@ namespace PeldeRel.ViewModels
                 #region 目標予算
                 if (i < budgetYearly.budgets.Count)
                 {
-                    grid2.Cols.Add(EditAmount(budgetYearly.budgets[i] / unit)); // #836,837対応
-                    dataPoint.Value1 = Decimal2Double(budgetYearly.budgets[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    grid2.Cols.Add(EditAmount(budgetYearly.budgets[i] / unit));
+                    dataPoint.Value1 = Decimal2Double(budgetYearly.budgets[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                 }
                 else
                 {
@@ -693,8 +691,8 @@ namespace PeldeRel.ViewModels
                 #region 実績合計
                 if (i < budgetYearly.results.Count)
                 {
-                    grid3.Cols.Add(EditAmount(budgetYearly.results[i] / unit)); // #836,837対応
-                    dataPoint.Value2 = Decimal2Double(budgetYearly.results[i]) / 1000; // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                    grid3.Cols.Add(EditAmount(budgetYearly.results[i] / unit));
+                    dataPoint.Value2 = Decimal2Double(budgetYearly.results[i]) / unit; // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                 }
                 else
                 {
@@ -740,7 +738,7 @@ namespace PeldeRel.ViewModels
 
             Task.WhenAll(t1).ContinueWith(result =>
             {
-                // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                 int unit = 1000;
 
                 // The results are divided by 1000 in place. EditSalesMonthlyChartData therefore
@@ -783,7 +781,7 @@ namespace PeldeRel.ViewModels
                                     // keep the narrow columns readable.
                                     salesTotal.months[i] = string.Format("{0}\n  {1}  ", month[0], month[1]);
                                 }
-                                // #837対応 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
+                                // 「グラフは千円単位で表示し、「千円」とグラフ下にキャプション表示」をするための対応
                                 salesTotal.results[i] = salesTotal.results[i] / unit;
                             }
 

@@ -413,7 +413,7 @@ namespace PeldeRel.ViewModels
                                             // missing or zero.
                                             if (standard_s_unit_price_determination == null)
                                             {
-                                                // [Ticket #50127の2-3]このタイミングで[standard_s_unit_price_determination] 仕入単価の設定基準
+                                                // このタイミングで[standard_s_unit_price_determination] 仕入単価の設定基準
                                                 // 仕入単価の設定基準をサプライヤーの設定から取得して、purchaseGetProductsPriceへ渡すように修正
                                                 var dSupplierService = new SupplierServices();
                                                 Task t = Task.Run(async () =>
