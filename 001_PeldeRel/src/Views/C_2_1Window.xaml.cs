@@ -112,9 +112,8 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[_cIndex].HorizontalAlignment = GrapeCity.Windows.SpreadGrid.CellHorizontalAlignment.Center;
             CenterSlipGrid.Columns[_cIndex].CellType = SlipTool.GetCheckBoxCellType();
             CenterSlipGrid.Columns[_cIndex].CanUserResize = true;
-            // The position map uses Dictionary.Add, which throws on a duplicate name. A pattern
-            // entry that repeats a fixed column name such as product_cd, or two entries with the
-            // same name, stops initialisation at that point.
+            // The fixed columns use Dictionary.Add, which throws on a duplicate name. A pattern
+            // entry that repeats a fixed column name such as product_cd takes over its entry.
             _columnPosition.Add(CenterSlipGrid.Columns[_cIndex].Name, _cIndex);
 
             //2列目
@@ -316,7 +315,7 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[_cIndex].VerticalAlignment = GrapeCity.Windows.SpreadGrid.CellVerticalAlignment.Top;
                     CenterSlipGrid.Columns[_cIndex].Padding = new Thickness(1, 4, 0, 0);
                     CenterSlipGrid.Columns[_cIndex].CanUserResize = true;
-                    _columnPosition.Add(CenterSlipGrid.Columns[_cIndex].Name, _cIndex);
+                    _columnPosition[CenterSlipGrid.Columns[_cIndex].Name] = _cIndex;
 
                     if (_colspan != null && "2".Equals(_colspan.ToString()))
                     {
@@ -397,7 +396,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[_cIndex].Name = "price";
                 CenterSlipGrid.Columns[_cIndex].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[_cIndex].Name, _cIndex);
-                CenterSlipGrid.Columns[_cIndex].CellType = SlipTool.GetNumberCellType(_limit2, _min2, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
+                _number = SlipTool.GetNumberCellType(_limit2, _min2, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[_cIndex].CellType = _number;
 
                 _cIndex += 1;
@@ -407,7 +406,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[_cIndex].Name = "amount";
                 CenterSlipGrid.Columns[_cIndex].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[_cIndex].Name, _cIndex);
-                CenterSlipGrid.Columns[_cIndex].CellType = SlipTool.GetNumberCellType(_limit2, _min2, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
+                _number = SlipTool.GetNumberCellType(_limit2, _min2, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[_cIndex].CellType = _number;
 
                 _cIndex += 1;

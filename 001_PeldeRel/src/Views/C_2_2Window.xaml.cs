@@ -129,8 +129,8 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[intIndex].CanUserResize = true;
 
             // The keys are column names, and the view model uses them to find a column index when
-            // setting focus. Dictionary.Add throws on a duplicate, so no two columns built here
-            // may share a Name.
+            // setting focus. Dictionary.Add throws on a duplicate, so no two fixed columns may
+            // share a Name; a pattern column takes over the entry of its name.
             _columnPosition.Add(CenterSlipGrid.Columns[intIndex].Name, intIndex);         //Focus設定用,列Position記憶
 
             intIndex += 1;
@@ -373,7 +373,7 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[intIndex].Padding = new Thickness(1, 4, 0, 0);
                     CenterSlipGrid.Columns[intIndex].CanUserResize = true;
 
-                    _columnPosition.Add(CenterSlipGrid.Columns[intIndex].Name, intIndex);         //Focus設定用,列Position記憶
+                    _columnPosition[CenterSlipGrid.Columns[intIndex].Name] = intIndex;         //Focus設定用,列Position記憶
 
                     //次の列プラス幅を付加？「見積」書専用機能
                     if (col_colspan != null && "2".Equals(col_colspan.ToString()))

@@ -304,9 +304,9 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[col].VerticalAlignment = CellVerticalAlignment.Top;
                     CenterSlipGrid.Columns[col].Padding = new System.Windows.Thickness(1, 4, 0, 0);
                     CenterSlipGrid.Columns[col].CanUserResize = true;
-                    // Dictionary.Add throws on a duplicate key, so every column name must be
-                    // unique across the fixed and pattern columns.
-                    _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
+                    // A pattern column named like a fixed column, such as product_cd, takes over
+                    // its entry.
+                    _columnPosition[CenterSlipGrid.Columns[col].Name] = col;
 
                     if (colspan != null && "2".Equals(colspan.ToString()))
                     {
@@ -387,7 +387,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[col].Name = "price";
                 CenterSlipGrid.Columns[col].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
-                CenterSlipGrid.Columns[col].CellType = SlipTool.GetNumberCellType(intMinNum, intMinusNum, new NumberFieldSet("###,###,###,##0,,,-,"));
+                priceCell = SlipTool.GetNumberCellType(intMinNum, intMinusNum, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[col].CellType = priceCell;
 
                 // 金額
@@ -398,7 +398,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[col].Name = "amount";
                 CenterSlipGrid.Columns[col].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[col].Name, col);
-                CenterSlipGrid.Columns[col].CellType = SlipTool.GetNumberCellType(intMinNum, intMinusNum, new NumberFieldSet("###,###,###,##0,,,-,"));
+                priceCell = SlipTool.GetNumberCellType(intMinNum, intMinusNum, new NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[col].CellType = priceCell;
 
                 // 備考

@@ -36,8 +36,9 @@ namespace PeldeRel.Views
         /// <summary>
         /// Builds every column of the slip grid in a fixed order: left fixed columns, then the
         /// pattern (or default) columns, then fixed right columns. The name-to-index map it fills
-        /// is handed to the view model, which finds cells by column name, so a name must appear
-        /// only once; Dictionary.Add throws on a repeated name.
+        /// is handed to the view model, which finds cells by column name, so a fixed name must
+        /// appear only once (Dictionary.Add throws on a repeated name); a pattern column takes
+        /// over the entry of its name.
         /// </summary>
         private void InitializedCenterSlipGrid()
         {
@@ -287,7 +288,7 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[colIndex].FontFamily = new FontFamily("MS Mincho");
                     CenterSlipGrid.Columns[colIndex].VerticalAlignment = CellVerticalAlignment.Top;
                     CenterSlipGrid.Columns[colIndex].Padding = new Thickness(1, 4, 0, 0);
-                    _columnPosition.Add(CenterSlipGrid.Columns[colIndex].Name, colIndex);
+                    _columnPosition[CenterSlipGrid.Columns[colIndex].Name] = colIndex;
 
                     // 参照ボタン
                     if (colspan != null && "2".Equals(colspan.ToString()) == true)
@@ -365,7 +366,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[colIndex].Name = "price";
                 _columnPosition.Add(CenterSlipGrid.Columns[colIndex].Name, colIndex);
                 CenterSlipGrid.ColumnHeader[0, colIndex].CellTipContent = Const.ProjectSlipItemTips["price".ToString()].Item2 + this._tipsString;
-                CenterSlipGrid.Columns[colIndex].CellType = SlipTool.GetNumberCellType(VALID_VALUE_MIN, VALID_VALUE_NEG, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+                ncType = SlipTool.GetNumberCellType(VALID_VALUE_MIN, VALID_VALUE_NEG, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[colIndex].CellType = ncType;
                 colIndex++;
 
@@ -375,7 +376,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[colIndex].Name = "amount";
                 _columnPosition.Add(CenterSlipGrid.Columns[colIndex].Name, colIndex);
                 CenterSlipGrid.ColumnHeader[0, colIndex].CellTipContent = Const.ProjectSlipItemTips["amount".ToString()].Item2 + this._tipsString;
-                CenterSlipGrid.Columns[colIndex].CellType = SlipTool.GetNumberCellType(VALID_VALUE_MIN, VALID_VALUE_NEG, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+                ncType = SlipTool.GetNumberCellType(VALID_VALUE_MIN, VALID_VALUE_NEG, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[colIndex].CellType = ncType;
                 colIndex++;
 

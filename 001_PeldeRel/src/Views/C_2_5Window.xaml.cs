@@ -39,8 +39,8 @@ namespace PeldeRel.Views
 
         /// <summary>
         /// Maps each column Name to its grid index and is handed to the view model. Dictionary.Add
-        /// throws on a repeated key, so every column Name must be unique across the fixed and
-        /// pattern columns.
+        /// throws on a repeated key, so every fixed column Name must be unique; a pattern column
+        /// takes over the entry of its name.
         /// </summary>
         Dictionary<string, int> _columnPosition;
 
@@ -319,7 +319,7 @@ namespace PeldeRel.Views
                     this.CenterSlipGrid.Columns[i].VerticalAlignment = CellVerticalAlignment.Top;
                     this.CenterSlipGrid.Columns[i].Padding = new Thickness(1, 4, 0, 0);
                     this.CenterSlipGrid.Columns[i].CanUserResize = true;
-                    _columnPosition.Add(this.CenterSlipGrid.Columns[i].Name, i);
+                    _columnPosition[this.CenterSlipGrid.Columns[i].Name] = i;
 
                     if (colspan != null && "2".Equals(colspan.ToString()))
                     {
@@ -400,7 +400,7 @@ namespace PeldeRel.Views
                 this.CenterSlipGrid.Columns[i].Name = "price";
                 this.CenterSlipGrid.Columns[i].CanUserResize = true;
                 _columnPosition.Add(this.CenterSlipGrid.Columns[i].Name, i);
-                this.CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(maxValue, minValue, new NumberFieldSet(@"###,###,###,##0,,,-,"));
+                numberCellType = SlipTool.GetNumberCellType(maxValue, minValue, new NumberFieldSet(@"###,###,###,##0,,,-,"));
                 this.CenterSlipGrid.Columns[i].CellType = numberCellType;
 
                 i++;
@@ -410,7 +410,7 @@ namespace PeldeRel.Views
                 this.CenterSlipGrid.Columns[i].Name = "amount";
                 this.CenterSlipGrid.Columns[i].CanUserResize = true;
                 _columnPosition.Add(this.CenterSlipGrid.Columns[i].Name, i);
-                this.CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(maxValue, minValue, new NumberFieldSet(@"###,###,###,##0,,,-,"));
+                numberCellType = SlipTool.GetNumberCellType(maxValue, minValue, new NumberFieldSet(@"###,###,###,##0,,,-,"));
                 this.CenterSlipGrid.Columns[i].CellType = numberCellType;
 
                 i++;

@@ -144,8 +144,8 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[colCount].CellType = SlipTool.GetCheckBoxCellType();
             CenterSlipGrid.Columns[colCount].CanUserResize = true;
             // Names are the lookup keys for the ViewModel, and Dictionary.Add throws
-            // ArgumentException on a duplicate. A name may therefore appear only once across the
-            // fixed columns and the pattern.
+            // ArgumentException on a duplicate. A name may therefore appear only once among the
+            // fixed columns; a pattern column takes over the entry of its name.
             _columnPosition.Add(CenterSlipGrid.Columns[colCount].Name, colCount);
             colCount++;
 
@@ -386,7 +386,7 @@ namespace PeldeRel.Views
                     CenterSlipGrid.Columns[colCount].Padding = new Thickness(1, 4, 0, 0);
 
                     CenterSlipGrid.Columns[colCount].CanUserResize = true;
-                    _columnPosition.Add(CenterSlipGrid.Columns[colCount].Name, colCount);
+                    _columnPosition[CenterSlipGrid.Columns[colCount].Name] = colCount;
 
                     //カラムマージありの場合は、ボタンを追加
                     if (colMerge != null && "2".Equals(colMerge.ToString()))

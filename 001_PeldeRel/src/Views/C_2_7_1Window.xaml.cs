@@ -21,8 +21,8 @@ namespace PeldeRel.Views
     {
         /// <summary>
         /// Maps each column's Name to its grid index; the view model receives it and looks columns
-        /// up by name. Keys must be unique, since Dictionary.Add throws on a duplicate, so a layout
-        /// that names a fixed column twice fails while the grid is being built.
+        /// up by name. Fixed column names must be unique, since Dictionary.Add throws on a
+        /// duplicate; a layout column named like a fixed column takes over its entry.
         /// </summary>
         Dictionary<string, int> _columnPosition = new Dictionary<string, int>();
         /// <summary>
@@ -333,7 +333,7 @@ namespace PeldeRel.Views
 
                     CenterSlipGrid.Columns[c].Padding = new Thickness(1.0, 4.0, 0.0, 0.0);
                     CenterSlipGrid.Columns[c].CanUserResize = true;
-                    _columnPosition.Add(CenterSlipGrid.Columns[c].Name, c);
+                    _columnPosition[CenterSlipGrid.Columns[c].Name] = c;
 
                     //結合ボタンを挿入する列の際結合ボタン
                     if (colspan != null && "2".Equals(colspan.ToString()))
@@ -416,10 +416,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[c].Name = "price";
                 CenterSlipGrid.Columns[c].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[c].Name, c);
-                CenterSlipGrid.Columns[c].CellType = SlipTool.GetNumberCellType(maxDecimalTotal, minDecimalTotal, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
-                // Replaces the number cell type set on the line above with a bare NumberCellType,
-                // so the range and format limits are dropped here; the same applies to amount
-                // below.
+                ncThis = SlipTool.GetNumberCellType(maxDecimalTotal, minDecimalTotal, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[c].CellType = ncThis;
 
                 // 金額
@@ -430,7 +427,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[c].Name = "amount";
                 CenterSlipGrid.Columns[c].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[c].Name, c);
-                CenterSlipGrid.Columns[c].CellType = SlipTool.GetNumberCellType(maxDecimalTotal, minDecimalTotal, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+                ncThis = SlipTool.GetNumberCellType(maxDecimalTotal, minDecimalTotal, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[c].CellType = ncThis;
 
                 // 備考

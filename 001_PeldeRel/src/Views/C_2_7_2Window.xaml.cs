@@ -100,8 +100,8 @@ namespace PeldeRel.Views
 			this.CenterSlipGrid.Columns[columnCnt2].HorizontalAlignment = new CellHorizontalAlignment?(CellHorizontalAlignment.Center);
 			this.CenterSlipGrid.Columns[columnCnt2].CellType = SlipTool.GetCheckBoxCellType();
 			this.CenterSlipGrid.Columns[columnCnt2].CanUserResize = new bool?(true);
-			// Every column name must be unique. Dictionary.Add throws on a duplicate, so a layout
-			// that repeats a name, or a layout column named like a fixed column, aborts the build.
+			// Every fixed column name must be unique, since Dictionary.Add throws on a duplicate. A
+			// layout column named like a fixed column takes over its entry.
 			this._columnPosition.Add(this.CenterSlipGrid.Columns[columnCnt2].Name, columnCnt2);
 			columnCnt2++;
 			this.CenterSlipGrid.Columns[columnCnt2].DataField = new PropertyDataField
@@ -291,7 +291,7 @@ namespace PeldeRel.Views
 					this.CenterSlipGrid.Columns[columnCnt2].VerticalAlignment = new CellVerticalAlignment?(CellVerticalAlignment.Top);
 					this.CenterSlipGrid.Columns[columnCnt2].Padding = new Thickness?(new Thickness(1.0, 4.0, 0.0, 0.0));
 					this.CenterSlipGrid.Columns[columnCnt2].CanUserResize = new bool?(true);
-					this._columnPosition.Add(this.CenterSlipGrid.Columns[columnCnt2].Name, columnCnt2);
+					this._columnPosition[this.CenterSlipGrid.Columns[columnCnt2].Name] = columnCnt2;
 					if (colspan != null && "2".Equals(colspan.ToString()))
 					{
 						columnCnt2++;
@@ -381,7 +381,7 @@ namespace PeldeRel.Views
 				this.CenterSlipGrid.Columns[columnCnt2].Name = "price";
 				this.CenterSlipGrid.Columns[columnCnt2].CanUserResize = new bool?(true);
 				this._columnPosition.Add(this.CenterSlipGrid.Columns[columnCnt2].Name, columnCnt2);
-				this.CenterSlipGrid.Columns[columnCnt2].CellType = SlipTool.GetNumberCellType(new decimal?((decimal)maxAmount), new decimal?((decimal)minAmount), new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+				hankakuRightNumberCellType = SlipTool.GetNumberCellType(new decimal?((decimal)maxAmount), new decimal?((decimal)minAmount), new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
 				this.CenterSlipGrid.Columns[columnCnt2].CellType = hankakuRightNumberCellType;
 				columnCnt2++;
 				this.CenterSlipGrid.Columns[columnCnt2].DataField = new PropertyDataField
@@ -393,7 +393,7 @@ namespace PeldeRel.Views
 				this.CenterSlipGrid.Columns[columnCnt2].Name = "amount";
 				this.CenterSlipGrid.Columns[columnCnt2].CanUserResize = new bool?(true);
 				this._columnPosition.Add(this.CenterSlipGrid.Columns[columnCnt2].Name, columnCnt2);
-				this.CenterSlipGrid.Columns[columnCnt2].CellType = SlipTool.GetNumberCellType(new decimal?((decimal)maxAmount), new decimal?((decimal)minAmount), new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+				hankakuRightNumberCellType = SlipTool.GetNumberCellType(new decimal?((decimal)maxAmount), new decimal?((decimal)minAmount), new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
 				this.CenterSlipGrid.Columns[columnCnt2].CellType = hankakuRightNumberCellType;
 				columnCnt2++;
 				this.CenterSlipGrid.Columns[columnCnt2].DataField = new PropertyDataField

@@ -124,8 +124,8 @@ namespace PeldeRel.Views {
             CenterSlipGrid.Columns[i].HorizontalAlignment = CellHorizontalAlignment.Center;
             CenterSlipGrid.Columns[i].CellType = SlipTool.GetCheckBoxCellType();
             CenterSlipGrid.Columns[i].CanUserResize = true;
-            // The map key is the column Name. Dictionary.Add throws on a duplicate, so every name
-            // registered in this method must be unique.
+            // The map key is the column Name. Dictionary.Add throws on a duplicate, so every fixed
+            // column name must be unique; a layout column takes over the entry of its name.
             _columnPosition.Add(CenterSlipGrid.Columns[i].Name, i);
             i++;
 
@@ -329,7 +329,7 @@ namespace PeldeRel.Views {
                     CenterSlipGrid.Columns[i].VerticalAlignment = CellVerticalAlignment.Top;
                     CenterSlipGrid.Columns[i].Padding = new Thickness(1, 4, 0, 0);
                     CenterSlipGrid.Columns[i].CanUserResize = true;
-                    _columnPosition.Add(CenterSlipGrid.Columns[i].Name, i);
+                    _columnPosition[CenterSlipGrid.Columns[i].Name] = i;
 
                     //参照ボタンを追加
                     if (colspan != null && "2".Equals(colspan.ToString())) {
@@ -406,9 +406,7 @@ namespace PeldeRel.Views {
                 CenterSlipGrid.Columns[i].Name = "price";
                 CenterSlipGrid.Columns[i].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[i].Name, i);
-                CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(maxDecimalValue, minDecimalValue, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
-                // The last CellType assignment wins, so price and amount end up with the plain ct1
-                // number cell rather than the bounded one built on the line above.
+                ct1 = SlipTool.GetNumberCellType(maxDecimalValue, minDecimalValue, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[i].CellType = ct1;
 
                 i++;
@@ -418,7 +416,7 @@ namespace PeldeRel.Views {
                 CenterSlipGrid.Columns[i].Name = "amount";
                 CenterSlipGrid.Columns[i].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[i].Name, i);
-                CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(maxDecimalValue, minDecimalValue, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
+                ct1 = SlipTool.GetNumberCellType(maxDecimalValue, minDecimalValue, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 CenterSlipGrid.Columns[i].CellType = ct1;
 
                 i++;

@@ -184,8 +184,8 @@ namespace PeldeRel.Views
             CenterSlipGrid.Columns[columnTemp].HorizontalAlignment = CellHorizontalAlignment.Center;
             CenterSlipGrid.Columns[columnTemp].CellType = SlipTool.GetCheckBoxCellType();
             CenterSlipGrid.Columns[columnTemp].CanUserResize = false;
-            // Dictionary.Add throws ArgumentException on a repeated key, so every column Name in
-            // this grid has to be unique.
+            // Dictionary.Add throws ArgumentException on a repeated key, so every fixed column
+            // Name in this grid has to be unique; a pattern column takes over the entry of its name.
             _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
             ++columnTemp;
 
@@ -417,7 +417,7 @@ namespace PeldeRel.Views
                     // A pattern that lists a name already used in the fixed left block, such as
                     // product_cd, throws ArgumentException here because of the unique-name rule
                     // above.
-                    _columnPosition.Add(CenterSlipGrid.Columns[columnTemp].Name, columnTemp);
+                    _columnPosition[CenterSlipGrid.Columns[columnTemp].Name] = columnTemp;
 
                     //buttonの作成
 

@@ -428,9 +428,7 @@ namespace PeldeRel.Views
                 this.CenterSlipGrid.Columns[i].Name = nameof(t_purchase_slip_order_details.price);
                 this.CenterSlipGrid.Columns[i].CanUserResize = true; // デフォルトはNULL(内部設定に従う)
                 this._columnPosition.Add(this.CenterSlipGrid.Columns[i].Name, i);
-                this.CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(lus, max, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
-                // This second assignment replaces the formatted number cell type set on the line
-                // above.
+                numberCellType = SlipTool.GetNumberCellType(lus, max, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 this.CenterSlipGrid.Columns[i].CellType = numberCellType;
                 //金額
                 i++;
@@ -440,7 +438,7 @@ namespace PeldeRel.Views
                 this.CenterSlipGrid.Columns[i].Name = nameof(t_purchase_slip_order_details.amount);
                 this.CenterSlipGrid.Columns[i].CanUserResize = true; // デフォルトはNULL(内部設定に従う)
                 this._columnPosition.Add(this.CenterSlipGrid.Columns[i].Name, i);
-                this.CenterSlipGrid.Columns[i].CellType = SlipTool.GetNumberCellType(lus, max, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
+                numberCellType = SlipTool.GetNumberCellType(lus, max, new GrapeCity.Windows.SpreadGrid.Editors.NumberFieldSet("###,###,###,##0,,,-,"));
                 this.CenterSlipGrid.Columns[i].CellType = numberCellType;
                 //備考
                 i++;

@@ -372,10 +372,9 @@ namespace PeldeRel.Views
                     // 共通設定 内側余白
                     CenterSlipGrid.Columns[index].Padding = new Thickness(1, 4, 0, 0);
                     CenterSlipGrid.Columns[index].CanUserResize = true;
-                    // Column names must be unique. Dictionary.Add throws if a pattern repeats a
-                    // column, or if it names a column that is also fixed elsewhere, such as
-                    // product_cd.
-                    _columnPosition.Add(CenterSlipGrid.Columns[index].Name, index);
+                    // A pattern column named like a fixed column, such as product_cd, takes over
+                    // its entry.
+                    _columnPosition[CenterSlipGrid.Columns[index].Name] = index;
 
 
 
@@ -456,7 +455,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[index].Name = "price";
                 CenterSlipGrid.Columns[index].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[index].Name, index);
-                CenterSlipGrid.Columns[index].CellType = SlipTool.GetNumberCellType(maxNumber, minNumber, new Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+                qunatitySlipItemCellType = SlipTool.GetNumberCellType(maxNumber, minNumber, new Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[index].CellType = qunatitySlipItemCellType;
                 index++;
                 CenterSlipGrid.Columns[index].DataField = new PropertyDataField() { Property = "amount" };
@@ -465,7 +464,7 @@ namespace PeldeRel.Views
                 CenterSlipGrid.Columns[index].Name = "amount";
                 CenterSlipGrid.Columns[index].CanUserResize = true;
                 _columnPosition.Add(CenterSlipGrid.Columns[index].Name, index);
-                CenterSlipGrid.Columns[index].CellType = SlipTool.GetNumberCellType(maxNumber, minNumber, new Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
+                qunatitySlipItemCellType = SlipTool.GetNumberCellType(maxNumber, minNumber, new Editors.NumberFieldSet("###,###,###,##0,,,-,"), false);
                 CenterSlipGrid.Columns[index].CellType = qunatitySlipItemCellType;
                 index++;
                 CenterSlipGrid.Columns[index].DataField = new PropertyDataField() { Property = "remark" };
