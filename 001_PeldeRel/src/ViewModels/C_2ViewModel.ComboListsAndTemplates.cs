@@ -448,15 +448,14 @@ namespace PeldeRel.ViewModels
             // Handlers are detached before the grid is cleared and rebound, so replacing rows does
             // not fire edit, value-change or cell-enter logic on half-built data. They are
             // attached again at the end of this method.
+            CenterSlipGrid.EditElementShowing -= EditElementShowing;
+            CenterSlipGrid.CellEditEnding -= CellEditEnding;
+            CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
+            CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
+            CenterSlipGrid.CellValueChanged -= CellValueChanged;
+            CenterSlipGrid.CellEnter -= CellEntered;
             if (CenterSlipGrid.RowCount > 0)
             {
-                CenterSlipGrid.EditElementShowing -= EditElementShowing;
-                CenterSlipGrid.CellEditEnding -= CellEditEnding;
-                CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
-                CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
-                CenterSlipGrid.CellValueChanged -= CellValueChanged;
-                CenterSlipGrid.CellEnter -= CellEntered;
-
                 // On the cost tab the rows are not cleared here, because the cost tab's lines are
                 // replaced through the ProjectDetail properties below instead of through the grid.
                 if (!IsCostSelectedTab())

@@ -533,17 +533,17 @@ namespace PeldeRel.ViewModels
             // The row count is read before clearing, so the same number of empty rows is
             // recreated.
             var rowCnt = CenterSlipGrid.RowCount;
+            // Handlers are detached so clearing and re-inserting rows do not fire edit or
+            // recalculation events. They are reattached below in the same set.
+            CenterSlipGrid.EditElementShowing -= EditElementShowing;
+            CenterSlipGrid.CellEditEnding -= CellEditEnding;
+            CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
+            CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
+            CenterSlipGrid.CellValueChanged -= CellValueChanged;
+            CenterSlipGrid.CellEnter -= CellEntered;
             //明細の初期化
             if (CenterSlipGrid.RowCount > 0)
             {
-                // Handlers are detached so clearing and re-inserting rows do not fire edit or
-                // recalculation events. They are reattached below in the same set.
-                CenterSlipGrid.EditElementShowing -= EditElementShowing;
-                CenterSlipGrid.CellEditEnding -= CellEditEnding;
-                CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
-                CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
-                CenterSlipGrid.CellValueChanged -= CellValueChanged;
-                CenterSlipGrid.CellEnter -= CellEntered;
                 //gridを削除して、再作成する。resetpで同じ内容を出すと、内容が同じ時再表示しないため、空にする
                 CenterSlipGrid.Rows.Clear();
             }

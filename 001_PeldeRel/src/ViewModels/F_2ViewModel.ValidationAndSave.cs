@@ -84,20 +84,18 @@ namespace PeldeRel.ViewModels
         /// <param name="orgModel"></param>
         private void ReflectItemSauce(SlipTemplateHeadersModel orgModel)
         {
+            // Every grid handler is detached before the rows are cleared and reattached after
+            // the new rows are in place, so clearing and reloading does not fire edit,
+            // value-changed or cell-enter logic against half-built rows.
+            CenterSlipGrid.EditElementShowing -= EditElementShowing;
+            CenterSlipGrid.CellEditEnding -= CellEditEnding;
+            CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
+            CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
+            CenterSlipGrid.CellValueChanged -= CellValueChanged;
+            CenterSlipGrid.CellEnter -= CellEntered;
             // 植物グリッドのItemSourceには既に情報が設定されているため、一度クリアを行う
             if (CenterSlipGrid.RowCount > 0)
             {
-                // Every grid handler is detached before the rows are cleared and reattached after
-                // the new rows are in place, so clearing and reloading does not fire edit,
-                // value-changed or cell-enter logic against half-built rows. The detach happens
-                // only when rows exist, and the reattach is unconditional, so a handler could end
-                // up attached twice if it was already attached while the grid was empty.
-                CenterSlipGrid.EditElementShowing -= EditElementShowing;
-                CenterSlipGrid.CellEditEnding -= CellEditEnding;
-                CenterSlipGrid.MouseRightButtonUp -= MouseRightButtonUp;
-                CenterSlipGrid.KeyUp -= CenterSlipGrid_KeyUp;
-                CenterSlipGrid.CellValueChanged -= CellValueChanged;
-                CenterSlipGrid.CellEnter -= CellEntered;
                 CenterSlipGrid.Rows.Clear();
             }
             // 仕切り名称にテンプレ名を入れる
