@@ -482,6 +482,19 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
+        /// 明細の品名区分：表示欄を空や数字でない文字にしても落ちず、品名区分も表示も元のまま
+        /// </summary>
+        [Fact]
+        public void SlipDetail_NameTypeTextNotANumber_KeepsNameType()
+        {
+            var detail = new t_project_slip_details { name_type = 1 };
+
+            detail.disp_name_type = "";
+            detail.disp_name_type = "材";
+            Assert.Equal((1, "1"), (detail.name_type, detail.disp_name_type));
+        }
+
+        /// <summary>
         /// 一覧の検索条件：帳票連携なしを選ぶと状態は「納品済」だけに絞られ、外すと状態は全て未選択になる
         /// </summary>
         [Fact]

@@ -251,5 +251,21 @@ namespace PeldeRel.Tests
             Assert.True(NewEvent(day, null, day, null, 1).IsRegistValid());
             Assert.Equal(new[] { ShowMessage.GetErrorMessage(MessageError.E0031) }, NewEvent(day.AddDays(1), null, day, null, 1).RegistValid());
         }
+
+        /// <summary>
+        /// 予定の背景色：開始日を終了日と同じ日へ移すと、変更の知らせの時点で背景色なしと読める
+        /// </summary>
+        [Fact]
+        public void StartDateMovedOntoEndDay_BackgroundReadsTheNewDate()
+        {
+            var day = new DateTime(2026, 12, 14);
+            var tEvent = NewEvent(day.AddDays(-1), 10, day, 11, 0);
+            tEvent.HasWritePermission = true;
+            bool? shown = null;
+            tEvent.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(EventsSchedules.IsVisibilityBackgroundColor)) shown = tEvent.IsVisibilityBackgroundColor; };
+
+            tEvent.EventDateStart = day;
+            Assert.False(shown);
+        }
     }
 }

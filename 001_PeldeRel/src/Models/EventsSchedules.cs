@@ -408,11 +408,11 @@ namespace PeldeRel.Models
                 this.IsChanged = true;
                 _EventDateStart = value;
                 RaisePropertyChanged("EventDateStart");
-                RaisePropertyChanged("IsVisibilityBackgroundColor");
                 if (value != null)
                 {
                     event_date_start = (DateTime)value;
                 }
+                RaisePropertyChanged("IsVisibilityBackgroundColor");
 
             }
         }

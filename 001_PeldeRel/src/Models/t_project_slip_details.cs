@@ -1221,12 +1221,12 @@ public class t_project_slip_details : NotificationObject
         {
             if (_disp_name_type == value) return;
 
+            // This goes through name_type so that both stay in step. Null, empty or non-numeric
+            // text is not taken, so both keep their values. When the parse succeeds, name_type
+            // rewrites the text in canonical form: "007" becomes 7 and is shown as "7".
+            if (!int.TryParse(value, out int parsed)) return;
             _disp_name_type = value;
-            // This goes through name_type so that both stay in step. int.Parse throws on null,
-            // empty or non-numeric text after _disp_name_type has already been changed. When the
-            // parse succeeds, name_type rewrites the text in canonical form: "007" becomes 7 and
-            // is shown as "7".
-            name_type = int.Parse(disp_name_type);
+            name_type = parsed;
             RaisePropertyChanged();
         }
     }
