@@ -336,7 +336,7 @@ namespace PeldeRel.Tests
         }
 
         /// <summary>
-        /// Z_7_4 雛形選択：案件の伝票区分の一覧に出て、削除すると一覧から消える。購買の雛形は案件の一覧に出ない
+        /// Z_7_4 雛形選択：案件の伝票区分の一覧に出て、削除すると一覧から消える。購買の雛形は案件の一覧に、二桁の区分の雛形は一桁の区分の一覧に出ない
         /// </summary>
         [Fact]
         public async Task TemplateSelect_ListsAndDeletes_PurchaseKeptApart()
@@ -351,6 +351,9 @@ namespace PeldeRel.Tests
             Assert.DoesNotContain(list, x => x.template_name == "Z7-4購買雛形");
             var purchase = await new ExcuteHttpClient().GetDataListAsync(ApiSetting.BaseAddress + "/api/v1/t_purchase_slip_template", null, 0);
             Assert.Contains(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>(purchase.ResponseBody), x => x.template_name == "Z7-4購買雛形");
+            // 見積書(1)の一覧に行単位原価入力(10)の雛形は出ない
+            await services.PostTemplateAsync(new SlipDetailForCondition { SlipType = SlipEnum.Type.cost4, TemplateName = "Z7-4原価雛形", SlipDetailModelList = new List<t_project_slip_details>() });
+            Assert.DoesNotContain(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.estimate, 0)).ResponseBody), x => x.template_name == "Z7-4原価雛形");
 
             Assert.True((await services.DeleteTemplateAsync(SlipEnum.Type.order, template.id)).StatusCode < 400);
             Assert.DoesNotContain(JsonConvert.DeserializeObject<List<SlipTemplateHeadersModel>>((await services.GetTemplateListAsync(SlipEnum.Type.order, 0)).ResponseBody), x => x.id == template.id);

@@ -61,11 +61,9 @@ namespace PeldeRel.Service
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public async System.Threading.Tasks.Task<ApiResultModel> PostAsync(m_budget_own_companies data)
+        public async System.Threading.Tasks.Task<ApiResultModel> PostAsync(m_budget_departments data)
         {
-            // This overload takes an own-company budget model but still posts it to
-            // m_budget_departments.
-            return await PostAsync<m_budget_own_companies>(data);
+            return await PostAsync<m_budget_departments>(data);
         }
         public async System.Threading.Tasks.Task<ApiResultModel> PostAsync(Dictionary<string, object> data)
         {

@@ -339,8 +339,7 @@ namespace PeldeRel.Service
             ApiResultModel response = new ApiResultModel();
             try
             {
-                // The id is appended straight after the "?" that ends URL, with no key name.
-                var url = URL + id;
+                var url = URL + "id=" + EnumDisplayName.GetName(ConditionTypes.Equal) + id;
 
                 var keyValues = new Dictionary<string, string>();
 

@@ -105,8 +105,7 @@ namespace PeldeRel.Service
                 var url = (int)type > 12 ? URL2 : URL1;
 
                 var dicCondition = new Dictionary<string, string>();
-                // This is a prefix search on the numeric slip type, not an exact match.
-                dicCondition.Add("slip_type", EnumDisplayName.GetName(ConditionTypes.PrefixSearch) + (int)type);
+                dicCondition.Add("slip_type", EnumDisplayName.GetName(ConditionTypes.Equal) + (int)type);
 
                 // A null limit is passed through as-is to GetDataListAsync.
                 var result = await apiClient.GetDataListAsync(url, dicCondition, limit);
