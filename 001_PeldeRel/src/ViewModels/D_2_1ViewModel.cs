@@ -1066,16 +1066,26 @@ namespace PeldeRel.ViewModels
                     // screen's condition ends up holding the last day processed.
                     _condition.billing_closing_date = new DateTime(closingDate?.Year ?? 0, closingDate?.Month ?? 0, day);
 
+                    ApiResultModel listResult = new ApiResultModel();
                     t = Task.Run(async () =>
                     {
                         // Passing 0 as the second argument makes this search differ from the
                         // interactive one. The result is loaded into DspList, and every listed row
                         // is then closed.
-                        result = await BCservices.GetBillingClosingListAsync(_condition, 0);
+                        listResult = await BCservices.GetBillingClosingListAsync(_condition, 0);
                     });
-                    // The search for each day waits at most 20 seconds before its result is used.
-                    Task.WaitAll(new Task[] { t }, 20 * 1000);
-                    SetClosingList(result);
+                    // The search for each day waits at most 20 seconds. A day whose list does not
+                    // come back in time is not closed; a timeout message naming that date is added.
+                    if (!Task.WaitAll(new Task[] { t }, 20 * 1000))
+                    {
+                        string listTimeoutMsg = ShowMessage.GetErrorMessage((MessageError.E9999), new[] { $"{_condition.billing_closing_date?.Year}年{_condition.billing_closing_date?.ToString("MM")}月{_condition.billing_closing_date?.ToString("dd")}日の請求締め（一括）はタイムアウトしました。" });
+                        if (!errMsgList.Contains(listTimeoutMsg))
+                        {
+                            errMsgList.Add(listTimeoutMsg);
+                        }
+                        continue;
+                    }
+                    SetClosingList(listResult);
 
                     // Further closing days are posted only while fewer than 50 messages have been
                     // gathered. Days after that are still searched, but they are not closed.

@@ -592,15 +592,23 @@ namespace PeldeRel.ViewModels {
                     }
                     Condition.payment_closing_date = new DateTime(closingDate?.Year ?? 0, closingDate?.Month ?? 0, settingDay);
 
+                    var listResult = new ApiResultModel();
                     resultTask = Task.Run(async () =>
                     {
                         // Page argument 0 is passed so that every row for the day comes back,
                         // since the whole list is closed.
-                        result = await BCservices.GetPaymentClosingListAsync(Condition, 0);
+                        listResult = await BCservices.GetPaymentClosingListAsync(Condition, 0);
                     });
-                    Task.WaitAll(new[] { resultTask }, millisecondsTimeout: 20 * 1000);
+                    // A day whose list does not come back within 20 seconds is not closed; a
+                    // timeout message naming that date is added instead.
+                    if (!Task.WaitAll(new[] { resultTask }, millisecondsTimeout: 20 * 1000))
+                    {
+                        var listTimeout = ShowMessage.GetErrorMessage(Enums.MessageError.E9999, new string[] { Condition.payment_closing_date?.Year + "年" + Condition.payment_closing_date?.ToString("MM") + "月" + Condition.payment_closing_date?.ToString("dd") + "日の支払締め（一括）はタイムアウトしました。" });
+                        if(!errMsgList.Contains(listTimeout)) { errMsgList.Add(listTimeout); }
+                        continue;
+                    }
                     //支払締メインのdropGridに設定
-                    SetClosingList(result);
+                    SetClosingList(listResult);
                     //データがない場合処理しない
                     if (DspList.Count != 0 && errMsgList.Count() < 50)
                     {

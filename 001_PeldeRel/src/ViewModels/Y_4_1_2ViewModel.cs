@@ -1756,8 +1756,11 @@ namespace PeldeRel.ViewModels
                         {
                             // The saved product is written to the field directly, without the
                             // property setter, so this step raises no change notification and does
-                            // not touch the tax selections.
+                            // not touch the tax selections. The slip row number is not part of the
+                            // response, so it is carried over, as SetProducts does.
+                            int? slipRowNo = ProductsCondition.SlipRowNo;
                             _m_productsCondition = JsonConvert.DeserializeObject<m_productsCondition>(result.ResponseBody);
+                            _m_productsCondition.SlipRowNo = slipRowNo;
                             ProductsCondition.IsChanged = false;
                             OriginProductCode = ProductsCondition.product_cd;
                             CurrentDispatcher.Invoke(() => ShowMessage.ShowInfoMessages(Enums.MessageInformation.I0001));
@@ -2604,7 +2607,7 @@ namespace PeldeRel.ViewModels
             var viewModel = Type.GetType("PeldeRel.ViewModels." + openParams.windowName + "ViewModel");
 
             var content = (Y_4_1_2Window)Activator.CreateInstance(window);
-            var viewModelParam = Activator.CreateInstance(viewModel, BindingFlags.CreateInstance, null, new object[] { this.ProcessingFlag,0, this._m_product_price_matrixesCondition }, null);
+            var viewModelParam = Activator.CreateInstance(viewModel, BindingFlags.CreateInstance, null, new object[] { this.ProcessingFlag,0, myWindowName }, null);
             content.DataContext = viewModelParam;
             OpenTabWithParam(openParams.windowName, content);
 

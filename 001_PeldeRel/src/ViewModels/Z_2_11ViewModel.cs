@@ -51,12 +51,12 @@ namespace PeldeRel.ViewModels
                 // Resets the list before the call. Setting it to a new instance always raises
                 // change notification because the reference differs.
                 Banks = new List<m_banks>();
-                var result = await service.GetBanksAsync(0);
-                // Only deserialisation is guarded. A failure in GetBanksAsync faults the task
-                // unobserved, leaving IsBusy true and Total unset. A non-200 status leaves the
-                // empty list.
+                // A failure in GetBanksAsync or in deserialisation leaves the empty list, and
+                // the finally block still sets Total and clears IsBusy. A non-200 status leaves
+                // the empty list too.
                 try
                 {
+                    var result = await service.GetBanksAsync(0);
                     if (result.StatusCode == 200)
                         Banks = JsonConvert.DeserializeObject<List<m_banks>>(result.ResponseBody);
                 }

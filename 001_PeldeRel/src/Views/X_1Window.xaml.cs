@@ -619,8 +619,8 @@ namespace PeldeRel.Views
                     var animationImage = new RenderTargetBitmap((int)(size.Width * dpi), (int)(size.Height * dpi), 96 * dpi, 96 * dpi, PixelFormats.Pbgra32);
                     var bitmapImage = new BitmapImage();
                     var encoder = new BmpBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(animationImage));
                     animationImage.Render(XamScheduleView1);
+                    encoder.Frames.Add(BitmapFrame.Create(animationImage));
 
                     Infragistics.Documents.Reports.Graphics.Image image;
                     using (var stream = new MemoryStream())
