@@ -891,12 +891,12 @@ namespace PeldeRel.ViewModels
                         // Server error lines carry the account id between "id=" and the next
                         // colon. The id is mapped back to the customer/supplier code of the matching
                         // displayed row.
-                        System.Text.RegularExpressions.MatchCollection results = System.Text.RegularExpressions.Regex.Matches(s, "id=(?<ID>.*):");
+                        System.Text.RegularExpressions.MatchCollection results = System.Text.RegularExpressions.Regex.Matches(s, "id=(?<ID>.*?):");
                         if (results.Count > 0)
                         {
                             // int.Parse throws if the captured text is not a plain integer. The
-                            // greedy ".*" runs to the last colon in the line, so a message with
-                            // several colons captures more than the id.
+                            // lazy ".*?" stops at the first colon, so later colons in the line stay
+                            // out of the id.
                             int id = int.Parse(results[0].Result("${ID}"));
                             string code = string.Empty;
                             foreach (var client in DspList)

@@ -916,9 +916,9 @@ namespace PeldeRel.ViewModels
                     for (int i = 0; i < _closingResult.error_message.Count; i++)
                     {
                         _errmsgStr = _closingResult.error_message[i];
-                        // The greedy group captures everything between "id=" and the last colon.
-                        // For "id=12:failed", ID is "12".
-                        MatchCollection mc = Regex.Matches(_errmsgStr, @"id=(?<ID>.*):");
+                        // The lazy group captures everything between "id=" and the first colon.
+                        // For "id=12:failed: x", ID is "12".
+                        MatchCollection mc = Regex.Matches(_errmsgStr, @"id=(?<ID>.*?):");
                         if(mc.Count > 0)
                         {
                             // The captured ID is looked up among the rows currently listed, to

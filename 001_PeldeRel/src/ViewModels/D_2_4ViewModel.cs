@@ -742,10 +742,9 @@ namespace PeldeRel.ViewModels
                     {
                         msg = _closingCancelOneResult.error_message[i];
 
-                        // The pattern takes the text between "id=" and the last colon in the
-                        // message. A message with more than one colon after the id yields a longer
-                        // capture, and int.Parse then throws.
-                        MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(msg, @"id=(?<ID>.*):");
+                        // The pattern takes the text between "id=" and the first colon in the
+                        // message, so later colons stay out of the id that int.Parse reads.
+                        MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(msg, @"id=(?<ID>.*?):");
                         
                         if (mc.Count > 0)
                         {

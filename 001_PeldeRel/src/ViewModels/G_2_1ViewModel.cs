@@ -214,12 +214,13 @@ namespace PeldeRel.ViewModels {
             // are set from the pool thread.
             Task.WhenAll(searchTask).ContinueWith((resultTask) => {
                 // The first search passes null for the page argument, which is expected to return
-                // the limited page. A faulted task returns before IsBusy is reset, so the screen
-                // stays busy.
+                // the limited page. A faulted task clears IsBusy itself, because its return skips
+                // the reset at the end.
                 if (resultTask.IsCompleted) {
                     if (resultTask.IsFaulted) {
                         Logger.Error(MethodInfo.GetCurrentMethod().Name + " IsFaulted:" + resultTask.IsFaulted.ToString());
                         CurrentDispatcher.Invoke(() => ShowMessage.ShowErrorMessages(Enums.MessageError.E0070, null, MessageBoxDefaultButton.Button1));
+                        IsBusy = false;
                         return;
                     }
                     //サーバーエラー
@@ -269,6 +270,7 @@ namespace PeldeRel.ViewModels {
                                     if (resultTask2.IsFaulted) {
                                         Logger.Error(MethodInfo.GetCurrentMethod().Name + " IsFaulted:" + resultTask2.IsFaulted.ToString());
                                         CurrentDispatcher.Invoke(() => ShowMessage.ShowErrorMessages(Enums.MessageError.E0070, null, MessageBoxDefaultButton.Button1));
+                                        IsBusy = false;
                                         return;
                                     }
                                     //サーバーエラー
@@ -452,11 +454,10 @@ namespace PeldeRel.ViewModels {
                     string tempMessage = null;
                     for (int i = 0; i < _closingResult.error_message.Count; i++) {
                         tempMessage = _closingResult.error_message[i];
-                        // Server messages contain "id=<number>:". The greedy group takes
-                        // everything up to the last colon, so a message with a second colon after
-                        // the id makes int.Parse throw. An id that is not in DspList leaves the
-                        // text unchanged.
-                        var matches = System.Text.RegularExpressions.Regex.Matches(tempMessage, "id=(?<ID>.*):");
+                        // Server messages contain "id=<number>:". The lazy group stops at the
+                        // first colon, so a second colon later in the text stays out of the id.
+                        // An id that is not in DspList leaves the text unchanged.
+                        var matches = System.Text.RegularExpressions.Regex.Matches(tempMessage, "id=(?<ID>.*?):");
                         if (matches.Count > 0) {
                             int id = int.Parse(matches[0].Result("${ID}"));
                             string RepName = string.Empty ;

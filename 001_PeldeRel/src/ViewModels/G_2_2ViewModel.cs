@@ -803,11 +803,10 @@ namespace PeldeRel.ViewModels
                     for (int i = 0; i < _closingOneResult.error_message.Count; i++)
                     {
                         subStr = _closingOneResult.error_message[i];
-                        // The capture is greedy and runs to the last colon. "id=12: failed" gives
-                        // "12". A message with a second colon after the id gives a non-numeric
-                        // capture, int.Parse throws, and the catch in SetClosing shows E0070 in
-                        // place of the dialog.
-                        MatchCollection mc = Regex.Matches(subStr, @"id=(?<ID>.*):");
+                        // The capture is lazy and stops at the first colon. "id=12: failed: x"
+                        // gives "12". A capture that is not a number makes int.Parse throw, and the
+                        // catch in SetClosing shows E0070 in place of the dialog.
+                        MatchCollection mc = Regex.Matches(subStr, @"id=(?<ID>.*?):");
                         if (mc.Count > 0)
                         {
                             int id = int.Parse(mc[0].Result(@"${ID}"));

@@ -809,11 +809,11 @@ namespace PeldeRel.ViewModels
                     for (int i = 0; i < _closingCancelOneResult.error_message.Count; i++)
                     {
                         tmpErrorMessage = _closingCancelOneResult.error_message[i];
-                        // The greedy ".*" captures up to the last colon in the message. int.Parse
+                        // The lazy ".*?" captures up to the first colon in the message. int.Parse
                         // throws if the captured text is not a plain integer, and that exception
                         // is caught by the catch in SetClosingCancelOne. For example,
-                        // "id=15:locked" gives the ID 15.
-                        var matches = Regex.Matches(tmpErrorMessage, @"id=(?<ID>.*):");
+                        // "id=15:locked: x" gives the ID 15.
+                        var matches = Regex.Matches(tmpErrorMessage, @"id=(?<ID>.*?):");
                         if (matches.Count > 0)
                         {
                             // The id is matched against the rows currently shown, so it must be
