@@ -1783,6 +1783,7 @@ namespace PeldeRel.Infrastructures
                 // reload below reselects by name.
                 _selectedSearchConditions = JsonConvert.DeserializeObject<t_search_conditions>(result.ResponseBody);
                 _DeleteSearchConditionsCommand.RaiseCanExecuteChanged();
+                _CopySearchConditionsCommand?.RaiseCanExecuteChanged();
 
                 SearchCondition();
 
@@ -1816,18 +1817,19 @@ namespace PeldeRel.Infrastructures
             }
         }
 
+        private ViewModelCommand _CopySearchConditionsCommand;
         public ViewModelCommand CopySearchConditionsCommand
         {
             get
             {
-                // Shares _DeleteSearchConditionsCommand with DeleteSearchConditionsCommand, so
-                // whichever getter runs first creates the one instance both return.
-                return _DeleteSearchConditionsCommand ?? (_DeleteSearchConditionsCommand = new ViewModelCommand(() =>
+                // Saves the selected pattern's conditions, which selecting it put on the screen, as
+                // a new pattern under the name in the box. A saved pattern is always added.
+                return _CopySearchConditionsCommand ?? (_CopySearchConditionsCommand = new ViewModelCommand(() =>
                 {
-                    AddOperationLog(WindowName, "Delete", FormTitle + "検索パターン削除");
+                    AddOperationLog(WindowName, "Copy", FormTitle + "検索パターン複写");
                     if (!IsBusy)
                     {
-                        DeleteSearchCondition();
+                        _SaveSearchCondition();
                     }
                 }, IsCanExecuteConditionDelete));
             }
@@ -1922,6 +1924,7 @@ namespace PeldeRel.Infrastructures
                 SetSearchConditions(_selectedSearchConditions);
                 _SaveSearchConditionsCommand.RaiseCanExecuteChanged();
                 _DeleteSearchConditionsCommand.RaiseCanExecuteChanged();
+                _CopySearchConditionsCommand?.RaiseCanExecuteChanged();
                 if (!string.IsNullOrEmpty(_selectedSearchConditions.search_name))
                 {
                     SearchList();
