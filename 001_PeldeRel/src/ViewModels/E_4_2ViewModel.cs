@@ -2249,9 +2249,16 @@ namespace PeldeRel.ViewModels
                 last_confirmed_date = await flowManagements.GetRecentAccountClosingDate();
             });
             // This blocks the caller for up to 20 seconds so that last_confirmed_date is known
-            // before loading continues. On a timeout it stays null, and the closing-date checks
-            // against it are skipped.
-            Task.WaitAll(new Task[] { task }, 20000);
+            // before loading continues. On a timeout or a failed read it stays null, and the
+            // closing-date checks against it are skipped.
+            try
+            {
+                Task.WaitAll(new Task[] { task }, 20000);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+            }
         }
 
         /// <summary>

@@ -171,8 +171,15 @@ namespace PeldeRel.ViewModels
             });
 
             // Blocks the caller for up to 20 seconds. The return value is ignored, so after a
-            // timeout the date may still be null or hold its previous value.
-            Task.WaitAll(new Task[] { task }, 20000);
+            // timeout or a failed read the date may still be null or hold its previous value.
+            try
+            {
+                Task.WaitAll(new Task[] { task }, 20000);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.StackTrace + ":" + ex.Message);
+            }
 
             // When the chosen date changes, the execute command's CanExecute is evaluated again so
             // the validation result reaches the button.

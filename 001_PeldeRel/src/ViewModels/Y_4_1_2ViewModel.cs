@@ -1270,11 +1270,12 @@ namespace PeldeRel.ViewModels
         private void CellUpdated(object sender, Infragistics.Windows.DataPresenter.Events.CellUpdatedEventArgs e)
         {
             // Only grid fields from index 19 onward are cut to 9 characters, so a value entered as
-            // "1234567890" is stored as "123456789". Fields before index 19 are not limited here.
+            // "1234567890" is stored as "123456789". Fields before index 19 are not limited here,
+            // and a cleared cell (null) is left as it is.
             if (e.Cell.Field.Index >= 19)
             {
                 var Max_bytes = 9;//最大桁数
-                if (e.Cell.Value.ToString().Length > Max_bytes)
+                if (e.Cell.Value?.ToString().Length > Max_bytes)
                 {
                     e.Cell.Value = e.Cell.Value.ToString().Substring(0, Max_bytes);
                 }
